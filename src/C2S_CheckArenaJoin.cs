@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using Proud;
+
+public class C2S_CheckArenaJoin
+{
+}
+
+public class S2C_CheckArenaJoin
+{
+    public int result;
+    public int limitLevel;
+}

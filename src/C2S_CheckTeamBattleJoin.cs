@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using Proud;
+
+public class C2S_CheckTeamBattleJoin
+{
+}
+
+public class S2C_CheckTeamBattleJoin
+{
+    public int result;
+    public int limitLevel;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using Proud;
+
+public class C2S_CheckTownBattleJoin
+{
+}
+
+public class S2C_CheckTownBattleJoin
+{
+    public int result;
+    public int limitLevel;
+}

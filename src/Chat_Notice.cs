@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using Proud;
+
+public class C2S_Chat_Notice
+{
+}
+
+public class S2C_Chat_Notice
+{
+    public string notice;
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Click to return to the start menu
+/// </summary>
+public class ExitButton : MonoBehaviour
+{
+    void OnEnable()
+    {
+        // Unsubscribed on disable and destroy so the static event keeps no handler of a gone
+        // object.
+        EasyButton.On_ButtonUp += On_ButtonUp;
+    }
+
+    void OnDisable()
+    {
+        EasyButton.On_ButtonUp -= On_ButtonUp;
+    }
+
+    void OnDestroy()
+    {
+        EasyButton.On_ButtonUp -= On_ButtonUp;
+    }
+
+    void On_ButtonUp(string buttonName)
+    {
+        // Any button release loads StartMenu, whatever its name.
+        Application.LoadLevel("StartMenu");
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// kSuccess is 0; kNotUpgrade is 2.
+/// </summary>
+public enum GuardianUpgradeImmediate
+{
+	kSuccess,
+	kNotEnoughGem,
+	kNotUpgrade
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// kNormal is 0; kQuestObject, the last entry, is 9.
+/// </summary>
+public enum MONSTER_TYPE
+{
+	kNormal,
+	kNamed,
+	kBoss,
+	kItemBox,
+	kPortalStart,
+	kPortalEnd,
+	kWallObject,
+	kTownObject,
+	kTutorialObject,
+	kQuestObject
+}

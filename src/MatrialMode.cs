@@ -1,0 +1,10 @@
+/// <summary>
+/// heroPic is 0; itemUp is 3.
+/// </summary>
+public enum MatrialMode
+{
+	heroPic,
+	heroUp,
+	townUp,
+	itemUp
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// kCry is 0, kHappy 1, kMiss 2.
+/// </summary>
+public enum StateEnum
+{
+    kCry,
+    kHappy,
+    kMiss
+}
