@@ -1,5 +1,4 @@
 using UnityEngine;
-using BsonType=UrsusBson.BsonType;
 using System.Collections;
 
 public class ActivityUIYearlyCard : ActivityUIBase

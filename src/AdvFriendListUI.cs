@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Packet;
 using System;
-using ProtocolData;
 
 /// <summary>
 /// Adventure companion picker that keeps at most MAX_SLOT_SHOW+2 slot objects alive and recycles

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AchieveTable;
 
 /// <summary>
 /// Public methods here are called by name from animation events, so renaming one silently breaks

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TELRANEX;
 
 /// <summary>
 /// Slot for one helper hero in battle. The first summon is free and later ones go through a gem

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;
 
-using Proud;
 
 public class C2S_ActivityPackageCode
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
-using Proud;
 
 public class C2S_AdvStart
 {

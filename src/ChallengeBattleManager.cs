@@ -2,10 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using AccountData;
-using CharacterTable;
-using DefaultTable;
-using MONSTER_TABLE;
 
 public class ChallengeBattleManager : MonoBehaviour
 {
@@ -111,7 +107,7 @@ public class ChallengeBattleManager : MonoBehaviour
 	{
 		get
 		{
-			return DefaultTable.Table<GlobalTableData>.GetProperty("ChallengeHeroCallMax").Note;
+			return Table<GlobalTableData>.GetProperty("ChallengeHeroCallMax").Note;
 		}
 	}
 	private float       _tempCameraZoom = 0;
@@ -204,7 +200,7 @@ public class ChallengeBattleManager : MonoBehaviour
 		_monsterAppearEnd		= true;
 		
 		LoadingUI.Instance._bQuestScene = true;
-		_curQuestTableData = DefaultTable.Table<QuestTableData>.GetProperty(advIdx);
+		_curQuestTableData = Table<QuestTableData>.GetProperty(advIdx);
 
 		_coinList.Clear();
 		ClearAppearMonsterList();
@@ -360,9 +356,9 @@ public class ChallengeBattleManager : MonoBehaviour
 				_totalBossCount = 0;
 				
 				// UID is the row index, so every spawned monster in one load gets a unique UID.
-				for (int i = 0; i < DefaultTable.Table<QuestMonsterTableData>.Count; i++)
+				for (int i = 0; i < Table<QuestMonsterTableData>.Count; i++)
 				{
-					QuestMonsterTableData qdata = DefaultTable.Table<QuestMonsterTableData>.DataList[i];
+					QuestMonsterTableData qdata = Table<QuestMonsterTableData>.DataList[i];
 
 					MonsterTableData mdata = MonsterTable.GetProperty(qdata.MonsterTableDataCode);
 					if (mdata != null)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Message2;
 
 public class CharacterIdleState : CharacterState
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Protocol;
 using LitJson;
 using System.Text.RegularExpressions;
 using UnityEngine;

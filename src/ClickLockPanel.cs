@@ -1,5 +1,4 @@
 using UnityEngine;
-using CsCommon;
 
 /// <summary>
 /// Full-screen overlay that swallows taps while it is active.

@@ -4,7 +4,6 @@ using System.Text;
 using System.Net.Sockets;
 using System.Collections;
 using System.Collections.Generic;
-using SocketLocationSet;
 using System.Net;
 using System.Text.RegularExpressions;
 public class ClientSocket : MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CsCommon;
 
 public class CommonInfoItemCard : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime;
 using UnityEngine;
-using NativeTable;
 
 public class CommonInfoUI : MonoBehaviour {
 

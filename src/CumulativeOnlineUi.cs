@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using BsonType=UrsusBson.BsonType;
-using UrsusBson;
 using System.Collections.Generic;
 
 public class CumulativeOnlineUi : MonoBehaviour {

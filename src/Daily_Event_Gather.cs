@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
-using Proud;
 #region 모으기 이벤트
 
 public class GatherRewardItemInfo

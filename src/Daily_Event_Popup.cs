@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;
 
-using Proud;
 
 #region 이벤트 팝업 뜨기
 

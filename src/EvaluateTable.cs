@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using UnityEngine.UI;
 using LitJson;
 
 [XmlRoot("EvaluateTable")]

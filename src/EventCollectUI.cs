@@ -1,7 +1,4 @@
 using UnityEngine;
-using GameTable;
-using GameDefine;
-using PacketBuffer;
 
 /// <summary>
 /// Event-collect screen: shop tab with tiered reward slots and a reset counter, plus a rank tab

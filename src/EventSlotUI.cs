@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameTable;
 
 /// <summary>
 /// One row in the event list: title, end time, daily active hours and a button that jumps to the
@@ -96,34 +95,34 @@ public class EventSlotUI : MonoBehaviour
         switch (type)
         {
             case EventSkipType.kWorldBoss:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_WorldBoss").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_WorldBoss").StringNote;
                 break;
             case EventSkipType.kPvpArena:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_Scuffle").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_Scuffle").StringNote;
                 break;
             case EventSkipType.kTownBattle:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_Starcraft").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_Starcraft").StringNote;
                 break;
             case EventSkipType.kChanllenge:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_Dekaron").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_Dekaron").StringNote;
                 break;
             case EventSkipType.kMagicTrail:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_Maze").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_Maze").StringNote;
                 break;
 	        case EventSkipType.kGhostTrain:
-		        spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_Ghost").StringNote;
+		        spritename = Table<GlobalTableData>.GetProperty("Show_Activity_Ghost").StringNote;
 		        break;
 	        case EventSkipType.kTownLobby:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_Resources").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_Resources").StringNote;
                 break;
             case EventSkipType.kAdventure:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_Adventure").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_Adventure").StringNote;
                 break;
             case EventSkipType.kInvasionBoss:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_InvasionBoss").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_InvasionBoss").StringNote;
 	            break;
             case EventSkipType.kDraw:
-                spritename = GameTable.Table<GlobalTableData>.GetProperty("Show_Activity_Draw").StringNote;
+                spritename = Table<GlobalTableData>.GetProperty("Show_Activity_Draw").StringNote;
                 break;
 	        default:
                 break;
@@ -146,9 +145,9 @@ public class EventSlotUI : MonoBehaviour
         {
             case EventSkipType.kWorldBoss:
                 // world boss
-                if (UserInfo.Instance.UserInfoData.accountInfo.level < GameTable.Table<GlobalTableData>.GetProperty("WorldBossLevel").Note)
+                if (UserInfo.Instance.UserInfoData.accountInfo.level < Table<GlobalTableData>.GetProperty("WorldBossLevel").Note)
                 {
-                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), GameTable.Table<GlobalTableData>.GetProperty("WorldBossLevel").Note));
+                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), Table<GlobalTableData>.GetProperty("WorldBossLevel").Note));
                 }
                 else
                 {
@@ -166,7 +165,7 @@ public class EventSlotUI : MonoBehaviour
                 // PvpArenaAccountLevel value.
                 if (accountData.PvpArena == 1)
                 {
-                    for (int i = UserInfo.Instance.UserInfoData.accountInfo.level + 1; i < GameTable.Table<AccountLevelTableData>.TableList.Count; ++i)
+                    for (int i = UserInfo.Instance.UserInfoData.accountInfo.level + 1; i < Table<AccountLevelTableData>.TableList.Count; ++i)
                     {
                         if (AccountLevelTable.GetAccountLevelTableDataFromLevel(i).PvpArena == 0)
                         {
@@ -174,7 +173,7 @@ public class EventSlotUI : MonoBehaviour
                             break;
                         }
                     }
-                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("LimitAccountLevel"), GameTable.Table<GlobalTableData>.GetProperty("PvpArenaAccountLevel").Note));
+                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("LimitAccountLevel"), Table<GlobalTableData>.GetProperty("PvpArenaAccountLevel").Note));
                 }
                 else
                 {
@@ -185,9 +184,9 @@ public class EventSlotUI : MonoBehaviour
                 break;
             case EventSkipType.kTownBattle:
                 // arena
-                if (UserInfo.Instance.UserInfoData.accountInfo.level < GameTable.Table<GlobalTableData>.GetProperty("ArenaCustomsLevelLimit").Note)
+                if (UserInfo.Instance.UserInfoData.accountInfo.level < Table<GlobalTableData>.GetProperty("ArenaCustomsLevelLimit").Note)
                 {
-                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), GameTable.Table<GlobalTableData>.GetProperty("ArenaCustomsLevelLimit").Note));
+                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), Table<GlobalTableData>.GetProperty("ArenaCustomsLevelLimit").Note));
                 }
                 else
                 {
@@ -198,9 +197,9 @@ public class EventSlotUI : MonoBehaviour
                 }
                 break;
             case EventSkipType.kChanllenge:
-                if (UserInfo.Instance.UserInfoData.accountInfo.level < GameTable.Table<GlobalTableData>.GetProperty("ChellangeOpenLevel").Note)
+                if (UserInfo.Instance.UserInfoData.accountInfo.level < Table<GlobalTableData>.GetProperty("ChellangeOpenLevel").Note)
                 {
-                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), GameTable.Table<GlobalTableData>.GetProperty("ChellangeOpenLevel").Note));
+                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), Table<GlobalTableData>.GetProperty("ChellangeOpenLevel").Note));
                 }
                 else
                 {
@@ -210,9 +209,9 @@ public class EventSlotUI : MonoBehaviour
                 }
                 break;
             case EventSkipType.kMagicTrail:
-                if (UserInfo.Instance.UserInfoData.accountInfo.level < GameTable.Table<GlobalTableData>.GetProperty("MagicTrialOpenLevel").Note)
+                if (UserInfo.Instance.UserInfoData.accountInfo.level < Table<GlobalTableData>.GetProperty("MagicTrialOpenLevel").Note)
                 {
-                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), GameTable.Table<GlobalTableData>.GetProperty("MagicTrialOpenLevel").Note));
+                    MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), Table<GlobalTableData>.GetProperty("MagicTrialOpenLevel").Note));
                 }
                 else
                 {
@@ -224,7 +223,7 @@ public class EventSlotUI : MonoBehaviour
 	        case EventSkipType.kGhostTrain:
 		        if (UserInfo.Instance.UserInfoData.accountInfo.level < GlobalTable.GetNote("GhostTrainOpenLevel"))
 		        {
-			        MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), GameTable.Table<GlobalTableData>.GetProperty("GhostTrainOpenLevel").Note));
+			        MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("BannerLvError"), Table<GlobalTableData>.GetProperty("GhostTrainOpenLevel").Note));
 		        }
 		        else
 		        {

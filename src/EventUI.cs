@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using DataTable;
-using GameTable;
-using PacketBuffer;
 
 /// <summary>
 /// Event list window. Rows are rebuilt from UserInfo._eventList whenever UpdateUI is called.

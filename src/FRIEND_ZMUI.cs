@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using DataTable;
-using GameTable;
-using PacketBuffer;
 
 /// <summary>
 /// Invite-friends panel: shows this user's ID and a fixed number of invite slots filled from the

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Packet;
-using ProtocolData;
-using NLDefine;
 
 /// <summary>
 /// Singleton-style overlay that shows floating notices through the "fightAni" and "NewAnim" clips

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using BsonType=UrsusBson.BsonType;
-using UrsusBson;
 using System.Collections.Generic;
 
 public class FirstRechargeUI : MonoBehaviour {

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-using DataTable;
-using GameTable;
-using PacketBuffer;
 /// <summary>
 /// One invited friend's row. The red marker is shown when any reward is in state 1.
 /// </summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using GameTable;
 
 /// <summary>
 /// Short pop-up showing the icon and amount of gathered event items.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Proto21;
 
 
 public class GhostTrainRewardItem : MonoBehaviour

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Proto21;
 using UnityEngine;
 
 public class GhostTrainResultUI : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Proto21;
 
 public class GhostTrainShopItem : MonoBehaviour {
 

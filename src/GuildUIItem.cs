@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Protocol;
 
 /// <summary>
 /// One row in a guild list, bound to a single GuildMessage; apply and cancel requests go to the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Protocol;
 
 /// <summary>
 /// One row in a member list, used for members, applicants and invite candidates; its buttons act on

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Mars.Shared.NetBase;
 
 /// <summary>
 /// Ranking screen with two lists: m_Type 0 is the guild ranking, 1 is the guild-battle ranking.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mars.Shared.NetBase;
 
 /// <summary>
 /// Screen for players without a guild: the apply list, the invitation list and guild creation.

@@ -5,8 +5,6 @@ using System.Xml.Serialization;
 using System.Linq;
 
 using UnityEngine;
-using C2S = Protocol.Client;
-using S2C = Protocol.Server;
 
 
 /// <summary>

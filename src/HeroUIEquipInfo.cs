@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using ClientCommon;
-using SimpleLitJson;
 using System;
 
 /// - 히어로 리스트 전용 UI 안내 스크립트

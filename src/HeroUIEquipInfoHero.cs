@@ -1,4 +1,3 @@
-using DataAccess;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

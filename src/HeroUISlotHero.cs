@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using NewResource.Table;
 
 /// <summary>
 /// Hero card used by the team, upgrade and mix screens. Visual state is switched through

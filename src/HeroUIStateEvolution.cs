@@ -1,5 +1,4 @@
 using UnityEngine;
-using SWS;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SimpleDebugHandler;
 
 /// <summary>
 /// Preparation screen for the guild boss fight: boss level, experience and model, the potion slots,

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Protocol;
 using System;
 
 public partial class HeroUIStateMagicTrial : HeroUIStateBase

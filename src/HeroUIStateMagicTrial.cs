@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Protocol;
 
 public partial class HeroUIStateMagicTrial : HeroUIStateBase
 {

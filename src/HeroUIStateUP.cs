@@ -1,5 +1,4 @@
 using System;
-using Bson;
 
 public class HeroUIStateUP : HeroUIStateBase
 {

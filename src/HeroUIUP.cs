@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
-using Protocol;
-using SimpleJSON;
 
 /// <summary>
 /// Description: 

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using SimpleJSON;
-using CommonCsLib;
 
 
 public class MailUI : MonoBehaviour

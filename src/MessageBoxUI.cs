@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Garbetix;
-using Garbetix.Platform;
-using Garbetix.Loader;
 
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using CsCommon;
-using Kit.Common;
 
 /// <summary>
 /// Friend list screen that reuses one slot row per friend, growing the pool as needed and never

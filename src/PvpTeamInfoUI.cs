@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using SampleClassLibrary;
 using System;
 
 public class PvpTeamInfoUI : MonoBehaviour

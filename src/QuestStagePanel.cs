@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using UnityEngine;
-using ClientCommon;
 
 public class QuestStagePanel : MonoBehaviour
 {

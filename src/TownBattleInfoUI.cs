@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using GameDataTable;
 
 /// <summary>
 /// Screen showing the player's town battle tickets, score, win rates, grade and shield time,

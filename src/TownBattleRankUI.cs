@@ -1,3 +1,4 @@
+using UnityEngine;
 public class TownBattleRankUI : UnityEngine.MonoBehaviour
 {
     private const int kMaxRankSlot = 50;

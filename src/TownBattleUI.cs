@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Shared;
 
 public class TownBattleUI : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ClientCommon;
-using UnityEngine.SocialPlatforms.Impl;
 
 public class TutorialUI : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 /// <summary>
 /// Routes the player from an upgrade material to where it can be earned; other screens read
 /// isFromUpstar and isDynamicStore to know the jump came from here.

@@ -1,3 +1,4 @@
+using UnityEngine;
 using System.Xml.Serialization;
 
 [XmlRoot("VipTable")]

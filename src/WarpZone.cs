@@ -1,5 +1,4 @@
 using UnityEngine;
-using Master;
 
 public class WarpZone : Character {
     // 一定間隔の更新
