@@ -36,6 +36,7 @@ public class ActivityUIConst
         ConsumeRecharge,            // 消费返利
         LongCumulativeRecharge,     // 长期累计限时充值
         CumulativeOnline,      // 累積上線獎勵
+        FirstAward,
     }
 
     public const string FIRST_RECHARGE_SPRITE_NAME = "icon_menu";         //首冲

@@ -2750,7 +2750,8 @@ public class ChattingUI : MonoBehaviour
 		kRestrictChat = 91,
 		kWarningChat,
 		kNightDuel,
-		kVipUpGrade = 70
+		kVipUpGrade = 70,
+		kCommon = 0
 	}
 
 	public enum ResultType

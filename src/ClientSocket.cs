@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 public class ClientSocket : MonoBehaviour {
 	public enum SocketState {
 		ConnectedState	= 0,
+		CONNECT = ConnectedState,
 		DisConnectState,
 		ConnecttingState,
 		ConnecttingServerIp,

@@ -1078,6 +1078,7 @@ public class CommonInfoUI : MonoBehaviour {
         kPictureBookGetWayArea25,
         kPictureBookGetWayArea26,
         kPictureBookGetWayArea27,
+        kNone = kUnknown,
     }
 
     public enum StageTypeEnum
@@ -1087,5 +1088,22 @@ public class CommonInfoUI : MonoBehaviour {
         kCharInfo = 1,
         kItemInfo = 2,
     	kSetItemInfo = 3,
+    }
+
+    public enum AttributeType
+    {
+        kAttack = 0,
+        kDefense,
+        kSupport,
+        kAssistance,
+        kOriginality,
+    }
+
+    public enum SkillEnum
+    {
+        kSKILL01 = 1,
+        kSKILL02,
+        kSKILL03,
+        kSKILL04,
     }
 }

@@ -7,8 +7,13 @@ public class EvaluateTable : Table<EvaluateTableData>
     [XmlArray("EvaluateTables")] [XmlArrayItem("Evaluate")]
     public EvaluateTableData[] EvaluateList
     {
-        get { return this.DataList; }
-        set { this.DataList = value; }
+        get { return DataList; }
+        set { DataList = value; }
+    }
+
+    public static class AchievementIndex
+    {
+        public const int ACHIEVEMENT_1004 = 1004;
     }
 
     public static EvaluateTableData GetPropertyFromConditionType(int ConditionType)

@@ -13,4 +13,14 @@ public class HelpTableData : BaseProperty
 	public string ImageName;
     [XmlAttribute("Description")]
 	public string Description;
+
+	public enum GROUP
+	{
+		COMMON = 0,
+	}
+
+	public new enum ID
+	{
+		GETTINGSTARTED_01 = 1,
+	}
 }

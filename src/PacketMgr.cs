@@ -448,7 +448,7 @@ public class CPacket
         _readPos += 4;
     }
 
-    public void AddBsonPacket( object bsonPacket, PacketType packetID )
+    public void AddBsonPacket<T>( T bsonPacket, PacketType packetID )
     {
         // Writing begins after the size and sequence slots; SetSize fills bytes 0..3 last, once
         // the end position is known.

@@ -191,11 +191,11 @@ public class VipUI : MonoBehaviour
 			{ 
 			// Activity entries are split by their table type into gift-pack and sign-in lists.
 			// These lists are cleared first so that repeated replies do not pile up duplicates.
-			if( Table<ActivityRewardTableData>.GetProperty(s2cPacket.info[i].activity_id).activityType == (int)ActivityType.kVIPGiftPack)
+			if( Table<ActivityRewardTableData>.GetProperty(s2cPacket.info[i].activity_id).activityType == (int)ActivityUIConst.ActivityType.VipBag)
 				{
 					vipActivityUI.vipBagInfos.Add(s2cPacket.info[i]);
 				}		
-			else if (Table<ActivityRewardTableData>.GetProperty(s2cPacket.info[i].activity_id).activityType == (int)ActivityType.kVIP_Million_Sign_In_Activity)
+			else if (Table<ActivityRewardTableData>.GetProperty(s2cPacket.info[i].activity_id).activityType == (int)ActivityUIConst.ActivityType.VipSignReward)
 				{
 					vipActivityUI.vipSignInfos.Add(s2cPacket.info[i]);
 				}
