@@ -42,7 +42,7 @@ public class LuaBSON
                     MemberName = "$" + (Index++) + "@t";
                     // JavaScript ticks are milliseconds since the Unix epoch. Integer division
                     // keeps whole seconds, so 1500 ms is stored as 1.
-                    LuaDLL.lua_pushnumber(L, JsonConvert.ConvertDateTimeToJavaScriptTicks((DateTime)reader.Value) / 1000);
+                    LuaDLL.lua_pushnumber(L, new DateTimeOffset((DateTime)reader.Value).ToUnixTimeMilliseconds() / 1000);
                     Push = true;
                     break;
                 case JsonToken.Integer:
@@ -120,7 +120,7 @@ public class LuaBSON
                     break;
                 case JsonToken.Date:
                     MemberName += "@t";
-                    LuaDLL.lua_pushnumber(L, JsonConvert.ConvertDateTimeToJavaScriptTicks((DateTime)reader.Value) / 1000);
+                    LuaDLL.lua_pushnumber(L, new DateTimeOffset((DateTime)reader.Value).ToUnixTimeMilliseconds() / 1000);
                     Push = true;
                     break;
                 case JsonToken.Integer:
@@ -214,7 +214,7 @@ public class LuaBSON
                         writer.WriteValue(LuaDLL.lua_toboolean(L, -1));
                         break;
                     case 't':
-                        writer.WriteValue(JsonConvert.ConvertJavaScriptTicksToDateTime((long)LuaDLL.lua_tonumber(L, -1) * 1000));
+                        writer.WriteValue(DateTimeOffset.FromUnixTimeMilliseconds((long)LuaDLL.lua_tonumber(L, -1) * 1000).UtcDateTime);
                         break;
                     case 'l':
                         writer.WriteValue((long)LuaDLL.lua_tonumber(L, -1));
@@ -284,7 +284,7 @@ public class LuaBSON
                     case 't':
                         writer.WritePropertyName(name);
                         // The cast truncates before scaling, so 1.7 seconds becomes 1000 ms.
-                        writer.WriteValue(JsonConvert.ConvertJavaScriptTicksToDateTime((long)LuaDLL.lua_tonumber(L, -1) * 1000));
+                        writer.WriteValue(DateTimeOffset.FromUnixTimeMilliseconds((long)LuaDLL.lua_tonumber(L, -1) * 1000).UtcDateTime);
                         break;
                     case 'l':
                         writer.WritePropertyName(name);
