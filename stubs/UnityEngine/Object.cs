@@ -117,6 +117,16 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return (T)FindObjectOfType(typeof(T));
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
+		}
+
 		// Active scene objects only (no assets, no inactive objects), as in the engine.
 		public static Object[] FindObjectsOfType(Type type)
 		{

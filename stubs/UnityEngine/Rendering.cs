@@ -374,6 +374,7 @@ namespace UnityEngine
 		public void Play() { }
 		public void Stop() { }
 		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public enum ObstacleAvoidanceType

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: WWW and WWWForm, fetching http(s) and file:// URLs for real in the
 // background (System.Net.Http), and Caching (no download cache is kept).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
