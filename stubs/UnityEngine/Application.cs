@@ -8,24 +8,27 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static int _frameCount;
-		internal static float _time, _deltaTime, _unscaledTime, _unscaledDeltaTime, _fixedTime, _levelLoadTime;
+		// Clocks are summed in double so that long runs do not drift.
+		internal static double _time, _unscaledTime, _fixedTime, _levelLoadTime;
+		internal static float _deltaTime, _unscaledDeltaTime;
 		internal static float _timeScale = 1f;
 
 		internal static void ResetClock()
 		{
 			_frameCount = 0;
-			_time = _deltaTime = _unscaledTime = _unscaledDeltaTime = _fixedTime = _levelLoadTime = 0f;
+			_time = _unscaledTime = _fixedTime = _levelLoadTime = 0.0;
+			_deltaTime = _unscaledDeltaTime = 0f;
 			_timeScale = 1f;
 			fixedDeltaTime = 0.02f;
 		}
 
 		public static int frameCount { get { return _frameCount; } }
-		public static float time { get { return _time; } }
+		public static float time { get { return (float)_time; } }
 		public static float deltaTime { get { return _deltaTime; } }
-		public static float unscaledTime { get { return _unscaledTime; } }
+		public static float unscaledTime { get { return (float)_unscaledTime; } }
 		public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
-		public static float fixedTime { get { return _fixedTime; } }
-		public static float timeSinceLevelLoad { get { return _time - _levelLoadTime; } }
+		public static float fixedTime { get { return (float)_fixedTime; } }
+		public static float timeSinceLevelLoad { get { return (float)(_time - _levelLoadTime); } }
 		public static float fixedDeltaTime = 0.02f;
 
 		public static float timeScale
@@ -38,7 +41,7 @@ namespace UnityEngine
 		// faster than real time still see their time pass.
 		public static float realtimeSinceStartup
 		{
-			get { return Math.Max(Engine.RealSeconds, _unscaledTime); }
+			get { return (float)Math.Max(Engine.RealSeconds, _unscaledTime); }
 		}
 	}
 

@@ -27,10 +27,9 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal volatile bool _isDone;
-		internal float _progress;
 
 		public bool isDone { get { return _isDone; } }
-		public float progress { get { return _isDone ? 1f : _progress; } }
+		public float progress { get { return _isDone ? 1f : 0f; } }
 		public bool allowSceneActivation = true;
 		public int priority;
 	}
@@ -45,7 +44,7 @@ namespace UnityEngine
 		internal bool _done;
 		internal Wait _wait;
 		internal int _frame;                 // frame in which it last yielded
-		internal float _resumeAt;            // for WaitForSeconds, in game time
+		internal double _resumeAt;           // for WaitForSeconds, in game time
 		internal Coroutine _child;           // for a nested coroutine
 		internal System.Func<bool> _poll;    // for WWW and AsyncOperation
 		internal readonly List<Coroutine> _waiters = new List<Coroutine>();

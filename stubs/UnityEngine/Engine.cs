@@ -46,14 +46,15 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public string name;
-			public float at, rate;
+			public double at;
+			public float rate;
 			public int frame;
 		}
 
 		struct PendingDestroy
 		{
 			public Object obj;
-			public float at;
+			public double at;
 		}
 
 		// ---------------------------------------------------------------- frame loop
@@ -78,14 +79,17 @@ namespace UnityEngine
 			Time._time += Time._deltaTime;
 
 			CallStarts();
-			while (Time._fixedTime + Time.fixedDeltaTime <= Time._time)
+			float frameDelta = Time._deltaTime;
+			while (Time.fixedDeltaTime > 0f && Time._fixedTime + Time.fixedDeltaTime <= Time._time + 1e-6)
 			{
 				Time._fixedTime += Time.fixedDeltaTime;
+				Time._deltaTime = Time.fixedDeltaTime;
 				foreach (MonoBehaviour b in _behaviours.ToArray())
 					if (b._live && b._started)
 						Call(b, "FixedUpdate");
 				ResumeCoroutines(Coroutine.Wait.FixedUpdate);
 			}
+			Time._deltaTime = frameDelta;
 			CallStarts();
 			foreach (MonoBehaviour b in _behaviours.ToArray())
 				if (b._live && b._started)
@@ -99,14 +103,19 @@ namespace UnityEngine
 			RunDestroys();
 			if (_pendingLevel != null)
 				LoadPendingLevel();
-			if (QuitRequested && !_quitAnnounced)
-			{
-				_quitAnnounced = true;
-				foreach (MonoBehaviour b in _behaviours.ToArray())
-					if (!b._destroyed)
-						Call(b, "OnApplicationQuit");
-				PlayerPrefs.Save();
-			}
+			AnnounceQuit();
+		}
+
+		// Once Application.Quit is called: OnApplicationQuit for the scripts, and PlayerPrefs saved.
+		static void AnnounceQuit()
+		{
+			if (!QuitRequested || _quitAnnounced)
+				return;
+			_quitAnnounced = true;
+			foreach (MonoBehaviour b in _behaviours.ToArray())
+				if (!b._destroyed)
+					Call(b, "OnApplicationQuit");
+			PlayerPrefs.Save();
 		}
 
 		// Runs frames until Application.Quit or maxFrames frames (0: no limit). With RealTime,
@@ -128,6 +137,7 @@ namespace UnityEngine
 						Thread.Sleep(TimeSpan.FromSeconds(wait));
 				}
 			}
+			AnnounceQuit();
 			return frames;
 		}
 
@@ -447,7 +457,7 @@ namespace UnityEngine
 			if (y is WaitForSeconds)
 			{
 				co._wait = Coroutine.Wait.Seconds;
-				co._resumeAt = Time._time + ((WaitForSeconds)y)._seconds;
+				co._resumeAt = Time._time + ((WaitForSeconds)y)._seconds - 1e-6;
 			}
 			else if (y is WaitForEndOfFrame)
 				co._wait = Coroutine.Wait.EndOfFrame;
@@ -549,7 +559,7 @@ namespace UnityEngine
 			InvokeEntry e = new InvokeEntry();
 			e.owner = owner;
 			e.name = name;
-			e.at = Time._time + time;
+			e.at = Time._time + time - 1e-6;
 			e.rate = rate;
 			e.frame = Time._frameCount;
 			_invokes.Add(e);
@@ -597,7 +607,7 @@ namespace UnityEngine
 		{
 			PendingDestroy p;
 			p.obj = obj;
-			p.at = Time._time + t;
+			p.at = Time._time + t - 1e-6;
 			_pendingDestroys.Add(p);
 		}
 
@@ -814,7 +824,7 @@ namespace UnityEngine
 					continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!engine && !((f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true)))
+					if (!engine && !((f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), true)))
 						continue;
 					if (!engine && !Serializable(f.FieldType))
 						continue;

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		string _name = "";
 		internal bool _destroyed;
-		internal bool _destroyQueued;
 
 		public string name
 		{
