@@ -87,7 +87,15 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 
 		public static bool isPlaying { get { return true; } }
-		public static string persistentDataPath { get { return Engine.PersistentDataPath; } }
+		public static string persistentDataPath
+		{
+			get
+			{
+				System.IO.Directory.CreateDirectory(Engine.PersistentDataPath);
+				return Engine.PersistentDataPath;
+			}
+		}
+
 		public static string dataPath { get { return Engine.DataPath; } }
 		public static string loadedLevelName { get { return _loadedLevelName; } }
 		public static int loadedLevel { get { return _loadedLevel; } }

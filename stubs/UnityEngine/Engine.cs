@@ -163,6 +163,7 @@ namespace UnityEngine
 			Application._loadedLevelName = "";
 			Application._loadedLevel = 0;
 			Application.targetFrameRate = -1;
+			PlayerPrefs.Save();
 			PlayerPrefs.Unload();
 		}
 
