@@ -197,7 +197,9 @@ namespace UnityEngine
 			_constructingFor = go;
 			try
 			{
-				return (Component)Activator.CreateInstance(type, true);
+				Component c = (Component)Activator.CreateInstance(type, true);
+				c._gameObject = go;
+				return c;
 			}
 			finally
 			{
@@ -829,7 +831,7 @@ namespace UnityEngine
 						continue;
 					if (!engine && !Serializable(f.FieldType))
 						continue;
-					if (f.IsInitOnly)
+					if (f.IsInitOnly && !engine)
 						continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map, depth, engine));
 				}
