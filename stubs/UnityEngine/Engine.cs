@@ -306,13 +306,13 @@ namespace UnityEngine
 			RefreshActive(go);
 		}
 
-		static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> _methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		// The script's method of that name, public or private, declared on its class or a base class;
 		// with withArg, one that takes one parameter is preferred.
 		static MethodInfo FindMethod(Type type, string name, bool withArg)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name + (withArg ? ":1" : ":0");
+			(Type, string, bool) key = (type, name, withArg);
 			MethodInfo found;
 			if (_methods.TryGetValue(key, out found))
 				return found;
