@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		string _name = "";
 		internal bool _destroyed;
-		internal bool _destroyQueued;
 
 		public string name
 		{
@@ -115,6 +114,16 @@ namespace UnityEngine
 		{
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
+		}
+
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return (T)FindObjectOfType(typeof(T));
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
 		}
 
 		// Active scene objects only (no assets, no inactive objects), as in the engine.
