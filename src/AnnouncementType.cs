@@ -1,0 +1,9 @@
+/// <summary>
+/// Which page AnnouncementUI shows: the notice board, the FAQ or the help page.
+/// </summary>
+public enum AnnouncementType
+{
+	kAnnouncement,
+	kFAQ,
+	kHelp
+}
