@@ -1,0 +1,6 @@
+/// <summary>
+/// State of the honour shop screen, kept by HonorShopManager.
+/// </summary>
+public enum HonorShopState
+{
+}
