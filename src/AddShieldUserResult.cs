@@ -1,0 +1,5 @@
+public enum AddShieldUserResult
+{
+	kSuccess,
+	kInvalidError
+}

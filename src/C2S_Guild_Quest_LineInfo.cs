@@ -1,0 +1,3 @@
+public class C2S_Guild_Quest_LineInfo
+{
+}

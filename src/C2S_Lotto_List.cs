@@ -1,0 +1,4 @@
+public class C2S_Lotto_List
+{
+	public int type;
+}

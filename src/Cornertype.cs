@@ -1,0 +1,11 @@
+/// <summary>
+/// Corner badge of an activity tab, from ActivityRewardTableData.Corner.
+/// </summary>
+public enum Cornertype
+{
+	OverBalance,
+	Free,
+	SellHotCakes,
+	TimeLimit,
+	knull
+}

@@ -1,0 +1,5 @@
+public enum DeleteGameFriendResult
+{
+	kSuccess,
+	kInvalidError
+}

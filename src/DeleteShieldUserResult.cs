@@ -1,0 +1,5 @@
+public enum DeleteShieldUserResult
+{
+	kSuccess,
+	kInvalidError
+}
