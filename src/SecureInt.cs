@@ -31,6 +31,14 @@ public struct SecureInt
 		return new SecureInt(value);
 	}
 
+	/// <summary>
+	/// A float result stored back drops its fraction, as a cast to int does.
+	/// </summary>
+	public static implicit operator SecureInt(float value)
+	{
+		return new SecureInt((int)value);
+	}
+
 	public static implicit operator int(SecureInt value)
 	{
 		return value._value;

@@ -545,7 +545,7 @@ public class TopInfoUI : MonoBehaviour
 			WorldBossRewardList.Instance.CloseWindow();
 			break;
 		case TopInfoUIState.kTranscriptBoss:
-			TranscriptBossOpenUI.Instance.Hide();
+			TranscriptBossUI.Instance.Hide();
 			MagicTrialUI.Instance.Show();
 			ChangeState(TopInfoUIState.kMagicTrialUI);
 			break;
