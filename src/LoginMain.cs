@@ -7,9 +7,10 @@ using UnityEngine;
 /// Runs the login scene from start to the move into the game:
 /// 1. Start: the platform login starts (PreLogin.Login, unless the platform logs in only after the
 ///    server choice), and the login config (ipandport.xml, ClientLogin) is read into
-///    ClientSocket.clientLoginInfo. The socket connects to the login server it names
-///    (ClientSocket._loginIp/_loginPort with ClientSocket._useLocalServer) and sends CDNInfo; the
-///    reply fills the CDN fields of clientLoginInfo.
+///    ClientSocket.clientLoginInfo. The socket connects to the login server it names (address,
+///    port; ClientSocket._loginIp/_loginPort when those are set) and sends CDNInfo; the reply
+///    fills version, address, ui_coupon and ui_present of clientLoginInfo. With
+///    ClientSocket._useLocalServer the login server is connected only in step 3.
 /// 2. ResourceManager.StartBunddleLoad loads the bundles and calls OnBundleTableDownload, which
 ///    loads the game tables (DataTable.LoadTableFromPCIenumerator) once the bundles are there.
 /// 3. With the tables loaded the state becomes kWaitServerIp, on which ClientSocket asks the login

@@ -8,7 +8,7 @@ public class MotionBlur : MonoBehaviour
 {
 	public static MotionBlur Instance;
 
-	public float blurAmount = 0.8f;
+	public float blurAmount;
 
 	void Awake()
 	{
