@@ -7,20 +7,22 @@ using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
+	[Serializable]
 	public class Parameter
 	{
 		public object value;
 	}
 
-	MonoBehaviour mTarget;
-	string mMethodName;
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
+	[SerializeField] Parameter[] mParameters;
 	Callback mCallback;
 	MethodInfo mMethod;
-	Parameter[] mParameters;
 
 	/// <summary>A one-shot delegate is removed from its list after it has run once.</summary>
 	public bool oneShot;
@@ -93,12 +95,23 @@ public class EventDelegate
 		if (mMethod != null || ReferenceEquals(mTarget, null) || string.IsNullOrEmpty(mMethodName))
 			return;
 		for (Type t = mTarget.GetType(); t != null && mMethod == null; t = t.BaseType)
-			mMethod = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+		{
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (m.Name == mMethodName)
+				{
+					mMethod = m;
+					break;
+				}
+			}
+		}
 		if (mMethod == null)
 			return;
-		ParameterInfo[] pis = mMethod.GetParameters();
-		mParameters = new Parameter[pis.Length];
-		for (int i = 0; i < pis.Length; i++)
+		int count = mMethod.GetParameters().Length;
+		if (mParameters != null && mParameters.Length == count)
+			return;
+		mParameters = new Parameter[count];
+		for (int i = 0; i < count; i++)
 			mParameters[i] = new Parameter();
 	}
 

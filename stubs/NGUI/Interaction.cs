@@ -101,10 +101,10 @@ public class UIButton : UIButtonColor
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	[SerializeField] bool mIsEnabled = true;
-	string mNormalSprite;
-	string mHoverSprite;
-	string mPressedSprite;
-	string mDisabledSprite;
+	[SerializeField] string mNormalSprite;
+	[SerializeField] string mHoverSprite;
+	[SerializeField] string mPressedSprite;
+	[SerializeField] string mDisabledSprite;
 
 	/// <summary>A disabled button shows its disabled state and ignores clicks.</summary>
 	public bool isEnabled

@@ -96,6 +96,7 @@ public class UILabel : UIWidget
 	}
 }
 
+[Serializable]
 public class UISpriteData
 {
 	public string name;
