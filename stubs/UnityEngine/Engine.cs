@@ -163,6 +163,7 @@ namespace UnityEngine
 			Application._loadedLevelName = "";
 			Application._loadedLevel = 0;
 			Application.targetFrameRate = -1;
+			PlayerPrefs.Save();
 			PlayerPrefs.Unload();
 		}
 
@@ -196,7 +197,9 @@ namespace UnityEngine
 			_constructingFor = go;
 			try
 			{
-				return (Component)Activator.CreateInstance(type, true);
+				Component c = (Component)Activator.CreateInstance(type, true);
+				c._gameObject = go;
+				return c;
 			}
 			finally
 			{
@@ -828,7 +831,7 @@ namespace UnityEngine
 						continue;
 					if (!engine && !Serializable(f.FieldType))
 						continue;
-					if (f.IsInitOnly)
+					if (f.IsInitOnly && !engine)
 						continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map, depth, engine));
 				}
