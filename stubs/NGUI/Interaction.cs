@@ -72,7 +72,7 @@ public class UIButtonColor : UIWidgetContainer
 	}
 
 	/// <summary>Shows the given state on the target at once (nothing is drawn, so there is no fade).</summary>
-	public virtual void SetState(State s, bool immediate)
+	public void SetState(State s, bool immediate)
 	{
 		Init();
 		mState = s;
@@ -96,8 +96,6 @@ public class UIButtonColor : UIWidgetContainer
 
 public class UIButton : UIButtonColor
 {
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	[SerializeField] bool mIsEnabled = true;
@@ -178,14 +176,10 @@ public class UIButton : UIButtonColor
 			sp.spriteName = name;
 	}
 
-	protected virtual void OnClick()
+	void OnClick()
 	{
-		if (!enabled || !mIsEnabled)
-			return;
-		UIButton prev = current;
-		current = this;
-		EventDelegate.Execute(onClick);
-		current = prev;
+		if (enabled && mIsEnabled)
+			EventDelegate.Execute(onClick);
 	}
 }
 

@@ -8,9 +8,6 @@ public abstract class UITweener : MonoBehaviour
 {
 	public enum Style { Once, Loop, PingPong }
 
-	/// <summary>The tweener whose onFinished is running.</summary>
-	public static UITweener current;
-
 	public Style style = Style.Once;
 	public AnimationCurve animationCurve;
 	public float delay;
@@ -64,10 +61,7 @@ public abstract class UITweener : MonoBehaviour
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
 			enabled = false;
-			UITweener prev = current;
-			current = this;
 			EventDelegate.Execute(onFinished);
-			current = prev;
 		}
 		else
 		{
