@@ -18,10 +18,6 @@ public class LottoUi_Manage : MonoBehaviour
 		{
 			Instance = this;
 		}
-	}
-
-	private void Start()
-	{
 		PacketManager.Instance.AddPacket(PacketType.lotto_list, Recv_S2C_Lotto_List);
 	}
 

@@ -394,6 +394,7 @@ public class TownInfo : MonoBehaviour
 	void CountDown(int seconds)
 	{
 		bool ranOut = false;
+		bool isProtected = _info != null && _info.protective_time_seconds > 0;
 		if (_info != null)
 		{
 			_info.protective_time_seconds = Mathf.Max(0, _info.protective_time_seconds - seconds);
@@ -424,10 +425,10 @@ public class TownInfo : MonoBehaviour
 		{
 			UpdateCountDownOut();
 		}
-		UpdateTimerLabels();
+		UpdateTimerLabels(isProtected);
 	}
 
-	void UpdateTimerLabels()
+	void UpdateTimerLabels(bool isProtected)
 	{
 		if (TownObjectInfoUI.Instance != null && TownObjectInfoUI.Instance.gameObject.activeSelf && TownObjectInfoUI.Instance._info != null)
 		{
@@ -446,7 +447,8 @@ public class TownInfo : MonoBehaviour
 		{
 			GuardianInfoUI.Instance.UpdateUI();
 		}
-		if (TownLobbyUI.Instance != null && TownLobbyUI.Instance.gameObject.activeSelf)
+		// The lobby shows the protection time left.
+		if (isProtected && TownLobbyUI.Instance != null && TownLobbyUI.Instance.gameObject.activeSelf)
 		{
 			TownLobbyUI.Instance.UpdatePointLabel();
 		}
