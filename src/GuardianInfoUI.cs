@@ -544,7 +544,7 @@ public class GuardianInfoUI : MonoBehaviour
 		{
 			Hide();
 			TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kGuardianUpgradeLevel);
-			GuardianUpgradeLevelUI.Instance.Show(_info);
+			GuardianInfoUpgradeLevelUI.Instance.Show(_info);
 		}
 	}
 	

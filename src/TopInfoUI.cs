@@ -414,7 +414,7 @@ public class TopInfoUI : MonoBehaviour
 			ChangeState(TopInfoUIState.kTownObjectInfo);
 			break;
 		case TopInfoUIState.kGuardianUpgradeLevel:
-			GuardianUpgradeLevelUI.Instance.gameObject.SetActive(false);
+			GuardianInfoUpgradeLevelUI.Instance.gameObject.SetActive(false);
 			ChangeState(TopInfoUIState.kGuardianInfo);
 			break;
 		case TopInfoUIState.kHeroUIPlaceHeroObject:
