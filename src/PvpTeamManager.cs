@@ -289,6 +289,7 @@ public class PvpTeamManager : MonoBehaviour
 		}
 		else
 		{
+			IsFriendPK = false;
 			PushStartError(_pvpTeamStart.result);
 			_pvpTeamStart = null;
 		}
