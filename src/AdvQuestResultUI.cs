@@ -601,7 +601,7 @@ public class AdvQuestResultUI : MonoBehaviour
         if (QuestManager.Instance.isSuccess == false) { return; }
         CPacket send = new CPacket();
         C2S_ReqHasInvasionBoss bossData = new C2S_ReqHasInvasionBoss();
-        if (QuestManager.Instance.questType == QuestManager.QuestType.kNormal)
+        if (QuestManager.Instance.questType == QuestType.Common)
         {
             bossData.iscommon = 1;
         }

@@ -3120,7 +3120,7 @@ public class Character : MonoBehaviour
 			OptionTypeEnum attackAttributeType = property2.AttackAttributeType;
 			int attackAttributeGrade = property2.AttackAttributeGrade;
 			this.attrValue = 0;
-			if (attackAttributeType != OptionTypeEnum.kNone)
+			if (attackAttributeType != OptionTypeEnum.kNONE_OPTION)
 			{
 				// The grade is 1-based: grade 1 reads index 0. A grade of 0 or less would give an
 				// index out of range.

@@ -1601,7 +1601,7 @@ public class DrawUI : MonoBehaviour {
                         Debug.Log("buyItems table_Type  : " + buyItemList[0].table_type);
                         switch (buyItemList[0].table_type)
                         {
-                            case (int)TableType.Hero:
+                            case (int)MailUI.TableType.kHero:
                                 tableId = buyItemList[0].table_id;
                                 if (0 < tableId)
                                 {
@@ -1627,7 +1627,7 @@ public class DrawUI : MonoBehaviour {
                                 }
                                 break;
 
-                            case (int)TableType.Item:
+                            case (int)MailUI.TableType.kItem:
                                 tableId = buyItemList[0].table_id;
                                 if (0 < tableId)
                                 {
@@ -1704,7 +1704,7 @@ public class DrawUI : MonoBehaviour {
                                 }
                                 break;
 
-                            case (int)TableType.Box:
+                            case (int)MailUI.TableType.kBox:
                                 if (_activeProductData.DirectionType == (int)PurchaseDirectionType.kBox)
                                 {
                                     _slotRoot.gameObject.SetActive(false);
@@ -1789,7 +1789,7 @@ public class DrawUI : MonoBehaviour {
                     {
                         switch (buyItemList[0].table_type)  // Multiple
                         {
-                            case (int)TableType.Hero:
+                            case (int)MailUI.TableType.kHero:
                                 DisplayPackageHero(buyItemList);
                                 if (HeroInven.Instance != null)
                                 {
@@ -1797,7 +1797,7 @@ public class DrawUI : MonoBehaviour {
                                 }
                                 break;
 
-                            case (int)TableType.Item:
+                            case (int)MailUI.TableType.kItem:
                                 DisplayPackageItem(buyItemList);
                                 if (ItemInven.Instance != null)
                                 {
@@ -1805,7 +1805,7 @@ public class DrawUI : MonoBehaviour {
                                 }
                                 break;
 
-                            case (int)TableType.Box:
+                            case (int)MailUI.TableType.kBox:
                                 break;
 
                             default:

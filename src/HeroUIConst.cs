@@ -88,6 +88,8 @@ public class HeroUIConst
 			kEquipStage2Item2,
 			kEquipStage2Item3,
 			kEquipStage2Item4,
+			kUnknown = Unknown,
+			None = Unknown,
 	}
 
 	public enum EquipSlotStateEnum
@@ -195,6 +197,7 @@ public class HeroUIConst
 		kNoTeamCardSelect,
 		kParty,
 		kSelectClickEnable,
+		kSelectClickType = kSelectClickEnable,
 	}
 
 	public enum EquipStateType
@@ -205,6 +208,7 @@ public class HeroUIConst
 		kStateUp,
 		kStateMix,
 		kStateInlay,
+		kStateDefault = kStateInfo,
 	}
 
 	public enum EquipStateSubType
@@ -213,6 +217,23 @@ public class HeroUIConst
 		kSubList,
 		kSubModel,
 		kSubInfoHero,
+	}
+
+	/// <summary>
+	/// HeroUIRandomLv.SetupStage: 0 asks, 1 shows the result.
+	/// </summary>
+	public enum StateRandLv
+	{
+		kBegin = 0,
+		kEnd = 1,
+	}
+
+	/// <summary>
+	/// Index of a model in a two-hero screen's model array; 1 stands on the right (see HeroUIMix).
+	/// </summary>
+	public enum HeroModel
+	{
+		kHeroModelRight = 1,
 	}
 
 

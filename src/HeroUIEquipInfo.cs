@@ -9,6 +9,7 @@ public class HeroUIEquipInfo : HeroUIEquipBase
 {
     /// - 상수
     private const int MaxSlot = 4;          /// 페이지당 슬롯 수
+    private const int ScrollHelpSlotCnt = 2;    /// rows scrolled past the top before the top card moves to the bottom
     private List<HeroInfo> _heroList = new List<HeroInfo>();
     private List<HeroEquipCard> _slotList = new List<HeroEquipCard>();
     private EventDelegate _delegate = new EventDelegate();

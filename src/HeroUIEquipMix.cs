@@ -209,7 +209,7 @@ public class HeroUIEquipMix : HeroUIEquipBase
 						HeroUIEquipList.Instance.gameObject.SetActive(true);
 						HeroUIEquipList.Instance._itemMixButton.gameObject.SetActive(false);
 						
-						if(HeroUIEquipList.Instance._equipListState != HeroUIConst.EquipListStateEnum.kMix)
+						if(HeroUIEquipList.Instance._equipListState != HeroUIEquipList.ConsumeList)
 							HeroUIEquipList.Instance.OnClickConsumeList();
 					}
 					
@@ -239,7 +239,7 @@ public class HeroUIEquipMix : HeroUIEquipBase
 					HeroUIEquip.Instance.ClearSubStates();
 					
 					HeroUIEquip.Instance.TurnOnSubState(HeroUIConst.EquipStateSubType.kSubModel);
-					HeroUIEquipModel.Instance.SwitchStage((int)HeroUIConst.EquipModelStateEnum.kEquip);
+					HeroUIEquipModel.Instance.SwitchStage((int)HeroUIConst.EquipModelStateEnum.kMix);
 					
 					TopInfoUI.Instance.Hide();
 					

@@ -96,7 +96,7 @@ public class ItemTableData : TableInfo
 
 		fPoint += optionValue;
 
-		if (optionType != OptionTypeEnum.kNon)
+		if (optionType != OptionTypeEnum.kNONE_OPTION)
 		{
 			EquipUpAttributeTableData attributeInfo = EquipUpAttributeTable.GetProperty(enchant);
 

@@ -101,6 +101,7 @@ public class MailUI : MonoBehaviour
         kHero = 2,
         kItem = 3,
         kPet = 4,
+        kBox = kMoney,  // a shop product's table_type 1 is an item box (ShopProduct)
     }
 
     public enum MailType

@@ -291,7 +291,7 @@ public class MainQuestUI : MonoBehaviour
 
                 case AchievementUISlot.SlotJumpType.kHeroEquip:
                     HeroUIManager.Instance.Show(HeroUIConst.ContentType.kTownEquip);
-                    HeroUIEquipList.Instance._equipListNextState = HeroUIEquipList.EquipListState.kTownEquipView;
+                    HeroUIEquipList.Instance._equipListNextState = HeroUIEquipList.ConsumeList;
 
                     break;
             }

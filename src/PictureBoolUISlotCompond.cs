@@ -45,7 +45,7 @@ public class PictureBoolUISlotCompond : MonoBehaviour {
 
 	public void ClickQuestInfo()
 	{
-		if(HeroUIStateAdv.Instance != null && QuestStagePanel.Instance._state == QuestStagePanel.State.common)
+		if(HeroUIStateAdv.Instance != null && QuestStagePanel.Instance._state == QuestStagePanel.QuestStageState.NORMAL)
 		{
 			int prevQuestId = QuestListTable.GetPrevQuestID(QuestId);
 

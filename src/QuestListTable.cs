@@ -5,6 +5,10 @@ using System.Xml.Serialization;
 [XmlRootAttribute("QuestListTable")]
 public class QuestListTable : Table<QuestListTableData>
 {
+    // QuestListTableData.QuestType and the ten-thousands digit of a quest id.
+    public const int QUEST_TYPE_COMMON = 1;
+    public const int QUEST_TYPE_ELITE = 2;
+
     public QuestListTable()
     {
     }

@@ -411,7 +411,7 @@ public class QuestLobbyUI : MonoBehaviour {
                 SetQuestStage(lastPlayIndex);
                 PrepareAdv(lastPlayIndex);
             }
-            else if (HeroUIStateAdv.Instance != null && QuestStagePanel.Instance._state == QuestStagePanel.PanelState.Normal)
+            else if (HeroUIStateAdv.Instance != null && QuestStagePanel.Instance._state == QuestStagePanel.QuestStageState.NORMAL)
             {
                 // Splits a quest id into chapter and slot, e.g. 10023 gives chapter 2 and slot 2.
                 // An id ending in 0, such as 10030, is the tenth stage of the previous chapter, so

@@ -6,6 +6,9 @@ public class QuestManager: MonoBehaviour
 {
         #region Properties
 		public static QuestManager Instance;
+		// Quest ids are the type's first index plus chapter * 10 plus slot, e.g. 10001 (see SetCurQuestID).
+		public const int FIRST_QUEST_INDEX = QuestListTable.QUEST_TYPE_COMMON * 10000;
+		public const int FIRST_ELITE_QUEST_INDEX = QuestListTable.QUEST_TYPE_ELITE * 10000;
 
         // 전체 상태
         private QuestState  _state;

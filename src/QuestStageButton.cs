@@ -64,7 +64,7 @@ public class QuestStageButton : MonoBehaviour {
 
     public static void ShowQuestReady(int index)
     {
-        if (HeroUIStateAdv.Instance != null && QuestStagePanel.Instance._state == QuestStagePanel.PanelState.Normal)
+        if (HeroUIStateAdv.Instance != null && QuestStagePanel.Instance._state == QuestStagePanel.QuestStageState.NORMAL)
         {
             // The current quest id is set before the level check, so a rejected stage still leaves
             // it as current.

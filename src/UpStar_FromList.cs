@@ -96,7 +96,7 @@ public class UpStar_FromList : MonoBehaviour {
 		}
 		// Nothing happens unless the adventure screen exists and the stage panel is in normal
 		// stage mode.
-		if (HeroUIStateAdv.Instance!=null && QuestStagePanel.Instance._state==QuestStagePanel.QuestStagePanelState.kNormalStagePanel) 
+		if (HeroUIStateAdv.Instance!=null && QuestStagePanel.Instance._state==QuestStagePanel.QuestStageState.NORMAL) 
 		{		
 			QuestTableData questTableData = Table<QuestTableData>.GetProperty(QuestId);
 			if(questTableData!=null && questTableData.LevelLimit > UserInfo.Instance.UserInfoData.accountInfo.level)

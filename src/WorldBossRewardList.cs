@@ -62,7 +62,7 @@ public class WorldBossRewardList : MonoBehaviour
         gameObject.SetActive(true);
 
         int m_rewardLength = 0;
-        var _list = System.Array.FindAll<PvPRankRewardTableData>(Table<PvPRankRewardTableData>.DataList, rhs => rhs.BattleType == (int)BattleType.kWorldBoss);
+        var _list = System.Array.FindAll<PvPRankRewardTableData>(Table<PvPRankRewardTableData>.DataList, rhs => rhs.BattleType == (int)BattleBuffToolTip.BattleType.kWorldBoss);
         if (m_rewardLength == 0)
         {
             m_rewardLength = _list == null ? 0 : _list.Length;
