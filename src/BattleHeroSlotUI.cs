@@ -268,7 +268,7 @@ public class BattleHeroSlotUI : MonoBehaviour
 					// rotation.
 					GameObject modelObj = (GameObject)Object.Instantiate(playerModel, PlayerManager.Instance.GetPlayCharacter().transform.localPosition, transform.rotation);
 					_heroCharacter = modelObj.AddComponent<HeroCharacter>();
-					_heroCharacter.SetHeroData(hTableData, _info);
+					_heroCharacter.SetHeroData(hTableData, _info, HeroUIConst.MaxTeamMember);
 					_heroCharacter.SetDefaultState(CharacterStateType.eIdle);
 					_heroCharacter._isFriendHero = true;
 					_heroCharacter._bAuto = true;

@@ -434,7 +434,7 @@ public class ChallengeBattleManager : MonoBehaviour
 								{
 									_totalBossCount++;
 									_boss = monster;
-									_boss.CharacterAddEffect(EffectID.kBoss_mark);
+									_boss.CharacterAddEffect(EffectID.kBoss_mark, true);
 								}
 								else if (monster._monsterType == MONSTER_TYPE.kNamed)
 								{
@@ -784,7 +784,7 @@ public class ChallengeBattleManager : MonoBehaviour
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
-		PlayerManager.Instance.GetPlayCharacter().CharacterAddEffect(EffectID.kBattle_start);
+		PlayerManager.Instance.GetPlayCharacter().CharacterAddEffect(EffectID.kBattle_start, true);
 		
 		CharacterManager.Instance.SetAllCharacterPrevState();
 		if(PlayerManager.Instance.FriendHero != null)

@@ -612,7 +612,7 @@ public class ClientSocket : MonoBehaviour {
 		sock.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.Partial, out error,new AsyncCallback(RecvOnePacket), null);
 		
 		if (error != SocketError.Success) {
-			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("FailSetPacketErrcode") + error.ToString(), this.gameObject);
+			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("FailSetPacketErrcode") + error.ToString());
 		}
 	}
 	void RecvOnePacket(IAsyncResult ar) {

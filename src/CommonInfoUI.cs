@@ -629,9 +629,9 @@ public class CommonInfoUI : MonoBehaviour {
 							// Attack and defense bonuses go to the base stat labels instead of the
 							// option rows; if one appears twice, only the last one counts.
 							if (curType == OptionTypeEnum.kATTACK_PLUS && _s3ItemBaseAttackLabel != null) {
-								uiAttack = itemData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, cur_optionValue[i]);
+								uiAttack = itemData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, cur_optionValue[i], chattingRecv.enchant);
 							} else if (curType == OptionTypeEnum.kDEFENCE_PLUS && _s3ItemBaseDefenseLabel != null) {
-								uiDefense = itemData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, cur_optionValue[i]);
+								uiDefense = itemData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, cur_optionValue[i], chattingRecv.enchant);
 							} else {	
 								int iValue = cur_optionValue[i];
 								if (0 < iValue) {

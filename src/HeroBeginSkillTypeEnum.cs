@@ -8,5 +8,8 @@ public enum HeroBeginSkillTypeEnum
 	kAttackDistanceOut,
 	kAttackDistanceIn,
 	kAgroTime,
-	kMePoint
+	kMePoint,
+	kNone = kActiveRate,
+	kPropability = kActiveRate,
+	kNormal = kActiveRate,
 }

@@ -360,7 +360,7 @@ public class HeroUIEquipMix : HeroUIEquipBase
 					// instead of redrawing it.
 					if(itemUid != heroItemCardSmall.Uid)
 					{
-						heroItemCardSmall.UpdateCard(itemUid);
+						heroItemCardSmall.UpdateCard(itemUid, true);
 					}
 					else
 					{

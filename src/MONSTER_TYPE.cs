@@ -12,5 +12,8 @@ public enum MONSTER_TYPE
 	kWallObject,
 	kTownObject,
 	kTutorialObject,
-	kQuestObject
+	kQuestObject,
+	Boss = kBoss,
+	TownObject = kTownObject,
+	QeustObject = kQuestObject,
 }

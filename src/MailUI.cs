@@ -456,7 +456,7 @@ public class MailUI : MonoBehaviour
                             // other item either shows the item or only refreshes user data.
                             if (mailInfo.table_type == (int)MailUI.ActionType.kAchieve) // kItem
                             {
-                                ItemTypeEnum itemType = _activeSlot._itemData.ItemType;
+                                ItemTypeEnum itemType = ((ItemTableData)_activeSlot._itemData).ItemType;
 
                                 switch (itemType)
                                 {
@@ -495,7 +495,7 @@ public class MailUI : MonoBehaviour
                                         // Items that go into the bag are shown as an item card.
                                         // Other items have no card, so the player's data is
                                         // refreshed to reflect them.
-                                        if (_activeSlot._itemData.CheckInBag())
+                                        if (((ItemTableData)_activeSlot._itemData).CheckInBag())
                                         {
                                             ItemTableData itemData = ItemTable.GetProperty(_prFetchMail.table_id);
                                             if (itemData != null)
@@ -931,7 +931,7 @@ public class MailUI : MonoBehaviour
 
             if (_activeSlot._mailInfo.table_type == (int)MailUI.ActionType.kAchieve)
             {
-                switch (_activeSlot._itemData.ItemType)
+                switch (((ItemTableData)_activeSlot._itemData).ItemType)
                 {
                     case ItemTypeEnum.kDrawHero:
                     case ItemTypeEnum.kEvolution:
@@ -943,7 +943,7 @@ public class MailUI : MonoBehaviour
                         break;
                     default:
                         // Bag space matters only for items that go into the bag.
-                        if (_activeSlot._itemData.CheckInBag() && CheckItemInvenOver())
+                        if (((ItemTableData)_activeSlot._itemData).CheckInBag() && CheckItemInvenOver())
                         {
                             return;
                         }

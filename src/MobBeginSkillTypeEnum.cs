@@ -8,5 +8,8 @@ public enum MobBeginSkillTypeEnum
 	kAttackDistanceOut,
 	kAttackDistanceIn,
 	kAgroTime,
-	kMePoint
+	kMePoint,
+	kNone = kActiveRate,
+	kPropability = kActiveRate,
+	kNormal = kActiveRate,
 }

@@ -1,5 +1,6 @@
 /// <summary>
-/// Success is 0; the remaining statuses are numbered 1 to 15 in declaration order.
+/// Success is 0; the statuses up to RegisterGuestAccountCancel are numbered 1 to 15 in declaration
+/// order; the names after it are the defaults PlatformContext uses when a reply has no "Status".
 /// </summary>
 public enum PlatformStatus
 {
@@ -18,5 +19,12 @@ public enum PlatformStatus
     SwitchAccountFail,
     SwitchAccountCancel,
     RegisterGuestAccountFail,
-    RegisterGuestAccountCancel
+    RegisterGuestAccountCancel,
+    Unkown,
+    LoginFinish,
+    LogoutFinish,
+    OrderError = RequestOrderFail,
+    PurchaseError = PayFail,
+    SwitchAccountError = SwitchAccountFail,
+    RegisterGuestAccountError = RegisterGuestAccountFail,
 }

@@ -11,5 +11,6 @@ public enum PvpCheckInfoState
     WaitAccept,
     AccepteInvite,
     AskerConnect,
-    FriendConnect
+    FriendConnect,
+    None = Ready,
 }

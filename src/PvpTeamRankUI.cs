@@ -19,6 +19,7 @@ public class PvpTeamRankUI: MonoBehaviour
 		GROUP = 0,
 		ALL,
 		MAX,
+		MINE,
 	}
 	public static PvpTeamRankUI Instance;
 	

@@ -77,6 +77,16 @@ public class ShopUI : MonoBehaviour
         kMonthLimitTime,
     }
 
+    // StoreTableData values that ShopUISlot reads by name (DrawUISlot compares the same numbers).
+    public enum StoreTab { gold = LocalState.kGold - LocalState.kDraw, Vip = LocalState.kGem - LocalState.kDraw, }
+    public enum StoreOpenType { Basic = 0, StageClear = 1, }
+    public enum EventType { MonthPackage = (int)PurchaseEventType.kMonth, MonthPackage25per = 4, }
+    public enum FirstTimeType { ConditionalFirstBuy = 1, }
+    public enum ShopPeriod { BASIC_TIME = 1, CONDITON_TIME = 99999999, }
+    public enum SpecialShopSlotNum { EventShop = 6002, EnhancementShop = 6003, EvolutionShop = 6004, }
+    // Atlas of a product icon: _atlas, _atlas2, _atlas4, hero atlas; other values use the price-type atlas.
+    public enum ShopFolderType { ITEM = 1, POSTBOX = 2, ITEM_ICON = 4, CIRCLE_IMAGE, }
+
 
     private ShopUI.LocalState _state = ShopUI.LocalState.kUnknown;
     /// <summary>

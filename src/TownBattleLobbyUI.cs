@@ -63,7 +63,7 @@ public class TownBattleLobbyUI : MonoBehaviour
 		{
 			_rankListData = packet.GetBsonPacket<S2C_Town_Battle_RankList>();
 
-			TownBattleRankUI.Instance.TownBattleRankList_Recv( _rankListData );
+			TownBattleRankUI.Instance.TownBattleRankList_Recv( _rankListData, null );
 		}
 		else if( TownBattleRankUI.Instance._state == TownBattleRankUI.RANKSTATE.GROUP )
 		{

@@ -5,5 +5,6 @@ public enum TownBattleStartResult
 {
     kSuccess,
     kNotEnoughPP,
-    kNotFoundEnemy = 3
+    kNotFoundEnemy = 3,
+    NotEnoughPP = kNotEnoughPP,
 }

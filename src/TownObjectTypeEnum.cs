@@ -16,5 +16,10 @@ public enum TownObjectTypeEnum
     kGate2,
     kGate3,
     kGate4,
-    kGateMax
+    kGateMax,
+    kTypeMax = kMax,
+    kReward_TopRank = kMax,
+    kSmall = kCastle,
+    kCount = kGateMax,
+    kWeaponShop = kForge,
 }

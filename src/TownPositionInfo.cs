@@ -6,6 +6,14 @@ public class TownPositionInfo : MonoBehaviour {
 	/// Index of the castle's entry in the position arrays.
 	/// </summary>
 	public const int kCastlePositionIdx = 4;
+
+	/// <summary>
+	/// Indices into PetPositionObj; the invasion boss spawns at 0 and wanders around it.
+	/// </summary>
+	public enum TownPlaceIndex
+	{
+		ePetCenter = 0,
+	}
 	
 	public static TownPositionInfo Instance;
 	
