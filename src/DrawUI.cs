@@ -1319,7 +1319,7 @@ public class DrawUI : MonoBehaviour {
             {
                 // Draw purchases need at least one free waiting-bag slot before the request is
                 // sent.
-                if (QuestManager.Instance.EnoughItemCntInBag(ItemBag.ItemBagType.kWaiting, 1) == false)
+                if (QuestManager.Instance.EnoughItemCntInBag((int)ItemBag.ItemBagType.kWaiting, 1) == false)
                 {
                     MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("InventoryMaxTip_ClearUpBuy"));
                     return;
