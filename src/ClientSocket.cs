@@ -394,8 +394,6 @@ public class ClientSocket : MonoBehaviour {
 			info.deviceResolution = Screen.width.ToString() +"*"+ Screen.height.ToString();
 			info.macAdress = kakaoKey;
 			info.version = ResourceManager.Instance._buildVersion;
-			pkt.AddBsonPacket<C2S_Login>(info, PacketType.Login);
-           
             if (Instance.IsSEA)
             {
                 info.language = 1;
@@ -404,6 +402,7 @@ public class ClientSocket : MonoBehaviour {
             {
                 info.language = 4;
             }
+			pkt.AddBsonPacket<C2S_Login>(info, PacketType.Login);
 			Instance.SendPacketWaitRequest(pkt);
 			ConnectUI.Instance.Show();
 		}
@@ -609,7 +608,7 @@ public class ClientSocket : MonoBehaviour {
 
 	void StartRecvPacket() {
 		SocketError error;
-		sock.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.Partial, out error,new AsyncCallback(RecvOnePacket), null);
+		sock.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.None, out error,new AsyncCallback(RecvOnePacket), null);
 		
 		if (error != SocketError.Success) {
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("FailSetPacketErrcode") + error.ToString());

@@ -26,6 +26,7 @@ using UnityEngine;
         { 
               "HeroBreakTable",
               "InGameMessageTable",
+              "InGameSystemMessage",
               "EffectInfoTable",
               "AttributeTable",
               "LevelTable", 

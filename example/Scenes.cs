@@ -1,0 +1,223 @@
+// The scenes' objects, built in code (the .unity scene files are not in the tree): the first scene
+// with the persistent managers and the login screens, then what "UIScene", "LobbyBridge" and
+// "town_main" hold as far as the login chain reaches. The public widget and object fields that
+// the scripts use are set to plain GameObjects and NGUI widgets before each script's Awake, as the
+// scene would have them; art is the engine stand-in's blank placeholder.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Xml.Serialization;
+using UnityEngine;
+
+public static class Scenes
+{
+	/// <summary>
+	/// Builds the first scene. The login config (ClientLogin, which the CDN would serve) is written
+	/// to a local file that points the client at the server stand-in on 127.0.0.1:port.
+	/// </summary>
+	public static void Start(int port)
+	{
+		Engine.LevelNames.Clear();
+		Engine.LevelNames.AddRange(new string[] { "Login", "UIScene", "LobbyBridge", "town_main" });
+		Engine.LevelLoaded -= OnLevelLoaded;
+		Engine.LevelLoaded += OnLevelLoaded;
+
+		ClientLogin config = new ClientLogin();
+		config.address = "127.0.0.1";
+		config.port = port;
+		config.version = PlatformContext.GetBuildVersion();
+		config.downloadURL = "http://127.0.0.1";
+		config.login_server = "127.0.0.1";
+		Directory.CreateDirectory(Engine.PersistentDataPath);
+		string configPath = Path.Combine(Engine.PersistentDataPath, "ipandport.xml");
+		using (StreamWriter writer = new StreamWriter(configPath))
+		{
+			new XmlSerializer(typeof(ClientLogin)).Serialize(writer, config);
+		}
+
+		Add<ResourceManager>(null, "ResourceManager", r => r._buildVersion = int.Parse(config.version));
+		Add<Main>(null, "Main");
+		GameObject socket = Inactive(null, "ClientSocket");
+		With<ClientSocket>(socket, c => c._ipAndPortTableURL = new Uri(configPath).AbsoluteUri);
+		With<PacketManager>(socket);
+		socket.SetActive(true);
+		GameObject tables = Inactive(null, "DataTable");
+		With<DataTable>(tables);
+		With<DataTables>(tables);
+		tables.SetActive(true);
+		GameObject user = Inactive(null, "UserInfo");
+		With<UserInfo>(user);
+		With<HeroInven>(user);
+		With<ItemInven>(user);
+		With<AchieveStorage>(user);
+		user.SetActive(true);
+		Add<PlatformContext>(null, "PlatformContext");
+		Add<PlatformHelper>(null, "PlatformHelper");
+
+		UIRoot loading = Add<UIRoot>(null, "LoginLoadingRoot");
+		Main.Instance.LoginLoadingObj = loading.gameObject;
+		UIRoot login = Add<UIRoot>(null, "LoginRoot");
+		UIRoot messages = Add<UIRoot>(null, "LoginMessageBoxRoot");
+		Add<LoginLoadingUI>(loading.gameObject, "LoginLoadingUI", l =>
+		{
+			l._root = loading;
+			l._loginNGUILayer = login;
+			l._loginMssageBoxLayer = messages;
+		});
+		Add<MessageBoxUI>(messages.gameObject, "MessageBoxUI");
+		Add<ExitMessageBoxUI>(messages.gameObject, "ExitMessageBoxUI");
+		Add<ConnectUI>(messages.gameObject, "ConnectUI");
+		Add<ServerManagerUI>(login.gameObject, "ServerManagerUI", ServerList);
+		Add<MakeNicknameUI>(login.gameObject, "MakeNicknameUI");
+		Add<LoginMain>(login.gameObject, "LoginMain");
+
+		GameObject host = new GameObject("Host");
+		UnityEngine.Object.DontDestroyOnLoad(host);
+		host.AddComponent<AndroidSdk>();
+		host.AddComponent<Player>();
+	}
+
+	/// <summary>
+	/// The server list's item prefabs: a list panel holding a table of choosable servers, and an
+	/// area tab whose toggle shows its panel.
+	/// </summary>
+	static void ServerList(ServerManagerUI ui)
+	{
+		GameObject item = Prefab<ServerChooseItem>("ServerItem");
+		item.AddComponent<UIToggle>();
+		ServerChooseItem choose = item.GetComponent<ServerChooseItem>();
+		choose.toggle = item.GetComponent<UIToggle>();
+		GameObject list = Prefab<ServerList>("ServerList");
+		list.GetComponent<ServerList>().itemServer = item;
+		GameObject area = Prefab<Area>("Area");
+		area.AddComponent<UIToggle>();
+		area.AddComponent<UIToggledObjects>().activate.Add(null);
+		ui.serverList = list;
+		ui.Area = area;
+		ui.recommServerList = Add<ServerList>(ui.gameObject, "Recommended", l => l.itemServer = item);
+	}
+
+	static void OnLevelLoaded(string level)
+	{
+		Debug.Log("scene " + level + " loaded");
+		switch (level)
+		{
+			case "UIScene":
+				UIRoot ngui = Add<UIRoot>(null, "UIRoot");
+				UIRoot popup = Add<UIRoot>(null, "PopupRoot");
+				UIRoot box = Add<UIRoot>(null, "MessageBoxRoot");
+				Add<UIManager>(null, "UIManager", m =>
+				{
+					m._nguiLayerUIRoot = ngui;
+					m._popupLayerUIRoot = popup;
+					m._messageBoxLayerUIRoot = box;
+				});
+				Add<MessageBoxUI>(box.gameObject, "MessageBoxUI");
+				Add<ConnectUI>(box.gameObject, "ConnectUI");
+				Add<LoadingUI>(box.gameObject, "LoadingUI");
+				Add<TopInfoUI>(ngui.gameObject, "TopInfoUI");
+				Add<TownLobbyUI>(ngui.gameObject, "TownLobbyUI", t => t._effLockOpen = Add<Animation>(t.gameObject, "_effLockOpen").gameObject);
+				Add<LimitedTimeMissionUi>(ngui.gameObject, "LimitedTimeMissionUi");
+				Add<AccountUI>(ngui.gameObject, "AccountUI");
+				Add<BigSizeEventPopupUI>(popup.gameObject, "BigSizeEventPopupUI");
+				Add<DailyRewardUI>(popup.gameObject, "DailyRewardUI");
+				Add<ClickLockPanel>(box.gameObject, "ClickLockPanel");
+				Add<TownInfo>(null, "TownInfo");
+				Add<WorldBossBattleManager>(null, "WorldBossBattleManager");
+				Add<PvpArenaManager>(ngui.gameObject, "PvpArenaManager");
+				break;
+			case "LobbyBridge":
+				Add<LobbyBridge>(null, "LobbyBridge");
+				break;
+			case "town_main":
+				Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
+				break;
+		}
+	}
+
+	/// <summary>
+	/// A new active object (under parent when given) holding T, whose empty widget fields and setup
+	/// are filled before its Awake runs, as a scene's are.
+	/// </summary>
+	public static T Add<T>(GameObject parent, string name, Action<T> setup = null) where T : Component
+	{
+		GameObject go = Inactive(parent, name);
+		T component = With(go, setup);
+		go.SetActive(true);
+		return component;
+	}
+
+	/// <summary>
+	/// A new inactive object, to which With adds scripts before it is activated.
+	/// </summary>
+	public static GameObject Inactive(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+		}
+		return go;
+	}
+
+	public static T With<T>(GameObject go, Action<T> setup = null) where T : Component
+	{
+		T component = go.AddComponent<T>();
+		if (setup != null)
+		{
+			setup(component);
+		}
+		Fill(component);
+		return component;
+	}
+
+	static GameObject Prefab<T>(string name) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		Fill(prefab.AddComponent<T>());
+		return prefab;
+	}
+
+	/// <summary>
+	/// Sets the empty public fields as a scene's serialized ones are: a GameObject or an engine or
+	/// NGUI widget to a new child object (holding that widget) named after the field, a string to
+	/// empty text (a label's too), an array or list to an empty one. Atlases are art and stay unset.
+	/// </summary>
+	static void Fill(Component component)
+	{
+		foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Type type = field.FieldType;
+			object value = field.GetValue(component);
+			if (value is UnityEngine.Object ? (UnityEngine.Object)value != null : value != null)
+			{
+				continue;
+			}
+			if (type == typeof(string))
+			{
+				field.SetValue(component, string.Empty);
+			}
+			else if (type.IsArray)
+			{
+				field.SetValue(component, Array.CreateInstance(type.GetElementType(), 0));
+			}
+			else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>))
+			{
+				field.SetValue(component, Activator.CreateInstance(type));
+			}
+			else if (type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform)
+				&& type != typeof(UIAtlas) && (type.Assembly == typeof(GameObject).Assembly || type.Assembly == typeof(UIWidget).Assembly)))
+			{
+				GameObject child = new GameObject(field.Name);
+				child.transform.parent = component.transform;
+				Component added = type == typeof(GameObject) ? null : child.AddComponent(type);
+				if (added is UILabel)
+				{
+					((UILabel)added).text = string.Empty;
+				}
+				field.SetValue(component, added != null ? (object)added : child);
+			}
+		}
+	}
+}

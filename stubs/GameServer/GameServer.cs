@@ -1,0 +1,350 @@
+// Stand-in for the game's TCP server (login and game server in one): it speaks the client's
+// framing (int32 frame length, int32 sequence, flagged payload length, the BSON body passed
+// through the project's Encryptor, flag byte, lower-case packet name; see CPacket), echoes each
+// request's sequence number, and answers the login chain from a small in-memory account store.
+// Any other request gets a reply of the same name with result 0, so its handler runs; "ping", the
+// keep-alive, gets none (the client has no handler for it).
+// Run alone: dotnet run --project stubs/GameServer -- --port N
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Bson;
+using Newtonsoft.Json.Linq;
+
+public class GameServer
+{
+	public class Account
+	{
+		public string id;
+		public string nickname = string.Empty;
+		public int gold = 1000;
+		public int gem = 50;
+		public int level = 1;
+		public long creattime;
+		// Achievement id -> progress count; a new account starts on the first mission.
+		public Dictionary<int, int> achieves = new Dictionary<int, int> { { 1, 0 } };
+	}
+
+	TcpListener _listener;
+	readonly Dictionary<string, Account> _accounts = new Dictionary<string, Account>();
+	readonly Dictionary<string, string> _platformAccounts = new Dictionary<string, string>();
+	public Action<string> Log = Console.WriteLine;
+
+	public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
+
+	public static void Main(string[] args)
+	{
+		int port = 0;
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] == "--port")
+			{
+				port = int.Parse(args[i + 1]);
+			}
+		}
+		GameServer server = new GameServer();
+		server.Start(port);
+		Console.WriteLine("game server stand-in listening on 127.0.0.1:" + server.Port);
+		Thread.Sleep(Timeout.Infinite);
+	}
+
+	/// <summary>
+	/// Listens on 127.0.0.1 (port 0 picks a free one) and serves each connection on its own thread.
+	/// </summary>
+	public void Start(int port)
+	{
+		_listener = new TcpListener(IPAddress.Loopback, port);
+		_listener.Start();
+		Thread accept = new Thread(AcceptLoop);
+		accept.IsBackground = true;
+		accept.Start();
+	}
+
+	public void Stop()
+	{
+		_listener.Stop();
+	}
+
+	public Account FindAccount(string id)
+	{
+		lock (_accounts)
+		{
+			Account account;
+			_accounts.TryGetValue(id, out account);
+			return account;
+		}
+	}
+
+	void AcceptLoop()
+	{
+		try
+		{
+			while (true)
+			{
+				TcpClient client = _listener.AcceptTcpClient();
+				Thread serve = new Thread(() => Serve(client));
+				serve.IsBackground = true;
+				serve.Start();
+			}
+		}
+		catch (SocketException)
+		{
+		}
+		catch (ObjectDisposedException)
+		{
+		}
+	}
+
+	void Serve(TcpClient client)
+	{
+		Account account = null;
+		try
+		{
+			using (client)
+			{
+				NetworkStream stream = client.GetStream();
+				IPEndPoint local = (IPEndPoint)client.Client.LocalEndPoint;
+				byte[] head = new byte[4];
+				while (ReadFull(stream, head, 4))
+				{
+					int size = BitConverter.ToInt32(head, 0);
+					if (size < 12 || size >= 655350)
+					{
+						return;
+					}
+					byte[] frame = new byte[size];
+					Array.Copy(head, frame, 4);
+					if (!ReadFull(stream, frame, size - 4, 4))
+					{
+						return;
+					}
+					CPacket request = new CPacket();
+					request.SetBuffer(frame, 0, size);
+					// The name runs from after the payload and its flag byte to the end of the frame.
+					int nameStart = 12 + (int)(BitConverter.ToUInt32(frame, 8) & 0x7FFFFFFF);
+					string name = System.Text.Encoding.ASCII.GetString(frame, nameStart, size - nameStart);
+					JObject body = ReadBody(request.GetBytes());
+					Log("server <- " + name + " seq " + request._sequenceNumber + " " + body.ToString(Formatting.None));
+
+					if (name == "ping")
+					{
+						// A keep-alive: the client has no handler for a reply to it.
+						continue;
+					}
+					string replyName = name;
+					object reply = Answer(name, body, local, ref account, ref replyName);
+					CPacket packet = new CPacket();
+					packet.AddBytes(replyName, WriteBody(reply));
+					packet.SetSequenceNumber(request._sequenceNumber);
+					stream.Write(packet.GetBuffer(), 0, packet.Size);
+					Log("server -> " + replyName + " seq " + request._sequenceNumber);
+				}
+			}
+		}
+		catch (IOException)
+		{
+		}
+		catch (ObjectDisposedException)
+		{
+		}
+	}
+
+	/// <summary>
+	/// The reply to one request, in the shape of the client's S2C class for it.
+	/// </summary>
+	object Answer(string name, JObject req, IPEndPoint local, ref Account account, ref string replyName)
+	{
+		switch (name)
+		{
+			case "cdninfo":
+				return new S2C_CDNInfo { version = (string)req["version"], address = string.Empty };
+			case "countplayers":
+				replyName = "countplayersreturn";
+				return new S2C_ServerInfo
+				{
+					count = 1,
+					name = new string[] { "Local" },
+					states = new int[] { 4 },
+					ipaddress = new string[] { local.Address.ToString() },
+					ports = new int[] { local.Port },
+					serverIDs = new int[] { 1 },
+					Areas = new string[] { "Local" }
+				};
+			case "preloginbyplatform":
+				{
+					string platformId = (string)req["strPlatformAccId"];
+					if (string.IsNullOrEmpty(platformId))
+					{
+						platformId = (string)req["strImei"];
+					}
+					if (string.IsNullOrEmpty(platformId))
+					{
+						return new { result = 2, strAccountId = string.Empty };
+					}
+					return new { result = 0, strAccountId = AccountFor(platformId).id };
+				}
+			case "preloginbyimei":
+				{
+					string id = (string)req["strAccountId"];
+					return new { result = FindAccount(id) != null ? 0 : 2, strAccountId = FindAccount(id) != null ? id : string.Empty };
+				}
+			case "login":
+				account = FindAccount((string)req["uid"]);
+				if (account == null)
+				{
+					return new { result = 2 };
+				}
+				return new
+				{
+					result = (int)(account.nickname.Length > 0 ? LoginResult.kLoginSuccess : LoginResult.kEmptyNickname),
+					vip = 0,
+					rmb = 0,
+					reward = false,
+					dailyReward = new { month = DateTime.Now.Month, login_count = 1 },
+					version = (int)req["version"],
+					eventPopupIds = new int[0],
+					guildID = "-1",
+					userID = account.id,
+					strAccountId = account.id,
+					language = (int)req["language"],
+					ui_push = false
+				};
+			case "user_nickname":
+				if (account == null)
+				{
+					return new S2C_MakeNickname { result = (int)MakeNicknameResult.kInvalidNickname };
+				}
+				if (account.nickname.Length > 0)
+				{
+					return new S2C_MakeNickname { result = (int)MakeNicknameResult.kAlreadyMakeNickname };
+				}
+				account.nickname = (string)req["nickname"];
+				return new S2C_MakeNickname { result = (int)MakeNicknameResult.kNicknameMakeSuccess, nickname = account.nickname, creattime = account.creattime };
+			case "user_info":
+				if (account == null)
+				{
+					return new { result = 2 };
+				}
+				return new
+				{
+					nickname = account.nickname,
+					kakaoid = account.id,
+					gold = account.gold,
+					gem = account.gem,
+					gem_gift = account.gem,
+					gem_cash = 0,
+					vip = 0,
+					adv_play_point = 10,
+					adv_clear_index = 0,
+					accountInfo = new { level = account.level, exp = 0, prevLevelExp = 0, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
+					areaBossShard = new object[0],
+					questInfos = new object[0],
+					attackPoint = 0,
+					defencePoint = 0,
+					hp = 0
+				};
+			case "hero_inven":
+				return new S2C_HeroInven { hero_inven_count = 50, hero = new HeroInfo[0], party = new int[][] { new int[5], new int[5], new int[5] }, hero_master_ids = new int[0] };
+			case "item_inven":
+				return new S2C_Item_Inven { item_inven_count = 50, item = new ItemInfo[0] };
+			case "achieve_list":
+				{
+					List<AchieveInfo> infos = new List<AchieveInfo>();
+					long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+					if (account != null)
+					{
+						foreach (KeyValuePair<int, int> achieve in account.achieves)
+						{
+							infos.Add(new AchieveInfo { id = achieve.Key, count = achieve.Value, update_time = now });
+						}
+					}
+					return new S2C_Achieve_List { infos = infos.ToArray(), update_time = now };
+				}
+			case "shop_buygem":
+				// The gem balance after a purchase: nothing is ever paid here.
+				return new S2C_ShopUI_Purchase { result = 0, rmb = 0, vip = 0 };
+			case "chat_channel":
+				{
+					string channel = (string)req["channel"];
+					return new S2C_Chat_Channel { result = ChattingUI.ResultType.kSuccess, channel = string.IsNullOrEmpty(channel) || channel == "-1" ? "1" : channel };
+				}
+			case "town_info":
+				return new
+				{
+					PlunderOccupy = 0,
+					plunder_time = 0,
+					target_uid = string.Empty,
+					occupy = false,
+					nickname = string.Empty,
+					Fightingcapacity = 0,
+					town_table_id = 1,
+					town_objects = new object[0],
+					protective_time_seconds = 0,
+					id = 1
+				};
+			default:
+				return new { result = 0 };
+		}
+	}
+
+	Account AccountFor(string platformId)
+	{
+		lock (_accounts)
+		{
+			string id;
+			if (_platformAccounts.TryGetValue(platformId, out id))
+			{
+				return _accounts[id];
+			}
+			Account account = new Account();
+			account.id = (1000001 + _accounts.Count).ToString();
+			account.creattime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			_accounts.Add(account.id, account);
+			_platformAccounts.Add(platformId, account.id);
+			return account;
+		}
+	}
+
+	static bool ReadFull(Stream stream, byte[] buffer, int count, int offset = 0)
+	{
+		int read = 0;
+		while (read < count)
+		{
+			int n = stream.Read(buffer, offset + read, count - read);
+			if (n <= 0)
+			{
+				return false;
+			}
+			read += n;
+		}
+		return true;
+	}
+
+	static JObject ReadBody(byte[] bson)
+	{
+		if (bson == null || bson.Length == 0)
+		{
+			return new JObject();
+		}
+		using (BsonReader reader = new BsonReader(new MemoryStream(bson)))
+		{
+			return JObject.Load(reader);
+		}
+	}
+
+	static byte[] WriteBody(object body)
+	{
+		using (MemoryStream stream = new MemoryStream())
+		{
+			using (BsonWriter writer = new BsonWriter(stream))
+			{
+				new JsonSerializer().Serialize(writer, body);
+			}
+			return stream.ToArray();
+		}
+	}
+}
