@@ -3,6 +3,7 @@
 // (Scenes), and runs the engine stand-in's frames until Application.Quit or the frame count given
 // on the command line: dotnet run --project example [-- frames]
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public static class Program
@@ -10,6 +11,8 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 0;
+		// The device's language: the data tables ship in English.
+		CultureInfo.CurrentUICulture = new CultureInfo("en");
 
 		GameServer server = new GameServer();
 		server.Start(0);
