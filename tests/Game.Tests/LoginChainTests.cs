@@ -32,7 +32,7 @@ public class LoginChainTests
 			while (Application.loadedLevelName != "town_main" && clock.Elapsed < TimeSpan.FromSeconds(30))
 			{
 				Engine.RunFrame();
-				Thread.Sleep(2);
+				Thread.Sleep(5);
 			}
 
 			Assert.Equal("town_main", Application.loadedLevelName);
