@@ -154,7 +154,9 @@ public class GameServer
 	}
 
 	/// <summary>
-	/// The reply to one request, in the shape of the client's S2C class for it.
+	/// The reply to one request, in the shape of the client's S2C class for it. Where that class
+	/// reads the client's engine or table state when built or set (S2C_Login, S2C_UserInfo,
+	/// S2C_Town_Info), an anonymous object of its shape is sent instead.
 	/// </summary>
 	object Answer(string name, JObject req, IPEndPoint local, ref Account account, ref string replyName)
 	{
@@ -189,8 +191,8 @@ public class GameServer
 				}
 			case "preloginbyimei":
 				{
-					string id = (string)req["strAccountId"];
-					return new { result = FindAccount(id) != null ? 0 : 2, strAccountId = FindAccount(id) != null ? id : string.Empty };
+					Account known = FindAccount((string)req["strAccountId"]);
+					return new { result = known != null ? 0 : 2, strAccountId = known != null ? known.id : string.Empty };
 				}
 			case "login":
 				account = FindAccount((string)req["uid"]);
