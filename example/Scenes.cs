@@ -212,10 +212,6 @@ public static class Scenes
 				GameObject child = new GameObject(field.Name);
 				child.transform.parent = component.transform;
 				Component added = type == typeof(GameObject) ? null : child.AddComponent(type);
-				if (added is UILabel)
-				{
-					((UILabel)added).text = string.Empty;
-				}
 				field.SetValue(component, added != null ? (object)added : child);
 			}
 		}

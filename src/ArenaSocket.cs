@@ -383,7 +383,7 @@ public class ArenaSocket : MonoBehaviour
             int remainSize = MAX_PACKET_BUFFER_SIZE - _recvPos;
 
             int receiveBytes = 0;
-            receiveBytes = sock.Receive(recvBuffer, _recvPos, remainSize, SocketFlags.Partial);
+            receiveBytes = sock.Receive(recvBuffer, _recvPos, remainSize, SocketFlags.None);
 
             if (receiveBytes > 0)
             {

@@ -41,6 +41,7 @@ public class TownInfo : MonoBehaviour
 
 	bool _isSceneLoad;
 	bool _isRecvCheck;
+	bool _isLoadAfterBattleInfo;
 
 	public S2C_Town_Info TownInfoData
 	{
@@ -168,7 +169,14 @@ public class TownInfo : MonoBehaviour
 			Send_C2S_Guardian_List(ClientSocket.Instance._loginResult.userID);
 		}
 
-		if (loadScene)
+		// The lobby's account panel reads the town battle info, so the first one is asked for before
+		// the town loads.
+		if (loadScene && TownBattleInfoData == null)
+		{
+			_isLoadAfterBattleInfo = true;
+			Send_C2S_Town_Battle_Info();
+		}
+		else if (loadScene)
 		{
 			LoadTownLobby();
 		}
@@ -654,6 +662,11 @@ public class TownInfo : MonoBehaviour
 		if (TownBattleInfoUI.Instance != null && TownBattleInfoUI.Instance.IsShow())
 		{
 			TownBattleInfoUI.Instance.UpdateInfo();
+		}
+		if (_isLoadAfterBattleInfo)
+		{
+			_isLoadAfterBattleInfo = false;
+			LoadTownLobby();
 		}
 	}
 

@@ -81,7 +81,7 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-	public string text;
+	public string text = string.Empty;
 	public int fontSize = 16;
 	public int spacingY;
 	public bool applyGradient;
