@@ -40,7 +40,7 @@ public class AndroidSdk : MonoBehaviour
 /// The player at the login screens: picks the preselected server once the list shows, and accepts
 /// the suggested nickname when a new account is asked for one.
 /// </summary>
-public class Player : MonoBehaviour
+public class PlayerPart : MonoBehaviour
 {
 	bool _serverChosen;
 	bool _nicknameSent;

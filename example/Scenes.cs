@@ -74,7 +74,7 @@ public static class Scenes
 		GameObject host = new GameObject("Host");
 		UnityEngine.Object.DontDestroyOnLoad(host);
 		host.AddComponent<AndroidSdk>();
-		host.AddComponent<Player>();
+		host.AddComponent<PlayerPart>();
 	}
 
 	/// <summary>
