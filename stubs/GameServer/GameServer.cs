@@ -33,6 +33,10 @@ public class GameServer
 	readonly Dictionary<string, Account> _accounts = new Dictionary<string, Account>();
 	readonly Dictionary<string, string> _platformAccounts = new Dictionary<string, string>();
 	public Action<string> Log = Console.WriteLine;
+	// A caller's own answer to a request (name, body); null leaves the answer to this server.
+	public Func<string, JObject, object> Reply;
+	// Every request received, in order (name, body).
+	public readonly List<KeyValuePair<string, JObject>> Received = new List<KeyValuePair<string, JObject>>();
 
 	public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
 
@@ -129,6 +133,10 @@ public class GameServer
 					string name = System.Text.Encoding.ASCII.GetString(frame, nameStart, size - nameStart);
 					JObject body = ReadBody(request.GetBytes());
 					Log("server <- " + name + " seq " + request._sequenceNumber + " " + body.ToString(Formatting.None));
+					lock (Received)
+					{
+						Received.Add(new KeyValuePair<string, JObject>(name, body));
+					}
 
 					if (name == "ping")
 					{
@@ -136,7 +144,11 @@ public class GameServer
 						continue;
 					}
 					string replyName = name;
-					object reply = Answer(name, body, local, ref account, ref replyName);
+					object reply = Reply != null ? Reply(name, body) : null;
+					if (reply == null)
+					{
+						reply = Answer(name, body, local, ref account, ref replyName);
+					}
 					CPacket packet = new CPacket();
 					packet.AddBytes(replyName, WriteBody(reply));
 					packet.SetSequenceNumber(request._sequenceNumber);
