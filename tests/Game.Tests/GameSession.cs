@@ -103,8 +103,13 @@ public sealed class GameSession : IDisposable
 	public void Dispose()
 	{
 		Engine.Logged -= OnLogged;
-		Engine.Reset();
+		// Closed first: a late reply on the socket's thread then finds no socket, as on a quit.
+		if (ClientSocket.Instance != null)
+		{
+			ClientSocket.Instance.Shutdown();
+		}
 		Server.Stop();
+		Engine.Reset();
 		if (Directory.Exists(_dir))
 		{
 			Directory.Delete(_dir, true);
