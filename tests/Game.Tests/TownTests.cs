@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Area D11: the town's buildings (collect, upgrade, craft, skill, placement), the castle's
+/// guardians and the town battles.
+/// </summary>
+public class TownTests
+{
+	const int kCastleUid = 1, kTreeUid = 11, kMineUid = 21;
+	static readonly string[] Arts = { "Castle", "Tree", "Mine", "Skin", "Magic", "Forge" };
+
+	static object Building(int uid, int tableId, int place, int made = 0, int stored = 0, int buildEnd = 0)
+	{
+		return new { uid, town_object_table_id = tableId, town_place_index = place, current_make_point = made, save_point = stored, build_end_time_seconds = buildEnd, skill_index = 0 };
+	}
+
+	/// <summary>
+	/// The town info reply (S2C_Town_Info's shape) with these buildings.
+	/// </summary>
+	static object TownReply(bool occupy, params object[] buildings)
+	{
+		return new
+		{
+			PlunderOccupy = 0, plunder_time = 0, target_uid = occupy ? "1000009" : string.Empty, occupy, nickname = occupy ? "Raider" : string.Empty,
+			Fightingcapacity = 0, town_table_id = 1, town_objects = buildings, protective_time_seconds = 0, id = 1
+		};
+	}
+
+	/// <summary>
+	/// A town holds one building of each type (the castle at its own place).
+	/// </summary>
+	static object[] Buildings(int mineMade = 40, int mineStored = 100, int mineBuildEnd = 0, int mineTableId = 21)
+	{
+		return new object[]
+		{
+			Building(kCastleUid, 1, 5), Building(kTreeUid, 11, 0), Building(kMineUid, mineTableId, 1, mineMade, mineStored, mineBuildEnd),
+			Building(31, 31, 2), Building(41, 41, 3), Building(51, 51, 4)
+		};
+	}
+
+	/// <summary>
+	/// A prefab as the scene's would be: its empty widget fields filled (as Scenes fills them).
+	/// </summary>
+	static GameObject Prefab<T>(string name) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		T component = prefab.AddComponent<T>();
+		typeof(Scenes).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component });
+		return prefab;
+	}
+
+	/// <summary>
+	/// What the town scene and the UI scene hold for the buildings (the anchors, the building art,
+	/// the icon prefabs and the building screens); then the town info arrives with these buildings
+	/// and the lobby puts them up.
+	/// </summary>
+	static Dictionary<string, Func<JObject, object>> BuildTown(GameSession s, Func<object> town)
+	{
+		foreach (string art in Arts)
+		{
+			Engine.CreatePrefab("Arts/Town/Objects/" + art).AddComponent<Animation>();
+		}
+		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo", p =>
+		{
+			p.TownObjectPositionObj = new GameObject[10];
+			for (int i = 0; i < p.TownObjectPositionObj.Length; i++)
+			{
+				p.TownObjectPositionObj[i] = new GameObject("Place" + i);
+				p.TownObjectPositionObj[i].transform.position = new Vector3(i * 10, 0, 0);
+			}
+		});
+		GameObject icon = Prefab<TownObjectIcon>("TownObjectIcon");
+		Scenes.Add<LinkObjects>(null, "LinkObjects", l =>
+			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon);
+		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		Scenes.Add<TownBattleManager>(null, "TownBattleManager");
+		Scenes.Add<HeroUIDataManager>(null, "HeroUIDataManager");
+		Scenes.Add<TownObjectInfoUI>(ngui, "TownObjectInfoUI", ui =>
+		{
+			ui._makeItemSlotRes = Prefab<MakeItemSlotUI>("MakeItemSlot");
+			ui._makeItemTables = new UITable[6];
+			ui._makeItemTableLevelLabel = new UILabel[6];
+			ui._tabToggle = new UIToggle[6];
+			for (int i = 0; i < 6; i++)
+			{
+				ui._makeItemTables[i] = Scenes.Add<UITable>(ui.gameObject, "MakeItemTable" + i);
+				ui._makeItemTableLevelLabel[i] = Scenes.Add<UILabel>(ui.gameObject, "Level" + i);
+				ui._tabToggle[i] = Scenes.Add<UIToggle>(ui.gameObject, "Tab" + i);
+			}
+		});
+		Scenes.Add<TownCastleInfoUI>(ngui, "TownCastleInfoUI");
+		Scenes.Add<TownGateInfoUI>(ngui, "TownGateInfoUI");
+		Scenes.Add<TownObjectUpgradeUI>(ngui, "TownObjectUpgradeUI");
+		Scenes.Add<TownObjectPlacementUI>(ngui, "TownObjectPlacementUI");
+
+		Dictionary<string, Func<JObject, object>> replies = new Dictionary<string, Func<JObject, object>>();
+		replies["town_info"] = body => town();
+		replies["guardian_list"] = body => new { uid = (string)body["uid"], guardian_list = new object[0] };
+		s.Server.Reply = (name, body) => replies.ContainsKey(name) ? replies[name](body) : null;
+		TownInfo.Instance.Send_C2S_TownInfo(false);
+		Assert.True(s.RunUntil(() => TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine) != null), "the lobby put up no buildings");
+		return replies;
+	}
+
+	/// <summary>
+	/// D11.1: a tap on a building's full store icon collects what it made: the client sends the
+	/// building's uid, and the reply moves the made points into the building's store.
+	/// </summary>
+	[Fact]
+	public void TappingABuildingsIconCollectsWhatItMade()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings()))["town_object_savepoint"] = body => new S2C_Town_Object_SavePoint { uid = (int)body["uid"], save_point = 140 };
+
+			TownObject mine = TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine);
+			mine._objectUI.OnClickTownObjectIcon();
+
+			Assert.Equal(kMineUid, (int)s.Request("town_object_savepoint")["uid"]);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).save_point == 140));
+			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).current_make_point);
+			Assert.Equal("40", mine._objectUI._label_SavePoint.text);
+		}
+	}
+
+	/// <summary>
+	/// D11.1: while the town is occupied, a tap on the icon offers the ransom and revenge instead
+	/// of collecting.
+	/// </summary>
+	[Fact]
+	public void AnOccupiedTownCollectsNothing()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(true, Buildings()));
+			MessageBoxUI.Instance.ShowBox = Scenes.Add<OccupyMessage>(MessageBoxUI.Instance.gameObject, "OccupyMessage");
+			int sent = s.Server.Received.Count;
+
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine)._objectUI.OnClickTownObjectIcon();
+			s.Frames(5);
+
+			Assert.True(MessageBoxUI.Instance.ShowBox.gameObject.activeSelf);
+			Assert.DoesNotContain(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "town_object_savepoint");
+		}
+	}
+
+	/// <summary>
+	/// D11.2: tapping a building opens its screen; Upgrade shows the cost screen, whose button sends
+	/// the normal upgrade; on success the client asks again for the gold, the items and the town,
+	/// whose reply starts the build timer on the screen.
+	/// </summary>
+	[Fact]
+	public void UpgradingABuildingStartsItsBuild()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int buildEnd = 0;
+			BuildTown(s, () => TownReply(false, Buildings(0, 0, buildEnd)))["town_object_upgrade_normal"] = body =>
+			{
+				buildEnd = 60;
+				return new S2C_UpgradeTownObject { result = (int)UpgradeTownObjectResult.kSuccess, uid = (int)body["uid"] };
+			};
+
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine).ClickTownObject();
+			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance.gameObject.activeSelf, 2));
+			TownObjectInfoUI.Instance.Upgrade();
+			Assert.True(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
+			int sent = s.Server.Received.Count;
+			TownObjectUpgradeUI.Instance.OnClickUpgrade();
+
+			JObject body = s.Request("town_object_upgrade_normal");
+			Assert.Equal(kMineUid, (int)body["uid"]);
+			Assert.False((bool)body["IsUseGem"]);
+			s.Request("town_info", 2);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).build_end_time_seconds > 0));
+			Assert.False(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
+			Assert.True(TownObjectInfoUI.Instance._upgradeCancelButton.gameObject.activeSelf);
+			Assert.Contains(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "user_info");
+			Assert.Contains(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "item_inven");
+		}
+	}
+}
