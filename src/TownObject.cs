@@ -218,7 +218,8 @@ public class TownObject : MonoBehaviour {
 
 		_isClicked = true;
 
-		if (TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kTownLobby)
+		// In placement mode a tap moves the picked building here (ClickEvent).
+		if (TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kTownLobby && TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kTownPlaceUI)
 			return;
 		
 		if (MessageBoxUI.Instance != null && MessageBoxUI.Instance.gameObject.activeSelf)

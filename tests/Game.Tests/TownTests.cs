@@ -101,9 +101,12 @@ public class TownTests
 		Dictionary<string, Func<JObject, object>> replies = new Dictionary<string, Func<JObject, object>>();
 		replies["town_info"] = body => town();
 		replies["guardian_list"] = body => new { uid = (string)body["uid"], guardian_list = new object[0] };
+		replies["event_list"] = body => new S2C_Event_List { event_list = new ActiveEventInfo[0], boost_rate = new BoostRate[0] };
 		s.Server.Reply = (name, body) => replies.ContainsKey(name) ? replies[name](body) : null;
+		UserInfo.Instance.Send_C2S_Event_List();
 		TownInfo.Instance.Send_C2S_TownInfo(false);
 		Assert.True(s.RunUntil(() => TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine) != null), "the lobby put up no buildings");
+		Assert.True(s.RunUntil(() => UserInfo.Instance._eventList.event_list != null));
 		return replies;
 	}
 
@@ -167,7 +170,7 @@ public class TownTests
 			};
 
 			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine).ClickTownObject();
-			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance.gameObject.activeSelf, 2));
+			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
 			TownObjectInfoUI.Instance.Upgrade();
 			Assert.True(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
 			int sent = s.Server.Received.Count;
@@ -182,6 +185,118 @@ public class TownTests
 			Assert.True(TownObjectInfoUI.Instance._upgradeCancelButton.gameObject.activeSelf);
 			Assert.Contains(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "user_info");
 			Assert.Contains(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "item_inven");
+		}
+	}
+
+	/// <summary>
+	/// The confirm button of the open message box: its message goes out and, as every button of
+	/// the box does, it closes the box.
+	/// </summary>
+	static void ClickOk()
+	{
+		MessageBoxUI.Instance._okButtonMessage.gameObject.SendMessage("OnClick");
+		MessageBoxUI.Instance.OnCloseButtonClick();
+	}
+
+	static void OpenBuilding(GameSession s, TownObjectTypeEnum type)
+	{
+		TownLobbyUI.Instance.GetTownObject(type).ClickTownObject();
+		Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance.gameObject.activeSelf, 2), "the building's screen did not open");
+	}
+
+	/// <summary>
+	/// D11.2: finishing a running upgrade now costs the share of UpJewelCount that the time left is
+	/// of the upgrade time, rounded up (5 gems, 60 s, about 30 s left: 3); on the server's yes the
+	/// building takes its next grade and the timer stops.
+	/// </summary>
+	[Fact]
+	public void FinishingAnUpgradeNowCostsTheTimeLeftInGems()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings(0, 0, 30)))["town_object_upgrade_cash"] = body =>
+				new S2C_ImmediateUpgradeTownObject { result = 0, uid = (int)body["uid"], town_object_table_id = 22 };
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
+			Assert.True(TownObjectInfoUI.Instance._immediateButton.gameObject.activeSelf);
+
+			TownObjectInfoUI.Instance.UpgradeImmediateClick();
+			Assert.Equal("Finish the upgrade now for 3 gems?", MessageBoxUI.Instance._message.text);
+			int sent = s.Server.Received.Count;
+			ClickOk();
+
+			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cash")["uid"]);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).town_object_table_id == 22));
+			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).build_end_time_seconds);
+			Assert.Equal(2, TownInfo.Instance.GetTownObjectInfo(kMineUid).tableData.Grade);
+			s.Request("user_info", 1);
+		}
+	}
+
+	/// <summary>
+	/// D11.2: refusals: an upgrade the server refuses for gold shows the reason and keeps the cost
+	/// screen; a cancel the server finds already complete shows the reason and asks for the town
+	/// again.
+	/// </summary>
+	[Fact]
+	public void RefusedUpgradeAndCancelShowTheReason()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings(0, 0, 30)));
+			replies["town_object_upgrade_normal"] = body => new S2C_UpgradeTownObject { result = (int)UpgradeTownObjectResult.kNotEnoughGold, uid = (int)body["uid"] };
+			replies["town_object_upgrade_cancel"] = body => new S2C_TownObjectUpgradeCancel { result = (int)TownObjectUpgradeCancelResult.kAlreadyCompleate, uid = (int)body["uid"] };
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
+
+			TownObjectUpgradeUI.Instance.Show(TownInfo.Instance.GetTownObjectInfo(kTreeUid));
+			TownObjectUpgradeUI.Instance.OnClickUpgrade();
+			Assert.Equal(kTreeUid, (int)s.Request("town_object_upgrade_normal")["uid"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Not enough gold"));
+			Assert.True(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			TownObjectUpgradeUI.Instance.Hide();
+
+			int townInfos = s.Server.Received.FindAll(r => r.Key == "town_info").Count;
+			TownObjectInfoUI.Instance.UpgradeCancelClick();
+			ClickOk();
+			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cancel")["uid"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The upgrade is already complete"));
+			s.Request("town_info", townInfos);
+		}
+	}
+
+	/// <summary>
+	/// D11.5: in placement mode a tap on a building's place moves the picked building type (the
+	/// first tab, the lumber camp) there and the building there to the camp's old place; a tap on
+	/// the castle moves nothing; saving sends the whole layout and gives the lobby back.
+	/// </summary>
+	[Fact]
+	public void RearrangingTheTownSwapsTwoBuildingsAndSavesTheLayout()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings()))["town_object_place"] = body => body.ToObject<S2C_TownObjectPlacement>();
+			TownObject tree = TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kTree);
+			TownObject mine = TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine);
+			Vector3 minePosition = mine.transform.position;
+
+			TownLobbyUI.Instance.OnPlacementButtonClick();
+			Assert.True(TownObjectPlacementUI.Instance.gameObject.activeSelf);
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf, 2));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			mine.ClickTownObject();
+			Assert.True(s.RunUntil(() => tree._info.town_place_index == 1, 2));
+			Assert.Equal(0, mine._info.town_place_index);
+			Assert.Equal(minePosition, tree.transform.position);
+
+			TownObjectPlacementUI.Instance.OnClickSave();
+			JArray objects = (JArray)s.Request("town_object_place")["objects"];
+			Assert.Equal(6, objects.Count);
+			Assert.Contains(objects, o => (int)o["uid"] == kTreeUid && (int)o["place_index"] == 1);
+			Assert.Contains(objects, o => (int)o["uid"] == kMineUid && (int)o["place_index"] == 0);
+			Assert.False(TownObjectPlacementUI.Instance.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kTownLobby, TopInfoUI.Instance._state);
+			Assert.Equal(1, TownInfo.Instance.GetTownObjectInfo(kTreeUid).town_place_index);
 		}
 	}
 }
