@@ -1,0 +1,199 @@
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Area D13: the options screen (settings, push, country and language, codes), help and the
+/// tutorial.
+/// </summary>
+public class OptionsTests
+{
+	static UIToggle[] Toggles(GameObject parent, string name, int count, int group)
+	{
+		UIToggle[] toggles = new UIToggle[count];
+		for (int i = 0; i < count; i++)
+		{
+			toggles[i] = Scenes.Add<UIToggle>(parent, name + i, t => t.group = group);
+		}
+		return toggles;
+	}
+
+	static T[] Widgets<T>(GameObject parent, string name, int count) where T : Component
+	{
+		T[] widgets = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			widgets[i] = Scenes.Add<T>(parent, name + i);
+		}
+		return widgets;
+	}
+
+	/// <summary>
+	/// The options window as the UI scene holds it (each option's toggles a group, the message
+	/// boxes, the option list, the country slot prefab), and the sound manager of the first scene.
+	/// </summary>
+	static GameOptionsUI Options()
+	{
+		Scenes.Add<SoundManager>(null, "SoundManager");
+		GameObject slot = Engine.CreatePrefab("Prefabs/GameOptionSlotRegion");
+		typeof(Scenes).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { slot.AddComponent<GameOptionSlotRegion>() });
+		return Scenes.Add<GameOptionsUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "GameOptionsUI", ui =>
+		{
+			GameObject go = ui.gameObject;
+			ui._toggleOptionGraphic = Toggles(go, "Graphic", 3, 1);
+			ui._toggleOptionFrame = Toggles(go, "Frame", 3, 2);
+			ui._toggleOptionBgm = Toggles(go, "Bgm", 2, 3);
+			ui._toggleOptionSound = Toggles(go, "Sound", 2, 4);
+			ui._toggleOptionScreen = Toggles(go, "Screen", 2, 5);
+			ui._toggleOptionAlertPush = Toggles(go, "AlertPush", 2, 6);
+			ui._toggleOptionAlertPushGameServer = Toggles(go, "AlertPushGameServer", 2, 7);
+			ui._toggleOptionAlertEndBattle = Toggles(go, "AlertEndBattle", 2, 8);
+			ui._toggleOptionJoyStick = Toggles(go, "JoyStick", 2, 9);
+			ui._msgBoxObjType = new GameObject[8];
+			for (int i = 0; i < 8; i++)
+			{
+				ui._msgBoxObjType[i] = Scenes.Inactive(go, "MsgBox" + i);
+			}
+			ui.Lbl_options = Widgets<UILabel>(go, "OptionLabel", 15);
+			ui.Sprite_options = Widgets<UISprite>(go, "Option", 15);
+			ui.accountPanel = Scenes.Add<mycardWebUI>(go, "AccountPanel");
+			ui._prefabMsgCountrySlot = slot;
+		});
+	}
+
+	/// <summary>
+	/// D13.1: the options window opens from the lobby; quality (after its confirm box), frame rate,
+	/// music, sleep, end-of-battle alert and joystick are set at once and kept in PlayerPrefs, a
+	/// cancelled quality change keeps the old one, and the window shows the kept settings when it
+	/// opens again.
+	/// </summary>
+	[Fact]
+	public void GameSettingsAreAppliedAndKept()
+	{
+		using (GameSession s = new GameSession())
+		{
+			GameOptionsUI ui = Options();
+			TownLobbyUI.Instance.OnStartGameOption();
+			Assert.True(ui.gameObject.activeSelf);
+
+			ui._toggleOptionGraphic[2].value = true;
+			ui.OnQualityHigh();
+			Assert.True(ui._msgBoxObjType[7].activeSelf);
+			ui.OnQualityChange();
+			Assert.Equal(2, PlayerPrefs.GetInt("Quality"));
+			Assert.Equal(2, QualitySettings.GetQualityLevel());
+			ui._toggleOptionGraphic[0].value = true;
+			ui.OnQualityLow();
+			ui.OnQualityDontChange();
+			Assert.Equal(2, PlayerPrefs.GetInt("Quality"));
+			Assert.True(ui._toggleOptionGraphic[2].value);
+
+			ui._toggleOptionFrame[0].value = true;
+			ui.OnTargetFpsLow();
+			Assert.Equal(15, Application.targetFrameRate);
+			ui._toggleOptionBgm[0].value = true;
+			ui.OnBGMTurnOff();
+			ui._toggleOptionScreen[0].value = true;
+			ui.OnScreenTurnOff();
+			Assert.Equal(-2, Screen.sleepTimeout);
+			ui._toggleOptionAlertEndBattle[1].value = true;
+			ui.OnAlertEndBattleOn();
+			ui.OnJoystickStateChange(false);
+			Assert.Equal(15, PlayerPrefs.GetInt("TargetFPS"));
+			Assert.Equal(0, PlayerPrefs.GetInt("BGM"));
+			Assert.Equal(-2, PlayerPrefs.GetInt("ScreenSleep"));
+			Assert.Equal(1, PlayerPrefs.GetInt("AlertEndBattle"));
+			Assert.Equal(0, PlayerPrefs.GetInt("IsJoystick"));
+
+			ui.Hide();
+			foreach (UIToggle toggle in ui.GetComponentsInChildren<UIToggle>(true))
+			{
+				toggle.value = false;
+			}
+			ui.Show();
+			Assert.True(ui._toggleOptionGraphic[2].value);
+			Assert.True(ui._toggleOptionFrame[0].value);
+			Assert.True(ui._toggleOptionBgm[0].value);
+			Assert.True(ui._toggleOptionScreen[0].value);
+			Assert.True(ui._toggleOptionAlertEndBattle[1].value);
+		}
+	}
+
+	/// <summary>
+	/// D13.2: the game server's push switch starts from the login's ui_push and sends Change_Push
+	/// once per change; the country box lists the country table, and a picked country is kept and
+	/// sent; a picked language is kept and restarts the game.
+	/// </summary>
+	[Fact]
+	public void PushCountryAndLanguageAreSentAndKept()
+	{
+		using (GameSession s = new GameSession())
+		{
+			GameOptionsUI ui = Options();
+			ui.Show();
+			Assert.True(ui._toggleOptionAlertPushGameServer[0].value);
+
+			ui._toggleOptionAlertPushGameServer[1].value = true;
+			ui.OnAlertPushGameServerOn();
+			ui.OnAlertPushGameServerOn();
+			Assert.True((bool)s.Request("change_push")["on_off"]);
+			ui._toggleOptionAlertPushGameServer[0].value = true;
+			ui.OnAlertPushGameServerOff();
+			Assert.False((bool)s.Request("change_push", 1)["on_off"]);
+			Assert.Equal(2, s.Server.Received.FindAll(r => r.Key == "change_push").Count);
+
+			ui.MsgBoxForContry();
+			Assert.True(ui._msgBoxObjType[5].activeSelf);
+			Assert.Equal(Table<CountryTableData>.Count, GameOptionSlotRegion.SlotList.Count);
+			GameOptionSlotRegion japan = GameOptionSlotRegion.SlotList.Find(slot => slot._lblRegion.text == "Japan");
+			japan.OnClick();
+			ui.OnCountrySet();
+			Assert.Equal((int)CountryTypeEnum.kJapan, (int)s.Request("changecountry")["country"]);
+			Assert.Equal(CountryTypeEnum.kJapan, CountryManager.GetCountry());
+
+			ui.MsgBoxForLanguage();
+			GameOptionSlotRegion.SlotList.Find(slot => slot._lblRegion.text == "Chinese").OnClick();
+			ui.OnLanguageSet();
+			Assert.Equal(LanguageEnum.kChinese, LanguageManager.GetLanguage());
+			Assert.Equal("Resources/XML/Chinese/", LanguageManager.GetXmlPath());
+			Assert.True(s.RunUntil(() => Application.loadedLevel == 0, 5));
+		}
+	}
+
+	/// <summary>
+	/// D13.3: a gift code goes out as Activity_PackageCode and its result is shown; an empty code
+	/// sends nothing and says so.
+	/// </summary>
+	[Fact]
+	public void AGiftCodeIsSentAndItsResultShown()
+	{
+		using (GameSession s = new GameSession())
+		{
+			s.Server.Reply = (name, body) => name == "activity_packagecode"
+				? new S2C_ActivityPackageCode { result = (string)body["package_code"] == "2024GIFT" ? (int)ActivityPackageResult.kSuccess : (int)ActivityPackageResult.kUselessCoupon }
+				: null;
+			GameOptionsUI ui = Options();
+			ui.Show();
+
+			ui.OnCouponClick();
+			Assert.True(ui._msgBoxObjType[3].activeSelf);
+			ui.OnClickCouponOK();
+			Assert.True(ui._msgBoxObjType[2].activeSelf);
+			Assert.Equal("Please enter a code", ui._lblMsgComMain.text);
+
+			ui.OnCouponClick();
+			ui._inputMsgCouponCode.value = "2024GIFT";
+			ui.OnClickCouponOK();
+			Assert.Equal("2024GIFT", (string)s.Request("activity_packagecode")["package_code"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The gift has been sent to your mailbox"));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			ui.OnCouponClick();
+			ui._inputMsgCouponCode.value = "1111";
+			ui.OnClickCouponOK();
+			s.Request("activity_packagecode", 1);
+			Assert.True(s.RunUntil(() => ui._lblMsgComMain.text == "This code is no longer valid"));
+		}
+	}
+}
