@@ -59,7 +59,7 @@ public class TownTests
 	/// the icon prefabs and the building screens); then the town info arrives with these buildings
 	/// and the lobby puts them up.
 	/// </summary>
-	static Dictionary<string, Func<JObject, object>> BuildTown(GameSession s, Func<object> town)
+	static Dictionary<string, Func<JObject, object>> BuildTown(GameSession s, Func<object> town, Func<object[]> guardians = null)
 	{
 		foreach (string art in Arts)
 		{
@@ -97,10 +97,12 @@ public class TownTests
 		Scenes.Add<TownGateInfoUI>(ngui, "TownGateInfoUI");
 		Scenes.Add<TownObjectUpgradeUI>(ngui, "TownObjectUpgradeUI");
 		Scenes.Add<TownObjectPlacementUI>(ngui, "TownObjectPlacementUI");
+		Scenes.Add<GuardianInfoUI>(ngui, "GuardianInfoUI");
+		Scenes.Add<GuardianUpgradeUI>(ngui, "GuardianUpgradeUI");
 
 		Dictionary<string, Func<JObject, object>> replies = new Dictionary<string, Func<JObject, object>>();
 		replies["town_info"] = body => town();
-		replies["guardian_list"] = body => new { uid = (string)body["uid"], guardian_list = new object[0] };
+		replies["guardian_list"] = body => new { uid = (string)body["uid"], guardian_list = guardians != null ? guardians() : new object[0] };
 		replies["event_list"] = body => new S2C_Event_List { event_list = new ActiveEventInfo[0], boost_rate = new BoostRate[0] };
 		s.Server.Reply = (name, body) => replies.ContainsKey(name) ? replies[name](body) : null;
 		UserInfo.Instance.Send_C2S_Event_List();
@@ -297,6 +299,52 @@ public class TownTests
 			Assert.False(TownObjectPlacementUI.Instance.gameObject.activeSelf);
 			Assert.Equal(TopInfoUI.TopInfoUIState.kTownLobby, TopInfoUI.Instance._state);
 			Assert.Equal(1, TownInfo.Instance.GetTownObjectInfo(kTreeUid).town_place_index);
+		}
+	}
+
+	/// <summary>
+	/// D11.6: from the castle screen a guardian's upgrade screen sends the upgrade, whose timer the
+	/// guardian screen then shows; finishing it now first asks the server's gem price, and the yes
+	/// sends the finish, after which the client asks for the guardians again and gets the next grade.
+	/// </summary>
+	[Fact]
+	public void UpgradingAGuardianAndFinishingItNow()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int guardian = 1001;
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()),
+				() => new object[] { new { table_id = guardian, level = 1, is_upgrade = false, upgrade_end_seconds = 0 } });
+			replies["guardian_upgrade"] = body => new S2C_Guardian_Upgrade { result = 0, table_id = (int)body["table_id"], upgrade_end_seconds = 60 };
+			replies["guardian_upgrade_immediate_gem"] = body => new S2C_Guardian_Upgrade_Immediate_Gem { table_id = (int)body["table_id"], immediate_gem_count = 7 };
+			replies["guardian_upgrade_immediate"] = body =>
+			{
+				guardian = 1002;
+				return new S2C_Guardian_Upgrade_Immediate { result = 0, table_id = (int)body["table_id"] };
+			};
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
+			Assert.True(s.RunUntil(() => TownCastleInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
+			GuardianInfoUI.Instance.Show(TownInfo.Instance.GuardianList.guardian_list[0]);
+
+			GuardianInfoUI.Instance.UpgradeClick();
+			Assert.True(GuardianUpgradeUI.Instance.gameObject.activeSelf);
+			GuardianUpgradeUI.Instance.OnClickUpgrade();
+			JObject body = s.Request("guardian_upgrade");
+			Assert.Equal(1001, (int)body["table_id"]);
+			Assert.False((bool)body["IsUseGem"]);
+			Assert.True(s.RunUntil(() => GuardianInfoUI.Instance.gameObject.activeSelf));
+			Assert.True(GuardianInfoUI.Instance.Info.is_upgrade);
+			Assert.True(GuardianInfoUI.Instance._label_UpgradeTime.gameObject.activeSelf);
+
+			GuardianInfoUI.Instance.UpgradeImmediateClick();
+			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate_gem")["table_id"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Finish the upgrade now for 7 gems?"));
+			int lists = s.Server.Received.FindAll(r => r.Key == "guardian_list").Count;
+			ClickOk();
+			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate")["table_id"]);
+			s.Request("guardian_list", lists);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
+			Assert.Equal(2, TownInfo.Instance.GuardianList.guardian_list[0]._tableData.Grade);
 		}
 	}
 }
