@@ -76,7 +76,10 @@ public class TownTests
 		});
 		GameObject icon = Prefab<TownObjectIcon>("TownObjectIcon");
 		Scenes.Add<LinkObjects>(null, "LinkObjects", l =>
-			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon);
+			{
+			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon;
+			l.RankSlotUI = Prefab<RankSlotUI>("RankSlot");
+		});
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		Scenes.Add<TownBattleManager>(null, "TownBattleManager");
 		Scenes.Add<HeroUIDataManager>(null, "HeroUIDataManager");
@@ -134,15 +137,17 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.1: while the town is occupied, a tap on the icon offers the ransom and revenge instead
-	/// of collecting.
+	/// D11.1, D11.9: while the town is occupied, a tap on the icon offers the ransom and revenge
+	/// instead of collecting; paying the ransom sends the occupier's uid and, on the server's yes,
+	/// the town comes back free.
 	/// </summary>
 	[Fact]
-	public void AnOccupiedTownCollectsNothing()
+	public void AnOccupiedTownCollectsNothingUntilItsRansomIsPaid()
 	{
 		using (GameSession s = new GameSession())
 		{
-			BuildTown(s, () => TownReply(true, Buildings()));
+			bool occupied = true;
+			BuildTown(s, () => TownReply(occupied, Buildings()))["town_capture_freedom"] = body => new S2CRansom { result = 0 };
 			MessageBoxUI.Instance.ShowBox = Scenes.Add<OccupyMessage>(MessageBoxUI.Instance.gameObject, "OccupyMessage");
 			int sent = s.Server.Received.Count;
 
@@ -151,6 +156,13 @@ public class TownTests
 
 			Assert.True(MessageBoxUI.Instance.ShowBox.gameObject.activeSelf);
 			Assert.DoesNotContain(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "town_object_savepoint");
+
+			occupied = false;
+			int townInfos = s.Server.Received.FindAll(r => r.Key == "town_info").Count;
+			MessageBoxUI.Instance.ShowBox.On_OK();
+			Assert.Equal("1000009", (string)s.Request("town_capture_freedom")["target_uid"]);
+			s.Request("town_info", townInfos);
+			Assert.True(s.RunUntil(() => !TownInfo.Instance.TownInfoData.occupy));
 		}
 	}
 
@@ -345,6 +357,55 @@ public class TownTests
 			s.Request("guardian_list", lists);
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
 			Assert.Equal(2, TownInfo.Instance.GuardianList.guardian_list[0]._tableData.Grade);
+		}
+	}
+
+	/// <summary>
+	/// D11.9: the defence tab of the raid log asks for the raids on the town and lists them; a
+	/// revenge without a town battle ticket offers to buy keys instead of opening the battle.
+	/// </summary>
+	[Fact]
+	public void TheDefenceLogListsTheRaidsAndRevengeNeedsATicket()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings()))["town_battle_history"] = body => new S2C_Town_Battle_History
+			{
+				is_attack = (bool)body["is_attack"],
+				history_list = new TownBattleHistoryInfo[]
+				{
+					new TownBattleHistoryInfo { history_uid = 7, uid = "1000007", nickname = "Raider", destroy_object_count = 6, materiels = new LootedMateriel[0] },
+					new TownBattleHistoryInfo { history_uid = 8, uid = "1000008", nickname = "Scout", destroy_object_count = 1, materiels = new LootedMateriel[0] }
+				}
+			};
+			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+			GameObject lobby = Scenes.Inactive(ngui, "TownBattleLobbyUI");
+			Scenes.Add<TownBattleRankUI>(lobby, "TownBattleRankUI");
+			Scenes.With<TownBattleLobbyUI>(lobby);
+			lobby.SetActive(true);
+			Scenes.Add<LootedHistoryUI>(ngui, "LootedHistoryUI");
+			TownBattleDefenceListUI log = Scenes.Add<TownBattleDefenceListUI>(ngui, "TownBattleDefenceListUI", ui =>
+			{
+				ui._slotRes = Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
+				ui.Viewport = Scenes.Add<UIViewport>(ui.gameObject, "Viewport");
+				ui._historyTab = new UIToggle[3];
+				for (int i = 0; i < 3; i++)
+				{
+					ui._historyTab[i] = Scenes.Add<UIToggle>(ui.gameObject, "Tab" + i, t => t.group = 1);
+					ui._historyTab[i].onChange.Add(new EventDelegate(ui, "OnTabChanged"));
+				}
+			});
+			log.Show();
+
+			log._historyTab[0].value = true;
+			Assert.False((bool)s.Request("town_battle_history")["is_attack"]);
+			Assert.True(s.RunUntil(() => log._list.Count == 2));
+			Assert.False(log._staticLabel_EmptyHistory.gameObject.activeSelf);
+
+			log._list[0].OnRevengeClick();
+			Assert.Equal("No town battle ticket left. Buy keys?", MessageBoxUI.Instance._message.text);
+			Assert.Same(UserInfo.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
+			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
 		}
 	}
 }
