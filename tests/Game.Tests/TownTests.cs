@@ -79,6 +79,7 @@ public class TownTests
 			{
 			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon;
 			l.RankSlotUI = Prefab<RankSlotUI>("RankSlot");
+			l.RankSlotUI.AddComponent<UIDragCamera>();
 		});
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		Scenes.Add<TownBattleManager>(null, "TownBattleManager");
@@ -361,6 +362,37 @@ public class TownTests
 	}
 
 	/// <summary>
+	/// The town battle screens as the UI scene holds them: the mode screen, the battle lobby with
+	/// its ranking, the raid log (its tabs wired to OnTabChanged) and the looted history.
+	/// </summary>
+	static TownBattleDefenceListUI BattleLobby()
+	{
+		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		Scenes.Add<PvpModeUI>(ngui, "PvpModeUI");
+		Scenes.Add<TownBattleModeUI>(ngui, "TownBattleModeUI");
+		GameObject lobby = Scenes.Inactive(ngui, "TownBattleLobbyUI");
+		Scenes.Add<TownBattleRankUI>(lobby, "TownBattleRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
+		Scenes.With<TownBattleLobbyUI>(lobby, l => l._label_Save_Materiel = new UILabel[6]);
+		for (int i = 0; i < 6; i++)
+		{
+			lobby.GetComponent<TownBattleLobbyUI>()._label_Save_Materiel[i] = Scenes.Add<UILabel>(lobby, "Save" + i);
+		}
+		lobby.SetActive(true);
+		Scenes.Add<LootedHistoryUI>(ngui, "LootedHistoryUI");
+		return Scenes.Add<TownBattleDefenceListUI>(ngui, "TownBattleDefenceListUI", ui =>
+		{
+			ui._slotRes = Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
+			ui.Viewport = Scenes.Add<UIViewport>(ui.gameObject, "Viewport");
+			ui._historyTab = new UIToggle[3];
+			for (int i = 0; i < 3; i++)
+			{
+				ui._historyTab[i] = Scenes.Add<UIToggle>(ui.gameObject, "Tab" + i, t => t.group = 1);
+				ui._historyTab[i].onChange.Add(new EventDelegate(ui, "OnTabChanged"));
+			}
+		});
+	}
+
+	/// <summary>
 	/// D11.9: the defence tab of the raid log asks for the raids on the town and lists them; a
 	/// revenge without a town battle ticket offers to buy keys instead of opening the battle.
 	/// </summary>
@@ -378,23 +410,7 @@ public class TownTests
 					new TownBattleHistoryInfo { history_uid = 8, uid = "1000008", nickname = "Scout", destroy_object_count = 1, materiels = new LootedMateriel[0] }
 				}
 			};
-			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
-			GameObject lobby = Scenes.Inactive(ngui, "TownBattleLobbyUI");
-			Scenes.Add<TownBattleRankUI>(lobby, "TownBattleRankUI");
-			Scenes.With<TownBattleLobbyUI>(lobby);
-			lobby.SetActive(true);
-			Scenes.Add<LootedHistoryUI>(ngui, "LootedHistoryUI");
-			TownBattleDefenceListUI log = Scenes.Add<TownBattleDefenceListUI>(ngui, "TownBattleDefenceListUI", ui =>
-			{
-				ui._slotRes = Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
-				ui.Viewport = Scenes.Add<UIViewport>(ui.gameObject, "Viewport");
-				ui._historyTab = new UIToggle[3];
-				for (int i = 0; i < 3; i++)
-				{
-					ui._historyTab[i] = Scenes.Add<UIToggle>(ui.gameObject, "Tab" + i, t => t.group = 1);
-					ui._historyTab[i].onChange.Add(new EventDelegate(ui, "OnTabChanged"));
-				}
-			});
+			TownBattleDefenceListUI log = BattleLobby();
 			log.Show();
 
 			log._historyTab[0].value = true;
@@ -406,6 +422,52 @@ public class TownTests
 			Assert.Equal("No town battle ticket left. Buy keys?", MessageBoxUI.Instance._message.text);
 			Assert.Same(UserInfo.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
 			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
+		}
+	}
+
+	/// <summary>
+	/// D11.7: the lobby's town battle button opens nothing below the level limit (10) and says so;
+	/// from it on it opens the mode screen, which asks for the town battle info; the raid lobby
+	/// opens from there, and its ranking asks for the group ranking and lists it (the player, unranked,
+	/// gets no row of their own).
+	/// </summary>
+	[Fact]
+	public void TheTownBattleOpensFromItsLevelAndListsTheRanking()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_battle_rank_group"] = body => new S2C_Town_Battle_GroupRankList
+			{
+				town_battle_group_rank_list = new Rank_Info[]
+				{
+					new Rank_Info { rank = 1, nickname = "Raider", user_id = "1000007", point = 900, level = 30 },
+					new Rank_Info { rank = 2, nickname = "Scout", user_id = "1000008", point = 500, level = 20 }
+				},
+				cur_rank = 0, cur_score = 0
+			};
+			BattleLobby();
+
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.Equal("The town battle opens at level 10", MessageBoxUI.Instance._message.text);
+			Assert.False(TownBattleModeUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			UserInfo.Instance.SendUserInfo(false);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+			int infos = s.Server.Received.FindAll(r => r.Key == "town_battle_info").Count;
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.True(TownBattleModeUI.Instance.gameObject.activeSelf);
+			s.Request("town_battle_info", infos);
+
+			TownBattleModeUI.Instance.OnTownBattlePVPClick();
+			Assert.True(TownBattleLobbyUI.Instance.gameObject.activeSelf);
+			Assert.False(TownBattleModeUI.Instance.gameObject.activeSelf);
+			TownBattleRankUI.Instance.Show();
+			Assert.Equal(1, (int)s.Request("town_battle_rank_group")["start_rank"]);
+			Assert.True(s.RunUntil(() => TownBattleRankUI.Instance.GetComponentsInChildren<RankSlotUI>(false).Length == 2));
+			Assert.False(TownBattleRankUI.Instance._rankMySlotUI.gameObject.activeSelf);
 		}
 	}
 }
