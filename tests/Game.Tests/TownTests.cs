@@ -470,4 +470,67 @@ public class TownTests
 			Assert.False(TownBattleRankUI.Instance._rankMySlotUI.gameObject.activeSelf);
 		}
 	}
+
+	/// <summary>
+	/// D11.8: the daily town battles list the day's opponents; a refresh spends a free VIP ticket
+	/// while there is one (the gold and gems are not asked again) and gems after it (they are); the
+	/// half reward is claimed once.
+	/// </summary>
+	[Fact]
+	public void DailyTownBattlesRefreshWithTicketsThenGems()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
+			Town_Daily_Battle_List_Info[] opponents =
+			{
+				new Town_Daily_Battle_List_Info { uid = "1000007", nickname = "Raider", isWin = 1, castle_table_id = 1 },
+				new Town_Daily_Battle_List_Info { uid = "1000008", nickname = "Scout", isWin = 0, castle_table_id = 1 }
+			};
+			replies["town_daily_battle_list"] = body => new S2C_Town_Daily_Battle_List { daily_list = opponents, is_get_harf_reward = true, vip_free_ticket = 1 };
+			replies["town_daily_battle_list_reflesh"] = body => new S2C_Town_Daily_Battle_List_Reflesh { result = (int)TownDailyBattleListReflesh.kSuccess, daily_list = opponents };
+			replies["town_daily_battle_get_reward"] = body => new S2C_Town_Daily_Battle_Get_Reward { result = (int)TownDailyBattleGetRewardResult.kSuccess_Harf_Reward };
+			BattleLobby();
+			TownBattleDailyListUI daily = Scenes.Add<TownBattleDailyListUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattleDailyListUI",
+				ui => ui._staticLabel_toolTip = Widgets(ui.gameObject, 3));
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			UserInfo.Instance.SendUserInfo(false);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.grade_table_id == 1));
+
+			TownBattleModeUI.Instance.OnTownDailyBattleClick();
+			s.Request("town_daily_battle_list");
+			Assert.True(s.RunUntil(() => daily.gameObject.activeSelf));
+			Assert.True(daily._button_GetHarfReward.isEnabled);
+
+			int userInfos = s.Server.Received.FindAll(r => r.Key == "user_info").Count;
+			daily.RefleshClick();
+			Assert.Equal("Refresh the opponents with a free ticket?", MessageBoxUI.Instance._message.text);
+			ClickOk();
+			s.Request("town_daily_battle_list_reflesh");
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownDailyBattleList.vip_free_ticket == 0));
+			daily.RefleshClick();
+			Assert.Equal("Refresh the opponents for 10 gems?", MessageBoxUI.Instance._message.text);
+			ClickOk();
+			s.Request("town_daily_battle_list_reflesh", 1);
+			s.Request("user_info", userInfos);
+
+			daily.GetHarfRewardClick();
+			Assert.Equal(0, (int)s.Request("town_daily_battle_get_reward")["reward_type"]);
+			Assert.True(s.RunUntil(() => !TownInfo.Instance.TownDailyBattleList.is_get_harf_reward));
+			Assert.False(daily._button_GetHarfReward.isEnabled);
+		}
+	}
+
+	static UILabel[] Widgets(GameObject parent, int count)
+	{
+		UILabel[] labels = new UILabel[count];
+		for (int i = 0; i < count; i++)
+		{
+			labels[i] = Scenes.Add<UILabel>(parent, "Label" + i);
+		}
+		return labels;
+	}
 }
