@@ -533,4 +533,63 @@ public class TownTests
 		}
 		return labels;
 	}
+
+	/// <summary>
+	/// The crafting dialog as the UI scene holds it: the material counts (one a building type),
+	/// the make buttons with their colliders and the special-make button with its label.
+	/// </summary>
+	static MakeItemDlgUI CraftDialog()
+	{
+		return Scenes.Add<MakeItemDlgUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "MakeItemDlgUI", ui =>
+		{
+			ui._materialCount = Widgets(ui.gameObject, 5);
+			ui.LabelMaterialCount = Widgets(ui.gameObject, 6);
+			ui.StaticGodMakeLabel = Widgets(ui.gameObject, 5);
+			ui._makeOkButton = Scenes.Add<UIButton>(ui.gameObject, "MakeOk");
+			ui._makeOkButton.gameObject.AddComponent<BoxCollider>();
+			ui.tenBut = Scenes.Add<UIButton>(ui.gameObject, "MakeTen");
+			ui.tenBut.gameObject.AddComponent<BoxCollider>();
+			ui._objMakeSpecialItem = Scenes.Inactive(ui.gameObject, "MakeSpecialItem");
+			ui._objMakeSpecialItem.AddComponent<UIButton>();
+			Scenes.Add<UILabel>(ui._objMakeSpecialItem, "StaticLabel_MakeItem");
+		});
+	}
+
+	/// <summary>
+	/// D11.3: a recipe slot of the mine's screen opens the crafting dialog; with the materials in
+	/// store the make button sends the recipe, and the server's success plays the result and asks
+	/// for the buildings again; with too few the dialog names the gem price of the shortfall
+	/// ((50 - 20) / 25 + 1 = 2) and sends nothing.
+	/// </summary>
+	[Fact]
+	public void CraftingSendsTheRecipeOrPricesTheShortfall()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int stored = 100;
+			BuildTown(s, () => TownReply(false, Buildings(0, stored)))["town_object_make"] = body =>
+				new S2C_MakeItem { result = (int)MakeItemResult.kSuccess, make_item_table_id = (int)body["make_item_table_id"], quality = 1 };
+			MakeItemDlgUI dialog = CraftDialog();
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
+			MakeItemSlotUI slot = TownObjectInfoUI.Instance.GetComponentsInChildren<MakeItemSlotUI>(false)[0];
+
+			slot.OnMakeItemSlotClick();
+			Assert.True(dialog.gameObject.activeSelf);
+			int updates = s.Server.Received.FindAll(r => r.Key == "town_object_update").Count;
+			dialog.OnMakeItemOKClick();
+			JObject body = s.Request("town_object_make");
+			Assert.Equal(1, (int)body["make_item_table_id"]);
+			Assert.False((bool)body["immediate_make"]);
+			s.Request("town_object_update", updates);
+
+			stored = 20;
+			TownInfo.Instance.Send_C2S_TownInfo(false);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).save_point == 20));
+			slot.OnMakeItemSlotClick();
+			dialog.OnMakeItemOKClick();
+			Assert.Equal("Short of materials: 2 gems make up for them", MessageBoxUI.Instance._message.text);
+			s.Frames(5);
+			Assert.Single(s.Server.Received.FindAll(r => r.Key == "town_object_make"));
+		}
+	}
 }
