@@ -14,9 +14,9 @@ public class TownTests
 	const int kCastleUid = 1, kTreeUid = 11, kMineUid = 21;
 	static readonly string[] Arts = { "Castle", "Tree", "Mine", "Skin", "Magic", "Forge" };
 
-	static object Building(int uid, int tableId, int place, int made = 0, int stored = 0, int buildEnd = 0)
+	static object Building(int uid, int tableId, int place, int made = 0, int stored = 0, int buildEnd = 0, int skill = 0)
 	{
-		return new { uid, town_object_table_id = tableId, town_place_index = place, current_make_point = made, save_point = stored, build_end_time_seconds = buildEnd, skill_index = 0 };
+		return new { uid, town_object_table_id = tableId, town_place_index = place, current_make_point = made, save_point = stored, build_end_time_seconds = buildEnd, skill_index = skill };
 	}
 
 	/// <summary>
@@ -34,11 +34,11 @@ public class TownTests
 	/// <summary>
 	/// A town holds one building of each type (the castle at its own place).
 	/// </summary>
-	static object[] Buildings(int mineMade = 40, int mineStored = 100, int mineBuildEnd = 0, int mineTableId = 21)
+	static object[] Buildings(int mineMade = 40, int mineStored = 100, int mineBuildEnd = 0, int mineTableId = 21, int mineSkill = 0)
 	{
 		return new object[]
 		{
-			Building(kCastleUid, 1, 5), Building(kTreeUid, 11, 0), Building(kMineUid, mineTableId, 1, mineMade, mineStored, mineBuildEnd),
+			Building(kCastleUid, 1, 5), Building(kTreeUid, 11, 0), Building(kMineUid, mineTableId, 1, mineMade, mineStored, mineBuildEnd, mineSkill),
 			Building(31, 31, 2), Building(41, 41, 3), Building(51, 51, 4)
 		};
 	}
@@ -82,8 +82,8 @@ public class TownTests
 			l.RankSlotUI.AddComponent<UIDragCamera>();
 		});
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
-		Scenes.Add<TownBattleManager>(null, "TownBattleManager");
-		Scenes.Add<HeroUIDataManager>(null, "HeroUIDataManager");
+		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
+		Scenes.Add<HeroUIDataManager>(ngui, "HeroUIDataManager");
 		Scenes.Add<TownObjectInfoUI>(ngui, "TownObjectInfoUI", ui =>
 		{
 			ui._makeItemSlotRes = Prefab<MakeItemSlotUI>("MakeItemSlot");
@@ -590,6 +590,43 @@ public class TownTests
 			Assert.Equal("Short of materials: 2 gems make up for them", MessageBoxUI.Instance._message.text);
 			s.Frames(5);
 			Assert.Single(s.Server.Received.FindAll(r => r.Key == "town_object_make"));
+		}
+	}
+
+	/// <summary>
+	/// D11.4: the mine's skill screen opens on the building's skill and shows each tab's skill at
+	/// the building's grade; OK sends the chosen skill (tabs count from 1), and the server's answer
+	/// becomes the building's skill on its screen.
+	/// </summary>
+	[Fact]
+	public void ChoosingABuildingSkillSendsItAndShowsIt()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int skill = 0;
+			BuildTown(s, () => TownReply(false, Buildings(mineSkill: skill)))["town_object_skill"] = body =>
+			{
+				skill = (int)body["skill_index"];
+				return new S2C_Town_Object_Skill_Info { result = skill };
+			};
+			TownObjSkillManager skills = Scenes.Add<TownObjSkillManager>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownObjSkillManager",
+				ui => ui._tabSprites = new UISprite[] { Scenes.Add<UISprite>(ui.gameObject, "Tab0"), Scenes.Add<UISprite>(ui.gameObject, "Tab1") });
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
+
+			skills.Show();
+			Assert.False(TownObjectInfoUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Stone skin LV1", skills._toolTip1.text);
+			Assert.Equal("Buildings take less damage", skills._toolTip2.text);
+			skills.OnClickTab2();
+			Assert.Equal("Quick hands LV1", skills._toolTip1.text);
+			skills.OnClickOk();
+
+			JObject body = s.Request("town_object_skill");
+			Assert.Equal(2, (int)body["skill_index"]);
+			Assert.Equal(kMineUid, (int)body["uid"]);
+			Assert.True(TownObjectInfoUI.Instance.gameObject.activeSelf);
+			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance._info.skill_index == 2));
+			Assert.Equal("Production", TownObjectInfoUI.Instance._label_Lx.text);
 		}
 	}
 }
