@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -194,6 +195,88 @@ public class OptionsTests
 			ui.OnClickCouponOK();
 			s.Request("activity_packagecode", 1);
 			Assert.True(s.RunUntil(() => ui._lblMsgComMain.text == "This code is no longer valid"));
+		}
+	}
+
+	static void Message(string name, string text)
+	{
+		Table<GameMessage>.TableList.Add(new GameMessage { ID = 90000 + Table<GameMessage>.Count, Name = name, koreanText = text });
+	}
+
+	static GameObject Prefab<T>(string name) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		typeof(Scenes).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { prefab.AddComponent<T>() });
+		return prefab;
+	}
+
+	/// <summary>
+	/// D13.4: the lobby's long help button opens the dragon help; a tab shows its three questions
+	/// and each answer's lines joined until the first missing line.
+	/// </summary>
+	[Fact]
+	public void TheLongHelpJoinsEachAnswersLines()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Message("DragonHelp_Text4_Q", "How do I get ore?");
+			Message("DragonHelp_Text4_A1", "The mine makes it.");
+			Message("DragonHelp_Text4_A2", "Collect it from the mine's icon.");
+			Message("DragonHelp_Text4_A4", "Never shown.");
+			Message("DragonHelp_Text5_Q", "How do I get wood?");
+			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+			HelpUI_long help = Scenes.Add<HelpUI_long>(ngui, "HelpUI_long", ui =>
+			{
+				ui._txtHelpTags = Widgets<UILabel>(ui.gameObject, "Tag", 3);
+				ui._txtHelpSubTitles = Widgets<UILabel>(ui.gameObject, "Question", 3);
+				ui._txtHelpDetails = Widgets<UILabel>(ui.gameObject, "Answer", 3);
+			});
+
+			TownLobbyUI.Instance.OnHelpLongButtonClick();
+			Assert.True(help.gameObject.activeSelf);
+			s.Frames(1);
+			help.OnClickTag2();
+			Assert.Equal(HelpUI_long.HelpTagType.kResource, help._tagType);
+			Assert.Equal("How do I get ore?", help._txtHelpSubTitles[0].text);
+			Assert.Equal("The mine makes it.\nCollect it from the mine's icon.", help._txtHelpDetails[0].text);
+			Assert.Equal("How do I get wood?", help._txtHelpSubTitles[1].text);
+			Assert.Equal(string.Empty, help._txtHelpDetails[1].text);
+		}
+	}
+
+	/// <summary>
+	/// D13.4: a help button opens the help on its page: the main categories list with the page's
+	/// category picked, its group's pages list with the page picked, and the page's text shows; a
+	/// main category opens its first page.
+	/// </summary>
+	[Fact]
+	public void HelpOpensOnItsPageAndACategoryOnItsFirstPage()
+	{
+		using (GameSession s = new GameSession())
+		{
+			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+			HelpUI help = Scenes.Add<HelpUI>(ngui, "HelpUI", ui =>
+			{
+				ui._mainSlotPrefab = Prefab<HelpMainCategorySlot>("HelpMainCategorySlot");
+				ui._subSlotPrefab = Prefab<HelpSubCategorySlot>("HelpSubCategorySlot");
+				ui._helpImage = Scenes.Add<DownloadSprite>(ui.gameObject, "HelpImage");
+			});
+			HelpEnableObject button = Scenes.Add<HelpEnableObject>(ngui, "HelpButton", b => b._helpTableID = 102);
+
+			button.PlayView();
+			Assert.True(help.gameObject.activeSelf);
+			HelpMainCategorySlot[] mains = help.GetComponentsInChildren<HelpMainCategorySlot>(false);
+			Assert.Equal(new[] { 100, 200 }, Array.ConvertAll(mains, m => m.GetID()));
+			Assert.True(mains[0]._spriteSelect.gameObject.activeSelf);
+			Assert.False(mains[1]._spriteSelect.gameObject.activeSelf);
+			HelpSubCategorySlot[] subs = help.GetComponentsInChildren<HelpSubCategorySlot>(false);
+			Assert.Equal(new[] { 101, 102 }, Array.ConvertAll(subs, m => m.GetID()));
+			Assert.True(s.RunUntil(() => help._helpDescription.text == "Clear stages to move on in the adventure.", 2));
+
+			mains[1].OnClickSlot();
+			Assert.True(mains[1]._spriteSelect.gameObject.activeSelf);
+			Assert.True(s.RunUntil(() => help._helpDescription.text == "Buildings make materials over time.", 2));
+			Assert.Single(help.GetComponentsInChildren<HelpSubCategorySlot>(false));
 		}
 	}
 }
