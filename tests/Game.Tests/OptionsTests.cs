@@ -279,4 +279,74 @@ public class OptionsTests
 			Assert.Single(help.GetComponentsInChildren<HelpSubCategorySlot>(false));
 		}
 	}
+
+	/// <summary>
+	/// D13.5: with the tutorial on (the scene's setting) a new account has every step to play; the
+	/// second skip question's yes skips it: Tutorial_Skip goes out with scenario 100, every step
+	/// counts as done and the progress is kept.
+	/// </summary>
+	[Fact]
+	public void SkippingTheTutorialClearsEveryStep()
+	{
+		using (GameSession s = new GameSession())
+		{
+			TutorialUI tutorial = Tutorial();
+			Assert.True(tutorial.IsTutorial());
+			Assert.False(tutorial.IsClearTutorial());
+
+			tutorial.OnTutorialSkipSecondQuestion();
+			Assert.Same(Main.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
+			MessageBoxUI.Instance._okButtonMessage.gameObject.SendMessage("OnClick");
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			Assert.Equal(100, (int)s.Request("tutorial_skip")["scenarioStep"]);
+			Assert.False(tutorial.IsTutorial());
+			Assert.True(tutorial.IsClearTutorial());
+			Assert.Equal("100", PlayerPrefs.GetString("TutorialScenario"));
+		}
+	}
+
+	/// <summary>
+	/// The tutorial as the UI scene holds it, with the scene's tutorial setting on.
+	/// </summary>
+	static TutorialUI Tutorial()
+	{
+		ClientSocket.Instance._isTutorial = true;
+		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		Scenes.Add<BattleManager>(ngui, "BattleManager");
+		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
+		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
+		return Scenes.Add<TutorialUI>(ngui, "TutorialUI");
+	}
+
+	/// <summary>
+	/// D13.5: the first scenario's step plays on the lobby; its end reports the scenario to the
+	/// server, whose answer moves the progress on to the next scenario (kept, and read by
+	/// IsClearTutorialStep); the next scenario's step then waits for its own screen (the mine's),
+	/// where it plays and reports in turn.
+	/// </summary>
+	[Fact]
+	public void ATutorialStepReportsItsScenarioAndMovesOn()
+	{
+		using (GameSession s = new GameSession())
+		{
+			s.Server.Reply = (name, body) => name == "tutorial" ? new S2C_Tutorial() : null;
+			TutorialUI tutorial = Tutorial();
+
+			tutorial.Play(TutorialUI.StartUIEnum.kTownLobbyUI, TownLobbyUI.Instance.gameObject);
+			Assert.Equal(1, (int)s.Request("tutorial")["scenarioStep"]);
+			Assert.True(s.RunUntil(() => ClientSocket.Instance._loginResult.tutorial == 2));
+			Assert.True(ClientSocket.Instance.IsClearTutorialStep(1));
+			Assert.False(ClientSocket.Instance.IsClearTutorialStep(2));
+			Assert.Equal("2", PlayerPrefs.GetString("TutorialScenario"));
+			Assert.True(tutorial.IsTutorial());
+			s.Frames(5);
+			tutorial.Play(TutorialUI.StartUIEnum.kTownLobbyUI, TownLobbyUI.Instance.gameObject);
+			s.RunUntil(() => s.Server.Received.FindAll(r => r.Key == "tutorial").Count > 1, 1);
+			Assert.Single(s.Server.Received.FindAll(r => r.Key == "tutorial"));
+			tutorial.Play(TutorialUI.StartUIEnum.kTownObjectInfoUI, TownLobbyUI.Instance.gameObject);
+			Assert.Equal(2, (int)s.Request("tutorial", 1)["scenarioStep"]);
+			Assert.True(s.RunUntil(() => ClientSocket.Instance._loginResult.tutorial == 3));
+		}
+	}
 }
