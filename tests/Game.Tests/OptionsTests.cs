@@ -349,4 +349,60 @@ public class OptionsTests
 			Assert.True(s.RunUntil(() => ClientSocket.Instance._loginResult.tutorial == 3));
 		}
 	}
+
+	/// <summary>
+	/// What the UI scene holds for the story: the story manager (its skip button's label) and the
+	/// battle managers it resets; and the story switched off (FirstStoryOpen 1), as a server build
+	/// without the story battles would have it.
+	/// </summary>
+	static void StoryScene(string level)
+	{
+		if (level != "UIScene")
+		{
+			return;
+		}
+		Table<GlobalTableData>.TableList.Add(new GlobalTableData { ID = 9001, Name = "FirstStoryOpen", Note = 1 });
+		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		Scenes.Add<BattleManager>(ngui, "BattleManager");
+		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
+		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
+		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
+		Scenes.Add<QuestManager>(ngui, "QuestManager");
+		Scenes.Add<PlayerManager>(ngui, "PlayerManager");
+		Scenes.Add<TownBattleUI>(ngui, "TownBattleUI");
+		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m =>
+		{
+			m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton");
+			Scenes.Add<UILabel>(m._button_Skip.gameObject, "Label");
+		});
+	}
+
+	/// <summary>
+	/// D13.6: with the tutorial on and its first step not cleared, the bridge to the town plays the
+	/// story instead of asking for the town; with the story switched off its first step ends it at
+	/// once: step 1 is reported done and the town info then brings the new player to the town.
+	/// </summary>
+	[Fact]
+	public void WithTheStoryOffANewPlayerGoesFromTheStoryToTheTown()
+	{
+		using (GameSession s = new GameSession(false))
+		{
+			Engine.LevelLoaded += StoryScene;
+			try
+			{
+				ClientSocket.Instance._isTutorial = true;
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 30));
+				Assert.Equal(1, (int)s.Request("tutorial")["scenarioStep"]);
+				int tutorial = s.Server.Received.FindIndex(r => r.Key == "tutorial");
+				Assert.Equal(-1, s.Server.Received.FindLastIndex(tutorial, r => r.Key == "town_info"));
+				Assert.True(s.Server.Received.FindIndex(tutorial, r => r.Key == "town_info") > tutorial);
+				Assert.False(ScenarioTutorialManager.Instance._isScenarioTutorialPlay);
+				Assert.False(ScenarioTutorialManager.Instance.gameObject.activeSelf);
+			}
+			finally
+			{
+				Engine.LevelLoaded -= StoryScene;
+			}
+		}
+	}
 }
