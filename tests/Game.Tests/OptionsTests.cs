@@ -405,4 +405,27 @@ public class OptionsTests
 			}
 		}
 	}
+
+	/// <summary>
+	/// D13.6: the prologue plays its rows from the first: a text row fades its line in on its
+	/// label, a clear row hides the lines after the text row's wait, and past the last row it
+	/// starts over, now marked as looping.
+	/// </summary>
+	[Fact]
+	public void TheProloguePlaysItsRowsAndStartsOver()
+	{
+		using (GameSession s = new GameSession())
+		{
+			PrologueUI prologue = Scenes.Add<PrologueUI>(null, "PrologueUI", ui => ui._labels = Widgets<UILabel>(ui.gameObject, "Line", 2));
+
+			prologue.Show();
+			Assert.True(prologue._labels[0].gameObject.activeSelf);
+			Assert.Equal("Long ago, the towns of the valley stood in peace.", prologue._labels[0].text);
+			Assert.False(prologue._skipButton.activeSelf);
+			Assert.False(prologue.LoopPlay);
+			Assert.True(s.RunUntil(() => !prologue._labels[0].gameObject.activeSelf, 5));
+			Assert.True(s.RunUntil(() => prologue.LoopPlay, 5));
+			Assert.True(prologue._labels[0].gameObject.activeSelf);
+		}
+	}
 }
