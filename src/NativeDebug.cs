@@ -10,7 +10,8 @@ public class NativeDebug
 	{ 
 		get
 		{
-			return ClientSocket.Instance.isDebug;
+			// The socket's callbacks can log after a restart has destroyed the socket's object.
+			return ClientSocket.Instance != null && ClientSocket.Instance.isDebug;
 		}
 	}
 	

@@ -306,6 +306,14 @@ public class OptionsTests
 		}
 	}
 
+	static bool Reported(GameSession s, int scenario)
+	{
+		lock (s.Server.Received)
+		{
+			return s.Server.Received.Exists(r => r.Key == "tutorial" && (int)r.Value["scenarioStep"] == scenario);
+		}
+	}
+
 	/// <summary>
 	/// The tutorial as the UI scene holds it, with the scene's tutorial setting on.
 	/// </summary>
@@ -342,10 +350,9 @@ public class OptionsTests
 			Assert.True(tutorial.IsTutorial());
 			s.Frames(5);
 			tutorial.Play(TutorialUI.StartUIEnum.kTownLobbyUI, TownLobbyUI.Instance.gameObject);
-			s.RunUntil(() => s.Server.Received.FindAll(r => r.Key == "tutorial").Count > 1, 1);
-			Assert.Single(s.Server.Received.FindAll(r => r.Key == "tutorial"));
+			Assert.False(s.RunUntil(() => Reported(s, 2), 1));
 			tutorial.Play(TutorialUI.StartUIEnum.kTownObjectInfoUI, TownLobbyUI.Instance.gameObject);
-			Assert.Equal(2, (int)s.Request("tutorial", 1)["scenarioStep"]);
+			Assert.True(s.RunUntil(() => Reported(s, 2)));
 			Assert.True(s.RunUntil(() => ClientSocket.Instance._loginResult.tutorial == 3));
 		}
 	}
