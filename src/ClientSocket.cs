@@ -118,7 +118,9 @@ public class ClientSocket : MonoBehaviour {
 			_currenEndPoint.Port = port;
 		}
 		_socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
-		sock.ConnectAsync (_socketAsyncEventArgs);
+		// False: connected at once, and Completed is not raised.
+		if (!sock.ConnectAsync (_socketAsyncEventArgs))
+			OnConnect(sock, _socketAsyncEventArgs);
 		
 	}
 	
@@ -608,14 +610,19 @@ public class ClientSocket : MonoBehaviour {
 
 	void StartRecvPacket() {
 		SocketError error;
-		sock.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.None, out error,new AsyncCallback(RecvOnePacket), null);
+		// The socket is taken once: the main thread may shut it down meanwhile.
+		System.Net.Sockets.Socket receiving = sock;
+		if (receiving == null)
+			return;
+		receiving.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.None, out error,new AsyncCallback(RecvOnePacket), receiving);
 		
 		if (error != SocketError.Success) {
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("FailSetPacketErrcode") + error.ToString());
 		}
 	}
 	void RecvOnePacket(IAsyncResult ar) {
-		if (sock == null) 
+		// A receive of a socket closed since (the server list's, before the game server's) ends here.
+		if (sock == null || sock != ar.AsyncState) 
 			return;
 			
 		SocketError err;

@@ -199,6 +199,8 @@ public class LoginMain : MonoBehaviour
 			yield return null;
 		}
 
+		// Cleared first: after a restart (level 0 again) it still holds the last load's true.
+		DataTable.IsLoaded = false;
 		DataTable.Instance.LoadTableFromPCIenumerator();
 		while (!DataTable.IsLoaded)
 		{
