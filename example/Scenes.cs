@@ -125,6 +125,8 @@ public static class Scenes
 				Add<TownInfo>(null, "TownInfo");
 				Add<WorldBossBattleManager>(null, "WorldBossBattleManager");
 				Add<PvpArenaManager>(ngui.gameObject, "PvpArenaManager");
+				Add<ActivityInfo>(ngui.gameObject, "ActivityInfo");
+				Add<BannerUI>(ngui.gameObject, "BannerUI");
 				break;
 			case "LobbyBridge":
 				Add<LobbyBridge>(null, "LobbyBridge");
