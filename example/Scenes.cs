@@ -116,7 +116,14 @@ public static class Scenes
 				Add<ConnectUI>(box.gameObject, "ConnectUI");
 				Add<LoadingUI>(box.gameObject, "LoadingUI");
 				Add<TopInfoUI>(ngui.gameObject, "TopInfoUI");
-				Add<TownLobbyUI>(ngui.gameObject, "TownLobbyUI", t => t._effLockOpen = Add<Animation>(t.gameObject, "_effLockOpen").gameObject);
+				Add<TownLobbyUI>(ngui.gameObject, "TownLobbyUI", t =>
+				{
+					t._effLockOpen = Add<Animation>(t.gameObject, "_effLockOpen").gameObject;
+					// The opening clouds sit in their own object, which the lobby destroys once they have played.
+					GameObject clouds = new GameObject("FxCloud");
+					clouds.transform.parent = t.transform;
+					t.FxCloudAnimation = Add<Animation>(clouds, "FxCloudAnimation");
+				});
 				Add<LimitedTimeMissionUi>(ngui.gameObject, "LimitedTimeMissionUi");
 				Add<AccountUI>(ngui.gameObject, "AccountUI");
 				Add<BigSizeEventPopupUI>(popup.gameObject, "BigSizeEventPopupUI");

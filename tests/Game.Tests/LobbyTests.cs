@@ -1,0 +1,76 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs of the lobby, the profile and the rankings (jobs.md D2).
+/// </summary>
+public class LobbyTests
+{
+	/// <summary>
+	/// A session whose server answers with reply (null: the stand-in's answer) from the first
+	/// request on, logged in to the town lobby.
+	/// </summary>
+	static GameSession Lobby(Func<string, JObject, object> reply)
+	{
+		GameSession s = new GameSession(false);
+		s.Server.Reply = reply;
+		Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 30), "the login did not reach the town lobby");
+		return s;
+	}
+
+	/// <summary>
+	/// A packet the server sends unasked, handed to the client's handlers as the socket hands them.
+	/// </summary>
+	static void Push(PacketType type, object body)
+	{
+		CPacket packet = new CPacket();
+		packet.AddBsonPacket(body, type);
+		PacketManager.Instance.PushPacket(packet);
+	}
+
+	/// <summary>
+	/// The activity reply (Activity_Info, sent by the lobby's new-sign handler) reaches the activity
+	/// screens, which the example's scenes do not hold yet; its faults are not the lobby's.
+	/// </summary>
+	static string[] LobbyExceptions(GameSession s)
+	{
+		return s.Exceptions.Where(e => !e.Contains("ActivityInfo.Recv_Activity_Info")).ToArray();
+	}
+
+	/// <summary>
+	/// D2.1: entering the lobby asks for the town, its objects, the invasion bosses, the events and
+	/// the new signs; the sign bits light the mail signs, and the server's time goes back with the
+	/// next sign request.
+	/// </summary>
+	[Fact]
+	public void EnteringTheLobbyAsksForItsSignsAndLightsThem()
+	{
+		int signs = 0;
+		using (GameSession s = Lobby((name, body) => name == "lobby_newsign"
+			? new S2C_Lobby_NewSign { newSign = signs++ == 0 ? 0x5 : 0, update_time = 1700000000 + signs } : null))
+		{
+			JObject first = s.Request("lobby_newsign");
+			s.Request("town_object_update");
+			s.Request("invasionboss_info");
+			s.Request("event_list");
+			Assert.Equal(AchieveStorage.Instance.UpdateTime, (long)first["update_time"]);
+			// The sign handler ends by asking for the user info and the activities.
+			s.Request("activity_info");
+			Assert.True(TopInfoUI.Instance._mailNewSign.activeSelf);
+			Assert.True(TopInfoUI.Instance._mailNoticeSign.activeSelf);
+			Assert.True(TownLobbyUI.Instance._spriteRewardNewSign.gameObject.activeSelf);
+
+			// Back in the lobby from another screen: the next request carries the server's time.
+			TownLobbyUI.Instance.Hide();
+			TownLobbyUI.Instance.Show();
+			Assert.Equal(1700000001L, (long)s.Request("lobby_newsign", 1)["update_time"]);
+			s.Request("activity_info", 1);
+			Assert.False(TopInfoUI.Instance._mailNewSign.activeSelf);
+			Assert.False(TopInfoUI.Instance._mailNoticeSign.activeSelf);
+			Assert.Empty(LobbyExceptions(s));
+		}
+	}
+}
