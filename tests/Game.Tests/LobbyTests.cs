@@ -73,4 +73,59 @@ public class LobbyTests
 			Assert.Empty(LobbyExceptions(s));
 		}
 	}
+
+	/// <summary>
+	/// D2.1: a pushed user info change takes the fields it carries; the rest stay (absent reads
+	/// as -1, "unchanged"), while a 0 it carries is a value.
+	/// </summary>
+	[Fact]
+	public void AUserInfoChangeTakesOnlyTheFieldsItCarries()
+	{
+		using (GameSession s = new GameSession())
+		{
+			S2C_UserInfo info = UserInfo.Instance.UserInfoData;
+			Push(PacketType.User_InfoChange, new { gold = 4321, level = 2 });
+			Assert.Equal(4321, info.gold);
+			Assert.Equal(2, info.accountInfo.level);
+			Assert.Equal(50, info.gem);
+			Assert.Equal(10, info.adv_play_point);
+			Push(PacketType.User_InfoChange, new { gem = 0 });
+			Assert.Equal(0, info.gem);
+			Assert.Equal(4321, info.gold);
+		}
+	}
+
+	/// <summary>
+	/// D2.2: the account panel and the lobby's top bar show the account from user_info, the key
+	/// count against the account level's key limit (AccountLevelTable); a user info refresh shows
+	/// what changed on the server.
+	/// </summary>
+	[Fact]
+	public void TheLobbyShowsTheAccountAndItsResources()
+	{
+		using (GameSession s = new GameSession())
+		{
+			GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+			Assert.True(s.RunUntil(() => AccountUI.Instance._userNickName.text == account.nickname && TownLobbyUI.Instance._ppLabel.text != string.Empty));
+			Assert.Equal("1", AccountUI.Instance._accountLavel.text);
+			Assert.Equal("0", AccountUI.Instance._textExp.text);
+			Assert.Equal("100", AccountUI.Instance._textNextLevelExp.text);
+			Assert.Equal("VIP 0", AccountUI.Instance._txtAccountVipLabel.text);
+			Assert.Equal("1,000", TownLobbyUI.Instance._goldLabel.text);
+			Assert.Equal("50", TownLobbyUI.Instance._gemLabel.text);
+			Assert.StartsWith("10/30 ", TownLobbyUI.Instance._ppLabel.text);
+			AccountUI.Instance.OnPressAccountToolTip();
+			Assert.True(AccountUI.Instance._txtAccountToolTip.gameObject.activeSelf);
+			Assert.Equal("Account", AccountUI.Instance._txtAccountToolTip.text);
+			AccountUI.Instance.OnReleaseAccountToolTip();
+			Assert.False(AccountUI.Instance._txtAccountToolTip.gameObject.activeSelf);
+
+			account.gold = 1234567;
+			account.level = 2;
+			UserInfo.Instance.SendUserInfo();
+			Assert.True(s.RunUntil(() => TownLobbyUI.Instance._goldLabel.text == "1,234,567"));
+			Assert.StartsWith("10/31 ", TownLobbyUI.Instance._ppLabel.text);
+			Assert.Empty(LobbyExceptions(s));
+		}
+	}
 }
