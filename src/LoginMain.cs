@@ -46,6 +46,10 @@ public class LoginMain : MonoBehaviour
 		public string strAccountId;
 	}
 
+	/// <summary>
+	/// Kept when the login scene goes (it then tests false): PlatformAction.LoginCB reads its state
+	/// when the SDK logs in again in the game.
+	/// </summary>
 	public static LoginMain Instance;
 
 	public LoginState _state = LoginState.kCDNInfoServerConnect;
@@ -69,11 +73,6 @@ public class LoginMain : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-	}
-
-	void OnDestroy()
-	{
-		Instance = null;
 	}
 
 	IEnumerator Start()
