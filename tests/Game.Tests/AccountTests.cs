@@ -43,6 +43,16 @@ public class AccountTests
 		return text;
 	}
 
+	/// <summary>
+	/// A packet the server sends, handed to the client's handlers as the socket hands them.
+	/// </summary>
+	static void Push(PacketType type, object body)
+	{
+		CPacket packet = new CPacket();
+		packet.AddBsonPacket(body, type);
+		PacketManager.Instance.PushPacket(packet);
+	}
+
 	static int Count(GameSession s, string name)
 	{
 		lock (s.Server.Received)
@@ -90,6 +100,77 @@ public class AccountTests
 			JObject pre = s.Request("preloginbyplatform", 1);
 			Assert.Equal("sdk-8", (string)pre["strPlatformAccId"]);
 			Assert.Equal("token-8", (string)pre["strSessionId"]);
+		}
+	}
+
+	/// <summary>
+	/// D1.2: the server list the login server sends shows as area tabs with the new server
+	/// recommended and chosen; confirming connects to it, logs in there and keeps it as the last
+	/// server.
+	/// </summary>
+	[Fact]
+	public void TheChosenServerIsLoggedInToAndKept()
+	{
+		using (GameSession s = new GameSession(false))
+		{
+			Stop<PlayerPart>();
+			Assert.True(s.RunUntil(() => ServerManagerUI.instance.ServerItemInfo != null));
+			ServerManagerUI ui = ServerManagerUI.instance;
+			Assert.Equal("Local", ui.ServerItemInfo.name);
+			Assert.Equal(1, ui.areaTable.transform.childCount);
+			Assert.Equal("Local", ui.recommList.Single().name);
+
+			ui.OnClickServerChoose();
+			Assert.False(ui.uiroot.activeSelf);
+			Assert.Equal("1", PlayerPrefs.GetString(ServerManagerUI.LASTSERVERNAME));
+			Assert.Contains("\"serverName\":\"Local\"", PlayerPrefs.GetString(RoleInfoManager.roleKey));
+			Assert.Equal("1", (string)s.Request("preloginbyplatform")["strServerID"]);
+		}
+	}
+
+	/// <summary>
+	/// D1.2: servers group by area; with no new server the last one listed is recommended; the
+	/// last server played is chosen even when it is down for maintenance, and then confirming is
+	/// refused; a server under maintenance can't be picked.
+	/// </summary>
+	[Fact]
+	public void AServerUnderMaintenanceIsRefused()
+	{
+		using (GameSession s = new GameSession(false))
+		{
+			Stop<PlayerPart>();
+			PlayerPrefs.SetString(ServerManagerUI.LASTSERVERNAME, "2");
+			// The test's own list goes in place of the stand-in's one-server list.
+			s.Server.Reply = (name, body) => name == "countplayers" ? new { } : null;
+			s.Request("countplayers");
+			string ip = "127.0.0.1";
+			Push(PacketType.CountPlayersReturn, new S2C_ServerInfo
+			{
+				count = 3,
+				name = new string[] { "East 1", "East 2", "West 1" },
+				states = new int[] { 1, 0, 2 },
+				ipaddress = new string[] { ip, ip, ip },
+				ports = new int[] { s.Server.Port, s.Server.Port, s.Server.Port },
+				serverIDs = new int[] { 1, 2, 3 },
+				Areas = new string[] { "East", "East", "West" }
+			});
+			ServerManagerUI ui = ServerManagerUI.instance;
+			Assert.Equal(2, ui.areaTable.transform.childCount);
+			Assert.Equal("West 1", ui.recommList.Single().name);
+			Assert.Equal("East 2", ui.ServerItemInfo.name);
+
+			ui.OnClickServerChoose();
+			Assert.Equal("The server is under maintenance", TakeMessage(s));
+			Assert.True(ui.uiroot.activeSelf);
+
+			ServerItemsGameObject east1 = ui.allServerItems.First(i => i.serverinfo.name == "East 1");
+			ServerItemsGameObject east2 = ui.allServerItems.First(i => i.serverinfo.name == "East 2");
+			east1.serverChooseeItem.OnClickServerChoose();
+			east2.serverChooseeItem.OnClickServerChoose();
+			Assert.Equal("East 1", ui.ServerItemInfo.name);
+			ui.OnClickServerChoose();
+			Assert.Equal("1", (string)s.Request("preloginbyplatform")["strServerID"]);
+			Assert.Equal("1", PlayerPrefs.GetString(ServerManagerUI.LASTSERVERNAME));
 		}
 	}
 }
