@@ -173,4 +173,149 @@ public class AccountTests
 			Assert.Equal("1", PlayerPrefs.GetString(ServerManagerUI.LASTSERVERNAME));
 		}
 	}
+
+	/// <summary>
+	/// The account web server (users/*.php) on a free loopback port: answer(path, form body)
+	/// gives the JSON reply, or null for a server error.
+	/// </summary>
+	sealed class AccountWeb : IDisposable
+	{
+		readonly HttpListener _http = new HttpListener();
+		public readonly List<string> Requests = new List<string>();
+		public readonly string Host;
+
+		public AccountWeb(Func<string, string, string> answer)
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			Host = "127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			_http.Prefixes.Add("http://" + Host + "/");
+			_http.Start();
+			new Thread(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						HttpListenerContext context = _http.GetContext();
+						string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+						lock (Requests)
+						{
+							Requests.Add(context.Request.Url.AbsolutePath + "?" + body);
+						}
+						string reply = answer(context.Request.Url.AbsolutePath, body);
+						context.Response.StatusCode = reply == null ? 500 : 200;
+						byte[] bytes = Encoding.UTF8.GetBytes(reply ?? string.Empty);
+						context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+						context.Response.Close();
+					}
+				}
+				catch (HttpListenerException)
+				{
+				}
+				catch (ObjectDisposedException)
+				{
+				}
+			}) { IsBackground = true }.Start();
+		}
+
+		public void Dispose()
+		{
+			_http.Close();
+		}
+	}
+
+	/// <summary>
+	/// D1.3: the email login checks the address and the password before it posts them to the
+	/// account server (users/login.php on clientLoginInfo.login_server); a wrong password and a
+	/// server error show a message, and a good one hands the account key to the client. A
+	/// forgotten password asks users/reset_request.php to send a new one.
+	/// </summary>
+	[Fact]
+	public void TheEmailLoginTakesTheAccountKey()
+	{
+		using (GameSession s = new GameSession(false))
+		using (AccountWeb web = new AccountWeb((path, body) =>
+			path == "/users/reset_request.php" ? "{\"result\":0}"
+			: body.Contains("password=secret7") ? "{\"result\":0,\"account\":\"7001\"}"
+			: body.Contains("password=wrong1") ? "{\"result\":1}" : null))
+		{
+			Stop<PlayerPart>();
+			Assert.True(s.RunUntil(() => ServerManagerUI.instance.ServerItemInfo != null));
+			ClientSocket.Instance.clientLoginInfo.login_server = web.Host;
+			GameObject login = GameObject.Find("LoginRoot");
+			AccountLoginUI ui = Scenes.Add<AccountLoginUI>(login, "AccountLoginUI");
+			JapanLoginUI japan = Scenes.Add<JapanLoginUI>(login, "JapanLoginUI", j => j._accountLoginUI = ui);
+			japan.OnClickAccountLogin();
+			Assert.True(ui.gameObject.activeSelf);
+			Assert.False(japan.gameObject.activeSelf);
+
+			ui.InputAccount.value = "player.example.com";
+			ui.OnBtnAccountLoginClick();
+			Assert.Equal("Please enter a valid email address", TakeMessage(s));
+			ui.InputAccount.value = "player@example.com";
+			ui.OnBtnAccountLoginClick();
+			Assert.Equal("Please enter a password", TakeMessage(s));
+			ui.InputPassword.value = "se cret!";
+			ui.OnBtnAccountLoginClick();
+			Assert.Equal("The password may hold only letters and digits", TakeMessage(s));
+			Assert.Empty(web.Requests);
+
+			ui.InputPassword.value = "wrong1";
+			ui.OnBtnAccountLoginClick();
+			Assert.Equal("Wrong password", TakeMessage(s));
+			Assert.Equal("/users/login.php?email=player%40example.com&password=wrong1", web.Requests.Single());
+			ui.InputPassword.value = "down0";
+			ui.OnBtnAccountLoginClick();
+			Assert.Equal("Cannot reach the server", TakeMessage(s));
+			ui.InputPassword.value = "secret7";
+			ui.OnBtnAccountLoginClick();
+			FieldInfo key = typeof(ClientSocket).GetField("loginKakaoKey", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.True(s.RunUntil(() => (string)key.GetValue(ClientSocket.Instance) == "7001"));
+
+			ui.OnClickChanPassworld();
+			Assert.Equal("A new password has been sent to your email", TakeMessage(s));
+			Assert.Equal("/users/reset_request.php?email=player%40example.com", web.Requests.Last());
+		}
+	}
+
+	/// <summary>
+	/// D1.3: the Japanese start asks for the terms first; refusing closes them, accepting starts
+	/// the platform login with the progress shown.
+	/// </summary>
+	[Fact]
+	public void TheTermsComeBeforeThePlatformLogin()
+	{
+		using (GameSession s = new GameSession(false))
+		{
+			Stop<PlayerPart>();
+			Assert.True(s.RunUntil(() => ServerManagerUI.instance.ServerItemInfo != null));
+			GameObject login = GameObject.Find("LoginRoot");
+			TreatyUI treaty = Scenes.Add<TreatyUI>(login, "TreatyUI");
+			JapanLoginUI japan = Scenes.Add<JapanLoginUI>(login, "JapanLoginUI", j =>
+			{
+				j._treatyObj = treaty.gameObject;
+				j._loginButtons = new GameObject[] { new GameObject("StartButton") };
+			});
+			s.Frames(1);
+			Assert.False(treaty.gameObject.activeSelf);
+			Assert.False(japan._loginButtons[0].activeSelf);
+			ServerManagerUI.instance.OnClickServerChoose();
+			Assert.True(japan._loginButtons[0].activeSelf);
+
+			LoginLoadingUI.Instance._progressPanel.SetActive(false);
+			japan.OnClickStart();
+			Assert.True(treaty.gameObject.activeSelf);
+			Assert.Equal("OK", treaty.LabelAcceptBtn.text);
+			treaty.OnCancelBtnClick();
+			Assert.False(treaty.gameObject.activeSelf);
+			Assert.False(LoginLoadingUI.Instance._progressPanel.activeSelf);
+			japan.OnClickStart();
+			treaty.OnAcceptBtnClick();
+			Assert.False(treaty.gameObject.activeSelf);
+			Assert.False(japan._loginButtons[0].activeSelf);
+			Assert.True(LoginLoadingUI.Instance._progressPanel.activeSelf);
+		}
+	}
 }
