@@ -318,4 +318,53 @@ public class AccountTests
 			Assert.True(LoginLoadingUI.Instance._progressPanel.activeSelf);
 		}
 	}
+
+	/// <summary>
+	/// D1.5: a new account is offered a name from GiveNameTable; a name too long, with other
+	/// characters than letters and digits, or empty is refused before it is sent; one the server
+	/// refuses keeps the screen; an accepted one goes on with the login.
+	/// </summary>
+	[Fact]
+	public void ANewAccountMakesItsNickname()
+	{
+		using (GameSession s = new GameSession(false))
+		{
+			Stop<PlayerPart>();
+			int asked = 0;
+			s.Server.Reply = (name, body) => name == "user_nickname" && asked++ == 0
+				? new S2C_MakeNickname { result = (int)MakeNicknameResult.kSameNickname } : null;
+			Assert.True(s.RunUntil(() => ServerManagerUI.instance.ServerItemInfo != null));
+			ServerManagerUI.instance.OnClickServerChoose();
+			MakeNicknameUI ui = MakeNicknameUI.Instance;
+			Assert.True(s.RunUntil(() => ui.gameObject.activeSelf));
+			string[] names = (from family in new[] { "Stone", "Vale", "Hart" } from given in new[] { "Alden", "Brin", "Cora" } select family + given).ToArray();
+			Assert.Contains(ui._nicknameInput.value, names);
+			ui.RandomNameClick();
+			Assert.Contains(ui._nicknameInput.value, names);
+
+			ui._nicknameInput.value = "Knight7890123";
+			ui.OnLoginButtonClick();
+			Assert.Equal("The nickname is too long", TakeMessage(s));
+			ui._nicknameInput.value = "Knight 7!";
+			ui.OnLoginButtonClick();
+			Assert.Equal("The nickname may hold only letters and digits", TakeMessage(s));
+			ui._nicknameInput.value = string.Empty;
+			ui.OnLoginButtonClick();
+			Assert.Equal("Please enter a nickname", TakeMessage(s));
+			Assert.Equal(0, Count(s, "user_nickname"));
+
+			ui._nicknameInput.value = "Taken7";
+			ui.OnLoginButtonClick();
+			Assert.Equal("Taken7", (string)s.Request("user_nickname")["nickname"]);
+			TakeMessage(s);
+			Assert.True(ui.gameObject.activeSelf);
+			Assert.Equal(0, Count(s, "user_info"));
+
+			ui._nicknameInput.value = "Knight7";
+			ui.OnLoginButtonClick();
+			s.Request("user_info");
+			Assert.False(ui.gameObject.activeSelf);
+			Assert.Equal("Knight7", s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).nickname);
+		}
+	}
 }
