@@ -367,4 +367,94 @@ public class AccountTests
 			Assert.Equal("Knight7", s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).nickname);
 		}
 	}
+
+	/// <summary>
+	/// A first scene whose login has reached the server list (the SDK callbacks are set and the
+	/// tables loaded).
+	/// </summary>
+	static GameSession AtTheServerList()
+	{
+		GameSession s = new GameSession(false);
+		Stop<PlayerPart>();
+		Assert.True(s.RunUntil(() => ServerManagerUI.instance.ServerItemInfo != null));
+		return s;
+	}
+
+	/// <summary>
+	/// D1.6: the SDK's answers to switching account and to quitting: a cancelled switch shows
+	/// nothing, a switch asks first; a failed exit asks before it quits, a done one quits at once;
+	/// the server's kick tells the player and quits.
+	/// </summary>
+	[Fact]
+	public void QuittingAndSwitchingGoThroughTheSdk()
+	{
+		using (GameSession s = AtTheServerList())
+		{
+			Sdk("SwitchAccountCallback", "{\"Status\":" + (int)PlatformStatus.SwitchAccountCancel + "}");
+			Assert.False(MessageBoxUI.Instance.gameObject.activeSelf);
+			Sdk("SwitchAccountCallback", "{\"Status\":0}");
+			Assert.Equal("EnsureSwitchAccount", MessageBoxUI.Instance._okButtonMessage.functionName);
+			Assert.Equal("Switch to another account?", TakeMessage(s));
+
+			Sdk("DestroyContextCallback", "{\"Status\":" + (int)PlatformStatus.DestroyFail + "}");
+			ExitMessageBoxUI exit = ExitMessageBoxUI.Instance;
+			Assert.True(exit.gameObject.activeSelf);
+			Assert.Equal("Quit the game?", exit._message.text);
+			s.Frames(1);
+			Assert.False(Engine.QuitRequested);
+			exit._okButtonMessage.SendMessage("OnClick");
+			Assert.True(Engine.QuitRequested);
+		}
+		using (GameSession s = AtTheServerList())
+		{
+			Sdk("DestroyContextCallback", "{\"Status\":0}");
+			Assert.True(Engine.QuitRequested);
+		}
+		using (GameSession s = AtTheServerList())
+		{
+			Push(PacketType.Kick, new { });
+			Assert.Equal("You have been disconnected by the server", TakeMessage(s));
+			Assert.True(Engine.QuitRequested);
+		}
+	}
+
+	/// <summary>
+	/// D1.6: the SDK's log-out clears the saved login key and the story flags and quits; a failed
+	/// one keeps them.
+	/// </summary>
+	[Fact]
+	public void LoggingOutClearsTheSavedLogin()
+	{
+		using (GameSession s = AtTheServerList())
+		{
+			PlayerPrefs.SetString("KakaoKey", "1000001");
+			PlayerPrefs.SetInt("ShowAdvScenario_10060_kAdventureClear", 1);
+			Sdk("LogoutCallback", "{\"Status\":" + (int)PlatformStatus.LogoutFail + "}");
+			Assert.Equal("1000001", PlayerPrefs.GetString("KakaoKey"));
+			Assert.False(Engine.QuitRequested);
+			Sdk("LogoutCallback", "{\"Status\":0}");
+			Assert.True(Engine.QuitRequested);
+			Assert.Equal(string.Empty, PlayerPrefs.GetString("KakaoKey"));
+			Assert.Equal(0, PlayerPrefs.GetInt("ShowAdvScenario_10060_kAdventureClear"));
+		}
+	}
+
+	/// <summary>
+	/// D1.6: restarting from the game closes the connection, clears every object and loads the
+	/// first scene again.
+	/// </summary>
+	[Fact]
+	public void RestartingLoadsTheFirstSceneAgain()
+	{
+		using (GameSession s = new GameSession())
+		{
+			ClientSocket socket = ClientSocket.Instance;
+			PlatformHelper.Instance.ReStartGame();
+			Assert.Equal(ClientSocket.SocketState.DisConnectState, socket._SocketState);
+			s.Frames(2);
+			Assert.Equal("Login", Application.loadedLevelName);
+			Assert.True(TownLobbyUI.Instance == null);
+			Assert.True(GameObject.Find("UserInfo") == null);
+		}
+	}
 }
