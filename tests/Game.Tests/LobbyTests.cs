@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -125,6 +126,47 @@ public class LobbyTests
 			UserInfo.Instance.SendUserInfo();
 			Assert.True(s.RunUntil(() => TownLobbyUI.Instance._goldLabel.text == "1,234,567"));
 			Assert.StartsWith("10/31 ", TownLobbyUI.Instance._ppLabel.text);
+			Assert.Empty(LobbyExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D2.3: the server's notices roll through the ticker one by one, a batch that comes while
+	/// titles still wait is dropped; the notice board lists the notices and shows the notice page,
+	/// whose exit button comes once the page has loaded.
+	/// </summary>
+	[Fact]
+	public void NoticesRollAndTheNoticeBoardShowsThem()
+	{
+		using (GameSession s = new GameSession())
+		{
+			string page = Path.Combine(Engine.PersistentDataPath, "notice.html");
+			File.WriteAllText(page, "<html>Notice</html>");
+			ClientSocket.Instance.clientLoginInfo.stringAnnounceUrl = new Uri(page).AbsoluteUri;
+			GameObject ngui = GameObject.Find("UIRoot");
+			AnnouncementUI board = Scenes.Add<AnnouncementUI>(ngui, "AnnouncementUI");
+			Scenes.Add<HTMLView>(ngui, "HTMLView");
+			InGameNoticeUI ticker = Scenes.Add<InGameNoticeUI>(ngui, "InGameNoticeUI", n =>
+			{
+				GameObject roll = new GameObject("_rollLabels");
+				roll.transform.parent = n.transform;
+				n._rollLabels = roll.AddComponent<UILabel>();
+				roll.AddComponent<TweenPosition>().enabled = false;
+			});
+			s.Frames(1);
+			Push(PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Maintenance at 03:00" }, new GameNoticeMsg { msg = "Double gold today" } } });
+			Assert.True(ticker._rollSubtitles.activeSelf);
+			Assert.Equal("Maintenance at 03:00", ticker._rollLabels.text);
+			Assert.Equal(1, RollSubtitlesManager.Instance.QueueCount);
+			Push(PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Late notice" } } });
+			Assert.Equal(1, RollSubtitlesManager.Instance.QueueCount);
+
+			TownLobbyUI.Instance.OnWebEventButtonClick();
+			Assert.True(board.gameObject.activeSelf);
+			Assert.True(board._gmAnnouncementObj.activeSelf);
+			Assert.Equal("Maintenance at 03:00\nDouble gold today", board._gmAnnouncementLabel.text);
+			Assert.False(board.btn_exit.activeSelf);
+			Assert.True(s.RunUntil(() => board.btn_exit.activeSelf));
 			Assert.Empty(LobbyExceptions(s));
 		}
 	}
