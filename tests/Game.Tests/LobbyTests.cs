@@ -170,4 +170,41 @@ public class LobbyTests
 			Assert.Empty(LobbyExceptions(s));
 		}
 	}
+
+	/// <summary>
+	/// D2.4: the attendance board shows the login count and that day's reward of the month
+	/// (DailyRewardTable); a day without a row shows none. After a login that gave the reward the
+	/// lobby opens the board once by itself.
+	/// </summary>
+	[Fact]
+	public void TheAttendanceBoardShowsTheDaysReward()
+	{
+		using (GameSession s = new GameSession())
+		{
+			DailyRewardUI board = DailyRewardUI.Instance;
+			S2C_Login login = ClientSocket.Instance._loginResult;
+			login.dailyReward.month = 1;
+			login.dailyReward.login_count = 2;
+			TownLobbyUI.Instance.OnAttendanceClick();
+			Assert.True(board.gameObject.activeSelf);
+			Assert.Equal("2", board._loginCountLabel.text);
+			Assert.True(board._rewardIcon.gameObject.activeSelf);
+			Assert.Equal("2000", board._rewardCountLabel.text);
+
+			board.Hide();
+			login.dailyReward.login_count = 3;
+			TownLobbyUI.Instance.OnAttendanceClick();
+			Assert.Equal("3", board._loginCountLabel.text);
+			Assert.False(board._rewardIcon.gameObject.activeSelf);
+			Assert.Equal(string.Empty, board._rewardCountLabel.text);
+
+			board.Hide();
+			login.reward = true;
+			board.Show();
+			Assert.True(board.gameObject.activeSelf);
+			board.Hide();
+			board.Show();
+			Assert.False(board.gameObject.activeSelf);
+		}
+	}
 }
