@@ -93,9 +93,8 @@ public class FightRankSlotUI : MonoBehaviour
 
 
 			_label_NickName.text = string.Format("{0}", rankInfo.nickname);
-			// States above 2 map to text entries 4 further on, for example state 3 uses index 7,
-			// so the text array must hold entries at both offsets.
-			int idx = (int)FightRankUI.Instance._state>2 ? (int)FightRankUI.Instance._state+4 : (int)FightRankUI.Instance._state;
+			// One text key per state, as for the player's own row (FightRankUI.RefreshMyRankInfo).
+			int idx = (int)FightRankUI.Instance._state;
 			string text = FightRankUI.Instance.text[idx];
 			_FightRatioSign.text = InGameMessageTable.GetPropertyFromLanguage(text);
 		    // While the world boss screen is active, the score label always reads total damage.

@@ -71,10 +71,11 @@ public class FightRankUI : MonoBehaviour
     {
         if (Instance == null)
         {
-            // All three packet types share one handler, which picks the parser by _state, not by
+            // These packet types share one handler, which picks the parser by _state, not by
             // packet type.
             PacketManager.Instance.AddPacket(PacketType.Hero_Rank_Fight, FightRankList_Recv);
             PacketManager.Instance.AddPacket(PacketType.Hero_Rank_Team, FightRankList_Recv);
+            PacketManager.Instance.AddPacket(PacketType.Hero_Rank_Defense, FightRankList_Recv);
             PacketManager.Instance.AddPacket(PacketType.Challenge_Rank, FightRankList_Recv);
             Instance = this;
         }
@@ -483,9 +484,8 @@ public class FightRankUI : MonoBehaviour
             _rankMySlotUI.ShowAwardIcon(myRank, myLevel, myPoint);
         }
 
-        // && binds tighter than ||, so the CHALLENGE state enters this branch even when there is
-        // no leader.
-        if (leaderHeroInfo != null && (int)_state <= (int)FIGHTRANKSTATE.DEFENSE || _state == FIGHTRANKSTATE.CHALLENGE)
+        // The hero rankings and the challenge show the leader, when there is one.
+        if (leaderHeroInfo != null && ((int)_state <= (int)FIGHTRANKSTATE.DEFENSE || _state == FIGHTRANKSTATE.CHALLENGE))
         {
             _rankMySlotUI._image_accountLevel.gameObject.SetActive(false);
             _rankMySlotUI._hero_pic_obj.gameObject.SetActive(true);

@@ -207,4 +207,66 @@ public class LobbyTests
 			Assert.False(board.gameObject.activeSelf);
 		}
 	}
+
+	static Rank_Info Rank(int rank, string nickname, int point)
+	{
+		return new Rank_Info { rank = rank, nickname = nickname, user_id = "u" + rank, point = point, level = 1 };
+	}
+
+	/// <summary>
+	/// D2.5: the ranking screen asks for the first page of the tab the player picks and shows its
+	/// rows and the player's own place; another tab asks for its own list, and scrolling to the end
+	/// asks for the next page.
+	/// </summary>
+	[Fact]
+	public void TheRankingsShowThePageOfTheChosenTab()
+	{
+		using (GameSession s = new GameSession())
+		{
+			string me = UserInfo.Instance.UserInfoData.nickname;
+			s.Server.Reply = (name, body) => name == "challenge_rank"
+				? new S2C_ChallengeRankList { cur_rank = 2, challenge_rank_list = new Rank_Info[] { Rank(1, "Top", 900), Rank(2, me, 500) } }
+				: name == "hero_rank_defense"
+				? new S2C_FightDefenseRankList { fight_defense_rank_list = Enumerable.Range((int)body["start_rank"], 3).Select(r => Rank(r, "P" + r, 100)).ToArray() }
+				: null;
+			GameObject ngui = GameObject.Find("UIRoot");
+			Scenes.Add<PvpTeamManager>(ngui, "PvpTeamManager");
+			Scenes.Add<WorldBossUI>(ngui, "WorldBossUI");
+			FightRankUI ranks = Scenes.Add<FightRankUI>(ngui, "FightRankUI", f =>
+			{
+				GameObject slot = Scenes.Inactive(f.gameObject, "_rankMySlotUI");
+				Scenes.With<UIDragCamera>(slot);
+				f._rankMySlotUI = Scenes.With<FightRankSlotUI>(slot);
+				slot.SetActive(true);
+			});
+
+			TownLobbyUI.Instance.OnRankButtonClick();
+			Assert.True(ranks.gameObject.activeSelf);
+			Assert.False(TownLobbyUI.Instance.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kFightRankUI, TopInfoUI.Instance._state);
+			// The player picks the challenge tab before the first page is asked for.
+			ranks.OnClickRank(new GameObject(((int)FightRankUI.FIGHTRANKSTATE.CHALLENGE).ToString()));
+			JObject page = s.Request("challenge_rank");
+			Assert.Equal(1, (int)page["start_rank"]);
+			Assert.Equal(50, (int)page["end_rank"]);
+			Assert.True(s.RunUntil(() => ranks._rankGrid.transform.GetChild(1).gameObject.activeSelf));
+			FightRankSlotUI[] rows = ranks._rankGrid.GetComponentsInChildren<FightRankSlotUI>(true);
+			Assert.Equal(new[] { "Top", me }, rows.Where(r => r.gameObject.activeSelf).Select(r => r._label_NickName.text));
+			Assert.Equal("900", rows[0]._FightRatio.text);
+			// The player's own place; with no team leader its row shows the account level.
+			Assert.True(ranks._rankMySlotUI._sprite_Rank2.gameObject.activeSelf);
+			Assert.True(ranks._rankMySlotUI._image_accountLevel.gameObject.activeSelf);
+
+			ranks.OnClickRank(new GameObject(((int)FightRankUI.FIGHTRANKSTATE.DEFENSE).ToString()));
+			Assert.Equal(1, (int)s.Request("hero_rank_defense")["start_rank"]);
+			Assert.True(s.RunUntil(() => rows.Count(r => r.gameObject.activeSelf) == 3));
+			Assert.Equal("P3", rows[2]._label_NickName.text);
+			ranks._fightRankDraggableCamera.transform.localPosition = new Vector3(0f, -6800f, 0f);
+			page = s.Request("hero_rank_defense", 1);
+			Assert.Equal(51, (int)page["start_rank"]);
+			Assert.Equal(100, (int)page["end_rank"]);
+			Assert.True(s.RunUntil(() => rows[0]._label_NickName.text == "P51"));
+			Assert.Empty(LobbyExceptions(s));
+		}
+	}
 }
