@@ -269,4 +269,72 @@ public class LobbyTests
 			Assert.Empty(LobbyExceptions(s));
 		}
 	}
+
+	/// <summary>
+	/// The "HeroBG" scene as far as a visit reaches: its town positions object.
+	/// </summary>
+	static void HeroBGScene(string level)
+	{
+		if (level == "HeroBG")
+		{
+			Scenes.Add<TownPositionInfo>(null, "TownPositionInfo");
+		}
+	}
+
+	/// <summary>
+	/// D2.6: visiting a player asks the server for their heroes (never for the player's own); an
+	/// empty answer leaves the lobby as it is; heroes take the player to the hero background with
+	/// their list, and back goes to the town lobby again.
+	/// </summary>
+	[Fact]
+	public void VisitingAPlayerShowsTheirHeroesAndComesBack()
+	{
+		using (GameSession s = new GameSession())
+		{
+			s.Server.Reply = (name, body) => name != "someone_hero" ? null
+				: (string)body["user_id"] == "2000001" ? new S2C_Someone_Hero { result = 99, heros = new SomeoneInfo[0], party = new int[3][] }
+				: (object)new S2C_Someone_Hero { heros = new SomeoneInfo[] { new SomeoneInfo { uid = 7, level = 3 } }, party = new int[][] { new int[3], new int[3], new int[3] }, friend_request_possible = 1 };
+			GameObject ngui = GameObject.Find("UIRoot");
+			SomeoneUI someone = Scenes.Add<SomeoneUI>(ngui, "SomeoneUI", u =>
+			{
+				u._listUI = Scenes.Add<SomeoneHeroListUI>(u.gameObject, "_listUI", l =>
+				{
+					l._tabSorts = new UIToggle[] { Scenes.Add<UIToggle>(l.gameObject, "Rank"), Scenes.Add<UIToggle>(l.gameObject, "Level") };
+					l._tabTeams = new UIToggle[] { Scenes.Add<UIToggle>(l.gameObject, "Team1"), Scenes.Add<UIToggle>(l.gameObject, "Team2"), Scenes.Add<UIToggle>(l.gameObject, "Team3") };
+					l._teamArrows = new GameObject[] { Scenes.Add<UISprite>(l.gameObject, "Left").gameObject, Scenes.Add<UISprite>(l.gameObject, "Right").gameObject };
+				});
+			});
+			s.Frames(1);
+			Engine.LevelLoaded += HeroBGScene;
+			try
+			{
+				someone.Send_C2S_Someone_Hero(ClientSocket.Instance._loginResult.userID, "Me");
+				Assert.False(someone.gameObject.activeSelf);
+				someone.Send_C2S_Someone_Hero("2000001", "Nobody");
+				s.Request("someone_hero");
+				Assert.True(s.RunUntil(() => someone.IsUpdate));
+				Assert.True(TownLobbyUI.Instance.gameObject.activeSelf);
+				Assert.False(someone.IsEnable);
+
+				someone.Send_C2S_Someone_Hero("2000002", "Visited");
+				Assert.Equal("2000002", (string)s.Request("someone_hero", 1)["user_id"]);
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "HeroBG" && !LoadingUI.Instance.IsLoading));
+				Assert.False(TownLobbyUI.Instance.gameObject.activeSelf);
+				Assert.True(someone._listUI.gameObject.activeSelf);
+				Assert.False(someone._btnRequestFriend.gameObject.activeSelf);
+				Assert.Equal(TopInfoUI.TopInfoUIState.kSomeoneUI, TopInfoUI.Instance._state);
+				Assert.Equal(7, someone.GetProperty(7).uid);
+
+				TopInfoUI.Instance.OnBackButtonClick();
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading));
+				Assert.True(TownLobbyUI.Instance.gameObject.activeSelf);
+				Assert.False(someone.gameObject.activeSelf);
+				Assert.Empty(LobbyExceptions(s));
+			}
+			finally
+			{
+				Engine.LevelLoaded -= HeroBGScene;
+			}
+		}
+	}
 }
