@@ -626,7 +626,14 @@ public class ClientSocket : MonoBehaviour {
 			return;
 			
 		SocketError err;
-		int handle = sock.EndReceive(ar, out err);
+		int handle;
+		try {
+			handle = ((System.Net.Sockets.Socket)ar.AsyncState).EndReceive(ar, out err);
+		}
+		catch (ObjectDisposedException) {
+			// Shut down while the receive ended.
+			return;
+		}
 		if (handle > 0) {
 			Array.Copy(recvBuffer, 0, curBuffer, _recvPos, handle);
 			_recvPos += handle;

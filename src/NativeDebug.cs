@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Wraps Debug so output follows ClientSocket.Instance.isDebug. The flag is read on every call,
-/// never cached, so toggling it takes effect at once.
+/// never cached, so toggling it takes effect at once; the socket's threads may call after the
+/// ClientSocket is gone (a restart or a quit), which reads as off.
 /// </summary>
 public class NativeDebug
 {		
@@ -10,7 +11,7 @@ public class NativeDebug
 	{ 
 		get
 		{
-			return ClientSocket.Instance.isDebug;
+			return ClientSocket.Instance != null && ClientSocket.Instance.isDebug;
 		}
 	}
 	
@@ -18,7 +19,7 @@ public class NativeDebug
 	{
 		get
 		{
-			return ClientSocket.Instance.isCheckRecvTime;
+			return ClientSocket.Instance != null && ClientSocket.Instance.isCheckRecvTime;
 		}
 	}
 	
