@@ -43,15 +43,15 @@ public class LobbyTests
 
 	/// <summary>
 	/// D2.1: entering the lobby asks for the town, its objects, the invasion bosses, the events and
-	/// the new signs; the sign bits light the mail signs, and the server's time goes back with the
-	/// next sign request.
+	/// the new signs; sign bit 0 lights the new-mail and reward signs, bit 2 the mail notice, and
+	/// the server's time goes back with the next sign request.
 	/// </summary>
 	[Fact]
 	public void EnteringTheLobbyAsksForItsSignsAndLightsThem()
 	{
 		int signs = 0;
 		using (GameSession s = Lobby((name, body) => name == "lobby_newsign"
-			? new S2C_Lobby_NewSign { newSign = signs++ == 0 ? 0x5 : 0, update_time = 1700000000 + signs } : null))
+			? new S2C_Lobby_NewSign { newSign = signs++ == 0 ? 0x1 : 0x4, update_time = 1700000000 + signs } : null))
 		{
 			JObject first = s.Request("lobby_newsign");
 			s.Request("town_object_update");
@@ -61,8 +61,8 @@ public class LobbyTests
 			// The sign handler ends by asking for the user info and the activities.
 			s.Request("activity_info");
 			Assert.True(TopInfoUI.Instance._mailNewSign.activeSelf);
-			Assert.True(TopInfoUI.Instance._mailNoticeSign.activeSelf);
 			Assert.True(TownLobbyUI.Instance._spriteRewardNewSign.gameObject.activeSelf);
+			Assert.False(TopInfoUI.Instance._mailNoticeSign.activeSelf);
 
 			// Back in the lobby from another screen: the next request carries the server's time.
 			TownLobbyUI.Instance.Hide();
@@ -70,7 +70,8 @@ public class LobbyTests
 			Assert.Equal(1700000001L, (long)s.Request("lobby_newsign", 1)["update_time"]);
 			s.Request("activity_info", 1);
 			Assert.False(TopInfoUI.Instance._mailNewSign.activeSelf);
-			Assert.False(TopInfoUI.Instance._mailNoticeSign.activeSelf);
+			Assert.False(TownLobbyUI.Instance._spriteRewardNewSign.gameObject.activeSelf);
+			Assert.True(TopInfoUI.Instance._mailNoticeSign.activeSelf);
 			Assert.Empty(LobbyExceptions(s));
 		}
 	}
@@ -184,19 +185,19 @@ public class LobbyTests
 			DailyRewardUI board = DailyRewardUI.Instance;
 			S2C_Login login = ClientSocket.Instance._loginResult;
 			login.dailyReward.month = 1;
-			login.dailyReward.login_count = 2;
-			TownLobbyUI.Instance.OnAttendanceClick();
-			Assert.True(board.gameObject.activeSelf);
-			Assert.Equal("2", board._loginCountLabel.text);
-			Assert.True(board._rewardIcon.gameObject.activeSelf);
-			Assert.Equal("2000", board._rewardCountLabel.text);
-
-			board.Hide();
 			login.dailyReward.login_count = 3;
 			TownLobbyUI.Instance.OnAttendanceClick();
+			Assert.True(board.gameObject.activeSelf);
 			Assert.Equal("3", board._loginCountLabel.text);
 			Assert.False(board._rewardIcon.gameObject.activeSelf);
 			Assert.Equal(string.Empty, board._rewardCountLabel.text);
+
+			board.Hide();
+			login.dailyReward.login_count = 2;
+			TownLobbyUI.Instance.OnAttendanceClick();
+			Assert.Equal("2", board._loginCountLabel.text);
+			Assert.True(board._rewardIcon.gameObject.activeSelf);
+			Assert.Equal("2000", board._rewardCountLabel.text);
 
 			board.Hide();
 			login.reward = true;
@@ -311,7 +312,7 @@ public class LobbyTests
 				someone.Send_C2S_Someone_Hero(ClientSocket.Instance._loginResult.userID, "Me");
 				Assert.False(someone.gameObject.activeSelf);
 				someone.Send_C2S_Someone_Hero("2000001", "Nobody");
-				s.Request("someone_hero");
+				Assert.Equal("2000001", (string)s.Request("someone_hero")["user_id"]);
 				Assert.True(s.RunUntil(() => someone.IsUpdate));
 				Assert.True(TownLobbyUI.Instance.gameObject.activeSelf);
 				Assert.False(someone.IsEnable);
