@@ -370,8 +370,8 @@ public class CPacket
 
     public String getSType()
     {
-        // A non-zero enum type wins; otherwise the raw string from SetType is returned.
-        if ((int)_type > 0)
+        // A set enum type (Ping is 0) wins; otherwise the raw string from SetType is returned.
+        if (_type != PacketType.None)
             return _type.ToString();
         else
             return _stype;
