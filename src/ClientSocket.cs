@@ -118,7 +118,11 @@ public class ClientSocket : MonoBehaviour {
 			_currenEndPoint.Port = port;
 		}
 		_socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
-		sock.ConnectAsync (_socketAsyncEventArgs);
+		// A connect that completes at once raises no Completed event.
+		if (!sock.ConnectAsync (_socketAsyncEventArgs))
+		{
+			OnConnect(sock, _socketAsyncEventArgs);
+		}
 		
 	}
 	
@@ -608,18 +612,33 @@ public class ClientSocket : MonoBehaviour {
 
 	void StartRecvPacket() {
 		SocketError error;
-		sock.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.None, out error,new AsyncCallback(RecvOnePacket), null);
+		// Taken once: Shutdown on the main thread may close the socket while a receive runs.
+		Socket s = sock;
+		if (s == null)
+			return;
+		try {
+			s.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.None, out error,new AsyncCallback(RecvOnePacket), s);
+		} catch (ObjectDisposedException) {
+			return;
+		}
 		
 		if (error != SocketError.Success) {
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("FailSetPacketErrcode") + error.ToString());
 		}
 	}
 	void RecvOnePacket(IAsyncResult ar) {
-		if (sock == null) 
+		// A receive on a socket that Shutdown or a reconnect has closed since ends here.
+		Socket s = (Socket)ar.AsyncState;
+		if (s != sock) 
 			return;
 			
 		SocketError err;
-		int handle = sock.EndReceive(ar, out err);
+		int handle;
+		try {
+			handle = s.EndReceive(ar, out err);
+		} catch (ObjectDisposedException) {
+			return;
+		}
 		if (handle > 0) {
 			Array.Copy(recvBuffer, 0, curBuffer, _recvPos, handle);
 			_recvPos += handle;
@@ -638,7 +657,8 @@ public class ClientSocket : MonoBehaviour {
                         pack.SetBuffer(curBuffer, pos, packSize);
 						_QueuePacket.Enqueue(pack);		
                         pos += packSize;
-						if(NativeDebug.CheckRecvTime){
+						// Its own flag: this thread may run on after the game object is gone.
+						if(isCheckRecvTime){
 							NativeDebug.LogMsgRecvTime("Recv:" + pack.getType());
 							CPacket sendPacket;
 							PacketManager.Instance._recvWaitPacket.TryGetValue(pack._sequenceNumber, out sendPacket);

@@ -228,6 +228,8 @@ using UnityEngine;
 
         public void LoadTableFromPCIenumerator()
         {
+            // Cleared first, as ReloadTable does, so callers polling IsLoaded wait for this load.
+            IsLoaded = false;
             // Stops a running load first so two coroutines never fill the tables at once.
             StopCoroutine("LoadTable");
             StartCoroutine("LoadTable");

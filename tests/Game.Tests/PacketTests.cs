@@ -145,9 +145,8 @@ public class PacketTests
 				ClientSocket.Instance._loginPort = ((IPEndPoint)listener.LocalEndpoint).Port;
 				List<string> got = new List<string>();
 				PacketManager.Instance.AddPacket("part", p => got.Add(p.GetBsonPacket<Part>().text));
-				System.Threading.Tasks.Task<TcpClient> accept = listener.AcceptTcpClientAsync();
-				Assert.True(session.RunUntil(() => accept.IsCompleted && ClientSocket.Instance._SocketState == ClientSocket.SocketState.ConnectedState));
-				NetworkStream stream = accept.Result.GetStream();
+				Assert.True(session.RunUntil(() => listener.Pending() && ClientSocket.Instance._SocketState == ClientSocket.SocketState.ConnectedState));
+				NetworkStream stream = listener.AcceptTcpClient().GetStream();
 
 				byte[] one = Frame("part", new { text = "one" }, 0);
 				byte[] two = Frame("part", new { text = "two" }, 0);
@@ -188,7 +187,7 @@ public class PacketTests
 
 	class Part
 	{
-		public string text;
+		public string text { get; set; }
 	}
 
 	static void Wait(PacketType type, int seq)
