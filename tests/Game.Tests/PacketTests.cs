@@ -48,7 +48,8 @@ public class PacketTests
 
 	/// <summary>
 	/// Frames whose body can't be read give null, not a read past the data: a packet with only its
-	/// header, a length word larger than the data after the header, a length word of 0.
+	/// header, a length word larger than the data after the header, a length word of 0, a body of
+	/// no bytes.
 	/// </summary>
 	[Fact]
 	public void FrameWithoutAReadableBodyGivesNull()
@@ -99,7 +100,8 @@ public class PacketTests
 
 	/// <summary>
 	/// While a scene loads, frames for PacketType handlers wait, in order, until the load is done;
-	/// frames for name handlers go at once. A frame that no handler takes is dropped.
+	/// frames for name handlers go at once. A frame that no handler takes is dropped, a reply to
+	/// the keep-alive (ping) too.
 	/// </summary>
 	[Fact]
 	public void FramesWaitForTheLoadedSceneButNameHandlersDoNot()
