@@ -118,9 +118,11 @@ public class ClientSocket : MonoBehaviour {
 			_currenEndPoint.Port = port;
 		}
 		_socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
-		// False: connected at once, and Completed is not raised.
+		// A connect that completes at once raises no Completed event.
 		if (!sock.ConnectAsync (_socketAsyncEventArgs))
+		{
 			OnConnect(sock, _socketAsyncEventArgs);
+		}
 		
 	}
 	
@@ -610,28 +612,31 @@ public class ClientSocket : MonoBehaviour {
 
 	void StartRecvPacket() {
 		SocketError error;
-		// The socket is taken once: the main thread may shut it down meanwhile.
-		System.Net.Sockets.Socket receiving = sock;
-		if (receiving == null)
+		// Taken once: Shutdown on the main thread may close the socket while a receive runs.
+		Socket s = sock;
+		if (s == null)
 			return;
-		receiving.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.None, out error,new AsyncCallback(RecvOnePacket), receiving);
+		try {
+			s.BeginReceive(recvBuffer, 0, MAX_PACKET_BUFFER_SIZE, SocketFlags.None, out error,new AsyncCallback(RecvOnePacket), s);
+		} catch (ObjectDisposedException) {
+			return;
+		}
 		
 		if (error != SocketError.Success) {
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("FailSetPacketErrcode") + error.ToString());
 		}
 	}
 	void RecvOnePacket(IAsyncResult ar) {
-		// A receive of a socket closed since (the server list's, before the game server's) ends here.
-		if (sock == null || sock != ar.AsyncState) 
+		// A receive on a socket that Shutdown or a reconnect has closed since ends here.
+		Socket s = (Socket)ar.AsyncState;
+		if (s != sock) 
 			return;
 			
 		SocketError err;
 		int handle;
 		try {
-			handle = ((System.Net.Sockets.Socket)ar.AsyncState).EndReceive(ar, out err);
-		}
-		catch (ObjectDisposedException) {
-			// Shut down while the receive ended.
+			handle = s.EndReceive(ar, out err);
+		} catch (ObjectDisposedException) {
 			return;
 		}
 		if (handle > 0) {
@@ -652,7 +657,8 @@ public class ClientSocket : MonoBehaviour {
                         pack.SetBuffer(curBuffer, pos, packSize);
 						_QueuePacket.Enqueue(pack);		
                         pos += packSize;
-						if(NativeDebug.CheckRecvTime){
+						// Its own flag: this thread may run on after the game object is gone.
+						if(isCheckRecvTime){
 							NativeDebug.LogMsgRecvTime("Recv:" + pack.getType());
 							CPacket sendPacket;
 							PacketManager.Instance._recvWaitPacket.TryGetValue(pack._sequenceNumber, out sendPacket);
