@@ -101,6 +101,10 @@ public class GameServer
 		catch (ObjectDisposedException)
 		{
 		}
+		catch (InvalidOperationException)
+		{
+			// Stopped between two accepts.
+		}
 	}
 
 	void Serve(TcpClient client)
