@@ -629,4 +629,37 @@ public class TownTests
 			Assert.Equal("Production", TownObjectInfoUI.Instance._label_Lx.text);
 		}
 	}
+
+	/// <summary>
+	/// D11.7: a raid's start (the hero screen's start button reaches the manager) asks for a random
+	/// target; without a ticket the server's refusal offers keys; with one, its yes loads the
+	/// target town's battle scene (the town table's BGSceneName) against the target it names.
+	/// </summary>
+	[Fact]
+	public void ARaidStartLoadsTheTargetTownsBattleScene()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int result = (int)TownBattleStartResult.kNotEnoughPP;
+			BuildTown(s, () => TownReply(false, Buildings()))["town_battle_start"] = body =>
+				new { town_battle_start_result = result, uid = "1000007", nickname = "Raider", town_table_id = 1, town_objects = new object[0] };
+			BattleLobby();
+			Scenes.Add<TownBattleDailyListUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattleDailyListUI",
+				ui => ui._staticLabel_toolTip = Widgets(ui.gameObject, 3));
+			Engine.LevelNames.Add("TownBattle_Valley");
+
+			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
+			s.Request("town_battle_start");
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "No town battle ticket left. Buy keys?"));
+			Assert.Same(TownBattleManager.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
+			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			result = (int)TownBattleStartResult.kSuccess;
+			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
+			s.Request("town_battle_start", 1);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownBattle_Valley"));
+			Assert.Equal("Raider", TownBattleManager.Instance._townBattleStart.nickname);
+		}
+	}
 }
