@@ -1733,6 +1733,7 @@ public class TownBattleManager : MonoBehaviour
 		{
 			_townBattleStart = new S2C_Town_Battle_Start();
 		}
+		_townBattleStart.town_battle_start_result = TownPveStart.result;
 		_townBattleStart.town_table_id = TownPveStart.town_table_id;
 		_townBattleStart.town_objects = TownPveStart.town_objects;
 		_townBattleStart.level = TownPveStart.level;

@@ -662,4 +662,39 @@ public class TownTests
 			Assert.Equal("Raider", TownBattleManager.Instance._townBattleStart.nickname);
 		}
 	}
+
+	/// <summary>
+	/// D11.8: from the mode screen the town PvE screen opens; its start sends the chosen stage,
+	/// and the server's yes loads the PvE town's battle scene (town 1001), even after a refused
+	/// raid start (the PvE reply's own result counts, not the raid's).
+	/// </summary>
+	[Fact]
+	public void ATownPveStartLoadsThePveTownAfterARefusedRaid()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_battle_start"] = body => new { town_battle_start_result = (int)TownBattleStartResult.kNotEnoughPP };
+			replies["town_pve_start"] = body => new { result = 0, town_table_id = 1001, level = 1, town_objects = new object[0] };
+			BattleLobby();
+			TownBattlePveUI pve = Scenes.Add<TownBattlePveUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattlePveUI");
+			Engine.LevelNames.Add("TownPve_Bandit");
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			UserInfo.Instance.SendUserInfo(false);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+
+			TownBattleModeUI.Instance.OnTownBattlePVEClick();
+			Assert.True(pve.gameObject.activeSelf);
+			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
+			s.Request("town_battle_start");
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			s.Frames(2);
+			TownBattleManager.Instance.SendTownBattleQuestStart();
+			Assert.Equal(1, (int)s.Request("town_pve_start")["QuestID"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit"));
+		}
+	}
 }
