@@ -435,4 +435,38 @@ public class OptionsTests
 			Assert.True(prologue._labels[0].gameObject.activeSelf);
 		}
 	}
+
+	/// <summary>
+	/// D13.3: the options list's three law entries open the licence screen on their own text; the
+	/// account entry, with the platform's account display off, opens the game's ID binding screen
+	/// and leaves the options.
+	/// </summary>
+	[Fact]
+	public void TheLawEntriesShowTheirTextsAndTheAccountEntryTheBinding()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Message("JP_Law1", "Terms of service");
+			Message("JP_Law2", "Privacy policy");
+			Message("JP_Law3", "Payment terms");
+			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+			LicenesUI licences = Scenes.Add<LicenesUI>(ngui, "LicenesUI");
+			IDBindingUI binding = Scenes.Add<IDBindingUI>(ngui, "IDBindingUI");
+			TownLobbyUI.Instance.UIBinding = binding;
+			binding.Hide();
+			GameOptionsUI ui = Options();
+			ui.Show();
+
+			ui.OnClickOption7();
+			Assert.True(licences.gameObject.activeSelf);
+			Assert.Equal("Privacy policy", licences._textLabel.text);
+			ui.OnClickOption8();
+			Assert.Equal("Payment terms", licences._textLabel.text);
+			licences.Hide();
+
+			ui.OnClickOption4();
+			Assert.True(binding.gameObject.activeSelf);
+			Assert.False(ui.gameObject.activeSelf);
+		}
+	}
 }
