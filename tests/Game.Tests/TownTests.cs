@@ -382,6 +382,7 @@ public class TownTests
 		return Scenes.Add<TownBattleDefenceListUI>(ngui, "TownBattleDefenceListUI", ui =>
 		{
 			ui._slotRes = Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
+			ui.Predatory = Prefab<PredatoryInfoItem>("PredatoryInfoItem");
 			ui.Viewport = Scenes.Add<UIViewport>(ui.gameObject, "Viewport");
 			ui._historyTab = new UIToggle[3];
 			for (int i = 0; i < 3; i++)
@@ -695,6 +696,53 @@ public class TownTests
 			TownBattleManager.Instance.SendTownBattleQuestStart();
 			Assert.Equal(1, (int)s.Request("town_pve_start")["QuestID"]);
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit"));
+		}
+	}
+
+	/// <summary>
+	/// D11.9: the occupied-castle tab lists the towns the player holds by ascending time; a
+	/// collect sends the town's uid and, on the server's yes, asks for the list and the buildings
+	/// again; a give-up, once confirmed, sends the uid and the list comes back without that town.
+	/// </summary>
+	[Fact]
+	public void OccupiedTownsAreListedCollectedAndGivenUp()
+	{
+		using (GameSession s = new GameSession())
+		{
+			List<TownPredatoryInfo> held = new List<TownPredatoryInfo>
+			{
+				new TownPredatoryInfo { target_uid = "1000008", nickname = "Scout", time_seconds = 300, materiels = new LootedMateriel[0] },
+				new TownPredatoryInfo { target_uid = "1000007", nickname = "Raider", time_seconds = 100, materiels = new LootedMateriel[0] }
+			};
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_capture_info"] = body => new S2CPredatoryOccupation { PredatoryInfos = held.ToArray() };
+			replies["town_capture_savepoint"] = body => new S2C_Collect { result = 0 };
+			replies["town_capture_cancle"] = body =>
+			{
+				held.RemoveAll(t => t.target_uid == (string)body["target_uid"]);
+				return new S2CGiveup { result = 0 };
+			};
+			TownBattleDefenceListUI log = BattleLobby();
+			log.Show();
+
+			log._historyTab[2].value = true;
+			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 2));
+			PredatoryInfoItem[] rows = log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false);
+			Assert.Equal("Raider", rows[0].Name.text);
+			Assert.Equal("Scout", rows[1].Name.text);
+
+			int infos = s.Server.Received.FindAll(r => r.Key == "town_capture_info").Count;
+			int updates = s.Server.Received.FindAll(r => r.Key == "town_object_update").Count;
+			rows[0].On_Collect();
+			Assert.Equal("1000007", (string)s.Request("town_capture_savepoint")["target_uid"]);
+			s.Request("town_capture_info", infos);
+			s.Request("town_object_update", updates);
+
+			rows[1].On_GiveUp();
+			ClickOk();
+			Assert.Equal("1000008", (string)s.Request("town_capture_cancle")["target_uid"]);
+			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 1));
+			Assert.Equal("Raider", log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false)[0].Name.text);
 		}
 	}
 }
