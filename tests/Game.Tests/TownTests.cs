@@ -97,7 +97,13 @@ public class TownTests
 				ui._tabToggle[i] = Scenes.Add<UIToggle>(ui.gameObject, "Tab" + i);
 			}
 		});
-		Scenes.Add<TownCastleInfoUI>(ngui, "TownCastleInfoUI");
+		Scenes.Add<TownCastleInfoUI>(ngui, "TownCastleInfoUI", ui =>
+		{
+			ui._immediateButton = Scenes.Add<UIButton>(ui.gameObject, "UpgradeImmediate");
+			Scenes.Add<UILabel>(ui._immediateButton.gameObject, "StaticLabel_developing_UpgradeImmediate");
+			ui._upgradeCancelButton = Scenes.Add<UIButton>(ui.gameObject, "UpgradeCancel");
+			Scenes.Add<UILabel>(ui._upgradeCancelButton.gameObject, "StaticLabel_developing_UpgradeCancel");
+		});
 		Scenes.Add<TownGateInfoUI>(ngui, "TownGateInfoUI");
 		Scenes.Add<TownObjectUpgradeUI>(ngui, "TownObjectUpgradeUI");
 		Scenes.Add<TownObjectPlacementUI>(ngui, "TownObjectPlacementUI");
