@@ -222,6 +222,7 @@ public class UIWrapContent : MonoBehaviour
 /// Scrolls its content (the children) inside the clipped area of the panel on the same object: moving the
 /// content by d moves the transform by d and the panel's clipOffset by -d.
 /// </summary>
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
 	public bool restrictWithinPanel = true;

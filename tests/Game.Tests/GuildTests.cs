@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The guild jobs (jobs.md D7), from the lobby's guild button through the guild screens, against
+/// the server stand-in with each test's own answers.
+/// </summary>
+public class GuildTests
+{
+	/// <summary>
+	/// The guild screens and their manager as the UI scene would hold them under its NGUI root.
+	/// </summary>
+	static void AddGuildScreens(GameSession s)
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		Scenes.Add<BannerUI>(root, "BannerUI");
+		Scenes.Add<SociatyInfo>(null, "SociatyInfo");
+		GameObject manager = Scenes.Inactive(root, "GuildUIManager");
+		GuildUIManager guild = Scenes.With<GuildUIManager>(manager);
+		guild.GuildWithoutJoinUI = Scenes.Add<GuildUIWithoutJoin>(manager, "GuildUIWithoutJoin", w =>
+		{
+			w.StaticLabels = Labels(w.gameObject, 8);
+			w.ApplyItem = Row(w.gameObject, "ApplyItem");
+			w.ApplyItem.gameObject.SetActive(false);
+			w.InviteItemArray = Rows(w.gameObject, "Invite", 6);
+			w.ApplyJoinWindow = Scenes.Add<GuildUIApplyJoin>(w.gameObject, "ApplyJoinWindow", a =>
+			{
+				a.StaticLabels = Labels(a.gameObject, 2);
+				a.GuildItemArray = Rows(a.gameObject, "Guild", 6);
+			});
+		});
+		guild.GuildWithJoinUI = Scenes.Add<GuildUIWithJoin>(manager, "GuildUIWithJoin", w =>
+		{
+			w.StaticLabels = Labels(w.gameObject, 8);
+			w.MemberArray = Members(w.gameObject, "Member", 5);
+			w.OwnMember = Members(w.gameObject, "OwnMember", 1)[0];
+		});
+		Scenes.Add<GuildManageUI>(manager, "GuildManageUI", m => m.StaticLabels = Labels(m.gameObject, 6));
+		manager.SetActive(true);
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	/// <summary>
+	/// The exceptions the guild code threw; the town lobby's own (its refresh after login) are
+	/// left to the lobby's tests.
+	/// </summary>
+	static void NoErrors(GameSession s)
+	{
+		string[] ours = s.Exceptions.Where(e => !e.Contains("at TownLobbyUI.")).ToArray();
+		Assert.True(ours.Length == 0, string.Join("\n----\n", ours));
+	}
+
+	static UILabel[] Labels(GameObject parent, int count)
+	{
+		return Enumerable.Range(0, count).Select(i => Scenes.Add<UILabel>(parent, "Label" + i)).ToArray();
+	}
+
+	/// <summary>
+	/// Runs frames until done holds, failing with the scripts' exceptions when it does not.
+	/// </summary>
+	static void Until(GameSession s, Func<bool> done, double seconds = 5)
+	{
+		Assert.True(s.RunUntil(done, seconds), "not reached; exceptions:\n" + string.Join("\n----\n", s.Exceptions));
+	}
+
+	static GuildUIItem Row(GameObject parent, string name)
+	{
+		return Scenes.Add<GuildUIItem>(parent, name);
+	}
+
+	static GuildUIItem[] Rows(GameObject parent, string name, int count)
+	{
+		return Enumerable.Range(0, count).Select(i => Row(parent, name + i)).ToArray();
+	}
+
+	static GuildUIMemberItem[] Members(GameObject parent, string name, int count)
+	{
+		return Enumerable.Range(0, count).Select(i => Scenes.Add<GuildUIMemberItem>(parent, name + i, m => m.StaticLabels = Labels(m.gameObject, 3))).ToArray();
+	}
+
+	static GuildMessage Guild(string uid, int isApply = 0)
+	{
+		return new GuildMessage { UID = uid, Name = "Guild " + uid, MaxCounts = 30, GuidePeopleNum = 3, Level = 1, IsApply = isApply, TownBattleGradeLimit = 1, QuestLimit = 1 };
+	}
+
+	/// <summary>
+	/// A member row; the player's own when userId is the logged-in user's.
+	/// </summary>
+	static GuildMemberMessage Member(string userId, int job, int appoint = 0)
+	{
+		return new GuildMemberMessage { UserID = userId, Name = "Member " + userId, TableID = 1, Level = 1, GuideJob = job, AppointPoint = appoint, IsOnLine = true };
+	}
+
+	static string Me { get { return ClientSocket.Instance._loginResult.userID; } }
+
+	/// <summary>
+	/// The guild info reply for guild uid with the player in it at job, and other members.
+	/// </summary>
+	static S2C_Guild_Info Info(string uid, int job, params GuildMemberMessage[] others)
+	{
+		return new S2C_Guild_Info { Guild = Guild(uid), GuildMembers = new[] { Member(Me, job, 10) }.Concat(others).ToArray() };
+	}
+
+	/// <summary>
+	/// A player without a guild opens the guild screen from the lobby, lists guilds, applies to
+	/// one and accepts another guild's invitation, which brings up the member's guild screen.
+	/// </summary>
+	[Fact]
+	public void PlayerWithoutGuildAppliesAndAcceptsAnInvitation()
+	{
+		using (GameSession s = new GameSession())
+		{
+			AddGuildScreens(s);
+			UserInfo.Instance.UserInfoData.accountInfo.level = 20;
+			s.Server.Reply = (name, body) =>
+			{
+				switch (name)
+				{
+					case "guild_withoutjoin":
+						return new S2C_GuildUI_Without_Join { allGuild = new[] { Guild("g1", 1), Guild("g2", 2) } };
+					case "guild_open_join":
+						return new S2C_UI_Join_Guild { guilds = new[] { Guild("g3"), Guild("g4") } };
+					case "guild_info":
+						return Info("g1", 4, Member("u2", 1, 50));
+					default:
+						return null;
+				}
+			};
+
+			TownLobbyUI.Instance.OnGuildButtonClick();
+			s.Request("guild_withoutjoin");
+			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
+			NoErrors(s);
+			Assert.Equal("g1", GuildUIWithoutJoin.Instance.InviteGuild[0].UID);
+			Assert.Equal("g2", GuildUIWithoutJoin.Instance.ApplyGuildMessageList.Single().UID);
+
+			GuildUIWithoutJoin.Instance.OnApplySociatyButtonClick();
+			JObject open = s.Request("guild_open_join");
+			Assert.False((bool)open["isSearch"]);
+			GuildUIApplyJoin list = GuildUIWithoutJoin.Instance.ApplyJoinWindow;
+			Until(s, () => list.gameObject.activeSelf && list.GuildItemArray[1].UID == "g4");
+
+			list.GuildItemArray[0].OnApplyGuildButtonClick(null);
+			JObject apply = s.Request("guild_applyorcancel");
+			Assert.Equal("g3", (string)apply["guildUID"]);
+			Assert.True((bool)apply["isApply"]);
+			Until(s, () => GuildUIWithoutJoin.Instance.ApplyGuildMessageList.Any(g => g.UID == "g3"));
+
+			GuildUIWithoutJoin.Instance.InviteItemArray[0].OnAcceptInviteButtonClick();
+			JObject invite = s.Request("guild_invitestate");
+			Assert.Equal("g1", (string)invite["guildUID"]);
+			Assert.True((bool)invite["isAccept"]);
+			s.Request("guild_info");
+			Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
+			Assert.False(GuildUIWithoutJoin.Instance.gameObject.activeSelf);
+			Assert.Equal("g1", ClientSocket.Instance._loginResult.guildID);
+			Assert.Equal("Guild g1", GuildUIWithJoin.Instance.GuildName.text);
+			Assert.Equal(Me, GuildUIWithJoin.Instance.OwnMember.Message.UserID);
+			NoErrors(s);
+		}
+	}
+}
