@@ -11,6 +11,16 @@ using Xunit;
 public class GuildTests
 {
 	/// <summary>
+	/// A logged-in session. The tables' loaded flag is static and would tell a second session in
+	/// this process that its tables are loaded before they are, as it never is in a fresh start.
+	/// </summary>
+	internal static GameSession Session()
+	{
+		DataTable.IsLoaded = false;
+		return new GameSession();
+	}
+
+	/// <summary>
 	/// The guild screens and their manager as the UI scene would hold them under its NGUI root.
 	/// </summary>
 	static void AddGuildScreens(GameSession s)
@@ -67,6 +77,34 @@ public class GuildTests
 		Assert.True(s.RunUntil(done, seconds), "not reached; exceptions:\n" + string.Join("\n----\n", s.Exceptions));
 	}
 
+	static int Count(GameSession s, string name)
+	{
+		lock (s.Server.Received)
+		{
+			return s.Server.Received.Count(r => r.Key == name);
+		}
+	}
+
+	/// <summary>
+	/// The message box's OK button, as the player presses it.
+	/// </summary>
+	static void Ok()
+	{
+		MessageBoxUI.Instance._okButtonMessage.gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// Opens the not-joined guild screen from the lobby with these guilds (applied or inviting).
+	/// </summary>
+	static void OpenWithoutJoin(GameSession s, params GuildMessage[] guilds)
+	{
+		UserInfo.Instance.UserInfoData.accountInfo.level = 20;
+		Func<string, JObject, object> reply = s.Server.Reply;
+		s.Server.Reply = (name, body) => name == "guild_withoutjoin" ? new S2C_GuildUI_Without_Join { allGuild = guilds } : reply(name, body);
+		TownLobbyUI.Instance.OnGuildButtonClick();
+		Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
+	}
+
 	static GuildUIItem Row(GameObject parent, string name)
 	{
 		return Scenes.Add<GuildUIItem>(parent, name);
@@ -112,7 +150,7 @@ public class GuildTests
 	[Fact]
 	public void PlayerWithoutGuildAppliesAndAcceptsAnInvitation()
 	{
-		using (GameSession s = new GameSession())
+		using (GameSession s = Session())
 		{
 			AddGuildScreens(s);
 			UserInfo.Instance.UserInfoData.accountInfo.level = 20;
@@ -160,6 +198,62 @@ public class GuildTests
 			Assert.Equal("g1", ClientSocket.Instance._loginResult.guildID);
 			Assert.Equal("Guild g1", GuildUIWithJoin.Instance.GuildName.text);
 			Assert.Equal(Me, GuildUIWithJoin.Instance.OwnMember.Message.UserID);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The client refuses an application below the guild's level limit or past the apply limit
+	/// (GuildApplyNumber) without asking the server; a guild that takes the player at once
+	/// (result 5) makes the player a member, and the box's OK loads the guild.
+	/// </summary>
+	[Fact]
+	public void ApplyingKeepsTheLimitsAndAnInstantJoinEntersTheGuild()
+	{
+		using (GameSession s = Session())
+		{
+			AddGuildScreens(s);
+			GuildMessage high = Guild("high");
+			high.GradeLimit = 30;
+			s.Server.Reply = (name, body) =>
+			{
+				switch (name)
+				{
+					case "guild_open_join":
+						return new S2C_UI_Join_Guild { guilds = new[] { high, Guild("open") } };
+					case "guild_applyorcancel":
+						return new S2C_IsApply_Join_Sociaty { result = 5 };
+					case "guild_info":
+						return Info("open", 4);
+					default:
+						return null;
+				}
+			};
+			OpenWithoutJoin(s, Guild("a1", 2), Guild("a2", 2), Guild("a3", 2), Guild("a4", 2));
+			GuildUIWithoutJoin.Instance.OnApplySociatyButtonClick();
+			GuildUIApplyJoin list = GuildUIWithoutJoin.Instance.ApplyJoinWindow;
+			Until(s, () => list.GuildItemArray[1].UID == "open");
+
+			list.GuildItemArray[0].OnApplyGuildButtonClick(null);
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			GuildUIWithoutJoin.Instance.ApplyGuildMessageList.Add(Guild("a5", 2));
+			list.GuildItemArray[1].OnApplyGuildButtonClick(null);
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "guild_applyorcancel"));
+
+			GuildUIWithoutJoin.Instance.ApplyGuildMessageList.RemoveAt(4);
+			list.GuildItemArray[1].OnApplyGuildButtonClick(null);
+			s.Request("guild_applyorcancel");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal("open", ClientSocket.Instance._loginResult.guildID);
+			Assert.True(SociatyInfo.Instance.IsInGuild);
+			Assert.Empty(GuildUIWithoutJoin.Instance.ApplyGuildMessageList);
+			Ok();
+			s.Request("guild_info");
+			Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
 			NoErrors(s);
 		}
 	}
