@@ -17,7 +17,21 @@ public class GuildTests
 	internal static GameSession Session()
 	{
 		DataTable.IsLoaded = false;
-		return new GameSession();
+		GameSession s = new GameSession();
+		// The lobby asks for the user info once more when its new-sign reply is in; the test's
+		// own account values follow that answer.
+		s.RunUntil(() => Count(s, "user_info") >= 2, 3);
+		s.RunUntil(() => false, 0.2);
+		return s;
+	}
+
+	/// <summary>
+	/// The player's account level, on the server too, so a later user_info keeps it.
+	/// </summary>
+	internal static void Level(GameSession s, int level)
+	{
+		s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = level;
+		UserInfo.Instance.UserInfoData.accountInfo.level = level;
 	}
 
 	/// <summary>
@@ -77,7 +91,7 @@ public class GuildTests
 		Assert.True(s.RunUntil(done, seconds), "not reached; exceptions:\n" + string.Join("\n----\n", s.Exceptions));
 	}
 
-	static int Count(GameSession s, string name)
+	internal static int Count(GameSession s, string name)
 	{
 		lock (s.Server.Received)
 		{
@@ -98,11 +112,19 @@ public class GuildTests
 	/// </summary>
 	static void OpenWithoutJoin(GameSession s, params GuildMessage[] guilds)
 	{
-		UserInfo.Instance.UserInfoData.accountInfo.level = 20;
+		Level(s, 20);
 		Func<string, JObject, object> reply = s.Server.Reply;
 		s.Server.Reply = (name, body) => name == "guild_withoutjoin" ? new S2C_GuildUI_Without_Join { allGuild = guilds } : reply(name, body);
 		TownLobbyUI.Instance.OnGuildButtonClick();
 		Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
+	}
+
+	/// <summary>
+	/// The message box's cancel button.
+	/// </summary>
+	static void Cancel()
+	{
+		MessageBoxUI.Instance._cancelButtonMessage.gameObject.SendMessage("OnClick");
 	}
 
 	static GuildUIItem Row(GameObject parent, string name)
@@ -153,7 +175,7 @@ public class GuildTests
 		using (GameSession s = Session())
 		{
 			AddGuildScreens(s);
-			UserInfo.Instance.UserInfoData.accountInfo.level = 20;
+			Level(s, 20);
 			s.Server.Reply = (name, body) =>
 			{
 				switch (name)
@@ -254,6 +276,99 @@ public class GuildTests
 			Ok();
 			s.Request("guild_info");
 			Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// A player past the create level names a guild, confirms it and takes applicants
+	/// automatically; the server's new guild makes the player its member.
+	/// </summary>
+	[Fact]
+	public void PlayerCreatesAGuild()
+	{
+		using (GameSession s = Session())
+		{
+			AddGuildScreens(s);
+			s.Server.Reply = (name, body) =>
+			{
+				switch (name)
+				{
+					case "guild_create":
+						return new S2C_Create_Guild { result = 0, guildUID = "new" };
+					case "guild_info":
+						return Info("new", 1);
+					default:
+						return null;
+				}
+			};
+			OpenWithoutJoin(s);
+			GuildUIWithoutJoin ui = GuildUIWithoutJoin.Instance;
+			ui.OnCreateGuildButtonClick();
+			Assert.True(ui.CreateGuildObj.activeSelf);
+			UserInfo.Instance.UserInfoData.gem = 1000;
+			ui.InputGuildName.value = "Lions";
+			ui.OnCreateBtnClick();
+			Ok();
+			Ok();
+
+			JObject create = s.Request("guild_create");
+			Assert.Equal("Lions", (string)create["guildName"]);
+			Assert.True((bool)create["isAuto"]);
+			s.Request("guild_info");
+			Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
+			Assert.Equal("new", ClientSocket.Instance._loginResult.guildID);
+			Assert.False(ui.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// Creating is refused on the client below the create level, without the gems, for a name
+	/// with other than letters and digits or longer than eight (kept in the box); a name the
+	/// server finds taken leaves the player outside any guild.
+	/// </summary>
+	[Fact]
+	public void CreatingAGuildKeepsItsRules()
+	{
+		using (GameSession s = Session())
+		{
+			AddGuildScreens(s);
+			s.Server.Reply = (name, body) => name == "guild_create" ? new S2C_Create_Guild { result = 1 } : null;
+			OpenWithoutJoin(s);
+			GuildUIWithoutJoin ui = GuildUIWithoutJoin.Instance;
+			Level(s, 14);
+			ui.OnCreateGuildButtonClick();
+			Assert.False(ui.CreateGuildObj.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			UserInfo.Instance.UserInfoData.gem = 299;
+			ui.InputGuildName.value = "Lions";
+			ui.OnCreateBtnClick();
+			Assert.Equal("BuyJewel", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			UserInfo.Instance.UserInfoData.gem = 300;
+			ui.InputGuildName.value = "Lions den";
+			ui.OnCreateBtnClick();
+			Assert.Equal(InGameSystemMessage.GetPropertyFromLanguage("kInvalidNickname"), MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			ui.InputGuildName.value = "LionsOfNorth";
+			ui.OnCreateBtnClick();
+			Ok();
+			Cancel();
+			Assert.Equal("LionsOfNorth", ui.InputGuildName.value);
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "guild_create"));
+
+			ui.InputGuildName.value = "Lions";
+			ui.OnCreateBtnClick();
+			Ok();
+			Cancel();
+			Assert.False((bool)s.Request("guild_create")["isAuto"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.False(SociatyInfo.Instance.IsInGuild);
 			NoErrors(s);
 		}
 	}
