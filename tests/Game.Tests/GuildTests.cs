@@ -62,7 +62,20 @@ public class GuildTests
 			w.MemberArray = Members(w.gameObject, "Member", 5);
 			w.OwnMember = Members(w.gameObject, "OwnMember", 1)[0];
 		});
-		Scenes.Add<GuildManageUI>(manager, "GuildManageUI", m => m.StaticLabels = Labels(m.gameObject, 6));
+		Scenes.Add<GuildManageUI>(manager, "GuildManageUI", m =>
+		{
+			GameObject go = m.gameObject;
+			m.StaticLabels = Labels(go, 6);
+			m.CheckSprites = Enumerable.Range(0, 5).Select(i => Scenes.Add<UISprite>(go, "Check" + i)).ToArray();
+			m.ManageWindows = new GuildManageUIBase[]
+			{
+				Scenes.Add<GuildManageAcceptUI>(go, "Accept", a => { a.StaticLabels = Labels(a.gameObject, 1); a.AcceptArray = Members(a.gameObject, "Accept", 6); }),
+				Scenes.Add<GuilManageJoinConditionUI>(go, "JoinCondition", j => j.StaticLabels = Labels(j.gameObject, 11)),
+				Scenes.Add<GuildManageInviteUI>(go, "Invite", i => { i.StaticLabels = Labels(i.gameObject, 2); i.InviteArray = Members(i.gameObject, "Invite", 6); }),
+				Scenes.Add<GuildManageNoticeUI>(go, "Notice", n => n.StaticLabels = Labels(n.gameObject, 5)),
+				Scenes.Add<GuildManageReleaseUI>(go, "Release", r => r.StaticLabels = Labels(r.gameObject, 3)),
+			};
+		});
 		manager.SetActive(true);
 		s.Frames(2);
 		s.Exceptions.Clear();
@@ -108,15 +121,43 @@ public class GuildTests
 	}
 
 	/// <summary>
+	/// The server's answer to the named request from now on (the answers set before stay for the
+	/// other names).
+	/// </summary>
+	internal static void Answer(GameSession s, string name, Func<JObject, object> answer)
+	{
+		Func<string, JObject, object> before = s.Server.Reply;
+		s.Server.Reply = (n, body) => n == name ? answer(body) : before == null ? null : before(n, body);
+	}
+
+	internal static void Answer(GameSession s, string name, object answer)
+	{
+		Answer(s, name, body => answer);
+	}
+
+	/// <summary>
 	/// Opens the not-joined guild screen from the lobby with these guilds (applied or inviting).
 	/// </summary>
 	static void OpenWithoutJoin(GameSession s, params GuildMessage[] guilds)
 	{
 		Level(s, 20);
-		Func<string, JObject, object> reply = s.Server.Reply;
-		s.Server.Reply = (name, body) => name == "guild_withoutjoin" ? new S2C_GuildUI_Without_Join { allGuild = guilds } : reply(name, body);
+		Answer(s, "guild_withoutjoin", new S2C_GuildUI_Without_Join { allGuild = guilds });
 		TownLobbyUI.Instance.OnGuildButtonClick();
 		Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
+	}
+
+	/// <summary>
+	/// A member of guild "g1" at this job, whose login said so, opens the guild screen from the
+	/// lobby; the guild has these other members.
+	/// </summary>
+	static void OpenWithJoin(GameSession s, int job, params GuildMemberMessage[] others)
+	{
+		ClientSocket.Instance._loginResult.guildID = "g1";
+		Answer(s, "guild_info", Info("g1", job, others));
+		AddGuildScreens(s);
+		Level(s, 20);
+		TownLobbyUI.Instance.OnGuildButtonClick();
+		Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
 	}
 
 	/// <summary>
@@ -369,6 +410,91 @@ public class GuildTests
 			Assert.False((bool)s.Request("guild_create")["isAuto"]);
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.False(SociatyInfo.Instance.IsInGuild);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// An officer opens guild management on the applicant list, takes an applicant in (the lists
+	/// are asked for again), then opens the invite list and invites a player.
+	/// </summary>
+	[Fact]
+	public void OfficerAcceptsAnApplicantAndInvitesAPlayer()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, "guild_open_accept", new S2C_Open_Guild_AcceptUI { player = new[] { Member("a1", 4) } });
+			Answer(s, "guild_open_invite", new S2C_Open_Guild_InviteUI { player = new[] { Member("p1", 4) } });
+			OpenWithJoin(s, 2);
+			GuildUIWithJoin.Instance.OnClickGuildManageButton();
+			Assert.True(GuildManageUI.Instance.gameObject.activeSelf);
+			s.Request("guild_open_accept");
+			GuildManageAcceptUI accept = (GuildManageAcceptUI)GuildManageUI.Instance.ManageWindows[0];
+			Until(s, () => accept.gameObject.activeSelf && accept.AcceptArray[0].gameObject.activeSelf);
+			Assert.Equal("a1", accept.AcceptArray[0].Message.UserID);
+
+			int infos = Count(s, "guild_info");
+			accept.AcceptArray[0].OnAcceptMemberBtnClick();
+			JObject state = s.Request("guild_applystate");
+			Assert.True((bool)state["isAccept"]);
+			Assert.Equal("a1", (string)state["aimUID"]);
+			s.Request("guild_open_accept", 1);
+			s.Request("guild_info", infos);
+
+			GuildManageUI.Instance.OnManageInviteBtnClick();
+			Assert.False((bool)s.Request("guild_open_invite")["isSearch"]);
+			GuildManageInviteUI invite = GuildManageUI.Instance.GetInviteWindows();
+			Until(s, () => invite.gameObject.activeSelf && invite.InviteArray[0].gameObject.activeSelf);
+			Assert.False(accept.gameObject.activeSelf);
+			invite.InviteArray[0].OnInvitePlayerBtnClick();
+			JObject invited = s.Request("guild_inviteorcancel");
+			Assert.True((bool)invited["isInvite"]);
+			Assert.Equal("p1", (string)invited["aimUID"]);
+			s.Request("guild_open_invite", 1);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// Management is for the president and vice-president only; a full guild takes no applicant
+	/// and the invitations stop at the guild level's GuildInvitationCount, both without a
+	/// request; a refused acceptance (guild full on the server) is told to the officer.
+	/// </summary>
+	[Fact]
+	public void ManagingMembersKeepsTheRanksAndLimits()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, "guild_open_accept", new S2C_Open_Guild_AcceptUI { player = new[] { Member("a1", 4) } });
+			Answer(s, "guild_applystate", new S2C_Player_ApplyState { result = 4 });
+			OpenWithJoin(s, 3);
+			GuildUIWithJoin.Instance.OnClickGuildManageButton();
+			Assert.False(GuildManageUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			GuildUIWithJoin.Instance.OwnMember.Message.GuideJob = 2;
+			GuildUIWithJoin.Instance.OnClickGuildManageButton();
+			GuildManageAcceptUI accept = (GuildManageAcceptUI)GuildManageUI.Instance.ManageWindows[0];
+			Until(s, () => accept.AcceptArray[0].gameObject.activeSelf);
+			GuildMessage guild = SociatyInfo.Instance.GuildInfo.Guild;
+			guild.GuidePeopleNum = guild.MaxCounts;
+			accept.AcceptArray[0].OnAcceptMemberBtnClick();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "guild_applystate"));
+
+			guild.GuidePeopleNum = 3;
+			accept.AcceptArray[0].OnAcceptMemberBtnClick();
+			s.Request("guild_applystate");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			GuildManageUI.Instance.GetInviteWindows().MemberMessages = Enumerable.Range(0, 10).Select(i => Member("p" + i, 4)).ToArray();
+			accept.AcceptArray[0].OnInvitePlayerBtnClick();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "guild_inviteorcancel"));
 			NoErrors(s);
 		}
 	}
