@@ -61,6 +61,12 @@ public class GuildTests
 			w.StaticLabels = Labels(w.gameObject, 8);
 			w.MemberArray = Members(w.gameObject, "Member", 5);
 			w.OwnMember = Members(w.gameObject, "OwnMember", 1)[0];
+			w.SetPosition = Scenes.Add<GuildUISetPosition>(w.gameObject, "SetPosition", p =>
+			{
+				p.StaticLabels = Labels(p.gameObject, 6);
+				p.Buttons = Enumerable.Range(0, 4).Select(i => Scenes.Add<UIButton>(p.gameObject, "Job" + i)).ToArray();
+				p.Checks = Enumerable.Range(0, 4).Select(i => Scenes.Add<UISprite>(p.gameObject, "Check" + i)).ToArray();
+			});
 		});
 		Scenes.Add<GuildManageUI>(manager, "GuildManageUI", m =>
 		{
@@ -113,11 +119,21 @@ public class GuildTests
 	}
 
 	/// <summary>
-	/// The message box's OK button, as the player presses it.
+	/// The message box's OK button, as the player presses it: its target's function, then the
+	/// box's close, which skips once when that function put up the next box.
 	/// </summary>
-	static void Ok()
+	internal static void Ok()
 	{
-		MessageBoxUI.Instance._okButtonMessage.gameObject.SendMessage("OnClick");
+		Press(MessageBoxUI.Instance._okButtonMessage);
+	}
+
+	static void Press(UIButtonMessage button)
+	{
+		button.gameObject.SendMessage("OnClick");
+		if (button.functionName != "OnCloseButtonClick")
+		{
+			MessageBoxUI.Instance.OnCloseButtonClick();
+		}
 	}
 
 	/// <summary>
@@ -158,6 +174,8 @@ public class GuildTests
 		Level(s, 20);
 		TownLobbyUI.Instance.OnGuildButtonClick();
 		Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
+		// The screen's dialogs start (and hide) on its first frames.
+		s.Frames(2);
 	}
 
 	/// <summary>
@@ -165,7 +183,7 @@ public class GuildTests
 	/// </summary>
 	static void Cancel()
 	{
-		MessageBoxUI.Instance._cancelButtonMessage.gameObject.SendMessage("OnClick");
+		Press(MessageBoxUI.Instance._cancelButtonMessage);
 	}
 
 	static GuildUIItem Row(GameObject parent, string name)
@@ -430,7 +448,7 @@ public class GuildTests
 			Assert.True(GuildManageUI.Instance.gameObject.activeSelf);
 			s.Request("guild_open_accept");
 			GuildManageAcceptUI accept = (GuildManageAcceptUI)GuildManageUI.Instance.ManageWindows[0];
-			Until(s, () => accept.gameObject.activeSelf && accept.AcceptArray[0].gameObject.activeSelf);
+			Until(s, () => accept.gameObject.activeSelf && accept.AcceptArray[0].Message != null);
 			Assert.Equal("a1", accept.AcceptArray[0].Message.UserID);
 
 			int infos = Count(s, "guild_info");
@@ -444,7 +462,7 @@ public class GuildTests
 			GuildManageUI.Instance.OnManageInviteBtnClick();
 			Assert.False((bool)s.Request("guild_open_invite")["isSearch"]);
 			GuildManageInviteUI invite = GuildManageUI.Instance.GetInviteWindows();
-			Until(s, () => invite.gameObject.activeSelf && invite.InviteArray[0].gameObject.activeSelf);
+			Until(s, () => invite.gameObject.activeSelf && invite.InviteArray[0].Message != null);
 			Assert.False(accept.gameObject.activeSelf);
 			invite.InviteArray[0].OnInvitePlayerBtnClick();
 			JObject invited = s.Request("guild_inviteorcancel");
@@ -475,7 +493,7 @@ public class GuildTests
 			GuildUIWithJoin.Instance.OwnMember.Message.GuideJob = 2;
 			GuildUIWithJoin.Instance.OnClickGuildManageButton();
 			GuildManageAcceptUI accept = (GuildManageAcceptUI)GuildManageUI.Instance.ManageWindows[0];
-			Until(s, () => accept.AcceptArray[0].gameObject.activeSelf);
+			Until(s, () => accept.AcceptArray[0].Message != null);
 			GuildMessage guild = SociatyInfo.Instance.GuildInfo.Guild;
 			guild.GuidePeopleNum = guild.MaxCounts;
 			accept.AcceptArray[0].OnAcceptMemberBtnClick();
@@ -495,6 +513,122 @@ public class GuildTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			s.Frames(3);
 			Assert.Equal(0, Count(s, "guild_inviteorcancel"));
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The president makes a member an elite and then expels him, writes the guild notice, and
+	/// leaves the guild, which brings back the screen for players without one.
+	/// </summary>
+	[Fact]
+	public void PresidentSetsRanksExpelsWritesTheNoticeAndLeaves()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, "guild_notice_info", new S2C_Guild_NoticeUI { notice = "Hello", push = string.Empty, remaintime = 0 });
+			Answer(s, "guild_withoutjoin", new S2C_GuildUI_Without_Join { allGuild = new GuildMessage[0] });
+			OpenWithJoin(s, 1, Member("u2", 4));
+			GuildUIWithJoin ui = GuildUIWithJoin.Instance;
+			GuildUIMemberItem other = ui.MemberArray[1];
+			Assert.Equal("u2", other.Message.UserID);
+			int infos = Count(s, "guild_info");
+
+			other.OnClickItem();
+			ui.OnSetPositionBtnClick();
+			Assert.True(ui.SetPosition.gameObject.activeSelf);
+			ui.SetPosition.OnEliteBtnClick();
+			ui.SetPosition.OnConfirmClick();
+			JObject rank = s.Request("guild_set_position");
+			Assert.Equal("u2", (string)rank["aimUID"]);
+			Assert.Equal(3, (int)rank["job"]);
+			s.Request("guild_info", infos++);
+			Until(s, () => !ui.SetPosition.gameObject.activeSelf);
+
+			other.OnClickItem();
+			ui.OnExitNickBtnClick();
+			Ok();
+			Assert.Equal("u2", (string)s.Request("guild_exit_nick")["aimUID"]);
+			s.Request("guild_info", infos++);
+
+			ui.OnClickGuildManageButton();
+			GuildManageUI.Instance.OnManageGuildNoticeBtnClick();
+			s.Request("guild_notice_info");
+			GuildManageNoticeUI notice = GuildManageUI.Instance.GetNoticeWindow();
+			Until(s, () => notice.gameObject.activeSelf);
+			Assert.Equal("Hello", notice.NoticeText);
+			notice.NoticeInput.value = "Welcome";
+			notice.OnNoticeBtnClick();
+			Assert.Equal("Welcome", (string)s.Request("guild_set_notice")["message"]);
+			Until(s, () => SociatyInfo.Instance.GuildNoticeInfo.notice == "Welcome");
+			GuildManageUI.Instance.Hide();
+
+			ui.MemberArray[0].OnQuitButtonClick();
+			Ok();
+			s.Request("guild_exit_normal");
+			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
+			Assert.False(SociatyInfo.Instance.IsInGuild);
+			Assert.False(ui.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// An officer's member menu opens only on lower ranks, the vice-president cannot appoint to
+	/// the top two ranks, a full rank is told, the notice is the president's, the push keeps its
+	/// cooldown, and the president dissolving the guild leaves it.
+	/// </summary>
+	[Fact]
+	public void GuildRanksNoticeAndDissolveKeepTheirRules()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, "guild_set_position", new S2C_Guild_Set_Position { result = 3 });
+			Answer(s, "guild_set_push", new S2C_Guild_Send_Push { result = 2 });
+			Answer(s, "guild_notice_info", new S2C_Guild_NoticeUI { notice = "Hello", push = string.Empty });
+			Answer(s, "guild_withoutjoin", new S2C_GuildUI_Without_Join { allGuild = new GuildMessage[0] });
+			OpenWithJoin(s, 2, Member("boss", 1), Member("u3", 3));
+			GuildUIWithJoin ui = GuildUIWithJoin.Instance;
+			ui.MemberArray[0].OnClickItem();
+			Assert.False(ui.GuildToolTip.activeSelf);
+			ui.MemberArray[2].OnClickItem();
+			Assert.True(ui.GuildToolTip.activeSelf);
+			ui.OnSetPositionBtnClick();
+			Assert.False(ui.SetPosition.Buttons[0].enabled);
+			Assert.False(ui.SetPosition.Buttons[1].enabled);
+			Assert.True(ui.SetPosition.Buttons[2].enabled);
+			ui.SetPosition.OnEliteBtnClick();
+			ui.SetPosition.OnConfirmClick();
+			s.Request("guild_set_position");
+			Until(s, () => !ui.SetPosition.gameObject.activeSelf);
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			ui.OnClickGuildManageButton();
+			GuildManageUI.Instance.OnManageGuildNoticeBtnClick();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "guild_notice_info"));
+
+			ui.OwnMember.Message.GuideJob = 1;
+			GuildManageUI.Instance.OnManageGuildNoticeBtnClick();
+			GuildManageNoticeUI notice = GuildManageUI.Instance.GetNoticeWindow();
+			Until(s, () => notice.gameObject.activeSelf);
+			notice.PushInput.value = "Raid tonight";
+			notice.OnPushBtnClick();
+			Assert.Equal("Raid tonight", (string)s.Request("guild_set_push")["message"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(string.Empty, SociatyInfo.Instance.GuildNoticeInfo.push);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			GuildManageUI.Instance.OnManageGuildReleaseBtnClick();
+			GuildManageUI.Instance.ManageWindows[4].SendMessage("OnReleaseBtnClick");
+			Ok();
+			s.Request("guild_set_dissolve");
+			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
+			Assert.Equal("-1", ClientSocket.Instance._loginResult.guildID);
+			Assert.False(GuildManageUI.Instance.gameObject.activeSelf);
 			NoErrors(s);
 		}
 	}
