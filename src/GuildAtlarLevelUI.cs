@@ -289,9 +289,8 @@ public class GuildAtlarLevelUI : MonoBehaviour {
         else {
             SociatyInfo.Instance.GuildInfo.Guild.Exp = getexp;
         }
-        // The recursion is bounded by the max-level check above, which sends the call to the else
-        // branch and leaves lleveldata unchanged.
-        if (lleveldata != null && getexp >= lleveldata.LevelUpEXP) {
+        // At the top level the experience only builds up, so there is no further level to check.
+        if (lleveldata != null && getexp >= lleveldata.LevelUpEXP && SociatyInfo.Instance.GuildInfo.Guild.Level != SociatyInfo.Instance.GuildMaxLevel()) {
             CalculExp(getexp);
         }
     }

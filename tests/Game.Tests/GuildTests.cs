@@ -186,6 +186,63 @@ public class GuildTests
 		Press(MessageBoxUI.Instance._cancelButtonMessage);
 	}
 
+	static T[] Many<T>(GameObject parent, string name, int count) where T : Component
+	{
+		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(parent, name + i)).ToArray();
+	}
+
+	/// <summary>
+	/// A button as NGUI buttons stand in a scene, with the collider that takes the touch.
+	/// </summary>
+	static UIButton Button(GameObject parent, string name)
+	{
+		return Scenes.Add<UIButton>(parent, name, b => b.gameObject.AddComponent<BoxCollider>());
+	}
+
+	/// <summary>
+	/// The player's gold and gems, on the server too.
+	/// </summary>
+	internal static void Wallet(GameSession s, int gold, int gem)
+	{
+		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+		account.gold = UserInfo.Instance.UserInfoData.gold = gold;
+		account.gem = UserInfo.Instance.UserInfoData.gem = gem;
+	}
+
+	/// <summary>
+	/// The guild altar (donate, buff and shop tabs) beside the guild screens, and the popup that
+	/// shows a gain.
+	/// </summary>
+	static void AddAltar(GameSession s)
+	{
+		Scenes.Add<FightRatioUI>(GameObject.Find("UIRoot"), "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
+		Scenes.Add<GuildAtlarUIManager>(GuildUIManager.Instance.gameObject, "GuildAtlar", a =>
+		{
+			a.StaticLabels = Labels(a.gameObject, 3);
+			a.AtlarDonateUI = Scenes.Add<GuildAtlarLevelUI>(a.gameObject, "Donate", d =>
+			{
+				d.StaticLabels = Labels(d.gameObject, 17);
+				d.DonateTipsLabels = Labels(d.gameObject, 4);
+				d.ConsumeLabels = Labels(d.gameObject, 4);
+				d.ConsumeSprites = Many<UISprite>(d.gameObject, "Consume", 4);
+				d.ProductSprites = Many<UISprite>(d.gameObject, "Product", 4);
+				d.DonateBtns = Enumerable.Range(0, 4).Select(i => Button(d.gameObject, "Donate" + i)).ToArray();
+				d.SignBtnGetkey = Button(d.gameObject, "SignBtnGetkey");
+			});
+			a.AtlarBuffUI = Scenes.Add<GuildAtlarBuffUI>(a.gameObject, "Buff", b =>
+			{
+				b.StaticLabels = Labels(b.gameObject, 9);
+				b.ConsumeLabels = Labels(b.gameObject, 6);
+				b.BuffLevelLabels = Labels(b.gameObject, 3);
+				b.ExpLabels = Labels(b.gameObject, 3);
+				b.ImproveTipLabels = Labels(b.gameObject, 3);
+				b.ExpSprites = Many<UISprite>(b.gameObject, "Exp", 3);
+			});
+			a.AtlarShopUI = Scenes.Add<GuildAtlarShopUI>(a.gameObject, "Shop");
+		});
+		s.Frames(2);
+	}
+
 	static GuildUIItem Row(GameObject parent, string name)
 	{
 		return Scenes.Add<GuildUIItem>(parent, name);
@@ -629,6 +686,92 @@ public class GuildTests
 			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
 			Assert.Equal("-1", ClientSocket.Instance._loginResult.guildID);
 			Assert.False(GuildManageUI.Instance.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// A member opens the guild altar, donates gems at the second tier (the guild gains its
+	/// experience, the player its contribution, and the tiers lock until the next reset) and
+	/// takes the day's guild keys.
+	/// </summary>
+	[Fact]
+	public void MemberDonatesAtTheAltarAndTakesTheKeys()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, "guild_atlar_info", new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 1, 2, 3 }, BuffExps = new int[3] });
+			OpenWithJoin(s, 4);
+			AddAltar(s);
+			Wallet(s, 5000, 100);
+			GuildUIWithJoin.Instance.OnClickGuildAltarButton();
+			s.Request("guild_atlar_info");
+			Until(s, () => GuildAtlarUIManager.Instance.gameObject.activeSelf);
+			GuildAtlarLevelUI donate = GuildAtlarUIManager.Instance.AtlarDonateUI;
+			Assert.True(donate.gameObject.activeSelf);
+			Assert.True(donate.DonateBtns[1].collider.enabled);
+			s.Frames(2);
+
+			donate.OnClickDonateBtn2Click();
+			Ok();
+			JObject request = s.Request("guild_update_level");
+			Assert.Equal(2, (int)request["type"]);
+			Assert.False((bool)request["isGem"]);
+			Until(s, () => UserInfo.Instance.UserInfoData.gem == 80);
+			Assert.Equal(5000, UserInfo.Instance.UserInfoData.gold);
+			Assert.Equal(300, SociatyInfo.Instance.GuildInfo.Guild.Exp);
+			Assert.Equal(40, GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint);
+			Assert.False(donate.DonateBtns[1].collider.enabled);
+
+			SociatyInfo.Instance.bCanSign = true;
+			donate.OnClickSignUp();
+			s.Request("guild_getkey");
+			Until(s, () => !SociatyInfo.Instance.bCanSign);
+			Assert.False(donate.SignBtnGetkey.collider.enabled);
+			Assert.Contains("Key +1", FightRatioUI.Instance.equipUp_FightRatio.text);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// Gold short for the gold tier is made up in gems at GoldDiamond_Proportion per 10000,
+	/// rounded up (all the gold goes); experience past the level's LevelUpEXP raises the guild a
+	/// level and carries the rest; a spent donation (DonateMatrix 0) locks the tiers at opening.
+	/// </summary>
+	[Fact]
+	public void AltarDonationTopsUpGoldWithGemsAndRaisesTheGuildLevel()
+	{
+		using (GameSession s = Session())
+		{
+			S2C_Guild_Atlar_Info altar = new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 1, 2, 3 }, BuffExps = new int[3] };
+			Answer(s, "guild_atlar_info", altar);
+			OpenWithJoin(s, 4);
+			AddAltar(s);
+			Wallet(s, 400, 100);
+			SociatyInfo.Instance.GuildInfo.Guild.Exp = 950;
+			GuildUIWithJoin.Instance.OnClickGuildAltarButton();
+			Until(s, () => GuildAtlarUIManager.Instance.gameObject.activeSelf);
+			GuildAtlarLevelUI donate = GuildAtlarUIManager.Instance.AtlarDonateUI;
+			s.Frames(2);
+
+			donate.OnClickDonateBtn1Click();
+			Ok();
+			Assert.Equal("UpdateLevelWithGem", MessageBoxUI.Instance._okButtonMessage.functionName);
+			Ok();
+			JObject request = s.Request("guild_update_level");
+			Assert.Equal(1, (int)request["type"]);
+			Assert.True((bool)request["isGem"]);
+			Until(s, () => UserInfo.Instance.UserInfoData.gold == 0);
+			Assert.Equal(88, UserInfo.Instance.UserInfoData.gem);
+			Assert.Equal(2, SociatyInfo.Instance.GuildInfo.Guild.Level);
+			Assert.Equal(50, SociatyInfo.Instance.GuildInfo.Guild.Exp);
+
+			altar.DonateMatrix = 0;
+			GuildAtlarUIManager.Instance.Hide();
+			TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kGuildUI);
+			SociatyInfo.Instance.Send_Guild_Atlar_Info();
+			Until(s, () => GuildAtlarUIManager.Instance.gameObject.activeSelf);
+			Assert.False(donate.DonateBtns[0].collider.enabled);
 			NoErrors(s);
 		}
 	}
