@@ -68,6 +68,14 @@ public class GuildTests
 				p.Checks = Enumerable.Range(0, 4).Select(i => Scenes.Add<UISprite>(p.gameObject, "Check" + i)).ToArray();
 			});
 		});
+		Scenes.Add<GuildUIRank>(manager, "GuildUIRank", r =>
+		{
+			r.MemberArray = Rows(r.gameObject, "Rank", 5);
+			r.OwnMember = Row(r.gameObject, "OwnGuild");
+			r.BtnGetReward = Button(r.gameObject, "BtnGetReward");
+		});
+		Scenes.Add<WarInfoUI>(manager, "WarInfoUI");
+		Scenes.Add<GuildPVPInfo>(null, "GuildPVPInfo");
 		Scenes.Add<GuildManageUI>(manager, "GuildManageUI", m =>
 		{
 			GameObject go = m.gameObject;
@@ -258,9 +266,9 @@ public class GuildTests
 		return Enumerable.Range(0, count).Select(i => Scenes.Add<GuildUIMemberItem>(parent, name + i, m => m.StaticLabels = Labels(m.gameObject, 3))).ToArray();
 	}
 
-	static GuildMessage Guild(string uid, int isApply = 0)
+	static GuildMessage Guild(string uid, int isApply = 0, int level = 1)
 	{
-		return new GuildMessage { UID = uid, Name = "Guild " + uid, MaxCounts = 30, GuidePeopleNum = 3, Level = 1, IsApply = isApply, TownBattleGradeLimit = 1, QuestLimit = 1 };
+		return new GuildMessage { UID = uid, Name = "Guild " + uid, MaxCounts = 30, GuidePeopleNum = 3, Level = level, IsApply = isApply, TownBattleGradeLimit = 1, QuestLimit = 1 };
 	}
 
 	/// <summary>
@@ -772,6 +780,89 @@ public class GuildTests
 			SociatyInfo.Instance.Send_Guild_Atlar_Info();
 			Until(s, () => GuildAtlarUIManager.Instance.gameObject.activeSelf);
 			Assert.False(donate.DonateBtns[0].collider.enabled);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// A member opens the guild ranking (and the war info with it), turns to the guild-war
+	/// ranking, which gives the guild its war rank and scores, and takes the season reward.
+	/// </summary>
+	[Fact]
+	public void MemberViewsTheRankingsAndTakesTheWarReward()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, "guild_rank", body => (int)body["Type"] == 0
+				? new S2C_Guild_Rank { guildMember = new[] { Guild("g2"), Guild("g1") } }
+				: new S2C_Guild_Rank { guildMember = new[] { Guild("g1") }, OwnPVPRankGrade = 1, PvpScore = 900, AttackScore = 500, DefendScore = 400 });
+			Answer(s, "guild_newwar_info", new S2C_GuildWar_Info { beliefs = 70 });
+			OpenWithJoin(s, 4);
+			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
+			SociatyInfo.Instance.GuildInfo.IsNewwarReward = true;
+			GuildUIWithJoin.Instance.OnClickGuildRankButton();
+			JObject rank = s.Request("guild_rank");
+			Assert.Equal(0, (int)rank["Type"]);
+			Assert.Equal(1, (int)rank["startPos"]);
+			Assert.Equal(50, (int)rank["endPos"]);
+			s.Request("guild_newwar_info");
+			GuildUIRank ui = GuildUIRank.Instance;
+			Until(s, () => ui.gameObject.activeSelf && WarInfoUI.Instance.warInfo.beliefs == 70);
+			Assert.Equal("g2", ui.MemberArray[0].UID);
+			Assert.False(ui.BtnGetReward.gameObject.activeSelf);
+
+			ui.OnClickPvpRankClick();
+			Assert.Equal(1, (int)s.Request("guild_rank", 1)["Type"]);
+			Until(s, () => SociatyInfo.Instance.GuildInfo.Guild.PvpScore == 900);
+			Assert.Equal(1, SociatyInfo.Instance.GuildInfo.Guild.RankNum);
+			Assert.True(ui.BtnGetReward.collider.enabled);
+
+			ui.OnClickGetReward();
+			s.Request("guild_newwar_reward");
+			Until(s, () => !ui.BtnGetReward.collider.enabled);
+			Assert.False(SociatyInfo.Instance.GuildInfo.IsNewwarReward);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The war ranking is closed below NewGuildBattle_Lev (no request, back on the ranking tab);
+	/// the ranking tab gives back the guild's own rank after the war tab; a guild PvP reward
+	/// already taken (result 2) is told and leaves the reward as it was.
+	/// </summary>
+	[Fact]
+	public void GuildRankingKeepsTheWarLevelAndTheOwnRank()
+	{
+		using (GameSession s = Session())
+		{
+			GuildMessage own = Guild("g1");
+			own.RankNum = 7;
+			Answer(s, "guild_rank", body => (int)body["Type"] == 0
+				? new S2C_Guild_Rank { guildMember = new[] { own } }
+				: new S2C_Guild_Rank { guildMember = new[] { own }, OwnPVPRankGrade = 2 });
+			Answer(s, "guild_pvp_reward", new S2C_Guild_PVP_Reward { result = 2 });
+			OpenWithJoin(s, 4);
+			SociatyInfo.Instance.GuildInfo.Guild.RankNum = 7;
+			GuildUIWithJoin.Instance.OnClickGuildRankButton();
+			GuildUIRank ui = GuildUIRank.Instance;
+			Until(s, () => ui.gameObject.activeSelf);
+			ui.OnClickPvpRankClick();
+			Assert.True(ui.ToggleGuildReward.value);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(1, Count(s, "guild_rank"));
+
+			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
+			ui.OnClickPvpRankClick();
+			Until(s, () => SociatyInfo.Instance.GuildInfo.Guild.RankNum == 2);
+			ui.OnClickAppointRankClick();
+			Until(s, () => SociatyInfo.Instance.GuildInfo.Guild.RankNum == 7);
+
+			SociatyInfo.Instance.GuildInfo.IsGetPVPReward = true;
+			GuildPVPInfo.Instance.Send_Guild_PVP_Reward();
+			s.Request("guild_pvp_reward");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.True(SociatyInfo.Instance.GuildInfo.IsGetPVPReward);
 			NoErrors(s);
 		}
 	}
