@@ -99,13 +99,13 @@ public class GuildTests
 	/// The exceptions the guild code threw; the town lobby's own (its refresh after login) are
 	/// left to the lobby's tests.
 	/// </summary>
-	static void NoErrors(GameSession s)
+	internal static void NoErrors(GameSession s)
 	{
 		string[] ours = s.Exceptions.Where(e => !e.Contains("at TownLobbyUI.")).ToArray();
 		Assert.True(ours.Length == 0, string.Join("\n----\n", ours));
 	}
 
-	static UILabel[] Labels(GameObject parent, int count)
+	internal static UILabel[] Labels(GameObject parent, int count)
 	{
 		return Enumerable.Range(0, count).Select(i => Scenes.Add<UILabel>(parent, "Label" + i)).ToArray();
 	}
@@ -113,7 +113,7 @@ public class GuildTests
 	/// <summary>
 	/// Runs frames until done holds, failing with the scripts' exceptions when it does not.
 	/// </summary>
-	static void Until(GameSession s, Func<bool> done, double seconds = 5)
+	internal static void Until(GameSession s, Func<bool> done, double seconds = 5)
 	{
 		Assert.True(s.RunUntil(done, seconds), "not reached; exceptions:\n" + string.Join("\n----\n", s.Exceptions));
 	}
@@ -189,12 +189,12 @@ public class GuildTests
 	/// <summary>
 	/// The message box's cancel button.
 	/// </summary>
-	static void Cancel()
+	internal static void Cancel()
 	{
 		Press(MessageBoxUI.Instance._cancelButtonMessage);
 	}
 
-	static T[] Many<T>(GameObject parent, string name, int count) where T : Component
+	internal static T[] Many<T>(GameObject parent, string name, int count) where T : Component
 	{
 		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(parent, name + i)).ToArray();
 	}
@@ -202,7 +202,7 @@ public class GuildTests
 	/// <summary>
 	/// A button as NGUI buttons stand in a scene, with the collider that takes the touch.
 	/// </summary>
-	static UIButton Button(GameObject parent, string name)
+	internal static UIButton Button(GameObject parent, string name)
 	{
 		return Scenes.Add<UIButton>(parent, name, b => b.gameObject.AddComponent<BoxCollider>());
 	}

@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using static GuildTests;
+
+/// <summary>
+/// The PvP jobs (jobs.md D8) from the PvP mode screen and the lobby, against the server stand-in
+/// with each test's own answers.
+/// </summary>
+public class PvpTests
+{
+	/// <summary>
+	/// The PvP screens and managers as the UI scene would hold them: the mode screen, the team
+	/// battle manager and screen, the resource war entry and mine screen, and the knight duel
+	/// screen with its info and rank panels.
+	/// </summary>
+	static void AddPvpScreens(GameSession s)
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		Scenes.Add<BannerUI>(root, "BannerUI");
+		Scenes.Add<PvpTeamManager>(null, "PvpTeamManager");
+		Scenes.Add<BattleResEnter>(null, "BattleResEnter");
+		Scenes.Add<PvpModeUI>(root, "PvpModeUI");
+		GameObject team = Scenes.Add<PvpTeamUI>(root, "PvpTeamUI").gameObject;
+		Scenes.Add<BattleResourcesMannger>(team, "BattleResourcesMannger");
+		Scenes.Add<KnightDuelUI>(root, "KnightDuelUI", k =>
+		{
+			k.gameObject.AddComponent<UIStretch>();
+			Scenes.Add<KnightDuelsInfoUI>(k.gameObject, "KnightDuelsInfoUI");
+			Scenes.Add<KnightDuelRankUI>(k.gameObject, "KnightDuelRankUI", r =>
+			{
+				r.Toggles = Many<UIToggle>(r.gameObject, "Grade", 5);
+				r.Sprite_MyGrade = Many<UISprite>(r.gameObject, "MyGrade", 5);
+				r.CameraRank = Scenes.Add<UIDraggableCamera>(r.gameObject, "CameraRank", c => c.gameObject.AddComponent<UIViewport>());
+				r.ObjRankSlot = Engine.CreatePrefab("Prefabs/RankSlotUI");
+				r.ObjRankSlot.AddComponent<UIDragCamera>();
+				Scenes.With<RankSlotUI>(r.ObjRankSlot);
+			});
+		});
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	static KnighDuel_RankInfo Knight(string uid, int rank)
+	{
+		return new KnighDuel_RankInfo { user_id = uid, nickname = "Knight " + uid, rank = rank, power = 1000, heroid = 1 };
+	}
+
+	/// <summary>
+	/// From the PvP mode screen the player opens the knight duel: the duel info (grade, the
+	/// heroes' remaining hit points) and the rank list of the player's grade show; restoring the
+	/// heroes' hit points costs the gems the prompt names and brings fresh info.
+	/// </summary>
+	[Fact]
+	public void PlayerOpensTheKnightDuelAndRestoresHitPoints()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			Answer(s, "knight_info", new S2C_KnightDuel_Info { cur_rank = 3, stay_seconds = 600, hps = new[] { 20, 40 }, ticket_count = 2 });
+			Answer(s, "knight_list", new S2C_KnightDuel_RankList { mines_list = new[] { Knight("k1", 3), Knight("k2", 3) } });
+			Level(s, 20);
+			Wallet(s, 1000, 100);
+			TownLobbyUI.Instance.Hide();
+			PvpModeUI.Instance.OnClickKnightDuel();
+			s.Request("knight_info");
+			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
+			Assert.Contains("70", KnightDuelsInfoUI.Instance.LblHpRate.text);
+			Assert.Equal("Knight 3", KnightDuelsInfoUI.Instance.LblGrade.text);
+			JObject list = s.Request("knight_list");
+			Assert.Equal(3, (int)list["rank"]);
+			Assert.Equal(1, (int)list["start_rank"]);
+			Until(s, () => KnightDuelRankUI.Instance.Sprite_MyGrade[2].gameObject.activeSelf);
+
+			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
+			Assert.Equal("Send_C2S_KnightDuel_HpUp", MessageBoxUI.Instance._okButtonMessage.functionName);
+			Ok();
+			s.Request("knight_add");
+			s.Request("knight_info", 1);
+			NoErrors(s);
+		}
+	}
+}
