@@ -156,10 +156,9 @@ public class KnightDuelsInfoUI : MonoBehaviour {
 		{
 			sum_hps += hp;
 		}
-		// The product is computed in integer math before the float cast, so the division by 100
-		// has already truncated and CeilToInt never rounds up; e.g. 150 total damage at 3 gems per
-		// point gives 450 / 100 = 4, not 5.
-		needZem = Mathf.CeilToInt((float)(sum_hps * GlobalTable.GetNote("Knight_HPJewel") / 100));
+		// The cost rounds up to a whole gem; e.g. 150 total damage at 3 gems per 100 points gives
+		// 4.5, so 5.
+		needZem = Mathf.CeilToInt(sum_hps * GlobalTable.GetNote("Knight_HPJewel") / 100f);
 		// After this line sum_hps holds the average damage, so 100 - sum_hps in the prompt matches
 		// the rate shown by SetUp.
 		sum_hps = sum_hps / PvpTeamManager.Instance.KnightDuel_Info.hps.Length;

@@ -82,4 +82,49 @@ public class PvpTests
 			NoErrors(s);
 		}
 	}
+
+	/// <summary>
+	/// The knight duel opens from the account level Knight_Level on; restoring hit points needs
+	/// damage to restore and costs Knight_HPJewel gems per 100 points of damage, rounded up to a
+	/// whole gem, checked before asking; a refused restore (result 1) is told.
+	/// </summary>
+	[Fact]
+	public void KnightDuelKeepsItsLevelAndHitPointCost()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			S2C_KnightDuel_Info info = new S2C_KnightDuel_Info { cur_rank = 0, hps = new[] { 0, 0 } };
+			Answer(s, "knight_info", body => info);
+			Answer(s, "knight_add", new S2C_KnightDuel_HpUp { result = 1 });
+			Level(s, 14);
+			TownLobbyUI.Instance.Hide();
+			PvpModeUI.Instance.OnClickKnightDuel();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "knight_info"));
+
+			Level(s, 15);
+			PvpModeUI.Instance.OnClickKnightDuel();
+			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
+			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
+			Assert.Equal("OnCloseButtonClick", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			PvpTeamManager.Instance.KnightDuel_Info.hps = new[] { 50, 100 };
+			Wallet(s, 0, 4);
+			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
+			Assert.Equal("BuyGem", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			Wallet(s, 0, 5);
+			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
+			Assert.Contains("for 5 gems", MessageBoxUI.Instance._message.text);
+			Ok();
+			s.Request("knight_add");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(1, Count(s, "knight_info"));
+			NoErrors(s);
+		}
+	}
 }
