@@ -127,4 +127,43 @@ public class PvpTests
 			NoErrors(s);
 		}
 	}
+
+	/// <summary>
+	/// The lobby's mine button asks which mines the player holds and opens the resource war's mine
+	/// screen; a mine that has gathered for more than an hour lights the resource mark, one at
+	/// exactly an hour does not, and a refused query opens nothing.
+	/// </summary>
+	[Fact]
+	public void PlayerOpensTheResourceWarAndSeesMinesWorthCollecting()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			BattleResEnter.S2C_BattleUserQuery query = new BattleResEnter.S2C_BattleUserQuery
+			{
+				myMines = new[] { new BattleResEnter.MineInfo { GainTime = 100 }, new BattleResEnter.MineInfo { GainTime = 3601 } }
+			};
+			Answer(s, "mines_query", body => query);
+			TownLobbyUI.Instance.OnClickMineButton();
+			s.Request("mines_query");
+			Until(s, () => BattleResourcesMannger.Instance != null && BattleResourcesMannger.Instance.gameObject.activeInHierarchy);
+			Assert.Equal(PvpTeamUI.PvpTeamUIState.kPvpTeamResourcesReady, PvpTeamUI.Instance.State);
+			Assert.True(PvpModeUI.Instance.PvpResources_NewSign.activeSelf);
+
+			query.myMines[1].GainTime = 3600;
+			PvpTeamUI.Instance.Hide();
+			PvpTeamManager.Instance.Send_C2S_PvpTeamResourcesQuery();
+			s.Request("mines_query", 1);
+			Until(s, () => PvpTeamUI.Instance.gameObject.activeSelf);
+			Assert.False(PvpModeUI.Instance.PvpResources_NewSign.activeSelf);
+
+			query.result = 1;
+			PvpTeamUI.Instance.Hide();
+			PvpTeamManager.Instance.Send_C2S_PvpTeamResourcesQuery();
+			s.Request("mines_query", 2);
+			s.Frames(5);
+			Assert.False(PvpTeamUI.Instance.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
 }
