@@ -156,7 +156,9 @@ public class ArenaSocket : MonoBehaviour
             _socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
 
             // 서버 비동기 접속 시도
-            sock.ConnectAsync(_socketAsyncEventArgs);
+            // A connect that completes at once raises no Completed event.
+            if (!sock.ConnectAsync(_socketAsyncEventArgs))
+                OnConnect(sock, _socketAsyncEventArgs);
         }
     }
 

@@ -118,6 +118,15 @@ public class GuildTests
 		Assert.True(s.RunUntil(done, seconds), "not reached; exceptions:\n" + string.Join("\n----\n", s.Exceptions));
 	}
 
+	/// <summary>
+	/// The body of the named request once the client has sent it (after skip earlier ones).
+	/// </summary>
+	internal static JObject Sent(GameSession s, string name, int skip = 0)
+	{
+		Until(s, () => Count(s, name) > skip);
+		return s.Request(name, skip);
+	}
+
 	internal static int Count(GameSession s, string name)
 	{
 		lock (s.Server.Received)
@@ -279,7 +288,7 @@ public class GuildTests
 		return new GuildMemberMessage { UserID = userId, Name = "Member " + userId, TableID = 1, Level = 1, GuideJob = job, AppointPoint = appoint, IsOnLine = true };
 	}
 
-	static string Me { get { return ClientSocket.Instance._loginResult.userID; } }
+	internal static string Me { get { return ClientSocket.Instance._loginResult.userID; } }
 
 	/// <summary>
 	/// The guild info reply for guild uid with the player in it at job, and other members.

@@ -65,11 +65,11 @@ public class PvpTests
 			Wallet(s, 1000, 100);
 			TownLobbyUI.Instance.Hide();
 			PvpModeUI.Instance.OnClickKnightDuel();
-			s.Request("knight_info");
+			Sent(s, "knight_info");
 			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
 			Assert.Contains("70", KnightDuelsInfoUI.Instance.LblHpRate.text);
 			Assert.Equal("Knight 3", KnightDuelsInfoUI.Instance.LblGrade.text);
-			JObject list = s.Request("knight_list");
+			JObject list = Sent(s, "knight_list");
 			Assert.Equal(3, (int)list["rank"]);
 			Assert.Equal(1, (int)list["start_rank"]);
 			Until(s, () => KnightDuelRankUI.Instance.Sprite_MyGrade[2].gameObject.activeSelf);
@@ -77,8 +77,8 @@ public class PvpTests
 			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
 			Assert.Equal("Send_C2S_KnightDuel_HpUp", MessageBoxUI.Instance._okButtonMessage.functionName);
 			Ok();
-			s.Request("knight_add");
-			s.Request("knight_info", 1);
+			Sent(s, "knight_add");
+			Sent(s, "knight_info", 1);
 			NoErrors(s);
 		}
 	}
@@ -121,7 +121,7 @@ public class PvpTests
 			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
 			Assert.Contains("for 5 gems", MessageBoxUI.Instance._message.text);
 			Ok();
-			s.Request("knight_add");
+			Sent(s, "knight_add");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal(1, Count(s, "knight_info"));
 			NoErrors(s);
@@ -145,7 +145,7 @@ public class PvpTests
 			};
 			Answer(s, "mines_query", body => query);
 			TownLobbyUI.Instance.OnClickMineButton();
-			s.Request("mines_query");
+			Sent(s, "mines_query");
 			Until(s, () => BattleResourcesMannger.Instance != null && BattleResourcesMannger.Instance.gameObject.activeInHierarchy);
 			Assert.Equal(PvpTeamUI.PvpTeamUIState.kPvpTeamResourcesReady, PvpTeamUI.Instance.State);
 			Assert.True(PvpModeUI.Instance.PvpResources_NewSign.activeSelf);
@@ -153,16 +153,94 @@ public class PvpTests
 			query.myMines[1].GainTime = 3600;
 			PvpTeamUI.Instance.Hide();
 			PvpTeamManager.Instance.Send_C2S_PvpTeamResourcesQuery();
-			s.Request("mines_query", 1);
+			Sent(s, "mines_query", 1);
 			Until(s, () => PvpTeamUI.Instance.gameObject.activeSelf);
 			Assert.False(PvpModeUI.Instance.PvpResources_NewSign.activeSelf);
 
 			query.result = 1;
 			PvpTeamUI.Instance.Hide();
 			PvpTeamManager.Instance.Send_C2S_PvpTeamResourcesQuery();
-			s.Request("mines_query", 2);
+			Sent(s, "mines_query", 2);
 			s.Frames(5);
 			Assert.False(PvpTeamUI.Instance.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The arena's screens as the UI scene would hold them (lobby, info, ranks, battle, rewards,
+	/// result), the arena hero-select state as the hero screen keeps it (woken, hidden), and the
+	/// second socket that real-time battles use.
+	/// </summary>
+	static void AddArenaScreens(GameSession s)
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		GameObject slot = Engine.CreatePrefab("Prefabs/ArenaRankSlotUI");
+		slot.AddComponent<UIDragCamera>();
+		Scenes.With<RankSlotUI>(slot);
+		Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
+		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
+		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
+		Scenes.Add<PvpArenaUI>(root, "PvpArenaUI");
+		Scenes.Add<PvpArenaInfoUI>(root, "PvpArenaInfoUI", i =>
+		{
+			GameObject ready = Scenes.Inactive(Scenes.Inactive(i.gameObject, "Buttons"), "Button_PvpArenaReady");
+			Scenes.Add<UISprite>(ready, "Background");
+			ready.SetActive(true);
+			ready.transform.parent.gameObject.SetActive(true);
+		});
+		Scenes.Add<PvpArenaRankUI>(root, "PvpArenaRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
+		Scenes.Add<PvpArenaBattleUI>(root, "PvpArenaBattleUI");
+		Scenes.Add<PvpArenaMyReward>(root, "PvpArenaMyReward");
+		Scenes.Add<PvpArenaRewardList>(root, "PvpArenaRewardList");
+		Scenes.Add<PvpArenaResultUI>(root, "PvpArenaResultUI");
+		HeroUIStatePvpArena arena = Scenes.Add<HeroUIStatePvpArena>(root, "HeroUIStatePvpArena", h =>
+			h._staticLabels = Enumerable.Range(0, 7).Select(i => Scenes.Add<UILabel>(Button(h.gameObject, "Button" + i).gameObject, "Label")).ToArray());
+		arena.gameObject.SetActive(false);
+		// The lobby's chat, which a match closes; woken and hidden, as it is until opened.
+		Scenes.Add<UIButton>(root, "guildchannel");
+		Scenes.Add<ChattingUI>(root, "ChattingUI").gameObject.SetActive(false);
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	/// <summary>
+	/// From the PvP mode screen the player enters the arena (the server admits the account), its
+	/// lobby shows the season and asks for the rank list; starting a match joins the arena, which
+	/// names its battle server: the client connects its second socket there, applies for a match
+	/// and, the room being ready, says it is ready on that socket; a refused ready is told and
+	/// leaves the player ready to start again.
+	/// </summary>
+	[Fact]
+	public void PlayerEntersTheArenaAndAppliesForAMatchOnTheBattleServer()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddArenaScreens(s);
+			Answer(s, "account_check_arena", new S2C_CheckArenaJoin { result = 1 });
+			Answer(s, "pvp_arena_info", new S2C_PAInfo { cur_season_point = 120, pvp_arena_play_point = 5, cur_season_rank = 9, cur_season_total_user_count = 90 });
+			Answer(s, "pvp_arena_rank_all", new S2C_PARankList { pvp_arena_rank_list = new Rank_Info[0] });
+			Answer(s, "pvp_arena_battle_join", new S2C_PAJoin { pvp_server = "127.0.0.1", pvp_port = s.Server.Port });
+			Answer(s, "pvp_arena_battle_applystart", new S2C_Pvp_Arena_Battle_ApplyStart { is_ready = true });
+			Answer(s, "pvp_arena_battle_ready", new S2C_Pvp_Arena_Battle_Ready { result = 3 });
+			PvpModeUI.Instance.OnPvpArenaClick();
+			Sent(s, "account_check_arena");
+			Sent(s, "pvp_arena_info");
+			Until(s, () => PvpArenaUI.Instance.gameObject.activeSelf);
+			Assert.Equal(120, PvpArenaManager.Instance._pvpArenaInfo.cur_season_point);
+			Assert.Equal(1, (int)Sent(s, "pvp_arena_rank_all")["start_rank"]);
+
+			PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_Join();
+			Sent(s, "pvp_arena_battle_join");
+			JObject apply = Sent(s, "pvp_arena_battle_applystart");
+			Assert.Equal(Me, (string)apply["uid"]);
+			Assert.True((bool)apply["isAuto"]);
+			Assert.True(ArenaSocket.Instance.IsConnect());
+			Sent(s, "pvp_arena_battle_ready");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Error. Code : 3", MessageBoxUI.Instance._message.text);
+			Assert.Equal(PvpCheckInfoState.Ready, PvpArenaManager.Instance.PvpCheckRoomState);
 			NoErrors(s);
 		}
 	}
