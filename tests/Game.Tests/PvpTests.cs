@@ -244,4 +244,51 @@ public class PvpTests
 			NoErrors(s);
 		}
 	}
+
+	/// <summary>
+	/// The asynchronous battles start with the opponent the player chose (a friend match names the
+	/// friend as the user, a ranked one as the enemy; the knight duel the ranked knight; the
+	/// resource war the mine), and a refused start is told, keeps no start and loads no battle
+	/// (a refused friend match also ends the friend match).
+	/// </summary>
+	[Fact]
+	public void BattleStartsNameTheOpponentAndRefusalsLoadNoBattle()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			Answer(s, "pvp_team_battle_start", new S2C_PvpTeamStart { result = (int)PvpTeamStartResult.kEnemyLocked });
+			Answer(s, "knight_battle_start", new S2C_KnightDuel_Start { result = 2 });
+			Answer(s, "mines_battle_start", new S2C_PvpResStart { result = (int)PvpTeamStartResult.kNoMatchPlayer });
+			PvpTeamManager manager = PvpTeamManager.Instance;
+
+			manager.IsFriendPK = true;
+			manager.Send_C2S_PvpTeamStart("f1", 5);
+			JObject friend = Sent(s, "pvp_team_battle_start");
+			Assert.Equal("f1", (string)friend["user_uid"]);
+			Assert.Null((string)friend["enemy_uid"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.False(manager.IsFriendPK);
+			Assert.Null(manager._pvpTeamStart);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			manager.Send_C2S_PvpTeamStart("e1", 5);
+			Assert.Equal("e1", (string)Sent(s, "pvp_team_battle_start", 1)["enemy_uid"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			manager.Send_C2S_KnightDuel_Start("k2", 4);
+			Assert.Equal("k2", (string)Sent(s, "knight_battle_start")["enemy_uid"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal("ErrCode : 2", MessageBoxUI.Instance._message.text);
+			Assert.Null(manager.KnightDuel_Start);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			manager.Send_C2S_PvpResStart(7);
+			Assert.Equal(7, (int)Sent(s, "mines_battle_start")["mineId"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Null(manager._pvpResStart);
+			Assert.Equal("town_main", Application.loadedLevelName);
+			NoErrors(s);
+		}
+	}
 }
