@@ -110,7 +110,7 @@ public class HeroDuelReadyUI : MonoBehaviour {
     /// elixir, mine, smith). A division not listed falls through to false.
     /// </summary>
     private bool CheckHeroCount() {
-        if (HeroInven.Instance.HeroInvenData.party[0].Length <= 2)  //히어로 최소 3명
+        if (System.Array.FindAll(HeroInven.Instance.HeroInvenData.party[0], uid => uid != 0).Length <= 2)  //히어로 최소 3명
             return false;
 
         if (HeroDuelUIManager.Instance.cur_Division == DivisionType.kNone)

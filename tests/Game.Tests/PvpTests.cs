@@ -291,4 +291,75 @@ public class PvpTests
 			NoErrors(s);
 		}
 	}
+
+	/// <summary>
+	/// The hero duel screens as the UI scene would hold them, under their manager whose stretch
+	/// camera they share.
+	/// </summary>
+	static void AddHeroDuelScreens(GameSession s)
+	{
+		Scenes.Add<HeroDuelUIManager>(GameObject.Find("UIRoot"), "HeroDuelUIManager", m =>
+		{
+			m.gameObject.AddComponent<UIStretch>();
+			m.heroDuelReady = Scenes.Add<HeroDuelReadyUI>(m.gameObject, "HeroDuelReadyUI", r =>
+			{
+				r.gameObject.AddComponent<UIStretch>();
+				r.rankListUI = Scenes.Add<HeroDuelRankList>(r.gameObject, "RankList", l => l.viewport = Scenes.Add<UIViewport>(l.gameObject, "Viewport"));
+			});
+			m.heroDuelRewardList = Scenes.Add<HeroDuelRewardList>(m.gameObject, "HeroDuelRewardList", r =>
+			{
+				r.gameObject.AddComponent<UIStretch>();
+				r.viewport = Scenes.Add<UIViewport>(r.gameObject, "Viewport");
+			});
+			m.heroDuelBattle = Scenes.Add<HeroDuelBattleUI>(m.gameObject, "HeroDuelBattleUI", b => b.gameObject.AddComponent<UIStretch>());
+			m.heroDuelResult = Scenes.Add<HeroDuelResultUI>(m.gameObject, "HeroDuelResultUI");
+		});
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	/// <summary>
+	/// From the PvP mode screen the player opens the hero duel: the server's division and ranking
+	/// open the ready screen; entering needs three heroes in the first team (asked of no server
+	/// without them); the server's refusals are told, outside the open hours with the three
+	/// opening times.
+	/// </summary>
+	[Fact]
+	public void PlayerOpensTheHeroDuelAndEntersWithAFullTeam()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddHeroDuelScreens(s);
+			Answer(s, "heroduel_info", new S2C_HeroDuelInfo { divisionType = 0, rankList = new heroDuelInfo[0] });
+			int starts = 0;
+			Answer(s, "heroduel_start", body => new S2C_HeroDuelStart { result = ++starts });
+			PvpModeUI.Instance.OnClickHeroDuel();
+			Sent(s, "heroduel_info");
+			HeroDuelReadyUI ready = HeroDuelUIManager.Instance.heroDuelReady;
+			Until(s, () => HeroDuelUIManager.Instance.cur_Division == DivisionType.kThree);
+			Assert.True(ready.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kHeroDuel, TopInfoUI.Instance._state);
+
+			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 0, 0, 0 };
+			ready.OnClickEnterGame();
+			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "heroduel_start"));
+
+			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 13, 0, 0 };
+			ready.OnClickEnterGame();
+			Sent(s, "heroduel_start");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Hero duels are open 12:00-13:00, 18:00-19:00 and 21:00-22:00.", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			ready.OnClickEnterGame();
+			Sent(s, "heroduel_start", 1);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
+			Assert.True(ready.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
 }
