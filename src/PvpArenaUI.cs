@@ -105,6 +105,7 @@ public class PvpArenaUI : MonoBehaviour
 
 	public void OnPvpArenaGetRewardClick()
 	{
+		getMyReward();
 	}
 
 	private void getMyReward()
@@ -135,7 +136,7 @@ public class PvpArenaUI : MonoBehaviour
 					}
 				default:
 					{
-						MessageBoxUI.Instance.PushMessageBox("ErrCode : " + PvpTeamManager.Instance._pvpTeamInfo.pre_season_reward);
+						MessageBoxUI.Instance.PushMessageBox("ErrCode : " + PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward);
 						break;
 					}
 			}

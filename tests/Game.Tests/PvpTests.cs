@@ -192,7 +192,12 @@ public class PvpTests
 		Scenes.Add<PvpArenaRankUI>(root, "PvpArenaRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
 		Scenes.Add<PvpArenaBattleUI>(root, "PvpArenaBattleUI");
 		Scenes.Add<PvpArenaMyReward>(root, "PvpArenaMyReward");
-		Scenes.Add<PvpArenaRewardList>(root, "PvpArenaRewardList");
+		Scenes.Add<PvpArenaRewardList>(root, "PvpArenaRewardList", l =>
+		{
+			l._tab_GroupRank = Scenes.Add<UIToggle>(l.gameObject, "_tab_GroupRank").gameObject;
+			l._allRankList = Scenes.Add<UITable>(l.gameObject, "_allRankList").gameObject;
+			l._groupRankList = Scenes.Add<UITable>(l.gameObject, "_groupRankList").gameObject;
+		});
 		Scenes.Add<PvpArenaResultUI>(root, "PvpArenaResultUI");
 		HeroUIStatePvpArena arena = Scenes.Add<HeroUIStatePvpArena>(root, "HeroUIStatePvpArena", h =>
 			h._staticLabels = Enumerable.Range(0, 7).Select(i => Scenes.Add<UILabel>(Button(h.gameObject, "Button" + i).gameObject, "Label")).ToArray());
@@ -359,6 +364,83 @@ public class PvpTests
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			Assert.True(ready.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// Opens the arena lobby from the PvP mode screen with this season info.
+	/// </summary>
+	static void OpenArena(GameSession s, S2C_PAInfo info)
+	{
+		Answer(s, "account_check_arena", new S2C_CheckArenaJoin { result = 1 });
+		Answer(s, "pvp_arena_info", body => info);
+		PvpModeUI.Instance.OnPvpArenaClick();
+		Until(s, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null);
+	}
+
+	/// <summary>
+	/// In the arena lobby the player finds his own place in the overall ranking (the page starts
+	/// two above it) and in his group's, opens the season reward list, and claims last season's
+	/// reward with the lobby's reward button, which then turns off.
+	/// </summary>
+	[Fact]
+	public void PlayerViewsArenaRanksAndClaimsTheSeasonReward()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddArenaScreens(s);
+			Answer(s, "pvp_arena_reward_list", new S2C_PvpArenaRewardList { reward_item = new RewardListItem[0] });
+			OpenArena(s, new S2C_PAInfo { cur_season_rank = 9, cur_season_group = 2, cur_season_total_user_count = 90, isReward = true });
+			Sent(s, "pvp_arena_rank_all");
+			PvpArenaUI.Instance.OnPvpArenaShowMyRankClick();
+			Assert.Equal(7, (int)Sent(s, "pvp_arena_rank_all", 1)["start_rank"]);
+			PvpArenaRankUI.Instance.OnClickGroupRank();
+			Assert.Equal(1, (int)Sent(s, "pvp_arena_rank_group")["start_rank"]);
+			PvpArenaUI.Instance.OnPvpArenaShowMyRankClick();
+			Assert.Equal(2, (int)Sent(s, "pvp_arena_rank_group", 1)["start_rank"]);
+
+			PvpArenaUI.Instance.OnPvpArenaRewardClick();
+			Assert.Equal(0, (int)Sent(s, "pvp_arena_reward_list")["rank_type"]);
+			Assert.True(PvpArenaRewardList.Instance.gameObject.activeSelf);
+
+			Assert.True(PvpArenaInfoUI.Instance.btnGetReward.isEnabled);
+			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
+			Sent(s, "pvp_arena_reward_check");
+			Assert.False(PvpArenaInfoUI.Instance.btnGetReward.isEnabled);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// Last season's arena reward is claimed only when not yet taken (pre_season_reward 0); taken
+	/// (1), no data (2) or an unknown state is told without a claim; a claim the server refuses as
+	/// taken is told.
+	/// </summary>
+	[Fact]
+	public void ArenaSeasonRewardKeepsItsStates()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddArenaScreens(s);
+			Answer(s, "pvp_arena_reward_check", new S2C_GetPvpArenaPreSeasonReward { result = (int)GetPvpArenaPreSeasonRewardResult.kAlreadGetRewrad });
+			OpenArena(s, new S2C_PAInfo { pre_season_reward = 1 });
+			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward = 5;
+			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
+			Assert.Equal("ErrCode : 5", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "pvp_arena_reward_check"));
+
+			PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward = 0;
+			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
+			Sent(s, "pvp_arena_reward_check");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			NoErrors(s);
 		}
 	}
