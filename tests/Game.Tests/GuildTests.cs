@@ -875,4 +875,80 @@ public class GuildTests
 			NoErrors(s);
 		}
 	}
+
+	/// <summary>
+	/// The guild war's screens beside the guild screens: the war, its altar map and the altar
+	/// detail.
+	/// </summary>
+	static void AddWar(GameSession s)
+	{
+		GameObject manager = GuildUIManager.Instance.gameObject;
+		Scenes.Add<GuildWar>(manager, "GuildWar");
+		GameObject altar = Engine.CreatePrefab("Prefabs/AltarInfo");
+		Scenes.With<AltarInfo>(altar);
+		Scenes.Add<AltarList>(manager, "AltarList", l => l.Info_Altar = altar.GetComponent<AltarInfo>());
+		Scenes.Add<AltarUI>(manager, "AltarUI");
+		s.Frames(2);
+	}
+
+	/// <summary>
+	/// A member opens the guild war when the guild is at NewGuildBattle_Lev and the battle is on
+	/// (the war info and the altar list are asked for, the map counts the free altars and the war
+	/// info names the player's altar); occupying an altar asks for both again; a refused attack
+	/// keeps no start.
+	/// </summary>
+	[Fact]
+	public void MemberOpensTheGuildWarOccupiesAndIsRefusedAnAttack()
+	{
+		using (GameSession s = Session())
+		{
+			OpenWithJoin(s, 4);
+			AddWar(s);
+			string me = UserInfo.Instance.UserInfoData.kakaoid;
+			Answer(s, "guild_newwar_list", new S2C_GUILD_NEWWAR_LIST { altars_list = new[]
+			{
+				new Altar_Info { Id = 10001, occupantUserId = me, occupatGuildId = "g1", GainTime = 60 },
+				new Altar_Info { Id = 10002, occupatGuildId = "-1" },
+			} });
+			Answer(s, "guild_newwar_battle_start", new S2C_GuildNewWar_Start { result = 1 });
+			GlobalTableData battle = Table<GlobalTableData>.GetProperty("NewGuildBattle_Begin");
+			battle.Note = (int)DateTime.Now.DayOfWeek == 6 ? 5 : 6;
+			battle.StringNote = "00:00:00|23:59:59";
+
+			GuildUIWithJoin.Instance.OnClickGuildPvpButton();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
+			GuildUIWithJoin.Instance.OnClickGuildPvpButton();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "guild_newwar_list"));
+
+			battle.Note = (int)DateTime.Now.DayOfWeek;
+			GuildUIWithJoin.Instance.OnClickGuildPvpButton();
+			s.Request("guild_newwar_info");
+			JObject list = s.Request("guild_newwar_list");
+			Assert.Equal(10001, (int)list["startPos"]);
+			Assert.Equal(50, (int)list["queryCount"]);
+			Until(s, () => AltarList.Instance.Lbl_AltarCount.text == "2");
+			Assert.Equal("1", AltarList.Instance.Lbl_UnusedCount.text);
+			Assert.Equal("Altar 1", WarInfoUI.Instance.Label_AltarOccupied.text);
+
+			WarInfoUI.Instance.Send_C2S_War_Occupy(10002);
+			Assert.Equal(10002, (int)s.Request("guild_newwar_occupy")["altarId"]);
+			s.Request("guild_newwar_list", 1);
+			s.Request("guild_newwar_info", 1);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			PvpTeamManager manager = Scenes.Add<PvpTeamManager>(null, "PvpTeamManager");
+			manager.Sen_C2S_War_Start(10002);
+			Assert.Equal(10002, (int)s.Request("guild_newwar_battle_start")["altarId"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Null(manager.warStart);
+			Assert.Equal("town_main", Application.loadedLevelName);
+			NoErrors(s);
+		}
+	}
 }
