@@ -951,4 +951,47 @@ public class GuildTests
 			NoErrors(s);
 		}
 	}
+
+	/// <summary>
+	/// A member who was expelled meanwhile (the guild id is back to "-1") gets the expelled notice
+	/// from the trial, raid, altar and ranking buttons and asks for nothing; the guild raid opens
+	/// from GuildTranscriptLevelLimit on, and a failed raid info opens no raid screen.
+	/// </summary>
+	[Fact]
+	public void GuildFeaturesCloseToTheExpelledAndTheRaidKeepsItsLevel()
+	{
+		using (GameSession s = Session())
+		{
+			OpenWithJoin(s, 4);
+			Scenes.Add<GuildQuestBattleInfo>(GuildUIManager.Instance.gameObject, "GuildQuestBattleInfo");
+			Scenes.Add<GuildTrialInfo>(GuildUIManager.Instance.gameObject, "GuildTrialInfo");
+			s.Frames(2);
+			Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { result = 1 });
+			int before = s.Server.Received.Count;
+			SociatyInfo.Instance.OnRecvExitNickMessage();
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			GuildUIWithJoin ui = GuildUIWithJoin.Instance;
+			foreach (Action button in new Action[] { ui.OnClikcGuildTrialButton, ui.OnClickGuildQuestButton, ui.OnClickGuildAltarButton, ui.OnClickGuildRankButton })
+			{
+				button();
+				Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+				MessageBoxUI.Instance.OnCloseButtonClick();
+			}
+			s.Frames(3);
+			Assert.DoesNotContain(s.Server.Received.Skip(before), r => r.Key.StartsWith("guild_"));
+
+			ClientSocket.Instance._loginResult.guildID = "g1";
+			ui.OnClickGuildQuestButton();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "guild_quest_info"));
+			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
+			ui.OnClickGuildQuestButton();
+			s.Request("guild_quest_info");
+			Until(s, () => GuildQuestBattleInfo.Instance.Guild_Quest_Info != null);
+			Assert.False(GuildQuestBattleInfo.Instance.IsUpdateBattleInfo);
+			NoErrors(s);
+		}
+	}
 }
