@@ -168,6 +168,18 @@ public class PvpTests
 	}
 
 	/// <summary>
+	/// The lobby panel's ready button (Buttons/name/Background), which the panel finds by path.
+	/// </summary>
+	static void ReadyButton(GameObject panel, string name)
+	{
+		GameObject ready = Scenes.Inactive(Scenes.Inactive(panel, "Buttons"), name);
+		ready.AddComponent<BoxCollider>();
+		Scenes.Add<UISprite>(ready, "Background");
+		ready.SetActive(true);
+		ready.transform.parent.gameObject.SetActive(true);
+	}
+
+	/// <summary>
 	/// The arena's screens as the UI scene would hold them (lobby, info, ranks, battle, rewards,
 	/// result), the arena hero-select state as the hero screen keeps it (woken, hidden), and the
 	/// second socket that real-time battles use.
@@ -178,17 +190,14 @@ public class PvpTests
 		GameObject slot = Engine.CreatePrefab("Prefabs/ArenaRankSlotUI");
 		slot.AddComponent<UIDragCamera>();
 		Scenes.With<RankSlotUI>(slot);
-		Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
+		if (LinkObjects.Instance == null)
+		{
+			Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
+		}
 		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
 		Scenes.Add<PvpArenaUI>(root, "PvpArenaUI");
-		Scenes.Add<PvpArenaInfoUI>(root, "PvpArenaInfoUI", i =>
-		{
-			GameObject ready = Scenes.Inactive(Scenes.Inactive(i.gameObject, "Buttons"), "Button_PvpArenaReady");
-			Scenes.Add<UISprite>(ready, "Background");
-			ready.SetActive(true);
-			ready.transform.parent.gameObject.SetActive(true);
-		});
+		Scenes.Add<PvpArenaInfoUI>(root, "PvpArenaInfoUI", i => ReadyButton(i.gameObject, "Button_PvpArenaReady"));
 		Scenes.Add<PvpArenaRankUI>(root, "PvpArenaRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
 		Scenes.Add<PvpArenaBattleUI>(root, "PvpArenaBattleUI");
 		Scenes.Add<PvpArenaMyReward>(root, "PvpArenaMyReward");
@@ -440,6 +449,63 @@ public class PvpTests
 			PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward = 0;
 			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
 			Sent(s, "pvp_arena_reward_check");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The team battle's lobby panels beside its screen, and the prefab registry its rank list
+	/// builds rows from.
+	/// </summary>
+	static void AddTeamScreens(GameSession s)
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		GameObject slot = Engine.CreatePrefab("Prefabs/TeamRankSlotUI");
+		slot.AddComponent<UIDragCamera>();
+		Scenes.With<RankSlotUI>(slot);
+		Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
+		Scenes.Add<PvpTeamInfoUI>(root, "PvpTeamInfoUI", i => ReadyButton(i.gameObject, "Button_PvpTeamReady"));
+		Scenes.Add<PvpTeamRankUI>(root, "PvpTeamRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
+		Scenes.Add<PvpTeamResultUI>(root, "PvpTeamResultUI");
+		Scenes.Add<PvpTeamBattleUI>(root, "PvpTeamBattleUI");
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	/// <summary>
+	/// From the PvP mode screen the player enters the team battle: the season info opens the
+	/// team lobby with its info and rank panels, which ask for the info again and for the rank
+	/// list; last season's reward is asked for only while not yet taken, and the server's "taken"
+	/// answer is told.
+	/// </summary>
+	[Fact]
+	public void PlayerEntersTheTeamBattleLobbyAndAsksForLastSeasonsReward()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddTeamScreens(s);
+			Answer(s, "pvp_team_info", new S2C_PvpTeamInfo { cur_season_rank = 4, cur_season_total_user_count = 40, cur_season_point = 300, cur_season_play_count = 10, cur_season_win_count = 6, pvp_play_point = 3, pre_season_reward = 1 });
+			Answer(s, "pvp_team_rank_all", new S2C_PvpTeamRankList { pvp_team_rank_list = new Rank_Info[0] });
+			Answer(s, "pvp_team_preinfo", new S2C_PvpTeamPreSeasonInfo { result = 1 });
+			PvpModeUI.Instance.InPvpTeamMode();
+			Sent(s, "pvp_team_info");
+			Until(s, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kPvpTeam);
+			Assert.True(PvpTeamInfoUI.Instance.gameObject.activeSelf);
+			Assert.Equal(PvpTeamUI.PvpTeamUIState.kPvpTeamLobby, PvpTeamUI.Instance.State);
+			Assert.True(PvpTeamRankUI.Instance.gameObject.activeSelf);
+			Sent(s, "pvp_team_rank_all");
+			Sent(s, "pvp_team_info", 1);
+
+			PvpTeamUI.Instance.OnPvpTeamGetRewardClick();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "pvp_team_preinfo"));
+			PvpTeamManager.Instance._pvpTeamInfo.pre_season_reward = 0;
+			PvpTeamUI.Instance.OnPvpTeamGetRewardClick();
+			Sent(s, "pvp_team_preinfo");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			NoErrors(s);
 		}
