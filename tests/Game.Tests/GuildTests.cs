@@ -717,7 +717,7 @@ public class GuildTests
 	{
 		using (GameSession s = Session())
 		{
-			Answer(s, "guild_atlar_info", new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 1, 2, 3 }, BuffExps = new int[3] });
+			Answer(s, "guild_atlar_info", new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 101, 201, 301 }, BuffExps = new int[3] });
 			OpenWithJoin(s, 4);
 			AddAltar(s);
 			Wallet(s, 5000, 100);
@@ -760,7 +760,7 @@ public class GuildTests
 	{
 		using (GameSession s = Session())
 		{
-			S2C_Guild_Atlar_Info altar = new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 1, 2, 3 }, BuffExps = new int[3] };
+			S2C_Guild_Atlar_Info altar = new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 101, 201, 301 }, BuffExps = new int[3] };
 			Answer(s, "guild_atlar_info", altar);
 			OpenWithJoin(s, 4);
 			AddAltar(s);
@@ -991,6 +991,60 @@ public class GuildTests
 			s.Request("guild_quest_info");
 			Until(s, () => GuildQuestBattleInfo.Instance.Guild_Quest_Info != null);
 			Assert.False(GuildQuestBattleInfo.Instance.IsUpdateBattleInfo);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// Altar buffs are bought with guild coins (GuildContributeCoin1 for one donation,
+	/// GuildContributeCoin10 for ten, refused without them): the coins go, the contribution grows
+	/// by GuildContributeCoin percent of them, and experience past the buff level's UpExp raises
+	/// the buff to its next row and shows the gain.
+	/// </summary>
+	[Fact]
+	public void AltarBuffDonationSpendsGuildCoinsAndRaisesTheBuff()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, "guild_atlar_info", new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 101, 201, 301 }, BuffExps = new int[3] });
+			OpenWithJoin(s, 4);
+			AddAltar(s);
+			GuildUIWithJoin.Instance.OnClickGuildAltarButton();
+			Until(s, () => GuildAtlarUIManager.Instance.gameObject.activeSelf);
+			GuildAtlarUIManager.Instance.OnClickShowBuffTabClick();
+			GuildAtlarBuffUI buff = GuildAtlarUIManager.Instance.AtlarBuffUI;
+			s.Frames(2);
+			GuildUIMemberItem own = GuildUIWithJoin.Instance.OwnMember;
+			own.GuildCoinNum = 10;
+			buff.OnDonateBtnClick1();
+			Assert.Equal("OnCloseButtonClick", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "guild_update_buff"));
+
+			own.GuildCoinNum = 300;
+			buff.OnDonateBtnClick1();
+			Ok();
+			JObject one = s.Request("guild_update_buff");
+			Assert.Equal(1, (int)one["times"]);
+			Assert.Equal(1, (int)one["type"]);
+			Until(s, () => own.GuildCoinNum == 280);
+			Assert.Equal(20, own.Message.AppointPoint);
+			Assert.Equal(10, GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[0]);
+
+			buff.OnDonateTenBtnClick1();
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(1, Count(s, "guild_update_buff"));
+			own.GuildCoinNum = 1000;
+			buff.OnDonateTenBtnClick1();
+			Ok();
+			Assert.Equal(10, (int)s.Request("guild_update_buff", 1)["times"]);
+			Until(s, () => own.GuildCoinNum == 800);
+			Assert.Equal(102, GuildAtlarUIManager.Instance.AtlarInfo.BuffID[0]);
+			Assert.Equal(10, GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[0]);
+			Assert.Equal("Lv.2", buff.BuffLevelLabels[0].text);
+			Assert.Contains("Attack +2%", FightRatioUI.Instance.equipUp_FightRatio.text);
 			NoErrors(s);
 		}
 	}
