@@ -11,12 +11,10 @@ using Xunit;
 public class GuildTests
 {
 	/// <summary>
-	/// A logged-in session. The tables' loaded flag is static and would tell a second session in
-	/// this process that its tables are loaded before they are, as it never is in a fresh start.
+	/// A logged-in session, once the lobby's own refresh is answered.
 	/// </summary>
 	internal static GameSession Session()
 	{
-		DataTable.IsLoaded = false;
 		GameSession s = new GameSession();
 		// The lobby asks for the user info once more when its new-sign reply is in; the test's
 		// own account values follow that answer.
@@ -40,7 +38,6 @@ public class GuildTests
 	static void AddGuildScreens(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
-		Scenes.Add<BannerUI>(root, "BannerUI");
 		Scenes.Add<SociatyInfo>(null, "SociatyInfo");
 		GameObject manager = Scenes.Inactive(root, "GuildUIManager");
 		GuildUIManager guild = Scenes.With<GuildUIManager>(manager);

@@ -19,7 +19,6 @@ public class PvpTests
 	static void AddPvpScreens(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
-		Scenes.Add<BannerUI>(root, "BannerUI");
 		Scenes.Add<PvpTeamManager>(null, "PvpTeamManager");
 		Scenes.Add<BattleResEnter>(null, "BattleResEnter");
 		Scenes.Add<PvpModeUI>(root, "PvpModeUI");
@@ -148,6 +147,7 @@ public class PvpTests
 			Sent(s, "mines_query");
 			Until(s, () => BattleResourcesMannger.Instance != null && BattleResourcesMannger.Instance.gameObject.activeInHierarchy);
 			Assert.Equal(PvpTeamUI.PvpTeamUIState.kPvpTeamResourcesReady, PvpTeamUI.Instance.State);
+			Assert.True(TownLobbyUI.Instance.isResourceNewSign);
 			Assert.True(PvpModeUI.Instance.PvpResources_NewSign.activeSelf);
 
 			query.myMines[1].GainTime = 3600;
@@ -155,6 +155,7 @@ public class PvpTests
 			PvpTeamManager.Instance.Send_C2S_PvpTeamResourcesQuery();
 			Sent(s, "mines_query", 1);
 			Until(s, () => PvpTeamUI.Instance.gameObject.activeSelf);
+			Assert.False(TownLobbyUI.Instance.isResourceNewSign);
 			Assert.False(PvpModeUI.Instance.PvpResources_NewSign.activeSelf);
 
 			query.result = 1;
