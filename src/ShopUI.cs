@@ -1775,15 +1775,15 @@ public class ShopUI : MonoBehaviour
 
             if (_prShopUI != null)
             {
-                // In the honour shop and town lobby states the response is stored but this screen
-                // is not shown. _isUpdate stays false, so any pending WaitOnClickTab keeps
-                // polling.
+                // In the honour shop state, and while the town lobby shows, the response is
+                // stored but this screen is not shown. _isUpdate stays false, so any pending
+                // WaitOnClickTab keeps polling.
                 if (TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kHonourShopUI)
                 {
                     HonorShopUI.Instance.Show();
                     return;
                 }
-                else if (TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kTownLobby)
+                else if (TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kTownLobby && TownLobbyUI.Instance.gameObject.activeSelf)
                 {
                     if (TownLobbyUI.Instance._spriteNewSignShop != null)
                     {

@@ -373,6 +373,31 @@ namespace UnityEngine
 			return arg;
 		}
 
+		static bool Accepts(Type type, object value)
+		{
+			return type.IsInstanceOfType(value) || (value is IConvertible && (type.IsPrimitive || type.IsEnum));
+		}
+
+		// Among overloads, the one that takes the message's value, else the one without parameters.
+		static MethodInfo Overload(Type type, string name, object value)
+		{
+			MethodInfo none = null;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (m.Name != name || m.IsGenericMethodDefinition)
+						continue;
+					ParameterInfo[] p = m.GetParameters();
+					if (p.Length == 1 && Accepts(p[0].ParameterType, value))
+						return m;
+					if (p.Length == 0 && none == null)
+						none = m;
+				}
+			}
+			return none;
+		}
+
 		// SendMessage: every script on the active object with such a method; true if one had it.
 		internal static bool SendMessage(GameObject go, string name, object value)
 		{
@@ -387,6 +412,8 @@ namespace UnityEngine
 				MethodInfo m = FindMethod(b.GetType(), name, true);
 				if (m == null)
 					continue;
+				if (value != null && m.GetParameters().Length == 1 && !Accepts(m.GetParameters()[0].ParameterType, value))
+					m = Overload(b.GetType(), name, value) ?? m;
 				received = true;
 				Invoke(b, m, value);
 			}

@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Area D5: the shop, the draw screens and payment. The example's scenes don't hold these screens
+/// yet, so each test adds the ones its job uses the way UIScene would hold them.
+/// </summary>
+public class ShopTests
+{
+	// The tab toggles in the scene's order, each calling its OnClickTab handler when switched on.
+	static readonly string[] TabHandlers = { "OnClickTab8", "OnClickTab2", "OnClickTab3", "OnClickTab4", "OnClickTab5", "OnClickTab6", "OnClickTab1", "OnClickTab7" };
+
+	/// <summary>
+	/// The shop screen under the lobby's NGUI root, with its tab toggles, slot prefab and VIP panel.
+	/// </summary>
+	static ShopUI AddShop()
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		Need<BannerUI>("BannerUI");
+		GameObject slot = Engine.CreatePrefab("Prefabs/ShopUISlot");
+		Scenes.With<ShopUISlot>(slot);
+		return Scenes.Add<ShopUI>(root, "ShopUI", shop =>
+		{
+			shop._stages = new GameObject[] { new GameObject("MainStage") };
+			shop._stages[0].transform.parent = shop.transform;
+			shop._toggles = TabHandlers.Select(handler => Scenes.Add<UIToggle>(shop.gameObject, handler, t =>
+			{
+				t.group = 1;
+				t.onChange.Add(new EventDelegate(shop, handler));
+			})).ToArray();
+			shop._tab_Event_Sprites = TabHandlers.Select(handler => Scenes.Add<UISprite>(shop.gameObject, "Event" + handler)).ToArray();
+			shop._slotPrefab = slot;
+			shop._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(shop.gameObject, "VipCount").gameObject, "_lblVipCount");
+			shop.VipPanel = Scenes.Add<ShopVipUI>(shop.gameObject, "VipPanel");
+		});
+	}
+
+	/// <summary>
+	/// An object the lobby scene holds, added under the NGUI root unless the scene has one already.
+	/// </summary>
+	static T Need<T>(string name, Action<T> setup = null) where T : Component
+	{
+		T held = UnityEngine.Object.FindObjectOfType<T>();
+		return held != null ? held : Scenes.Add<T>(GameObject.Find("UIRoot"), name, setup);
+	}
+
+	/// <summary>
+	/// The draw screen (the shop's confirm box reads whether it shows) and the purchase line that a
+	/// bought product is shown on.
+	/// </summary>
+	static DrawUI AddDrawAndPurchaseLine()
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		GameObject fight = Scenes.Inactive(root, "FightRatioUI");
+		fight.AddComponent<Animation>();
+		Scenes.With<FightRatioUI>(fight);
+		fight.SetActive(true);
+		Need<CommonUI>("CommonUI", common => common._stages = Enumerable.Range(0, 9).Select(i => Scenes.Inactive(common.gameObject, "Stage" + i)).ToArray());
+		GameObject slot = Engine.CreatePrefab("Prefabs/DrawUISlot");
+		Scenes.With<DrawUISlot>(slot);
+		return Scenes.Add<DrawUI>(root, "DrawUI", draw =>
+		{
+			draw._slotPrefab = slot;
+			draw._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(draw.gameObject, "VipCount").gameObject, "_lblVipCount");
+		});
+	}
+
+	static ShopUISlot[] ShownSlots(ShopUI shop)
+	{
+		return shop._slotRoot.GetComponentsInChildren<ShopUISlot>().Where(s => s.gameObject.activeSelf).ToArray();
+	}
+
+	static int Count(GameSession s, string name)
+	{
+		lock (s.Server.Received)
+		{
+			return s.Server.Received.Count(r => r.Key == name);
+		}
+	}
+
+	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).
+	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime" };
+
+	static string[] JobExceptions(GameSession s)
+	{
+		return s.Exceptions.Where(e => !LobbyNoise.Any(e.Contains)).ToArray();
+	}
+
+	/// <summary>
+	/// The answers the lobby's screens need beside the job's own: the active events (none).
+	/// </summary>
+	static object Lobby(string name)
+	{
+		return name == "event_list" ? new S2C_Event_List { event_list = new ActiveEventInfo[0] } : null;
+	}
+
+	/// <summary>
+	/// Asks again for the event list, which the lobby asked for at login, now with Lobby's answer.
+	/// </summary>
+	static void NoEvents(GameSession s)
+	{
+		int asked = Count(s, "event_list");
+		UserInfo.Instance.Send_C2S_Event_List();
+		s.Request("event_list", asked);
+		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null);
+	}
+
+	static JObject ShopInfo()
+	{
+		return JObject.FromObject(new S2C_ShopUI { count = 0, override_datas = new ShopOverrideData[0], normal_event = new Normal_Event[0] });
+	}
+
+	/// <summary>
+	/// D5.1: the lobby's shop button asks for the shop info and opens the shop; the gold tab lists
+	/// the gold product of the store table; buying it for gems confirms, sends Shop_Purchase for that
+	/// product, shows the bought gold and asks for the new balance.
+	/// </summary>
+	[Fact]
+	public void BuyingGoldForGemsSendsThePurchaseAndShowsTheGold()
+	{
+		using (GameSession s = new GameSession())
+		{
+			s.Server.Reply = (name, body) => name == "shop_info" ? ShopInfo()
+				: name == "shop_purchase" ? new S2C_ShopUI_Purchase { result = 0, count = 1, buy_items = new[] { new ShopProduct { table_type = 1, table_id = 3001, count = 1000 } } }
+				: Lobby(name);
+			NoEvents(s);
+			ShopUI shop = AddShop();
+			AddDrawAndPurchaseLine();
+			s.Frames(2);
+
+			TownLobbyUI.Instance.OnClickShopButton();
+			s.Request("shop_info");
+			Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB), "the shop did not open " + TopInfoUI.Instance._state + string.Join("\n", JobExceptions(s)));
+
+			shop._toggles[1].value = true;
+			Assert.Equal(ShopUI.LocalState.kGold, shop.State);
+			ShopUISlot gold = Assert.Single(ShownSlots(shop));
+			Assert.Equal(1101, gold._slotData.ID);
+
+			shop.OnClickProduct(1101);
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal("10", MessageBoxUI.Instance._shopPriceLabel.text);
+			int userInfos = Count(s, "user_info");
+			MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+			JObject purchase = s.Request("shop_purchase");
+			Assert.Equal(1101, (int)purchase["id"]);
+			Assert.False((bool)purchase["isVerify"]);
+			s.Request("user_info", userInfos);
+			Assert.Equal("Bought 1,000 gold", FightRatioUI.Instance.equipUp_FightRatio.text);
+			Assert.Empty(JobExceptions(s));
+		}
+	}
+}
