@@ -33,6 +33,7 @@ public class ShopTests
 			})).ToArray();
 			shop._tab_Event_Sprites = TabHandlers.Select(handler => Scenes.Add<UISprite>(shop.gameObject, "Event" + handler)).ToArray();
 			shop._slotPrefab = slot;
+			shop._presentFriendList = Scenes.Inactive(shop.gameObject, "PresentFriendList");
 			shop._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(shop.gameObject, "VipCount").gameObject, "_lblVipCount");
 			shop.VipPanel = Scenes.Add<ShopVipUI>(shop.gameObject, "VipPanel");
 		});
@@ -51,7 +52,7 @@ public class ShopTests
 	/// The draw screen (the shop's confirm box reads whether it shows) and the purchase line that a
 	/// bought product is shown on.
 	/// </summary>
-	static DrawUI AddDrawAndPurchaseLine()
+	static DrawUI AddShopParts()
 	{
 		GameObject root = GameObject.Find("UIRoot");
 		GameObject fight = Scenes.Inactive(root, "FightRatioUI");
@@ -114,6 +115,24 @@ public class ShopTests
 	}
 
 	/// <summary>
+	/// The lobby with the shop's screens added; the server answers the job's requests through
+	/// reply, the shop info through ShopInfo and the rest as the lobby needs. The lobby's shop button
+	/// then opens the shop on its first tab, real money.
+	/// </summary>
+	static ShopUI OpenShop(GameSession s, Func<string, JObject, object> reply = null)
+	{
+		s.Server.Reply = (name, body) => (reply != null ? reply(name, body) : null) ?? (name == "shop_info" ? ShopInfo() : Lobby(name));
+		NoEvents(s);
+		ShopUI shop = AddShop();
+		AddShopParts();
+		s.Frames(2);
+		TownLobbyUI.Instance.OnClickShopButton();
+		s.Request("shop_info");
+		Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB), "the shop did not open");
+		return shop;
+	}
+
+	/// <summary>
 	/// D5.1: the lobby's shop button asks for the shop info and opens the shop; the gold tab lists
 	/// the gold product of the store table; buying it for gems confirms, sends Shop_Purchase for that
 	/// product, shows the bought gold and asks for the new balance.
@@ -123,25 +142,15 @@ public class ShopTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			s.Server.Reply = (name, body) => name == "shop_info" ? ShopInfo()
-				: name == "shop_purchase" ? new S2C_ShopUI_Purchase { result = 0, count = 1, buy_items = new[] { new ShopProduct { table_type = 1, table_id = 3001, count = 1000 } } }
-				: Lobby(name);
-			NoEvents(s);
-			ShopUI shop = AddShop();
-			AddDrawAndPurchaseLine();
-			s.Frames(2);
-
-			TownLobbyUI.Instance.OnClickShopButton();
-			s.Request("shop_info");
-			Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB), "the shop did not open " + TopInfoUI.Instance._state + string.Join("\n", JobExceptions(s)));
+			ShopUI shop = OpenShop(s, (name, body) => name == "shop_purchase"
+				? new S2C_ShopUI_Purchase { result = 0, count = 1, buy_items = new[] { new ShopProduct { table_type = 1, table_id = 3001, count = 1000 } } } : null);
 
 			shop._toggles[1].value = true;
 			Assert.Equal(ShopUI.LocalState.kGold, shop.State);
 			ShopUISlot gold = Assert.Single(ShownSlots(shop));
 			Assert.Equal(1101, gold._slotData.ID);
 
-			shop.OnClickProduct(1101);
-			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			gold.OnClickProduct();
 			Assert.Equal("10", MessageBoxUI.Instance._shopPriceLabel.text);
 			int userInfos = Count(s, "user_info");
 			MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
@@ -150,6 +159,44 @@ public class ShopTests
 			Assert.False((bool)purchase["isVerify"]);
 			s.Request("user_info", userInfos);
 			Assert.Equal("Bought 1,000 gold", FightRatioUI.Instance.equipUp_FightRatio.text);
+			Assert.Empty(JobExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D5.2: a real-money product asks the platform's billing, not the game server; while the
+	/// platform reports no payment, or a cancelled one, nothing is requested and no gem is added.
+	/// When a payment is reported (the test's own call), the client only polls Shop_buyGem and
+	/// takes its balance from the server's answer.
+	/// </summary>
+	[Fact]
+	public void RealMoneyGemsComeOnlyFromTheServerAfterTheBillingReportsAPayment()
+	{
+		using (GameSession s = new GameSession())
+		{
+			ShopUI shop = OpenShop(s);
+			int gems = UserInfo.Instance.UserInfoData.gem;
+			int requests = s.Server.Received.Count;
+			ShopUISlot pack = Assert.Single(ShownSlots(shop));
+			Assert.Equal(6101, pack._slotData.ID);
+
+			pack.OnClickProduct();
+			Assert.Same(pack._slotData, shop.GetActiveProduct());
+			s.Frames(200);
+			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
+			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
+
+			GameObject platform = GameObject.Find("PlatformContext");
+			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.PayCancel + "}");
+			s.Frames(200);
+			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
+
+			int userInfos = Count(s, "user_info");
+			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.Success + "}");
+			s.Request("shop_buygem");
+			s.Request("user_info", userInfos);
+			s.Frames(5);
+			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
 			Assert.Empty(JobExceptions(s));
 		}
 	}
