@@ -69,6 +69,16 @@ public class ShopTests
 		});
 	}
 
+	/// <summary>
+	/// The message box's OK button: it calls the function the box was given, and the box closes, as
+	/// the scene's button closes it.
+	/// </summary>
+	static void ClickOk()
+	{
+		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+		MessageBoxUI.Instance.OnCloseButtonClick();
+	}
+
 	static ShopUISlot[] ShownSlots(ShopUI shop)
 	{
 		return shop._slotRoot.GetComponentsInChildren<ShopUISlot>().Where(s => s.gameObject.activeSelf).ToArray();
@@ -83,7 +93,7 @@ public class ShopTests
 	}
 
 	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).
-	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime" };
+	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime", "PvpArenaManager.IsPvpBattleTime" };
 
 	static string[] JobExceptions(GameSession s)
 	{
@@ -153,7 +163,7 @@ public class ShopTests
 			gold.OnClickProduct();
 			Assert.Equal("10", MessageBoxUI.Instance._shopPriceLabel.text);
 			int userInfos = Count(s, "user_info");
-			MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+			ClickOk();
 			JObject purchase = s.Request("shop_purchase");
 			Assert.Equal(1101, (int)purchase["id"]);
 			Assert.False((bool)purchase["isVerify"]);
@@ -197,6 +207,61 @@ public class ShopTests
 			s.Request("user_info", userInfos);
 			s.Frames(5);
 			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
+			Assert.Empty(JobExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// The rules a shop purchase rests on: the price rises by PriceAddCount for each of the server's
+	/// past purchases; too few gems offer the gem shop and send nothing; a refused purchase shows the
+	/// server's reason and grants nothing; once the server counts BuyCount purchases, the product is
+	/// refused before anything is sent.
+	/// </summary>
+	[Fact]
+	public void PurchaseRulesFollowThePriceAndTheServersCounts()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int bought = 2;
+			ShopUI shop = OpenShop(s, (name, body) =>
+				name == "shop_info" ? JObject.FromObject(new S2C_ShopUI { count = 1, override_datas = new[] { new ShopOverrideData { id = 1101, buy_count = bought } }, normal_event = new Normal_Event[0] })
+				: name == "shop_purchase" ? new S2C_ShopUI_Purchase { result = (int)ShopUI.PurchaseType.kBuyCountOver } : null);
+			StoreTableData row = Table<StoreTableData>.GetProperty(1101);
+			row.BuyCount = 3;
+			row.PriceAddCount = 5;
+			shop._toggles[1].value = true;
+			ShopUISlot gold = Assert.Single(ShownSlots(shop));
+
+			gold.OnClickProduct();
+			Assert.Equal("20", MessageBoxUI.Instance._shopPriceLabel.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			UserInfo.Instance.UserInfoData.gem = 19;
+			gold.OnClickProduct();
+			Assert.Equal("Not enough gems. Buy more?", MessageBoxUI.Instance._message.text);
+			Assert.Equal("BuyGem", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			UserInfo.Instance.UserInfoData.gem = 20;
+			int userInfos = Count(s, "user_info");
+			gold.OnClickProduct();
+			ClickOk();
+			s.Request("shop_purchase");
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "No purchases left"), "no refusal shown");
+			Assert.Equal(string.Empty, FightRatioUI.Instance.equipUp_FightRatio.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			bought = 3;
+			int infos = Count(s, "shop_info");
+			shop.Send_ShopUI();
+			s.Request("shop_info", infos);
+			Assert.True(s.RunUntil(() => shop._prShopUI.override_datas[0].buy_count == 3));
+			gold = Assert.Single(ShownSlots(shop));
+			gold.OnClickProduct();
+			Assert.Equal("No purchases left at this VIP level", MessageBoxUI.Instance._message.text);
+			s.Frames(20);
+			Assert.Equal(1, Count(s, "shop_purchase"));
+			Assert.Equal(userInfos, Count(s, "user_info"));
 			Assert.Empty(JobExceptions(s));
 		}
 	}
