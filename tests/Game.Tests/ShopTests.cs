@@ -19,7 +19,7 @@ public class ShopTests
 	static ShopUI AddShop()
 	{
 		GameObject root = GameObject.Find("UIRoot");
-		Need<BannerUI>("BannerUI");
+		LobbyParts.Need<BannerUI>("BannerUI");
 		GameObject slot = Engine.CreatePrefab("Prefabs/ShopUISlot");
 		Scenes.With<ShopUISlot>(slot);
 		return Scenes.Add<ShopUI>(root, "ShopUI", shop =>
@@ -40,15 +40,6 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// An object the lobby scene holds, added under the NGUI root unless the scene has one already.
-	/// </summary>
-	static T Need<T>(string name, Action<T> setup = null) where T : Component
-	{
-		T held = UnityEngine.Object.FindObjectOfType<T>();
-		return held != null ? held : Scenes.Add<T>(GameObject.Find("UIRoot"), name, setup);
-	}
-
-	/// <summary>
 	/// The draw screen (the shop's confirm box reads whether it shows) and the purchase line that a
 	/// bought product is shown on.
 	/// </summary>
@@ -59,7 +50,7 @@ public class ShopTests
 		fight.AddComponent<Animation>();
 		Scenes.With<FightRatioUI>(fight);
 		fight.SetActive(true);
-		Need<CommonUI>("CommonUI", common => common._stages = Enumerable.Range(0, 9).Select(i => Scenes.Inactive(common.gameObject, "Stage" + i)).ToArray());
+		LobbyParts.Need<CommonUI>("CommonUI", common => common._stages = Enumerable.Range(0, 9).Select(i => Scenes.Inactive(common.gameObject, "Stage" + i)).ToArray());
 		GameObject slot = Engine.CreatePrefab("Prefabs/DrawUISlot");
 		Scenes.With<DrawUISlot>(slot);
 		return Scenes.Add<DrawUI>(root, "DrawUI", draw =>
@@ -69,54 +60,9 @@ public class ShopTests
 		});
 	}
 
-	/// <summary>
-	/// The message box's OK button: it calls the function the box was given, and the box closes, as
-	/// the scene's button closes it.
-	/// </summary>
-	static void ClickOk()
-	{
-		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
-		MessageBoxUI.Instance.OnCloseButtonClick();
-	}
-
 	static ShopUISlot[] ShownSlots(ShopUI shop)
 	{
 		return shop._slotRoot.GetComponentsInChildren<ShopUISlot>().Where(s => s.gameObject.activeSelf).ToArray();
-	}
-
-	static int Count(GameSession s, string name)
-	{
-		lock (s.Server.Received)
-		{
-			return s.Server.Received.Count(r => r.Key == name);
-		}
-	}
-
-	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).
-	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime", "PvpArenaManager.IsPvpBattleTime" };
-
-	static string[] JobExceptions(GameSession s)
-	{
-		return s.Exceptions.Where(e => !LobbyNoise.Any(e.Contains)).ToArray();
-	}
-
-	/// <summary>
-	/// The answers the lobby's screens need beside the job's own: the active events (none).
-	/// </summary>
-	static object Lobby(string name)
-	{
-		return name == "event_list" ? new S2C_Event_List { event_list = new ActiveEventInfo[0] } : null;
-	}
-
-	/// <summary>
-	/// Asks again for the event list, which the lobby asked for at login, now with Lobby's answer.
-	/// </summary>
-	static void NoEvents(GameSession s)
-	{
-		int asked = Count(s, "event_list");
-		UserInfo.Instance.Send_C2S_Event_List();
-		s.Request("event_list", asked);
-		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null);
 	}
 
 	static JObject ShopInfo()
@@ -129,10 +75,9 @@ public class ShopTests
 	/// reply, the shop info through ShopInfo and the rest as the lobby needs. The lobby's shop button
 	/// then opens the shop on its first tab, real money.
 	/// </summary>
-	static ShopUI OpenShop(GameSession s, Func<string, JObject, object> reply = null)
+	static ShopUI OpenShop(GameSession s, Func<string, JObject, object> reply = null, params EventID[] events)
 	{
-		s.Server.Reply = (name, body) => (reply != null ? reply(name, body) : null) ?? (name == "shop_info" ? ShopInfo() : Lobby(name));
-		NoEvents(s);
+		LobbyParts.Serve(s, (name, body) => (reply != null ? reply(name, body) : null) ?? (name == "shop_info" ? ShopInfo() : null), events);
 		ShopUI shop = AddShop();
 		AddShopParts();
 		s.Frames(2);
@@ -162,14 +107,14 @@ public class ShopTests
 
 			gold.OnClickProduct();
 			Assert.Equal("10", MessageBoxUI.Instance._shopPriceLabel.text);
-			int userInfos = Count(s, "user_info");
-			ClickOk();
+			int userInfos = LobbyParts.Count(s, "user_info");
+			LobbyParts.ClickOk();
 			JObject purchase = s.Request("shop_purchase");
 			Assert.Equal(1101, (int)purchase["id"]);
 			Assert.False((bool)purchase["isVerify"]);
 			s.Request("user_info", userInfos);
 			Assert.Equal("Bought 1,000 gold", FightRatioUI.Instance.equipUp_FightRatio.text);
-			Assert.Empty(JobExceptions(s));
+			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}
 
@@ -201,13 +146,13 @@ public class ShopTests
 			s.Frames(200);
 			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
 
-			int userInfos = Count(s, "user_info");
+			int userInfos = LobbyParts.Count(s, "user_info");
 			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.Success + "}");
 			s.Request("shop_buygem");
 			s.Request("user_info", userInfos);
 			s.Frames(5);
 			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
-			Assert.Empty(JobExceptions(s));
+			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}
 
@@ -243,16 +188,16 @@ public class ShopTests
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			UserInfo.Instance.UserInfoData.gem = 20;
-			int userInfos = Count(s, "user_info");
+			int userInfos = LobbyParts.Count(s, "user_info");
 			gold.OnClickProduct();
-			ClickOk();
+			LobbyParts.ClickOk();
 			s.Request("shop_purchase");
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "No purchases left"), "no refusal shown");
 			Assert.Equal(string.Empty, FightRatioUI.Instance.equipUp_FightRatio.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			bought = 3;
-			int infos = Count(s, "shop_info");
+			int infos = LobbyParts.Count(s, "shop_info");
 			shop.Send_ShopUI();
 			s.Request("shop_info", infos);
 			Assert.True(s.RunUntil(() => shop._prShopUI.override_datas[0].buy_count == 3));
@@ -260,9 +205,66 @@ public class ShopTests
 			gold.OnClickProduct();
 			Assert.Equal("No purchases left at this VIP level", MessageBoxUI.Instance._message.text);
 			s.Frames(20);
-			Assert.Equal(1, Count(s, "shop_purchase"));
-			Assert.Equal(userInfos, Count(s, "user_info"));
-			Assert.Empty(JobExceptions(s));
+			Assert.Equal(1, LobbyParts.Count(s, "shop_purchase"));
+			Assert.Equal(userInfos, LobbyParts.Count(s, "user_info"));
+			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
+	}
+}
+
+/// <summary>
+/// What the D5 and D6 tests share: the lobby scene's objects they need, the message box's OK
+/// button, the server's answers beside the job's own, and the exceptions a job's code threw.
+/// </summary>
+static class LobbyParts
+{
+	/// <summary>
+	/// An object the lobby scene holds, added under the NGUI root unless the scene has one already.
+	/// </summary>
+	public static T Need<T>(string name, Action<T> setup = null) where T : Component
+	{
+		T held = UnityEngine.Object.FindObjectOfType<T>();
+		return held != null ? held : Scenes.Add<T>(GameObject.Find("UIRoot"), name, setup);
+	}
+
+	/// <summary>
+	/// The message box's OK button: it calls the function the box was given, and the box closes, as
+	/// the scene's button closes it.
+	/// </summary>
+	public static void ClickOk()
+	{
+		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+		MessageBoxUI.Instance.OnCloseButtonClick();
+	}
+
+	public static int Count(GameSession s, string name)
+	{
+		lock (s.Server.Received)
+		{
+			return s.Server.Received.Count(r => r.Key == name);
+		}
+	}
+
+	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).
+	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime", "PvpArenaManager.IsPvpBattleTime" };
+
+	public static string[] JobExceptions(GameSession s)
+	{
+		return s.Exceptions.Where(e => !LobbyNoise.Any(e.Contains)).ToArray();
+	}
+
+	/// <summary>
+	/// The server answers the job's requests through reply and the rest as the stand-in does, but
+	/// for the active events, which are the given ones; the lobby's event list, asked for at login,
+	/// is asked for again with that answer.
+	/// </summary>
+	public static void Serve(GameSession s, Func<string, JObject, object> reply, params EventID[] events)
+	{
+		S2C_Event_List active = new S2C_Event_List { event_list = events.Select(id => new ActiveEventInfo { id = (int)id }).ToArray() };
+		s.Server.Reply = (name, body) => reply(name, body) ?? (name == "event_list" ? active : null);
+		int asked = Count(s, "event_list");
+		UserInfo.Instance.Send_C2S_Event_List();
+		s.Request("event_list", asked);
+		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null);
 	}
 }
