@@ -107,4 +107,157 @@ public class SocialTests
 			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}
+
+	static GameObject SlotPrefab<T>(string name) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		Scenes.With<T>(prefab);
+		return prefab;
+	}
+
+	/// <summary>
+	/// The friend screen with its three tabs: friends, finding friends with the requests to answer,
+	/// and the blocked users.
+	/// </summary>
+	static FriendUI AddFriends()
+	{
+		LobbyParts.Need<BannerUI>("BannerUI");
+		GameObject friendSlot = Engine.CreatePrefab("Prefabs/FriendSlotUI");
+		// The slot's start labels its fight button.
+		Scenes.Add<UILabel>(Scenes.Add<UIButton>(friendSlot, "Button_Attack").gameObject, "Label");
+		Scenes.With<FriendSlotUI>(friendSlot);
+		return Scenes.Add<FriendUI>(GameObject.Find("UIRoot"), "FriendUI", f =>
+		{
+			f._gameFriendUI = Scenes.Add<GameFriendUI>(f.gameObject, "GameFriendUI", g => g._friendSlotUIRes = friendSlot);
+			f._followFriendUI = Scenes.Add<FollowFriendUI>(f.gameObject, "FollowFriendUI", u =>
+			{
+				u._serchFriendSlotUIRes = SlotPrefab<SearchFriendSlotUI>("SearchFriendSlotUI");
+				u._answerWaitSlotUIRes = SlotPrefab<AnswerWaitFriendSlotUI>("AnswerWaitFriendSlotUI");
+			});
+			f._shieldListUI = Scenes.Add<ShieldListUI>(f.gameObject, "ShieldListUI", u => u._shieldSlotUIRes = SlotPrefab<ShieldListSlotUI>("ShieldListSlotUI"));
+			f._toggle = Tabs(f, 3, "OnTabChanged", "OnTabChanged", "OnTabChanged");
+			f._spriteNewSigns = Widgets<UISprite>(f, "NewSign", 3);
+		});
+	}
+
+	static T[] Shown<T>(Component list) where T : Component
+	{
+		return list.GetComponentsInChildren<T>().Where(s => s.gameObject.activeSelf).ToArray();
+	}
+
+	static FriendInfo Friend(string uid, string nickname, int pointSentTime = 0)
+	{
+		return new FriendInfo { user_uid = uid, nickname = nickname, last_connect_time = 60, last_send_friendship_point_time = pointSentTime };
+	}
+
+	/// <summary>
+	/// D6.2: the lobby's friend button opens the friend screen, whose first tab lists the friends;
+	/// a friendship point goes to one friend, whose button then stays off; removing a friend asks
+	/// first, sends the friend's uid and lists the friends again.
+	/// </summary>
+	[Fact]
+	public void FriendsAreListedSentPointsAndRemoved()
+	{
+		using (GameSession s = new GameSession())
+		{
+			FriendInfo[] friends = { Friend("2001", "Ana"), Friend("2002", "Bo", 3600) };
+			LobbyParts.Serve(s, (name, body) =>
+				name == "friend_list_mine" ? new S2C_FriendList { friend_list = friends }
+				: name == "friend_send_point" ? new S2C_SendFriendshipPoint { result = (int)SendFriendshipPointResult.kSuccess }
+				: name == "friend_delete" ? (object)new S2C_DeleteGameFriend { result = (int)DeleteGameFriendResult.kSuccess } : null);
+			FriendUI screen = AddFriends();
+			s.Frames(2);
+
+			TownLobbyUI.Instance.OnFriendButtonClick();
+			screen._toggle[0].value = true;
+			s.Request("friend_list_mine");
+			GameFriendUI list = screen._gameFriendUI;
+			Assert.True(s.RunUntil(() => Shown<FriendSlotUI>(list).Length == 2), "the friends were not listed");
+			Assert.Equal(TopInfoUI.TopInfoUIState.kFriendUI, TopInfoUI.Instance._state);
+			Assert.Equal("Friends 2/30", list._label_Friend_Count.text);
+			FriendSlotUI ana = Shown<FriendSlotUI>(list)[0];
+			Assert.Equal("Ana", ana._nickName.text);
+			Assert.True(ana._button_SendFriendshipPoint.isEnabled);
+			Assert.False(Shown<FriendSlotUI>(list)[1]._button_SendFriendshipPoint.isEnabled);
+
+			ana.SendFriendshipPointButtonClick();
+			JObject point = s.Request("friend_send_point");
+			Assert.Equal("2001", (string)point["user_uid"]);
+			Assert.False((bool)point["isSendAll"]);
+			Assert.True(s.RunUntil(() => !ana._button_SendFriendshipPoint.isEnabled), "the point button stayed on");
+			Assert.Equal("Friendship point sent", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			ana.DeleteButtonClick();
+			Assert.Equal("Remove Ana from your friends?", MessageBoxUI.Instance._message.text);
+			friends = new[] { friends[1] };
+			int lists = LobbyParts.Count(s, "friend_list_mine");
+			LobbyParts.ClickOk();
+			Assert.Equal("2001", (string)s.Request("friend_delete")["user_uid"]);
+			s.Request("friend_list_mine", lists);
+			Assert.True(s.RunUntil(() => Shown<FriendSlotUI>(list).Length == 1), "the removed friend still shows");
+			Assert.Equal("Bo", Shown<FriendSlotUI>(list)[0]._nickName.text);
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D6.3: the second tab lists recommended players and the requests to answer; searching sends
+	/// the typed nickname and lists the one found; a request to a listed player sends its uid and
+	/// drops it from the list; accepting a request sends the answer and asks for the requests again,
+	/// declining one sends a refusal.
+	/// </summary>
+	[Fact]
+	public void FriendsAreFoundRequestedAndRequestsAnswered()
+	{
+		using (GameSession s = new GameSession())
+		{
+			FriendInfo[] requests = { Friend("3001", "Cy"), Friend("3002", "Di") };
+			LobbyParts.Serve(s, (name, body) =>
+				name == "friend_list_recommand" ? new S2C_RecommandFriendList { find_friend_list = new[] { Friend("4001", "Ed"), Friend("4002", "Flo") } }
+				: name == "friend_request_list" ? new S2C_FriendRequestList { friend_request_list = requests }
+				: name == "friend_find" ? new S2C_FriendFind { result = (int)FriendFindResult.kSuccess, friend_data = Friend("4003", "Gus") }
+				: name == "friend_request_other" ? new S2C_FriendRequest { result = (int)FriendRequestResult.kSuccess }
+				: name == "friend_request_answer" ? (object)new S2C_FriendRequest { result = (bool)body["answer"] ? (int)FriendRequestAnswerResult.kSuccess : (int)FriendRequestAnswerResult.kRefusalSuccess } : null);
+			FriendUI screen = AddFriends();
+			s.Frames(2);
+			TownLobbyUI.Instance.OnFriendButtonClick();
+			screen._toggle[1].value = true;
+			FollowFriendUI follow = screen._followFriendUI;
+			Assert.True(s.RunUntil(() => Shown<SearchFriendSlotUI>(follow).Length == 2 && Shown<AnswerWaitFriendSlotUI>(follow).Length == 2), "the players and requests were not listed");
+
+			follow._input_SearchFriend.value = "Gus";
+			follow.Send_C2S_SearchFriend();
+			Assert.Equal("Gus", (string)s.Request("friend_find")["nickname"]);
+			Assert.True(s.RunUntil(() => Shown<SearchFriendSlotUI>(follow).Length == 1), "the found player was not listed alone");
+			SearchFriendSlotUI gus = Shown<SearchFriendSlotUI>(follow)[0];
+			Assert.Equal("Gus", gus._nickName.text);
+			Assert.Equal(string.Empty, follow._input_SearchFriend.value);
+
+			gus.SendFriendRequestButtonClick();
+			Assert.Equal("4003", (string)s.Request("friend_request_other")["friend_request_user_uid"]);
+			Assert.Null(UserInfo.Instance.RecommandFriendList.find_friend_list);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._lblChatRequestFriendMsg.text == "Friend request sent"), "the request was not confirmed");
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			AnswerWaitFriendSlotUI[] waiting = Shown<AnswerWaitFriendSlotUI>(follow);
+			int asked = LobbyParts.Count(s, "friend_request_list");
+			requests = new[] { requests[1] };
+			waiting[0].SendFriendRequestAcceptButtonClick();
+			JObject accept = s.Request("friend_request_answer");
+			Assert.Equal("3001", (string)accept["request_user_uid"]);
+			Assert.True((bool)accept["answer"]);
+			s.Request("friend_request_list", asked);
+			Assert.True(s.RunUntil(() => Shown<AnswerWaitFriendSlotUI>(follow).Length == 1), "the accepted request still shows");
+			Assert.Equal("You are now friends", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			Shown<AnswerWaitFriendSlotUI>(follow)[0].SendFriendRequestRejectedButtonClick();
+			JObject decline = s.Request("friend_request_answer", 1);
+			Assert.Equal("3002", (string)decline["request_user_uid"]);
+			Assert.False((bool)decline["answer"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Request declined"), "the refusal was not shown");
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
 }
