@@ -210,6 +210,120 @@ public class ShopTests
 			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}
+
+	/// <summary>
+	/// D5.6: the lobby's mystery shop button opens the rotating shop, which lists the server's
+	/// offers; buying one asks first, sends the offer's uid and, once the server agrees, takes the
+	/// price from the gems and adds the gold; a refresh for gems asks first and sends the refresh.
+	/// </summary>
+	[Fact]
+	public void TheMysteryShopSellsTheServersOffersAndRefreshes()
+	{
+		using (GameSession s = new GameSession())
+		{
+			LobbyParts.Serve(s, (name, body) =>
+				name == "shop_draw_info" ? new S2C_MagicDragonShop { items = new[] { new MagicDragonShop { uid = 7, id = 3001, itemcount = 1000, consumeId = 3002, consumeCnt = 10 } }, refreshCnt = 2, resetTime = 3600 }
+				: name == "shop_draw_reward" ? new S2C_MagicTheAward { result = 0 }
+				: name == "shop_draw_refresh" ? (object)new S2C_MagicTheRefresh { result = 0 } : null);
+			LobbyParts.EmptyBag(s);
+			FightRatioItems rewards = LobbyParts.AddRewardLine();
+			LobbyParts.Need<BannerUI>("BannerUI");
+			LobbyParts.Need<LinkObjects>("LinkObjects");
+			GameObject offer = Engine.CreatePrefab("Prefabs/ShopItem");
+			offer.AddComponent<UIButton>();
+			Scenes.With<ShopItem>(offer);
+			DynamicStore store = Scenes.Add<DynamicStore>(GameObject.Find("UIRoot"), "DynamicStore", d =>
+			{
+				d.mShopItem = offer;
+				d.ShopGrid = Scenes.Add<UIGrid>(d.gameObject, "ShopGrid").transform;
+			});
+			s.Frames(2);
+			int gems = UserInfo.Instance.UserInfoData.gem;
+			int gold = UserInfo.Instance.UserInfoData.gold;
+
+			TownLobbyUI.Instance.On_DynamicStore();
+			s.Request("shop_draw_info");
+			Assert.True(s.RunUntil(() => store.ShopGrid.childCount == 1), "the offers were not listed");
+			Assert.Equal(TopInfoUI.TopInfoUIState.kMagicDragonBoxUI, TopInfoUI.Instance._state);
+			ShopItem item = store.ShopGrid.GetChild(0).GetComponent<ShopItem>();
+			Assert.Equal("Gold x1000", item.Name.text);
+
+			item.OnClickProduct();
+			Assert.Equal("Pay 10 Gem for Gold x1000?", MessageBoxUI.Instance._message.text);
+			LobbyParts.ClickOk();
+			Assert.Equal(7, (int)s.Request("shop_draw_reward")["uid"]);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == gold + 1000), "the gold was not added");
+			Assert.Equal(gems - 10, UserInfo.Instance.UserInfoData.gem);
+			Assert.Equal("Gold x1000", rewards.items_FightRatioLabel[0].text);
+
+			int lists = LobbyParts.Count(s, "shop_draw_info");
+			store.OnClickRefresh();
+			LobbyParts.ClickOk();
+			s.Request("shop_draw_refresh");
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gem == gems - 30), "the refresh's gems were not taken");
+			s.Request("shop_draw_info", lists);
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D5.7: the lobby's honor button opens the honor shop on its honor tab with the table's
+	/// offers; an offer costing more honor than held is refused before anything is sent; one the
+	/// player can pay sends its id, and the server's grant takes the price, shows the item and asks
+	/// for the new balances; a refusal shows the server's reason.
+	/// </summary>
+	[Fact]
+	public void TheHonorShopExchangesHonorForTheTablesOffers()
+	{
+		using (GameSession s = new GameSession())
+		{
+			bool grant = true;
+			LobbyParts.Serve(s, (name, body) => name == "shop_honor" ? new S2C_ShopHonor { result = grant ? 0 : 1, table_type = 3, table_id = 3001 }
+				: name == "shop_info" ? ShopInfo() : null);
+			AddShop();
+			AddShopParts();
+			LobbyParts.Need<LinkObjects>("LinkObjects");
+			GameObject offer = Engine.CreatePrefab("Prefabs/HonorShopUISlot");
+			Scenes.With<HonorShopUISlot>(offer);
+			HonorShopUI honor = Scenes.Add<HonorShopUI>(GameObject.Find("UIRoot"), "HonorShopUI", h =>
+			{
+				h.prefabModel = offer;
+				h.modelParent = Scenes.Add<UITable>(h.gameObject, "Offers").gameObject;
+			});
+			s.Frames(2);
+			UserInfo.Instance.UserInfoData.honor_point = 150;
+
+			TownLobbyUI.Instance.OnHonorButtonClick();
+			s.Frames(2);
+			HonorShopUISlot slot = Assert.Single(honor.modelParent.GetComponentsInChildren<HonorShopUISlot>());
+			Assert.Equal("Gold", slot._labelName.text);
+			Assert.Equal("100", slot._labelPrice.text);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kHonourShopUI, TopInfoUI.Instance._state);
+
+			HonorShopManager.Instance.MySources = 99;
+			slot.OnClickBuy();
+			s.Frames(20);
+			Assert.Equal(0, LobbyParts.Count(s, "shop_honor"));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			HonorShopManager.Instance.MySources = 150;
+			int userInfos = LobbyParts.Count(s, "user_info");
+			slot.OnClickBuy();
+			Assert.Equal(1, (int)s.Request("shop_honor")["id"]);
+			Assert.True(s.RunUntil(() => honor.myHonorLbl.text == "50"), "the price was not taken");
+			Assert.Equal("Bought Gold", FightRatioUI.Instance.equipUp_FightRatio.text);
+			s.Request("user_info", userInfos);
+
+			s.Request("shop_info");
+			s.Frames(5);
+			grant = false;
+			HonorShopManager.Instance.MySources = 150;
+			slot.OnClickBuy();
+			s.Request("shop_honor", 1);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The exchange failed"), "the refusal was not shown");
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
 }
 
 /// <summary>
@@ -225,6 +339,18 @@ static class LobbyParts
 	{
 		T held = UnityEngine.Object.FindObjectOfType<T>();
 		return held != null ? held : Scenes.Add<T>(GameObject.Find("UIRoot"), name, setup);
+	}
+
+	/// <summary>
+	/// The line that lists the rewards a claim gave.
+	/// </summary>
+	public static FightRatioItems AddRewardLine()
+	{
+		GameObject line = Scenes.Inactive(GameObject.Find("UIRoot"), "FightRatioItems");
+		line.AddComponent<Animation>();
+		FightRatioItems items = Scenes.With<FightRatioItems>(line, f => f.items_FightRatioLabel = Enumerable.Range(0, 6).Select(i => Scenes.Add<UILabel>(line, "Item" + i)).ToArray());
+		line.SetActive(true);
+		return items;
 	}
 
 	/// <summary>
@@ -255,16 +381,26 @@ static class LobbyParts
 
 	/// <summary>
 	/// The server answers the job's requests through reply and the rest as the stand-in does, but
-	/// for the active events, which are the given ones; the lobby's event list, asked for at login,
-	/// is asked for again with that answer.
+	/// for the active events, which are the given ones, and the item bag, which is empty; the
+	/// lobby's event list, asked for at login, is asked for again with that answer.
 	/// </summary>
 	public static void Serve(GameSession s, Func<string, JObject, object> reply, params EventID[] events)
 	{
 		S2C_Event_List active = new S2C_Event_List { event_list = events.Select(id => new ActiveEventInfo { id = (int)id }).ToArray() };
-		s.Server.Reply = (name, body) => reply(name, body) ?? (name == "event_list" ? active : null);
+		s.Server.Reply = (name, body) => reply(name, body) ?? (name == "event_list" ? active
+			: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 0, item = new ItemInfo[0] } : null);
 		int asked = Count(s, "event_list");
 		UserInfo.Instance.Send_C2S_Event_List();
 		s.Request("event_list", asked);
 		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null);
+	}
+
+	/// <summary>
+	/// Asks again for the item bag, which the login filled, now with Serve's empty one.
+	/// </summary>
+	public static void EmptyBag(GameSession s)
+	{
+		ItemInven.Instance.Send_C2S_Item_Inven();
+		s.RunUntil(() => ItemInven.Instance.InvenMaxCount == 0);
 	}
 }

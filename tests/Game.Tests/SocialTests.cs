@@ -24,18 +24,6 @@ public class SocialTests
 		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(screen.gameObject, name + i)).ToArray();
 	}
 
-	/// <summary>
-	/// The line that lists the rewards a claim gave.
-	/// </summary>
-	static FightRatioItems AddRewardLine()
-	{
-		GameObject line = Scenes.Inactive(GameObject.Find("UIRoot"), "FightRatioItems");
-		line.AddComponent<Animation>();
-		FightRatioItems items = Scenes.With<FightRatioItems>(line, f => f.items_FightRatioLabel = Enumerable.Range(0, 6).Select(i => Scenes.Add<UILabel>(line, "Item" + i)).ToArray());
-		line.SetActive(true);
-		return items;
-	}
-
 	static MailUI AddMail()
 	{
 		LobbyParts.Need<LinkObjects>("LinkObjects");
@@ -80,7 +68,7 @@ public class SocialTests
 				: name == "mail_fetch" ? new S2C_Mail_Fetch { recv_uid = 11, table_type = (int)MailUI.TableType.kItem, table_id = 3001 }
 				: name == "mail_fetchall" ? (object)new S2C_Mail_FetchAll { recv_uids = new[] { 12, 13 } } : null);
 			MailUI mail = AddMail();
-			FightRatioItems rewards = AddRewardLine();
+			FightRatioItems rewards = LobbyParts.AddRewardLine();
 			s.Frames(2);
 
 			TownLobbyUI.Instance.OnClickRewardButton();
