@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -245,6 +246,121 @@ public class SocialTests
 			Assert.Equal("3002", (string)decline["request_user_uid"]);
 			Assert.False((bool)decline["answer"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Request declined"), "the refusal was not shown");
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// A chat line: its labels by message type, a table that lays them out, the grade sprite and the
+	/// name colliders.
+	/// </summary>
+	static GameObject ChatSlotPrefab()
+	{
+		GameObject slot = Engine.CreatePrefab("Prefabs/ChattingUISlot");
+		Scenes.With<ChattingUISlot>(slot, c => c._msgTypes = Enumerable.Range(0, 10).Select(i => Scenes.Add<UILabel>(slot, "Msg" + i)).ToArray());
+		return slot;
+	}
+
+	/// <summary>
+	/// The chat window as UIScene would hold it: the public, private (eight rooms) and guild views,
+	/// the guild channel tab it finds by name, and the stretch and viewport its start reads.
+	/// </summary>
+	static ChattingUI AddChat()
+	{
+		GameObject slot = ChatSlotPrefab();
+		GameObject chat = Scenes.Inactive(GameObject.Find("UIRoot"), "ChattingUI");
+		chat.AddComponent<UIStretch>();
+		Scenes.Add<UIButton>(chat, "guildchannel").gameObject.AddComponent<BoxCollider>();
+		ChattingUI ui = Scenes.With<ChattingUI>(chat, c =>
+		{
+			c._chatWindows = new[] { Scenes.Add<UIWidget>(chat, "Window").gameObject, Scenes.Add<UIWidget>(chat, "SimpleWindow").gameObject };
+			c._simpleWindowLabels = Enumerable.Range(0, 10).Select(i => Scenes.Add<UILabel>(chat, "Simple" + i)).ToArray();
+			c._chatMsgPrefab = slot;
+			c.StaticsGuildLabels = Enumerable.Range(0, 5).Select(i => Scenes.Add<UILabel>(chat, "Guild" + i)).ToArray();
+			GameObject guildMessages = Scenes.Inactive(chat, "GuildMessageDragCamera");
+			guildMessages.AddComponent<UIViewport>();
+			c.GuildMessageDragCamera = guildMessages.AddComponent<UIDraggableCamera>();
+			guildMessages.SetActive(true);
+			c._privateChatRoot = Enumerable.Range(0, 8).Select(i =>
+			{
+				GameObject room = Scenes.Inactive(chat, "PrivateRoom" + i);
+				room.AddComponent<UITable>();
+				return Scenes.With<PrivateChattingUI>(room, r => r._chatMsgPrefab = slot);
+			}).ToList();
+			c._privateFriendUI = Scenes.Add<PrivateFriendUI>(chat, "PrivateFriendUI");
+			c.BtnViewport = Scenes.Add<UIViewport>(chat, "BtnViewport");
+		});
+		chat.SetActive(true);
+		return ui;
+	}
+
+	/// <summary>
+	/// A message the server pushes, handed to the client's packet manager as its socket does.
+	/// </summary>
+	static void Push(string name, object body)
+	{
+		CPacket packet = new CPacket();
+		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+		{
+			using (Newtonsoft.Json.Bson.BsonWriter writer = new Newtonsoft.Json.Bson.BsonWriter(stream))
+			{
+				new Newtonsoft.Json.JsonSerializer().Serialize(writer, body);
+			}
+			packet.AddBytes(name, stream.ToArray());
+		}
+		CPacket received = new CPacket();
+		received.SetBuffer(packet.GetBuffer(), 0, packet.Size);
+		PacketManager.Instance.PushPacket(received);
+	}
+
+	static string[] Lines(List<ChattingUISlot> slots)
+	{
+		return slots.Select(slot => string.Concat(slot._msgTypes.Where(l => l.gameObject.activeSelf).Select(l => l.text))).Where(t => t.Length > 0).ToArray();
+	}
+
+	/// <summary>
+	/// D6.4: the chat joins its first channel on start; opening it asks for the blocked users and
+	/// the notice; a channel typed in is asked for and named; a line typed in is sent as public
+	/// chat; lines the server pushes are listed, but not those of a blocked user.
+	/// </summary>
+	[Fact]
+	public void ChatJoinsChannelsSendsAndListsLinesButNotTheBlockedOnes()
+	{
+		using (GameSession s = new GameSession())
+		{
+			LobbyParts.Serve(s, (name, body) =>
+				name == "chat_channel" ? new S2C_Chat_Channel { result = ChattingUI.ResultType.kSuccess, channel = (string)body["channel"] == "-1" ? "1" : (string)body["channel"] }
+				: name == "chat_notice" ? new S2C_Chat_Notice { notice = "Be kind" }
+				: name == "chat_shield_list" ? (object)new S2C_ShieldList { shield_list = new[] { new ShieldUserInfo { user_uid = "5005", nickname = "Troll" } } } : null);
+			int joins = LobbyParts.Count(s, "chat_channel");
+			ChattingUI chat = AddChat();
+			Assert.Equal("-1", (string)s.Request("chat_channel", joins)["channel"]);
+			Assert.True(s.RunUntil(() => chat._channelLabel.text == "Channel 1"), "the first channel was not joined");
+
+			chat.Show();
+			s.Request("chat_shield_list");
+			s.Request("chat_notice");
+			Assert.True(s.RunUntil(() => chat._lblNotice.text == "Be kind"), "the notice was not shown");
+
+			chat._channelChangeInput.value = "7";
+			chat.OnChatChannelChange();
+			Assert.Equal("7", (string)s.Request("chat_channel", joins + 1)["channel"]);
+			Assert.True(s.RunUntil(() => chat._channelLabel.text == "Channel 7"), "the channel was not changed");
+
+			chat._uiInput.value = "  hello there";
+			chat.OnChatInputSubmit();
+			JObject line = s.Request("chat_send");
+			Assert.Equal(11, (int)line["type"]);
+			Assert.Equal("hello there", (string)line["sendMsg"]);
+			Assert.Equal(string.Empty, chat._uiInput.value);
+
+			List<ChattingUISlot> slots = chat.GetComponentsInChildren<ChattingUISlot>(true).Where(c => c.transform.parent == chat._chatMsgRoot.transform).ToList();
+			Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "6006", userName = "Ana", recvChatMsg = "hi all", pvpGrade = 1 });
+			Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "5005", userName = "Troll", recvChatMsg = "spam", pvpGrade = 1 });
+			string[] lines = Lines(slots);
+			Assert.Contains(lines, l => l.Contains("Ana") && l.Contains("hi all"));
+			Assert.DoesNotContain(lines, l => l.Contains("spam"));
+			Assert.Contains("You joined channel 7", lines);
 			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}
