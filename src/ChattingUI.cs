@@ -959,7 +959,8 @@ public class ChattingUI : MonoBehaviour
 					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
 					this._simpleWindowLabels[num].text = string.Format(" : " + msg, new object[0]);
 					this._simpleWindowSprite.gameObject.SetActive(true);
-					this._simpleWindowSprite.spriteName = this.pvpGradeData.PlunderIcon;
+					// A private line carries no grade: the last public line's grade, if any, is shown.
+					this._simpleWindowSprite.spriteName = this.pvpGradeData != null ? this.pvpGradeData.PlunderIcon : string.Empty;
 					if (type == ChattingUI.ChatType.kChatPrivateSend)
 					{
 						flag2 = true;

@@ -289,6 +289,8 @@ public class SocialTests
 			}).ToList();
 			c._privateFriendUI = Scenes.Add<PrivateFriendUI>(chat, "PrivateFriendUI");
 			c.BtnViewport = Scenes.Add<UIViewport>(chat, "BtnViewport");
+			c.PrivateToggle = Scenes.Add<UIToggle>(chat, "PrivateToggle").gameObject;
+			c.GuildToggle = Scenes.Add<UIToggle>(chat, "GuildToggle").gameObject;
 		});
 		chat.SetActive(true);
 		return ui;
@@ -361,6 +363,55 @@ public class SocialTests
 			Assert.Contains(lines, l => l.Contains("Ana") && l.Contains("hi all"));
 			Assert.DoesNotContain(lines, l => l.Contains("spam"));
 			Assert.Contains("You joined channel 7", lines);
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D6.5: a private chat with a player opens a room of its own; a line typed there is sent to
+	/// that player and, once the server has passed it on, listed in the room; the player's answer,
+	/// pushed by the server, joins the same room; a line to a player who is offline gets the
+	/// server's notice, and a blocked player's private lines are dropped.
+	/// </summary>
+	[Fact]
+	public void PrivateChatSendsToOnePlayerAndListsTheRoomsLines()
+	{
+		using (GameSession s = new GameSession())
+		{
+			bool online = true;
+			LobbyParts.Serve(s, (name, body) =>
+				name == "chat_private_send" ? new S2C_Chat_Private_Send { user_uid = (string)body["user_uid"], recvChatMsg = (string)body["sendMsg"], result = online ? (int)PrivateChatResult.kSuccess : (int)PrivateChatResult.kInvalidError }
+				: name == "chat_shield_list" ? (object)new S2C_ShieldList { shield_list = new[] { new ShieldUserInfo { user_uid = "5005", nickname = "Troll" } } } : null);
+			ChattingUI chat = AddChat();
+			s.Frames(2);
+			chat.Show();
+			s.Request("chat_shield_list");
+
+			chat.OnShowPrivateChat("6006", "Ana");
+			PrivateChattingUI room = chat.cur_privateChat;
+			Assert.Equal("6006", room.userInfo.user_uid);
+			Assert.True(room.gameObject.activeSelf);
+
+			chat.PrivateChatInput.value = "hi Ana";
+			chat.OnPrivateChatInputSubmit();
+			JObject line = s.Request("chat_private_send");
+			Assert.Equal("6006", (string)line["user_uid"]);
+			Assert.Equal("hi Ana", (string)line["sendMsg"]);
+			Assert.True(s.RunUntil(() => Lines(room.m_PrivateChatMsgSlotList).Any(l => l.Contains("hi Ana"))), "the sent line was not listed");
+
+			Push("chat_private_recv", new S2C_Chat_Private_Recv { user_uid = "6006", user_name = "Ana", recvChatMsg = "hello back" });
+			Push("chat_private_recv", new S2C_Chat_Private_Recv { user_uid = "5005", user_name = "Troll", recvChatMsg = "spam" });
+			Assert.Same(room, chat.cur_privateChat);
+			Assert.Contains(Lines(room.m_PrivateChatMsgSlotList), l => l.Contains("Ana") && l.Contains("hello back"));
+			Assert.DoesNotContain(chat._privateChatRoot.SelectMany(r => Lines(r.m_PrivateChatMsgSlotList)), l => l.Contains("spam"));
+
+			online = false;
+			s.Frames(40);
+			chat.PrivateChatInput.value = "still there?";
+			chat.OnPrivateChatInputSubmit();
+			s.Request("chat_private_send", 1);
+			Assert.True(s.RunUntil(() => Lines(room.m_PrivateChatMsgSlotList).Contains("The player is not online")), "the offline notice was not listed");
+			Assert.DoesNotContain(Lines(room.m_PrivateChatMsgSlotList), l => l.Contains("still there?"));
 			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}
