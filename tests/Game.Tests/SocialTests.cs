@@ -415,4 +415,66 @@ public class SocialTests
 			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}
+
+	/// <summary>
+	/// D6.6: blocking a player from the chat asks first and sends the player's uid, then lists the
+	/// blocked users again, after which the same player shows as blocked; the friend screen's third
+	/// tab lists the blocked users, and unblocking one asks first, sends its uid and lists them
+	/// again without it.
+	/// </summary>
+	[Fact]
+	public void PlayersAreBlockedFromTheChatAndUnblockedFromTheList()
+	{
+		using (GameSession s = new GameSession())
+		{
+			List<ShieldUserInfo> blocked = new List<ShieldUserInfo>();
+			LobbyParts.Serve(s, (name, body) =>
+			{
+				switch (name)
+				{
+					case "chat_shield_list":
+						return new S2C_ShieldList { shield_list = blocked.ToArray() };
+					case "chat_shield_add":
+						blocked.Add(new ShieldUserInfo { user_uid = (string)body["user_uid"], nickname = "Troll" });
+						return new S2C_ChatShieldAdd { result = (int)AddShieldUserResult.kSuccess };
+					case "chat_shield_remove":
+						blocked.RemoveAll(b => b.user_uid == (string)body["user_uid"]);
+						return new S2C_DeleteShieldUser { result = (int)DeleteShieldUserResult.kSuccess };
+				}
+				return null;
+			});
+			ChattingUI chat = AddChat();
+			FriendUI friends = AddFriends();
+			s.Frames(2);
+			chat.Show();
+			s.Request("chat_shield_list");
+			Assert.True(s.RunUntil(() => UserInfo.Instance.ShieldList.shield_list != null), "the blocked users were not listed");
+
+			MessageBoxUI.Instance.PushMessageBoxForShieldUser("5005");
+			Assert.Equal("Block this player?", MessageBoxUI.Instance._lblChatShieldUserMsg.text);
+			MessageBoxUI.Instance.OnClickSendShieldUser();
+			Assert.Equal("5005", (string)s.Request("chat_shield_add")["user_uid"]);
+			s.Request("chat_shield_list", 1);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.ShieldList.shield_list.Length == 1), "the blocked user was not listed");
+			MessageBoxUI.Instance.PushMessageBoxForShieldUser("5005");
+			Assert.Equal("This player is blocked", MessageBoxUI.Instance._lblChatShieldUserMsg.text);
+			Assert.False(MessageBoxUI.Instance._btnChatShieldOK.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			TownLobbyUI.Instance.OnFriendButtonClick();
+			friends._toggle[2].value = true;
+			ShieldListUI list = friends._shieldListUI;
+			Assert.True(s.RunUntil(() => Shown<ShieldListSlotUI>(list).Length == 1), "the blocked user was not shown");
+			ShieldListSlotUI troll = Shown<ShieldListSlotUI>(list)[0];
+			Assert.Equal("Troll", troll._nickName.text);
+
+			troll.DeleteButtonClick();
+			Assert.Equal("Unblock Troll?", MessageBoxUI.Instance._message.text);
+			LobbyParts.ClickOk();
+			Assert.Equal("5005", (string)s.Request("chat_shield_remove")["user_uid"]);
+			Assert.True(s.RunUntil(() => Shown<ShieldListSlotUI>(list).Length == 0), "the unblocked user still shows");
+			Assert.Empty(UserInfo.Instance.ShieldList.shield_list);
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
 }
