@@ -132,8 +132,7 @@ public class ShopTests
 			ShopUI shop = OpenShop(s);
 			int gems = UserInfo.Instance.UserInfoData.gem;
 			int requests = s.Server.Received.Count;
-			ShopUISlot pack = Assert.Single(ShownSlots(shop));
-			Assert.Equal(6101, pack._slotData.ID);
+			ShopUISlot pack = ShownSlots(shop).Single(slot => slot._slotData.ID == 6101);
 
 			pack.OnClickProduct();
 			Assert.Same(pack._slotData, shop.GetActiveProduct());
@@ -321,6 +320,60 @@ public class ShopTests
 			slot.OnClickBuy();
 			s.Request("shop_honor", 1);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The exchange failed"), "the refusal was not shown");
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D5.3: a giftable real-money product lists the player's friends to send it to, and a friend
+	/// found by nickname is offered too; choosing one asks to confirm naming the friend and the
+	/// product. The gift is paid through the platform's billing (ShopUI_Present_InApp, empty here),
+	/// so confirming sends no present and gives nothing.
+	/// </summary>
+	[Fact]
+	public void AGiftGoesToAChosenFriendButIsNotSentUnpaid()
+	{
+		using (GameSession s = new GameSession())
+		{
+			ShopUI shop = OpenShop(s, (name, body) =>
+				name == "friend_list_mine" ? new S2C_FriendList { friend_list = new[] { SocialTests.Friend("2001", "Ana"), SocialTests.Friend("2002", "Bo") } }
+				: name == "friend_find" ? (object)new S2C_FriendFind { result = (int)FriendFindResult.kAlreadyFriend, friend_data = SocialTests.Friend("2003", "Cy") } : null);
+			SocialTests.AddFriends();
+			GameObject friendSlot = Engine.CreatePrefab("Prefabs/ShopUIPresentSlot");
+			friendSlot.AddComponent<UIDragCamera>();
+			Scenes.Add<UILabel>(friendSlot, "Label_User_NickName");
+			Scenes.With<ShopUIPresentSlot>(friendSlot);
+			ShopUIPresentPanel panel = Scenes.With<ShopUIPresentPanel>(shop._presentFriendList, p =>
+			{
+				p._slotUI = friendSlot;
+				p._friendListPanel = Scenes.Add<UITable>(p.gameObject, "Friends").gameObject;
+				p._inputField = Scenes.Add<UIInput>(p.gameObject, "Input");
+				Scenes.Add<UILabel>(p._inputField.gameObject, "Label");
+			});
+			int gems = UserInfo.Instance.UserInfoData.gem;
+			int requests = s.Server.Received.Count;
+
+			ShownSlots(shop).Single(slot => slot._slotData.ID == 3007).OnClickProduct();
+			s.Request("friend_list_mine");
+			Assert.True(s.RunUntil(() => panel.gameObject.activeSelf && panel.GetComponentsInChildren<ShopUIPresentSlot>().Length == 2), "the friends were not listed");
+			ShopUIPresentSlot ana = panel.GetComponentsInChildren<ShopUIPresentSlot>()[0];
+			Assert.Equal("Ana", ana.GetComponentInChildren<UILabel>().text);
+
+			ana.OnClickSendPresent();
+			Assert.False(panel.gameObject.activeSelf);
+			Assert.Equal("Send Gem x27 gift to Ana?", MessageBoxUI.Instance._message.text);
+			LobbyParts.ClickOk();
+
+			shop._presentFriendList.SetActive(true);
+			panel._inputField.GetComponentInChildren<UILabel>().text = "Cy";
+			shop.OnClickSearchFriend();
+			Assert.Equal("Cy", (string)s.Request("friend_find")["nickname"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Send Gem x27 gift to Cy?"), "the found friend was not offered");
+			LobbyParts.ClickOk();
+
+			s.Frames(20);
+			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
+			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
 			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}

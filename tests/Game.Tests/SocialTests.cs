@@ -108,7 +108,7 @@ public class SocialTests
 	/// The friend screen with its three tabs: friends, finding friends with the requests to answer,
 	/// and the blocked users.
 	/// </summary>
-	static FriendUI AddFriends()
+	internal static FriendUI AddFriends()
 	{
 		LobbyParts.Need<BannerUI>("BannerUI");
 		GameObject friendSlot = Engine.CreatePrefab("Prefabs/FriendSlotUI");
@@ -134,7 +134,7 @@ public class SocialTests
 		return list.GetComponentsInChildren<T>().Where(s => s.gameObject.activeSelf).ToArray();
 	}
 
-	static FriendInfo Friend(string uid, string nickname, int pointSentTime = 0)
+	internal static FriendInfo Friend(string uid, string nickname, int pointSentTime = 0)
 	{
 		return new FriendInfo { user_uid = uid, nickname = nickname, last_connect_time = 60, last_send_friendship_point_time = pointSentTime };
 	}
