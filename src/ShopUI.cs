@@ -2757,6 +2757,9 @@ public class ShopUI : MonoBehaviour
         {
             this.gameObject.SetActive(true);
         }
+
+        _subState = LocalState.kEvent;
+
         StopCoroutine("WaitOnClickTab");
         StartCoroutine("WaitOnClickTab", LocalState.kEvent);
     }

@@ -377,6 +377,46 @@ public class ShopTests
 			Assert.Empty(LobbyParts.JobExceptions(s));
 		}
 	}
+
+	/// <summary>
+	/// D5.1, the event shop: while the event shop event runs, the lobby's event shop button opens
+	/// the shop on its event tab, which lists the server's event products (not the table's); buying
+	/// one confirms in the event box and sends Event_Purchase, and the sale lowers the product's
+	/// stock left.
+	/// </summary>
+	[Fact]
+	public void TheEventShopSellsTheServersEventProducts()
+	{
+		using (GameSession s = new GameSession())
+		{
+			EventStoreTableData sale = new EventStoreTableData { ID = 7001, Name = "Event gems", SellCheck = 1, Tap = 7, priceItemID = 3001, priceItemCount = 100, SellItemID_1 = 3002, SellItemCount_1 = 5, BuyLimitMax = 3, BuyLimitCount = 3 };
+			LobbyParts.Serve(s, (name, body) =>
+				name == "shop_info" ? JObject.FromObject(new S2C_ShopUI { override_datas = new ShopOverrideData[0], normal_event = new Normal_Event[0], event_store_datas = new[] { sale } })
+				: name == "event_purchase" ? (object)new S2C_ShopUI_EventPurchase { result = 0, count = 1, event_type = 1, buy_items = new[] { new ShopProduct { table_type = 1, table_id = 7001, count = 1 } } } : null,
+				EventID.kEventShop);
+			ShopUI shop = AddShop();
+			AddShopParts();
+			MessageBoxUI.Instance._eventShopMsgBox = Scenes.Add<ShopUIEventShopMsgBox>(MessageBoxUI.Instance.gameObject, "EventShopMsgBox");
+			s.Frames(2);
+
+			TownLobbyUI.Instance.OnEventShopButtonClick();
+			s.Request("shop_info");
+			Assert.True(s.RunUntil(() => shop.State == ShopUI.LocalState.kEvent), "the event tab did not open: " + shop.State);
+			ShopUISlot slot = Assert.Single(ShownSlots(shop));
+			Assert.Equal(7001, slot._slotData.ID);
+
+			slot.OnClickProduct();
+			Assert.Equal("100", MessageBoxUI.Instance._eventShopMsgBox._lblPrice.text);
+			int userInfos = LobbyParts.Count(s, "user_info");
+			MessageBoxUI.Instance._eventShopMsgBox.OnClickPurchase();
+			Assert.Equal(7001, (int)s.Request("event_purchase")["id"]);
+			Assert.Equal(0, LobbyParts.Count(s, "shop_purchase"));
+			s.Request("user_info", userInfos);
+			Assert.Equal("Purchase complete", MessageBoxUI.Instance._message.text);
+			Assert.Equal(2, shop._prShopUI.event_store_datas[0].BuyLimitCount);
+			Assert.Empty(LobbyParts.JobExceptions(s));
+		}
+	}
 }
 
 /// <summary>
