@@ -228,9 +228,9 @@ using UnityEngine;
 
         public void LoadTableFromPCIenumerator()
         {
-            // Stops a running load first so two coroutines never fill the tables at once. Cleared
-            // so that callers polling IsLoaded wait for this load, as on a restart.
-            isLoaded = false;
+            // Cleared first, as ReloadTable does, so callers polling IsLoaded wait for this load.
+            IsLoaded = false;
+            // Stops a running load first so two coroutines never fill the tables at once.
             StopCoroutine("LoadTable");
             StartCoroutine("LoadTable");
         }
