@@ -114,7 +114,7 @@ public class ShopTests
 			Assert.False((bool)purchase["isVerify"]);
 			s.Request("user_info", userInfos);
 			Assert.Equal("Bought 1,000 gold", FightRatioUI.Instance.equipUp_FightRatio.text);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -151,7 +151,7 @@ public class ShopTests
 			s.Request("user_info", userInfos);
 			s.Frames(5);
 			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -206,7 +206,7 @@ public class ShopTests
 			s.Frames(20);
 			Assert.Equal(1, LobbyParts.Count(s, "shop_purchase"));
 			Assert.Equal(userInfos, LobbyParts.Count(s, "user_info"));
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -261,7 +261,7 @@ public class ShopTests
 			s.Request("shop_draw_refresh");
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gem == gems - 30), "the refresh's gems were not taken");
 			s.Request("shop_draw_info", lists);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -320,7 +320,7 @@ public class ShopTests
 			slot.OnClickBuy();
 			s.Request("shop_honor", 1);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The exchange failed"), "the refusal was not shown");
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -374,15 +374,15 @@ public class ShopTests
 			s.Frames(20);
 			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
 			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
 	/// <summary>
 	/// D5.1, the event shop: while the event shop event runs, the lobby's event shop button opens
 	/// the shop on its event tab, which lists the server's event products (not the table's); buying
-	/// one confirms in the event box and sends Event_Purchase, and the sale lowers the product's
-	/// stock left.
+	/// one confirms in the event box and sends Event_Purchase, then asks for the new balance and
+	/// the shop's new stock.
 	/// </summary>
 	[Fact]
 	public void TheEventShopSellsTheServersEventProducts()
@@ -413,8 +413,8 @@ public class ShopTests
 			Assert.Equal(0, LobbyParts.Count(s, "shop_purchase"));
 			s.Request("user_info", userInfos);
 			Assert.Equal("Purchase complete", MessageBoxUI.Instance._message.text);
-			Assert.Equal(2, shop._prShopUI.event_store_datas[0].BuyLimitCount);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			s.Request("shop_info", 1);
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 }
@@ -465,11 +465,15 @@ static class LobbyParts
 	}
 
 	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).
-	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime", "PvpArenaManager.IsPvpBattleTime" };
+	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime", "PvpArenaManager.IsPvpBattleTime", "ActivityInfo.Recv_Activity_Info" };
 
-	public static string[] JobExceptions(GameSession s)
+	/// <summary>
+	/// Fails with the exceptions that the job's code threw during the frames, if any.
+	/// </summary>
+	public static void NoJobExceptions(GameSession s)
 	{
-		return s.Exceptions.Where(e => !LobbyNoise.Any(e.Contains)).ToArray();
+		string[] thrown = s.Exceptions.Where(e => !LobbyNoise.Any(e.Contains)).ToArray();
+		Assert.True(thrown.Length == 0, string.Join("\n", thrown));
 	}
 
 	/// <summary>

@@ -93,7 +93,7 @@ public class SocialTests
 			Assert.True(s.RunUntil(() => ShownSlots(mail).Length == 0), "claimed mail still shows");
 			Assert.Equal("All mail claimed", MessageBoxUI.Instance._message.text);
 			Assert.False(mail._fetchAllButton.isEnabled);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -186,7 +186,7 @@ public class SocialTests
 			s.Request("friend_list_mine", lists);
 			Assert.True(s.RunUntil(() => Shown<FriendSlotUI>(list).Length == 1), "the removed friend still shows");
 			Assert.Equal("Bo", Shown<FriendSlotUI>(list)[0]._nickName.text);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -246,7 +246,7 @@ public class SocialTests
 			Assert.Equal("3002", (string)decline["request_user_uid"]);
 			Assert.False((bool)decline["answer"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Request declined"), "the refusal was not shown");
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -363,7 +363,7 @@ public class SocialTests
 			Assert.Contains(lines, l => l.Contains("Ana") && l.Contains("hi all"));
 			Assert.DoesNotContain(lines, l => l.Contains("spam"));
 			Assert.Contains("You joined channel 7", lines);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -412,7 +412,7 @@ public class SocialTests
 			s.Request("chat_private_send", 1);
 			Assert.True(s.RunUntil(() => Lines(room.m_PrivateChatMsgSlotList).Contains("The player is not online")), "the offline notice was not listed");
 			Assert.DoesNotContain(Lines(room.m_PrivateChatMsgSlotList), l => l.Contains("still there?"));
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -474,7 +474,7 @@ public class SocialTests
 			Assert.Equal("5005", (string)s.Request("chat_shield_remove")["user_uid"]);
 			Assert.True(s.RunUntil(() => Shown<ShieldListSlotUI>(list).Length == 0), "the unblocked user still shows");
 			Assert.Empty(UserInfo.Instance.ShieldList.shield_list);
-			Assert.Empty(LobbyParts.JobExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 }
