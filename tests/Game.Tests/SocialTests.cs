@@ -477,4 +477,88 @@ public class SocialTests
 			LobbyParts.NoJobExceptions(s);
 		}
 	}
+
+	static Transform Grid(GameObject parent, string name)
+	{
+		return Scenes.Add<UIGrid>(parent, name).transform;
+	}
+
+	/// <summary>
+	/// D6.7: the lobby's invite button opens the invited-friends screen once the account level
+	/// allows; it asks for the invited friends and lists them; a friend's rewards open by tab, a
+	/// reached one is claimed for that friend and shows as claimed, one not reached yet is refused
+	/// before anything is sent.
+	/// </summary>
+	[Fact]
+	public void InvitedFriendsAreListedAndTheirRewardsClaimed()
+	{
+		using (GameSession s = new GameSession())
+		{
+			LobbyParts.Serve(s, (name, body) =>
+				name == "register_invite_info" ? new S2C_Invitation { invites = new[] { new Player { level = 2, nickname = "Ana", target_userid = "8008", vip = 1,
+					activity_info = new[] { new Reward { activityID = 1, state = 1 }, new Reward { activityID = 2, state = 0 } } } } }
+				: name == "register_invite_reward" ? (object)new S2C_TheAward { result = 0 } : null);
+			LobbyParts.Need<BannerUI>("BannerUI");
+			LobbyParts.Need<LinkObjects>("LinkObjects");
+			GameObject root = GameObject.Find("UIRoot");
+			GameObject friendItem = Engine.CreatePrefab("Prefabs/FriendItem");
+			Scenes.With<FriendItem>(friendItem);
+			FRIEND_ZMUI invites = Scenes.Add<FRIEND_ZMUI>(root, "FRIEND_ZMUI", f =>
+			{
+				f.Friend = friendItem.transform;
+				f.RankList = Grid(f.gameObject, "RankList");
+			});
+			GameObject rewardItem = Engine.CreatePrefab("Prefabs/RewardItem");
+			Scenes.With<RewardItem>(rewardItem);
+			GameObject rewardSlot = Engine.CreatePrefab("Prefabs/RewardSlot");
+			Scenes.With<RewardSlot>(rewardSlot, r => r.ItemPrefab = rewardItem);
+			GameObject tab = Engine.CreatePrefab("Prefabs/zTabBtn");
+			Scenes.With<zTabBtn>(tab);
+			ZM_GATUI rewards = Scenes.Add<ZM_GATUI>(root, "ZM_GATUI", z =>
+			{
+				z.RewardGrid = Grid(z.gameObject, "RewardGrid");
+				z.NewRewardPrefab = rewardSlot;
+				z.zTabBtnGird = Grid(z.gameObject, "Tabs");
+				z.Temp = tab;
+				z.txtTitle = new[] { Scenes.Add<UILabel>(z.gameObject, "Title0").gameObject };
+			});
+			s.Frames(2);
+
+			TownLobbyUI.Instance.On_HandinHand();
+			Assert.Equal("Invites open at level 3", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			Assert.Equal(0, LobbyParts.Count(s, "register_invite_info"));
+
+			// At level 3 the lobby also offers the history of lootings while logged out.
+			LobbyParts.Need<LootedHistoryUI>("LootedHistoryUI");
+			UserInfo.Instance.UserInfoData.accountInfo.level = 3;
+			TownLobbyUI.Instance.On_HandinHand();
+			s.Request("register_invite_info");
+			Assert.True(s.RunUntil(() => invites.RankList.childCount == 5), "the invited friends were not listed");
+			FriendItem ana = invites.RankList.GetChild(0).GetComponent<FriendItem>();
+			Assert.Equal("Ana", ana.hero_name.text);
+			Assert.True(ana.RedObject.activeSelf);
+			Assert.False(invites.RankList.GetChild(1).GetComponent<FriendItem>().Container.activeSelf);
+
+			ana.On_LingJiang();
+			Assert.False(invites.gameObject.activeSelf);
+			Assert.Equal(2, rewards.RewardGrid.childCount);
+			RewardSlot reached = rewards.RewardGrid.GetChild(0).GetComponent<RewardSlot>();
+			RewardSlot notYet = rewards.RewardGrid.GetChild(1).GetComponent<RewardSlot>();
+			Assert.Equal("A friend reaches level 10", reached.Notice.text);
+
+			notYet.On_GetReward();
+			Assert.Equal("Not reached yet", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			Assert.Equal(0, LobbyParts.Count(s, "register_invite_reward"));
+
+			reached.On_GetReward();
+			JObject claim = s.Request("register_invite_reward");
+			Assert.Equal("8008", (string)claim["target_userid"]);
+			Assert.Equal(1, (int)claim["activityID"]);
+			Assert.True(s.RunUntil(() => reached.GetText.text == "Claimed"), "the claimed reward was not marked");
+			Assert.Equal("Reward claimed", MessageBoxUI.Instance._message.text);
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
 }
