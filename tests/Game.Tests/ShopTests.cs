@@ -417,6 +417,111 @@ public class ShopTests
 			LobbyParts.NoJobExceptions(s);
 		}
 	}
+
+	static DrawBtn AddDrawButton(GameObject parent, string name)
+	{
+		GameObject go = Scenes.Inactive(parent, name);
+		go.AddComponent<UIButton>();
+		DrawBtn button = Scenes.With<DrawBtn>(go);
+		go.SetActive(true);
+		return button;
+	}
+
+	/// <summary>
+	/// The "Draw" scene's screen: the draw pools, their buttons, the gate the draw opens and its
+	/// camera, and the skip button's stars.
+	/// </summary>
+	static void AddLuckyBoxScene()
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		LobbyParts.Need<JapanDrawStars>("JapanDrawStars");
+		GameObject slot = Engine.CreatePrefab("Prefabs/JapanDrawSlot");
+		Scenes.With<JapanDrawSlot>(slot);
+		GameObject draw = Scenes.Inactive(root, "JapanDrawUI");
+		draw.AddComponent<UIStretch>();
+		Scenes.With<JapanDrawUI>(draw, d =>
+		{
+			d.toggleViewport = Scenes.Add<UIViewport>(draw, "ToggleViewport");
+			d.bg_Img = Scenes.Add<LoadImage>(draw, "Background");
+			d._slotPrefab = slot;
+			d.drawBtn_Many_One = AddDrawButton(draw, "ManyOne");
+			d.drawBtn_Many_Many = AddDrawButton(draw, "ManyMany");
+			d.drawBtn_One_One = AddDrawButton(draw, "OneOne");
+			d.drawBtn_Step = AddDrawButton(draw, "Step");
+			GameObject gate = Scenes.Inactive(draw, "GateCamera");
+			gate.AddComponent<Animation>();
+			d.GateCamera = gate.AddComponent<Camera>();
+			gate.SetActive(true);
+		});
+		draw.SetActive(true);
+		// The gate effect's art is a blank placeholder.
+		Engine.CreatePrefab("Effect/FX_Draw_Gate_Open").AddComponent<Animator>();
+	}
+
+	/// <summary>
+	/// D5.5: the lobby's draw button loads the draw scene, which asks for the draw pools and
+	/// selects the first; a draw the gems don't cover offers the gem shop and sends nothing; one
+	/// they cover asks first and sends the pool and count; the server's prizes are kept and the gate
+	/// opens to show them.
+	/// </summary>
+	[Fact]
+	public void TheLuckyBoxDrawsFromTheServersPools()
+	{
+		using (GameSession s = new GameSession())
+		{
+			DrawInfo pool = new DrawInfo { id = 11, name = "Heroes", dropType = 1, getType = 1, location = 1, oneDropItemId = 3002, oneDropItemCount = 30,
+				manyDropTimes = 10, manyDropItemId = 3002, manyDropItemCount = 270, endTime = int.MaxValue, btnIcon = string.Empty, bgIcon = string.Empty };
+			DrawInfo other = new DrawInfo { id = 12, name = "Items", dropType = 1, getType = 1, location = 2, oneDropItemId = 3001, oneDropItemCount = 100, endTime = int.MaxValue, btnIcon = string.Empty, bgIcon = string.Empty };
+			BoxInfo prize = new BoxInfo { type = 1, itemId = 3001, itemNum = 500, itemCount = 1 };
+			LobbyParts.Serve(s, (name, body) =>
+				name == "draw_list" ? new S2C_DrawList { serverTime = 1000, info = new[] { other, pool } }
+				: name == "draw_draw" ? (object)new S2C_Draw_draw { result = 0, boxInfo = new[] { prize } } : null);
+			LobbyParts.EmptyBag(s);
+			LobbyParts.Need<BannerUI>("BannerUI");
+			LobbyParts.Need<LinkObjects>("LinkObjects");
+			Engine.LevelNames.Add("Draw");
+			Action<string> scene = level => { if (level == "Draw") AddLuckyBoxScene(); };
+			Engine.LevelLoaded += scene;
+			try
+			{
+				// The lobby, as it shows, asks for the draw pools for its banners and so takes their
+				// replies (the stand-in's town has no castle, so its lobby skips that step).
+				int lists = LobbyParts.Count(s, "draw_list");
+				TownLobbyUI.Instance.Send_DrawList();
+				s.Request("draw_list", lists++);
+				s.Frames(2);
+				TownLobbyUI.Instance.OnClickDrawButton();
+				s.Request("draw_list", lists);
+				Assert.True(s.RunUntil(() => JapanDrawUI.Instance != null && JapanDrawUI.Instance.drawInfoList.Count == 2), "the pools were not listed");
+				JapanDrawUI draw = JapanDrawUI.Instance;
+				Assert.Equal("Draw", Application.loadedLevelName);
+				Assert.Equal(11, draw.CurDrawInfo.id);
+				Assert.True(draw.drawBtn_Many_Many.gameObject.activeSelf);
+				Assert.Equal("x270", draw.drawBtn_Many_Many.item_label.text);
+
+				draw.drawBtn_Many_Many.OnClickDrawBtn();
+				Assert.Equal("BuyGem", MessageBoxUI.Instance._okButtonMessage.functionName);
+				MessageBoxUI.Instance.OnCloseButtonClick();
+
+				draw.drawBtn_Many_One.OnClickDrawBtn();
+				Assert.Equal("Draw for 30 Gem?", MessageBoxUI.Instance._message.text);
+				LobbyParts.ClickOk();
+				JObject request = s.Request("draw_draw");
+				Assert.Equal(11, (int)request["uid"]);
+				Assert.False((bool)request["isMany"]);
+				Assert.True(s.RunUntil(() => draw.boxInfo.Length == 1), "the prizes were not kept");
+				Assert.Equal(3001, draw.boxInfo[0].itemId);
+				Assert.False(draw.gameObject.activeSelf);
+				Assert.True(draw.GateCamera.enabled);
+				Assert.Equal(1, LobbyParts.Count(s, "draw_draw"));
+				LobbyParts.NoJobExceptions(s);
+			}
+			finally
+			{
+				Engine.LevelLoaded -= scene;
+			}
+		}
+	}
 }
 
 /// <summary>
