@@ -40,10 +40,10 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// The draw screen (the shop's confirm box reads whether it shows) and the purchase line that a
-	/// bought product is shown on.
+	/// What a purchase reaches beside the shop: the draw screen (the confirm box reads whether it
+	/// shows), the common result screen and the line a bought product is shown on.
 	/// </summary>
-	static DrawUI AddShopParts()
+	static void AddShopParts()
 	{
 		GameObject root = GameObject.Find("UIRoot");
 		GameObject fight = Scenes.Inactive(root, "FightRatioUI");
@@ -53,7 +53,7 @@ public class ShopTests
 		LobbyParts.Need<CommonUI>("CommonUI", common => common._stages = Enumerable.Range(0, 9).Select(i => Scenes.Inactive(common.gameObject, "Stage" + i)).ToArray());
 		GameObject slot = Engine.CreatePrefab("Prefabs/DrawUISlot");
 		Scenes.With<DrawUISlot>(slot);
-		return Scenes.Add<DrawUI>(root, "DrawUI", draw =>
+		Scenes.Add<DrawUI>(root, "DrawUI", draw =>
 		{
 			draw._slotPrefab = slot;
 			draw._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(draw.gameObject, "VipCount").gameObject, "_lblVipCount");
