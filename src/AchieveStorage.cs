@@ -1069,6 +1069,7 @@ public class AchieveStorage : MonoBehaviour
         PlayerPrefs.SetInt(KEY_NUM, _infoList.Count);
         PlayerPrefs.SetString(KEY_UPTIME, _updateTime.ToString());
         PlayerPrefs.Save();
+        _infoDatas = _infoList.ToArray();
 
         if (LoginMain.Instance != null)
         {

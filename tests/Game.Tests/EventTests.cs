@@ -1,0 +1,200 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// D12: events, activities and achievements, from the town lobby's buttons.
+/// </summary>
+public class EventTests
+{
+	/// <summary>
+	/// A logged-in session. A new process starts with no tables loaded: DataTable's static flag
+	/// would otherwise let a second session's login run ahead of its table load.
+	/// </summary>
+	static GameSession Session()
+	{
+		DataTable.IsLoaded = false;
+		return new GameSession();
+	}
+
+	static GameObject Ngui { get { return UIManager.Instance._nguiLayerUIRoot.gameObject; } }
+
+	static T[] Children<T>(GameObject parent, string name, int count) where T : Component
+	{
+		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(parent, name + i)).ToArray();
+	}
+
+	static GameObject Prefab<T>(string name, Action<T> setup = null) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		Scenes.With(prefab, setup);
+		return prefab;
+	}
+
+	static int Count(GameSession s, string name)
+	{
+		lock (s.Server.Received)
+		{
+			return s.Server.Received.Count(r => r.Key == name);
+		}
+	}
+
+	static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+	/// <summary>
+	/// No script of the job threw (the lobby's own faults are not the job's).
+	/// </summary>
+	static void Clean(GameSession s, params string[] classes)
+	{
+		Assert.DoesNotContain(s.Exceptions, e => classes.Any(c => e.Contains("   at " + c)));
+	}
+
+	/// <summary>
+	/// The mission screen as UIScene holds it: stages, seven tab toggles (the first five call their
+	/// tab's click) with their signs, the continue slot and the slot prefab, the main quest bar and
+	/// the reward list.
+	/// </summary>
+	static AchievementUI AddAchievementUI()
+	{
+		Scenes.Add<LottoUi_Manage>(Ngui, "LottoUi_Manage");
+		Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f => f.gameObject.AddComponent<Animation>());
+		Scenes.Add<MainQuestUI>(Ngui, "MainQuestUI", m => m.lbl_text = Scenes.Add<UILabel>(m.gameObject, "lbl_text", l => l.gameObject.AddComponent<UIButtonMessage>()));
+		AchievementUI ui = Scenes.Add<AchievementUI>(Ngui, "AchievementUI", a =>
+		{
+			a._stages = Children<Transform>(a.gameObject, "Stage", 2).Select(t => t.gameObject).ToArray();
+			a._tabs = Children<UIToggle>(a.gameObject, "Tab", 7);
+			EventDelegate.Callback[] clicks = { a.OnClickTab1, a.OnClickTab2, a.OnClickTab3, a.OnClickTab4, a.OnClickTab5 };
+			for (int i = 0; i < clicks.Length; i++)
+			{
+				a._tabs[i].group = 1;
+				a._tabs[i].onChange.Add(new EventDelegate(clicks[i]));
+			}
+			a._spriteNewSigns = Children<UISprite>(a.gameObject, "NewSign", 7);
+			a._spriteHaveSigns = Children<UISprite>(a.gameObject, "HaveSign", 7);
+			a._slotContinue = Scenes.Add<AchievementUISlot>(a.gameObject, "SlotContinue", Slot);
+			a._slotPrefab = Prefab<AchievementUISlot>("AchievementSlot", Slot);
+		});
+		// Hidden before its first frame, as UIManager hides the common panels when the scene starts.
+		ui.gameObject.SetActive(false);
+		return ui;
+	}
+
+	static void Slot(AchievementUISlot slot)
+	{
+		slot._stages = Children<Transform>(slot.gameObject, "Stage", 3).Select(t => t.gameObject).ToArray();
+		// The account exp and three items, each with its count and edge; the edges count one more.
+		slot._imgRewardItem = Children<UISprite>(slot.gameObject, "RewardItem", 4);
+		slot._lblRewardItem = Children<UILabel>(slot.gameObject, "RewardCount", 4);
+		slot._IconEdge = Children<UISprite>(slot.gameObject, "Edge", 5);
+	}
+
+	/// <summary>
+	/// D12.1: the achievement button asks for the lotto list and the mission list; the reply opens
+	/// the mission screen on the continue tab, and the slot's reward button claims the mission
+	/// and asks for the list again.
+	/// </summary>
+	[Fact]
+	public void AchievementButtonOpensMissionsAndClaimsAReward()
+	{
+		using (GameSession s = Session())
+		{
+			AchievementUI ui = AddAchievementUI();
+			s.Server.Reply = (name, body) => name == "achieve_list"
+				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } }, update_time = Now }
+				: name == "achieve_reward" ? new S2C_Achieve_Reward { result = 0, id = (int)body["id"] } : null;
+			int lists = Count(s, "achieve_list");
+
+			TownLobbyUI.Instance.OnAchievementButtonClick();
+			Assert.Equal((int)LottoType.kDaily, (int)s.Request("lotto_list")["type"]);
+			s.Request("achieve_list", lists);
+			Assert.True(s.RunUntil(() => ui.gameObject.activeSelf && ui._slotContinue._info != null && ui._slotContinue._info.id == 2));
+			Assert.Equal("The first stage", MainQuestUI.Instance.lbl_title.text);
+			Assert.True(ui._slotContinue._btnReward.isEnabled);
+
+			ui._slotContinue.OnClickGetReward();
+			Assert.Equal(2, (int)s.Request("achieve_reward")["id"]);
+			s.Request("achieve_list", lists + 1);
+			Clean(s, "Achieve", "LottoUi_Manage", "FightRatioItems", "MainQuestUI");
+		}
+	}
+
+	/// <summary>
+	/// D12.2, the main story quest: the continue tab of the mission screen fills the lobby's main
+	/// quest bar; once the screen is closed, the bar claims the finished story mission.
+	/// </summary>
+	[Fact]
+	public void MainQuestBarClaimsTheFinishedStoryMission()
+	{
+		using (GameSession s = Session())
+		{
+			AchievementUI ui = AddAchievementUI();
+			s.Server.Reply = (name, body) => name == "achieve_list"
+				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } }, update_time = Now }
+				: null;
+
+			TownLobbyUI.Instance.OnAchievementButtonClick();
+			Assert.True(s.RunUntil(() => MainQuestUI.Instance._info != null));
+			Assert.Equal("The first stage", MainQuestUI.Instance.lbl_title.text);
+			Assert.Equal("OnClickComplete", MainQuestUI.Instance.lbl_text.GetComponent<UIButtonMessage>().functionName);
+			ui.Hide();
+			Assert.False(ui.gameObject.activeSelf);
+
+			MainQuestUI.Instance.OnClickComplete();
+			Assert.Equal(2, (int)s.Request("achieve_reward")["id"]);
+			Clean(s, "Achieve", "MainQuestUI");
+		}
+	}
+
+	/// <summary>
+	/// D12.2, the limited-time missions: the lobby button asks for the timed list; the first
+	/// mission of the chain shows with its reward button, and claiming it moves the panel on to
+	/// the next mission of the chain.
+	/// </summary>
+	[Fact]
+	public void LimitedTimeMissionClaimMovesToTheNextMission()
+	{
+		using (GameSession s = Session())
+		{
+			AddAchievementUI();
+			LimitedTimeMissionUi ui = LimitedTimeMissionUi.Instance;
+			ui._imgRewardItem = Children<UISprite>(ui.gameObject, "RewardItem", 4);
+			ui._lblRewardItem = Children<UILabel>(ui.gameObject, "RewardCount", 4);
+			ui._IconEdge = Children<UISprite>(ui.gameObject, "Edge", 5);
+			ui.LabGrade = Children<UILabel>(ui.gameObject, "Grade", 4);
+			ui.SpriteGrade = Children<UISprite>(ui.gameObject, "GradeSprite", 4);
+			bool claimed = false;
+			s.Server.Reply = (name, body) =>
+			{
+				if (name == "achieve_reward")
+				{
+					claimed = true;
+					return new S2C_Achieve_Reward { result = 0, id = (int)body["id"] };
+				}
+				return name == "achieve_list" ? new S2C_Achieve_List
+				{
+					infos = new[]
+					{
+						new AchieveInfo { id = 4, count = 1, reward = !claimed, update_time = Now, start_time = Now },
+						new AchieveInfo { id = 5, count = 0, reward = false, update_time = 0, start_time = Now }
+					},
+					update_time = Now
+				} : null;
+			};
+
+			TownLobbyUI.Instance.OnLimitedTimeMissionUiClick();
+			Assert.True((bool)s.Request("achieve_list", Count(s, "achieve_list"))["time_quest"]);
+			Assert.True(s.RunUntil(() => ui._lblTitle.text == "Timed: stage 1-3"));
+			Assert.True(ui._Getreward.gameObject.activeSelf);
+			Assert.Equal("30", ui._lblRewardItem[0].text);
+
+			ui.OnClickGetReward();
+			Assert.Equal(4, (int)s.Request("achieve_reward")["id"]);
+			Assert.True(s.RunUntil(() => ui._lblTitle.text == "Timed: stage 1-4"));
+			Assert.Equal(4, AchieveStorage.Instance.limitId);
+			Assert.False(ui._Getreward.gameObject.activeSelf);
+			Clean(s, "Achieve", "LimitedTimeMissionUi");
+		}
+	}
+}
