@@ -11,12 +11,30 @@ public class EventTests
 {
 	/// <summary>
 	/// A logged-in session. A new process starts with no tables loaded: DataTable's static flag
-	/// would otherwise let a second session's login run ahead of its table load.
+	/// would otherwise let a second session's login run ahead of its table load. The frames run
+	/// faster than the clock, so on a busy machine the socket's connect can outlast the client's
+	/// four-second wait (the "NetBreak" box): the login is then tried afresh.
 	/// </summary>
 	static GameSession Session()
 	{
-		DataTable.IsLoaded = false;
-		return new GameSession();
+		GameSession s = null;
+		for (int tries = 0; s == null; tries++)
+		{
+			DataTable.IsLoaded = false;
+			try
+			{
+				s = new GameSession();
+			}
+			catch (Xunit.Sdk.XunitException) when (tries < 2)
+			{
+			}
+		}
+		// The lobby's key count reads the account level's row, which the shipped table lacks yet.
+		if (!Table<AccountLevelTableData>.TableList.Exists(l => l.Level == 1))
+		{
+			Table<AccountLevelTableData>.TableList.Add(new AccountLevelTableData { Level = 1, KeyInventory = 60, AchievementRate = 1 });
+		}
+		return s;
 	}
 
 	static GameObject Ngui { get { return UIManager.Instance._nguiLayerUIRoot.gameObject; } }
@@ -42,6 +60,15 @@ public class EventTests
 	}
 
 	static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+	/// <summary>
+	/// A message row of the test's own, so the box shows which message the code chose.
+	/// </summary>
+	static string Say(string key)
+	{
+		InGameMessageTable.TableList.Add(new GameMessage { Name = key, koreanText = "<" + key + ">" });
+		return "<" + key + ">";
+	}
 
 	/// <summary>
 	/// No script of the job threw (the lobby's own faults are not the job's).
@@ -195,6 +222,121 @@ public class EventTests
 			Assert.Equal(4, AchieveStorage.Instance.limitId);
 			Assert.False(ui._Getreward.gameObject.activeSelf);
 			Clean(s, "Achieve", "LimitedTimeMissionUi");
+		}
+	}
+
+	/// <summary>
+	/// The activity screen as UIScene holds it, with the level reward page at its type's index, and
+	/// the popups and lobby icon that read every activity reply (the online-time icon hidden, as
+	/// below its level).
+	/// </summary>
+	static ActivityUIManager AddActivityUI()
+	{
+		Scenes.Add<QuestManager>(null, "QuestManager");
+		Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f => f.gameObject.AddComponent<Animation>());
+		Scenes.Add<ActivityInfo>(Ngui, "ActivityInfo", a => a.gameObject.AddComponent<UIStretch>());
+		Scenes.Add<CumulativeOnlineUi>(Ngui, "CumulativeOnlineUi");
+		Scenes.Add<CumOnlineUi_Icon>(Ngui, "CumOnlineUi_Icon").gameObject.SetActive(false);
+		Scenes.Add<FirstRechargeUI>(Ngui, "FirstRechargeUI");
+		ActivityUIGetKey key = Scenes.Add<ActivityUIGetKey>(Ngui, "ActivityUIGetKey");
+		Scenes.Add<UILabel>(key.GetBtn.gameObject, "Label");
+		return Scenes.Add<ActivityUIManager>(Ngui, "ActivityUIManager", m =>
+		{
+			m.UIGameObjects = new GameObject[Enum.GetValues(typeof(ActivityUIConst.ActivityType)).Length];
+			m.UIGameObjects[(int)ActivityUIConst.ActivityType.LevelReward] = Scenes.Add<ActivityUILevelReward>(m.gameObject, "LevelReward",
+				p => p.RewardPrefab = Prefab<ActivityUIRewardSlot>("ActivityRewardSlot")).gameObject;
+			m.TabPrefab = Prefab<ActivityUITab>("ActivityTab");
+		});
+	}
+
+	/// <summary>
+	/// D12.3: the activity button asks for the activities; the reply opens the screen on the
+	/// first activity's page with a tab, a claimable row and a waiting one; claiming sends the
+	/// row's id and asks for the activities again, whose reply marks the row claimed.
+	/// </summary>
+	[Fact]
+	public void ActivityButtonOpensThePageAndClaimsAReward()
+	{
+		using (GameSession s = Session())
+		{
+			ActivityUIManager ui = AddActivityUI();
+			int claimed = 0;
+			s.Server.Reply = (name, body) =>
+			{
+				if (name == "activity_getreward")
+				{
+					claimed = (int)body["activityID"];
+					return new S2C_Activity_GetReward { result = 0 };
+				}
+				return name == "activity_info" ? new S2C_Activity_Info
+				{
+					info = new[] { new Activityinfo(100001, claimed == 100001 ? 2 : 1, 0), new Activityinfo(100002, 0, 0) }
+				} : null;
+			};
+
+			TownLobbyUI.Instance.OnActivityButtonClick();
+			s.Request("activity_info");
+			Assert.True(s.RunUntil(() => ui.CurActivityType == ActivityUIConst.ActivityType.LevelReward));
+			ActivityUIBase page = ui.CurActivityUIWindows;
+			Assert.True(page.gameObject.activeSelf);
+			Assert.True(ui.TabDic.ContainsKey(ActivityUIConst.ActivityType.LevelReward));
+			Assert.Equal(new[] { 1, 0 }, page.RewardList.Select(r => r.State));
+			Assert.True(page.RewardList[0].GetButton.isEnabled);
+			Assert.False(page.RewardList[1].GetButton.isEnabled);
+
+			page.RewardList[0].RewardClick();
+			Assert.Equal(100001, (int)s.Request("activity_getreward")["activityID"]);
+			s.Request("activity_info", 1);
+			Assert.True(s.RunUntil(() => page.RewardList[0].State == 2));
+			Assert.False(page.RewardList[0].GetButton.isEnabled);
+			Clean(s, "Activity", "FightRatioItems");
+		}
+	}
+
+	/// <summary>
+	/// D12.3, the free keys: inside a key window with no claim for two hours the button is on;
+	/// a claim turns it off and keeps it off on the next look, and a claim the server refuses for
+	/// a full key stock says so.
+	/// </summary>
+	[Fact]
+	public void FreeKeysAreClaimedOncePerWindow()
+	{
+		using (GameSession s = Session())
+		{
+			AddActivityUI();
+			Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
+			string full = Say("GetKey_Done");
+			Table<GlobalTableData>.GetProperty("GetKey_Time1").StringNote = "00:00|23:59:59";
+			bool claimed = false;
+			s.Server.Reply = (name, body) =>
+			{
+				if (name != "getkey")
+				{
+					return name == "activity_info" ? new S2C_Activity_Info { info = new Activityinfo[0] } : null;
+				}
+				S2C_Activity_Get_Key reply = new S2C_Activity_Get_Key { result = (int)(claimed ? CSByteEnum.ActivityGetKeyResult.FullKey : CSByteEnum.ActivityGetKeyResult.Success) };
+				claimed = true;
+				return reply;
+			};
+			s.Frames(2);
+			ActivityUIGetKey key = ActivityUIGetKey.Instance;
+
+			key.TabBtnClick();
+			Assert.True(key.GetBtn.enabled);
+			Assert.True(key.IsNewSign());
+
+			key.OnClickGetKetBtn();
+			s.Request("getkey");
+			Assert.True(s.RunUntil(() => !key.GetBtn.enabled));
+			Assert.InRange(ActivityInfo.Instance.getKeyTime, Now - 60, Now + 60);
+			key.Show();
+			Assert.False(key.GetBtn.enabled);
+			Assert.False(key.IsNewSign());
+
+			key.OnClickGetKetBtn();
+			s.Request("getkey", 1);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == full));
+			Clean(s, "Activity", "FightRatioUI");
 		}
 	}
 }
