@@ -339,4 +339,57 @@ public class EventTests
 			Clean(s, "Activity", "FightRatioUI");
 		}
 	}
+
+	/// <summary>
+	/// D12.4: the VIP button asks for the activities; the reply opens the VIP screen on the
+	/// player's grade, with tabs up to the grade shown to low VIPs, and its gift bag and sign-in
+	/// reward. A bag the gems can't pay for is not
+	/// bought; the sign-in reward is claimed and stays claimed after the screen refreshes.
+	/// </summary>
+	[Fact]
+	public void VipScreenClaimsTheSignInRewardAndRefusesAnUnpaidBag()
+	{
+		using (GameSession s = Session())
+		{
+			AddActivityUI();
+			Scenes.Add<ShopUI>(Ngui, "ShopUI");
+			VipUI vip = Scenes.Add<VipUI>(Ngui, "VipUI", v =>
+			{
+				v.vipTabs = Children<VipTabUI>(v.gameObject, "Tab", 4);
+				v.vipActivityUI = Scenes.Add<VipActivityUI>(v.gameObject, "VipActivityUI");
+			});
+			string needGem = Say("Label_MsgBox_HeroUI_RandomLv_NeedGem");
+			bool signed = false;
+			s.Server.Reply = (name, body) =>
+			{
+				if (name == "activity_getreward")
+				{
+					signed = (int)body["activityID"] == 101001;
+					return new S2C_Activity_GetReward { result = 0 };
+				}
+				return name == "activity_info" ? new S2C_Activity_Info { info = new[] { new Activityinfo(101001, signed ? 2 : 1, 0), new Activityinfo(151001, 1, 0) } } : null;
+			};
+			VipActivityUI rewards = vip.vipActivityUI;
+
+			TownLobbyUI.Instance.OnVipButtonClick();
+			s.Request("activity_info");
+			Assert.True(s.RunUntil(() => vip.gameObject.activeSelf));
+			Assert.Equal("VIP 0", vip._label_VipName.text);
+			Assert.Equal(new[] { "VIP 1", "VIP 2" }, vip.vipTabs.Where(t => t.gameObject.activeSelf).Select(t => t.lbl_name.text));
+			Assert.True(rewards.vipSign_btn.isEnabled);
+			Assert.True(rewards.vipBag_btn.isEnabled);
+			Assert.Equal("100 gems", rewards.vipBag_PriceLabel.text);
+
+			rewards.VipBagRewardClick();
+			Assert.Equal(needGem, MessageBoxUI.Instance._message.text);
+			rewards.VipSignRewardClick();
+			Assert.Equal(101001, (int)s.Request("activity_getreward")["activityID"]);
+			Assert.False(rewards.vipSign_btn.isEnabled);
+			s.Request("activity_info", 1);
+			Assert.True(s.RunUntil(() => rewards.curVipSignInfo.state == 2));
+			Assert.False(rewards.vipSign_btn.isEnabled);
+			Assert.Single(s.Server.Received, r => r.Key == "activity_getreward");
+			Clean(s, "Vip", "Activity");
+		}
+	}
 }
