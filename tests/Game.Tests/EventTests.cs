@@ -392,4 +392,53 @@ public class EventTests
 			Clean(s, "Vip", "Activity");
 		}
 	}
+
+	/// <summary>
+	/// D12.5: the event button opens the event list and asks for the events; the reply lists the
+	/// calendar event first and then every event from 700 on, with its daily hours when boosted.
+	/// A jump checks the mode's level first; the town event only closes the list.
+	/// </summary>
+	[Fact]
+	public void EventListShowsTheActiveEventsAndJumps()
+	{
+		using (GameSession s = Session())
+		{
+			EventUI ui = Scenes.Add<EventUI>(Ngui, "EventUI", e =>
+			{
+				Scenes.Inactive(e.gameObject, "Viewport").SetActive(true);
+				e._eventSlotRes = Prefab<EventSlotUI>("EventSlot");
+			});
+			string tooLow = Say("BannerLvError");
+			Say("ActivityAllDay");
+			InGameMessageTable.TableList.Add(new GameMessage { Name = "ActivityEveryDayTips", koreanText = "{0}-{1}" });
+			s.Server.Reply = (name, body) => name == "event_list" ? new S2C_Event_List
+			{
+				event_list = new[]
+				{
+					new ActiveEventInfo { id = 600, title = "Old" },
+					new ActiveEventInfo { id = 703, title = "World boss", end_time_seconds = 3600 },
+					new ActiveEventInfo { id = 709, title = "Resources" },
+					new ActiveEventInfo { id = 777, title = "Calendar" }
+				},
+				boost_rate = new[] { new BoostRate { table_id = 703, start_hour = "12", end_hour = "14" } }
+			} : null;
+			int lists = Count(s, "event_list");
+
+			TownLobbyUI.Instance.OnEventButtonClick();
+			s.Request("event_list", lists);
+			EventSlotUI[] slots = null;
+			Assert.True(s.RunUntil(() => (slots = ui._listTable.GetComponentsInChildren<EventSlotUI>()).Length == 3));
+			Assert.Equal(new[] { "Calendar", "World boss", "Resources" }, slots.Select(e => e._label_Title.text));
+			Assert.Equal("12-14", slots[1]._label_ActiveTime.text);
+			Assert.Equal("<ActivityAllDay>", slots[2]._label_ActiveTime.text);
+			Assert.Equal("event_worldboss", slots[1].sprite.spriteName);
+
+			slots[1].OnClickGotoBtn();
+			Assert.Equal(tooLow, MessageBoxUI.Instance._message.text);
+			Assert.True(ui.gameObject.activeSelf);
+			slots[2].OnClickGotoBtn();
+			Assert.False(ui.gameObject.activeSelf);
+			Clean(s, "Event");
+		}
+	}
 }
