@@ -441,4 +441,73 @@ public class EventTests
 			Clean(s, "Event");
 		}
 	}
+
+	static GatherEventInfo Gathering(int claimed)
+	{
+		return new GatherEventInfo
+		{
+			event_id = 41,
+			event_type = (int)EventGatherType.kAdventure,
+			gather_item_table_id = 9001,
+			is_active = true,
+			current_gather_item_count = 1500,
+			event_name = "Star hunt",
+			end_time_seconds = 7200,
+			reward_list = Enumerable.Range(0, 3).ToDictionary(i => i, i => new GatherRewardItemInfo { rewatd_type = 0, table_id = 9002, count = i + 1, price = 1000 * (i + 1) }),
+			get_reward_idx = claimed,
+			max_reflesh_count = 3,
+			reflesh_count = 2
+		};
+	}
+
+	/// <summary>
+	/// D12.6: the collect event button asks for the gather events and shows the ones the client
+	/// holds: the active event's tab, its gathered count and reward tiers, the claimed ones and the
+	/// next one marked. A tier is bought through the confirm box; the reply moves the claimed mark
+	/// and asks for the events again.
+	/// </summary>
+	[Fact]
+	public void CollectEventShowsTiersAndBuysTheNext()
+	{
+		using (GameSession s = Session())
+		{
+			Scenes.Add<LinkObjects>(null, "LinkObjects");
+			EventCollectUI ui = Scenes.Add<EventCollectUI>(Ngui, "EventCollectUI", e =>
+			{
+				int types = Enum.GetValues(typeof(EventGatherType)).Length;
+				e._toggle_EventType = Children<UIToggle>(e.gameObject, "Type", types);
+				e._sprite_Lock = Children<UISprite>(e.gameObject, "Lock", types);
+				e._label_EventName = Children<UILabel>(e.gameObject, "Name", types);
+				e._rewardSlot = Children<EventCollectRewardSlotUI>(e.gameObject, "Reward", 3);
+			});
+			Array.ForEach(ui._rewardSlot, r => r.gameObject.AddComponent<UIButton>());
+			int claimed = 0;
+			s.Server.Reply = (name, body) =>
+				name == "event_gather_list" ? new S2C_Event_Gather_List { event_list = new[] { Gathering(claimed) } }
+				: name == "event_gather_getreward" ? new S2C_Event_Gather_GetReward { result = (int)EventGatherGetRewardResult.kSuccess, get_reward_idx = ++claimed } : (object)null;
+
+			TownLobbyUI.Instance.OnEventCollectButtonClick();
+			s.Request("event_gather_list");
+			Assert.True(s.RunUntil(() => UserInfo.Instance._event_Gather_List != null));
+			TownLobbyUI.Instance.OnEventCollectButtonClick();
+			Assert.True(ui.gameObject.activeSelf);
+			Assert.Equal("Star hunt", ui._label_EventName[0].text);
+			Assert.False(ui._sprite_Lock[0].gameObject.activeSelf);
+			Assert.True(ui._sprite_Lock[1].gameObject.activeSelf);
+			Assert.Equal("1,500", ui._label_ItemCount.text);
+			Assert.Equal("2/3", ui._label_RefleshCount.text);
+			Assert.Equal(new[] { true, false, false }, ui._rewardSlot.Select(r => r._sprite_Complete.gameObject.activeSelf));
+			Assert.Equal(new[] { false, true, false }, ui._rewardSlot.Select(r => r.GetComponent<UIButton>().isEnabled));
+			Assert.Equal("Gold pouch 2", ui._rewardSlot[1]._label_ItemName.text);
+			Assert.Equal("2,000", ui._rewardSlot[1]._label_Price.text);
+
+			ui._rewardSlot[1].OnGetRewardClick();
+			MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+			Assert.Equal(41, (int)s.Request("event_gather_getreward")["event_id"]);
+			s.Request("event_gather_list", 2);
+			Assert.True(s.RunUntil(() => ui._rewardSlot[1]._sprite_Complete.gameObject.activeSelf));
+			Assert.Equal(new[] { false, false, true }, ui._rewardSlot.Select(r => r.GetComponent<UIButton>().isEnabled));
+			Clean(s, "EventCollect", "UserInfo.Recv_S2C_Event_Gather");
+		}
+	}
 }
