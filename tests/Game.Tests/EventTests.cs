@@ -510,4 +510,82 @@ public class EventTests
 			Clean(s, "EventCollect", "UserInfo.Recv_S2C_Event_Gather");
 		}
 	}
+
+	/// <summary>
+	/// The message box's OK button, after which the box closes.
+	/// </summary>
+	static void Ok()
+	{
+		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+		MessageBoxUI.Instance.OnCloseButtonClick();
+	}
+
+	/// <summary>
+	/// D12.7: the guess button opens the dragon guess and asks for the coins and the play count;
+	/// only the stakes the count has unlocked can be chosen. Guessing big on the first stake
+	/// sends the guess after the count-down and shows the win, and the coins are asked for again;
+	/// with fewer coins than the stake the game does not start.
+	/// </summary>
+	[Fact]
+	public void DragonGuessStakesCoinsAndShowsTheResult()
+	{
+		using (GameSession s = Session())
+		{
+			GuessUI ui = Scenes.Add<GuessUI>(Ngui, "GuessUI", g =>
+			{
+				g.Toggles = Children<UIToggle>(g.gameObject, "Stake", 4);
+				g.Buttons = Children<UIButton>(g.gameObject, "Option", 2);
+				g.SpriteDice = Children<UISprite>(g.gameObject, "Dice", 3);
+				g.LblCoinCount = Children<UILabel>(g.gameObject, "StakeCount", 4);
+				g.State = Children<Transform>(g.gameObject, "State", 2).Select(t => t.gameObject).ToArray();
+				g.ObjArrow = Children<Transform>(g.gameObject, "Arrow", 2).Select(t => t.gameObject).ToArray();
+			});
+			string locked = Say("DragonGuessSize_Error");
+			string shortOfCoins = Say("DragonGuessSize_ItemError");
+			int coins = 15;
+			s.Server.Reply = (name, body) =>
+			{
+				switch (name)
+				{
+					case "item_inven":
+						return new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 7, item_table_id = 9003, stack_count = coins } } };
+					case "guess_info":
+						return new S2C_Guess_Info { result = 0, guessCount = 3 };
+					case "guess_start":
+						coins = 5;
+						return new S2C_Guess_Start { result = 0, guessResult = 1 };
+				}
+				return null;
+			};
+			int inventories = Count(s, "item_inven");
+			s.Frames(1);
+
+			TownLobbyUI.Instance.OnClickGuessButton();
+			s.Request("guess_info");
+			Assert.True(s.RunUntil(() => ui.LblCoinCount[3].text == "100"));
+			Assert.Equal(new[] { true, false, false, false }, ui.Toggles.Select(t => t.enabled));
+			ui.OnClickTab2();
+			Assert.Equal(locked, MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			ui.OnClickStartGame();
+			Assert.False(ui.ObjStart.activeSelf);
+			ui.OnClickBigOption();
+			Ok();
+			JObject guess = s.Request("guess_start");
+			Assert.Equal(1, (int)guess["coinID"]);
+			Assert.Equal(1, (int)guess["guessNum"]);
+			Assert.True(s.RunUntil(() => ui.ObjResult.activeSelf));
+			Assert.True(ui.ObjResultWin.activeSelf);
+			Assert.False(ui.ObjResultFail.activeSelf);
+			s.Request("item_inven", inventories + 1);
+			s.Request("guess_info", 1);
+
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemCountByTableID(9003) == 5));
+			ui.OnClickStartGame();
+			Assert.Equal(shortOfCoins, MessageBoxUI.Instance._message.text);
+			Assert.True(ui.ObjStart.activeSelf);
+			Clean(s, "GuessUI");
+		}
+	}
 }
