@@ -845,6 +845,19 @@ public class AchieveStorage : MonoBehaviour
     Send_C2S_Achieve_List(UpdateType.kReward);
   }
 
+  /// <summary>
+  /// The OK of the box for a reward not yet reached: the stored list is dropped, so the next list
+  /// request asks for the whole list.
+  /// </summary>
+  void ResetStorageData()
+  {
+    _updateTime = 0;
+    _isResetStorageData = true;
+
+    PlayerPrefs.SetInt(KEY_RSTDATA, 1);
+    PlayerPrefs.Save();
+  }
+
   // 设置开始时间
   public void SetStartTime(bool isNext)
   {

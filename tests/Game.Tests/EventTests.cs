@@ -148,6 +148,51 @@ public class EventTests
 	}
 
 	/// <summary>
+	/// D12.1 rules: below the achievement level the screen stays shut and says why. A claim the
+	/// server finds not yet reached says so, and its OK drops the stored list so the next list
+	/// request asks for all of it; a claim it finds already made clears the claim and says so.
+	/// </summary>
+	[Fact]
+	public void AchievementLevelLimitAndRefusedClaims()
+	{
+		using (GameSession s = Session())
+		{
+			AchievementUI ui = AddAchievementUI();
+			string tooLow = Say("AchievementLimitAccountLevel");
+			string notReached = Say("_txtAchieveMsgBoxNotEnoughGetReward");
+			string already = Say("AchieveStorage_AlreadyGetReward");
+			int claims = 0;
+			s.Server.Reply = (name, body) => name == "achieve_list"
+				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } }, update_time = Now }
+				: name == "achieve_reward" ? new S2C_Achieve_Reward { result = ++claims == 1 ? 2 : 1, id = (int)body["id"] } : null;
+			int lists = Count(s, "achieve_list");
+
+			Table<GlobalTableData>.GetProperty("AchievementLevelLimit").Note = 2;
+			TownLobbyUI.Instance.OnAchievementButtonClick();
+			s.Request("achieve_list", lists);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == tooLow));
+			Assert.False(ui.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			Table<GlobalTableData>.GetProperty("AchievementLevelLimit").Note = 1;
+			TownLobbyUI.Instance.OnAchievementButtonClick();
+			Assert.True(s.RunUntil(() => ui._slotContinue._info != null && ui._slotContinue._info.id == 2));
+			ui._slotContinue.OnClickGetReward();
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == notReached));
+			Ok();
+			TownLobbyUI.Instance.OnAchievementButtonClick();
+			Assert.Equal(0L, (long)s.Request("achieve_list", lists + 2)["update_time"]);
+
+			Assert.True(s.RunUntil(() => ui._slotContinue._btnReward.isEnabled));
+			ui._slotContinue.OnClickGetReward();
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == already));
+			Assert.False(ui._slotContinue._info.reward);
+			Assert.Equal(lists + 3, Count(s, "achieve_list"));
+			Clean(s, "Achieve");
+		}
+	}
+
+	/// <summary>
 	/// D12.2, the main story quest: the continue tab of the mission screen fills the lobby's main
 	/// quest bar; once the screen is closed, the bar claims the finished story mission.
 	/// </summary>
