@@ -428,8 +428,8 @@ public class EventTests
 			rewards.VipBagRewardClick();
 			Assert.Equal(needGem, MessageBoxUI.Instance._message.text);
 			rewards.VipSignRewardClick();
-			Assert.Equal(101001, (int)s.Request("activity_getreward")["activityID"]);
 			Assert.False(rewards.vipSign_btn.isEnabled);
+			Assert.Equal(101001, (int)s.Request("activity_getreward")["activityID"]);
 			s.Request("activity_info", 1);
 			Assert.True(s.RunUntil(() => rewards.curVipSignInfo.state == 2));
 			Assert.False(rewards.vipSign_btn.isEnabled);
