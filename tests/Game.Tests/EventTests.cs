@@ -3,81 +3,13 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static Screens;
 
 /// <summary>
 /// D12: events, activities and achievements, from the town lobby's buttons.
 /// </summary>
 public class EventTests
 {
-	/// <summary>
-	/// A logged-in session. A new process starts with no tables loaded: DataTable's static flag
-	/// would otherwise let a second session's login run ahead of its table load. The frames run
-	/// faster than the clock, so on a busy machine the socket's connect can outlast the client's
-	/// four-second wait (the "NetBreak" box): the login is then tried afresh.
-	/// </summary>
-	static GameSession Session()
-	{
-		GameSession s = null;
-		for (int tries = 0; s == null; tries++)
-		{
-			DataTable.IsLoaded = false;
-			try
-			{
-				s = new GameSession();
-			}
-			catch (Xunit.Sdk.XunitException) when (tries < 2)
-			{
-			}
-		}
-		// The lobby's key count reads the account level's row, which the shipped table lacks yet.
-		if (!Table<AccountLevelTableData>.TableList.Exists(l => l.Level == 1))
-		{
-			Table<AccountLevelTableData>.TableList.Add(new AccountLevelTableData { Level = 1, KeyInventory = 60, AchievementRate = 1 });
-		}
-		return s;
-	}
-
-	static GameObject Ngui { get { return UIManager.Instance._nguiLayerUIRoot.gameObject; } }
-
-	static T[] Children<T>(GameObject parent, string name, int count) where T : Component
-	{
-		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(parent, name + i)).ToArray();
-	}
-
-	static GameObject Prefab<T>(string name, Action<T> setup = null) where T : Component
-	{
-		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
-		Scenes.With(prefab, setup);
-		return prefab;
-	}
-
-	static int Count(GameSession s, string name)
-	{
-		lock (s.Server.Received)
-		{
-			return s.Server.Received.Count(r => r.Key == name);
-		}
-	}
-
-	static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
-
-	/// <summary>
-	/// A message row of the test's own, so the box shows which message the code chose.
-	/// </summary>
-	static string Say(string key)
-	{
-		InGameMessageTable.TableList.Add(new GameMessage { Name = key, koreanText = "<" + key + ">" });
-		return "<" + key + ">";
-	}
-
-	/// <summary>
-	/// No script of the job threw (the lobby's own faults are not the job's).
-	/// </summary>
-	static void Clean(GameSession s, params string[] classes)
-	{
-		Assert.DoesNotContain(s.Exceptions, e => classes.Any(c => e.Contains("   at " + c)));
-	}
-
 	/// <summary>
 	/// The mission screen as UIScene holds it: stages, seven tab toggles (the first five call their
 	/// tab's click) with their signs, the continue slot and the slot prefab, the main quest bar and
@@ -86,7 +18,7 @@ public class EventTests
 	static AchievementUI AddAchievementUI()
 	{
 		Scenes.Add<LottoUi_Manage>(Ngui, "LottoUi_Manage");
-		Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f => f.gameObject.AddComponent<Animation>());
+		AddFightRatioItems();
 		Scenes.Add<MainQuestUI>(Ngui, "MainQuestUI", m => m.lbl_text = Scenes.Add<UILabel>(m.gameObject, "lbl_text", l => l.gameObject.AddComponent<UIButtonMessage>()));
 		AchievementUI ui = Scenes.Add<AchievementUI>(Ngui, "AchievementUI", a =>
 		{
@@ -278,7 +210,7 @@ public class EventTests
 	static ActivityUIManager AddActivityUI()
 	{
 		Scenes.Add<QuestManager>(null, "QuestManager");
-		Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f => f.gameObject.AddComponent<Animation>());
+		AddFightRatioItems();
 		Scenes.Add<ActivityInfo>(Ngui, "ActivityInfo", a => a.gameObject.AddComponent<UIStretch>());
 		Scenes.Add<CumulativeOnlineUi>(Ngui, "CumulativeOnlineUi");
 		Scenes.Add<CumOnlineUi_Icon>(Ngui, "CumOnlineUi_Icon").gameObject.SetActive(false);
@@ -554,15 +486,6 @@ public class EventTests
 			Assert.Equal(new[] { false, false, true }, ui._rewardSlot.Select(r => r.GetComponent<UIButton>().isEnabled));
 			Clean(s, "EventCollect", "UserInfo.Recv_S2C_Event_Gather");
 		}
-	}
-
-	/// <summary>
-	/// The message box's OK button, after which the box closes.
-	/// </summary>
-	static void Ok()
-	{
-		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
-		MessageBoxUI.Instance.OnCloseButtonClick();
 	}
 
 	/// <summary>

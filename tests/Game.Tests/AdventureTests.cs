@@ -1,0 +1,363 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using static Screens;
+
+/// <summary>
+/// What the tests of D9, D10 and D12 share: a session, the screens the example's scenes don't hold
+/// yet, added as a scene holds them, and the server's side of a request.
+/// </summary>
+static class Screens
+{
+	/// <summary>
+	/// A logged-in session. A new process starts with no tables loaded: DataTable's static flag
+	/// would otherwise let a second session's login run ahead of its table load. The frames run
+	/// faster than the clock, so on a busy machine the socket's connect can outlast the client's
+	/// four-second wait (the "NetBreak" box): the login is then tried afresh.
+	/// </summary>
+	public static GameSession Session()
+	{
+		GameSession s = null;
+		for (int tries = 0; s == null; tries++)
+		{
+			DataTable.IsLoaded = false;
+			try
+			{
+				s = new GameSession();
+			}
+			catch (Xunit.Sdk.XunitException) when (tries < 2)
+			{
+			}
+		}
+		// The lobby's key count reads the account level's row, which the shipped table lacks yet.
+		if (!Table<AccountLevelTableData>.TableList.Exists(l => l.Level == 1))
+		{
+			Table<AccountLevelTableData>.TableList.Add(new AccountLevelTableData { Level = 1, KeyInventory = 60, AchievementRate = 1 });
+		}
+		return s;
+	}
+
+	public static GameObject Ngui { get { return UIManager.Instance._nguiLayerUIRoot.gameObject; } }
+
+	public static T[] Children<T>(GameObject parent, string name, int count) where T : Component
+	{
+		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(parent, name + i)).ToArray();
+	}
+
+	public static GameObject[] Objects(GameObject parent, string name, int count)
+	{
+		return Children<Transform>(parent, name, count).Select(t => t.gameObject).ToArray();
+	}
+
+	/// <summary>
+	/// The object at a path of names under parent, made where missing.
+	/// </summary>
+	public static GameObject Child(GameObject parent, string path)
+	{
+		foreach (string name in path.Split('/'))
+		{
+			Transform found = parent.transform.FindChild(name);
+			parent = found != null ? found.gameObject : Scenes.Add<Transform>(parent, name).gameObject;
+		}
+		return parent;
+	}
+
+	public static GameObject Prefab<T>(string name, Action<T> setup = null) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		Scenes.With(prefab, setup);
+		return prefab;
+	}
+
+	public static int Count(GameSession s, string name)
+	{
+		lock (s.Server.Received)
+		{
+			return s.Server.Received.Count(r => r.Key == name);
+		}
+	}
+
+	public static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+	/// <summary>
+	/// A message row of the test's own, so the box shows which message the code chose.
+	/// </summary>
+	public static string Say(string key)
+	{
+		InGameMessageTable.TableList.Add(new GameMessage { Name = key, koreanText = "<" + key + ">" });
+		return "<" + key + ">";
+	}
+
+	/// <summary>
+	/// The message box's OK button, after which the box closes.
+	/// </summary>
+	public static void Ok()
+	{
+		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+		MessageBoxUI.Instance.OnCloseButtonClick();
+	}
+
+	/// <summary>
+	/// No script of the job threw (the lobby's own faults are not the job's).
+	/// </summary>
+	public static void Clean(GameSession s, params string[] classes)
+	{
+		Assert.DoesNotContain(s.Exceptions, e => classes.Any(c => e.Contains("   at " + c)));
+	}
+
+	/// <summary>
+	/// The test's answer to the requests it knows, before the answers set earlier.
+	/// </summary>
+	public static void Answer(GameSession s, Func<string, JObject, object> reply)
+	{
+		Func<string, JObject, object> before = s.Server.Reply;
+		s.Server.Reply = (name, body) => reply(name, body) ?? (before != null ? before(name, body) : null);
+	}
+
+	/// <summary>
+	/// The player's hero inventory asked for again, as the hero screens do, with the server holding
+	/// one hero (uid 1) that leads the first party.
+	/// </summary>
+	public static void GiveHero(GameSession s)
+	{
+		Answer(s, (name, body) => name == "hero_inven" ? new
+		{
+			hero_inven_count = 50,
+			hero = new[] { new { uid = 1, hero_table_id = 1901, level = 1 } },
+			party = new[] { new[] { 1, 0, 0, 0, 0 }, new int[5], new int[5] },
+			hero_master_ids = new int[0]
+		} : null);
+		// The hero's model is art: a blank placeholder that can play its clips.
+		Engine.CreatePrefab("Arts/Character/Prefab/Ranger").AddComponent<Animation>();
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(1) != null));
+	}
+
+	/// <summary>
+	/// The player's info asked for again, the server answering as the stand-in does but with the
+	/// adventure progress given: the clear indexes count from the chapters' first quest ids (the
+	/// stand-in's 0 is below them), and the stage stars.
+	/// </summary>
+	public static void Progress(GameSession s, int cleared, int eliteCleared, params QuestInfo[] stars)
+	{
+		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+		Answer(s, (name, body) => name == "user_info" ? new
+		{
+			nickname = account.nickname,
+			kakaoid = account.id,
+			gold = account.gold,
+			gem = account.gem,
+			gem_gift = account.gem,
+			gem_cash = 0,
+			vip = 0,
+			adv_play_point = 60,
+			adv_clear_index = cleared,
+			eliteClearIndex = eliteCleared,
+			accountInfo = new { level = account.level, exp = 0, prevLevelExp = 0, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
+			areaBossShard = new object[0],
+			questInfos = stars
+		} : null);
+		UserInfo.Instance.SendUserInfo();
+		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.adv_clear_index == cleared));
+	}
+
+	/// <summary>
+	/// The battle overlay prefab (LinkObjects.advQuestWithNoJoyStick) with the children its
+	/// scripts look up by path and the result panels it holds.
+	/// </summary>
+	public static GameObject AdvQuestPrefab()
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/AdvQuest");
+		foreach (string label in new[] { "Quest/showPotintLabel", "Quest/showCountDownLabel", "Quest/showTimeLabel" })
+		{
+			Child(prefab, label).AddComponent<UILabel>();
+		}
+		Child(prefab, "ButtonPanel/Button_Back");
+		Child(prefab, "ButtonPanel/Button_Chat").AddComponent<UIButton>();
+		Child(prefab, "QuestResultPanel/Panel_Success/AdvReward/DragPanel").AddComponent<UIPanel>();
+		Scenes.With<AdvQuestUI>(prefab);
+		return prefab;
+	}
+
+	/// <summary>
+	/// The managers and links the scenes hold for every battle mode.
+	/// </summary>
+	public static void AddBattleBase()
+	{
+		Scenes.Add<QuestManager>(null, "QuestManager");
+		Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.advQuestWithNoJoyStick = AdvQuestPrefab());
+		Scenes.Add<GameOptionsUI>(Ngui, "GameOptionsUI", g =>
+		{
+			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
+			g.Lbl_options = Children<UILabel>(g.gameObject, "Option", 15);
+		});
+		// The lobby's banner strip, which the lobby hides when another screen opens.
+		Scenes.Add<BannerUI>(Ngui, "BannerUI");
+		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
+		AddFightRatioItems();
+	}
+
+	/// <summary>
+	/// The reward lines that rise over the screen after a claim: six labels and their animation.
+	/// </summary>
+	public static void AddFightRatioItems()
+	{
+		Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f =>
+		{
+			f.gameObject.AddComponent<Animation>();
+			f.items_FightRatioLabel = Children<UILabel>(f.gameObject, "Line", 6);
+		});
+	}
+
+	static void StageButton(QuestStageButton button)
+	{
+		GameObject stars = Scenes.Inactive(button.gameObject, "StarLevel");
+		Children<UISprite>(stars, "star_", 3);
+		stars.SetActive(true);
+		button._button = button.gameObject.AddComponent<UIButton>();
+		button._button.tweenTarget = Scenes.Add<UISprite>(button.gameObject, "Background").gameObject;
+		button._clearRewardButton = Scenes.Add<UISprite>(button.gameObject, "ClearReward").gameObject;
+	}
+
+	/// <summary>
+	/// The adventure lobby as UIScene holds it: the chapter map with its ten stage buttons, the
+	/// mode buttons, the shard panel and the chapter reward window.
+	/// </summary>
+	public static QuestLobbyUI AddQuestLobby()
+	{
+		Scenes.Add<ShardUI>(Ngui, "ShardUI");
+		GameObject lobby = Scenes.Inactive(Ngui, "QuestLobbyUI");
+		QuestStagePanel panel = Scenes.Add<QuestStagePanel>(lobby, "QuestStagePanel", p =>
+		{
+			p._stageButton = Enumerable.Range(0, 10).Select(i => Scenes.Add<QuestStageButton>(p.gameObject, "Stage" + i, StageButton)).ToArray();
+		});
+		QuestLobbyUI ui = Scenes.With<QuestLobbyUI>(lobby, q =>
+		{
+			q._questStagePanel = panel;
+			q.achieveSign = Scenes.Add<UISprite>(lobby, "achieveSign").gameObject;
+			q.CommonBtn = Scenes.Add<UIButton>(lobby, "CommonBtn", b => b.gameObject.AddComponent<UIToggle>().group = 2);
+			q.EliteBtn = Scenes.Add<UIButton>(lobby, "EliteBtn", b => b.gameObject.AddComponent<UIToggle>().group = 2);
+			q.ChapterWin = Prefab<InitChapter>("ChapterWin", ChapterWin);
+		});
+		lobby.SetActive(true);
+		return ui;
+	}
+
+	static void ChapterWin(InitChapter chapter)
+	{
+		chapter.gameObject.AddComponent<ChapterBut>().chapterBut = chapter.gameObject;
+		GameObject slot = Engine.CreatePrefab("Prefabs/ChapterSlot");
+		GameObject button = Child(slot, "AchieveBut");
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UIButton>();
+		button.AddComponent<SendGetRewardMessage>();
+		Child(button, "AchieveFont").AddComponent<UILabel>();
+		Child(button, "TotalStar").AddComponent<UILabel>();
+		chapter.ChapterUIPrefab = slot;
+		GameObject icon = Engine.CreatePrefab("Prefabs/ChapterIcon");
+		icon.AddComponent<ChapterItemDescripts>();
+		Child(icon, "IconTexture").AddComponent<UISprite>();
+		Child(icon, "IconName").AddComponent<UILabel>();
+		Child(icon, "count").AddComponent<UILabel>();
+		chapter.ChapterIconPrefab = icon;
+	}
+}
+
+/// <summary>
+/// D9: adventure, quests and story, from the lobby's adventure button.
+/// </summary>
+public class AdventureTests
+{
+	/// <summary>
+	/// The adventure lobby opened from the town lobby's button, after the player's progress and
+	/// hero have come from the server.
+	/// </summary>
+	static QuestLobbyUI OpenAdventure(GameSession s, int cleared, params QuestInfo[] stars)
+	{
+		Progress(s, cleared, QuestManager.FIRST_ELITE_QUEST_INDEX, stars);
+		GiveHero(s);
+		AddBattleBase();
+		QuestLobbyUI lobby = AddQuestLobby();
+		s.Frames(1);
+		TownLobbyUI.Instance.OnAdventureLobbyClick();
+		return lobby;
+	}
+
+	/// <summary>
+	/// D9.1: the adventure button opens the quest lobby on the common chapter of the player's
+	/// progress: the stages up to the next one open, the later ones locked, the chapter's name and
+	/// stars; the chapter reward record is asked for. The elite tab stays shut below its open
+	/// level.
+	/// </summary>
+	[Fact]
+	public void AdventureButtonOpensTheChapterOfTheProgress()
+	{
+		using (GameSession s = Session())
+		{
+			string eliteShut = Say("EliteLevel_Account_Unlock");
+			QuestLobbyUI lobby = OpenAdventure(s, 10001, new QuestInfo { questID = 10001, starLevels = 3 });
+
+			Assert.NotNull(AdvQuestUI.Instance);
+			Assert.True(lobby.gameObject.activeSelf);
+			QuestStagePanel panel = QuestStagePanel.Instance;
+			Assert.Equal("Forest", panel._label_StageName.text);
+			Assert.Equal(new[] { true, true, false, false }, panel._stageButton.Take(4).Select(b => b.GetComponent<UIButton>().isEnabled));
+			Assert.Equal("3", lobby.titalStars.text);
+			Assert.Equal(10001, (int)s.Request("adv_clear_rewardrecord")["stageId"]);
+
+			lobby.GotoEliteLevel(null);
+			Assert.Equal(eliteShut, MessageBoxUI.Instance._message.text);
+			Assert.False(lobby.EliteBtn.GetComponent<UIToggle>().enabled);
+			Assert.Equal(QuestType.Common, QuestManager.Instance.questType);
+			Clean(s, "Quest", "AdvQuestUI", "InitChapter", "ShardUI");
+		}
+	}
+
+	/// <summary>
+	/// D9.4: the chapter button opens the chapter's star rewards and asks for what was claimed;
+	/// the tiers the stars reach can be claimed, the others not. A claim sends the chapter and the
+	/// tier, and its reply asks for the record and the player's info again.
+	/// </summary>
+	[Fact]
+	public void ChapterStarRewardsAreClaimedByTier()
+	{
+		using (GameSession s = Session())
+		{
+			int claimed = 0;
+			Answer(s, (name, body) =>
+			{
+				if (name == "adv_clear_getreward")
+				{
+					claimed = 1;
+					return new InitChapter.S2C_AdvClearGetReward { result = 0 };
+				}
+				return name == "adv_clear_rewardrecord"
+					? new InitChapter.S2C_AdvClearRewardRecord { result = 0, stageId = (int)body["stageId"], stars = 12, rewards = new[] { claimed, 0, 0 } } : null;
+			});
+			QuestLobbyUI lobby = OpenAdventure(s, 10004);
+			int records = Count(s, "adv_clear_rewardrecord");
+			int infos = Count(s, "user_info");
+
+			lobby.OnClickChaperBut();
+			Assert.Equal(10001, (int)s.Request("adv_clear_rewardrecord", records)["stageId"]);
+			InitChapter chapter = GameObject.Find("ChapterWin").GetComponent<InitChapter>();
+			Assert.True(chapter.gameObject.activeSelf);
+			Assert.Equal("Forest", chapter.ChapterDekaronName.text);
+			Assert.True(s.RunUntil(() => !chapter.achievebuts[1].GetComponent<BoxCollider>().enabled));
+			Assert.Equal(new[] { true, false, false }, chapter.achievebuts.Select(b => b.GetComponent<BoxCollider>().enabled));
+
+			chapter.achievebuts[0].GetComponent<SendGetRewardMessage>().GetReward();
+			JObject claim = s.Request("adv_clear_getreward");
+			Assert.Equal(10001, (int)claim["stageId"]);
+			Assert.Equal(1, (int)claim["step"]);
+			s.Request("adv_clear_rewardrecord", records + 1);
+			s.Request("user_info", infos);
+			Assert.True(s.RunUntil(() => !chapter.achievebuts[0].GetComponent<BoxCollider>().enabled));
+			chapter.GetComponent<ChapterBut>().CloseChapter();
+			Assert.Empty(InitChapter.iconArry);
+			Clean(s, "Quest", "InitChapter");
+		}
+	}
+}
