@@ -197,6 +197,8 @@ static class Screens
 		Scenes.Add<BannerUI>(Ngui, "BannerUI");
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
 		AddFightRatioItems();
+		Scenes.Add<BattleManager>(null, "BattleManager");
+		Scenes.Add<PvpModeUI>(Ngui, "PvpModeUI");
 	}
 
 	/// <summary>
@@ -209,6 +211,32 @@ static class Screens
 			f.gameObject.AddComponent<Animation>();
 			f.items_FightRatioLabel = Children<UILabel>(f.gameObject, "Line", 6);
 		});
+	}
+
+	/// <summary>
+	/// The hero screens as UIScene holds them: the hero manager whose first folder holds the
+	/// adventure-ready state (six potion cards and six drop cards from the potion prefab) and the
+	/// team state, the team panel, the cost and team checks, the sweep panel and the friend list.
+	/// </summary>
+	public static void AddHeroScreens()
+	{
+		GameObject folder = Scenes.Inactive(Ngui, "InitFolder");
+		HeroUIStateTeam team = Scenes.With<HeroUIStateTeam>(folder);
+		Scenes.With<HeroUIStateAdv>(folder, a =>
+		{
+			a._uiStateTeam = team;
+			a._portionPrefab = Engine.CreatePrefab("Prefabs/PotionCard");
+			Scenes.Add<HeroPortionCard>(a._portionPrefab, "Card");
+			a._portionPositions = Objects(folder, "Potion", 6);
+			a._selectArrows = Children<UISprite>(folder, "Arrow", 6);
+			a._dropPortionPositions = Objects(folder, "Drop", 6);
+		});
+		Scenes.Add<HeroUIManager>(Ngui, "HeroUIManager", m => m._initFolders = new[] { folder });
+		folder.SetActive(true);
+		Scenes.Add<HeroTeamUI>(Ngui, "HeroTeamUI");
+		Scenes.Add<HeroUIValidation>(Ngui, "HeroUIValidation");
+		Scenes.Add<AdvWipeOut>(Ngui, "AdvWipeOut");
+		Scenes.Add<AdvFriendListUI>(Ngui, "AdvFriendListUI", f => f._advFriendSlotUIRes = Prefab<AdvFriendSlotUI>("AdvFriendSlot"));
 	}
 
 	static void StageButton(QuestStageButton button)
@@ -276,6 +304,9 @@ public class AdventureTests
 	/// </summary>
 	static QuestLobbyUI OpenAdventure(GameSession s, int cleared, params QuestInfo[] stars)
 	{
+		// The chapter's reward record: no stars, nothing claimed.
+		Answer(s, (name, body) => name == "adv_clear_rewardrecord"
+			? new InitChapter.S2C_AdvClearRewardRecord { result = 0, stageId = (int)body["stageId"], rewards = new int[3] } : null);
 		Progress(s, cleared, QuestManager.FIRST_ELITE_QUEST_INDEX, stars);
 		GiveHero(s);
 		AddBattleBase();
@@ -325,6 +356,7 @@ public class AdventureTests
 	{
 		using (GameSession s = Session())
 		{
+			QuestLobbyUI lobby = OpenAdventure(s, 10004);
 			int claimed = 0;
 			Answer(s, (name, body) =>
 			{
@@ -336,7 +368,6 @@ public class AdventureTests
 				return name == "adv_clear_rewardrecord"
 					? new InitChapter.S2C_AdvClearRewardRecord { result = 0, stageId = (int)body["stageId"], stars = 12, rewards = new[] { claimed, 0, 0 } } : null;
 			});
-			QuestLobbyUI lobby = OpenAdventure(s, 10004);
 			int records = Count(s, "adv_clear_rewardrecord");
 			int infos = Count(s, "user_info");
 
@@ -358,6 +389,51 @@ public class AdventureTests
 			chapter.GetComponent<ChapterBut>().CloseChapter();
 			Assert.Empty(InitChapter.iconArry);
 			Clean(s, "Quest", "InitChapter");
+		}
+	}
+
+	/// <summary>
+	/// D9.2: a stage button opens the stage's ready screen (its name, fights and reward cards);
+	/// starting asks for the friend helpers, and the start with the chosen helper sends the stage,
+	/// the helper and the auto skill. The server's start takes the stage's keys and loads the
+	/// stage's scene.
+	/// </summary>
+	[Fact]
+	public void StageStartsWithAFriendHelper()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, (name, body) =>
+				name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new[] { new AdvFriendInfo { uid = "2000001", nickname = "Ally", hero_table_id = 1901, hero_level = 7 } } }
+				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] } : (object)null);
+			AddHeroScreens();
+			QuestLobbyUI lobby = OpenAdventure(s, 10001);
+			Engine.LevelNames.Add("Quest_Forest");
+
+			QuestStagePanel.Instance._stageButton[1].OnQuestButtonClick();
+			Assert.Equal(10002, QuestManager.Instance.CurCurQuestID);
+			Assert.True(HeroUIStateAdv.Instance._uiAdv.activeSelf);
+			Assert.False(lobby.gameObject.activeSelf);
+			Assert.Equal("Forest 1-2", HeroUIStateAdv.Instance._stageName.text);
+
+			HeroUIStateAdv.Instance.OnClickStarAdv();
+			s.Request("adv_friendlist");
+			AdvFriendListUI friends = AdvFriendListUI.Instance;
+			AdvFriendSlotUI ally = null;
+			Assert.True(s.RunUntil(() => (ally = friends.GetComponentInChildren<AdvFriendSlotUI>()) != null));
+			Assert.Equal("Ally", ally._lable_FriendNickname.text);
+			ally._withButton.value = true;
+			ally.OnToggleClick();
+			int keys = UserInfo.Instance.UserInfoData.adv_play_point;
+
+			friends.OnAdvStartButtonClick();
+			JObject start = s.Request("adv_start");
+			Assert.Equal(10002, (int)start["advIdx"]);
+			Assert.Equal("2000001", (string)start["use_frined_uid"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Quest_Forest"));
+			Assert.Equal(keys - 5, UserInfo.Instance.UserInfoData.adv_play_point);
+			Assert.Equal(10002, QuestManager.Instance._currentQuestIdx);
+			Clean(s, "Quest", "HeroUI", "AdvFriend");
 		}
 	}
 }
