@@ -177,7 +177,26 @@ static class Screens
 		Child(prefab, "ButtonPanel/Button_Back");
 		Child(prefab, "ButtonPanel/Button_Chat").AddComponent<UIButton>();
 		Child(prefab, "QuestResultPanel/Panel_Success/AdvReward/DragPanel").AddComponent<UIPanel>();
-		Scenes.With<AdvQuestUI>(prefab);
+		GameObject result = Child(prefab, "QuestResultPanel");
+		Child(result, "Panel_Success/AdvReward/ArrowLeft").AddComponent<UISprite>();
+		Child(result, "Panel_Success/AdvReward/ArrowRight").AddComponent<UISprite>();
+		Scenes.With<AdvQuestResultUI>(result, r => r.camerViews = Objects(result, "CameraView", 2));
+		Scenes.Add<AdvQuestClear>(prefab, "AdvQuestClear", c =>
+		{
+			c._itemBox = Children<QuestRandomBox>(c.gameObject, "Card", 5);
+			foreach (QuestRandomBox card in c._itemBox)
+			{
+				card.gameObject.AddComponent<UIButton>();
+				card.gameObject.AddComponent<BoxCollider>();
+			}
+		});
+		Scenes.Add<QuestClearRewardUI>(prefab, "QuestClearRewardUI", q =>
+		{
+			q._staticlabel_QuestClearTitle = Children<UILabel>(q.gameObject, "Title", 4);
+			Child(q.gameObject, "BG_Group/PanelBG_ACC1/StaticLabel_Title02").AddComponent<UILabel>();
+		});
+		Scenes.Add<AdvShardPanelUI>(prefab, "AdvShardPanelUI");
+		Scenes.With<AdvQuestUI>(prefab, a => a._autoButtonAniSkill = Scenes.Add<Animation>(prefab, "AutoSkill", n => n.gameObject.AddComponent<UILabel>()));
 		return prefab;
 	}
 
@@ -187,7 +206,7 @@ static class Screens
 	public static void AddBattleBase()
 	{
 		Scenes.Add<QuestManager>(null, "QuestManager");
-		Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.advQuestWithNoJoyStick = AdvQuestPrefab());
+		Scenes.Add<LinkObjects>(Ngui, "LinkObjects", l => l.advQuestWithNoJoyStick = AdvQuestPrefab());
 		Scenes.Add<GameOptionsUI>(Ngui, "GameOptionsUI", g =>
 		{
 			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
@@ -197,7 +216,7 @@ static class Screens
 		Scenes.Add<BannerUI>(Ngui, "BannerUI");
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
 		AddFightRatioItems();
-		Scenes.Add<BattleManager>(null, "BattleManager");
+		Scenes.Add<BattleManager>(Ngui, "BattleManager");
 		Scenes.Add<PvpModeUI>(Ngui, "PvpModeUI");
 	}
 
@@ -434,6 +453,69 @@ public class AdventureTests
 			Assert.Equal(keys - 5, UserInfo.Instance.UserInfoData.adv_play_point);
 			Assert.Equal(10002, QuestManager.Instance._currentQuestIdx);
 			Clean(s, "Quest", "HeroUI", "AdvFriend");
+		}
+	}
+
+	/// <summary>
+	/// A stage started from its button with no friend helper, up to its scene.
+	/// </summary>
+	static void StartStage(GameSession s, int index)
+	{
+		Engine.LevelNames.Add("Quest_Forest");
+		QuestStagePanel.Instance._stageButton[index].OnQuestButtonClick();
+		HeroUIStateAdv.Instance.OnClickStarAdv();
+		AdvFriendListUI friends = AdvFriendListUI.Instance;
+		s.Request("adv_friendlist");
+		Assert.True(s.RunUntil(() => friends.gameObject.activeSelf));
+		friends.OnAdvStartButtonClick();
+		Assert.True(s.RunUntil(() => Application.loadedLevelName == "Quest_Forest" && !LoadingUI.Instance.IsLoading));
+	}
+
+	/// <summary>
+	/// D9.3: when the last monster of the stage's last step falls, the run is sent as cleared, with
+	/// its team and kills, and the common progress moves on; the server's result with three stars
+	/// records the stage's stars, adds the gold and deals the reward cards.
+	/// </summary>
+	[Fact]
+	public void StageClearIsSentAndItsRewardsShown()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, (name, body) =>
+				name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
+				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] }
+				: name == "adv_clear" ? new S2C_AdvClear
+				{
+					advClearResult = (int)AdvClearResult.kAdvClearSuccess,
+					getExp = 30,
+					getGold = 200,
+					starRating = 3,
+					reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
+				} : (object)null);
+			AddHeroScreens();
+			Scenes.Add<CharacterManager>(null, "CharacterManager");
+			OpenAdventure(s, 10001);
+			StartStage(s, 1);
+			// What the stage's scene holds (its portals, monsters and the party are art and not
+			// built here, so its set-up stops short of the fight).
+			Scenes.Add<PlayerManager>(null, "PlayerManager");
+			int gold = UserInfo.Instance.UserInfoData.gold;
+
+			// The battle with its overlay up, as its last step's last monster falls.
+			AdvQuestUI.Instance.gameObject.SetActive(true);
+			QuestManager.Instance.SetQuestState(QuestState.kPlaying);
+			QuestManager.Instance._currentStep = 1;
+			QuestManager.Instance.CheckClear();
+			JObject clear = s.Request("adv_clear");
+			Assert.True((bool)clear["is_clear"]);
+			Assert.Equal(1, (int)clear["teamNumber"]);
+			Assert.Equal(10002, UserInfo.Instance.UserInfoData.adv_clear_index);
+
+			Assert.True(s.RunUntil(() => AdvQuestClear.Instance != null && AdvQuestClear.Instance.gameObject.activeSelf));
+			Assert.Equal(3, UserInfo.Instance.UserInfoData.GetQuestInfo(10002).starLevels);
+			Assert.Equal(gold + 200, UserInfo.Instance.UserInfoData.gold);
+			Assert.Equal(Enumerable.Repeat(9002, 5), AdvQuestClear.Instance._itemID);
+			Clean(s, "QuestManager.CheckClear", "QuestManager.SendClear", "AdvQuest");
 		}
 	}
 }
