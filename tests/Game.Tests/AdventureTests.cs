@@ -180,7 +180,13 @@ static class Screens
 		GameObject result = Child(prefab, "QuestResultPanel");
 		Child(result, "Panel_Success/AdvReward/ArrowLeft").AddComponent<UISprite>();
 		Child(result, "Panel_Success/AdvReward/ArrowRight").AddComponent<UISprite>();
-		Scenes.With<AdvQuestResultUI>(result, r => r.camerViews = Objects(result, "CameraView", 2));
+		foreach (string button in new[] { "NextArea", "Replay", "Ok", "Challenge_Ok" })
+		{
+			Child(result, "Panel_Success/Buttons/Button_StageResult_" + button).AddComponent<UIButton>();
+		}
+		Child(result, "Panel_Success/AdvResult/StarLevel");
+		Child(result, "Panel_Success/AdvResult/CostTime");
+		Scenes.With<AdvQuestResultUI>(result, r => r.camerViews = Children<UIViewport>(result, "CameraView", 2).Select(v => v.gameObject).ToArray());
 		Scenes.Add<AdvQuestClear>(prefab, "AdvQuestClear", c =>
 		{
 			c._itemBox = Children<QuestRandomBox>(c.gameObject, "Card", 5);
@@ -217,7 +223,14 @@ static class Screens
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
 		AddFightRatioItems();
 		Scenes.Add<BattleManager>(Ngui, "BattleManager");
+		Scenes.Add<Camera>(Ngui, "UI Camera1");
 		Scenes.Add<PvpModeUI>(Ngui, "PvpModeUI");
+		Scenes.Add<MagicTrialUI>(Ngui, "MagicTrialUI", m =>
+		{
+			m._stageButton = Objects(m.gameObject, "StageButton", 2);
+			m._iconStar = Scenes.Add<Transform>(m.gameObject, "Stars");
+			Enumerable.Range(1, m.totalTrialDifficultyCount).Select(i => Scenes.Add<UISprite>(m._iconStar.gameObject, i.ToString())).ToArray();
+		});
 	}
 
 	/// <summary>
@@ -240,15 +253,29 @@ static class Screens
 	public static void AddHeroScreens()
 	{
 		GameObject folder = Scenes.Inactive(Ngui, "InitFolder");
+		GameObject potion = Engine.CreatePrefab("Prefabs/PotionCard");
+		Scenes.Add<HeroPortionCard>(potion, "Card");
 		HeroUIStateTeam team = Scenes.With<HeroUIStateTeam>(folder);
 		Scenes.With<HeroUIStateAdv>(folder, a =>
 		{
 			a._uiStateTeam = team;
-			a._portionPrefab = Engine.CreatePrefab("Prefabs/PotionCard");
-			Scenes.Add<HeroPortionCard>(a._portionPrefab, "Card");
+			a._portionPrefab = potion;
 			a._portionPositions = Objects(folder, "Potion", 6);
 			a._selectArrows = Children<UISprite>(folder, "Arrow", 6);
 			a._dropPortionPositions = Objects(folder, "Drop", 6);
+		});
+		Scenes.With<HeroUIStateChallenge>(folder, c =>
+		{
+			c._uiStateTeam = team;
+			c._portionPrefab = potion;
+			c._portionPositions = Objects(folder, "ChallengePotion", 6);
+			c._selectArrows = Children<UISprite>(folder, "ChallengeArrow", 6);
+			c._lblVipAutoSkills = Children<UILabel>(folder, "VipAutoSkill", 2);
+			c._resetTimesBtn = Scenes.Add<UIButton>(folder, "ResetTimes", b =>
+			{
+				b.gameObject.AddComponent<BoxCollider>();
+				b.gameObject.AddComponent<UISprite>();
+			});
 		});
 		Scenes.Add<HeroUIManager>(Ngui, "HeroUIManager", m => m._initFolders = new[] { folder });
 		folder.SetActive(true);
