@@ -74,4 +74,54 @@ public class BossTests
 			Clean(s, "ChallengeUI", "challengePanel", "ChallengeBattleManager.SendChallengeFail", "HeroUIStateChallenge", "AdvQuestUI.S2C", "AdvQuestResultUI");
 		}
 	}
+
+	/// <summary>
+	/// D10.3: the world boss button asks for the boss; the reply opens its screen with the boss,
+	/// the hit points left and the tickets. Entering sends the start, and the server's start loads
+	/// the lair; the fight's end sends the damage done. A boss with no hit points left is not
+	/// entered.
+	/// </summary>
+	[Fact]
+	public void WorldBossOpensStartsAndSendsTheDamage()
+	{
+		using (GameSession s = Session())
+		{
+			string dead = Say("WorldBossTip2");
+			int leftHp = 2500;
+			Answer(s, (name, body) =>
+				name == "worldboss_info" ? new S2C_WorldBoss_Info { level = 1, BossID = 2001, leftHp = leftHp, leftTime = 600, canbattlenum = 3, killer = "" }
+				: name == "worldboss_start" ? new S2C_WorldBossStart { result = 0 }
+				: name == "worldboss_end" ? new S2C_WorldBossEnd { leftHp = 0, isKillBoss = true } : (object)null);
+			Ready(s);
+			Table<GlobalTableData>.GetProperty("WorldBossLevel").Note = 1;
+			Engine.CreatePrefab("Arts/Character/Prefab/Dragon").AddComponent<Animation>();
+			Scenes.Add<FightRankUI>(Ngui, "FightRankUI");
+			WorldBossUI ui = Scenes.Add<WorldBossUI>(Ngui, "WorldBossUI", w => w._rankMySlotUI = Scenes.Add<FightRankSlotUI>(w.gameObject, "MyRank", r => r.gameObject.AddComponent<UIDragCamera>()));
+			Engine.LevelNames.Add("WorldBoss_Lair");
+			s.Frames(1);
+
+			PvpModeUI.Instance.OnClickWorldBossUI();
+			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)s.Request("worldboss_info")["uid"]);
+			Assert.True(s.RunUntil(() => ui.gameObject.activeSelf));
+			Assert.Equal("Stone dragon", ui._label_monster_name.text);
+			Assert.Equal("25%", ui._label_left_blood.text);
+			Assert.Equal("3", ui._label_cd_time_text.text);
+
+			ui.OnClickEnterWorldBoss();
+			s.Request("worldboss_start");
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "WorldBoss_Lair" && !LoadingUI.Instance.IsLoading));
+			Assert.Equal(BattleTypeEnum.kWorldBoss, AdvQuestUI.Instance.AdvBattleType);
+			WorldBossBattleManager.Instance.SendWorldBossEnd();
+			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)s.Request("worldboss_end")["uid"]);
+
+			leftHp = 0;
+			WorldBossUI.Instance.SendWorldBossInfo();
+			s.Request("worldboss_info", 1);
+			Assert.True(s.RunUntil(() => ui._label_left_blood.text == "0%"));
+			ui.OnClickEnterWorldBoss();
+			Assert.Equal(dead, MessageBoxUI.Instance._message.text);
+			Assert.Single(s.Server.Received, r => r.Key == "worldboss_start");
+			Clean(s, "WorldBossUI", "WorldBossBattleManager.StartAdventure", "WorldBossBattleManager.SendWorldBossEnd", "MagicTrialUI");
+		}
+	}
 }
