@@ -124,4 +124,59 @@ public class BossTests
 			Clean(s, "WorldBossUI", "WorldBossBattleManager.StartAdventure", "WorldBossBattleManager.SendWorldBossEnd", "MagicTrialUI");
 		}
 	}
+
+	/// <summary>
+	/// D10.4: the invasion boss button opens the bosses found and asks for the scrolls and the
+	/// boss list; each boss shows its hit points. The player's own live boss opens its details,
+	/// and entering it with a scroll sends the boss and loads its camp. A beaten boss is claimed
+	/// from its row instead.
+	/// </summary>
+	[Fact]
+	public void InvasionBossIsEnteredAndABeatenOneClaimed()
+	{
+		using (GameSession s = Session())
+		{
+			string me = UserInfo.Instance.UserInfoData.kakaoid;
+			InvasionBossInfo live = new InvasionBossInfo { boss_userid = me, seq = 1, disCover = "Me", bossid = 1, bossHP = 6000, remainingTime = 3600 };
+			InvasionBossInfo beaten = new InvasionBossInfo { boss_userid = me, seq = 2, disCover = "Me", bossid = 1, bossHP = 0, remainingTime = 600 };
+			Answer(s, (name, body) =>
+				name == "invasionboss_info" ? new S2C_InvasionBossInfo { remainTime = 3600, killAllCount = 2, bossinfo = new[] { live, beaten } }
+				: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 9, item_table_id = 9004, stack_count = 1 } } }
+				: name == "invasionboss_rank" ? new S2C_InvasionBossRank { bossrank = new Bossrank[0] }
+				: name == "invasionboss_start" ? new S2C_InvasionBossStartBattle { result = 0 } : (object)null);
+			Ready(s);
+			InvasionBossUI ui = Scenes.Add<InvasionBossUI>(Ngui, "InvasionBossUI", i => i._BossInfoSlot = Scenes.Add<InvasionBossSlotUI>(i.gameObject, "Boss"));
+			Scenes.Add<InvasionBossDetailUI>(Ngui, "InvasionBossDetailUI");
+			Scenes.Add<InvasionRank>(Ngui, "InvasionRank");
+			Engine.LevelNames.Add("Invasion_Camp");
+			// The invasion bosses' monsters, as the town's boss marker loads them, and the battle
+			// overlay, made when the player went on the adventure that found the boss.
+			MonsterTable.Instance.ReadFile("MonsterTable_81001");
+			NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick).GetComponent<AdvQuestUI>().AddPacket();
+			s.Frames(1);
+
+			TownLobbyUI.Instance.OnInvasionBossClick();
+			s.Request("invasionboss_info");
+			InvasionBossSlotUI[] rows = null;
+			Assert.True(s.RunUntil(() => (rows = ui.GetComponentsInChildren<InvasionBossSlotUI>()).Length == 2 && rows[1]._label_HP.text != string.Empty));
+			Assert.Equal("HP:6000/12000", rows[0]._label_HP.text);
+			Assert.Equal("50%", rows[0].hpLabel.text);
+			Assert.Equal("HP:0/12000", rows[1]._label_HP.text);
+
+			rows[1].OnEnterBtnClick();
+			JObject claim = s.Request("invasionboss_reward");
+			Assert.Equal(2, (int)claim["seq"]);
+
+			rows[0].OnEnterBtnClick();
+			Assert.True(InvasionBossDetailUI.instance.gameObject.activeSelf);
+			Assert.True(InvasionBossDetailUI.instance.inviteBtn.activeSelf);
+			InvasionBossDetailUI.instance.OnClickEnterBoss();
+			JObject start = s.Request("invasionboss_start");
+			Assert.Equal(1, (int)start["bossid"]);
+			Assert.Equal(1, (int)start["seq"]);
+			Assert.Equal(me, (string)start["boss_userid"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Invasion_Camp" && !LoadingUI.Instance.IsLoading));
+			Clean(s, "InvasionBoss", "WorldBossBattleManager.StartInvasionBossAdventure");
+		}
+	}
 }
