@@ -1,0 +1,341 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs of the lobby, the profile and the rankings (jobs.md D2).
+/// </summary>
+public class LobbyTests
+{
+	/// <summary>
+	/// A session whose server answers with reply (null: the stand-in's answer) from the first
+	/// request on, logged in to the town lobby.
+	/// </summary>
+	static GameSession Lobby(Func<string, JObject, object> reply)
+	{
+		GameSession s = new GameSession(false);
+		s.Server.Reply = reply;
+		Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 30), "the login did not reach the town lobby");
+		return s;
+	}
+
+	/// <summary>
+	/// A packet the server sends unasked, handed to the client's handlers as the socket hands them.
+	/// </summary>
+	static void Push(PacketType type, object body)
+	{
+		CPacket packet = new CPacket();
+		packet.AddBsonPacket(body, type);
+		PacketManager.Instance.PushPacket(packet);
+	}
+
+	/// <summary>
+	/// The activity reply (Activity_Info, sent by the lobby's new-sign handler) reaches the activity
+	/// screens, which the example's scenes do not hold yet; its faults are not the lobby's.
+	/// </summary>
+	static string[] LobbyExceptions(GameSession s)
+	{
+		return s.Exceptions.Where(e => !e.Contains("ActivityInfo.Recv_Activity_Info")).ToArray();
+	}
+
+	/// <summary>
+	/// D2.1: entering the lobby asks for the town, its objects, the invasion bosses, the events and
+	/// the new signs; sign bit 0 lights the new-mail and reward signs, bit 2 the mail notice, and
+	/// the server's time goes back with the next sign request.
+	/// </summary>
+	[Fact]
+	public void EnteringTheLobbyAsksForItsSignsAndLightsThem()
+	{
+		int signs = 0;
+		using (GameSession s = Lobby((name, body) => name == "lobby_newsign"
+			? new S2C_Lobby_NewSign { newSign = signs++ == 0 ? 0x1 : 0x4, update_time = 1700000000 + signs } : null))
+		{
+			JObject first = s.Request("lobby_newsign");
+			s.Request("town_object_update");
+			s.Request("invasionboss_info");
+			s.Request("event_list");
+			Assert.Equal(AchieveStorage.Instance.UpdateTime, (long)first["update_time"]);
+			// The sign handler ends by asking for the user info and the activities.
+			s.Request("activity_info");
+			Assert.True(TopInfoUI.Instance._mailNewSign.activeSelf);
+			Assert.True(TownLobbyUI.Instance._spriteRewardNewSign.gameObject.activeSelf);
+			Assert.False(TopInfoUI.Instance._mailNoticeSign.activeSelf);
+
+			// Back in the lobby from another screen: the next request carries the server's time.
+			TownLobbyUI.Instance.Hide();
+			TownLobbyUI.Instance.Show();
+			Assert.Equal(1700000001L, (long)s.Request("lobby_newsign", 1)["update_time"]);
+			s.Request("activity_info", 1);
+			Assert.False(TopInfoUI.Instance._mailNewSign.activeSelf);
+			Assert.False(TownLobbyUI.Instance._spriteRewardNewSign.gameObject.activeSelf);
+			Assert.True(TopInfoUI.Instance._mailNoticeSign.activeSelf);
+			Assert.Empty(LobbyExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D2.1: a pushed user info change takes the fields it carries; the rest stay (absent reads
+	/// as -1, "unchanged"), while a 0 it carries is a value.
+	/// </summary>
+	[Fact]
+	public void AUserInfoChangeTakesOnlyTheFieldsItCarries()
+	{
+		using (GameSession s = new GameSession())
+		{
+			S2C_UserInfo info = UserInfo.Instance.UserInfoData;
+			Push(PacketType.User_InfoChange, new { gold = 4321, level = 2 });
+			Assert.Equal(4321, info.gold);
+			Assert.Equal(2, info.accountInfo.level);
+			Assert.Equal(50, info.gem);
+			Assert.Equal(10, info.adv_play_point);
+			Push(PacketType.User_InfoChange, new { gem = 0 });
+			Assert.Equal(0, info.gem);
+			Assert.Equal(4321, info.gold);
+		}
+	}
+
+	/// <summary>
+	/// D2.2: the account panel and the lobby's top bar show the account from user_info, the key
+	/// count against the account level's key limit (AccountLevelTable); a user info refresh shows
+	/// what changed on the server.
+	/// </summary>
+	[Fact]
+	public void TheLobbyShowsTheAccountAndItsResources()
+	{
+		using (GameSession s = new GameSession())
+		{
+			GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+			Assert.True(s.RunUntil(() => AccountUI.Instance._userNickName.text == account.nickname && TownLobbyUI.Instance._ppLabel.text != string.Empty));
+			Assert.Equal("1", AccountUI.Instance._accountLavel.text);
+			Assert.Equal("0", AccountUI.Instance._textExp.text);
+			Assert.Equal("100", AccountUI.Instance._textNextLevelExp.text);
+			Assert.Equal("VIP 0", AccountUI.Instance._txtAccountVipLabel.text);
+			Assert.Equal("1,000", TownLobbyUI.Instance._goldLabel.text);
+			Assert.Equal("50", TownLobbyUI.Instance._gemLabel.text);
+			Assert.StartsWith("10/30 ", TownLobbyUI.Instance._ppLabel.text);
+			AccountUI.Instance.OnPressAccountToolTip();
+			Assert.True(AccountUI.Instance._txtAccountToolTip.gameObject.activeSelf);
+			Assert.Equal("Account", AccountUI.Instance._txtAccountToolTip.text);
+			AccountUI.Instance.OnReleaseAccountToolTip();
+			Assert.False(AccountUI.Instance._txtAccountToolTip.gameObject.activeSelf);
+
+			account.gold = 1234567;
+			account.level = 2;
+			UserInfo.Instance.SendUserInfo();
+			Assert.True(s.RunUntil(() => TownLobbyUI.Instance._goldLabel.text == "1,234,567"));
+			Assert.StartsWith("10/31 ", TownLobbyUI.Instance._ppLabel.text);
+			Assert.Empty(LobbyExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D2.3: the server's notices roll through the ticker one by one, a batch that comes while
+	/// titles still wait is dropped; the notice board lists the notices and shows the notice page,
+	/// whose exit button comes once the page has loaded.
+	/// </summary>
+	[Fact]
+	public void NoticesRollAndTheNoticeBoardShowsThem()
+	{
+		using (GameSession s = new GameSession())
+		{
+			string page = Path.Combine(Engine.PersistentDataPath, "notice.html");
+			File.WriteAllText(page, "<html>Notice</html>");
+			ClientSocket.Instance.clientLoginInfo.stringAnnounceUrl = new Uri(page).AbsoluteUri;
+			GameObject ngui = GameObject.Find("UIRoot");
+			AnnouncementUI board = Scenes.Add<AnnouncementUI>(ngui, "AnnouncementUI");
+			Scenes.Add<HTMLView>(ngui, "HTMLView");
+			InGameNoticeUI ticker = Scenes.Add<InGameNoticeUI>(ngui, "InGameNoticeUI", n =>
+			{
+				GameObject roll = new GameObject("_rollLabels");
+				roll.transform.parent = n.transform;
+				n._rollLabels = roll.AddComponent<UILabel>();
+				roll.AddComponent<TweenPosition>().enabled = false;
+			});
+			s.Frames(1);
+			Push(PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Maintenance at 03:00" }, new GameNoticeMsg { msg = "Double gold today" } } });
+			Assert.True(ticker._rollSubtitles.activeSelf);
+			Assert.Equal("Maintenance at 03:00", ticker._rollLabels.text);
+			Assert.Equal(1, RollSubtitlesManager.Instance.QueueCount);
+			Push(PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Late notice" } } });
+			Assert.Equal(1, RollSubtitlesManager.Instance.QueueCount);
+
+			TownLobbyUI.Instance.OnWebEventButtonClick();
+			Assert.True(board.gameObject.activeSelf);
+			Assert.True(board._gmAnnouncementObj.activeSelf);
+			Assert.Equal("Maintenance at 03:00\nDouble gold today", board._gmAnnouncementLabel.text);
+			Assert.False(board.btn_exit.activeSelf);
+			Assert.True(s.RunUntil(() => board.btn_exit.activeSelf));
+			Assert.Empty(LobbyExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// D2.4: the attendance board shows the login count and that day's reward of the month
+	/// (DailyRewardTable); a day without a row shows none. After a login that gave the reward the
+	/// lobby opens the board once by itself.
+	/// </summary>
+	[Fact]
+	public void TheAttendanceBoardShowsTheDaysReward()
+	{
+		using (GameSession s = new GameSession())
+		{
+			DailyRewardUI board = DailyRewardUI.Instance;
+			S2C_Login login = ClientSocket.Instance._loginResult;
+			login.dailyReward.month = 1;
+			login.dailyReward.login_count = 3;
+			TownLobbyUI.Instance.OnAttendanceClick();
+			Assert.True(board.gameObject.activeSelf);
+			Assert.Equal("3", board._loginCountLabel.text);
+			Assert.False(board._rewardIcon.gameObject.activeSelf);
+			Assert.Equal(string.Empty, board._rewardCountLabel.text);
+
+			board.Hide();
+			login.dailyReward.login_count = 2;
+			TownLobbyUI.Instance.OnAttendanceClick();
+			Assert.Equal("2", board._loginCountLabel.text);
+			Assert.True(board._rewardIcon.gameObject.activeSelf);
+			Assert.Equal("2000", board._rewardCountLabel.text);
+
+			board.Hide();
+			login.reward = true;
+			board.Show();
+			Assert.True(board.gameObject.activeSelf);
+			board.Hide();
+			board.Show();
+			Assert.False(board.gameObject.activeSelf);
+		}
+	}
+
+	static Rank_Info Rank(int rank, string nickname, int point)
+	{
+		return new Rank_Info { rank = rank, nickname = nickname, user_id = "u" + rank, point = point, level = 1 };
+	}
+
+	/// <summary>
+	/// D2.5: the ranking screen asks for the first page of the tab the player picks and shows its
+	/// rows and the player's own place; another tab asks for its own list, and scrolling to the end
+	/// asks for the next page.
+	/// </summary>
+	[Fact]
+	public void TheRankingsShowThePageOfTheChosenTab()
+	{
+		using (GameSession s = new GameSession())
+		{
+			string me = UserInfo.Instance.UserInfoData.nickname;
+			s.Server.Reply = (name, body) => name == "challenge_rank"
+				? new S2C_ChallengeRankList { cur_rank = 2, challenge_rank_list = new Rank_Info[] { Rank(1, "Top", 900), Rank(2, me, 500) } }
+				: name == "hero_rank_defense"
+				? new S2C_FightDefenseRankList { fight_defense_rank_list = Enumerable.Range((int)body["start_rank"], 3).Select(r => Rank(r, "P" + r, 100)).ToArray() }
+				: null;
+			GameObject ngui = GameObject.Find("UIRoot");
+			Scenes.Add<PvpTeamManager>(ngui, "PvpTeamManager");
+			Scenes.Add<WorldBossUI>(ngui, "WorldBossUI");
+			FightRankUI ranks = Scenes.Add<FightRankUI>(ngui, "FightRankUI", f =>
+			{
+				GameObject slot = Scenes.Inactive(f.gameObject, "_rankMySlotUI");
+				Scenes.With<UIDragCamera>(slot);
+				f._rankMySlotUI = Scenes.With<FightRankSlotUI>(slot);
+				slot.SetActive(true);
+			});
+
+			TownLobbyUI.Instance.OnRankButtonClick();
+			Assert.True(ranks.gameObject.activeSelf);
+			Assert.False(TownLobbyUI.Instance.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kFightRankUI, TopInfoUI.Instance._state);
+			// The player picks the challenge tab before the first page is asked for.
+			ranks.OnClickRank(new GameObject(((int)FightRankUI.FIGHTRANKSTATE.CHALLENGE).ToString()));
+			JObject page = s.Request("challenge_rank");
+			Assert.Equal(1, (int)page["start_rank"]);
+			Assert.Equal(50, (int)page["end_rank"]);
+			Assert.True(s.RunUntil(() => ranks._rankGrid.transform.GetChild(1).gameObject.activeSelf));
+			FightRankSlotUI[] rows = ranks._rankGrid.GetComponentsInChildren<FightRankSlotUI>(true);
+			Assert.Equal(new[] { "Top", me }, rows.Where(r => r.gameObject.activeSelf).Select(r => r._label_NickName.text));
+			Assert.Equal("900", rows[0]._FightRatio.text);
+			// The player's own place; with no team leader its row shows the account level.
+			Assert.True(ranks._rankMySlotUI._sprite_Rank2.gameObject.activeSelf);
+			Assert.True(ranks._rankMySlotUI._image_accountLevel.gameObject.activeSelf);
+
+			ranks.OnClickRank(new GameObject(((int)FightRankUI.FIGHTRANKSTATE.DEFENSE).ToString()));
+			Assert.Equal(1, (int)s.Request("hero_rank_defense")["start_rank"]);
+			Assert.True(s.RunUntil(() => rows.Count(r => r.gameObject.activeSelf) == 3));
+			Assert.Equal("P3", rows[2]._label_NickName.text);
+			ranks._fightRankDraggableCamera.transform.localPosition = new Vector3(0f, -6800f, 0f);
+			page = s.Request("hero_rank_defense", 1);
+			Assert.Equal(51, (int)page["start_rank"]);
+			Assert.Equal(100, (int)page["end_rank"]);
+			Assert.True(s.RunUntil(() => rows[0]._label_NickName.text == "P51"));
+			Assert.Empty(LobbyExceptions(s));
+		}
+	}
+
+	/// <summary>
+	/// The "HeroBG" scene as far as a visit reaches: its town positions object.
+	/// </summary>
+	static void HeroBGScene(string level)
+	{
+		if (level == "HeroBG")
+		{
+			Scenes.Add<TownPositionInfo>(null, "TownPositionInfo");
+		}
+	}
+
+	/// <summary>
+	/// D2.6: visiting a player asks the server for their heroes (never for the player's own); an
+	/// empty answer leaves the lobby as it is; heroes take the player to the hero background with
+	/// their list, and back goes to the town lobby again.
+	/// </summary>
+	[Fact]
+	public void VisitingAPlayerShowsTheirHeroesAndComesBack()
+	{
+		using (GameSession s = new GameSession())
+		{
+			s.Server.Reply = (name, body) => name != "someone_hero" ? null
+				: (string)body["user_id"] == "2000001" ? new S2C_Someone_Hero { result = 99, heros = new SomeoneInfo[0], party = new int[3][] }
+				: (object)new S2C_Someone_Hero { heros = new SomeoneInfo[] { new SomeoneInfo { uid = 7, level = 3 } }, party = new int[][] { new int[3], new int[3], new int[3] }, friend_request_possible = 1 };
+			GameObject ngui = GameObject.Find("UIRoot");
+			SomeoneUI someone = Scenes.Add<SomeoneUI>(ngui, "SomeoneUI", u =>
+			{
+				u._listUI = Scenes.Add<SomeoneHeroListUI>(u.gameObject, "_listUI", l =>
+				{
+					l._tabSorts = new UIToggle[] { Scenes.Add<UIToggle>(l.gameObject, "Rank"), Scenes.Add<UIToggle>(l.gameObject, "Level") };
+					l._tabTeams = new UIToggle[] { Scenes.Add<UIToggle>(l.gameObject, "Team1"), Scenes.Add<UIToggle>(l.gameObject, "Team2"), Scenes.Add<UIToggle>(l.gameObject, "Team3") };
+					l._teamArrows = new GameObject[] { Scenes.Add<UISprite>(l.gameObject, "Left").gameObject, Scenes.Add<UISprite>(l.gameObject, "Right").gameObject };
+				});
+			});
+			s.Frames(1);
+			Engine.LevelLoaded += HeroBGScene;
+			try
+			{
+				someone.Send_C2S_Someone_Hero(ClientSocket.Instance._loginResult.userID, "Me");
+				Assert.False(someone.gameObject.activeSelf);
+				someone.Send_C2S_Someone_Hero("2000001", "Nobody");
+				Assert.Equal("2000001", (string)s.Request("someone_hero")["user_id"]);
+				Assert.True(s.RunUntil(() => someone.IsUpdate));
+				Assert.True(TownLobbyUI.Instance.gameObject.activeSelf);
+				Assert.False(someone.IsEnable);
+
+				someone.Send_C2S_Someone_Hero("2000002", "Visited");
+				Assert.Equal("2000002", (string)s.Request("someone_hero", 1)["user_id"]);
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "HeroBG" && !LoadingUI.Instance.IsLoading));
+				Assert.False(TownLobbyUI.Instance.gameObject.activeSelf);
+				Assert.True(someone._listUI.gameObject.activeSelf);
+				Assert.False(someone._btnRequestFriend.gameObject.activeSelf);
+				Assert.Equal(TopInfoUI.TopInfoUIState.kSomeoneUI, TopInfoUI.Instance._state);
+				Assert.Equal(7, someone.GetProperty(7).uid);
+
+				TopInfoUI.Instance.OnBackButtonClick();
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading));
+				Assert.True(TownLobbyUI.Instance.gameObject.activeSelf);
+				Assert.False(someone.gameObject.activeSelf);
+				Assert.Empty(LobbyExceptions(s));
+			}
+			finally
+			{
+				Engine.LevelLoaded -= HeroBGScene;
+			}
+		}
+	}
+}

@@ -1,0 +1,514 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using static GuildTests;
+
+/// <summary>
+/// The PvP jobs (jobs.md D8) from the PvP mode screen and the lobby, against the server stand-in
+/// with each test's own answers.
+/// </summary>
+public class PvpTests
+{
+	/// <summary>
+	/// The PvP screens and managers as the UI scene would hold them: the mode screen, the team
+	/// battle manager and screen, the resource war entry and mine screen, and the knight duel
+	/// screen with its info and rank panels.
+	/// </summary>
+	static void AddPvpScreens(GameSession s)
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		Scenes.Add<PvpTeamManager>(null, "PvpTeamManager");
+		Scenes.Add<BattleResEnter>(null, "BattleResEnter");
+		Scenes.Add<PvpModeUI>(root, "PvpModeUI");
+		GameObject team = Scenes.Add<PvpTeamUI>(root, "PvpTeamUI").gameObject;
+		Scenes.Add<BattleResourcesMannger>(team, "BattleResourcesMannger");
+		Scenes.Add<KnightDuelUI>(root, "KnightDuelUI", k =>
+		{
+			k.gameObject.AddComponent<UIStretch>();
+			Scenes.Add<KnightDuelsInfoUI>(k.gameObject, "KnightDuelsInfoUI");
+			Scenes.Add<KnightDuelRankUI>(k.gameObject, "KnightDuelRankUI", r =>
+			{
+				r.Toggles = Many<UIToggle>(r.gameObject, "Grade", 5);
+				r.Sprite_MyGrade = Many<UISprite>(r.gameObject, "MyGrade", 5);
+				r.CameraRank = Scenes.Add<UIDraggableCamera>(r.gameObject, "CameraRank", c => c.gameObject.AddComponent<UIViewport>());
+				r.ObjRankSlot = Engine.CreatePrefab("Prefabs/RankSlotUI");
+				r.ObjRankSlot.AddComponent<UIDragCamera>();
+				Scenes.With<RankSlotUI>(r.ObjRankSlot);
+			});
+		});
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	static KnighDuel_RankInfo Knight(string uid, int rank)
+	{
+		return new KnighDuel_RankInfo { user_id = uid, nickname = "Knight " + uid, rank = rank, power = 1000, heroid = 1 };
+	}
+
+	/// <summary>
+	/// From the PvP mode screen the player opens the knight duel: the duel info (grade, the
+	/// heroes' remaining hit points) and the rank list of the player's grade show; restoring the
+	/// heroes' hit points costs the gems the prompt names and brings fresh info.
+	/// </summary>
+	[Fact]
+	public void PlayerOpensTheKnightDuelAndRestoresHitPoints()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			Answer(s, "knight_info", new S2C_KnightDuel_Info { cur_rank = 3, stay_seconds = 600, hps = new[] { 20, 40 }, ticket_count = 2 });
+			Answer(s, "knight_list", new S2C_KnightDuel_RankList { mines_list = new[] { Knight("k1", 3), Knight("k2", 3) } });
+			Level(s, 20);
+			Wallet(s, 1000, 100);
+			TownLobbyUI.Instance.Hide();
+			PvpModeUI.Instance.OnClickKnightDuel();
+			Sent(s, "knight_info");
+			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
+			Assert.Contains("70", KnightDuelsInfoUI.Instance.LblHpRate.text);
+			Assert.Equal("Knight 3", KnightDuelsInfoUI.Instance.LblGrade.text);
+			JObject list = Sent(s, "knight_list");
+			Assert.Equal(3, (int)list["rank"]);
+			Assert.Equal(1, (int)list["start_rank"]);
+			Until(s, () => KnightDuelRankUI.Instance.Sprite_MyGrade[2].gameObject.activeSelf);
+
+			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
+			Assert.Equal("Send_C2S_KnightDuel_HpUp", MessageBoxUI.Instance._okButtonMessage.functionName);
+			Ok();
+			Sent(s, "knight_add");
+			Sent(s, "knight_info", 1);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The knight duel opens from the account level Knight_Level on; restoring hit points needs
+	/// damage to restore and costs Knight_HPJewel gems per 100 points of damage, rounded up to a
+	/// whole gem, checked before asking; a refused restore (result 1) is told.
+	/// </summary>
+	[Fact]
+	public void KnightDuelKeepsItsLevelAndHitPointCost()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			S2C_KnightDuel_Info info = new S2C_KnightDuel_Info { cur_rank = 0, hps = new[] { 0, 0 } };
+			Answer(s, "knight_info", body => info);
+			Answer(s, "knight_add", new S2C_KnightDuel_HpUp { result = 1 });
+			Level(s, 14);
+			TownLobbyUI.Instance.Hide();
+			PvpModeUI.Instance.OnClickKnightDuel();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "knight_info"));
+
+			Level(s, 15);
+			PvpModeUI.Instance.OnClickKnightDuel();
+			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
+			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
+			Assert.Equal("OnCloseButtonClick", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			PvpTeamManager.Instance.KnightDuel_Info.hps = new[] { 50, 100 };
+			Wallet(s, 0, 4);
+			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
+			Assert.Equal("BuyGem", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			Wallet(s, 0, 5);
+			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
+			Assert.Contains("for 5 gems", MessageBoxUI.Instance._message.text);
+			Ok();
+			Sent(s, "knight_add");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(1, Count(s, "knight_info"));
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The lobby's mine button asks which mines the player holds and opens the resource war's mine
+	/// screen; a mine that has gathered for more than an hour lights the resource mark, one at
+	/// exactly an hour does not, and a refused query opens nothing.
+	/// </summary>
+	[Fact]
+	public void PlayerOpensTheResourceWarAndSeesMinesWorthCollecting()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			BattleResEnter.S2C_BattleUserQuery query = new BattleResEnter.S2C_BattleUserQuery
+			{
+				myMines = new[] { new BattleResEnter.MineInfo { GainTime = 100 }, new BattleResEnter.MineInfo { GainTime = 3601 } }
+			};
+			Answer(s, "mines_query", body => query);
+			TownLobbyUI.Instance.OnClickMineButton();
+			Sent(s, "mines_query");
+			Until(s, () => BattleResourcesMannger.Instance != null && BattleResourcesMannger.Instance.gameObject.activeInHierarchy);
+			Assert.Equal(PvpTeamUI.PvpTeamUIState.kPvpTeamResourcesReady, PvpTeamUI.Instance.State);
+			Assert.True(TownLobbyUI.Instance.isResourceNewSign);
+			Assert.True(PvpModeUI.Instance.PvpResources_NewSign.activeSelf);
+
+			query.myMines[1].GainTime = 3600;
+			PvpTeamUI.Instance.Hide();
+			PvpTeamManager.Instance.Send_C2S_PvpTeamResourcesQuery();
+			Sent(s, "mines_query", 1);
+			Until(s, () => PvpTeamUI.Instance.gameObject.activeSelf);
+			Assert.False(TownLobbyUI.Instance.isResourceNewSign);
+			Assert.False(PvpModeUI.Instance.PvpResources_NewSign.activeSelf);
+
+			query.result = 1;
+			PvpTeamUI.Instance.Hide();
+			PvpTeamManager.Instance.Send_C2S_PvpTeamResourcesQuery();
+			Sent(s, "mines_query", 2);
+			s.Frames(5);
+			Assert.False(PvpTeamUI.Instance.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The lobby panel's ready button (Buttons/name/Background), which the panel finds by path.
+	/// </summary>
+	static void ReadyButton(GameObject panel, string name)
+	{
+		GameObject ready = Scenes.Inactive(Scenes.Inactive(panel, "Buttons"), name);
+		ready.AddComponent<BoxCollider>();
+		Scenes.Add<UISprite>(ready, "Background");
+		ready.SetActive(true);
+		ready.transform.parent.gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// The arena's screens as the UI scene would hold them (lobby, info, ranks, battle, rewards,
+	/// result), the arena hero-select state as the hero screen keeps it (woken, hidden), and the
+	/// second socket that real-time battles use.
+	/// </summary>
+	static void AddArenaScreens(GameSession s)
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		GameObject slot = Engine.CreatePrefab("Prefabs/ArenaRankSlotUI");
+		slot.AddComponent<UIDragCamera>();
+		Scenes.With<RankSlotUI>(slot);
+		if (LinkObjects.Instance == null)
+		{
+			Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
+		}
+		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
+		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
+		Scenes.Add<PvpArenaUI>(root, "PvpArenaUI");
+		Scenes.Add<PvpArenaInfoUI>(root, "PvpArenaInfoUI", i => ReadyButton(i.gameObject, "Button_PvpArenaReady"));
+		Scenes.Add<PvpArenaRankUI>(root, "PvpArenaRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
+		Scenes.Add<PvpArenaBattleUI>(root, "PvpArenaBattleUI");
+		Scenes.Add<PvpArenaMyReward>(root, "PvpArenaMyReward");
+		Scenes.Add<PvpArenaRewardList>(root, "PvpArenaRewardList", l =>
+		{
+			l._tab_GroupRank = Scenes.Add<UIToggle>(l.gameObject, "_tab_GroupRank").gameObject;
+			l._allRankList = Scenes.Add<UITable>(l.gameObject, "_allRankList").gameObject;
+			l._groupRankList = Scenes.Add<UITable>(l.gameObject, "_groupRankList").gameObject;
+		});
+		Scenes.Add<PvpArenaResultUI>(root, "PvpArenaResultUI");
+		HeroUIStatePvpArena arena = Scenes.Add<HeroUIStatePvpArena>(root, "HeroUIStatePvpArena", h =>
+			h._staticLabels = Enumerable.Range(0, 7).Select(i => Scenes.Add<UILabel>(Button(h.gameObject, "Button" + i).gameObject, "Label")).ToArray());
+		arena.gameObject.SetActive(false);
+		// The lobby's chat, which a match closes; woken and hidden, as it is until opened.
+		Scenes.Add<UIButton>(root, "guildchannel");
+		Scenes.Add<ChattingUI>(root, "ChattingUI").gameObject.SetActive(false);
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	/// <summary>
+	/// From the PvP mode screen the player enters the arena (the server admits the account), its
+	/// lobby shows the season and asks for the rank list; starting a match joins the arena, which
+	/// names its battle server: the client connects its second socket there, applies for a match
+	/// and, the room being ready, says it is ready on that socket; a refused ready is told and
+	/// leaves the player ready to start again.
+	/// </summary>
+	[Fact]
+	public void PlayerEntersTheArenaAndAppliesForAMatchOnTheBattleServer()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddArenaScreens(s);
+			Answer(s, "account_check_arena", new S2C_CheckArenaJoin { result = 1 });
+			Answer(s, "pvp_arena_info", new S2C_PAInfo { cur_season_point = 120, pvp_arena_play_point = 5, cur_season_rank = 9, cur_season_total_user_count = 90 });
+			Answer(s, "pvp_arena_rank_all", new S2C_PARankList { pvp_arena_rank_list = new Rank_Info[0] });
+			Answer(s, "pvp_arena_battle_join", new S2C_PAJoin { pvp_server = "127.0.0.1", pvp_port = s.Server.Port });
+			Answer(s, "pvp_arena_battle_applystart", new S2C_Pvp_Arena_Battle_ApplyStart { is_ready = true });
+			Answer(s, "pvp_arena_battle_ready", new S2C_Pvp_Arena_Battle_Ready { result = 3 });
+			PvpModeUI.Instance.OnPvpArenaClick();
+			Sent(s, "account_check_arena");
+			Sent(s, "pvp_arena_info");
+			Until(s, () => PvpArenaUI.Instance.gameObject.activeSelf);
+			Assert.Equal(120, PvpArenaManager.Instance._pvpArenaInfo.cur_season_point);
+			Assert.Equal(1, (int)Sent(s, "pvp_arena_rank_all")["start_rank"]);
+
+			PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_Join();
+			Sent(s, "pvp_arena_battle_join");
+			JObject apply = Sent(s, "pvp_arena_battle_applystart");
+			Assert.Equal(Me, (string)apply["uid"]);
+			Assert.True((bool)apply["isAuto"]);
+			Assert.True(ArenaSocket.Instance.IsConnect());
+			Sent(s, "pvp_arena_battle_ready");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Error. Code : 3", MessageBoxUI.Instance._message.text);
+			Assert.Equal(PvpCheckInfoState.Ready, PvpArenaManager.Instance.PvpCheckRoomState);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The asynchronous battles start with the opponent the player chose (a friend match names the
+	/// friend as the user, a ranked one as the enemy; the knight duel the ranked knight; the
+	/// resource war the mine), and a refused start is told, keeps no start and loads no battle
+	/// (a refused friend match also ends the friend match).
+	/// </summary>
+	[Fact]
+	public void BattleStartsNameTheOpponentAndRefusalsLoadNoBattle()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			Answer(s, "pvp_team_battle_start", new S2C_PvpTeamStart { result = (int)PvpTeamStartResult.kEnemyLocked });
+			Answer(s, "knight_battle_start", new S2C_KnightDuel_Start { result = 2 });
+			Answer(s, "mines_battle_start", new S2C_PvpResStart { result = (int)PvpTeamStartResult.kNoMatchPlayer });
+			PvpTeamManager manager = PvpTeamManager.Instance;
+
+			manager.IsFriendPK = true;
+			manager.Send_C2S_PvpTeamStart("f1", 5);
+			JObject friend = Sent(s, "pvp_team_battle_start");
+			Assert.Equal("f1", (string)friend["user_uid"]);
+			Assert.Null((string)friend["enemy_uid"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.False(manager.IsFriendPK);
+			Assert.Null(manager._pvpTeamStart);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			manager.Send_C2S_PvpTeamStart("e1", 5);
+			Assert.Equal("e1", (string)Sent(s, "pvp_team_battle_start", 1)["enemy_uid"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			manager.Send_C2S_KnightDuel_Start("k2", 4);
+			Assert.Equal("k2", (string)Sent(s, "knight_battle_start")["enemy_uid"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal("ErrCode : 2", MessageBoxUI.Instance._message.text);
+			Assert.Null(manager.KnightDuel_Start);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			manager.Send_C2S_PvpResStart(7);
+			Assert.Equal(7, (int)Sent(s, "mines_battle_start")["mineId"]);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Null(manager._pvpResStart);
+			Assert.Equal("town_main", Application.loadedLevelName);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The hero duel screens as the UI scene would hold them, under their manager whose stretch
+	/// camera they share.
+	/// </summary>
+	static void AddHeroDuelScreens(GameSession s)
+	{
+		Scenes.Add<HeroDuelUIManager>(GameObject.Find("UIRoot"), "HeroDuelUIManager", m =>
+		{
+			m.gameObject.AddComponent<UIStretch>();
+			m.heroDuelReady = Scenes.Add<HeroDuelReadyUI>(m.gameObject, "HeroDuelReadyUI", r =>
+			{
+				r.gameObject.AddComponent<UIStretch>();
+				r.rankListUI = Scenes.Add<HeroDuelRankList>(r.gameObject, "RankList", l => l.viewport = Scenes.Add<UIViewport>(l.gameObject, "Viewport"));
+			});
+			m.heroDuelRewardList = Scenes.Add<HeroDuelRewardList>(m.gameObject, "HeroDuelRewardList", r =>
+			{
+				r.gameObject.AddComponent<UIStretch>();
+				r.viewport = Scenes.Add<UIViewport>(r.gameObject, "Viewport");
+			});
+			m.heroDuelBattle = Scenes.Add<HeroDuelBattleUI>(m.gameObject, "HeroDuelBattleUI", b => b.gameObject.AddComponent<UIStretch>());
+			m.heroDuelResult = Scenes.Add<HeroDuelResultUI>(m.gameObject, "HeroDuelResultUI");
+		});
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	/// <summary>
+	/// From the PvP mode screen the player opens the hero duel: the server's division and ranking
+	/// open the ready screen; entering needs three heroes in the first team (asked of no server
+	/// without them); the server's refusals are told, outside the open hours with the three
+	/// opening times.
+	/// </summary>
+	[Fact]
+	public void PlayerOpensTheHeroDuelAndEntersWithAFullTeam()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddHeroDuelScreens(s);
+			Answer(s, "heroduel_info", new S2C_HeroDuelInfo { divisionType = 0, rankList = new heroDuelInfo[0] });
+			int starts = 0;
+			Answer(s, "heroduel_start", body => new S2C_HeroDuelStart { result = ++starts });
+			PvpModeUI.Instance.OnClickHeroDuel();
+			Sent(s, "heroduel_info");
+			HeroDuelReadyUI ready = HeroDuelUIManager.Instance.heroDuelReady;
+			Until(s, () => HeroDuelUIManager.Instance.cur_Division == DivisionType.kThree);
+			Assert.True(ready.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kHeroDuel, TopInfoUI.Instance._state);
+
+			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 0, 0, 0 };
+			ready.OnClickEnterGame();
+			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "heroduel_start"));
+
+			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 13, 0, 0 };
+			ready.OnClickEnterGame();
+			Sent(s, "heroduel_start");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Hero duels are open 12:00-13:00, 18:00-19:00 and 21:00-22:00.", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			ready.OnClickEnterGame();
+			Sent(s, "heroduel_start", 1);
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
+			Assert.True(ready.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// Opens the arena lobby from the PvP mode screen with this season info.
+	/// </summary>
+	static void OpenArena(GameSession s, S2C_PAInfo info)
+	{
+		Answer(s, "account_check_arena", new S2C_CheckArenaJoin { result = 1 });
+		Answer(s, "pvp_arena_info", body => info);
+		PvpModeUI.Instance.OnPvpArenaClick();
+		Until(s, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null);
+	}
+
+	/// <summary>
+	/// In the arena lobby the player finds his own place in the overall ranking (the page starts
+	/// two above it) and in his group's, opens the season reward list, and claims last season's
+	/// reward with the lobby's reward button, which then turns off.
+	/// </summary>
+	[Fact]
+	public void PlayerViewsArenaRanksAndClaimsTheSeasonReward()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddArenaScreens(s);
+			Answer(s, "pvp_arena_reward_list", new S2C_PvpArenaRewardList { reward_item = new RewardListItem[0] });
+			OpenArena(s, new S2C_PAInfo { cur_season_rank = 9, cur_season_group = 2, cur_season_total_user_count = 90, isReward = true });
+			Sent(s, "pvp_arena_rank_all");
+			PvpArenaUI.Instance.OnPvpArenaShowMyRankClick();
+			Assert.Equal(7, (int)Sent(s, "pvp_arena_rank_all", 1)["start_rank"]);
+			PvpArenaRankUI.Instance.OnClickGroupRank();
+			Assert.Equal(1, (int)Sent(s, "pvp_arena_rank_group")["start_rank"]);
+			PvpArenaUI.Instance.OnPvpArenaShowMyRankClick();
+			Assert.Equal(2, (int)Sent(s, "pvp_arena_rank_group", 1)["start_rank"]);
+
+			PvpArenaUI.Instance.OnPvpArenaRewardClick();
+			Assert.Equal(0, (int)Sent(s, "pvp_arena_reward_list")["rank_type"]);
+			Assert.True(PvpArenaRewardList.Instance.gameObject.activeSelf);
+
+			Assert.True(PvpArenaInfoUI.Instance.btnGetReward.isEnabled);
+			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
+			Sent(s, "pvp_arena_reward_check");
+			Assert.False(PvpArenaInfoUI.Instance.btnGetReward.isEnabled);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// Last season's arena reward is claimed only when not yet taken (pre_season_reward 0); taken
+	/// (1), no data (2) or an unknown state is told without a claim; a claim the server refuses as
+	/// taken is told.
+	/// </summary>
+	[Fact]
+	public void ArenaSeasonRewardKeepsItsStates()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddArenaScreens(s);
+			Answer(s, "pvp_arena_reward_check", new S2C_GetPvpArenaPreSeasonReward { result = (int)GetPvpArenaPreSeasonRewardResult.kAlreadGetRewrad });
+			OpenArena(s, new S2C_PAInfo { pre_season_reward = 1 });
+			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward = 5;
+			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
+			Assert.Equal("ErrCode : 5", MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "pvp_arena_reward_check"));
+
+			PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward = 0;
+			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
+			Sent(s, "pvp_arena_reward_check");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+
+	/// <summary>
+	/// The team battle's lobby panels beside its screen, and the prefab registry its rank list
+	/// builds rows from.
+	/// </summary>
+	static void AddTeamScreens(GameSession s)
+	{
+		GameObject root = GameObject.Find("UIRoot");
+		GameObject slot = Engine.CreatePrefab("Prefabs/TeamRankSlotUI");
+		slot.AddComponent<UIDragCamera>();
+		Scenes.With<RankSlotUI>(slot);
+		Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
+		Scenes.Add<PvpTeamInfoUI>(root, "PvpTeamInfoUI", i => ReadyButton(i.gameObject, "Button_PvpTeamReady"));
+		Scenes.Add<PvpTeamRankUI>(root, "PvpTeamRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
+		Scenes.Add<PvpTeamResultUI>(root, "PvpTeamResultUI");
+		Scenes.Add<PvpTeamBattleUI>(root, "PvpTeamBattleUI");
+		s.Frames(2);
+		s.Exceptions.Clear();
+	}
+
+	/// <summary>
+	/// From the PvP mode screen the player enters the team battle: the season info opens the
+	/// team lobby with its info and rank panels, which ask for the info again and for the rank
+	/// list; last season's reward is asked for only while not yet taken, and the server's "taken"
+	/// answer is told.
+	/// </summary>
+	[Fact]
+	public void PlayerEntersTheTeamBattleLobbyAndAsksForLastSeasonsReward()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddTeamScreens(s);
+			Answer(s, "pvp_team_info", new S2C_PvpTeamInfo { cur_season_rank = 4, cur_season_total_user_count = 40, cur_season_point = 300, cur_season_play_count = 10, cur_season_win_count = 6, pvp_play_point = 3, pre_season_reward = 1 });
+			Answer(s, "pvp_team_rank_all", new S2C_PvpTeamRankList { pvp_team_rank_list = new Rank_Info[0] });
+			Answer(s, "pvp_team_preinfo", new S2C_PvpTeamPreSeasonInfo { result = 1 });
+			PvpModeUI.Instance.InPvpTeamMode();
+			Sent(s, "pvp_team_info");
+			Until(s, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kPvpTeam);
+			Assert.True(PvpTeamInfoUI.Instance.gameObject.activeSelf);
+			Assert.Equal(PvpTeamUI.PvpTeamUIState.kPvpTeamLobby, PvpTeamUI.Instance.State);
+			Assert.True(PvpTeamRankUI.Instance.gameObject.activeSelf);
+			Sent(s, "pvp_team_rank_all");
+			Sent(s, "pvp_team_info", 1);
+
+			PvpTeamUI.Instance.OnPvpTeamGetRewardClick();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			s.Frames(3);
+			Assert.Equal(0, Count(s, "pvp_team_preinfo"));
+			PvpTeamManager.Instance._pvpTeamInfo.pre_season_reward = 0;
+			PvpTeamUI.Instance.OnPvpTeamGetRewardClick();
+			Sent(s, "pvp_team_preinfo");
+			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			NoErrors(s);
+		}
+	}
+}
