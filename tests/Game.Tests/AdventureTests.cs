@@ -82,10 +82,16 @@ static class Screens
 	public static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
 	/// <summary>
-	/// A message row of the test's own, so the box shows which message the code chose.
+	/// The text of a message: the shipped row's, or a row of the test's own, so the box shows which
+	/// message the code chose.
 	/// </summary>
 	public static string Say(string key)
 	{
+		GameMessage shipped = InGameMessageTable.TableList.Find(m => m.Name == key);
+		if (shipped != null)
+		{
+			return shipped.koreanText;
+		}
 		InGameMessageTable.TableList.Add(new GameMessage { Name = key, koreanText = "<" + key + ">" });
 		return "<" + key + ">";
 	}
@@ -218,8 +224,6 @@ static class Screens
 			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
 			g.Lbl_options = Children<UILabel>(g.gameObject, "Option", 15);
 		});
-		// The lobby's banner strip, which the lobby hides when another screen opens.
-		Scenes.Add<BannerUI>(Ngui, "BannerUI");
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
 		AddFightRatioItems();
 		Scenes.Add<BattleManager>(Ngui, "BattleManager");

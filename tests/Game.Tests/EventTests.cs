@@ -187,8 +187,10 @@ public class EventTests
 				} : null;
 			};
 
+			int lists = Count(s, "achieve_list");
+
 			TownLobbyUI.Instance.OnLimitedTimeMissionUiClick();
-			Assert.True((bool)s.Request("achieve_list", Count(s, "achieve_list"))["time_quest"]);
+			Assert.True((bool)s.Request("achieve_list", lists)["time_quest"]);
 			Assert.True(s.RunUntil(() => ui._lblTitle.text == "Timed: stage 1-3"));
 			Assert.True(ui._Getreward.gameObject.activeSelf);
 			Assert.Equal("30", ui._lblRewardItem[0].text);
@@ -211,7 +213,8 @@ public class EventTests
 	{
 		Scenes.Add<QuestManager>(null, "QuestManager");
 		AddFightRatioItems();
-		Scenes.Add<ActivityInfo>(Ngui, "ActivityInfo", a => a.gameObject.AddComponent<UIStretch>());
+		// The activity state (UIScene holds it) stretched to the UI camera the pages' views use.
+		ActivityInfo.Instance.gameObject.AddComponent<UIStretch>();
 		Scenes.Add<CumulativeOnlineUi>(Ngui, "CumulativeOnlineUi");
 		Scenes.Add<CumOnlineUi_Icon>(Ngui, "CumOnlineUi_Icon").gameObject.SetActive(false);
 		Scenes.Add<FirstRechargeUI>(Ngui, "FirstRechargeUI");
