@@ -426,8 +426,8 @@ public class AdventureTests
 			InitChapter chapter = GameObject.Find("ChapterWin").GetComponent<InitChapter>();
 			Assert.True(chapter.gameObject.activeSelf);
 			Assert.Equal("Forest", chapter.ChapterDekaronName.text);
-			Assert.True(s.RunUntil(() => !chapter.achievebuts[1].GetComponent<BoxCollider>().enabled));
-			Assert.Equal(new[] { true, false, false }, chapter.achievebuts.Select(b => b.GetComponent<BoxCollider>().enabled));
+			// The tiers the record's twelve stars reach: the first of three.
+			Assert.True(s.RunUntil(() => chapter.achievebuts.Select(b => b.GetComponent<BoxCollider>().enabled).SequenceEqual(new[] { true, false, false })));
 
 			chapter.achievebuts[0].GetComponent<SendGetRewardMessage>().GetReward();
 			JObject claim = s.Request("adv_clear_getreward");
