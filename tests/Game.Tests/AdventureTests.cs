@@ -31,11 +31,6 @@ static class Screens
 			{
 			}
 		}
-		// The lobby's key count reads the account level's row, which the shipped table lacks yet.
-		if (!Table<AccountLevelTableData>.TableList.Exists(l => l.Level == 1))
-		{
-			Table<AccountLevelTableData>.TableList.Add(new AccountLevelTableData { Level = 1, KeyInventory = 60, AchievementRate = 1 });
-		}
 		return s;
 	}
 
