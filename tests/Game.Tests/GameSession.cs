@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -19,6 +20,9 @@ using Xunit;
 public sealed class GameSession : IDisposable
 {
 	public readonly GameServer Server = new GameServer();
+	// The session's real time: frames run faster than the game's clock, but never more than a second
+	// ahead of it, so the client's waits (a connect's seconds) still give a loaded machine its time.
+	readonly Stopwatch _clock = new Stopwatch();
 	readonly string _dir = Path.Combine(Path.GetTempPath(), "game-session-" + Guid.NewGuid().ToString("N"));
 	// Every exception a script threw (the engine logs it and goes on with the frame).
 	public readonly List<string> Exceptions = new List<string>();
@@ -27,6 +31,8 @@ public sealed class GameSession : IDisposable
 	{
 		CultureInfo.CurrentUICulture = new CultureInfo("en");
 		Engine.Reset();
+		ForgetObjects();
+		_clock.Start();
 		Engine.PersistentDataPath = _dir;
 		Engine.PlayerPrefsPath = Path.Combine(_dir, "PlayerPrefs.txt");
 		Engine.Logged += OnLogged;
@@ -53,6 +59,10 @@ public sealed class GameSession : IDisposable
 			}
 			Engine.RunFrame();
 			Thread.Sleep(2);
+			while (Time.time - _clock.Elapsed.TotalSeconds > 1)
+			{
+				Thread.Sleep(5);
+			}
 		}
 		return true;
 	}
@@ -90,6 +100,28 @@ public sealed class GameSession : IDisposable
 		});
 		Assert.True(body != null, "the client sent no " + name);
 		return body;
+	}
+
+	/// <summary>
+	/// A new run starts as a new process would: no script's static field still holds an object of
+	/// an earlier run (the singletons' Instance and the like).
+	/// </summary>
+	static void ForgetObjects()
+	{
+		foreach (Type type in typeof(ClientSocket).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters)
+			{
+				continue;
+			}
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly && typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
+				{
+					field.SetValue(null, null);
+				}
+			}
+		}
 	}
 
 	void OnLogged(LogType type, string text)
