@@ -20,9 +20,6 @@ using Xunit;
 public sealed class GameSession : IDisposable
 {
 	public readonly GameServer Server = new GameServer();
-	// The session's real time: frames run faster than the game's clock, but never more than a second
-	// ahead of it, so the client's waits (a connect's seconds) still give a loaded machine its time.
-	readonly Stopwatch _clock = new Stopwatch();
 	readonly string _dir = Path.Combine(Path.GetTempPath(), "game-session-" + Guid.NewGuid().ToString("N"));
 	// Every exception a script threw (the engine logs it and goes on with the frame).
 	public readonly List<string> Exceptions = new List<string>();
@@ -32,7 +29,6 @@ public sealed class GameSession : IDisposable
 		CultureInfo.CurrentUICulture = new CultureInfo("en");
 		Engine.Reset();
 		ForgetObjects();
-		_clock.Start();
 		Engine.PersistentDataPath = _dir;
 		Engine.PlayerPrefsPath = Path.Combine(_dir, "PlayerPrefs.txt");
 		Engine.Logged += OnLogged;
@@ -59,10 +55,6 @@ public sealed class GameSession : IDisposable
 			}
 			Engine.RunFrame();
 			Thread.Sleep(2);
-			while (Time.time - _clock.Elapsed.TotalSeconds > 1)
-			{
-				Thread.Sleep(5);
-			}
 		}
 		return true;
 	}

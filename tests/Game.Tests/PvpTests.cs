@@ -209,7 +209,7 @@ public class PvpTests
 			l._groupRankList = Scenes.Add<UITable>(l.gameObject, "_groupRankList").gameObject;
 		});
 		Scenes.Add<PvpArenaResultUI>(root, "PvpArenaResultUI");
-		Scenes.Add<FightRatioUI>(root, "FightRatioUI");
+		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 		HeroUIStatePvpArena arena = Scenes.Add<HeroUIStatePvpArena>(root, "HeroUIStatePvpArena", h =>
 			h._staticLabels = Enumerable.Range(0, 7).Select(i => Scenes.Add<UILabel>(Button(h.gameObject, "Button" + i).gameObject, "Label")).ToArray());
 		arena.gameObject.SetActive(false);

@@ -60,6 +60,14 @@ public class ShopTests
 		});
 	}
 
+	/// <summary>
+	/// The player holds this quest, as the login's user info would say.
+	/// </summary>
+	static void Cleared(int questId)
+	{
+		UserInfo.Instance.UserInfoData.questInfos = new[] { new QuestInfo { questID = questId } };
+	}
+
 	static ShopUISlot[] ShownSlots(ShopUI shop)
 	{
 		return shop._slotRoot.GetComponentsInChildren<ShopUISlot>().Where(s => s.gameObject.activeSelf).ToArray();
@@ -81,6 +89,7 @@ public class ShopTests
 		ShopUI shop = AddShop();
 		AddShopParts();
 		s.Frames(2);
+		Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 		TownLobbyUI.Instance.OnClickShopButton();
 		s.Request("shop_info");
 		Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB), "the shop did not open");
@@ -490,6 +499,7 @@ public class ShopTests
 				TownLobbyUI.Instance.Send_DrawList();
 				s.Request("draw_list", lists++);
 				s.Frames(2);
+				Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 				TownLobbyUI.Instance.OnClickDrawButton();
 				s.Request("draw_list", lists);
 				Assert.True(s.RunUntil(() => JapanDrawUI.Instance != null && JapanDrawUI.Instance.drawInfoList.Count == 2), "the pools were not listed");
