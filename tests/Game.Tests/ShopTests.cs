@@ -92,7 +92,9 @@ public class ShopTests
 		Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 		TownLobbyUI.Instance.OnClickShopButton();
 		s.Request("shop_info");
-		Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB), "the shop did not open");
+		Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB && shop._toggles[0].value), "the shop did not open");
+		// The shown shop draws a frame, in which its tabs start, before the player taps one.
+		s.Frames(1);
 		return shop;
 	}
 
@@ -407,6 +409,7 @@ public class ShopTests
 			AddShopParts();
 			MessageBoxUI.Instance._eventShopMsgBox = Scenes.Add<ShopUIEventShopMsgBox>(MessageBoxUI.Instance.gameObject, "EventShopMsgBox");
 			s.Frames(2);
+			Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 
 			TownLobbyUI.Instance.OnEventShopButtonClick();
 			s.Request("shop_info");
