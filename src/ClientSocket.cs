@@ -118,7 +118,10 @@ public class ClientSocket : MonoBehaviour {
 			_currenEndPoint.Port = port;
 		}
 		_socketAsyncEventArgs.RemoteEndPoint = _currenEndPoint;
-		sock.ConnectAsync (_socketAsyncEventArgs);
+		// A connect that completes at once raises no Completed event.
+		if (!sock.ConnectAsync (_socketAsyncEventArgs)) {
+			OnConnect(sock, _socketAsyncEventArgs);
+		}
 		
 	}
 	
