@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class HeroTests
+{
+	readonly ITestOutputHelper _out;
+	public HeroTests(ITestOutputHelper o) { _out = o; }
+
+	static void OnLevel(string level)
+	{
+		if (level == "HeroBG")
+		{
+			Scenes.Add<HeroBG>(null, "HeroBG", h => Arrays(h, 3));
+		}
+	}
+
+	// A hero as the server sends it (HeroInfo's wire fields).
+	static object Hero(int uid, int tableId, int level = 1)
+	{
+		return new { uid = uid, hero_table_id = tableId, level = level, exp = 0, enchant = 0, breakLevel = 0, skill_list = new Dictionary<int, int>() };
+	}
+
+	/// <summary>
+	/// Fills the empty arrays of widgets, objects and scripts of a screen with count children each,
+	/// as its prefab holds them (only the named ones when names are given), and its private
+	/// serialized widget and object fields with one child each.
+	/// </summary>
+	static void Arrays(Component c, int count, params string[] names)
+	{
+		foreach (FieldInfo field in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+		{
+			bool array = field.FieldType.IsArray;
+			Type type = array ? field.FieldType.GetElementType() : field.FieldType;
+			object value = field.GetValue(c);
+			if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || (!array && field.IsPublic)
+				|| (array ? (value as Array)?.Length > 0 : value as UnityEngine.Object != null) || (names.Length > 0 && !names.Contains(field.Name))
+				|| !(type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract && type != typeof(UIAtlas))))
+			{
+				continue;
+			}
+			Array items = Array.CreateInstance(type, array ? count : 1);
+			for (int i = 0; i < items.Length; i++)
+			{
+				GameObject child = Scenes.Inactive(c.gameObject, field.Name + (array ? i.ToString() : ""));
+				items.SetValue(type == typeof(GameObject) ? child : typeof(Scenes).GetMethod("With").MakeGenericMethod(type).Invoke(null, new object[] { child, null }), i);
+				child.SetActive(true);
+			}
+			field.SetValue(c, array ? items : items.GetValue(0));
+		}
+	}
+
+	// Tabs whose toggles call the owner's handlers, one a tab.
+	static void Toggles(Component owner, UIToggle[] into, params string[] handlers)
+	{
+		int group = handlers.GetHashCode();
+		for (int i = 0; i < handlers.Length; i++)
+		{
+			UIToggle t = Scenes.Add<UIToggle>(owner.gameObject, handlers[i]);
+			t.group = group;
+			t.onChange.Add(new EventDelegate((MonoBehaviour)owner, handlers[i]));
+			into[i] = t;
+		}
+	}
+
+	static T Child<T>(Component parent, string name) where T : Component
+	{
+		return Scenes.Add<T>(parent.gameObject, name);
+	}
+
+	// A widget at the end of a path of children under the root, as the code finds it by path.
+	static T AtPath<T>(GameObject root, string path) where T : Component
+	{
+		Transform at = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			at = at.Find(name) ?? Scenes.Add<Transform>(at.gameObject, name);
+		}
+		return at.GetComponent<T>() ?? at.gameObject.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The hero management screens as the UI scene holds them, under the NGUI root, and the town's
+	/// position info; the server answers hero_inven with these heroes and party 1.
+	/// </summary>
+	static void HeroScreens(GameSession s, object[] heroes, int[] party)
+	{
+		Func<string, JObject, object> previous = s.Server.Reply;
+		s.Server.Reply = (name, body) =>
+			name == "hero_inven" ? new { hero_inven_count = 50, hero = heroes, party = new int[][] { party, new int[3], new int[3] }, hero_master_ids = new int[0] }
+			: name == "event_list" ? new S2C_Event_List { event_list = new ActiveEventInfo[0] }
+			: name == "hero_team" ? new S2C_Hero_Team { team = (int)body["team"], party = body["party"].ToObject<int[][]>() }
+			: previous != null ? previous(name, body) : null;
+		foreach (string code in new[] { "Knight", "Archer" })
+		{
+			// The heroes' models: blank art that the hero background shows.
+			Engine.CreatePrefab(ResourceManager.CharacterPath().Replace("Resources/", "") + code).AddComponent<NavMeshAgent>();
+		}
+		// The account's events: none running.
+		UserInfo.Instance.Send_C2S_Event_List();
+		Engine.LevelLoaded -= OnLevel;
+		Engine.LevelLoaded += OnLevel;
+		GameObject root = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		Scenes.Add<BannerUI>(root, "BannerUI");
+		Scenes.Add<LinkObjects>(root, "LinkObjects");
+		Scenes.Add<HeroUIDataManager>(root, "HeroUIDataManager", d => d.gameObject.AddComponent<UIStretch>());
+		Scenes.Add<QuestLobbyUI>(root, "QuestLobbyUI", q => q.gameObject.AddComponent<UIStretch>());
+		CommonUI common = Scenes.Add<CommonUI>(root, "CommonUI", c => Arrays(c, 8));
+		Scenes.With<HeroUIEquipListPopup>(common._stages[3]);
+		foreach (GameObject stage in common._stages)
+		{
+			stage.SetActive(false);
+		}
+		common.gameObject.SetActive(false);
+		Scenes.Add<HeroSkillUpgradeUI>(root, "HeroSkillUpgradeUI", u => Arrays(u, 4));
+		Scenes.Add<HeroUIEquipList>(root, "HeroUIEquipList", u => Arrays(u, 4));
+		HeroUIInfo info = Scenes.Add<HeroUIInfo>(root, "HeroUIInfo", u =>
+		{
+			Arrays(u, 4, "_skillSlots", "_skillPositions", "SkillLevelLabel");
+			u._skillDatas = new SkillTableData[4];
+			u.viewport = Child<UIViewport>(u, "viewport");
+			u._heroUIInfoSkillResetButton = Child<UISprite>(u, "SkillReset").gameObject;
+			u._heroUIInfoSkillResetButton.AddComponent<BoxCollider>();
+			Arrays(u, 9);
+			foreach (UIButton equip in u._equipItems)
+			{
+				equip.gameObject.AddComponent<UISprite>();
+			}
+		});
+		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo");
+		GameObject folder = Scenes.Inactive(root, "HeroUI");
+		AtPath<UILabel>(folder, "StateAdv(OFF)/Item/Text_HeroUI_Adv_BuyItem/Label_explanation");
+		AtPath<UILabel>(folder, "StatePvpTeam(OFF)/Static/Text_BuffPortion_explanation");
+		AtPath<UILabel>(folder, "StatePvpArena(OFF)/Static/Text_BuyItem_explanation");
+		Scenes.With<HeroUIStateEvolution>(folder, e =>
+		{
+			Arrays(e, 4);
+			e._ui = Scenes.Inactive(folder, "Evolution(OFF)");
+		});
+		info._state = Scenes.With<HeroUIStateInfo>(folder, i => i._ui = info);
+		Scenes.With<HeroUIStateUpStar>(folder, u =>
+		{
+			Arrays(u, 3);
+			typeof(HeroUIStateUpStar).GetField("_manager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(u, HeroUIManager.Instance);
+			((GameObject)typeof(HeroUIStateUpStar).GetField("_ui", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(u)).SetActive(false);
+		});
+		GameObject list = Scenes.Inactive(root, "List(OFF)");
+		GameObject cardPrefab = Engine.CreatePrefab("Prefabs/HeroCard");
+		Scenes.With<HeroCard>(cardPrefab, c => Arrays(c, 6));
+		Scenes.With<HeroListUI>(list, l =>
+		{
+			Arrays(l, 2);
+			l._tabSorts = new UIToggle[3];
+			Toggles(l, l._tabSorts, "OnClickSortRank", "OnClickSortLevel", "OnClickSortAll");
+			Child<UILabel>(Child<Transform>(l, "_sellHeroChooseBtn"), "label");
+			l._sellHeroChooseBtn = l.transform.Find("_sellHeroChooseBtn").gameObject;
+			l._slotPrefab = cardPrefab;
+			l._heroCardCamera = Child<UIDraggableCamera>(l, "_heroCardCamera");
+			l._heroCardCamera.gameObject.AddComponent<UIViewport>();
+		});
+		GameObject team = Scenes.Add<HeroTeamUI>(root, "Team", t =>
+		{
+			Arrays(t, 3);
+			t._tabTeams = new UIToggle[3];
+			Toggles(t, t._tabTeams, "OnClickTeam1", "OnClickTeam2", "OnClickTeam3");
+			t._tabPlacements = new UIToggle[6];
+			Toggles(t, t._tabPlacements, "OnClickSmith", "OnClickLeather", "OnClickMine", "OnClickAttribute", "OnClickElixir", "OnClickCastle");
+			t._tabSorts = new UIToggle[2];
+			Toggles(t, t._tabSorts, "OnClickSortRank", "OnClickSortLevel");
+			Child<UISprite>(Child<UILabel>(t, "_txtFightRatioPlus"), "icon");
+			t._txtFightRatioPlus = t.transform.Find("_txtFightRatioPlus").GetComponent<UILabel>();
+		}).gameObject;
+		Scenes.Add<HeroUIManager>(root, "HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { list, team }; });
+		s.RunUntil(() => UserInfo.Instance._eventList.event_list != null);
+	}
+
+	[Fact]
+	public void Scratch()
+	{
+		using (GameSession s = new GameSession())
+		{
+			s.Frames(30);
+			int n = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			TownLobbyUI.Instance.OnClickHeroManagement();
+			s.Request("hero_inven", 1);
+			s.RunUntil(() => HeroUIManager.Instance.GetState() == HeroUIConst.StateType.kTeam && !LoadingUI.Instance.IsLoading);
+			s.Request("hero_team");
+			s.RunUntil(() => HeroListUI.Instance.HeroCount > 0, 3);
+			s.Frames(5);
+			HeroListUI.Instance.SlotList[1].OnClickCard();
+			s.Frames(5);
+			foreach (string e in s.Exceptions.Skip(n)) _out.WriteLine("HERO: " + e);
+			_out.WriteLine(Application.loadedLevelName + " top " + TopInfoUI.Instance._state + " party " + string.Join(",", HeroInven.Instance.HeroInvenData.party[0]) + " sel " + HeroInven.Instance.HeroInvenData.selectPartyNumber);
+			_out.WriteLine("info " + HeroUIManager.Instance.GetState() + " " + HeroUIInfo.Instance._heroName.text + " " + HeroUIInfo.Instance._heroAttack.text + " lvl " + HeroUIInfo.Instance._heroLevel.text + " fr " + HeroUIInfo.Instance._label_FightRatio.text);
+			_out.WriteLine("place " + HeroTeamUI.Instance.PlacementStatus + " castle " + HeroTeamUI.Instance._tabPlacements[5].value + " team1 " + HeroTeamUI.Instance._tabTeams[0].value + " list " + HeroListUI.Instance.HeroCount + " active " + HeroTeamUI.Instance.gameObject.activeInHierarchy + " mgr " + HeroUIManager.Instance.gameObject.activeInHierarchy + " state " + HeroUIManager.Instance.GetState());
+			foreach (var r in s.Server.Received.Skip(12)) _out.WriteLine(r.Key + " " + r.Value.ToString(Newtonsoft.Json.Formatting.None));
+		}
+	}
+}
