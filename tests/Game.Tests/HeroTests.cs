@@ -88,11 +88,12 @@ public class HeroTests
 	/// The hero management screens as the UI scene holds them, under the NGUI root, and the town's
 	/// position info; the server answers hero_inven with these heroes and party 1.
 	/// </summary>
-	static void HeroScreens(GameSession s, object[] heroes, int[] party)
+	static void HeroScreens(GameSession s, object[] heroes, int[] party, params ItemInfo[] items)
 	{
 		Func<string, JObject, object> previous = s.Server.Reply;
 		s.Server.Reply = (name, body) =>
 			name == "hero_inven" ? new { hero_inven_count = 50, hero = heroes, party = new int[][] { party, new int[3], new int[3] }, hero_master_ids = new int[0] }
+			: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = items }
 			: name == "event_list" ? new S2C_Event_List { event_list = new ActiveEventInfo[0] }
 			: name == "hero_team" ? new S2C_Hero_Team { team = (int)body["team"], party = body["party"].ToObject<int[][]>() }
 			: previous != null ? previous(name, body) : null;
@@ -101,8 +102,9 @@ public class HeroTests
 			// The heroes' models: blank art that the hero background shows.
 			Engine.CreatePrefab(ResourceManager.CharacterPath().Replace("Resources/", "") + code).AddComponent<NavMeshAgent>();
 		}
-		// The account's events: none running.
+		// The account's events (none running) and items.
 		UserInfo.Instance.Send_C2S_Event_List();
+		ItemInven.Instance.Send_C2S_Item_Inven();
 		Engine.LevelLoaded -= OnLevel;
 		Engine.LevelLoaded += OnLevel;
 		GameObject root = UIManager.Instance._nguiLayerUIRoot.gameObject;
@@ -176,30 +178,68 @@ public class HeroTests
 			t._txtFightRatioPlus = t.transform.Find("_txtFightRatioPlus").GetComponent<UILabel>();
 		}).gameObject;
 		Scenes.Add<HeroUIManager>(root, "HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { list, team }; });
-		s.RunUntil(() => UserInfo.Instance._eventList.event_list != null);
+		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null && ItemInven.Instance.IsUpdate);
 	}
 
+	/// <summary>
+	/// The lobby's hero button: the hero inventory is asked for, the hero background loads, and
+	/// the team screen selects team 1 and lists the heroes.
+	/// </summary>
+	static void OpenHeroes(GameSession s)
+	{
+		int asked = s.Server.Received.Count(r => r.Key == "hero_inven");
+		TownLobbyUI.Instance.OnClickHeroManagement();
+		s.Request("hero_inven", asked);
+		Assert.True(s.RunUntil(() => HeroUIManager.Instance.GetState() == HeroUIConst.StateType.kTeam && !LoadingUI.Instance.IsLoading));
+		Assert.True(s.RunUntil(() => HeroListUI.Instance != null && HeroListUI.Instance.HeroCount == HeroInven.Instance.HeroCount()));
+		s.Frames(2);
+	}
+
+	// A tap on the hero's card in the list: its details open.
+	static void ShowHero(GameSession s, int uid)
+	{
+		HeroListUI.Instance.SlotList.First(card => card.gameObject.activeSelf && card.Info.uid == uid).OnClickCard();
+		s.Frames(2);
+		Assert.Equal(uid, HeroUIInfo.Instance._aHero.uid);
+	}
+
+	// A button of the hero details, which passes itself by name.
+	static GameObject Button(string name)
+	{
+		return new GameObject(name);
+	}
+
+	// The exceptions scripts threw since the lobby was reached, but for the lobby's own.
+	static string[] Thrown(GameSession s, int since)
+	{
+		return s.Exceptions.Skip(since).Where(e => !e.Contains("at TownLobbyUI.")).ToArray();
+	}
+
+	/// <summary>
+	/// D3.1: the hero button lists the account's heroes, team 1 first and the rest by grade, or
+	/// by level once that tab is chosen, and a hero's card opens its details.
+	/// </summary>
 	[Fact]
-	public void Scratch()
+	public void HeroListShowsHeroesSortedAndACardOpensTheDetails()
 	{
 		using (GameSession s = new GameSession())
 		{
-			s.Frames(30);
-			int n = s.Exceptions.Count;
-			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
-			TownLobbyUI.Instance.OnClickHeroManagement();
-			s.Request("hero_inven", 1);
-			s.RunUntil(() => HeroUIManager.Instance.GetState() == HeroUIConst.StateType.kTeam && !LoadingUI.Instance.IsLoading);
-			s.Request("hero_team");
-			s.RunUntil(() => HeroListUI.Instance.HeroCount > 0, 3);
-			s.Frames(5);
-			HeroListUI.Instance.SlotList[1].OnClickCard();
-			s.Frames(5);
-			foreach (string e in s.Exceptions.Skip(n)) _out.WriteLine("HERO: " + e);
-			_out.WriteLine(Application.loadedLevelName + " top " + TopInfoUI.Instance._state + " party " + string.Join(",", HeroInven.Instance.HeroInvenData.party[0]) + " sel " + HeroInven.Instance.HeroInvenData.selectPartyNumber);
-			_out.WriteLine("info " + HeroUIManager.Instance.GetState() + " " + HeroUIInfo.Instance._heroName.text + " " + HeroUIInfo.Instance._heroAttack.text + " lvl " + HeroUIInfo.Instance._heroLevel.text + " fr " + HeroUIInfo.Instance._label_FightRatio.text);
-			_out.WriteLine("place " + HeroTeamUI.Instance.PlacementStatus + " castle " + HeroTeamUI.Instance._tabPlacements[5].value + " team1 " + HeroTeamUI.Instance._tabTeams[0].value + " list " + HeroListUI.Instance.HeroCount + " active " + HeroTeamUI.Instance.gameObject.activeInHierarchy + " mgr " + HeroUIManager.Instance.gameObject.activeInHierarchy + " state " + HeroUIManager.Instance.GetState());
-			foreach (var r in s.Server.Received.Skip(12)) _out.WriteLine(r.Key + " " + r.Value.ToString(Newtonsoft.Json.Formatting.None));
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3), Hero(13, 1001, 7) }, new[] { 11, 0, 0 });
+			OpenHeroes(s);
+			JObject team = s.Request("hero_team");
+			Assert.Equal(0, (int)team["team"]);
+			Assert.Equal(new[] { 12, 13 }, HeroListUI.Instance.HeroList.Skip(1).Select(h => h.uid));
+			HeroListUI.Instance._tabSorts[1].value = true;
+			Assert.Equal(new[] { 11, 13, 12 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
+
+			ShowHero(s, 12);
+			Assert.Equal(HeroUIConst.StateType.kStateInfo, HeroUIManager.Instance.GetState());
+			Assert.Equal("[FFFFFF]Recruit.Archer[-]", HeroUIInfo.Instance._heroName.text);
+			Assert.Equal("3", HeroUIInfo.Instance._heroLevel.text);
+			// Attack 140 grown 10 % a level, plus the level 3 row's 20.
+			Assert.Equal("202", HeroUIInfo.Instance._heroAttack.text);
+			Assert.Empty(Thrown(s, since));
 		}
 	}
 }
