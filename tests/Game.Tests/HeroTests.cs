@@ -20,10 +20,16 @@ public class HeroTests
 		}
 	}
 
-	// A hero as the server sends it (HeroInfo's wire fields).
-	static object Hero(int uid, int tableId, int level = 1)
+	// The server's answer to one more request, besides the answers it gives already.
+	static Func<string, JObject, object> Also(Func<string, JObject, object> reply, string request, Func<JObject, object> answer)
 	{
-		return new { uid = uid, hero_table_id = tableId, level = level, exp = 0, enchant = 0, breakLevel = 0, skill_list = new Dictionary<int, int>() };
+		return (name, body) => name == request ? answer(body) : reply(name, body);
+	}
+
+	// A hero as the server sends it (HeroInfo's wire fields).
+	static object Hero(int uid, int tableId, int level = 1, int exp = 0)
+	{
+		return new { uid = uid, hero_table_id = tableId, level = level, exp = exp, enchant = 0, breakLevel = 0, skill_list = new Dictionary<int, int>() };
 	}
 
 	/// <summary>
@@ -102,6 +108,15 @@ public class HeroTests
 			// The heroes' models: blank art that the hero background shows.
 			Engine.CreatePrefab(ResourceManager.CharacterPath().Replace("Resources/", "") + code).AddComponent<NavMeshAgent>();
 		}
+		// The message box's item icon, as its prefab holds it.
+		GameObject icon = Engine.CreatePrefab("Prefabs/MessageBoxItemIcon");
+		AtPath<Transform>(icon, "Edge");
+		AtPath<UISprite>(icon, "IconTexture");
+		AtPath<UISprite>(icon, "IconTexture2");
+		AtPath<UILabel>(icon, "count");
+		AtPath<UILabel>(icon, "IconName");
+		MessageBoxUI.Instance.itemIcon = icon;
+		MessageBoxUI.Instance.dragPanel.gameObject.AddComponent<UIPanel>();
 		// The account's events (none running) and items.
 		UserInfo.Instance.Send_C2S_Event_List();
 		ItemInven.Instance.Send_C2S_Item_Inven();
@@ -121,6 +136,16 @@ public class HeroTests
 		common.gameObject.SetActive(false);
 		Scenes.Add<HeroSkillUpgradeUI>(root, "HeroSkillUpgradeUI", u => Arrays(u, 4));
 		Scenes.Add<HeroUIEquipList>(root, "HeroUIEquipList", u => Arrays(u, 4));
+		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
+		Scenes.Add<HeroUIModelManager>(root, "HeroUIModelManager", m => Arrays(m, 3));
+		HeroUIUP up = Scenes.Add<HeroUIUP>(root, "HeroUIUP", u =>
+		{
+			Arrays(u, 3, "_staticLabels");
+			Arrays(u, 8, "StaticLbl_Upgrade");
+			Arrays(u, 4);
+		});
+		up.gameObject.SetActive(false);
+		HeroUIShare share = Scenes.Add<HeroUIShare>(root, "HeroUIShare", u => Arrays(u, 3));
 		HeroUIInfo info = Scenes.Add<HeroUIInfo>(root, "HeroUIInfo", u =>
 		{
 			Arrays(u, 4, "_skillSlots", "_skillPositions", "SkillLevelLabel");
@@ -145,6 +170,13 @@ public class HeroTests
 			e._ui = Scenes.Inactive(folder, "Evolution(OFF)");
 		});
 		info._state = Scenes.With<HeroUIStateInfo>(folder, i => i._ui = info);
+		up._state = Scenes.With<HeroUIStateUP>(folder, u =>
+		{
+			u._manager = HeroUIManager.Instance;
+			u._ui = up;
+			u._share = share;
+			Arrays(u, 6);
+		});
 		Scenes.With<HeroUIStateUpStar>(folder, u =>
 		{
 			Arrays(u, 3);
@@ -239,6 +271,92 @@ public class HeroTests
 			Assert.Equal("3", HeroUIInfo.Instance._heroLevel.text);
 			// Attack 140 grown 10 % a level, plus the level 3 row's 20.
 			Assert.Equal("202", HeroUIInfo.Instance._heroAttack.text);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	// The message box's text while it is open.
+	static string Message()
+	{
+		return MessageBoxUI.Instance.gameObject.activeSelf ? MessageBoxUI.Instance._message.text : null;
+	}
+
+	// The message box's OK button.
+	static void PressOk()
+	{
+		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+	}
+
+	static ItemInfo Item(int uid, int tableId, int count = 1)
+	{
+		return new ItemInfo { uid = uid, item_table_id = tableId, stack_count = count };
+	}
+
+	/// <summary>
+	/// D3.2: the level tab of a hero's details spends experience books for a level; the server's
+	/// new level shows at once. Resetting the hero's enchant asks first, then refreshes the heroes,
+	/// items and user info.
+	/// </summary>
+	[Fact]
+	public void LevelUpShowsTheServersLevelAndResetRefreshesTheInventory()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 10));
+			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { hero_uid = (int)body["hero_uid"], level = 6 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+			Assert.Equal("5/10", HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text);
+			HeroUIUP.Instance.OnClickUpLevel();
+			JObject levelup = s.Request("hero_levelup");
+			Assert.Equal(11, (int)levelup["hero_uid"]);
+			Assert.False((bool)levelup["isOnekey"]);
+			Assert.True(s.RunUntil(() => HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text == "6/10"));
+
+			HeroUIUP.Instance.OnClickResertHeroBut();
+			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "hero_reset"));
+			PressOk();
+			Assert.Equal(11, (int)s.Request("hero_reset")["uidBase"]);
+			s.Request("hero_inven", 2);
+			s.Request("item_inven", 2);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.2 rules: no request at the account's hero level cap or without the books the next level
+	/// needs; a refused level up says why and may be tried again.
+	/// </summary>
+	[Fact]
+	public void LevelUpKeepsToTheCapAndTheBooksAndARefusalMayBeRetried()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			// Level 6 takes 600 experience, a book gives 100; the account caps heroes at 10.
+			HeroScreens(s, new[] { Hero(11, 1001, 10), Hero(12, 1001, 5, 550), Hero(13, 1002, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 1));
+			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { errorCode = 2 });
+			OpenHeroes(s);
+			foreach (int uid in new[] { 11, 13 })
+			{
+				ShowHero(s, uid);
+				HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+				HeroUIUP.Instance.OnClickUpLevel();
+				Assert.Equal(uid == 11 ? "The hero has reached your account's level limit." : "Not enough materials.", Message());
+				PressOk();
+				HeroUIInfo.Instance.CloseUI();
+			}
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+			HeroUIUP.Instance.OnClickUpLevel();
+			s.Request("hero_levelup");
+			Assert.True(s.RunUntil(() => Message() == "Not enough materials."));
+			PressOk();
+			HeroUIUP.Instance.OnClickUpLevel();
+			s.Request("hero_levelup", 1);
+			Assert.Equal(2, s.Server.Received.Count(r => r.Key == "hero_levelup"));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
