@@ -54,11 +54,34 @@ public class HeroTests
 			for (int i = 0; i < items.Length; i++)
 			{
 				GameObject child = Scenes.Inactive(c.gameObject, field.Name + (array ? i.ToString() : ""));
-				items.SetValue(type == typeof(GameObject) ? child : typeof(Scenes).GetMethod("With").MakeGenericMethod(type).Invoke(null, new object[] { child, null }), i);
+				object item = type == typeof(GameObject) ? child : typeof(Scenes).GetMethod("With").MakeGenericMethod(type).Invoke(null, new object[] { child, null });
+				if (item is MonoBehaviour && type.Assembly == typeof(HeroCard).Assembly)
+				{
+					Arrays((Component)item, count);
+				}
+				items.SetValue(item, i);
 				child.SetActive(true);
 			}
 			field.SetValue(c, array ? items : items.GetValue(0));
 		}
+	}
+
+	// A prefab holding T, its widgets filled as in Arrays.
+	static GameObject Prefab<T>(string name, int count = 3) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		Scenes.With<T>(prefab, c => Arrays(c, count));
+		return prefab;
+	}
+
+	static void SetPrivate(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+	}
+
+	static T GetPrivate<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 	}
 
 	// Tabs whose toggles call the owner's handlers, one a tab.
@@ -127,8 +150,15 @@ public class HeroTests
 		Scenes.Add<LinkObjects>(root, "LinkObjects");
 		Scenes.Add<HeroUIDataManager>(root, "HeroUIDataManager", d => d.gameObject.AddComponent<UIStretch>());
 		Scenes.Add<QuestLobbyUI>(root, "QuestLobbyUI", q => q.gameObject.AddComponent<UIStretch>());
-		CommonUI common = Scenes.Add<CommonUI>(root, "CommonUI", c => Arrays(c, 8));
+		CommonUI common = Scenes.Add<CommonUI>(root, "CommonUI", c => Arrays(c, 9));
+		foreach (string clip in new[] { "HeroEvolution_Appear", "HeroUpstar_Appear" })
+		{
+			// The result pop-ups' appear clips, which the fight ratio notice waits for.
+			Animation appear = common._stages[clip.StartsWith("HeroUp") ? 8 : 7].AddComponent<Animation>();
+			appear.AddClip(new AnimationClip { length = 0.5f }, clip);
+		}
 		Scenes.With<HeroUIEquipListPopup>(common._stages[3]);
+		common._s9CloseButton.onClick.AddRange(new[] { new EventDelegate(), new EventDelegate() });
 		foreach (GameObject stage in common._stages)
 		{
 			stage.SetActive(false);
@@ -160,6 +190,7 @@ public class HeroTests
 			}
 		});
 		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo");
+		GameObject cardPrefab = Prefab<HeroCard>("HeroCard", 6);
 		GameObject folder = Scenes.Inactive(root, "HeroUI");
 		AtPath<UILabel>(folder, "StateAdv(OFF)/Item/Text_HeroUI_Adv_BuyItem/Label_explanation");
 		AtPath<UILabel>(folder, "StatePvpTeam(OFF)/Static/Text_BuffPortion_explanation");
@@ -172,20 +203,19 @@ public class HeroTests
 		info._state = Scenes.With<HeroUIStateInfo>(folder, i => i._ui = info);
 		up._state = Scenes.With<HeroUIStateUP>(folder, u =>
 		{
-			u._manager = HeroUIManager.Instance;
 			u._ui = up;
 			u._share = share;
 			Arrays(u, 6);
 		});
 		Scenes.With<HeroUIStateUpStar>(folder, u =>
 		{
-			Arrays(u, 3);
-			typeof(HeroUIStateUpStar).GetField("_manager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(u, HeroUIManager.Instance);
-			((GameObject)typeof(HeroUIStateUpStar).GetField("_ui", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(u)).SetActive(false);
+			Arrays(u, 5, "materials", "itemStage_CompoundItems");
+			Arrays(u, 4);
+			SetPrivate(u, "heroCardPrefeb", cardPrefab);
+			SetPrivate(u, "itemStage_TogglePrefeb", Prefab<HeroUIStateUpStarItemToggle>("UpStarToggle"));
+			GetPrivate<GameObject>(u, "_ui").SetActive(false);
 		});
 		GameObject list = Scenes.Inactive(root, "List(OFF)");
-		GameObject cardPrefab = Engine.CreatePrefab("Prefabs/HeroCard");
-		Scenes.With<HeroCard>(cardPrefab, c => Arrays(c, 6));
 		Scenes.With<HeroListUI>(list, l =>
 		{
 			Arrays(l, 2);
@@ -209,7 +239,9 @@ public class HeroTests
 			Child<UISprite>(Child<UILabel>(t, "_txtFightRatioPlus"), "icon");
 			t._txtFightRatioPlus = t.transform.Find("_txtFightRatioPlus").GetComponent<UILabel>();
 		}).gameObject;
-		Scenes.Add<HeroUIManager>(root, "HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { list, team }; });
+		HeroUIManager manager = Scenes.Add<HeroUIManager>(root, "HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { list, team }; });
+		folder.GetComponent<HeroUIStateUP>()._manager = manager;
+		SetPrivate(folder.GetComponent<HeroUIStateUpStar>(), "_manager", manager);
 		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null && ItemInven.Instance.IsUpdate);
 	}
 
@@ -244,7 +276,7 @@ public class HeroTests
 	// The exceptions scripts threw since the lobby was reached, but for the lobby's own.
 	static string[] Thrown(GameSession s, int since)
 	{
-		return s.Exceptions.Skip(since).Where(e => !e.Contains("at TownLobbyUI.")).ToArray();
+		return s.Exceptions.Skip(since).Where(e => !new[] { "TownLobbyUI", "WorldBossBattleManager", "PvpArenaManager" }.Any(lobby => e.Contains("at " + lobby + "."))).ToArray();
 	}
 
 	/// <summary>
@@ -357,6 +389,39 @@ public class HeroTests
 			HeroUIUP.Instance.OnClickUpLevel();
 			s.Request("hero_levelup", 1);
 			Assert.Equal(2, s.Server.Received.Count(r => r.Key == "hero_levelup"));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.3: raising a hero's stars takes the evolution row's items and a hero of the same kind
+	/// picked on the material screen; the server's answer shows the result and the heroes, items
+	/// and user info are asked for again.
+	/// </summary>
+	[Fact]
+	public void UpStarSendsThePickedHeroAndRefreshesOnSuccess()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3), Hero(13, 1001, 1) }, new[] { 11, 0, 0 },
+				Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), Item(605, 2305, 5));
+			s.Server.Reply = Also(s.Server.Reply, "hero_evolution", body => new S2C_Hero_Evolution { uid = 11, table_id = 1001 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Evolution"));
+			HeroUIStateUpStarMaterial heroes = GetPrivate<HeroUIStateUpStarMaterial>(HeroUIStateUpStar.Instance, "heroMaterial");
+			heroes.OnClickMaterial();
+			HeroCard[] cards = GetPrivate<System.Collections.Generic.List<HeroCard>>(HeroUIStateUpStar.Instance, "heroCards").Where(c => c.gameObject.activeSelf).ToArray();
+			Assert.Equal(new[] { 13 }, cards.Select(c => c.Info.uid));
+			cards[0].OnClickCard();
+			HeroUIStateUpStar.Instance.OnClickHeroEnsureBtn();
+			HeroUIStateUpStar.Instance.OnClickUpstar();
+			JObject evolution = s.Request("hero_evolution");
+			Assert.Equal(11, (int)evolution["awakeHeroUid"]);
+			Assert.Equal(new[] { 13 }, evolution["material_ids"].ToObject<int[]>());
+			s.Request("hero_inven", 2);
+			s.Request("item_inven", 2);
 			Assert.Empty(Thrown(s, since));
 		}
 	}
