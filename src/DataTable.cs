@@ -228,7 +228,9 @@ using UnityEngine;
 
         public void LoadTableFromPCIenumerator()
         {
-            // Stops a running load first so two coroutines never fill the tables at once.
+            // Stops a running load first so two coroutines never fill the tables at once. Cleared
+            // so that callers polling IsLoaded wait for this load, as on a restart.
+            isLoaded = false;
             StopCoroutine("LoadTable");
             StartCoroutine("LoadTable");
         }
