@@ -27,14 +27,14 @@ public class HeroTests
 	}
 
 	// A hero as the server sends it (HeroInfo's wire fields).
-	static object Hero(int uid, int tableId, int level = 1, int exp = 0)
+	static object Hero(int uid, int tableId, int level = 1, int exp = 0, int enchant = 0)
 	{
-		return new { uid = uid, hero_table_id = tableId, level = level, exp = exp, enchant = 0, breakLevel = 0, skill_list = new Dictionary<int, int>() };
+		return new { uid = uid, hero_table_id = tableId, level = level, exp = exp, enchant = enchant, breakLevel = 0, skill_list = new Dictionary<int, int>() };
 	}
 
 	/// <summary>
 	/// Fills the empty arrays of widgets, objects and scripts of a screen with count children each,
-	/// as its prefab holds them (only the named ones when names are given), and its private
+	/// as its prefab holds them (only the named ones when names are given; stages start hidden), and its private
 	/// serialized widget and object fields with one child each.
 	/// </summary>
 	static void Arrays(Component c, int count, params string[] names)
@@ -60,7 +60,8 @@ public class HeroTests
 					Arrays((Component)item, count);
 				}
 				items.SetValue(item, i);
-				child.SetActive(true);
+				// A screen's stages start hidden; the screen shows the one it opens.
+				child.SetActive(!field.Name.TrimStart('_').StartsWith("stages"));
 			}
 			field.SetValue(c, array ? items : items.GetValue(0));
 		}
@@ -198,9 +199,17 @@ public class HeroTests
 		Scenes.With<HeroUIStateEvolution>(folder, e =>
 		{
 			Arrays(e, 4);
+			e.heroEvolutionInfoUI = Child<HeroEvolutionInfoUI>(e, "HeroEvolutionInfoUI");
+			foreach (string part in new[] { "hero", "count", "des" })
+			{
+				AtPath<UISprite>(e.newMaterial[0], part);
+			}
+			AtPath<UILabel>(e.newMaterial[0], "count");
+			AtPath<UILabel>(e.newMaterial[0], "des");
 			e._ui = Scenes.Inactive(folder, "Evolution(OFF)");
 		});
 		info._state = Scenes.With<HeroUIStateInfo>(folder, i => i._ui = info);
+		Scenes.With<HeroUIShareList>(folder);
 		up._state = Scenes.With<HeroUIStateUP>(folder, u =>
 		{
 			u._ui = up;
@@ -420,6 +429,36 @@ public class HeroTests
 			JObject evolution = s.Request("hero_evolution");
 			Assert.Equal(11, (int)evolution["awakeHeroUid"]);
 			Assert.Equal(new[] { 13 }, evolution["material_ids"].ToObject<int[]>());
+			s.Request("hero_inven", 2);
+			s.Request("item_inven", 2);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.4: a hero whose enchant reached its break level's cap breaks through with a picked hero
+	/// of its kind and the level's soul orbs; success shows the result and refreshes the heroes,
+	/// items and user info.
+	/// </summary>
+	[Fact]
+	public void BreakSendsThePickedHeroAndRefreshesOnSuccess()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5, enchant: 10), Hero(12, 1002, 3), Hero(13, 1001, 1) }, new[] { 11, 0, 0 }, Item(701, 81991, 5));
+			s.Server.Reply = Also(s.Server.Reply, "hero_break", body => new S2C_Hero_Break { uid = 11 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+			HeroUIUP.Instance.OnClickStarUp();
+			Assert.Equal(HeroUIConst.StateType.kStateEvolution, HeroUIManager.Instance.GetState());
+			Assert.Equal(new[] { 13 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
+			HeroListUI.Instance.SlotList[0].OnClickCard();
+			HeroUIStateEvolution.Instance.OnClickEvolution();
+			JObject request = s.Request("hero_break");
+			Assert.Equal(11, (int)request["breakHeroID"]);
+			Assert.Equal(new[] { 13 }, request["materialHeroIDs"].ToObject<int[]>());
 			s.Request("hero_inven", 2);
 			s.Request("item_inven", 2);
 			Assert.Empty(Thrown(s, since));
