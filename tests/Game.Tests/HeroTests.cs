@@ -322,10 +322,12 @@ public class HeroTests
 		return MessageBoxUI.Instance.gameObject.activeSelf ? MessageBoxUI.Instance._message.text : null;
 	}
 
-	// The message box's OK button.
+	// The message box's OK button: its callback, then the box closes (unless the callback put
+	// up another message).
 	static void PressOk()
 	{
 		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+		MessageBoxUI.Instance.OnCloseButtonClick();
 	}
 
 	static ItemInfo Item(int uid, int tableId, int count = 1)
@@ -461,6 +463,62 @@ public class HeroTests
 			Assert.Equal(new[] { 13 }, request["materialHeroIDs"].ToObject<int[]>());
 			s.Request("hero_inven", 2);
 			s.Request("item_inven", 2);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// The account's user info as the server stand-in sends it, with this many friendship hearts;
+	/// the client asks for it again.
+	/// </summary>
+	static void Hearts(GameSession s, int hearts)
+	{
+		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+		s.Server.Reply = Also(s.Server.Reply, "user_info", body => new
+		{
+			nickname = account.nickname,
+			kakaoid = account.id,
+			gold = account.gold,
+			gem = account.gem,
+			friendship_point = hearts,
+			accountInfo = new { level = account.level, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
+			areaBossShard = new object[0],
+			questInfos = new object[0]
+		});
+		UserInfo.Instance.SendUserInfo();
+		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.friendship_point == hearts));
+	}
+
+	/// <summary>
+	/// D3.5: a skill upgrade spends hearts after a confirmation and shows the server's new grade;
+	/// the skill reset, confirmed, sets the hero's skills back to their first grade.
+	/// </summary>
+	[Fact]
+	public void SkillUpgradeShowsTheNewGradeAndResetReturnsToTheFirst()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 10) }, new[] { 11, 0, 0 });
+			Hearts(s, 100);
+			s.Server.Reply = Also(s.Server.Reply, "hero_skill_upgrade", body => new S2C_Hero_Skill_Upgrade { hero_uid = 11, skill_table_id = 1101, skill_grade = 1 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroSkillUpgradeSlotUI slot = HeroSkillUpgradeUI.Instance._skillSlotUI[0];
+			Assert.Equal("+1", slot.SkillLevelLabel.text);
+			slot.OnUpgradeButtonClick();
+			PressOk();
+			JObject upgrade = s.Request("hero_skill_upgrade");
+			Assert.Equal(11, (int)upgrade["hero_uid"]);
+			Assert.Equal(1101, (int)upgrade["skill_table_id"]);
+			Assert.True(s.RunUntil(() => slot.SkillLevelLabel.text == "+2"));
+			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(11).skill_list[1101]);
+
+			HeroSkillUpgradeUI.Instance.OnClickSkillResetBtn();
+			PressOk();
+			Assert.Equal(11, (int)s.Request("hero_skill_reset")["hero_uid"]);
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).skill_list[1101] == 0));
+			Assert.Equal("+1", HeroUIInfo.Instance.SkillLevelLabel[0].text);
 			Assert.Empty(Thrown(s, since));
 		}
 	}
