@@ -167,6 +167,13 @@ public class HeroTests
 		common.gameObject.SetActive(false);
 		Scenes.Add<HeroSkillUpgradeUI>(root, "HeroSkillUpgradeUI", u => Arrays(u, 4));
 		Scenes.Add<HeroUIEquipList>(root, "HeroUIEquipList", u => Arrays(u, 4));
+		HeroSpecializeUI specialize = Scenes.Add<HeroSpecializeUI>(root, "HeroSpecializeUI", u =>
+		{
+			Arrays(u, 3);
+			u.SpecialCard = Child<HeroPortionCard>(u, "SpecialCard");
+			u.speFail = Child<SpecializeFail>(u, "SpecializeFail");
+			u._portionPrefab = Prefab<HeroPortionCard>("HeroPortionCard");
+		});
 		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 		Scenes.Add<HeroUIModelManager>(root, "HeroUIModelManager", m => Arrays(m, 3));
 		HeroUIUP up = Scenes.Add<HeroUIUP>(root, "HeroUIUP", u =>
@@ -519,6 +526,42 @@ public class HeroTests
 			Assert.Equal(11, (int)s.Request("hero_skill_reset")["hero_uid"]);
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).skill_list[1101] == 0));
 			Assert.Equal("+1", HeroUIInfo.Instance.SkillLevelLabel[0].text);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.6: a hero's attack specialization, raised with the scroll it costs, takes the server's
+	/// new grade and refreshes the heroes and items; its reset, confirmed, returns the grade.
+	/// </summary>
+	[Fact]
+	public void SpecializeRaisesAnAttributeAndResetReturnsIt()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(801, 3061, 3));
+			s.Server.Reply = Also(Also(s.Server.Reply, "hero_specialize", body => new S2C_Hero_Specialize { hero_uid = 11, specialize_level = 1 }),
+				"hero_specializereset", body => new S2C_Hero_SpecializeReset { hero_uid = 11, specialize_level = 0 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Specialize"));
+			s.Frames(1);
+			HeroSpecializeUI.Instance._skillSlotUI[0].OnUpgradeButtonClick();
+			Assert.True(HeroSpecializeUI.Instance._btnUpgrade.isEnabled);
+			HeroSpecializeUI.Instance.Send_C2S_Specialize_Upgrade();
+			JObject upgrade = s.Request("hero_specialize");
+			Assert.Equal(11, (int)upgrade["hero_uid"]);
+			Assert.Equal(0, (int)upgrade["type"]);
+			s.Request("hero_inven", 2);
+			// The detail shows grade 1 once the refreshed items are in.
+			Assert.True(s.RunUntil(() => HeroSpecializeUI.Instance._label_level.text == "1"));
+
+			HeroSpecializeUI.Instance.Reset();
+			PressOk();
+			JObject reset = s.Request("hero_specializereset");
+			Assert.Equal(0, (int)reset["type"]);
+			Assert.True(s.RunUntil(() => !HeroSpecializeUI.Instance._btnReset.isEnabled));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
