@@ -565,4 +565,33 @@ public class HeroTests
 			Assert.Empty(Thrown(s, since));
 		}
 	}
+
+	/// <summary>
+	/// D3.6 (the enchant tab): an enchant with a stone waits for the server's answer before
+	/// another may be sent, and the answer redraws the tab.
+	/// </summary>
+	[Fact]
+	public void EnchantWaitsForTheAnswerBeforeAnother()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
+			// S2C_Hero_Enchant checks the uid against the client's hero when it is set.
+			s.Server.Reply = Also(s.Server.Reply, "hero_enchant", body => new { errorCode = 0, uidBase = (int)body["uidBase"], enchantPoint = 1 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_UP"));
+			Assert.Equal("0/10", HeroUIUP.Instance._statusBefore[0].text);
+			Assert.Equal("1/10", HeroUIUP.Instance._statusCurrent[0].text);
+			HeroUIUP.Instance.OnClickEnchantBtn();
+			HeroUIUP.Instance.OnClickEnchantBtn();
+			Assert.Equal(11, (int)s.Request("hero_enchant")["uidBase"]);
+			Assert.True(s.RunUntil(() => !HeroUIStateUP.Instance._isUpdata));
+			Assert.Equal(1, s.Server.Received.Count(r => r.Key == "hero_enchant"));
+			HeroUIUP.Instance.OnClickEnchantBtn();
+			s.Request("hero_enchant", 1);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
 }
