@@ -20,6 +20,17 @@ public class HeroTests
 		}
 	}
 
+	// The town info (S2C_Town_Info's shape) with one building of each kind; the castle's uid is 1.
+	static object Town()
+	{
+		int[][] buildings = { new[] { 1, 1, 5 }, new[] { 11, 11, 0 }, new[] { 21, 21, 1 }, new[] { 31, 31, 2 }, new[] { 41, 41, 3 }, new[] { 51, 51, 4 } };
+		return new
+		{
+			PlunderOccupy = 0, plunder_time = 0, target_uid = string.Empty, occupy = false, nickname = string.Empty, Fightingcapacity = 0, town_table_id = 1,
+			town_objects = buildings.Select(b => new { uid = b[0], town_object_table_id = b[1], town_place_index = b[2] }).ToArray(), protective_time_seconds = 0, id = 1
+		};
+	}
+
 	// The server's answer to one more request, besides the answers it gives already.
 	static Func<string, JObject, object> Also(Func<string, JObject, object> reply, string request, Func<JObject, object> answer)
 	{
@@ -124,6 +135,7 @@ public class HeroTests
 		s.Server.Reply = (name, body) =>
 			name == "hero_inven" ? new { hero_inven_count = 50, hero = heroes, party = new int[][] { party, new int[3], new int[3] }, hero_master_ids = new int[0] }
 			: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = items }
+			: name == "town_info" ? Town()
 			: name == "event_list" ? new S2C_Event_List { event_list = new ActiveEventInfo[0] }
 			: name == "hero_team" ? new S2C_Hero_Team { team = (int)body["team"], party = body["party"].ToObject<int[][]>() }
 			: previous != null ? previous(name, body) : null;
@@ -141,7 +153,8 @@ public class HeroTests
 		AtPath<UILabel>(icon, "IconName");
 		MessageBoxUI.Instance.itemIcon = icon;
 		MessageBoxUI.Instance.dragPanel.gameObject.AddComponent<UIPanel>();
-		// The account's events (none running) and items.
+		// The account's town (a building of each kind), events (none running) and items.
+		TownInfo.Instance.Send_C2S_TownInfo(false);
 		UserInfo.Instance.Send_C2S_Event_List();
 		ItemInven.Instance.Send_C2S_Item_Inven();
 		Engine.LevelLoaded -= OnLevel;
@@ -258,12 +271,12 @@ public class HeroTests
 		HeroUIManager manager = Scenes.Add<HeroUIManager>(root, "HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { list, team }; });
 		folder.GetComponent<HeroUIStateUP>()._manager = manager;
 		SetPrivate(folder.GetComponent<HeroUIStateUpStar>(), "_manager", manager);
-		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null && ItemInven.Instance.IsUpdate);
+		s.RunUntil(() => TownInfo.Instance.TownInfoData.town_objects.Length == 6 && UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null && ItemInven.Instance.IsUpdate);
 	}
 
 	/// <summary>
 	/// The lobby's hero button: the hero inventory is asked for, the hero background loads, and
-	/// the team screen selects team 1 and lists the heroes.
+	/// the team screen selects team 1 (the server answers it) and lists the heroes.
 	/// </summary>
 	static void OpenHeroes(GameSession s)
 	{
@@ -272,6 +285,8 @@ public class HeroTests
 		s.Request("hero_inven", asked);
 		Assert.True(s.RunUntil(() => HeroUIManager.Instance.GetState() == HeroUIConst.StateType.kTeam && !LoadingUI.Instance.IsLoading));
 		Assert.True(s.RunUntil(() => HeroListUI.Instance != null && HeroListUI.Instance.HeroCount == HeroInven.Instance.HeroCount()));
+		// Team 1 has a leader, so the server is asked for it.
+		Assert.True(s.RunUntil(() => HeroTeamUI.Instance._isUpdate));
 		s.Frames(2);
 	}
 
@@ -591,6 +606,39 @@ public class HeroTests
 			Assert.Equal(1, s.Server.Received.Count(r => r.Key == "hero_enchant"));
 			HeroUIUP.Instance.OnClickEnchantBtn();
 			s.Request("hero_enchant", 1);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.7 (team): a hero's Add button puts it on the team's left slot and the server's team is
+	/// kept; Remove takes it off again, while team 1's front hero cannot be removed.
+	/// </summary>
+	[Fact]
+	public void TeamTakesAHeroOnALeftSlotAndRemovesIt()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			OpenHeroes(s);
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_TeamAdd"));
+			Assert.Equal(HeroUIConst.StateType.kTeam, HeroUIManager.Instance.GetState());
+			HeroTeamUI.Instance.OnClickMemberLeft();
+			JObject add = s.Request("hero_team", 1);
+			Assert.Equal(new[] { 11, 12, 0 }, add["party"][0].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12).IsPartyMember(0)));
+			Assert.Equal(new[] { 11, 12, 0 }, HeroInven.Instance.HeroInvenData.party[0]);
+
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_TeamRemove"));
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_TeamRemove"));
+			JObject remove = s.Request("hero_team", 2);
+			Assert.Equal(new[] { 11, 0, 0 }, remove["party"][0].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => !HeroInven.Instance.GetHeroInfo(12).IsPartyMember(0)));
+			Assert.Equal(3, s.Server.Received.Count(r => r.Key == "hero_team"));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
