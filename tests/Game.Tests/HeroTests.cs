@@ -490,10 +490,10 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// The account's user info as the server stand-in sends it, with this many friendship hearts;
-	/// the client asks for it again.
+	/// The account's user info as the server stand-in sends it, at this level and with this many
+	/// friendship hearts; the client asks for it again.
 	/// </summary>
-	static void Hearts(GameSession s, int hearts)
+	static void Account(GameSession s, int level, int hearts = 0)
 	{
 		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
 		s.Server.Reply = Also(s.Server.Reply, "user_info", body => new
@@ -503,12 +503,12 @@ public class HeroTests
 			gold = account.gold,
 			gem = account.gem,
 			friendship_point = hearts,
-			accountInfo = new { level = account.level, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
+			accountInfo = new { level = level, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
 			areaBossShard = new object[0],
 			questInfos = new object[0]
 		});
 		UserInfo.Instance.SendUserInfo();
-		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.friendship_point == hearts));
+		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == level && UserInfo.Instance.UserInfoData.friendship_point == hearts));
 	}
 
 	/// <summary>
@@ -522,7 +522,7 @@ public class HeroTests
 		{
 			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 10) }, new[] { 11, 0, 0 });
-			Hearts(s, 100);
+			Account(s, 1, 100);
 			s.Server.Reply = Also(s.Server.Reply, "hero_skill_upgrade", body => new S2C_Hero_Skill_Upgrade { hero_uid = 11, skill_table_id = 1101, skill_grade = 1 });
 			OpenHeroes(s);
 			ShowHero(s, 11);
@@ -639,6 +639,36 @@ public class HeroTests
 			Assert.Equal(new[] { 11, 0, 0 }, remove["party"][0].ToObject<int[]>());
 			Assert.True(s.RunUntil(() => !HeroInven.Instance.GetHeroInfo(12).IsPartyMember(0)));
 			Assert.Equal(3, s.Server.Received.Count(r => r.Key == "hero_team"));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.7 (buildings): from level 10 the mine's tab is open; a hero's Place button stations it
+	/// in the mine's free slot, and Leave takes it out again.
+	/// </summary>
+	[Fact]
+	public void PlaceStationsAHeroInTheMineAndLeaveTakesItOut()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			Account(s, 10);
+			OpenHeroes(s);
+			Assert.True(HeroTeamUI.Instance._tabPlacements[2].gameObject.activeSelf);
+			HeroTeamUI.Instance._tabPlacements[2].value = true;
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Place"));
+			JObject place = s.Request("hero_place");
+			Assert.Equal(21, (int)place["town_object_uid"]);
+			Assert.Equal(new[] { 12, 0 }, place["hero_uids"].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12).town_object_seq == 21));
+
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_PlaceLeave"));
+			Assert.Equal(new[] { 0, 0 }, s.Request("hero_place", 1)["hero_uids"].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12).town_object_seq == 0));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
