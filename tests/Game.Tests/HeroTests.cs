@@ -160,6 +160,7 @@ public class HeroTests
 		Engine.LevelLoaded -= OnLevel;
 		Engine.LevelLoaded += OnLevel;
 		GameObject root = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		GameObject cardPrefab = Prefab<HeroCard>("HeroCard", 6);
 		Scenes.Add<BannerUI>(root, "BannerUI");
 		Scenes.Add<LinkObjects>(root, "LinkObjects");
 		Scenes.Add<HeroUIDataManager>(root, "HeroUIDataManager", d => d.gameObject.AddComponent<UIStretch>());
@@ -187,6 +188,14 @@ public class HeroTests
 			u.speFail = Child<SpecializeFail>(u, "SpecializeFail");
 			u._portionPrefab = Prefab<HeroPortionCard>("HeroPortionCard");
 		});
+		Scenes.Add<HeroSellUI>(root, "HeroSellUI", u =>
+		{
+			u.Obj_Root = Child<UITable>(u, "Obj_Root").gameObject;
+			u.Obj_Slot = cardPrefab;
+			u.viewport = Child<UIViewport>(u, "viewport");
+			u.viewportBg = Child<UIViewport>(u, "viewportBg");
+			Child<Transform>(u, "ScrollWindow");
+		});
 		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 		Scenes.Add<HeroUIModelManager>(root, "HeroUIModelManager", m => Arrays(m, 3));
 		HeroUIUP up = Scenes.Add<HeroUIUP>(root, "HeroUIUP", u =>
@@ -211,7 +220,6 @@ public class HeroTests
 			}
 		});
 		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo");
-		GameObject cardPrefab = Prefab<HeroCard>("HeroCard", 6);
 		GameObject folder = Scenes.Inactive(root, "HeroUI");
 		AtPath<UILabel>(folder, "StateAdv(OFF)/Item/Text_HeroUI_Adv_BuyItem/Label_explanation");
 		AtPath<UILabel>(folder, "StatePvpTeam(OFF)/Static/Text_BuffPortion_explanation");
@@ -669,6 +677,64 @@ public class HeroTests
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_PlaceLeave"));
 			Assert.Equal(new[] { 0, 0 }, s.Request("hero_place", 1)["hero_uids"].ToObject<int[]>());
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12).town_object_seq == 0));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.8 (sell): a team member cannot be sold; another hero's Sell, confirmed, sells it and the
+	/// hero leaves the list.
+	/// </summary>
+	[Fact]
+	public void SellRefusesATeamMemberAndSellsAnother()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Sell"));
+			Assert.Equal("A hero in a team cannot be sold.", Message());
+			PressOk();
+			HeroUIInfo.Instance.CloseUI();
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Sell"));
+			PressOk();
+			JObject sell = s.Request("hero_sell");
+			Assert.Equal(12, (int)sell["sell_list"][0]["sell_uid"]);
+			Assert.Equal(1, s.Server.Received.Count(r => r.Key == "hero_sell"));
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12) == null));
+			Assert.Equal(HeroUIConst.StateType.kTeam, HeroUIManager.Instance.GetState());
+			Assert.Equal(new[] { 11 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.8 (dismantle): the list's dismantle button offers the heroes outside teams and buildings;
+	/// the picked one, confirmed with what it gives back, is dismantled and the items, heroes and
+	/// user info are asked for again.
+	/// </summary>
+	[Fact]
+	public void DismantleOffersFreeHeroesAndResolvesThePickedOne()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			OpenHeroes(s);
+			HeroListUI.Instance.OnClickSellHeroChoose();
+			HeroCard[] offered = HeroSellUI.Instance.Obj_Root.GetComponentsInChildren<HeroCard>();
+			Assert.Equal(new[] { 12 }, offered.Select(c => c.Info.uid));
+			offered[0].OnClickCard();
+			HeroSellUI.Instance.OnClickOk();
+			// The Archer gives back its 5 fragments and the level's experience.
+			Assert.Equal(new[] { "Archer Fragment", "Hero Experience" }, MessageBoxUI.Instance.itemRestList.Where(i => i.activeSelf).Select(i => i.transform.Find("IconName").GetComponent<UILabel>().text));
+			PressOk();
+			Assert.Equal(new[] { 12 }, s.Request("hero_resolve")["hero_uid"].ToObject<int[]>());
+			s.Request("item_inven", 2);
+			s.Request("hero_inven", 2);
 			Assert.Empty(Thrown(s, since));
 		}
 	}
