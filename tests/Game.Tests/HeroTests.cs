@@ -174,6 +174,7 @@ public class HeroTests
 		}
 		Scenes.With<HeroUIEquipListPopup>(common._stages[3]);
 		common._s9CloseButton.onClick.AddRange(new[] { new EventDelegate(), new EventDelegate() });
+		Array.ForEach(common._closeButtons, close => close.onClick.Add(new EventDelegate()));
 		foreach (GameObject stage in common._stages)
 		{
 			stage.SetActive(false);
@@ -196,6 +197,39 @@ public class HeroTests
 			u.viewportBg = Child<UIViewport>(u, "viewportBg");
 			Child<Transform>(u, "ScrollWindow");
 		});
+		GameObject book = Scenes.Add<PictureBookUI>(root, "PictureBookUI", u =>
+		{
+			Arrays(u, 8, "_slotTable");
+			Arrays(u, 12, "_staticLabels");
+			// The evolution strip of a two-hero line: one book slot a hero.
+			u._evolutionCharStep2 = new[] { 0, 1 }.Select(i => Scenes.Add<PictureBookUISlotCharacter>(u.gameObject, "Step2_" + i, c =>
+			{
+				Arrays(c, 7);
+				Array.ForEach(c._gradeStars, star => star.AddComponent<UISprite>());
+				c._gradePosition = Child<UITable>(c, "Grade").gameObject;
+			}).gameObject).ToArray();
+			Arrays(u, 5);
+			u._slotPrefab = Engine.CreatePrefab("Prefabs/PictureBookSlot");
+			Scenes.With<PictureBookUISlotCharacter>(u._slotPrefab, c =>
+			{
+				Arrays(c, 7);
+				Array.ForEach(c._gradeStars, star => star.AddComponent<UISprite>());
+				c._gradePosition = Child<UITable>(c, "Grade").gameObject;
+				c._hero_FragmentEffect = Child<UISprite>(c, "FragmentEffect").gameObject;
+			});
+			Array.ForEach(u.attributes, a => a.AddComponent<UIToggle>());
+			u._compound_material_normal = AtPath<UILabel>(u.gameObject, "MaterialNormal/count").transform.parent.gameObject;
+			u._compound_material_specific = AtPath<UILabel>(u.gameObject, "MaterialSpecific/count").transform.parent.gameObject;
+			u._assessmentPanel = Child<Transform>(u, "Assessment").gameObject;
+			AtPath<UISprite>(u._assessmentPanel, "HeroUI/HeroImage");
+			AtPath<UILabel>(u._assessmentPanel, "HeroUI/HeroName");
+		}).gameObject;
+		GameObject assessment = Scenes.Add<AssessmentUI>(root, "AssessmentUI", a =>
+		{
+			Arrays(a, 5);
+			a._uiInput = Child<UIInput>(a, "Input");
+			a._uiInput.label = Child<UILabel>(a._uiInput, "Label");
+		}).gameObject;
 		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 		Scenes.Add<HeroUIModelManager>(root, "HeroUIModelManager", m => Arrays(m, 3));
 		HeroUIUP up = Scenes.Add<HeroUIUP>(root, "HeroUIUP", u =>
@@ -280,6 +314,9 @@ public class HeroTests
 		folder.GetComponent<HeroUIStateUP>()._manager = manager;
 		SetPrivate(folder.GetComponent<HeroUIStateUpStar>(), "_manager", manager);
 		s.RunUntil(() => TownInfo.Instance.TownInfoData.town_objects.Length == 6 && UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null && ItemInven.Instance.IsUpdate);
+		// The panels the UI scene hides once they have started.
+		book.SetActive(false);
+		assessment.SetActive(false);
 	}
 
 	/// <summary>
@@ -735,6 +772,36 @@ public class HeroTests
 			Assert.Equal(new[] { 12 }, s.Request("hero_resolve")["hero_uid"].ToObject<int[]>());
 			s.Request("item_inven", 2);
 			s.Request("hero_inven", 2);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.9: the picture book shows the heroes the account has had unveiled; a hero's card opens
+	/// its page, and with its 20 fragments it is compounded; its reviews are asked for and scored.
+	/// </summary>
+	[Fact]
+	public void PictureBookUnveilsOwnedHeroesAndCompoundsFromFragments()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(1001, 2002, 20));
+			s.Server.Reply = Also(Also(s.Server.Reply, "book_hero_info", body => new S2C_Book_Hero_Info { take_hero_ids = new[] { new[] { 1, 1001 } } }),
+				"hero_compound", body => new S2C_Hero_Compound { uid = 21, hero_id = 1002, item_info = new[] { new HeroCompoundUse { uid = 1001, count = 0 } } });
+			TownLobbyUI.Instance.OnClickPictureButton();
+			s.Request("book_hero_info");
+			Assert.True(s.RunUntil(() => PictureBookUI.Instance.gameObject.activeSelf && !PictureBookUI.Instance._isUpdate));
+			PictureBookUISlotCharacter[] slots = PictureBookUI.Instance._slotTable[0].GetComponentsInChildren<PictureBookUISlotCharacter>();
+			Assert.Equal(new[] { 1001, 1002 }, slots.Select(slot => slot._heroData.ID));
+			Assert.Equal(new[] { false, true }, slots.Select(slot => slot._veil.enabled));
+
+			slots[1].OnClickInfo();
+			PictureBookUI.Instance.OnClickHeroCompound();
+			Assert.Equal(1002, (int)s.Request("hero_compound")["hero_id"]);
+			// The new Archer joins the heroes and its fragments are spent.
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(21) != null));
+			Assert.Equal(0, ItemInven.Instance.GetItemCountByTableID(2002));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
