@@ -224,12 +224,19 @@ public class HeroTests
 			AtPath<UISprite>(u._assessmentPanel, "HeroUI/HeroImage");
 			AtPath<UILabel>(u._assessmentPanel, "HeroUI/HeroName");
 		}).gameObject;
-		GameObject assessment = Scenes.Add<AssessmentUI>(root, "AssessmentUI", a =>
+		// The reviews live on the book's assessment panel: a comment line holds the writer and the text.
+		GameObject assessment = book.GetComponent<PictureBookUI>()._assessmentPanel;
+		Scenes.With<AssessmentUI>(assessment, a =>
 		{
 			Arrays(a, 5);
+			foreach (GameObject line in a._textScrollItem)
+			{
+				AtPath<UILabel>(line, "NickName");
+				AtPath<UILabel>(line, "UserComent");
+			}
 			a._uiInput = Child<UIInput>(a, "Input");
 			a._uiInput.label = Child<UILabel>(a._uiInput, "Label");
-		}).gameObject;
+		});
 		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 		Scenes.Add<HeroUIModelManager>(root, "HeroUIModelManager", m => Arrays(m, 3));
 		HeroUIUP up = Scenes.Add<HeroUIUP>(root, "HeroUIUP", u =>
@@ -802,6 +809,47 @@ public class HeroTests
 			// The new Archer joins the heroes and its fragments are spent.
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(21) != null));
 			Assert.Equal(0, ItemInven.Instance.GetItemCountByTableID(2002));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.9 (reviews): an owned hero's page asks for its reviews and shows them; four stars scored
+	/// send 80 points. A hero never owned may not be scored.
+	/// </summary>
+	[Fact]
+	public void PictureBookReviewsLoadAndAnOwnedHeroIsScored()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
+			AssessmentData review = new AssessmentData { index_num = 1, user_nickname = "Ann", input_text = "Holds the line." };
+			s.Server.Reply = Also(Also(s.Server.Reply, "book_hero_info", body => new S2C_Book_Hero_Info { take_hero_ids = new[] { new[] { 1, 1001 } } }),
+				"book_hero_assess_data", body => new S2C_Book_Hero_Assess_Data { data = new HeroAssessmentData { hero_id = (int)body["hero_id"], assessment_score = 70, assessment_data = new[] { review } } });
+			TownLobbyUI.Instance.OnClickPictureButton();
+			Assert.True(s.RunUntil(() => PictureBookUI.Instance.gameObject.activeSelf && !PictureBookUI.Instance._isUpdate));
+			PictureBookUISlotCharacter[] slots = PictureBookUI.Instance._slotTable[0].GetComponentsInChildren<PictureBookUISlotCharacter>();
+
+			slots[1].OnClickInfo();
+			PictureBookUI.Instance.OnClickAssessmentButton();
+			Assert.Equal(1002, (int)s.Request("book_hero_assess_data")["hero_id"]);
+			Assert.True(s.RunUntil(() => AssessmentUI.Instance._isUpdate));
+			AssessmentUI.Instance.OnClickPointStar4();
+			AssessmentUI.Instance.OnClickSendAssessmentScore();
+			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "book_hero_assess_score"));
+			PressOk();
+
+			slots[0].OnClickInfo();
+			PictureBookUI.Instance.OnClickAssessmentButton();
+			s.Request("book_hero_assess_data", 1);
+			Assert.True(s.RunUntil(() => AssessmentUI.Instance._isUpdate));
+			Assert.Equal("Holds the line.", AssessmentUI.Instance._textScrollItem[0].transform.Find("UserComent").GetComponent<UILabel>().text);
+			AssessmentUI.Instance.OnClickPointStar4();
+			AssessmentUI.Instance.OnClickSendAssessmentScore();
+			JObject score = s.Request("book_hero_assess_score");
+			Assert.Equal(1001, (int)score["hero_id"]);
+			Assert.Equal(80, (int)score["assessment_score"]);
 			Assert.Empty(Thrown(s, since));
 		}
 	}
