@@ -12,7 +12,7 @@ public class HeroTests
 	readonly ITestOutputHelper _out;
 	public HeroTests(ITestOutputHelper o) { _out = o; }
 
-	static void OnLevel(string level)
+	internal static void OnLevel(string level)
 	{
 		if (level == "HeroBG")
 		{
@@ -21,7 +21,7 @@ public class HeroTests
 	}
 
 	// The town info (S2C_Town_Info's shape) with one building of each kind; the castle's uid is 1.
-	static object Town()
+	internal static object Town()
 	{
 		int[][] buildings = { new[] { 1, 1, 5 }, new[] { 11, 11, 0 }, new[] { 21, 21, 1 }, new[] { 31, 31, 2 }, new[] { 41, 41, 3 }, new[] { 51, 51, 4 } };
 		return new
@@ -32,13 +32,13 @@ public class HeroTests
 	}
 
 	// The server's answer to one more request, besides the answers it gives already.
-	static Func<string, JObject, object> Also(Func<string, JObject, object> reply, string request, Func<JObject, object> answer)
+	internal static Func<string, JObject, object> Also(Func<string, JObject, object> reply, string request, Func<JObject, object> answer)
 	{
 		return (name, body) => name == request ? answer(body) : reply(name, body);
 	}
 
 	// A hero as the server sends it (HeroInfo's wire fields).
-	static object Hero(int uid, int tableId, int level = 1, int exp = 0, int enchant = 0)
+	internal static object Hero(int uid, int tableId, int level = 1, int exp = 0, int enchant = 0)
 	{
 		return new { uid = uid, hero_table_id = tableId, level = level, exp = exp, enchant = enchant, breakLevel = 0, skill_list = new Dictionary<int, int>() };
 	}
@@ -48,7 +48,7 @@ public class HeroTests
 	/// as its prefab holds them (only the named ones when names are given; stages start hidden), and its private
 	/// serialized widget and object fields with one child each.
 	/// </summary>
-	static void Arrays(Component c, int count, params string[] names)
+	internal static void Arrays(Component c, int count, params string[] names)
 	{
 		foreach (FieldInfo field in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
 		{
@@ -79,25 +79,25 @@ public class HeroTests
 	}
 
 	// A prefab holding T, its widgets filled as in Arrays.
-	static GameObject Prefab<T>(string name, int count = 3) where T : Component
+	internal static GameObject Prefab<T>(string name, int count = 3) where T : Component
 	{
 		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
 		Scenes.With<T>(prefab, c => Arrays(c, count));
 		return prefab;
 	}
 
-	static void SetPrivate(object target, string field, object value)
+	internal static void SetPrivate(object target, string field, object value)
 	{
 		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 	}
 
-	static T GetPrivate<T>(object target, string field)
+	internal static T GetPrivate<T>(object target, string field)
 	{
 		return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 	}
 
 	// Tabs whose toggles call the owner's handlers, one a tab.
-	static void Toggles(Component owner, UIToggle[] into, params string[] handlers)
+	internal static void Toggles(Component owner, UIToggle[] into, params string[] handlers)
 	{
 		int group = handlers.GetHashCode();
 		for (int i = 0; i < handlers.Length; i++)
@@ -109,13 +109,13 @@ public class HeroTests
 		}
 	}
 
-	static T Child<T>(Component parent, string name) where T : Component
+	internal static T Child<T>(Component parent, string name) where T : Component
 	{
 		return Scenes.Add<T>(parent.gameObject, name);
 	}
 
 	// A widget at the end of a path of children under the root, as the code finds it by path.
-	static T AtPath<T>(GameObject root, string path) where T : Component
+	internal static T AtPath<T>(GameObject root, string path) where T : Component
 	{
 		Transform at = root.transform;
 		foreach (string name in path.Split('/'))
@@ -129,7 +129,7 @@ public class HeroTests
 	/// The hero management screens as the UI scene holds them, under the NGUI root, and the town's
 	/// position info; the server answers hero_inven with these heroes and party 1.
 	/// </summary>
-	static void HeroScreens(GameSession s, object[] heroes, int[] party, params ItemInfo[] items)
+	internal static void HeroScreens(GameSession s, object[] heroes, int[] party, params ItemInfo[] items)
 	{
 		Func<string, JObject, object> previous = s.Server.Reply;
 		s.Server.Reply = (name, body) =>
@@ -181,7 +181,28 @@ public class HeroTests
 		}
 		common.gameObject.SetActive(false);
 		Scenes.Add<HeroSkillUpgradeUI>(root, "HeroSkillUpgradeUI", u => Arrays(u, 4));
-		Scenes.Add<HeroUIEquipList>(root, "HeroUIEquipList", u => Arrays(u, 4));
+		// The equipment screen: its info state (the heroes and what they wear) and its list, model
+		// and hero sub-states; the list's tabs choose a kind of item.
+		HeroUIEquip equip = Scenes.Add<HeroUIEquip>(root, "HeroUIEquip", e =>
+		{
+			GameObject heroCard = Prefab<HeroEquipCard>("HeroEquipCard", 9);
+			GameObject itemCard = Prefab<HeroItemCard>("HeroItemCard", 6);
+			e.heroUIEquipStates = new HeroUIEquipBase[] { Scenes.Add<HeroUIEquipInfo>(e.gameObject, "Info", i => { Arrays(i, 4); i._slotPrefab = heroCard; }) };
+			e.heroUIEquipSubStates = new HeroUIEquipBase[]
+			{
+				Scenes.Add<HeroUIEquipList>(e.gameObject, "List", l =>
+				{
+					Arrays(l, 4, "_stages");
+					l._toggles = new UIToggle[8];
+					Toggles(l, l._toggles, "OnClickConsumeList", "OnClickWeaponList", "OnClickArmorList", "OnClickAccessoryList", "OnClickElementalList", "OnClickFragmentList", "OnClickJewelList", "OnClickEvolutionList");
+					Arrays(l, 13);
+					l._slotPrefab = itemCard;
+				}),
+				Scenes.Add<HeroUIEquipModel>(e.gameObject, "Model", m => Arrays(m, 4)),
+				Scenes.Add<HeroUIEquipInfoHero>(e.gameObject, "InfoHero", h => Arrays(h, 12))
+			};
+		});
+		equip.gameObject.SetActive(false);
 		HeroSpecializeUI specialize = Scenes.Add<HeroSpecializeUI>(root, "HeroSpecializeUI", u =>
 		{
 			Arrays(u, 3);
@@ -279,6 +300,7 @@ public class HeroTests
 		});
 		info._state = Scenes.With<HeroUIStateInfo>(folder, i => i._ui = info);
 		Scenes.With<HeroUIShareList>(folder);
+		Scenes.With<HeroUIStateEquip>(folder, e => e._ui = equip);
 		up._state = Scenes.With<HeroUIStateUP>(folder, u =>
 		{
 			u._ui = up;
@@ -330,7 +352,7 @@ public class HeroTests
 	/// The lobby's hero button: the hero inventory is asked for, the hero background loads, and
 	/// the team screen selects team 1 (the server answers it) and lists the heroes.
 	/// </summary>
-	static void OpenHeroes(GameSession s)
+	internal static void OpenHeroes(GameSession s)
 	{
 		int asked = s.Server.Received.Count(r => r.Key == "hero_inven");
 		TownLobbyUI.Instance.OnClickHeroManagement();
@@ -343,7 +365,7 @@ public class HeroTests
 	}
 
 	// A tap on the hero's card in the list: its details open.
-	static void ShowHero(GameSession s, int uid)
+	internal static void ShowHero(GameSession s, int uid)
 	{
 		HeroListUI.Instance.SlotList.First(card => card.gameObject.activeSelf && card.Info.uid == uid).OnClickCard();
 		s.Frames(2);
@@ -351,13 +373,13 @@ public class HeroTests
 	}
 
 	// A button of the hero details, which passes itself by name.
-	static GameObject Button(string name)
+	internal static GameObject Button(string name)
 	{
 		return new GameObject(name);
 	}
 
 	// The exceptions scripts threw since the lobby was reached, but for the lobby's own.
-	static string[] Thrown(GameSession s, int since)
+	internal static string[] Thrown(GameSession s, int since)
 	{
 		return s.Exceptions.Skip(since).Where(e => !new[] { "TownLobbyUI", "WorldBossBattleManager", "PvpArenaManager" }.Any(lobby => e.Contains("at " + lobby + "."))).ToArray();
 	}
@@ -391,20 +413,20 @@ public class HeroTests
 	}
 
 	// The message box's text while it is open.
-	static string Message()
+	internal static string Message()
 	{
 		return MessageBoxUI.Instance.gameObject.activeSelf ? MessageBoxUI.Instance._message.text : null;
 	}
 
 	// The message box's OK button: its callback, then the box closes (unless the callback put
 	// up another message).
-	static void PressOk()
+	internal static void PressOk()
 	{
 		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
 		MessageBoxUI.Instance.OnCloseButtonClick();
 	}
 
-	static ItemInfo Item(int uid, int tableId, int count = 1)
+	internal static ItemInfo Item(int uid, int tableId, int count = 1)
 	{
 		return new ItemInfo { uid = uid, item_table_id = tableId, stack_count = count };
 	}
@@ -545,7 +567,7 @@ public class HeroTests
 	/// The account's user info as the server stand-in sends it, at this level and with this many
 	/// friendship hearts; the client asks for it again.
 	/// </summary>
-	static void Account(GameSession s, int level, int hearts = 0)
+	internal static void Account(GameSession s, int level, int hearts = 0)
 	{
 		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
 		s.Server.Reply = Also(s.Server.Reply, "user_info", body => new
