@@ -232,7 +232,8 @@ public class UIEventListener : MonoBehaviour
 
 /// <summary>
 /// A check box. Toggles of the same non-zero group are exclusive: turning one on turns the others off, and the
-/// one that is on can't be turned off unless optionCanBeNone.
+/// one that is on can't be turned off unless optionCanBeNone. A value set before the toggle starts is kept
+/// quietly; a toggle that starts on tells its onChange then.
 /// </summary>
 public class UIToggle : UIWidgetContainer
 {
@@ -246,6 +247,7 @@ public class UIToggle : UIWidgetContainer
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] bool mIsActive;
+	bool mStarted;
 
 	public bool value
 	{
@@ -261,6 +263,13 @@ public class UIToggle : UIWidgetContainer
 	void OnDisable()
 	{
 		mList.Remove(this);
+	}
+
+	void Start()
+	{
+		mStarted = true;
+		if (mIsActive)
+			Notify();
 	}
 
 	void OnClick()
@@ -284,6 +293,12 @@ public class UIToggle : UIWidgetContainer
 			}
 		}
 		mIsActive = state;
+		if (mStarted)
+			Notify();
+	}
+
+	void Notify()
+	{
 		UIToggle prev = current;
 		current = this;
 		EventDelegate.Execute(onChange);

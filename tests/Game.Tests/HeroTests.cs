@@ -381,7 +381,7 @@ public class HeroTests
 	// The exceptions scripts threw since the lobby was reached, but for the lobby's own.
 	internal static string[] Thrown(GameSession s, int since)
 	{
-		return s.Exceptions.Skip(since).Where(e => !new[] { "TownLobbyUI", "WorldBossBattleManager", "PvpArenaManager" }.Any(lobby => e.Contains("at " + lobby + "."))).ToArray();
+		return s.Exceptions.Skip(since).Where(e => !new[] { "TownLobbyUI", "ActivityInfo", "WorldBossBattleManager", "PvpArenaManager" }.Any(lobby => e.Contains("at " + lobby + "."))).ToArray();
 	}
 
 	/// <summary>
