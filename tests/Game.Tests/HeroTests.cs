@@ -172,7 +172,12 @@ public class HeroTests
 			Animation appear = common._stages[clip.StartsWith("HeroUp") ? 8 : 7].AddComponent<Animation>();
 			appear.AddClip(new AnimationClip { length = 0.5f }, clip);
 		}
-		Scenes.With<HeroUIEquipListPopup>(common._stages[3]);
+		Scenes.With<HeroUIEquipListPopup>(common._stages[3], p =>
+		{
+			Arrays(p, 5);
+			p._itemCard = Scenes.Add<HeroItemCard>(p.gameObject, "ItemCard", c => Arrays(c, 6));
+			p._itemCard._labelItemGrade = AtPath<UILabel>(p._itemCard.gameObject, "GradeBox/ItemGrade");
+		});
 		common._s9CloseButton.onClick.AddRange(new[] { new EventDelegate(), new EventDelegate() });
 		Array.ForEach(common._closeButtons, close => close.onClick.Add(new EventDelegate()));
 		foreach (GameObject stage in common._stages)
@@ -187,6 +192,8 @@ public class HeroTests
 		{
 			GameObject heroCard = Prefab<HeroEquipCard>("HeroEquipCard", 9);
 			GameObject itemCard = Prefab<HeroItemCard>("HeroItemCard", 6);
+			// The grade label sits in the card's grade box.
+			itemCard.GetComponent<HeroItemCard>()._labelItemGrade = AtPath<UILabel>(itemCard, "GradeBox/ItemGrade");
 			e.heroUIEquipStates = new HeroUIEquipBase[] { Scenes.Add<HeroUIEquipInfo>(e.gameObject, "Info", i => { Arrays(i, 4); i._slotPrefab = heroCard; }) };
 			e.heroUIEquipSubStates = new HeroUIEquipBase[]
 			{
