@@ -200,6 +200,9 @@ public class HeroTests
 				Scenes.Add<HeroUIEquipList>(e.gameObject, "List", l =>
 				{
 					Arrays(l, 4, "_stages");
+					Arrays(l, 5, "_materialCount");
+					l._btnSellAll = Child<UIButton>(l, "SellAll");
+					Child<UILabel>(l._btnSellAll, "label");
 					l._toggles = new UIToggle[8];
 					Toggles(l, l._toggles, "OnClickConsumeList", "OnClickWeaponList", "OnClickArmorList", "OnClickAccessoryList", "OnClickElementalList", "OnClickFragmentList", "OnClickJewelList", "OnClickEvolutionList");
 					Arrays(l, 13);
@@ -433,6 +436,7 @@ public class HeroTests
 		MessageBoxUI.Instance.OnCloseButtonClick();
 	}
 
+	// An item as the server sends it; equipment, which does not stack, has a count of 0.
 	internal static ItemInfo Item(int uid, int tableId, int count = 1)
 	{
 		return new ItemInfo { uid = uid, item_table_id = tableId, stack_count = count };

@@ -11,8 +11,8 @@ using static HeroTests;
 /// </summary>
 public class ItemTests
 {
-	// The equipment screen of this hero, from its details' Equip button, on the weapon tab.
-	static void OpenEquipment(GameSession s, int heroUid)
+	// The equipment screen of this hero, from its details' Equip button, on this tab of the bag.
+	static void OpenEquipment(GameSession s, int heroUid, int tab = HeroUIEquipList.WeaponList)
 	{
 		OpenHeroes(s);
 		ShowHero(s, heroUid);
@@ -21,8 +21,10 @@ public class ItemTests
 		s.Request("item_inven", asked);
 		Assert.True(s.RunUntil(() => HeroUIEquip.Instance.ActiveStateType == HeroUIConst.EquipStateType.kStateInfo));
 		s.Frames(2);
-		HeroUIEquipList.Instance._toggles[HeroUIEquipList.WeaponList].value = true;
+		HeroUIEquipList.Instance._toggles[tab].value = true;
 	}
+
+	static HeroUIEquipListPopup Popup { get { return CommonUI.Instance._stages[3].GetComponent<HeroUIEquipListPopup>(); } }
 
 	// The card of this item on the list's page.
 	static HeroItemCard Card(int itemUid)
@@ -40,12 +42,12 @@ public class ItemTests
 		using (GameSession s = new GameSession())
 		{
 			int since = s.Exceptions.Count;
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001));
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0));
 			s.Server.Reply = Also(Also(s.Server.Reply, "item_equip_hero", body => new S2C_Item_Equip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] }),
 				"item_unequip_hero", body => new S2C_Item_UnEquip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] });
 			OpenEquipment(s, 11);
 			Card(501).OnClickItem();
-			CommonUI.Instance._stages[3].GetComponent<HeroUIEquipListPopup>().OnClickEquip();
+			Popup.OnClickEquip();
 			JObject equip = s.Request("item_equip_hero");
 			Assert.Equal(11, (int)equip["uid"]);
 			Assert.Equal(501, (int)equip["item_uid"]);
@@ -55,6 +57,64 @@ public class ItemTests
 			HeroUIEquipInfo.Instance.OnUnEquip(501);
 			Assert.Equal(501, (int)s.Request("item_unequip_hero")["item_uid"]);
 			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501).equipCharacter == 0));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.2 (sell): a stack of potions sold from the bag asks first with its price, then sells the
+	/// whole stack; the potions leave the bag and the gold is asked for again.
+	/// </summary>
+	[Fact]
+	public void SellAStackOfPotionsAfterThePrice()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2201, 10));
+			OpenEquipment(s, 11, HeroUIEquipList.ConsumeList);
+			Card(601).OnClickItem();
+			Popup.OnClickSell();
+			Assert.Equal("Sell for 100 Gold?", Message());
+			int infos = s.Server.Received.Count(r => r.Key == "user_info");
+			PressOk();
+			JObject sell = s.Request("item_sell");
+			Assert.Equal(601, (int)sell["sell_info"][0]["sell_uid"]);
+			Assert.Equal(0, (int)sell["sell_info"][0]["count"]);
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(601) == null));
+			s.Request("user_info", infos);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.2 (decompose): a sword is broken down after its materials are shown (half the recipe);
+	/// the bulk sell picks swords on the weapon tab and breaks them all down, then asks for the bag.
+	/// </summary>
+	[Fact]
+	public void DecomposeASwordAndBulkSellPickedOnes()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0), Item(503, 5002, 0));
+			OpenEquipment(s, 11);
+			Card(501).OnClickItem();
+			Popup.OnClickSell();
+			Assert.True(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
+			Assert.Equal(new[] { "x 10", "x 20" }, HeroUIEquipList.Instance._materialCount.Where(l => l.gameObject.activeSelf).Select(l => l.text));
+			HeroUIEquipList.Instance.OnClickSellEnsure();
+			Assert.Equal(501, (int)s.Request("item_decompose")["sell_list"][0]["uidBase"]);
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501) == null));
+
+			HeroUIEquipList.Instance.OnClickSellAll();
+			Card(502).OnClickItem();
+			Card(503).OnClickItem();
+			int bags = s.Server.Received.Count(r => r.Key == "item_inven");
+			HeroUIEquipList.Instance.OnClickSellAll();
+			PressOk();
+			Assert.Equal(new[] { 502, 503 }, s.Request("item_decompose", 1)["sell_list"].Select(i => (int)i["uidBase"]));
+			s.Request("item_inven", bags);
 			Assert.Empty(Thrown(s, since));
 		}
 	}
