@@ -118,4 +118,29 @@ public class ItemTests
 			Assert.Empty(Thrown(s, since));
 		}
 	}
+
+	/// <summary>
+	/// D4.4: the star-up screen's missing relic opens its recipe (5 shards); with the shards at
+	/// hand it is composed and the recipe shown again.
+	/// </summary>
+	[Fact]
+	public void ComposeTheMissingRelicFromShards()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), Item(606, 2306, 6));
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Evolution"));
+			HeroUIStateUpStarMaterial relic = HeroUIStateUpStar.Instance._materials[4];
+			Assert.False(relic.isEnough);
+			relic.OnClickMaterial();
+			Assert.True(GetPrivate<UIButton>(HeroUIStateUpStar.Instance, "itemStage_compoundButton").isEnabled);
+			HeroUIStateUpStar.Instance.OnClickCompound();
+			Assert.Equal(2305, (int)s.Request("item_compose")["itemid"]);
+			Assert.True(s.RunUntil(() => FightRatioUI.Instance.equipUp_FightRatio.text.Contains("Knight's Relic +1")));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
 }
