@@ -143,4 +143,31 @@ public class ItemTests
 			Assert.Empty(Thrown(s, since));
 		}
 	}
+
+	/// <summary>
+	/// D4.5: an experience potion used from the bag goes to the hero on the equipment screen; a
+	/// hero whose experience is full at the account's level gets the server's refusal. (A use
+	/// that succeeds answers with Update_Hero, Update_Play_Point or Open_Gift_Bag pushes, which
+	/// the server stand-in, answering each request under its own name, does not send.)
+	/// </summary>
+	[Fact]
+	public void UsingAPotionNamesTheHeroAndShowsARefusal()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2201, 10));
+			s.Server.Reply = Also(s.Server.Reply, "item_consumeuse", body => new S2C_Item_Consume_Use { errorCode = (int)HeroUIEquipInfo.PacketReturnType.kExpFull, uid = (int)body["uid"] });
+			OpenEquipment(s, 11, HeroUIEquipList.ConsumeList);
+			Card(601).OnClickItem();
+			Popup.OnClickUse();
+			JObject use = s.Request("item_consumeuse");
+			Assert.Equal(601, (int)use["uid"]);
+			Assert.Equal(11, (int)use["hero_id"]);
+			Assert.False((bool)use["multi"]);
+			Assert.True(s.RunUntil(() => Message() == "The hero cannot go past your account's level."));
+			Assert.Equal(10, ItemInven.Instance.GetItemInfo(601).stack_count);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
 }
