@@ -170,4 +170,31 @@ public class ItemTests
 			Assert.Empty(Thrown(s, since));
 		}
 	}
+
+	/// <summary>
+	/// D4.7: the bag's extend button shows the price (50 gems for 5 more slots); bought, the
+	/// extension goes to the shop's request and, the hero list being on the screen, the user info
+	/// is asked for again.
+	/// </summary>
+	[Fact]
+	public void ExtendTheBagForGems()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
+			// The shop screen the lobby holds, which sends the extension.
+			Scenes.Add<ShopUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "ShopUI", shop =>
+				shop._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(shop.gameObject, "VipCount").gameObject, "_lblVipCount"));
+			OpenEquipment(s, 11);
+			HeroUIEquipList.Instance.OnClickExtendInven();
+			Assert.True(MessageBoxUI.Instance._extendInventoryBox.activeSelf);
+			Assert.Equal("Spend 50 gems for 5 more slots?", MessageBoxUI.Instance._lblExtendInventoryExplain.text);
+			int infos = s.Server.Received.Count(r => r.Key == "user_info");
+			PressOk();
+			s.Request("inventory_extend");
+			s.Request("user_info", infos);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
 }
