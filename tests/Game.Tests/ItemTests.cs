@@ -26,10 +26,10 @@ public class ItemTests
 
 	static HeroUIEquipListPopup Popup { get { return CommonUI.Instance._stages[3].GetComponent<HeroUIEquipListPopup>(); } }
 
-	// The card of this item on the list's page.
-	static HeroItemCard Card(int itemUid)
+	// The card of this item on the list's page (a stone's card by its table id).
+	static HeroItemCard Card(int itemUid, bool stone = false)
 	{
-		return HeroUIEquipList.Instance.SlotList.First(card => card.gameObject.activeSelf && card.ItemInfo != null && card.ItemInfo.uid == itemUid);
+		return HeroUIEquipList.Instance.SlotList.First(card => card.gameObject.activeSelf && card.ItemInfo != null && (stone ? card.ItemInfo.item_table_id : card.ItemInfo.uid) == itemUid);
 	}
 
 	/// <summary>
@@ -194,6 +194,38 @@ public class ItemTests
 			PressOk();
 			s.Request("inventory_extend");
 			s.Request("user_info", infos);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.6 (the gem bag; enchanting and inlaying have no screens here): the jewel tab asks for the
+	/// stones and shows them; a ruby's popup combines rubies, after which the stones are asked for
+	/// again, and a refused stone sale says why.
+	/// </summary>
+	[Fact]
+	public void GemBagListsStonesCombinesAndShowsARefusedSale()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
+			s.Server.Reply = Also(Also(s.Server.Reply, "item_stone_inven", body => new S2C_Item_Stone_Inven { stone_list = new[] { new StoneInfo { stone_id = 6001, count = 3 } } }),
+				"item_stone_sell", body => new S2C_Item_Stone_Sell { result = 2 });
+			OpenEquipment(s, 11, HeroUIEquipList.JewelList);
+			s.Request("item_stone_inven");
+			Assert.True(s.RunUntil(() => HeroUIEquipList.Instance.SlotList.Any(c => c.gameObject.activeSelf)));
+			Card(6001, true).OnClickItem();
+			Popup.OnClickStoneCompose();
+			JObject compose = s.Request("item_stone_compose");
+			Assert.Equal(6001, (int)compose["stone_id"]);
+			Assert.False((bool)compose["be_all"]);
+			s.Request("item_stone_inven", 1);
+
+			Card(6001, true).OnClickItem();
+			Popup.OnClickStoneSell();
+			Assert.Equal(6001, (int)s.Request("item_stone_sell")["stone_id"]);
+			Assert.True(s.RunUntil(() => Message() == "These stones cannot be used."));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
