@@ -150,6 +150,19 @@ public class HeroUIEquipListPopup : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A bag item on the mix screen: it goes into the mix's next free slot.
+	/// </summary>
+	public void OnClickMix()
+	{
+		if (_item != null && HeroUIEquipMix.Instance != null)
+		{
+			int uid = _item.uid;
+			Hide();
+			HeroUIEquipMix.Instance.OnSelectMaterial(uid);
+		}
+	}
+
 	public void OnClickEnchant()
 	{
 		if (_item != null && HeroUIEquipInfo.Instance != null)

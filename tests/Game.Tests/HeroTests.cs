@@ -194,7 +194,20 @@ public class HeroTests
 			GameObject itemCard = Prefab<HeroItemCard>("HeroItemCard", 6);
 			// The grade label sits in the card's grade box.
 			itemCard.GetComponent<HeroItemCard>()._labelItemGrade = AtPath<UILabel>(itemCard, "GradeBox/ItemGrade");
-			e.heroUIEquipStates = new HeroUIEquipBase[] { Scenes.Add<HeroUIEquipInfo>(e.gameObject, "Info", i => { Arrays(i, 4); i._slotPrefab = heroCard; }) };
+			e.heroUIEquipStates = new HeroUIEquipBase[]
+			{
+				Scenes.Add<HeroUIEquipInfo>(e.gameObject, "Info", i => { Arrays(i, 4); i._slotPrefab = heroCard; }),
+				Scenes.Add<HeroUIEquipUp>(e.gameObject, "Up", u => Arrays(u, 4)),
+				Scenes.Add<HeroUIEquipMix>(e.gameObject, "Mix", m =>
+				{
+					Arrays(m, 4);
+					m._itemCardMixPrefab = Prefab<HeroItemCardSmall>("HeroItemCardSmall", 6);
+					// The small card is its own button, whose sprite shows the item.
+					m._itemCardMixPrefab.AddComponent<UISprite>();
+					m._itemCardMixPrefab.GetComponent<HeroItemCardSmall>()._buttonSelf = m._itemCardMixPrefab.AddComponent<UIButton>();
+					m._resultItemSlot = Scenes.Add<HeroUIEquipSlot>(m.gameObject, "Result", r => Arrays(r, 5));
+				})
+			};
 			e.heroUIEquipSubStates = new HeroUIEquipBase[]
 			{
 				Scenes.Add<HeroUIEquipList>(e.gameObject, "List", l =>
@@ -208,7 +221,12 @@ public class HeroTests
 					Arrays(l, 13);
 					l._slotPrefab = itemCard;
 				}),
-				Scenes.Add<HeroUIEquipModel>(e.gameObject, "Model", m => Arrays(m, 4)),
+				Scenes.Add<HeroUIEquipModel>(e.gameObject, "Model", m =>
+				{
+					Arrays(m, 4);
+					m._baseSlot = Scenes.Add<HeroUIEquipSlot>(m.gameObject, "Base", r => Arrays(r, 5));
+					m._materialSlot = Scenes.Add<HeroUIEquipSlot>(m.gameObject, "Material", r => Arrays(r, 5));
+				}),
 				Scenes.Add<HeroUIEquipInfoHero>(e.gameObject, "InfoHero", h => Arrays(h, 12))
 			};
 		});

@@ -229,4 +229,37 @@ public class ItemTests
 			Assert.Empty(Thrown(s, since));
 		}
 	}
+
+	/// <summary>
+	/// D4.3: the bag's mix button opens the mix; four swords chosen from their popups fill its
+	/// slots and the mix goes ahead; the server's new sword replaces the four in the bag.
+	/// </summary>
+	[Fact]
+	public void MixFourSwordsIntoANewOne()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0), Item(503, 5001, 0), Item(504, 5001, 0));
+			s.Server.Reply = Also(s.Server.Reply, "item_mix", body => new S2C_Item_Mix { uid = 901, item_table_id = 5002 });
+			OpenEquipment(s, 11);
+			HeroUIEquipList.Instance.OnClickItemMix();
+			Assert.Equal(HeroUIConst.EquipStateType.kStateMix, HeroUIEquip.Instance.ActiveStateType);
+			HeroUIEquipList.Instance._toggles[HeroUIEquipList.WeaponList].value = true;
+			foreach (int uid in new[] { 501, 502, 503, 504 })
+			{
+				Card(uid).OnClickItem();
+				Popup.OnClickMix();
+			}
+			Assert.Equal(new[] { 501, 502, 503, 504 }, HeroUIEquipMix.Instance.GetSelectItemUids());
+			Assert.True(HeroUIEquipMix.Instance._equipMixButton.isEnabled);
+			HeroUIEquipMix.Instance.OnClickCheck();
+			HeroUIEquipMix.Instance.OnClickProgress();
+			Assert.Equal(new[] { 501, 502, 503, 504 }, s.Request("item_mix")["mix_uids"].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(901) != null));
+			Assert.Null(ItemInven.Instance.GetItemInfo(501));
+			Assert.Equal(901, HeroUIEquip.Instance.ActiveItem.uid);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
 }
