@@ -5,12 +5,9 @@ using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class HeroTests
 {
-	readonly ITestOutputHelper _out;
-	public HeroTests(ITestOutputHelper o) { _out = o; }
 
 	internal static void OnLevel(string level)
 	{
