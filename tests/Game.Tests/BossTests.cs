@@ -1,0 +1,182 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using static Screens;
+
+/// <summary>
+/// D10: bosses, trials and special battles, from the battle mode screen.
+/// </summary>
+public class BossTests
+{
+	/// <summary>
+	/// The player's progress and hero from the server, and the battle modes' screens.
+	/// </summary>
+	static void Ready(GameSession s)
+	{
+		Progress(s, 10010, QuestManager.FIRST_ELITE_QUEST_INDEX);
+		GiveHero(s);
+		AddBattleBase();
+		AddHeroScreens();
+	}
+
+	/// <summary>
+	/// D10.1: the challenge button opens the challenges and asks for the player's record; with it
+	/// the reached challenge opens and its ready screen shows the attempts left. A reset is
+	/// refused while attempts are left. A lost challenge is sent with its id and the result shows.
+	/// </summary>
+	[Fact]
+	public void ChallengeOpensReadiesAndSendsALoss()
+	{
+		using (GameSession s = Session())
+		{
+			string notOver = Say("ChallengeTimeIsNotOver");
+			Answer(s, (name, body) =>
+				name == "challenge_datainfo" ? new S2C_ChallengeDataInfo { CurChallengeID = 70001, ChallengeTimes = 2, ChallengeResetTime = 1 }
+				: name == "challenge_clear" ? new S2C_ChallengeClear { ChallengeClearResult = (int)ChallengeClearResult.kChallengeClearFail, challengeID = (int)body["challengeID"] } : (object)null);
+			Ready(s);
+			ChallengeUI ui = Scenes.Add<ChallengeUI>(Ngui, "ChallengeUI", c => c._Object_ChallengePanel = Prefab<challengePanel>("ChallengePanel", p => p._click_collider = Scenes.Add<UIDragCamera>(p.gameObject, "Collider").gameObject));
+			Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
+			Scenes.Add<CharacterManager>(null, "CharacterManager");
+			s.Frames(1);
+			int infos = Count(s, "user_info");
+
+			PvpModeUI.Instance.OnChallengeEnterClick();
+			s.Request("challenge_datainfo");
+			Assert.True(ui.gameObject.activeSelf);
+			challengePanel panel = ui._disableObj.Single();
+			Assert.Equal("Goblin camp", panel._current_level.text);
+			Assert.True(s.RunUntil(() => ChallengeDataInfo.Instance.ChallengeDataInfoInServer != null && ChallengeDataInfo.Instance.ChallengeDataInfoInServer.CurChallengeID == 70001));
+
+			panel.OnClickCharacter();
+			Assert.Equal(70001, ui.CurChallengeID);
+			Assert.False(ui.gameObject.activeSelf);
+			HeroUIStateChallenge ready = HeroUIStateChallenge.Instance;
+			Assert.True(ready._uiTownBattle.activeSelf);
+			Assert.EndsWith("2/5", ready._Label_ChallengeLeftTimes.text);
+			ready.OnClickResetChallengeTimes();
+			Assert.Equal(notOver, MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			Engine.LevelNames.Add("Challenge_Goblin");
+			ready.OnClickStart();
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Challenge_Goblin" && !LoadingUI.Instance.IsLoading));
+			// The challenge's battle, its overlay up and its scene holding the party, given up.
+			Scenes.Add<PlayerManager>(null, "PlayerManager");
+			AdvQuestUI.Instance.gameObject.SetActive(true);
+			ChallengeBattleManager.Instance.SendChallengeFail();
+			JObject clear = s.Request("challenge_clear");
+			Assert.Equal(70001, (int)clear["challengeID"]);
+			Assert.False((bool)clear["IsChallengeSuccess"]);
+			s.Request("user_info", infos);
+			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf));
+			Clean(s, "ChallengeUI", "challengePanel", "ChallengeBattleManager.SendChallengeFail", "HeroUIStateChallenge", "AdvQuestUI.S2C", "AdvQuestResultUI");
+		}
+	}
+
+	/// <summary>
+	/// D10.3: the world boss button asks for the boss; the reply opens its screen with the boss,
+	/// the hit points left and the tickets. Entering sends the start, and the server's start loads
+	/// the lair; the fight's end sends the damage done. A boss with no hit points left is not
+	/// entered.
+	/// </summary>
+	[Fact]
+	public void WorldBossOpensStartsAndSendsTheDamage()
+	{
+		using (GameSession s = Session())
+		{
+			string dead = Say("WorldBossTip2");
+			int leftHp = 2500;
+			Answer(s, (name, body) =>
+				name == "worldboss_info" ? new S2C_WorldBoss_Info { level = 1, BossID = 2001, leftHp = leftHp, leftTime = 600, canbattlenum = 3, killer = "" }
+				: name == "worldboss_start" ? new S2C_WorldBossStart { result = 0 }
+				: name == "worldboss_end" ? new S2C_WorldBossEnd { leftHp = 0, isKillBoss = true } : (object)null);
+			Ready(s);
+			Table<GlobalTableData>.GetProperty("WorldBossLevel").Note = 1;
+			Engine.CreatePrefab("Arts/Character/Prefab/Dragon").AddComponent<Animation>();
+			Scenes.Add<FightRankUI>(Ngui, "FightRankUI");
+			WorldBossUI ui = Scenes.Add<WorldBossUI>(Ngui, "WorldBossUI", w => w._rankMySlotUI = Scenes.Add<FightRankSlotUI>(w.gameObject, "MyRank", r => r.gameObject.AddComponent<UIDragCamera>()));
+			Engine.LevelNames.Add("WorldBoss_Lair");
+			s.Frames(1);
+
+			PvpModeUI.Instance.OnClickWorldBossUI();
+			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)s.Request("worldboss_info")["uid"]);
+			Assert.True(s.RunUntil(() => ui.gameObject.activeSelf));
+			Assert.Equal("Stone dragon", ui._label_monster_name.text);
+			Assert.Equal("25%", ui._label_left_blood.text);
+			Assert.Equal("3", ui._label_cd_time_text.text);
+
+			ui.OnClickEnterWorldBoss();
+			s.Request("worldboss_start");
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "WorldBoss_Lair" && !LoadingUI.Instance.IsLoading));
+			Assert.Equal(BattleTypeEnum.kWorldBoss, AdvQuestUI.Instance.AdvBattleType);
+			WorldBossBattleManager.Instance.SendWorldBossEnd();
+			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)s.Request("worldboss_end")["uid"]);
+
+			leftHp = 0;
+			WorldBossUI.Instance.SendWorldBossInfo();
+			s.Request("worldboss_info", 1);
+			Assert.True(s.RunUntil(() => ui._label_left_blood.text == "0%"));
+			ui.OnClickEnterWorldBoss();
+			Assert.Equal(dead, MessageBoxUI.Instance._message.text);
+			Assert.Single(s.Server.Received, r => r.Key == "worldboss_start");
+			Clean(s, "WorldBossUI", "WorldBossBattleManager.StartAdventure", "WorldBossBattleManager.SendWorldBossEnd", "MagicTrialUI");
+		}
+	}
+
+	/// <summary>
+	/// D10.4: the invasion boss button opens the bosses found and asks for the scrolls and the
+	/// boss list; each boss shows its hit points. The player's own live boss opens its details,
+	/// and entering it with a scroll sends the boss and loads its camp. A beaten boss is claimed
+	/// from its row instead.
+	/// </summary>
+	[Fact]
+	public void InvasionBossIsEnteredAndABeatenOneClaimed()
+	{
+		using (GameSession s = Session())
+		{
+			string me = UserInfo.Instance.UserInfoData.kakaoid;
+			InvasionBossInfo live = new InvasionBossInfo { boss_userid = me, seq = 1, disCover = "Me", bossid = 1, bossHP = 6000, remainingTime = 3600 };
+			InvasionBossInfo beaten = new InvasionBossInfo { boss_userid = me, seq = 2, disCover = "Me", bossid = 1, bossHP = 0, remainingTime = 600 };
+			Answer(s, (name, body) =>
+				name == "invasionboss_info" ? new S2C_InvasionBossInfo { remainTime = 3600, killAllCount = 2, bossinfo = new[] { live, beaten } }
+				: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 9, item_table_id = 9004, stack_count = 1 } } }
+				: name == "invasionboss_rank" ? new S2C_InvasionBossRank { bossrank = new Bossrank[0] }
+				: name == "invasionboss_start" ? new S2C_InvasionBossStartBattle { result = 0 } : (object)null);
+			Ready(s);
+			InvasionBossUI ui = Scenes.Add<InvasionBossUI>(Ngui, "InvasionBossUI", i => i._BossInfoSlot = Scenes.Add<InvasionBossSlotUI>(i.gameObject, "Boss"));
+			Scenes.Add<InvasionBossDetailUI>(Ngui, "InvasionBossDetailUI");
+			Scenes.Add<InvasionRank>(Ngui, "InvasionRank");
+			Engine.LevelNames.Add("Invasion_Camp");
+			// The invasion bosses' monsters, as the town's boss marker loads them, and the battle
+			// overlay, made when the player went on the adventure that found the boss.
+			MonsterTable.Instance.ReadFile("MonsterTable_81001");
+			NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick).GetComponent<AdvQuestUI>().AddPacket();
+			s.Frames(1);
+
+			TownLobbyUI.Instance.OnInvasionBossClick();
+			s.Request("invasionboss_info");
+			InvasionBossSlotUI[] rows = null;
+			Assert.True(s.RunUntil(() => (rows = ui.GetComponentsInChildren<InvasionBossSlotUI>()).Length == 2 && rows[1]._label_HP.text != string.Empty));
+			Assert.Equal("HP:6000/12000", rows[0]._label_HP.text);
+			Assert.Equal("50%", rows[0].hpLabel.text);
+			Assert.Equal("HP:0/12000", rows[1]._label_HP.text);
+
+			rows[1].OnEnterBtnClick();
+			JObject claim = s.Request("invasionboss_reward");
+			Assert.Equal(2, (int)claim["seq"]);
+
+			rows[0].OnEnterBtnClick();
+			Assert.True(InvasionBossDetailUI.instance.gameObject.activeSelf);
+			Assert.True(InvasionBossDetailUI.instance.inviteBtn.activeSelf);
+			InvasionBossDetailUI.instance.OnClickEnterBoss();
+			JObject start = s.Request("invasionboss_start");
+			Assert.Equal(1, (int)start["bossid"]);
+			Assert.Equal(1, (int)start["seq"]);
+			Assert.Equal(me, (string)start["boss_userid"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Invasion_Camp" && !LoadingUI.Instance.IsLoading));
+			Clean(s, "InvasionBoss", "WorldBossBattleManager.StartInvasionBossAdventure");
+		}
+	}
+}

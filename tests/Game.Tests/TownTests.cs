@@ -1,0 +1,754 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Area D11: the town's buildings (collect, upgrade, craft, skill, placement), the castle's
+/// guardians and the town battles.
+/// </summary>
+public class TownTests
+{
+	const int kCastleUid = 1, kTreeUid = 11, kMineUid = 21;
+	static readonly string[] Arts = { "Castle", "Tree", "Mine", "Skin", "Magic", "Forge" };
+
+	static object Building(int uid, int tableId, int place, int made = 0, int stored = 0, int buildEnd = 0, int skill = 0)
+	{
+		return new { uid, town_object_table_id = tableId, town_place_index = place, current_make_point = made, save_point = stored, build_end_time_seconds = buildEnd, skill_index = skill };
+	}
+
+	/// <summary>
+	/// The town info reply (S2C_Town_Info's shape) with these buildings.
+	/// </summary>
+	static object TownReply(bool occupy, params object[] buildings)
+	{
+		return new
+		{
+			PlunderOccupy = 0, plunder_time = 0, target_uid = occupy ? "1000009" : string.Empty, occupy, nickname = occupy ? "Raider" : string.Empty,
+			Fightingcapacity = 0, town_table_id = 1, town_objects = buildings, protective_time_seconds = 0, id = 1
+		};
+	}
+
+	/// <summary>
+	/// A town holds one building of each type (the castle at its own place).
+	/// </summary>
+	static object[] Buildings(int mineMade = 40, int mineStored = 100, int mineBuildEnd = 0, int mineTableId = 21, int mineSkill = 0)
+	{
+		return new object[]
+		{
+			Building(kCastleUid, 1, 5), Building(kTreeUid, 11, 0), Building(kMineUid, mineTableId, 1, mineMade, mineStored, mineBuildEnd, mineSkill),
+			Building(31, 31, 2), Building(41, 41, 3), Building(51, 51, 4)
+		};
+	}
+
+	/// <summary>
+	/// A prefab as the scene's would be: its empty widget fields filled (as Scenes fills them).
+	/// </summary>
+	static GameObject Prefab<T>(string name) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		T component = prefab.AddComponent<T>();
+		typeof(Scenes).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component });
+		return prefab;
+	}
+
+	/// <summary>
+	/// What the town scene and the UI scene hold for the buildings (the anchors, the building art,
+	/// the icon prefabs and the building screens); then the town info arrives with these buildings
+	/// and the lobby puts them up.
+	/// </summary>
+	static Dictionary<string, Func<JObject, object>> BuildTown(GameSession s, Func<object> town, Func<object[]> guardians = null)
+	{
+		foreach (string art in Arts)
+		{
+			Engine.CreatePrefab("Arts/Town/Objects/" + art).AddComponent<Animation>();
+		}
+		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo", p =>
+		{
+			p.TownObjectPositionObj = new GameObject[10];
+			for (int i = 0; i < p.TownObjectPositionObj.Length; i++)
+			{
+				p.TownObjectPositionObj[i] = new GameObject("Place" + i);
+				p.TownObjectPositionObj[i].transform.position = new Vector3(i * 10, 0, 0);
+			}
+		});
+		GameObject icon = Prefab<TownObjectIcon>("TownObjectIcon");
+		Scenes.Add<LinkObjects>(null, "LinkObjects", l =>
+			{
+			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon;
+			l.RankSlotUI = Prefab<RankSlotUI>("RankSlot");
+			l.RankSlotUI.AddComponent<UIDragCamera>();
+		});
+		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
+		Scenes.Add<HeroUIDataManager>(ngui, "HeroUIDataManager");
+		Scenes.Add<TownObjectInfoUI>(ngui, "TownObjectInfoUI", ui =>
+		{
+			ui._makeItemSlotRes = Prefab<MakeItemSlotUI>("MakeItemSlot");
+			ui._makeItemTables = new UITable[6];
+			ui._makeItemTableLevelLabel = new UILabel[6];
+			ui._tabToggle = new UIToggle[6];
+			for (int i = 0; i < 6; i++)
+			{
+				ui._makeItemTables[i] = Scenes.Add<UITable>(ui.gameObject, "MakeItemTable" + i);
+				ui._makeItemTableLevelLabel[i] = Scenes.Add<UILabel>(ui.gameObject, "Level" + i);
+				ui._tabToggle[i] = Scenes.Add<UIToggle>(ui.gameObject, "Tab" + i);
+			}
+		});
+		Scenes.Add<TownCastleInfoUI>(ngui, "TownCastleInfoUI", ui =>
+		{
+			ui._immediateButton = Scenes.Add<UIButton>(ui.gameObject, "UpgradeImmediate");
+			Scenes.Add<UILabel>(ui._immediateButton.gameObject, "StaticLabel_developing_UpgradeImmediate");
+			ui._upgradeCancelButton = Scenes.Add<UIButton>(ui.gameObject, "UpgradeCancel");
+			Scenes.Add<UILabel>(ui._upgradeCancelButton.gameObject, "StaticLabel_developing_UpgradeCancel");
+		});
+		Scenes.Add<TownGateInfoUI>(ngui, "TownGateInfoUI");
+		Scenes.Add<TownObjectUpgradeUI>(ngui, "TownObjectUpgradeUI");
+		Scenes.Add<TownObjectPlacementUI>(ngui, "TownObjectPlacementUI");
+		Scenes.Add<GuardianInfoUI>(ngui, "GuardianInfoUI");
+		Scenes.Add<GuardianUpgradeUI>(ngui, "GuardianUpgradeUI");
+
+		Dictionary<string, Func<JObject, object>> replies = new Dictionary<string, Func<JObject, object>>();
+		replies["town_info"] = body => town();
+		replies["guardian_list"] = body => new { uid = (string)body["uid"], guardian_list = guardians != null ? guardians() : new object[0] };
+		replies["event_list"] = body => new S2C_Event_List { event_list = new ActiveEventInfo[0], boost_rate = new BoostRate[0] };
+		s.Server.Reply = (name, body) => replies.ContainsKey(name) ? replies[name](body) : null;
+		UserInfo.Instance.Send_C2S_Event_List();
+		TownInfo.Instance.Send_C2S_TownInfo(false);
+		Assert.True(s.RunUntil(() => TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine) != null), "the lobby put up no buildings");
+		Assert.True(s.RunUntil(() => UserInfo.Instance._eventList.event_list != null));
+		return replies;
+	}
+
+	/// <summary>
+	/// D11.1: a tap on a building's full store icon collects what it made: the client sends the
+	/// building's uid, and the reply moves the made points into the building's store.
+	/// </summary>
+	[Fact]
+	public void TappingABuildingsIconCollectsWhatItMade()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings()))["town_object_savepoint"] = body => new S2C_Town_Object_SavePoint { uid = (int)body["uid"], save_point = 140 };
+
+			TownObject mine = TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine);
+			mine._objectUI.OnClickTownObjectIcon();
+
+			Assert.Equal(kMineUid, (int)s.Request("town_object_savepoint")["uid"]);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).save_point == 140));
+			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).current_make_point);
+			Assert.Equal("40", mine._objectUI._label_SavePoint.text);
+		}
+	}
+
+	/// <summary>
+	/// D11.1, D11.9: while the town is occupied, a tap on the icon offers the ransom and revenge
+	/// instead of collecting; paying the ransom sends the occupier's uid and, on the server's yes,
+	/// the town comes back free.
+	/// </summary>
+	[Fact]
+	public void AnOccupiedTownCollectsNothingUntilItsRansomIsPaid()
+	{
+		using (GameSession s = new GameSession())
+		{
+			bool occupied = true;
+			BuildTown(s, () => TownReply(occupied, Buildings()))["town_capture_freedom"] = body => new S2CRansom { result = 0 };
+			MessageBoxUI.Instance.ShowBox = Scenes.Add<OccupyMessage>(MessageBoxUI.Instance.gameObject, "OccupyMessage");
+			int sent = s.Server.Received.Count;
+
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine)._objectUI.OnClickTownObjectIcon();
+			s.Frames(5);
+
+			Assert.True(MessageBoxUI.Instance.ShowBox.gameObject.activeSelf);
+			Assert.DoesNotContain(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "town_object_savepoint");
+
+			occupied = false;
+			int townInfos = s.Server.Received.FindAll(r => r.Key == "town_info").Count;
+			MessageBoxUI.Instance.ShowBox.On_OK();
+			Assert.Equal("1000009", (string)s.Request("town_capture_freedom")["target_uid"]);
+			s.Request("town_info", townInfos);
+			Assert.True(s.RunUntil(() => !TownInfo.Instance.TownInfoData.occupy));
+		}
+	}
+
+	/// <summary>
+	/// D11.2: tapping a building opens its screen; Upgrade shows the cost screen, whose button sends
+	/// the normal upgrade; on success the client asks again for the gold, the items and the town,
+	/// whose reply starts the build timer on the screen.
+	/// </summary>
+	[Fact]
+	public void UpgradingABuildingStartsItsBuild()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int buildEnd = 0;
+			BuildTown(s, () => TownReply(false, Buildings(0, 0, buildEnd)))["town_object_upgrade_normal"] = body =>
+			{
+				buildEnd = 60;
+				return new S2C_UpgradeTownObject { result = (int)UpgradeTownObjectResult.kSuccess, uid = (int)body["uid"] };
+			};
+
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine).ClickTownObject();
+			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
+			TownObjectInfoUI.Instance.Upgrade();
+			Assert.True(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
+			int sent = s.Server.Received.Count;
+			TownObjectUpgradeUI.Instance.OnClickUpgrade();
+
+			JObject body = s.Request("town_object_upgrade_normal");
+			Assert.Equal(kMineUid, (int)body["uid"]);
+			Assert.False((bool)body["IsUseGem"]);
+			s.Request("town_info", 2);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).build_end_time_seconds > 0));
+			Assert.False(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
+			Assert.True(TownObjectInfoUI.Instance._upgradeCancelButton.gameObject.activeSelf);
+			Assert.Contains(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "user_info");
+			Assert.Contains(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "item_inven");
+		}
+	}
+
+	/// <summary>
+	/// The confirm button of the open message box: its message goes out and, as every button of
+	/// the box does, it closes the box.
+	/// </summary>
+	static void ClickOk()
+	{
+		MessageBoxUI.Instance._okButtonMessage.gameObject.SendMessage("OnClick");
+		MessageBoxUI.Instance.OnCloseButtonClick();
+	}
+
+	static void OpenBuilding(GameSession s, TownObjectTypeEnum type)
+	{
+		TownLobbyUI.Instance.GetTownObject(type).ClickTownObject();
+		Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance.gameObject.activeSelf, 2), "the building's screen did not open");
+	}
+
+	/// <summary>
+	/// D11.2: finishing a running upgrade now costs the share of UpJewelCount that the time left is
+	/// of the upgrade time, rounded up (5 gems, 60 s, about 30 s left: 3); on the server's yes the
+	/// building takes its next grade and the timer stops.
+	/// </summary>
+	[Fact]
+	public void FinishingAnUpgradeNowCostsTheTimeLeftInGems()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings(0, 0, 30)))["town_object_upgrade_cash"] = body =>
+				new S2C_ImmediateUpgradeTownObject { result = 0, uid = (int)body["uid"], town_object_table_id = 22 };
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
+			Assert.True(TownObjectInfoUI.Instance._immediateButton.gameObject.activeSelf);
+
+			TownObjectInfoUI.Instance.UpgradeImmediateClick();
+			Assert.Equal("Finish the upgrade now for 3 gems?", MessageBoxUI.Instance._message.text);
+			int sent = s.Server.Received.Count;
+			ClickOk();
+
+			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cash")["uid"]);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).town_object_table_id == 22));
+			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).build_end_time_seconds);
+			Assert.Equal(2, TownInfo.Instance.GetTownObjectInfo(kMineUid).tableData.Grade);
+			s.Request("user_info", 1);
+		}
+	}
+
+	/// <summary>
+	/// D11.2: refusals: an upgrade the server refuses for gold shows the reason and keeps the cost
+	/// screen; a cancel the server finds already complete shows the reason and asks for the town
+	/// again.
+	/// </summary>
+	[Fact]
+	public void RefusedUpgradeAndCancelShowTheReason()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings(0, 0, 30)));
+			replies["town_object_upgrade_normal"] = body => new S2C_UpgradeTownObject { result = (int)UpgradeTownObjectResult.kNotEnoughGold, uid = (int)body["uid"] };
+			replies["town_object_upgrade_cancel"] = body => new S2C_TownObjectUpgradeCancel { result = (int)TownObjectUpgradeCancelResult.kAlreadyCompleate, uid = (int)body["uid"] };
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
+
+			TownObjectUpgradeUI.Instance.Show(TownInfo.Instance.GetTownObjectInfo(kTreeUid));
+			TownObjectUpgradeUI.Instance.OnClickUpgrade();
+			Assert.Equal(kTreeUid, (int)s.Request("town_object_upgrade_normal")["uid"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Not enough gold"));
+			Assert.True(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			TownObjectUpgradeUI.Instance.Hide();
+
+			int townInfos = s.Server.Received.FindAll(r => r.Key == "town_info").Count;
+			TownObjectInfoUI.Instance.UpgradeCancelClick();
+			ClickOk();
+			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cancel")["uid"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The upgrade is already complete"));
+			s.Request("town_info", townInfos);
+		}
+	}
+
+	/// <summary>
+	/// D11.5: in placement mode a tap on a building's place moves the picked building type (the
+	/// first tab, the lumber camp) there and the building there to the camp's old place; a tap on
+	/// the castle moves nothing; saving sends the whole layout and gives the lobby back.
+	/// </summary>
+	[Fact]
+	public void RearrangingTheTownSwapsTwoBuildingsAndSavesTheLayout()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings()))["town_object_place"] = body => body.ToObject<S2C_TownObjectPlacement>();
+			TownObject tree = TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kTree);
+			TownObject mine = TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine);
+			Vector3 minePosition = mine.transform.position;
+
+			TownLobbyUI.Instance.OnPlacementButtonClick();
+			Assert.True(TownObjectPlacementUI.Instance.gameObject.activeSelf);
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf, 2));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			mine.ClickTownObject();
+			Assert.True(s.RunUntil(() => tree._info.town_place_index == 1, 2));
+			Assert.Equal(0, mine._info.town_place_index);
+			Assert.Equal(minePosition, tree.transform.position);
+
+			TownObjectPlacementUI.Instance.OnClickSave();
+			JArray objects = (JArray)s.Request("town_object_place")["objects"];
+			Assert.Equal(6, objects.Count);
+			Assert.Contains(objects, o => (int)o["uid"] == kTreeUid && (int)o["place_index"] == 1);
+			Assert.Contains(objects, o => (int)o["uid"] == kMineUid && (int)o["place_index"] == 0);
+			Assert.False(TownObjectPlacementUI.Instance.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kTownLobby, TopInfoUI.Instance._state);
+			Assert.Equal(1, TownInfo.Instance.GetTownObjectInfo(kTreeUid).town_place_index);
+		}
+	}
+
+	/// <summary>
+	/// D11.6: from the castle screen a guardian's upgrade screen sends the upgrade, whose timer the
+	/// guardian screen then shows; finishing it now first asks the server's gem price, and the yes
+	/// sends the finish, after which the client asks for the guardians again and gets the next grade.
+	/// </summary>
+	[Fact]
+	public void UpgradingAGuardianAndFinishingItNow()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int guardian = 1001;
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()),
+				() => new object[] { new { table_id = guardian, level = 1, is_upgrade = false, upgrade_end_seconds = 0 } });
+			replies["guardian_upgrade"] = body => new S2C_Guardian_Upgrade { result = 0, table_id = (int)body["table_id"], upgrade_end_seconds = 60 };
+			replies["guardian_upgrade_immediate_gem"] = body => new S2C_Guardian_Upgrade_Immediate_Gem { table_id = (int)body["table_id"], immediate_gem_count = 7 };
+			replies["guardian_upgrade_immediate"] = body =>
+			{
+				guardian = 1002;
+				return new S2C_Guardian_Upgrade_Immediate { result = 0, table_id = (int)body["table_id"] };
+			};
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
+			Assert.True(s.RunUntil(() => TownCastleInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
+			GuardianInfoUI.Instance.Show(TownInfo.Instance.GuardianList.guardian_list[0]);
+
+			GuardianInfoUI.Instance.UpgradeClick();
+			Assert.True(GuardianUpgradeUI.Instance.gameObject.activeSelf);
+			GuardianUpgradeUI.Instance.OnClickUpgrade();
+			JObject body = s.Request("guardian_upgrade");
+			Assert.Equal(1001, (int)body["table_id"]);
+			Assert.False((bool)body["IsUseGem"]);
+			Assert.True(s.RunUntil(() => GuardianInfoUI.Instance.gameObject.activeSelf));
+			Assert.True(GuardianInfoUI.Instance.Info.is_upgrade);
+			Assert.True(GuardianInfoUI.Instance._label_UpgradeTime.gameObject.activeSelf);
+
+			GuardianInfoUI.Instance.UpgradeImmediateClick();
+			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate_gem")["table_id"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Finish the upgrade now for 7 gems?"));
+			int lists = s.Server.Received.FindAll(r => r.Key == "guardian_list").Count;
+			ClickOk();
+			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate")["table_id"]);
+			s.Request("guardian_list", lists);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
+			Assert.Equal(2, TownInfo.Instance.GuardianList.guardian_list[0]._tableData.Grade);
+		}
+	}
+
+	/// <summary>
+	/// The town battle screens as the UI scene holds them: the mode screen, the battle lobby with
+	/// its ranking, the raid log (its tabs wired to OnTabChanged) and the looted history.
+	/// </summary>
+	static TownBattleDefenceListUI BattleLobby()
+	{
+		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		Scenes.Add<PvpModeUI>(ngui, "PvpModeUI");
+		Scenes.Add<TownBattleModeUI>(ngui, "TownBattleModeUI");
+		GameObject lobby = Scenes.Inactive(ngui, "TownBattleLobbyUI");
+		Scenes.Add<TownBattleRankUI>(lobby, "TownBattleRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
+		Scenes.With<TownBattleLobbyUI>(lobby, l => l._label_Save_Materiel = new UILabel[6]);
+		for (int i = 0; i < 6; i++)
+		{
+			lobby.GetComponent<TownBattleLobbyUI>()._label_Save_Materiel[i] = Scenes.Add<UILabel>(lobby, "Save" + i);
+		}
+		lobby.SetActive(true);
+		Scenes.Add<LootedHistoryUI>(ngui, "LootedHistoryUI");
+		return Scenes.Add<TownBattleDefenceListUI>(ngui, "TownBattleDefenceListUI", ui =>
+		{
+			ui._slotRes = Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
+			ui.Predatory = Prefab<PredatoryInfoItem>("PredatoryInfoItem");
+			ui.Viewport = Scenes.Add<UIViewport>(ui.gameObject, "Viewport");
+			ui._historyTab = new UIToggle[3];
+			for (int i = 0; i < 3; i++)
+			{
+				ui._historyTab[i] = Scenes.Add<UIToggle>(ui.gameObject, "Tab" + i, t => t.group = 1);
+				ui._historyTab[i].onChange.Add(new EventDelegate(ui, "OnTabChanged"));
+			}
+		});
+	}
+
+	/// <summary>
+	/// D11.9: the defence tab of the raid log asks for the raids on the town and lists them; a
+	/// revenge without a town battle ticket offers to buy keys instead of opening the battle.
+	/// </summary>
+	[Fact]
+	public void TheDefenceLogListsTheRaidsAndRevengeNeedsATicket()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings()))["town_battle_history"] = body => new S2C_Town_Battle_History
+			{
+				is_attack = (bool)body["is_attack"],
+				history_list = new TownBattleHistoryInfo[]
+				{
+					new TownBattleHistoryInfo { history_uid = 7, uid = "1000007", nickname = "Raider", destroy_object_count = 6, materiels = new LootedMateriel[0] },
+					new TownBattleHistoryInfo { history_uid = 8, uid = "1000008", nickname = "Scout", destroy_object_count = 1, materiels = new LootedMateriel[0] }
+				}
+			};
+			TownBattleDefenceListUI log = BattleLobby();
+			log.Show();
+
+			log._historyTab[0].value = true;
+			Assert.False((bool)s.Request("town_battle_history")["is_attack"]);
+			Assert.True(s.RunUntil(() => log._list.Count == 2));
+			Assert.False(log._staticLabel_EmptyHistory.gameObject.activeSelf);
+
+			log._list[0].OnRevengeClick();
+			Assert.Equal("No town battle ticket left. Buy keys?", MessageBoxUI.Instance._message.text);
+			Assert.Same(UserInfo.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
+			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
+		}
+	}
+
+	/// <summary>
+	/// D11.7: the lobby's town battle button opens nothing below the level limit (10) and says so;
+	/// from it on it opens the mode screen, which asks for the town battle info; the raid lobby
+	/// opens from there, and its ranking asks for the group ranking and lists it (the player, unranked,
+	/// gets no row of their own).
+	/// </summary>
+	[Fact]
+	public void TheTownBattleOpensFromItsLevelAndListsTheRanking()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_battle_rank_group"] = body => new S2C_Town_Battle_GroupRankList
+			{
+				town_battle_group_rank_list = new Rank_Info[]
+				{
+					new Rank_Info { rank = 1, nickname = "Raider", user_id = "1000007", point = 900, level = 30 },
+					new Rank_Info { rank = 2, nickname = "Scout", user_id = "1000008", point = 500, level = 20 }
+				},
+				cur_rank = 0, cur_score = 0
+			};
+			BattleLobby();
+
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.Equal("The town battle opens at level 10", MessageBoxUI.Instance._message.text);
+			Assert.False(TownBattleModeUI.Instance.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			UserInfo.Instance.SendUserInfo(false);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+			int infos = s.Server.Received.FindAll(r => r.Key == "town_battle_info").Count;
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.True(TownBattleModeUI.Instance.gameObject.activeSelf);
+			s.Request("town_battle_info", infos);
+
+			TownBattleModeUI.Instance.OnTownBattlePVPClick();
+			Assert.True(TownBattleLobbyUI.Instance.gameObject.activeSelf);
+			Assert.False(TownBattleModeUI.Instance.gameObject.activeSelf);
+			TownBattleRankUI.Instance.Show();
+			Assert.Equal(1, (int)s.Request("town_battle_rank_group")["start_rank"]);
+			Assert.True(s.RunUntil(() => TownBattleRankUI.Instance.GetComponentsInChildren<RankSlotUI>(false).Length == 2));
+			Assert.False(TownBattleRankUI.Instance._rankMySlotUI.gameObject.activeSelf);
+		}
+	}
+
+	/// <summary>
+	/// D11.8: the daily town battles list the day's opponents; a refresh spends a free VIP ticket
+	/// while there is one (the gold and gems are not asked again) and gems after it (they are); the
+	/// half reward is claimed once.
+	/// </summary>
+	[Fact]
+	public void DailyTownBattlesRefreshWithTicketsThenGems()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
+			Town_Daily_Battle_List_Info[] opponents =
+			{
+				new Town_Daily_Battle_List_Info { uid = "1000007", nickname = "Raider", isWin = 1, castle_table_id = 1 },
+				new Town_Daily_Battle_List_Info { uid = "1000008", nickname = "Scout", isWin = 0, castle_table_id = 1 }
+			};
+			replies["town_daily_battle_list"] = body => new S2C_Town_Daily_Battle_List { daily_list = opponents, is_get_harf_reward = true, vip_free_ticket = 1 };
+			replies["town_daily_battle_list_reflesh"] = body => new S2C_Town_Daily_Battle_List_Reflesh { result = (int)TownDailyBattleListReflesh.kSuccess, daily_list = opponents };
+			replies["town_daily_battle_get_reward"] = body => new S2C_Town_Daily_Battle_Get_Reward { result = (int)TownDailyBattleGetRewardResult.kSuccess_Harf_Reward };
+			BattleLobby();
+			TownBattleDailyListUI daily = Scenes.Add<TownBattleDailyListUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattleDailyListUI",
+				ui => ui._staticLabel_toolTip = Widgets(ui.gameObject, 3));
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			UserInfo.Instance.SendUserInfo(false);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.grade_table_id == 1));
+
+			TownBattleModeUI.Instance.OnTownDailyBattleClick();
+			s.Request("town_daily_battle_list");
+			Assert.True(s.RunUntil(() => daily.gameObject.activeSelf));
+			Assert.True(daily._button_GetHarfReward.isEnabled);
+
+			int userInfos = s.Server.Received.FindAll(r => r.Key == "user_info").Count;
+			daily.RefleshClick();
+			Assert.Equal("Refresh the opponents with a free ticket?", MessageBoxUI.Instance._message.text);
+			ClickOk();
+			s.Request("town_daily_battle_list_reflesh");
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownDailyBattleList.vip_free_ticket == 0));
+			daily.RefleshClick();
+			Assert.Equal("Refresh the opponents for 10 gems?", MessageBoxUI.Instance._message.text);
+			ClickOk();
+			s.Request("town_daily_battle_list_reflesh", 1);
+			s.Request("user_info", userInfos);
+
+			daily.GetHarfRewardClick();
+			Assert.Equal(0, (int)s.Request("town_daily_battle_get_reward")["reward_type"]);
+			Assert.True(s.RunUntil(() => !TownInfo.Instance.TownDailyBattleList.is_get_harf_reward));
+			Assert.False(daily._button_GetHarfReward.isEnabled);
+		}
+	}
+
+	static UILabel[] Widgets(GameObject parent, int count)
+	{
+		UILabel[] labels = new UILabel[count];
+		for (int i = 0; i < count; i++)
+		{
+			labels[i] = Scenes.Add<UILabel>(parent, "Label" + i);
+		}
+		return labels;
+	}
+
+	/// <summary>
+	/// The crafting dialog as the UI scene holds it: the material counts (one a building type),
+	/// the make buttons with their colliders and the special-make button with its label.
+	/// </summary>
+	static MakeItemDlgUI CraftDialog()
+	{
+		return Scenes.Add<MakeItemDlgUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "MakeItemDlgUI", ui =>
+		{
+			ui._materialCount = Widgets(ui.gameObject, 5);
+			ui.LabelMaterialCount = Widgets(ui.gameObject, 6);
+			ui.StaticGodMakeLabel = Widgets(ui.gameObject, 5);
+			ui._makeOkButton = Scenes.Add<UIButton>(ui.gameObject, "MakeOk");
+			ui._makeOkButton.gameObject.AddComponent<BoxCollider>();
+			ui.tenBut = Scenes.Add<UIButton>(ui.gameObject, "MakeTen");
+			ui.tenBut.gameObject.AddComponent<BoxCollider>();
+			ui._objMakeSpecialItem = Scenes.Inactive(ui.gameObject, "MakeSpecialItem");
+			ui._objMakeSpecialItem.AddComponent<UIButton>();
+			Scenes.Add<UILabel>(ui._objMakeSpecialItem, "StaticLabel_MakeItem");
+		});
+	}
+
+	/// <summary>
+	/// D11.3: a recipe slot of the mine's screen opens the crafting dialog; with the materials in
+	/// store the make button sends the recipe, and the server's success plays the result and asks
+	/// for the buildings again; with too few the dialog names the gem price of the shortfall
+	/// ((50 - 20) / 25 + 1 = 2) and sends nothing.
+	/// </summary>
+	[Fact]
+	public void CraftingSendsTheRecipeOrPricesTheShortfall()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int stored = 100;
+			BuildTown(s, () => TownReply(false, Buildings(0, stored)))["town_object_make"] = body =>
+				new S2C_MakeItem { result = (int)MakeItemResult.kSuccess, make_item_table_id = (int)body["make_item_table_id"], quality = 1 };
+			MakeItemDlgUI dialog = CraftDialog();
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
+			MakeItemSlotUI slot = TownObjectInfoUI.Instance.GetComponentsInChildren<MakeItemSlotUI>(false)[0];
+
+			slot.OnMakeItemSlotClick();
+			Assert.True(dialog.gameObject.activeSelf);
+			int updates = s.Server.Received.FindAll(r => r.Key == "town_object_update").Count;
+			dialog.OnMakeItemOKClick();
+			JObject body = s.Request("town_object_make");
+			Assert.Equal(1, (int)body["make_item_table_id"]);
+			Assert.False((bool)body["immediate_make"]);
+			s.Request("town_object_update", updates);
+
+			stored = 20;
+			TownInfo.Instance.Send_C2S_TownInfo(false);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).save_point == 20));
+			slot.OnMakeItemSlotClick();
+			dialog.OnMakeItemOKClick();
+			Assert.Equal("Short of materials: 2 gems make up for them", MessageBoxUI.Instance._message.text);
+			s.Frames(5);
+			Assert.Single(s.Server.Received.FindAll(r => r.Key == "town_object_make"));
+		}
+	}
+
+	/// <summary>
+	/// D11.4: the mine's skill screen opens on the building's skill and shows each tab's skill at
+	/// the building's grade; OK sends the chosen skill (tabs count from 1), and the server's answer
+	/// becomes the building's skill on its screen.
+	/// </summary>
+	[Fact]
+	public void ChoosingABuildingSkillSendsItAndShowsIt()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int skill = 0;
+			BuildTown(s, () => TownReply(false, Buildings(mineSkill: skill)))["town_object_skill"] = body =>
+			{
+				skill = (int)body["skill_index"];
+				return new S2C_Town_Object_Skill_Info { result = skill };
+			};
+			TownObjSkillManager skills = Scenes.Add<TownObjSkillManager>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownObjSkillManager",
+				ui => ui._tabSprites = new UISprite[] { Scenes.Add<UISprite>(ui.gameObject, "Tab0"), Scenes.Add<UISprite>(ui.gameObject, "Tab1") });
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
+
+			skills.Show();
+			Assert.False(TownObjectInfoUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Stone skin LV1", skills._toolTip1.text);
+			Assert.Equal("Buildings take less damage", skills._toolTip2.text);
+			skills.OnClickTab2();
+			Assert.Equal("Quick hands LV1", skills._toolTip1.text);
+			skills.OnClickOk();
+
+			JObject body = s.Request("town_object_skill");
+			Assert.Equal(2, (int)body["skill_index"]);
+			Assert.Equal(kMineUid, (int)body["uid"]);
+			Assert.True(TownObjectInfoUI.Instance.gameObject.activeSelf);
+			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance._info.skill_index == 2));
+			Assert.Equal("Production", TownObjectInfoUI.Instance._label_Lx.text);
+		}
+	}
+
+	/// <summary>
+	/// D11.7: a raid's start (the hero screen's start button reaches the manager) asks for a random
+	/// target; without a ticket the server's refusal offers keys; with one, its yes loads the
+	/// target town's battle scene (the town table's BGSceneName) against the target it names.
+	/// </summary>
+	[Fact]
+	public void ARaidStartLoadsTheTargetTownsBattleScene()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int result = (int)TownBattleStartResult.kNotEnoughPP;
+			BuildTown(s, () => TownReply(false, Buildings()))["town_battle_start"] = body =>
+				new { town_battle_start_result = result, uid = "1000007", nickname = "Raider", town_table_id = 1, town_objects = new object[0] };
+			BattleLobby();
+			Scenes.Add<TownBattleDailyListUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattleDailyListUI",
+				ui => ui._staticLabel_toolTip = Widgets(ui.gameObject, 3));
+			Engine.LevelNames.Add("TownBattle_Valley");
+
+			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
+			s.Request("town_battle_start");
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "No town battle ticket left. Buy keys?"));
+			Assert.Same(TownBattleManager.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
+			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			result = (int)TownBattleStartResult.kSuccess;
+			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
+			s.Request("town_battle_start", 1);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownBattle_Valley"));
+			Assert.Equal("Raider", TownBattleManager.Instance._townBattleStart.nickname);
+		}
+	}
+
+	/// <summary>
+	/// D11.8: from the mode screen the town PvE screen opens; its start sends the chosen stage,
+	/// and the server's yes loads the PvE town's battle scene (town 1001), even after a refused
+	/// raid start (the PvE reply's own result counts, not the raid's).
+	/// </summary>
+	[Fact]
+	public void ATownPveStartLoadsThePveTownAfterARefusedRaid()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_battle_start"] = body => new { town_battle_start_result = (int)TownBattleStartResult.kNotEnoughPP };
+			replies["town_pve_start"] = body => new { result = 0, town_table_id = 1001, level = 1, town_objects = new object[0] };
+			BattleLobby();
+			TownBattlePveUI pve = Scenes.Add<TownBattlePveUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattlePveUI");
+			Engine.LevelNames.Add("TownPve_Bandit");
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			UserInfo.Instance.SendUserInfo(false);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+
+			TownBattleModeUI.Instance.OnTownBattlePVEClick();
+			Assert.True(pve.gameObject.activeSelf);
+			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
+			s.Request("town_battle_start");
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			s.Frames(2);
+			TownBattleManager.Instance.SendTownBattleQuestStart();
+			Assert.Equal(1, (int)s.Request("town_pve_start")["QuestID"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit"));
+		}
+	}
+
+	/// <summary>
+	/// D11.9: the occupied-castle tab lists the towns the player holds by ascending time; a
+	/// collect sends the town's uid and, on the server's yes, asks for the list and the buildings
+	/// again; a give-up, once confirmed, sends the uid and the list comes back without that town.
+	/// </summary>
+	[Fact]
+	public void OccupiedTownsAreListedCollectedAndGivenUp()
+	{
+		using (GameSession s = new GameSession())
+		{
+			List<TownPredatoryInfo> held = new List<TownPredatoryInfo>
+			{
+				new TownPredatoryInfo { target_uid = "1000008", nickname = "Scout", time_seconds = 300, materiels = new LootedMateriel[0] },
+				new TownPredatoryInfo { target_uid = "1000007", nickname = "Raider", time_seconds = 100, materiels = new LootedMateriel[0] }
+			};
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_capture_info"] = body => new S2CPredatoryOccupation { PredatoryInfos = held.ToArray() };
+			replies["town_capture_savepoint"] = body => new S2C_Collect { result = 0 };
+			replies["town_capture_cancle"] = body =>
+			{
+				held.RemoveAll(t => t.target_uid == (string)body["target_uid"]);
+				return new S2CGiveup { result = 0 };
+			};
+			TownBattleDefenceListUI log = BattleLobby();
+			log.Show();
+
+			log._historyTab[2].value = true;
+			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 2));
+			PredatoryInfoItem[] rows = log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false);
+			Assert.Equal("Raider", rows[0].Name.text);
+			Assert.Equal("Scout", rows[1].Name.text);
+
+			int infos = s.Server.Received.FindAll(r => r.Key == "town_capture_info").Count;
+			int updates = s.Server.Received.FindAll(r => r.Key == "town_object_update").Count;
+			rows[0].On_Collect();
+			Assert.Equal("1000007", (string)s.Request("town_capture_savepoint")["target_uid"]);
+			s.Request("town_capture_info", infos);
+			s.Request("town_object_update", updates);
+
+			rows[1].On_GiveUp();
+			ClickOk();
+			Assert.Equal("1000008", (string)s.Request("town_capture_cancle")["target_uid"]);
+			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 1));
+			Assert.Equal("Raider", log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false)[0].Name.text);
+		}
+	}
+}
