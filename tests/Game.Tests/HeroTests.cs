@@ -560,6 +560,44 @@ public class HeroTests
 	}
 
 	/// <summary>
+	/// D3.3 rules: with an evolution item short no request goes out; once the bag holds it the
+	/// request goes, and the server's refusal says why without refreshing anything.
+	/// </summary>
+	[Fact]
+	public void UpStarWaitsForItsItemsAndShowsARefusal()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			ItemInfo relics = Item(605, 2305, 0);
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(13, 1001, 1) }, new[] { 11, 0, 0 },
+				Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), relics);
+			s.Server.Reply = Also(s.Server.Reply, "hero_evolution", body => new S2C_Hero_Evolution { result = 2 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Evolution"));
+			GetPrivate<HeroUIStateUpStarMaterial>(HeroUIStateUpStar.Instance, "heroMaterial").OnClickMaterial();
+			GetPrivate<List<HeroCard>>(HeroUIStateUpStar.Instance, "heroCards")[0].OnClickCard();
+			HeroUIStateUpStar.Instance.OnClickHeroEnsureBtn();
+			HeroUIStateUpStar.Instance.OnClickUpstar();
+			Assert.Equal("Not enough star-up items.", Message());
+			PressOk();
+			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "hero_evolution"));
+
+			relics.stack_count = 1;
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemCountByTableID(2305) == 1));
+			int heroes = s.Server.Received.Count(r => r.Key == "hero_inven");
+			HeroUIStateUpStar.Instance.OnClickUpstar();
+			s.Request("hero_evolution");
+			Assert.True(s.RunUntil(() => Message() == "The server found the materials short."));
+			s.Frames(5);
+			Assert.Equal(heroes, s.Server.Received.Count(r => r.Key == "hero_inven"));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
 	/// D3.4: a hero whose enchant reached its break level's cap breaks through with a picked hero
 	/// of its kind and the level's soul orbs; success shows the result and refreshes the heroes,
 	/// items and user info.

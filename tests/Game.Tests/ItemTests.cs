@@ -62,6 +62,35 @@ public class ItemTests
 	}
 
 	/// <summary>
+	/// D4.1 (replace): a second sword equipped over the one worn takes its place once the server
+	/// agrees, and the first goes back to the bag.
+	/// </summary>
+	[Fact]
+	public void EquipOverTheWornSwordReplacesIt()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			JObject knight = JObject.FromObject(Hero(11, 1001, 5));
+			knight["weapon_id"] = 501;
+			ItemInfo worn = Item(501, 5001, 0);
+			worn.equipCharacter = 11;
+			HeroScreens(s, new object[] { knight }, new[] { 11, 0, 0 }, worn, Item(502, 5002, 0));
+			s.Server.Reply = Also(s.Server.Reply, "item_equip_hero", body => new S2C_Item_Equip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] });
+			OpenEquipment(s, 11);
+			Card(502).OnClickItem();
+			Popup.OnClickEquip();
+			JObject equip = s.Request("item_equip_hero");
+			Assert.Equal(502, (int)equip["item_uid"]);
+			Assert.False((bool)equip["sell"]);
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).weapon_id == 502));
+			Assert.Equal(0, ItemInven.Instance.GetItemInfo(501).equipCharacter);
+			Assert.Equal(11, ItemInven.Instance.GetItemInfo(502).equipCharacter);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
 	/// D4.2 (sell): a stack of potions sold from the bag asks first with its price, then sells the
 	/// whole stack; the potions leave the bag and the gold is asked for again.
 	/// </summary>
