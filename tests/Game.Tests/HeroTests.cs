@@ -6,10 +6,15 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Area D3: the hero screens, opened from the lobby's hero button. The helpers build the hero and
+/// equipment screens as the UI scene would hold them (the example's scenes don't hold them yet);
+/// ItemTests uses them too.
+/// </summary>
 public class HeroTests
 {
-
-	internal static void OnLevel(string level)
+	// The "HeroBG" scene, which the hero button loads, holds the hero background.
+	static void OnLevel(string level)
 	{
 		if (level == "HeroBG")
 		{
