@@ -1,0 +1,947 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Area D3: the hero screens, opened from the lobby's hero button. The helpers build the hero and
+/// equipment screens as the UI scene would hold them (the example's scenes don't hold them yet);
+/// ItemTests uses them too.
+/// </summary>
+public class HeroTests
+{
+	// The "HeroBG" scene, which the hero button loads, holds the hero background.
+	static void OnLevel(string level)
+	{
+		if (level == "HeroBG")
+		{
+			Scenes.Add<HeroBG>(null, "HeroBG", h => Arrays(h, 3));
+		}
+	}
+
+	// The town info (S2C_Town_Info's shape) with one building of each kind; the castle's uid is 1.
+	internal static object Town()
+	{
+		int[][] buildings = { new[] { 1, 1, 5 }, new[] { 11, 11, 0 }, new[] { 21, 21, 1 }, new[] { 31, 31, 2 }, new[] { 41, 41, 3 }, new[] { 51, 51, 4 } };
+		return new
+		{
+			PlunderOccupy = 0, plunder_time = 0, target_uid = string.Empty, occupy = false, nickname = string.Empty, Fightingcapacity = 0, town_table_id = 1,
+			town_objects = buildings.Select(b => new { uid = b[0], town_object_table_id = b[1], town_place_index = b[2] }).ToArray(), protective_time_seconds = 0, id = 1
+		};
+	}
+
+	// The server's answer to one more request, besides the answers it gives already.
+	internal static Func<string, JObject, object> Also(Func<string, JObject, object> reply, string request, Func<JObject, object> answer)
+	{
+		return (name, body) => name == request ? answer(body) : reply(name, body);
+	}
+
+	// A hero as the server sends it (HeroInfo's wire fields).
+	internal static object Hero(int uid, int tableId, int level = 1, int exp = 0, int enchant = 0)
+	{
+		return new { uid = uid, hero_table_id = tableId, level = level, exp = exp, enchant = enchant, breakLevel = 0, skill_list = new Dictionary<int, int>() };
+	}
+
+	/// <summary>
+	/// Fills the empty arrays of widgets, objects and scripts of a screen with count children each,
+	/// as its prefab holds them (only the named ones when names are given; stages start hidden), and its private
+	/// serialized widget and object fields with one child each.
+	/// </summary>
+	internal static void Arrays(Component c, int count, params string[] names)
+	{
+		foreach (FieldInfo field in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+		{
+			bool array = field.FieldType.IsArray;
+			Type type = array ? field.FieldType.GetElementType() : field.FieldType;
+			object value = field.GetValue(c);
+			if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField))) || (!array && field.IsPublic)
+				|| (array ? (value as Array)?.Length > 0 : value as UnityEngine.Object != null) || (names.Length > 0 && !names.Contains(field.Name))
+				|| !(type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && !type.IsAbstract && type != typeof(UIAtlas))))
+			{
+				continue;
+			}
+			Array items = Array.CreateInstance(type, array ? count : 1);
+			for (int i = 0; i < items.Length; i++)
+			{
+				GameObject child = Scenes.Inactive(c.gameObject, field.Name + (array ? i.ToString() : ""));
+				object item = type == typeof(GameObject) ? child : typeof(Scenes).GetMethod("With").MakeGenericMethod(type).Invoke(null, new object[] { child, null });
+				if (item is MonoBehaviour && type.Assembly == typeof(HeroCard).Assembly)
+				{
+					Arrays((Component)item, count);
+				}
+				items.SetValue(item, i);
+				// A screen's stages start hidden; the screen shows the one it opens.
+				child.SetActive(!field.Name.TrimStart('_').StartsWith("stages"));
+			}
+			field.SetValue(c, array ? items : items.GetValue(0));
+		}
+	}
+
+	// A prefab holding T, its widgets filled as in Arrays.
+	internal static GameObject Prefab<T>(string name, int count = 3) where T : Component
+	{
+		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
+		Scenes.With<T>(prefab, c => Arrays(c, count));
+		return prefab;
+	}
+
+	internal static void SetPrivate(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+	}
+
+	internal static T GetPrivate<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+	}
+
+	// Tabs whose toggles call the owner's handlers, one a tab.
+	internal static void Toggles(Component owner, UIToggle[] into, params string[] handlers)
+	{
+		int group = handlers.GetHashCode();
+		for (int i = 0; i < handlers.Length; i++)
+		{
+			UIToggle t = Scenes.Add<UIToggle>(owner.gameObject, handlers[i]);
+			t.group = group;
+			t.onChange.Add(new EventDelegate((MonoBehaviour)owner, handlers[i]));
+			into[i] = t;
+		}
+	}
+
+	internal static T Child<T>(Component parent, string name) where T : Component
+	{
+		return Scenes.Add<T>(parent.gameObject, name);
+	}
+
+	// A widget at the end of a path of children under the root, as the code finds it by path.
+	internal static T AtPath<T>(GameObject root, string path) where T : Component
+	{
+		Transform at = root.transform;
+		foreach (string name in path.Split('/'))
+		{
+			at = at.Find(name) ?? Scenes.Add<Transform>(at.gameObject, name);
+		}
+		return at.GetComponent<T>() ?? at.gameObject.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The hero management screens as the UI scene holds them, under the NGUI root, and the town's
+	/// position info; the server answers hero_inven with these heroes and party 1.
+	/// </summary>
+	internal static void HeroScreens(GameSession s, object[] heroes, int[] party, params ItemInfo[] items)
+	{
+		Func<string, JObject, object> previous = s.Server.Reply;
+		s.Server.Reply = (name, body) =>
+			name == "hero_inven" ? new { hero_inven_count = 50, hero = heroes, party = new int[][] { party, new int[3], new int[3] }, hero_master_ids = new int[0] }
+			: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = items }
+			: name == "town_info" ? Town()
+			: name == "event_list" ? new S2C_Event_List { event_list = new ActiveEventInfo[0] }
+			: name == "hero_team" ? new S2C_Hero_Team { team = (int)body["team"], party = body["party"].ToObject<int[][]>() }
+			: previous != null ? previous(name, body) : null;
+		foreach (string code in new[] { "Knight", "Archer" })
+		{
+			// The heroes' models: blank art that the hero background shows.
+			Engine.CreatePrefab(ResourceManager.CharacterPath().Replace("Resources/", "") + code).AddComponent<NavMeshAgent>();
+		}
+		// The message box's item icon, as its prefab holds it.
+		GameObject icon = Engine.CreatePrefab("Prefabs/MessageBoxItemIcon");
+		AtPath<Transform>(icon, "Edge");
+		AtPath<UISprite>(icon, "IconTexture");
+		AtPath<UISprite>(icon, "IconTexture2");
+		AtPath<UILabel>(icon, "count");
+		AtPath<UILabel>(icon, "IconName");
+		MessageBoxUI.Instance.itemIcon = icon;
+		MessageBoxUI.Instance.dragPanel.gameObject.AddComponent<UIPanel>();
+		// The account's town (a building of each kind), events (none running) and items.
+		TownInfo.Instance.Send_C2S_TownInfo(false);
+		UserInfo.Instance.Send_C2S_Event_List();
+		ItemInven.Instance.Send_C2S_Item_Inven();
+		Engine.LevelLoaded -= OnLevel;
+		Engine.LevelLoaded += OnLevel;
+		GameObject root = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		GameObject cardPrefab = Prefab<HeroCard>("HeroCard", 6);
+		Scenes.Add<BannerUI>(root, "BannerUI");
+		Scenes.Add<LinkObjects>(root, "LinkObjects");
+		Scenes.Add<HeroUIDataManager>(root, "HeroUIDataManager", d => d.gameObject.AddComponent<UIStretch>());
+		Scenes.Add<QuestLobbyUI>(root, "QuestLobbyUI", q => q.gameObject.AddComponent<UIStretch>());
+		CommonUI common = Scenes.Add<CommonUI>(root, "CommonUI", c => Arrays(c, 9));
+		foreach (string clip in new[] { "HeroEvolution_Appear", "HeroUpstar_Appear" })
+		{
+			// The result pop-ups' appear clips, which the fight ratio notice waits for.
+			Animation appear = common._stages[clip.StartsWith("HeroUp") ? 8 : 7].AddComponent<Animation>();
+			appear.AddClip(new AnimationClip { length = 0.5f }, clip);
+		}
+		Scenes.With<HeroUIEquipListPopup>(common._stages[3], p =>
+		{
+			Arrays(p, 5);
+			p._itemCard = Scenes.Add<HeroItemCard>(p.gameObject, "ItemCard", c => Arrays(c, 6));
+			p._itemCard._labelItemGrade = AtPath<UILabel>(p._itemCard.gameObject, "GradeBox/ItemGrade");
+		});
+		common._s9CloseButton.onClick.AddRange(new[] { new EventDelegate(), new EventDelegate() });
+		Array.ForEach(common._closeButtons, close => close.onClick.Add(new EventDelegate()));
+		foreach (GameObject stage in common._stages)
+		{
+			stage.SetActive(false);
+		}
+		common.gameObject.SetActive(false);
+		Scenes.Add<HeroSkillUpgradeUI>(root, "HeroSkillUpgradeUI", u => Arrays(u, 4));
+		// The equipment screen: its info state (the heroes and what they wear) and its list, model
+		// and hero sub-states; the list's tabs choose a kind of item.
+		HeroUIEquip equip = Scenes.Add<HeroUIEquip>(root, "HeroUIEquip", e =>
+		{
+			GameObject heroCard = Prefab<HeroEquipCard>("HeroEquipCard", 9);
+			GameObject itemCard = Prefab<HeroItemCard>("HeroItemCard", 6);
+			// The grade label sits in the card's grade box.
+			itemCard.GetComponent<HeroItemCard>()._labelItemGrade = AtPath<UILabel>(itemCard, "GradeBox/ItemGrade");
+			e.heroUIEquipStates = new HeroUIEquipBase[]
+			{
+				Scenes.Add<HeroUIEquipInfo>(e.gameObject, "Info", i => { Arrays(i, 4); i._slotPrefab = heroCard; }),
+				Scenes.Add<HeroUIEquipUp>(e.gameObject, "Up", u => Arrays(u, 4)),
+				Scenes.Add<HeroUIEquipMix>(e.gameObject, "Mix", m =>
+				{
+					Arrays(m, 4);
+					m._itemCardMixPrefab = Prefab<HeroItemCardSmall>("HeroItemCardSmall", 6);
+					// The small card is its own button, whose sprite shows the item.
+					m._itemCardMixPrefab.AddComponent<UISprite>();
+					m._itemCardMixPrefab.GetComponent<HeroItemCardSmall>()._buttonSelf = m._itemCardMixPrefab.AddComponent<UIButton>();
+					m._resultItemSlot = Scenes.Add<HeroUIEquipSlot>(m.gameObject, "Result", r => Arrays(r, 5));
+				})
+			};
+			e.heroUIEquipSubStates = new HeroUIEquipBase[]
+			{
+				Scenes.Add<HeroUIEquipList>(e.gameObject, "List", l =>
+				{
+					Arrays(l, 4, "_stages");
+					Arrays(l, 5, "_materialCount");
+					l._btnSellAll = Child<UIButton>(l, "SellAll");
+					Child<UILabel>(l._btnSellAll, "label");
+					l._toggles = new UIToggle[8];
+					Toggles(l, l._toggles, "OnClickConsumeList", "OnClickWeaponList", "OnClickArmorList", "OnClickAccessoryList", "OnClickElementalList", "OnClickFragmentList", "OnClickJewelList", "OnClickEvolutionList");
+					Arrays(l, 13);
+					l._slotPrefab = itemCard;
+				}),
+				Scenes.Add<HeroUIEquipModel>(e.gameObject, "Model", m =>
+				{
+					Arrays(m, 4);
+					m._baseSlot = Scenes.Add<HeroUIEquipSlot>(m.gameObject, "Base", r => Arrays(r, 5));
+					m._materialSlot = Scenes.Add<HeroUIEquipSlot>(m.gameObject, "Material", r => Arrays(r, 5));
+				}),
+				Scenes.Add<HeroUIEquipInfoHero>(e.gameObject, "InfoHero", h => Arrays(h, 12))
+			};
+		});
+		equip.gameObject.SetActive(false);
+		HeroSpecializeUI specialize = Scenes.Add<HeroSpecializeUI>(root, "HeroSpecializeUI", u =>
+		{
+			Arrays(u, 3);
+			u.SpecialCard = Child<HeroPortionCard>(u, "SpecialCard");
+			u.speFail = Child<SpecializeFail>(u, "SpecializeFail");
+			u._portionPrefab = Prefab<HeroPortionCard>("HeroPortionCard");
+		});
+		Scenes.Add<HeroSellUI>(root, "HeroSellUI", u =>
+		{
+			u.Obj_Root = Child<UITable>(u, "Obj_Root").gameObject;
+			u.Obj_Slot = cardPrefab;
+			u.viewport = Child<UIViewport>(u, "viewport");
+			u.viewportBg = Child<UIViewport>(u, "viewportBg");
+			Child<Transform>(u, "ScrollWindow");
+		});
+		GameObject book = Scenes.Add<PictureBookUI>(root, "PictureBookUI", u =>
+		{
+			Arrays(u, 8, "_slotTable");
+			Arrays(u, 12, "_staticLabels");
+			// The evolution strip of a two-hero line: one book slot a hero.
+			u._evolutionCharStep2 = new[] { 0, 1 }.Select(i => Scenes.Add<PictureBookUISlotCharacter>(u.gameObject, "Step2_" + i, c =>
+			{
+				Arrays(c, 7);
+				Array.ForEach(c._gradeStars, star => star.AddComponent<UISprite>());
+				c._gradePosition = Child<UITable>(c, "Grade").gameObject;
+			}).gameObject).ToArray();
+			Arrays(u, 5);
+			u._slotPrefab = Engine.CreatePrefab("Prefabs/PictureBookSlot");
+			Scenes.With<PictureBookUISlotCharacter>(u._slotPrefab, c =>
+			{
+				Arrays(c, 7);
+				Array.ForEach(c._gradeStars, star => star.AddComponent<UISprite>());
+				c._gradePosition = Child<UITable>(c, "Grade").gameObject;
+				c._hero_FragmentEffect = Child<UISprite>(c, "FragmentEffect").gameObject;
+			});
+			Array.ForEach(u.attributes, a => a.AddComponent<UIToggle>());
+			u._compound_material_normal = AtPath<UILabel>(u.gameObject, "MaterialNormal/count").transform.parent.gameObject;
+			u._compound_material_specific = AtPath<UILabel>(u.gameObject, "MaterialSpecific/count").transform.parent.gameObject;
+			u._assessmentPanel = Child<Transform>(u, "Assessment").gameObject;
+			AtPath<UISprite>(u._assessmentPanel, "HeroUI/HeroImage");
+			AtPath<UILabel>(u._assessmentPanel, "HeroUI/HeroName");
+		}).gameObject;
+		// The reviews live on the book's assessment panel: a comment line holds the writer and the text.
+		GameObject assessment = book.GetComponent<PictureBookUI>()._assessmentPanel;
+		Scenes.With<AssessmentUI>(assessment, a =>
+		{
+			Arrays(a, 5);
+			foreach (GameObject line in a._textScrollItem)
+			{
+				AtPath<UILabel>(line, "NickName");
+				AtPath<UILabel>(line, "UserComent");
+			}
+			a._uiInput = Child<UIInput>(a, "Input");
+			a._uiInput.label = Child<UILabel>(a._uiInput, "Label");
+		});
+		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
+		Scenes.Add<HeroUIModelManager>(root, "HeroUIModelManager", m => Arrays(m, 3));
+		HeroUIUP up = Scenes.Add<HeroUIUP>(root, "HeroUIUP", u =>
+		{
+			Arrays(u, 3, "_staticLabels");
+			Arrays(u, 8, "StaticLbl_Upgrade");
+			Arrays(u, 4);
+		});
+		up.gameObject.SetActive(false);
+		HeroUIShare share = Scenes.Add<HeroUIShare>(root, "HeroUIShare", u => Arrays(u, 3));
+		HeroUIInfo info = Scenes.Add<HeroUIInfo>(root, "HeroUIInfo", u =>
+		{
+			Arrays(u, 4, "_skillSlots", "_skillPositions", "SkillLevelLabel");
+			u._skillDatas = new SkillTableData[4];
+			u.viewport = Child<UIViewport>(u, "viewport");
+			u._heroUIInfoSkillResetButton = Child<UISprite>(u, "SkillReset").gameObject;
+			u._heroUIInfoSkillResetButton.AddComponent<BoxCollider>();
+			Arrays(u, 9);
+			foreach (UIButton equip in u._equipItems)
+			{
+				equip.gameObject.AddComponent<UISprite>();
+			}
+		});
+		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo");
+		GameObject folder = Scenes.Inactive(root, "HeroUI");
+		AtPath<UILabel>(folder, "StateAdv(OFF)/Item/Text_HeroUI_Adv_BuyItem/Label_explanation");
+		AtPath<UILabel>(folder, "StatePvpTeam(OFF)/Static/Text_BuffPortion_explanation");
+		AtPath<UILabel>(folder, "StatePvpArena(OFF)/Static/Text_BuyItem_explanation");
+		Scenes.With<HeroUIStateEvolution>(folder, e =>
+		{
+			Arrays(e, 4);
+			e.heroEvolutionInfoUI = Child<HeroEvolutionInfoUI>(e, "HeroEvolutionInfoUI");
+			foreach (string part in new[] { "hero", "count", "des" })
+			{
+				AtPath<UISprite>(e.newMaterial[0], part);
+			}
+			AtPath<UILabel>(e.newMaterial[0], "count");
+			AtPath<UILabel>(e.newMaterial[0], "des");
+			e._ui = Scenes.Inactive(folder, "Evolution(OFF)");
+		});
+		info._state = Scenes.With<HeroUIStateInfo>(folder, i => i._ui = info);
+		Scenes.With<HeroUIShareList>(folder);
+		Scenes.With<HeroUIStateEquip>(folder, e => e._ui = equip);
+		up._state = Scenes.With<HeroUIStateUP>(folder, u =>
+		{
+			u._ui = up;
+			u._share = share;
+			Arrays(u, 6);
+		});
+		Scenes.With<HeroUIStateUpStar>(folder, u =>
+		{
+			Arrays(u, 5, "materials", "itemStage_CompoundItems");
+			Arrays(u, 4);
+			SetPrivate(u, "heroCardPrefeb", cardPrefab);
+			SetPrivate(u, "itemStage_TogglePrefeb", Prefab<HeroUIStateUpStarItemToggle>("UpStarToggle"));
+			GetPrivate<GameObject>(u, "_ui").SetActive(false);
+		});
+		GameObject list = Scenes.Inactive(root, "List(OFF)");
+		Scenes.With<HeroListUI>(list, l =>
+		{
+			Arrays(l, 2);
+			l._tabSorts = new UIToggle[3];
+			Toggles(l, l._tabSorts, "OnClickSortRank", "OnClickSortLevel", "OnClickSortAll");
+			Child<UILabel>(Child<Transform>(l, "_sellHeroChooseBtn"), "label");
+			l._sellHeroChooseBtn = l.transform.Find("_sellHeroChooseBtn").gameObject;
+			l._slotPrefab = cardPrefab;
+			l._heroCardCamera = Child<UIDraggableCamera>(l, "_heroCardCamera");
+			l._heroCardCamera.gameObject.AddComponent<UIViewport>();
+		});
+		GameObject team = Scenes.Add<HeroTeamUI>(root, "Team", t =>
+		{
+			Arrays(t, 3);
+			t._tabTeams = new UIToggle[3];
+			Toggles(t, t._tabTeams, "OnClickTeam1", "OnClickTeam2", "OnClickTeam3");
+			t._tabPlacements = new UIToggle[6];
+			Toggles(t, t._tabPlacements, "OnClickSmith", "OnClickLeather", "OnClickMine", "OnClickAttribute", "OnClickElixir", "OnClickCastle");
+			t._tabSorts = new UIToggle[2];
+			Toggles(t, t._tabSorts, "OnClickSortRank", "OnClickSortLevel");
+			Child<UISprite>(Child<UILabel>(t, "_txtFightRatioPlus"), "icon");
+			t._txtFightRatioPlus = t.transform.Find("_txtFightRatioPlus").GetComponent<UILabel>();
+		}).gameObject;
+		HeroUIManager manager = Scenes.Add<HeroUIManager>(root, "HeroUIManager", m => { m._initFolders = new[] { folder }; m._initStates = new[] { list, team }; });
+		folder.GetComponent<HeroUIStateUP>()._manager = manager;
+		SetPrivate(folder.GetComponent<HeroUIStateUpStar>(), "_manager", manager);
+		s.RunUntil(() => TownInfo.Instance.TownInfoData.town_objects.Length == 6 && UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null && ItemInven.Instance.IsUpdate);
+		// The panels the UI scene hides once they have started.
+		book.SetActive(false);
+		assessment.SetActive(false);
+	}
+
+	/// <summary>
+	/// The lobby's hero button: the hero inventory is asked for, the hero background loads, and
+	/// the team screen selects team 1 (the server answers it) and lists the heroes.
+	/// </summary>
+	internal static void OpenHeroes(GameSession s)
+	{
+		int asked = s.Server.Received.Count(r => r.Key == "hero_inven");
+		TownLobbyUI.Instance.OnClickHeroManagement();
+		s.Request("hero_inven", asked);
+		Assert.True(s.RunUntil(() => HeroUIManager.Instance.GetState() == HeroUIConst.StateType.kTeam && !LoadingUI.Instance.IsLoading));
+		Assert.True(s.RunUntil(() => HeroListUI.Instance != null && HeroListUI.Instance.HeroCount == HeroInven.Instance.HeroCount()));
+		// Team 1 has a leader, so the server is asked for it.
+		Assert.True(s.RunUntil(() => HeroTeamUI.Instance._isUpdate));
+		s.Frames(2);
+	}
+
+	// A tap on the hero's card in the list: its details open.
+	internal static void ShowHero(GameSession s, int uid)
+	{
+		HeroListUI.Instance.SlotList.First(card => card.gameObject.activeSelf && card.Info.uid == uid).OnClickCard();
+		s.Frames(2);
+		Assert.Equal(uid, HeroUIInfo.Instance._aHero.uid);
+	}
+
+	// A button of the hero details, which passes itself by name.
+	internal static GameObject Button(string name)
+	{
+		return new GameObject(name);
+	}
+
+	// The exceptions scripts threw since the lobby was reached, but for the lobby's own.
+	internal static string[] Thrown(GameSession s, int since)
+	{
+		return s.Exceptions.Skip(since).Where(e => !new[] { "TownLobbyUI", "ActivityInfo", "WorldBossBattleManager", "PvpArenaManager" }.Any(lobby => e.Contains("at " + lobby + "."))).ToArray();
+	}
+
+	/// <summary>
+	/// D3.1: the hero button lists the account's heroes, team 1 first and the rest by grade, or
+	/// by level once that tab is chosen, and a hero's card opens its details.
+	/// </summary>
+	[Fact]
+	public void HeroListShowsHeroesSortedAndACardOpensTheDetails()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3), Hero(13, 1001, 7) }, new[] { 11, 0, 0 });
+			OpenHeroes(s);
+			JObject team = s.Request("hero_team");
+			Assert.Equal(0, (int)team["team"]);
+			Assert.Equal(new[] { 12, 13 }, HeroListUI.Instance.HeroList.Skip(1).Select(h => h.uid));
+			HeroListUI.Instance._tabSorts[1].value = true;
+			Assert.Equal(new[] { 11, 13, 12 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
+
+			ShowHero(s, 12);
+			Assert.Equal(HeroUIConst.StateType.kStateInfo, HeroUIManager.Instance.GetState());
+			Assert.Equal("[FFFFFF]Recruit.Archer[-]", HeroUIInfo.Instance._heroName.text);
+			Assert.Equal("3", HeroUIInfo.Instance._heroLevel.text);
+			// Attack 140 grown 10 % a level, plus the level 3 row's 20.
+			Assert.Equal("202", HeroUIInfo.Instance._heroAttack.text);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	// The message box's text while it is open.
+	internal static string Message()
+	{
+		return MessageBoxUI.Instance.gameObject.activeSelf ? MessageBoxUI.Instance._message.text : null;
+	}
+
+	// The message box's OK button: its callback, then the box closes (unless the callback put
+	// up another message).
+	internal static void PressOk()
+	{
+		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
+		MessageBoxUI.Instance.OnCloseButtonClick();
+	}
+
+	// An item as the server sends it; equipment, which does not stack, has a count of 0.
+	internal static ItemInfo Item(int uid, int tableId, int count = 1)
+	{
+		return new ItemInfo { uid = uid, item_table_id = tableId, stack_count = count };
+	}
+
+	/// <summary>
+	/// D3.2: the level tab of a hero's details spends experience books for a level; the server's
+	/// new level shows at once. Resetting the hero's enchant asks first, then refreshes the heroes,
+	/// items and user info.
+	/// </summary>
+	[Fact]
+	public void LevelUpShowsTheServersLevelAndResetRefreshesTheInventory()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 10));
+			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { hero_uid = (int)body["hero_uid"], level = 6 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+			Assert.Equal("5/10", HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text);
+			HeroUIUP.Instance.OnClickUpLevel();
+			JObject levelup = s.Request("hero_levelup");
+			Assert.Equal(11, (int)levelup["hero_uid"]);
+			Assert.False((bool)levelup["isOnekey"]);
+			Assert.True(s.RunUntil(() => HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text == "6/10"));
+
+			HeroUIUP.Instance.OnClickResertHeroBut();
+			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "hero_reset"));
+			PressOk();
+			Assert.Equal(11, (int)s.Request("hero_reset")["uidBase"]);
+			s.Request("hero_inven", 2);
+			s.Request("item_inven", 2);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.2 rules: no request at the account's hero level cap or without the books the next level
+	/// needs; a refused level up says why and may be tried again.
+	/// </summary>
+	[Fact]
+	public void LevelUpKeepsToTheCapAndTheBooksAndARefusalMayBeRetried()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			// Level 6 takes 600 experience, a book gives 100; the account caps heroes at 10.
+			HeroScreens(s, new[] { Hero(11, 1001, 10), Hero(12, 1001, 5, 550), Hero(13, 1002, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 1));
+			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { errorCode = 2 });
+			OpenHeroes(s);
+			foreach (int uid in new[] { 11, 13 })
+			{
+				ShowHero(s, uid);
+				HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+				HeroUIUP.Instance.OnClickUpLevel();
+				Assert.Equal(uid == 11 ? "The hero has reached your account's level limit." : "Not enough materials.", Message());
+				PressOk();
+				HeroUIInfo.Instance.CloseUI();
+			}
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+			HeroUIUP.Instance.OnClickUpLevel();
+			s.Request("hero_levelup");
+			Assert.True(s.RunUntil(() => Message() == "Not enough materials."));
+			PressOk();
+			HeroUIUP.Instance.OnClickUpLevel();
+			s.Request("hero_levelup", 1);
+			Assert.Equal(2, s.Server.Received.Count(r => r.Key == "hero_levelup"));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.3: raising a hero's stars takes the evolution row's items and a hero of the same kind
+	/// picked on the material screen; the server's answer shows the result and the heroes, items
+	/// and user info are asked for again.
+	/// </summary>
+	[Fact]
+	public void UpStarSendsThePickedHeroAndRefreshesOnSuccess()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3), Hero(13, 1001, 1) }, new[] { 11, 0, 0 },
+				Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), Item(605, 2305, 5));
+			s.Server.Reply = Also(s.Server.Reply, "hero_evolution", body => new S2C_Hero_Evolution { uid = 11, table_id = 1001 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Evolution"));
+			HeroUIStateUpStarMaterial heroes = GetPrivate<HeroUIStateUpStarMaterial>(HeroUIStateUpStar.Instance, "heroMaterial");
+			heroes.OnClickMaterial();
+			HeroCard[] cards = GetPrivate<System.Collections.Generic.List<HeroCard>>(HeroUIStateUpStar.Instance, "heroCards").Where(c => c.gameObject.activeSelf).ToArray();
+			Assert.Equal(new[] { 13 }, cards.Select(c => c.Info.uid));
+			cards[0].OnClickCard();
+			HeroUIStateUpStar.Instance.OnClickHeroEnsureBtn();
+			HeroUIStateUpStar.Instance.OnClickUpstar();
+			JObject evolution = s.Request("hero_evolution");
+			Assert.Equal(11, (int)evolution["awakeHeroUid"]);
+			Assert.Equal(new[] { 13 }, evolution["material_ids"].ToObject<int[]>());
+			s.Request("hero_inven", 2);
+			s.Request("item_inven", 2);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.3 rules: with an evolution item short no request goes out; once the bag holds it the
+	/// request goes, and the server's refusal says why without refreshing anything.
+	/// </summary>
+	[Fact]
+	public void UpStarWaitsForItsItemsAndShowsARefusal()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			ItemInfo relics = Item(605, 2305, 0);
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(13, 1001, 1) }, new[] { 11, 0, 0 },
+				Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), relics);
+			s.Server.Reply = Also(s.Server.Reply, "hero_evolution", body => new S2C_Hero_Evolution { result = 2 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Evolution"));
+			GetPrivate<HeroUIStateUpStarMaterial>(HeroUIStateUpStar.Instance, "heroMaterial").OnClickMaterial();
+			GetPrivate<List<HeroCard>>(HeroUIStateUpStar.Instance, "heroCards")[0].OnClickCard();
+			HeroUIStateUpStar.Instance.OnClickHeroEnsureBtn();
+			HeroUIStateUpStar.Instance.OnClickUpstar();
+			Assert.Equal("Not enough star-up items.", Message());
+			PressOk();
+			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "hero_evolution"));
+
+			relics.stack_count = 1;
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemCountByTableID(2305) == 1));
+			int heroes = s.Server.Received.Count(r => r.Key == "hero_inven");
+			HeroUIStateUpStar.Instance.OnClickUpstar();
+			s.Request("hero_evolution");
+			Assert.True(s.RunUntil(() => Message() == "The server found the materials short."));
+			s.Frames(5);
+			Assert.Equal(heroes, s.Server.Received.Count(r => r.Key == "hero_inven"));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.4: a hero whose enchant reached its break level's cap breaks through with a picked hero
+	/// of its kind and the level's soul orbs; success shows the result and refreshes the heroes,
+	/// items and user info.
+	/// </summary>
+	[Fact]
+	public void BreakSendsThePickedHeroAndRefreshesOnSuccess()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5, enchant: 10), Hero(12, 1002, 3), Hero(13, 1001, 1) }, new[] { 11, 0, 0 }, Item(701, 81991, 5));
+			s.Server.Reply = Also(s.Server.Reply, "hero_break", body => new S2C_Hero_Break { uid = 11 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+			HeroUIUP.Instance.OnClickStarUp();
+			Assert.Equal(HeroUIConst.StateType.kStateEvolution, HeroUIManager.Instance.GetState());
+			Assert.Equal(new[] { 13 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
+			HeroListUI.Instance.SlotList[0].OnClickCard();
+			HeroUIStateEvolution.Instance.OnClickEvolution();
+			JObject request = s.Request("hero_break");
+			Assert.Equal(11, (int)request["breakHeroID"]);
+			Assert.Equal(new[] { 13 }, request["materialHeroIDs"].ToObject<int[]>());
+			s.Request("hero_inven", 2);
+			s.Request("item_inven", 2);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// The account's user info as the server stand-in sends it, at this level and with this many
+	/// friendship hearts; the client asks for it again.
+	/// </summary>
+	internal static void Account(GameSession s, int level, int hearts = 0)
+	{
+		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+		s.Server.Reply = Also(s.Server.Reply, "user_info", body => new
+		{
+			nickname = account.nickname,
+			kakaoid = account.id,
+			gold = account.gold,
+			gem = account.gem,
+			friendship_point = hearts,
+			accountInfo = new { level = level, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
+			areaBossShard = new object[0],
+			questInfos = new object[0]
+		});
+		UserInfo.Instance.SendUserInfo();
+		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == level && UserInfo.Instance.UserInfoData.friendship_point == hearts));
+	}
+
+	/// <summary>
+	/// D3.5: a skill upgrade spends hearts after a confirmation and shows the server's new grade;
+	/// the skill reset, confirmed, sets the hero's skills back to their first grade.
+	/// </summary>
+	[Fact]
+	public void SkillUpgradeShowsTheNewGradeAndResetReturnsToTheFirst()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 10) }, new[] { 11, 0, 0 });
+			Account(s, 1, 100);
+			s.Server.Reply = Also(s.Server.Reply, "hero_skill_upgrade", body => new S2C_Hero_Skill_Upgrade { hero_uid = 11, skill_table_id = 1101, skill_grade = 1 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroSkillUpgradeSlotUI slot = HeroSkillUpgradeUI.Instance._skillSlotUI[0];
+			Assert.Equal("+1", slot.SkillLevelLabel.text);
+			slot.OnUpgradeButtonClick();
+			PressOk();
+			JObject upgrade = s.Request("hero_skill_upgrade");
+			Assert.Equal(11, (int)upgrade["hero_uid"]);
+			Assert.Equal(1101, (int)upgrade["skill_table_id"]);
+			Assert.True(s.RunUntil(() => slot.SkillLevelLabel.text == "+2"));
+			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(11).skill_list[1101]);
+
+			HeroSkillUpgradeUI.Instance.OnClickSkillResetBtn();
+			PressOk();
+			Assert.Equal(11, (int)s.Request("hero_skill_reset")["hero_uid"]);
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).skill_list[1101] == 0));
+			Assert.Equal("+1", HeroUIInfo.Instance.SkillLevelLabel[0].text);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.6: a hero's attack specialization, raised with the scroll it costs, takes the server's
+	/// new grade and refreshes the heroes and items; its reset, confirmed, returns the grade.
+	/// </summary>
+	[Fact]
+	public void SpecializeRaisesAnAttributeAndResetReturnsIt()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(801, 3061, 3));
+			s.Server.Reply = Also(Also(s.Server.Reply, "hero_specialize", body => new S2C_Hero_Specialize { hero_uid = 11, specialize_level = 1 }),
+				"hero_specializereset", body => new S2C_Hero_SpecializeReset { hero_uid = 11, specialize_level = 0 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Specialize"));
+			s.Frames(1);
+			HeroSpecializeUI.Instance._skillSlotUI[0].OnUpgradeButtonClick();
+			Assert.True(HeroSpecializeUI.Instance._btnUpgrade.isEnabled);
+			HeroSpecializeUI.Instance.Send_C2S_Specialize_Upgrade();
+			JObject upgrade = s.Request("hero_specialize");
+			Assert.Equal(11, (int)upgrade["hero_uid"]);
+			Assert.Equal(0, (int)upgrade["type"]);
+			s.Request("hero_inven", 2);
+			// The detail shows grade 1 once the refreshed items are in.
+			Assert.True(s.RunUntil(() => HeroSpecializeUI.Instance._label_level.text == "1"));
+
+			HeroSpecializeUI.Instance.Reset();
+			PressOk();
+			JObject reset = s.Request("hero_specializereset");
+			Assert.Equal(0, (int)reset["type"]);
+			Assert.True(s.RunUntil(() => !HeroSpecializeUI.Instance._btnReset.isEnabled));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.6 (the enchant tab): an enchant with a stone waits for the server's answer before
+	/// another may be sent, and the answer redraws the tab.
+	/// </summary>
+	[Fact]
+	public void EnchantWaitsForTheAnswerBeforeAnother()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
+			// S2C_Hero_Enchant checks the uid against the client's hero when it is set.
+			s.Server.Reply = Also(s.Server.Reply, "hero_enchant", body => new { errorCode = 0, uidBase = (int)body["uidBase"], enchantPoint = 1 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_UP"));
+			Assert.Equal("0/10", HeroUIUP.Instance._statusBefore[0].text);
+			Assert.Equal("1/10", HeroUIUP.Instance._statusCurrent[0].text);
+			HeroUIUP.Instance.OnClickEnchantBtn();
+			HeroUIUP.Instance.OnClickEnchantBtn();
+			Assert.Equal(11, (int)s.Request("hero_enchant")["uidBase"]);
+			Assert.True(s.RunUntil(() => !HeroUIStateUP.Instance._isUpdata));
+			Assert.Equal(1, s.Server.Received.Count(r => r.Key == "hero_enchant"));
+			HeroUIUP.Instance.OnClickEnchantBtn();
+			s.Request("hero_enchant", 1);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.7 (team): a hero's Add button puts it on the team's left slot and the server's team is
+	/// kept; Remove takes it off again, while team 1's front hero cannot be removed.
+	/// </summary>
+	[Fact]
+	public void TeamTakesAHeroOnALeftSlotAndRemovesIt()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			OpenHeroes(s);
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_TeamAdd"));
+			Assert.Equal(HeroUIConst.StateType.kTeam, HeroUIManager.Instance.GetState());
+			HeroTeamUI.Instance.OnClickMemberLeft();
+			JObject add = s.Request("hero_team", 1);
+			Assert.Equal(new[] { 11, 12, 0 }, add["party"][0].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12).IsPartyMember(0)));
+			Assert.Equal(new[] { 11, 12, 0 }, HeroInven.Instance.HeroInvenData.party[0]);
+
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_TeamRemove"));
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_TeamRemove"));
+			JObject remove = s.Request("hero_team", 2);
+			Assert.Equal(new[] { 11, 0, 0 }, remove["party"][0].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => !HeroInven.Instance.GetHeroInfo(12).IsPartyMember(0)));
+			Assert.Equal(3, s.Server.Received.Count(r => r.Key == "hero_team"));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.7 (buildings): from level 10 the mine's tab is open; a hero's Place button stations it
+	/// in the mine's free slot, and Leave takes it out again.
+	/// </summary>
+	[Fact]
+	public void PlaceStationsAHeroInTheMineAndLeaveTakesItOut()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			Account(s, 10);
+			OpenHeroes(s);
+			Assert.True(HeroTeamUI.Instance._tabPlacements[2].gameObject.activeSelf);
+			HeroTeamUI.Instance._tabPlacements[2].value = true;
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Place"));
+			JObject place = s.Request("hero_place");
+			Assert.Equal(21, (int)place["town_object_uid"]);
+			Assert.Equal(new[] { 12, 0 }, place["hero_uids"].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12).town_object_seq == 21));
+
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_PlaceLeave"));
+			Assert.Equal(new[] { 0, 0 }, s.Request("hero_place", 1)["hero_uids"].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12).town_object_seq == 0));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.8 (sell): a team member cannot be sold; another hero's Sell, confirmed, sells it and the
+	/// hero leaves the list.
+	/// </summary>
+	[Fact]
+	public void SellRefusesATeamMemberAndSellsAnother()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Sell"));
+			Assert.Equal("A hero in a team cannot be sold.", Message());
+			PressOk();
+			HeroUIInfo.Instance.CloseUI();
+			ShowHero(s, 12);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Sell"));
+			PressOk();
+			JObject sell = s.Request("hero_sell");
+			Assert.Equal(12, (int)sell["sell_list"][0]["sell_uid"]);
+			Assert.Equal(1, s.Server.Received.Count(r => r.Key == "hero_sell"));
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12) == null));
+			Assert.Equal(HeroUIConst.StateType.kTeam, HeroUIManager.Instance.GetState());
+			Assert.Equal(new[] { 11 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.8 (dismantle): the list's dismantle button offers the heroes outside teams and buildings;
+	/// the picked one, confirmed with what it gives back, is dismantled and the items, heroes and
+	/// user info are asked for again.
+	/// </summary>
+	[Fact]
+	public void DismantleOffersFreeHeroesAndResolvesThePickedOne()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			OpenHeroes(s);
+			HeroListUI.Instance.OnClickSellHeroChoose();
+			HeroCard[] offered = HeroSellUI.Instance.Obj_Root.GetComponentsInChildren<HeroCard>();
+			Assert.Equal(new[] { 12 }, offered.Select(c => c.Info.uid));
+			offered[0].OnClickCard();
+			HeroSellUI.Instance.OnClickOk();
+			// The Archer gives back its 5 fragments and the level's experience.
+			Assert.Equal(new[] { "Archer Fragment", "Hero Experience" }, MessageBoxUI.Instance.itemRestList.Where(i => i.activeSelf).Select(i => i.transform.Find("IconName").GetComponent<UILabel>().text));
+			PressOk();
+			Assert.Equal(new[] { 12 }, s.Request("hero_resolve")["hero_uid"].ToObject<int[]>());
+			s.Request("item_inven", 2);
+			s.Request("hero_inven", 2);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.9: the picture book shows the heroes the account has had unveiled; a hero's card opens
+	/// its page, and with its 20 fragments it is compounded; its reviews are asked for and scored.
+	/// </summary>
+	[Fact]
+	public void PictureBookUnveilsOwnedHeroesAndCompoundsFromFragments()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(1001, 2002, 20));
+			s.Server.Reply = Also(Also(s.Server.Reply, "book_hero_info", body => new S2C_Book_Hero_Info { take_hero_ids = new[] { new[] { 1, 1001 } } }),
+				"hero_compound", body => new S2C_Hero_Compound { uid = 21, hero_id = 1002, item_info = new[] { new HeroCompoundUse { uid = 1001, count = 0 } } });
+			TownLobbyUI.Instance.OnClickPictureButton();
+			s.Request("book_hero_info");
+			Assert.True(s.RunUntil(() => PictureBookUI.Instance.gameObject.activeSelf && !PictureBookUI.Instance._isUpdate));
+			PictureBookUISlotCharacter[] slots = PictureBookUI.Instance._slotTable[0].GetComponentsInChildren<PictureBookUISlotCharacter>();
+			Assert.Equal(new[] { 1001, 1002 }, slots.Select(slot => slot._heroData.ID));
+			Assert.Equal(new[] { false, true }, slots.Select(slot => slot._veil.enabled));
+
+			slots[1].OnClickInfo();
+			PictureBookUI.Instance.OnClickHeroCompound();
+			Assert.Equal(1002, (int)s.Request("hero_compound")["hero_id"]);
+			// The new Archer joins the heroes and its fragments are spent.
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(21) != null));
+			Assert.Equal(0, ItemInven.Instance.GetItemCountByTableID(2002));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D3.9 (reviews): an owned hero's page asks for its reviews and shows them; four stars scored
+	/// send 80 points. A hero never owned may not be scored.
+	/// </summary>
+	[Fact]
+	public void PictureBookReviewsLoadAndAnOwnedHeroIsScored()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
+			AssessmentData review = new AssessmentData { index_num = 1, user_nickname = "Ann", input_text = "Holds the line." };
+			s.Server.Reply = Also(Also(s.Server.Reply, "book_hero_info", body => new S2C_Book_Hero_Info { take_hero_ids = new[] { new[] { 1, 1001 } } }),
+				"book_hero_assess_data", body => new S2C_Book_Hero_Assess_Data { data = new HeroAssessmentData { hero_id = (int)body["hero_id"], assessment_score = 70, assessment_data = new[] { review } } });
+			TownLobbyUI.Instance.OnClickPictureButton();
+			Assert.True(s.RunUntil(() => PictureBookUI.Instance.gameObject.activeSelf && !PictureBookUI.Instance._isUpdate));
+			PictureBookUISlotCharacter[] slots = PictureBookUI.Instance._slotTable[0].GetComponentsInChildren<PictureBookUISlotCharacter>();
+
+			slots[1].OnClickInfo();
+			PictureBookUI.Instance.OnClickAssessmentButton();
+			Assert.Equal(1002, (int)s.Request("book_hero_assess_data")["hero_id"]);
+			Assert.True(s.RunUntil(() => AssessmentUI.Instance._isUpdate));
+			AssessmentUI.Instance.OnClickPointStar4();
+			AssessmentUI.Instance.OnClickSendAssessmentScore();
+			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "book_hero_assess_score"));
+			PressOk();
+
+			slots[0].OnClickInfo();
+			PictureBookUI.Instance.OnClickAssessmentButton();
+			s.Request("book_hero_assess_data", 1);
+			Assert.True(s.RunUntil(() => AssessmentUI.Instance._isUpdate));
+			Assert.Equal("Holds the line.", AssessmentUI.Instance._textScrollItem[0].transform.Find("UserComent").GetComponent<UILabel>().text);
+			AssessmentUI.Instance.OnClickPointStar4();
+			AssessmentUI.Instance.OnClickSendAssessmentScore();
+			JObject score = s.Request("book_hero_assess_score");
+			Assert.Equal(1001, (int)score["hero_id"]);
+			Assert.Equal(80, (int)score["assessment_score"]);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+}

@@ -1,0 +1,294 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using static HeroTests;
+
+/// <summary>
+/// Area D4: items and equipment, on the hero screens' equipment state (HeroTests builds the
+/// screens as the UI scene holds them).
+/// </summary>
+public class ItemTests
+{
+	// The equipment screen of this hero, from its details' Equip button, on this tab of the bag.
+	static void OpenEquipment(GameSession s, int heroUid, int tab = HeroUIEquipList.WeaponList)
+	{
+		OpenHeroes(s);
+		ShowHero(s, heroUid);
+		int asked = s.Server.Received.Count(r => r.Key == "item_inven");
+		HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Equip"));
+		s.Request("item_inven", asked);
+		Assert.True(s.RunUntil(() => HeroUIEquip.Instance.ActiveStateType == HeroUIConst.EquipStateType.kStateInfo));
+		s.Frames(2);
+		HeroUIEquipList.Instance._toggles[tab].value = true;
+	}
+
+	static HeroUIEquipListPopup Popup { get { return CommonUI.Instance._stages[3].GetComponent<HeroUIEquipListPopup>(); } }
+
+	// The card of this item on the list's page (a stone's card by its table id).
+	static HeroItemCard Card(int itemUid, bool stone = false)
+	{
+		return HeroUIEquipList.Instance.SlotList.First(card => card.gameObject.activeSelf && card.ItemInfo != null && (stone ? card.ItemInfo.item_table_id : card.ItemInfo.uid) == itemUid);
+	}
+
+	/// <summary>
+	/// D4.1: a sword tapped in the bag and equipped is worn by the hero once the server agrees;
+	/// taken off from the hero, it is back in the bag.
+	/// </summary>
+	[Fact]
+	public void EquipPutsTheSwordOnTheHeroAndUnequipTakesItOff()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0));
+			s.Server.Reply = Also(Also(s.Server.Reply, "item_equip_hero", body => new S2C_Item_Equip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] }),
+				"item_unequip_hero", body => new S2C_Item_UnEquip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] });
+			OpenEquipment(s, 11);
+			Card(501).OnClickItem();
+			Popup.OnClickEquip();
+			JObject equip = s.Request("item_equip_hero");
+			Assert.Equal(11, (int)equip["uid"]);
+			Assert.Equal(501, (int)equip["item_uid"]);
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).weapon_id == 501));
+			Assert.Equal(11, ItemInven.Instance.GetItemInfo(501).equipCharacter);
+
+			HeroUIEquipInfo.Instance.OnUnEquip(501);
+			Assert.Equal(501, (int)s.Request("item_unequip_hero")["item_uid"]);
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501).equipCharacter == 0));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.1 (replace): a second sword equipped over the one worn takes its place once the server
+	/// agrees, and the first goes back to the bag.
+	/// </summary>
+	[Fact]
+	public void EquipOverTheWornSwordReplacesIt()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			JObject knight = JObject.FromObject(Hero(11, 1001, 5));
+			knight["weapon_id"] = 501;
+			ItemInfo worn = Item(501, 5001, 0);
+			worn.equipCharacter = 11;
+			HeroScreens(s, new object[] { knight }, new[] { 11, 0, 0 }, worn, Item(502, 5002, 0));
+			s.Server.Reply = Also(s.Server.Reply, "item_equip_hero", body => new S2C_Item_Equip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] });
+			OpenEquipment(s, 11);
+			Card(502).OnClickItem();
+			Popup.OnClickEquip();
+			JObject equip = s.Request("item_equip_hero");
+			Assert.Equal(502, (int)equip["item_uid"]);
+			Assert.False((bool)equip["sell"]);
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).weapon_id == 502));
+			Assert.Equal(0, ItemInven.Instance.GetItemInfo(501).equipCharacter);
+			Assert.Equal(11, ItemInven.Instance.GetItemInfo(502).equipCharacter);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.2 (sell): a stack of potions sold from the bag asks first with its price, then sells the
+	/// whole stack; the potions leave the bag and the gold is asked for again.
+	/// </summary>
+	[Fact]
+	public void SellAStackOfPotionsAfterThePrice()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2201, 10));
+			OpenEquipment(s, 11, HeroUIEquipList.ConsumeList);
+			Card(601).OnClickItem();
+			Popup.OnClickSell();
+			Assert.Equal("Sell for 100 Gold?", Message());
+			int infos = s.Server.Received.Count(r => r.Key == "user_info");
+			PressOk();
+			JObject sell = s.Request("item_sell");
+			Assert.Equal(601, (int)sell["sell_info"][0]["sell_uid"]);
+			Assert.Equal(0, (int)sell["sell_info"][0]["count"]);
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(601) == null));
+			s.Request("user_info", infos);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.2 (decompose): a sword is broken down after its materials are shown (half the recipe);
+	/// the bulk sell picks swords on the weapon tab and breaks them all down, then asks for the bag.
+	/// </summary>
+	[Fact]
+	public void DecomposeASwordAndBulkSellPickedOnes()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0), Item(503, 5002, 0));
+			OpenEquipment(s, 11);
+			Card(501).OnClickItem();
+			Popup.OnClickSell();
+			Assert.True(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
+			Assert.Equal(new[] { "x 10", "x 20" }, HeroUIEquipList.Instance._materialCount.Where(l => l.gameObject.activeSelf).Select(l => l.text));
+			HeroUIEquipList.Instance.OnClickSellEnsure();
+			Assert.Equal(501, (int)s.Request("item_decompose")["sell_list"][0]["uidBase"]);
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501) == null));
+
+			HeroUIEquipList.Instance.OnClickSellAll();
+			Card(502).OnClickItem();
+			Card(503).OnClickItem();
+			int bags = s.Server.Received.Count(r => r.Key == "item_inven");
+			HeroUIEquipList.Instance.OnClickSellAll();
+			PressOk();
+			Assert.Equal(new[] { 502, 503 }, s.Request("item_decompose", 1)["sell_list"].Select(i => (int)i["uidBase"]));
+			s.Request("item_inven", bags);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.4: the star-up screen's missing relic opens its recipe (5 shards); with the shards at
+	/// hand it is composed and the recipe shown again.
+	/// </summary>
+	[Fact]
+	public void ComposeTheMissingRelicFromShards()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), Item(606, 2306, 6));
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Evolution"));
+			HeroUIStateUpStarMaterial relic = HeroUIStateUpStar.Instance._materials[4];
+			Assert.False(relic.isEnough);
+			relic.OnClickMaterial();
+			Assert.True(GetPrivate<UIButton>(HeroUIStateUpStar.Instance, "itemStage_compoundButton").isEnabled);
+			HeroUIStateUpStar.Instance.OnClickCompound();
+			Assert.Equal(2305, (int)s.Request("item_compose")["itemid"]);
+			Assert.True(s.RunUntil(() => FightRatioUI.Instance.equipUp_FightRatio.text.Contains("Knight's Relic +1")));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.5: an experience potion used from the bag goes to the hero on the equipment screen; a
+	/// hero whose experience is full at the account's level gets the server's refusal. (A use
+	/// that succeeds answers with Update_Hero, Update_Play_Point or Open_Gift_Bag pushes, which
+	/// the server stand-in, answering each request under its own name, does not send.)
+	/// </summary>
+	[Fact]
+	public void UsingAPotionNamesTheHeroAndShowsARefusal()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2201, 10));
+			s.Server.Reply = Also(s.Server.Reply, "item_consumeuse", body => new S2C_Item_Consume_Use { errorCode = (int)HeroUIEquipInfo.PacketReturnType.kExpFull, uid = (int)body["uid"] });
+			OpenEquipment(s, 11, HeroUIEquipList.ConsumeList);
+			Card(601).OnClickItem();
+			Popup.OnClickUse();
+			JObject use = s.Request("item_consumeuse");
+			Assert.Equal(601, (int)use["uid"]);
+			Assert.Equal(11, (int)use["hero_id"]);
+			Assert.False((bool)use["multi"]);
+			Assert.True(s.RunUntil(() => Message() == "The hero cannot go past your account's level."));
+			Assert.Equal(10, ItemInven.Instance.GetItemInfo(601).stack_count);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.7: the bag's extend button shows the price (50 gems for 5 more slots); bought, the
+	/// extension goes to the shop's request and, the hero list being on the screen, the user info
+	/// is asked for again.
+	/// </summary>
+	[Fact]
+	public void ExtendTheBagForGems()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
+			// The shop screen the lobby holds, which sends the extension.
+			Scenes.Add<ShopUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "ShopUI", shop =>
+				shop._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(shop.gameObject, "VipCount").gameObject, "_lblVipCount"));
+			OpenEquipment(s, 11);
+			HeroUIEquipList.Instance.OnClickExtendInven();
+			Assert.True(MessageBoxUI.Instance._extendInventoryBox.activeSelf);
+			Assert.Equal("Spend 50 gems for 5 more slots?", MessageBoxUI.Instance._lblExtendInventoryExplain.text);
+			int infos = s.Server.Received.Count(r => r.Key == "user_info");
+			PressOk();
+			s.Request("inventory_extend");
+			s.Request("user_info", infos);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.6 (the gem bag; enchanting and inlaying have no screens here): the jewel tab asks for the
+	/// stones and shows them; a ruby's popup combines rubies, after which the stones are asked for
+	/// again, and a refused stone sale says why.
+	/// </summary>
+	[Fact]
+	public void GemBagListsStonesCombinesAndShowsARefusedSale()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
+			s.Server.Reply = Also(Also(s.Server.Reply, "item_stone_inven", body => new S2C_Item_Stone_Inven { stone_list = new[] { new StoneInfo { stone_id = 6001, count = 3 } } }),
+				"item_stone_sell", body => new S2C_Item_Stone_Sell { result = 2 });
+			OpenEquipment(s, 11, HeroUIEquipList.JewelList);
+			s.Request("item_stone_inven");
+			Assert.True(s.RunUntil(() => HeroUIEquipList.Instance.SlotList.Any(c => c.gameObject.activeSelf)));
+			Card(6001, true).OnClickItem();
+			Popup.OnClickStoneCompose();
+			JObject compose = s.Request("item_stone_compose");
+			Assert.Equal(6001, (int)compose["stone_id"]);
+			Assert.False((bool)compose["be_all"]);
+			s.Request("item_stone_inven", 1);
+
+			Card(6001, true).OnClickItem();
+			Popup.OnClickStoneSell();
+			Assert.Equal(6001, (int)s.Request("item_stone_sell")["stone_id"]);
+			Assert.True(s.RunUntil(() => Message() == "These stones cannot be used."));
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+
+	/// <summary>
+	/// D4.3: the bag's mix button opens the mix; four swords chosen from their popups fill its
+	/// slots and the mix goes ahead; the server's new sword replaces the four in the bag.
+	/// </summary>
+	[Fact]
+	public void MixFourSwordsIntoANewOne()
+	{
+		using (GameSession s = new GameSession())
+		{
+			int since = s.Exceptions.Count;
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0), Item(503, 5001, 0), Item(504, 5001, 0));
+			s.Server.Reply = Also(s.Server.Reply, "item_mix", body => new S2C_Item_Mix { uid = 901, item_table_id = 5002 });
+			OpenEquipment(s, 11);
+			HeroUIEquipList.Instance.OnClickItemMix();
+			Assert.Equal(HeroUIConst.EquipStateType.kStateMix, HeroUIEquip.Instance.ActiveStateType);
+			HeroUIEquipList.Instance._toggles[HeroUIEquipList.WeaponList].value = true;
+			foreach (int uid in new[] { 501, 502, 503, 504 })
+			{
+				Card(uid).OnClickItem();
+				Popup.OnClickMix();
+			}
+			Assert.Equal(new[] { 501, 502, 503, 504 }, HeroUIEquipMix.Instance.GetSelectItemUids());
+			Assert.True(HeroUIEquipMix.Instance._equipMixButton.isEnabled);
+			HeroUIEquipMix.Instance.OnClickCheck();
+			HeroUIEquipMix.Instance.OnClickProgress();
+			Assert.Equal(new[] { 501, 502, 503, 504 }, s.Request("item_mix")["mix_uids"].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(901) != null));
+			Assert.Null(ItemInven.Instance.GetItemInfo(501));
+			Assert.Equal(901, HeroUIEquip.Instance.ActiveItem.uid);
+			Assert.Empty(Thrown(s, since));
+		}
+	}
+}
