@@ -481,9 +481,11 @@ public class ShopTests
 	{
 		using (GameSession s = new GameSession())
 		{
+			// The pools' art, as the server names it, is not on this machine: its downloads fail.
+			string art = "file://" + Application.persistentDataPath + "/cdn/png/english/";
 			DrawInfo pool = new DrawInfo { id = 11, name = "Heroes", dropType = 1, getType = 1, location = 1, oneDropItemId = 3002, oneDropItemCount = 30,
-				manyDropTimes = 10, manyDropItemId = 3002, manyDropItemCount = 270, endTime = int.MaxValue, btnIcon = string.Empty, bgIcon = string.Empty };
-			DrawInfo other = new DrawInfo { id = 12, name = "Items", dropType = 1, getType = 1, location = 2, oneDropItemId = 3001, oneDropItemCount = 100, endTime = int.MaxValue, btnIcon = string.Empty, bgIcon = string.Empty };
+				manyDropTimes = 10, manyDropItemId = 3002, manyDropItemCount = 270, endTime = int.MaxValue, btnIcon = art + "heroes_btn.png", bgIcon = art + "heroes_bg.png" };
+			DrawInfo other = new DrawInfo { id = 12, name = "Items", dropType = 1, getType = 1, location = 2, oneDropItemId = 3001, oneDropItemCount = 100, endTime = int.MaxValue, btnIcon = art + "items_btn.png", bgIcon = art + "items_bg.png" };
 			BoxInfo prize = new BoxInfo { type = 1, itemId = 3001, itemNum = 500, itemCount = 1 };
 			LobbyParts.Serve(s, (name, body) =>
 				name == "draw_list" ? new S2C_DrawList { serverTime = 1000, info = new[] { other, pool } }
