@@ -356,8 +356,7 @@ public class TopInfoUI : MonoBehaviour
 		case TopInfoUIState.kJapanDraw:
 			// The draw screen has a scene of its own, so the town is loaded again.
 			JapanDrawUI.Instance.Hide();
-			ChangeState(TopInfoUIState.kTownLobby);
-			LoadingUI.Instance.LoadSecene("town_main", LoadingUI.LoadingUIState.kTownLobby, string.Empty);
+			TownInfo.Instance.LoadTownLobby();
 			break;
 		case TopInfoUIState.kSomeoneUI:
 			SomeoneUI.Instance.StatusRecoveryScene();
