@@ -12,30 +12,18 @@ public class SystemUtil
 	/// </summary>
 	public static GameObject FindChild(Transform parent, string name)
 	{
-		if (parent == null)
-		{
-			return null;
-		}
-		for (int i = 0; i < parent.childCount; i++)
-		{
-			Transform child = parent.GetChild(i);
-			if (child.name == name)
-			{
-				return child.gameObject;
-			}
-			GameObject found = FindChild(child, name);
-			if (found != null)
-			{
-				return found;
-			}
-		}
-		return null;
+		return FindChild(parent, name, false);
 	}
 
 	/// <summary>
 	/// Like FindChild, but inactive objects and everything under them are skipped.
 	/// </summary>
 	public static GameObject FindChildOnActive(Transform parent, string name)
+	{
+		return FindChild(parent, name, true);
+	}
+
+	static GameObject FindChild(Transform parent, string name, bool activeOnly)
 	{
 		if (parent == null)
 		{
@@ -44,7 +32,7 @@ public class SystemUtil
 		for (int i = 0; i < parent.childCount; i++)
 		{
 			Transform child = parent.GetChild(i);
-			if (!child.gameObject.activeSelf)
+			if (activeOnly && !child.gameObject.activeSelf)
 			{
 				continue;
 			}
@@ -52,7 +40,7 @@ public class SystemUtil
 			{
 				return child.gameObject;
 			}
-			GameObject found = FindChildOnActive(child, name);
+			GameObject found = FindChild(child, name, activeOnly);
 			if (found != null)
 			{
 				return found;
