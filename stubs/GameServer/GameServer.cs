@@ -25,8 +25,6 @@ public class GameServer
 		public int gem = 50;
 		public int level = 1;
 		public long creattime;
-		// Achievement id -> progress count; a new account starts on the first mission.
-		public Dictionary<int, int> achieves = new Dictionary<int, int> { { 1, 0 } };
 	}
 
 	TcpListener _listener;
@@ -271,16 +269,10 @@ public class GameServer
 				return new S2C_Item_Inven { item_inven_count = 50, item = new ItemInfo[0] };
 			case "achieve_list":
 				{
-					List<AchieveInfo> infos = new List<AchieveInfo>();
+					// A logged-in account is on the first mission, with no progress.
 					long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-					if (account != null)
-					{
-						foreach (KeyValuePair<int, int> achieve in account.achieves)
-						{
-							infos.Add(new AchieveInfo { id = achieve.Key, count = achieve.Value, update_time = now });
-						}
-					}
-					return new S2C_Achieve_List { infos = infos.ToArray(), update_time = now };
+					AchieveInfo[] infos = account != null ? new AchieveInfo[] { new AchieveInfo { id = 1, count = 0, update_time = now } } : new AchieveInfo[0];
+					return new S2C_Achieve_List { infos = infos, update_time = now };
 				}
 			case "shop_buygem":
 				// The gem balance after a purchase: nothing is ever paid here.
