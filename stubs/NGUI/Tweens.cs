@@ -56,7 +56,8 @@ public abstract class UITweener : MonoBehaviour
 			}
 		}
 
-		if (style == Style.Once && (mFactor >= 1f || mFactor <= 0f))
+		// A frame without time (paused, or a delay that ends on the frame's edge) leaves it where it started.
+		if (style == Style.Once && (mDirection > 0f ? mFactor >= 1f : mFactor <= 0f))
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
