@@ -15,7 +15,6 @@ public class UniWebView : MonoBehaviour
 
 	WWW _loading;
 	bool _shown;
-	UniWebViewEdgeInsets _insets;
 
 	public void Load()
 	{
@@ -26,7 +25,7 @@ public class UniWebView : MonoBehaviour
 	{
 		_shown = true;
 		if (InsetsForScreenOreitation != null)
-			_insets = InsetsForScreenOreitation(this, Screen.height >= Screen.width ? UniWebViewOrientation.Portrait : UniWebViewOrientation.LandScape);
+			InsetsForScreenOreitation(this, Screen.height >= Screen.width ? UniWebViewOrientation.Portrait : UniWebViewOrientation.LandScape);
 	}
 
 	public void Hide()
