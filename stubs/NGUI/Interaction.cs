@@ -4,11 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIWidgetContainer : MonoBehaviour
-{
-}
-
-public class UIButtonColor : UIWidgetContainer
+public class UIButtonColor : MonoBehaviour
 {
 	public enum State { Normal, Hover, Pressed, Disabled }
 
@@ -235,7 +231,7 @@ public class UIEventListener : MonoBehaviour
 /// one that is on can't be turned off unless optionCanBeNone. A value set before the toggle starts is kept
 /// quietly; a toggle that starts on tells its onChange then.
 /// </summary>
-public class UIToggle : UIWidgetContainer
+public class UIToggle : MonoBehaviour
 {
 	static List<UIToggle> mList = new List<UIToggle>();
 
@@ -379,7 +375,7 @@ public class UIInput : MonoBehaviour
 	}
 }
 
-public class UIProgressBar : UIWidgetContainer
+public class UIProgressBar : MonoBehaviour
 {
 	[SerializeField] float mValue = 1f;
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>Places its children in cells of cellWidth × cellHeight, row by row, maxPerLine to a row (0: one row).</summary>
-public class UIGrid : UIWidgetContainer
+public class UIGrid : MonoBehaviour
 {
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -71,7 +71,7 @@ public class UIGrid : UIWidgetContainer
 /// Places its children by the size of their widgets: left to right, columns to a row (0: one row), each column
 /// as wide and each row as tall as its largest child. The order is the children's, or the sorting's.
 /// </summary>
-public class UITable : UIWidgetContainer
+public class UITable : MonoBehaviour
 {
 	public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
