@@ -53,14 +53,6 @@ public class AccountTests
 		PacketManager.Instance.PushPacket(packet);
 	}
 
-	static int Count(GameSession s, string name)
-	{
-		lock (s.Server.Received)
-		{
-			return s.Server.Received.Count(r => r.Key == name);
-		}
-	}
-
 	/// <summary>
 	/// D1.1: the SDK's answers drive the platform login; a failed login leaves no account, and
 	/// the account, session and extra info of a successful one go to the game server with the
@@ -351,14 +343,14 @@ public class AccountTests
 			ui._nicknameInput.value = string.Empty;
 			ui.OnLoginButtonClick();
 			Assert.Equal("Please enter a nickname", TakeMessage(s));
-			Assert.Equal(0, Count(s, "user_nickname"));
+			Assert.Equal(0, s.Count("user_nickname"));
 
 			ui._nicknameInput.value = "Taken7";
 			ui.OnLoginButtonClick();
 			Assert.Equal("Taken7", (string)s.Request("user_nickname")["nickname"]);
 			TakeMessage(s);
 			Assert.True(ui.gameObject.activeSelf);
-			Assert.Equal(0, Count(s, "user_info"));
+			Assert.Equal(0, s.Count("user_info"));
 
 			ui._nicknameInput.value = "Knight7";
 			ui.OnLoginButtonClick();

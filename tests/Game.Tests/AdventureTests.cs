@@ -66,14 +66,6 @@ static class Screens
 		return prefab;
 	}
 
-	public static int Count(GameSession s, string name)
-	{
-		lock (s.Server.Received)
-		{
-			return s.Server.Received.Count(r => r.Key == name);
-		}
-	}
-
 	public static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
 	/// <summary>
@@ -413,8 +405,8 @@ public class AdventureTests
 				return name == "adv_clear_rewardrecord"
 					? new InitChapter.S2C_AdvClearRewardRecord { result = 0, stageId = (int)body["stageId"], stars = 12, rewards = new[] { claimed, 0, 0 } } : null;
 			});
-			int records = Count(s, "adv_clear_rewardrecord");
-			int infos = Count(s, "user_info");
+			int records = s.Count("adv_clear_rewardrecord");
+			int infos = s.Count("user_info");
 
 			lobby.OnClickChaperBut();
 			Assert.Equal(10001, (int)s.Request("adv_clear_rewardrecord", records)["stageId"]);

@@ -40,7 +40,7 @@ public class BossTests
 			Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
 			Scenes.Add<CharacterManager>(null, "CharacterManager");
 			s.Frames(1);
-			int infos = Count(s, "user_info");
+			int infos = s.Count("user_info");
 
 			PvpModeUI.Instance.OnChallengeEnterClick();
 			s.Request("challenge_datainfo");
@@ -120,7 +120,7 @@ public class BossTests
 			Assert.True(s.RunUntil(() => ui._label_left_blood.text == "0%"));
 			ui.OnClickEnterWorldBoss();
 			Assert.Equal(dead, MessageBoxUI.Instance._message.text);
-			Assert.Single(s.Server.Received, r => r.Key == "worldboss_start");
+			Assert.Equal(1, s.Count("worldboss_start"));
 			Clean(s, "WorldBossUI", "WorldBossBattleManager.StartAdventure", "WorldBossBattleManager.SendWorldBossEnd", "MagicTrialUI");
 		}
 	}

@@ -63,7 +63,7 @@ public class EventTests
 			s.Server.Reply = (name, body) => name == "achieve_list"
 				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } }, update_time = Now }
 				: name == "achieve_reward" ? new S2C_Achieve_Reward { result = 0, id = (int)body["id"] } : null;
-			int lists = Count(s, "achieve_list");
+			int lists = s.Count("achieve_list");
 
 			TownLobbyUI.Instance.OnAchievementButtonClick();
 			Assert.Equal((int)LottoType.kDaily, (int)s.Request("lotto_list")["type"]);
@@ -97,7 +97,7 @@ public class EventTests
 			s.Server.Reply = (name, body) => name == "achieve_list"
 				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } }, update_time = Now }
 				: name == "achieve_reward" ? new S2C_Achieve_Reward { result = ++claims == 1 ? 2 : 1, id = (int)body["id"] } : null;
-			int lists = Count(s, "achieve_list");
+			int lists = s.Count("achieve_list");
 
 			Table<GlobalTableData>.GetProperty("AchievementLevelLimit").Note = 2;
 			TownLobbyUI.Instance.OnAchievementButtonClick();
@@ -119,7 +119,7 @@ public class EventTests
 			ui._slotContinue.OnClickGetReward();
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == already));
 			Assert.False(ui._slotContinue._info.reward);
-			Assert.Equal(lists + 3, Count(s, "achieve_list"));
+			Assert.Equal(lists + 3, s.Count("achieve_list"));
 			Clean(s, "Achieve");
 		}
 	}
@@ -187,7 +187,7 @@ public class EventTests
 				} : null;
 			};
 
-			int lists = Count(s, "achieve_list");
+			int lists = s.Count("achieve_list");
 
 			TownLobbyUI.Instance.OnLimitedTimeMissionUiClick();
 			Assert.True((bool)s.Request("achieve_list", lists)["time_quest"]);
@@ -368,7 +368,7 @@ public class EventTests
 			s.Request("activity_info", 1);
 			Assert.True(s.RunUntil(() => rewards.curVipSignInfo.state == 2));
 			Assert.False(rewards.vipSign_btn.isEnabled);
-			Assert.Single(s.Server.Received, r => r.Key == "activity_getreward");
+			Assert.Equal(1, s.Count("activity_getreward"));
 			Clean(s, "Vip", "Activity");
 		}
 	}
@@ -402,7 +402,7 @@ public class EventTests
 				},
 				boost_rate = new[] { new BoostRate { table_id = 703, start_hour = "12", end_hour = "14" } }
 			} : null;
-			int lists = Count(s, "event_list");
+			int lists = s.Count("event_list");
 
 			TownLobbyUI.Instance.OnEventButtonClick();
 			s.Request("event_list", lists);
@@ -528,7 +528,7 @@ public class EventTests
 				}
 				return null;
 			};
-			int inventories = Count(s, "item_inven");
+			int inventories = s.Count("item_inven");
 			s.Frames(1);
 
 			TownLobbyUI.Instance.OnClickGuessButton();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -92,6 +93,17 @@ public sealed class GameSession : IDisposable
 		});
 		Assert.True(body != null, "the client sent no " + name);
 		return body;
+	}
+
+	/// <summary>
+	/// How many requests of this name the server has received so far.
+	/// </summary>
+	public int Count(string name)
+	{
+		lock (Server.Received)
+		{
+			return Server.Received.Count(r => r.Key == name);
+		}
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ public class GuildTests
 		GameSession s = new GameSession();
 		// The lobby asks for the user info once more when its new-sign reply is in; the test's
 		// own account values follow that answer.
-		s.RunUntil(() => Count(s, "user_info") >= 2, 3);
+		s.RunUntil(() => s.Count("user_info") >= 2, 3);
 		s.RunUntil(() => false, 0.2);
 		return s;
 	}
@@ -120,16 +120,8 @@ public class GuildTests
 	/// </summary>
 	internal static JObject Sent(GameSession s, string name, int skip = 0)
 	{
-		Until(s, () => Count(s, name) > skip);
+		Until(s, () => s.Count(name) > skip);
 		return s.Request(name, skip);
-	}
-
-	internal static int Count(GameSession s, string name)
-	{
-		lock (s.Server.Received)
-		{
-			return s.Server.Received.Count(r => r.Key == name);
-		}
 	}
 
 	/// <summary>
@@ -394,7 +386,7 @@ public class GuildTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "guild_applyorcancel"));
+			Assert.Equal(0, s.Count("guild_applyorcancel"));
 
 			GuildUIWithoutJoin.Instance.ApplyGuildMessageList.RemoveAt(4);
 			list.GuildItemArray[1].OnApplyGuildButtonClick(null);
@@ -490,7 +482,7 @@ public class GuildTests
 			Cancel();
 			Assert.Equal("LionsOfNorth", ui.InputGuildName.value);
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "guild_create"));
+			Assert.Equal(0, s.Count("guild_create"));
 
 			ui.InputGuildName.value = "Lions";
 			ui.OnCreateBtnClick();
@@ -522,7 +514,7 @@ public class GuildTests
 			Until(s, () => accept.gameObject.activeSelf && accept.AcceptArray[0].Message != null);
 			Assert.Equal("a1", accept.AcceptArray[0].Message.UserID);
 
-			int infos = Count(s, "guild_info");
+			int infos = s.Count("guild_info");
 			accept.AcceptArray[0].OnAcceptMemberBtnClick();
 			JObject state = s.Request("guild_applystate");
 			Assert.True((bool)state["isAccept"]);
@@ -571,7 +563,7 @@ public class GuildTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "guild_applystate"));
+			Assert.Equal(0, s.Count("guild_applystate"));
 
 			guild.GuidePeopleNum = 3;
 			accept.AcceptArray[0].OnAcceptMemberBtnClick();
@@ -583,7 +575,7 @@ public class GuildTests
 			accept.AcceptArray[0].OnInvitePlayerBtnClick();
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "guild_inviteorcancel"));
+			Assert.Equal(0, s.Count("guild_inviteorcancel"));
 			NoErrors(s);
 		}
 	}
@@ -603,7 +595,7 @@ public class GuildTests
 			GuildUIWithJoin ui = GuildUIWithJoin.Instance;
 			GuildUIMemberItem other = ui.MemberArray[1];
 			Assert.Equal("u2", other.Message.UserID);
-			int infos = Count(s, "guild_info");
+			int infos = s.Count("guild_info");
 
 			other.OnClickItem();
 			ui.OnSetPositionBtnClick();
@@ -680,7 +672,7 @@ public class GuildTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "guild_notice_info"));
+			Assert.Equal(0, s.Count("guild_notice_info"));
 
 			ui.OwnMember.Message.GuideJob = 1;
 			GuildManageUI.Instance.OnManageGuildNoticeBtnClick();
@@ -856,7 +848,7 @@ public class GuildTests
 			Assert.True(ui.ToggleGuildReward.value);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(1, Count(s, "guild_rank"));
+			Assert.Equal(1, s.Count("guild_rank"));
 
 			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
 			ui.OnClickPvpRankClick();
@@ -920,7 +912,7 @@ public class GuildTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "guild_newwar_list"));
+			Assert.Equal(0, s.Count("guild_newwar_list"));
 
 			battle.Note = (int)DateTime.Now.DayOfWeek;
 			GuildUIWithJoin.Instance.OnClickGuildPvpButton();
@@ -982,7 +974,7 @@ public class GuildTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "guild_quest_info"));
+			Assert.Equal(0, s.Count("guild_quest_info"));
 			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
 			ui.OnClickGuildQuestButton();
 			s.Request("guild_quest_info");
@@ -1017,7 +1009,7 @@ public class GuildTests
 			Assert.Equal("OnCloseButtonClick", MessageBoxUI.Instance._okButtonMessage.functionName);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "guild_update_buff"));
+			Assert.Equal(0, s.Count("guild_update_buff"));
 
 			own.GuildCoinNum = 300;
 			buff.OnDonateBtnClick1();
@@ -1032,7 +1024,7 @@ public class GuildTests
 			buff.OnDonateTenBtnClick1();
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(1, Count(s, "guild_update_buff"));
+			Assert.Equal(1, s.Count("guild_update_buff"));
 			own.GuildCoinNum = 1000;
 			buff.OnDonateTenBtnClick1();
 			Ok();

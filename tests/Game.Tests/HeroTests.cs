@@ -384,7 +384,7 @@ public class HeroTests
 	/// </summary>
 	internal static void OpenHeroes(GameSession s)
 	{
-		int asked = s.Server.Received.Count(r => r.Key == "hero_inven");
+		int asked = s.Count("hero_inven");
 		TownLobbyUI.Instance.OnClickHeroManagement();
 		s.Request("hero_inven", asked);
 		Assert.True(s.RunUntil(() => HeroUIManager.Instance.GetState() == HeroUIConst.StateType.kTeam && !LoadingUI.Instance.IsLoading));
@@ -486,7 +486,7 @@ public class HeroTests
 			Assert.True(s.RunUntil(() => HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text == "6/10"));
 
 			HeroUIUP.Instance.OnClickResertHeroBut();
-			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "hero_reset"));
+			Assert.Equal(0, s.Count("hero_reset"));
 			PressOk();
 			Assert.Equal(11, (int)s.Request("hero_reset")["uidBase"]);
 			s.Request("hero_inven", 2);
@@ -526,7 +526,7 @@ public class HeroTests
 			PressOk();
 			HeroUIUP.Instance.OnClickUpLevel();
 			s.Request("hero_levelup", 1);
-			Assert.Equal(2, s.Server.Received.Count(r => r.Key == "hero_levelup"));
+			Assert.Equal(2, s.Count("hero_levelup"));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
@@ -587,17 +587,17 @@ public class HeroTests
 			HeroUIStateUpStar.Instance.OnClickUpstar();
 			Assert.Equal("Not enough star-up items.", Message());
 			PressOk();
-			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "hero_evolution"));
+			Assert.Equal(0, s.Count("hero_evolution"));
 
 			relics.stack_count = 1;
 			ItemInven.Instance.Send_C2S_Item_Inven();
 			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemCountByTableID(2305) == 1));
-			int heroes = s.Server.Received.Count(r => r.Key == "hero_inven");
+			int heroes = s.Count("hero_inven");
 			HeroUIStateUpStar.Instance.OnClickUpstar();
 			s.Request("hero_evolution");
 			Assert.True(s.RunUntil(() => Message() == "The server found the materials short."));
 			s.Frames(5);
-			Assert.Equal(heroes, s.Server.Received.Count(r => r.Key == "hero_inven"));
+			Assert.Equal(heroes, s.Count("hero_inven"));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
@@ -746,7 +746,7 @@ public class HeroTests
 			HeroUIUP.Instance.OnClickEnchantBtn();
 			Assert.Equal(11, (int)s.Request("hero_enchant")["uidBase"]);
 			Assert.True(s.RunUntil(() => !HeroUIStateUP.Instance._isUpdata));
-			Assert.Equal(1, s.Server.Received.Count(r => r.Key == "hero_enchant"));
+			Assert.Equal(1, s.Count("hero_enchant"));
 			HeroUIUP.Instance.OnClickEnchantBtn();
 			s.Request("hero_enchant", 1);
 			Assert.Empty(Thrown(s, since));
@@ -781,7 +781,7 @@ public class HeroTests
 			JObject remove = s.Request("hero_team", 2);
 			Assert.Equal(new[] { 11, 0, 0 }, remove["party"][0].ToObject<int[]>());
 			Assert.True(s.RunUntil(() => !HeroInven.Instance.GetHeroInfo(12).IsPartyMember(0)));
-			Assert.Equal(3, s.Server.Received.Count(r => r.Key == "hero_team"));
+			Assert.Equal(3, s.Count("hero_team"));
 			Assert.Empty(Thrown(s, since));
 		}
 	}
@@ -838,7 +838,7 @@ public class HeroTests
 			PressOk();
 			JObject sell = s.Request("hero_sell");
 			Assert.Equal(12, (int)sell["sell_list"][0]["sell_uid"]);
-			Assert.Equal(1, s.Server.Received.Count(r => r.Key == "hero_sell"));
+			Assert.Equal(1, s.Count("hero_sell"));
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12) == null));
 			Assert.Equal(HeroUIConst.StateType.kTeam, HeroUIManager.Instance.GetState());
 			Assert.Equal(new[] { 11 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
@@ -928,7 +928,7 @@ public class HeroTests
 			Assert.True(s.RunUntil(() => AssessmentUI.Instance._isUpdate));
 			AssessmentUI.Instance.OnClickPointStar4();
 			AssessmentUI.Instance.OnClickSendAssessmentScore();
-			Assert.Equal(0, s.Server.Received.Count(r => r.Key == "book_hero_assess_score"));
+			Assert.Equal(0, s.Count("book_hero_assess_score"));
 			PressOk();
 
 			slots[0].OnClickInfo();

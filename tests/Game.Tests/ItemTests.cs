@@ -16,7 +16,7 @@ public class ItemTests
 	{
 		OpenHeroes(s);
 		ShowHero(s, heroUid);
-		int asked = s.Server.Received.Count(r => r.Key == "item_inven");
+		int asked = s.Count("item_inven");
 		HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Equip"));
 		s.Request("item_inven", asked);
 		Assert.True(s.RunUntil(() => HeroUIEquip.Instance.ActiveStateType == HeroUIConst.EquipStateType.kStateInfo));
@@ -105,7 +105,7 @@ public class ItemTests
 			Card(601).OnClickItem();
 			Popup.OnClickSell();
 			Assert.Equal("Sell for 100 Gold?", Message());
-			int infos = s.Server.Received.Count(r => r.Key == "user_info");
+			int infos = s.Count("user_info");
 			PressOk();
 			JObject sell = s.Request("item_sell");
 			Assert.Equal(601, (int)sell["sell_info"][0]["sell_uid"]);
@@ -139,7 +139,7 @@ public class ItemTests
 			HeroUIEquipList.Instance.OnClickSellAll();
 			Card(502).OnClickItem();
 			Card(503).OnClickItem();
-			int bags = s.Server.Received.Count(r => r.Key == "item_inven");
+			int bags = s.Count("item_inven");
 			HeroUIEquipList.Instance.OnClickSellAll();
 			PressOk();
 			Assert.Equal(new[] { 502, 503 }, s.Request("item_decompose", 1)["sell_list"].Select(i => (int)i["uidBase"]));
@@ -219,7 +219,7 @@ public class ItemTests
 			HeroUIEquipList.Instance.OnClickExtendInven();
 			Assert.True(MessageBoxUI.Instance._extendInventoryBox.activeSelf);
 			Assert.Equal("Spend 50 gems for 5 more slots?", MessageBoxUI.Instance._lblExtendInventoryExplain.text);
-			int infos = s.Server.Received.Count(r => r.Key == "user_info");
+			int infos = s.Count("user_info");
 			PressOk();
 			s.Request("inventory_extend");
 			s.Request("user_info", infos);

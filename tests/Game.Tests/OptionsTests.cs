@@ -142,7 +142,7 @@ public class OptionsTests
 			ui._toggleOptionAlertPushGameServer[0].value = true;
 			ui.OnAlertPushGameServerOff();
 			Assert.False((bool)s.Request("change_push", 1)["on_off"]);
-			Assert.Equal(2, s.Server.Received.FindAll(r => r.Key == "change_push").Count);
+			Assert.Equal(2, s.Count("change_push"));
 
 			ui.MsgBoxForContry();
 			Assert.True(ui._msgBoxObjType[5].activeSelf);

@@ -102,7 +102,7 @@ public class PvpTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "knight_info"));
+			Assert.Equal(0, s.Count("knight_info"));
 
 			Level(s, 15);
 			PvpModeUI.Instance.OnClickKnightDuel();
@@ -122,7 +122,7 @@ public class PvpTests
 			Ok();
 			Sent(s, "knight_add");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
-			Assert.Equal(1, Count(s, "knight_info"));
+			Assert.Equal(1, s.Count("knight_info"));
 			NoErrors(s);
 		}
 	}
@@ -362,7 +362,7 @@ public class PvpTests
 			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "heroduel_start"));
+			Assert.Equal(0, s.Count("heroduel_start"));
 
 			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 13, 0, 0 };
 			ready.OnClickEnterGame();
@@ -446,7 +446,7 @@ public class PvpTests
 			Assert.Equal("ErrCode : 5", MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "pvp_arena_reward_check"));
+			Assert.Equal(0, s.Count("pvp_arena_reward_check"));
 
 			PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward = 0;
 			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
@@ -504,7 +504,7 @@ public class PvpTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
-			Assert.Equal(0, Count(s, "pvp_team_preinfo"));
+			Assert.Equal(0, s.Count("pvp_team_preinfo"));
 			PvpTeamManager.Instance._pvpTeamInfo.pre_season_reward = 0;
 			PvpTeamUI.Instance.OnPvpTeamGetRewardClick();
 			Sent(s, "pvp_team_preinfo");

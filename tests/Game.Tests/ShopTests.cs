@@ -118,7 +118,7 @@ public class ShopTests
 
 			gold.OnClickProduct();
 			Assert.Equal("10", MessageBoxUI.Instance._shopPriceLabel.text);
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			LobbyParts.ClickOk();
 			JObject purchase = s.Request("shop_purchase");
 			Assert.Equal(1101, (int)purchase["id"]);
@@ -156,7 +156,7 @@ public class ShopTests
 			s.Frames(200);
 			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
 
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.Success + "}");
 			s.Request("shop_buygem");
 			s.Request("user_info", userInfos);
@@ -198,7 +198,7 @@ public class ShopTests
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			UserInfo.Instance.UserInfoData.gem = 20;
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			gold.OnClickProduct();
 			LobbyParts.ClickOk();
 			s.Request("shop_purchase");
@@ -207,7 +207,7 @@ public class ShopTests
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			bought = 3;
-			int infos = LobbyParts.Count(s, "shop_info");
+			int infos = s.Count("shop_info");
 			shop.Send_ShopUI();
 			s.Request("shop_info", infos);
 			Assert.True(s.RunUntil(() => shop._prShopUI.override_datas[0].buy_count == 3));
@@ -215,8 +215,8 @@ public class ShopTests
 			gold.OnClickProduct();
 			Assert.Equal("No purchases left at this VIP level", MessageBoxUI.Instance._message.text);
 			s.Frames(20);
-			Assert.Equal(1, LobbyParts.Count(s, "shop_purchase"));
-			Assert.Equal(userInfos, LobbyParts.Count(s, "user_info"));
+			Assert.Equal(1, s.Count("shop_purchase"));
+			Assert.Equal(userInfos, s.Count("user_info"));
 			LobbyParts.NoJobExceptions(s);
 		}
 	}
@@ -266,7 +266,7 @@ public class ShopTests
 			Assert.Equal(gems - 10, UserInfo.Instance.UserInfoData.gem);
 			Assert.Equal("Gold x1000", rewards.items_FightRatioLabel[0].text);
 
-			int lists = LobbyParts.Count(s, "shop_draw_info");
+			int lists = s.Count("shop_draw_info");
 			store.OnClickRefresh();
 			LobbyParts.ClickOk();
 			s.Request("shop_draw_refresh");
@@ -313,11 +313,11 @@ public class ShopTests
 			HonorShopManager.Instance.MySources = 99;
 			slot.OnClickBuy();
 			s.Frames(20);
-			Assert.Equal(0, LobbyParts.Count(s, "shop_honor"));
+			Assert.Equal(0, s.Count("shop_honor"));
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			HonorShopManager.Instance.MySources = 150;
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			slot.OnClickBuy();
 			Assert.Equal(1, (int)s.Request("shop_honor")["id"]);
 			Assert.True(s.RunUntil(() => honor.myHonorLbl.text == "50"), "the price was not taken");
@@ -419,10 +419,10 @@ public class ShopTests
 
 			slot.OnClickProduct();
 			Assert.Equal("100", MessageBoxUI.Instance._eventShopMsgBox._lblPrice.text);
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			MessageBoxUI.Instance._eventShopMsgBox.OnClickPurchase();
 			Assert.Equal(7001, (int)s.Request("event_purchase")["id"]);
-			Assert.Equal(0, LobbyParts.Count(s, "shop_purchase"));
+			Assert.Equal(0, s.Count("shop_purchase"));
 			s.Request("user_info", userInfos);
 			Assert.Equal("Purchase complete", MessageBoxUI.Instance._message.text);
 			s.Request("shop_info", 1);
@@ -500,7 +500,7 @@ public class ShopTests
 			{
 				// The lobby, as it shows, asks for the draw pools for its banners and so takes their
 				// replies (the stand-in's town has no castle, so its lobby skips that step).
-				int lists = LobbyParts.Count(s, "draw_list");
+				int lists = s.Count("draw_list");
 				TownLobbyUI.Instance.Send_DrawList();
 				s.Request("draw_list", lists++);
 				s.Frames(2);
@@ -528,7 +528,7 @@ public class ShopTests
 				Assert.Equal(3001, draw.boxInfo[0].itemId);
 				Assert.False(draw.gameObject.activeSelf);
 				Assert.True(draw.GateCamera.enabled);
-				Assert.Equal(1, LobbyParts.Count(s, "draw_draw"));
+				Assert.Equal(1, s.Count("draw_draw"));
 				LobbyParts.NoJobExceptions(s);
 			}
 			finally
@@ -576,14 +576,6 @@ static class LobbyParts
 		MessageBoxUI.Instance.OnCloseButtonClick();
 	}
 
-	public static int Count(GameSession s, string name)
-	{
-		lock (s.Server.Received)
-		{
-			return s.Server.Received.Count(r => r.Key == name);
-		}
-	}
-
 	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).
 	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime", "PvpArenaManager.IsPvpBattleTime", "ActivityInfo.Recv_Activity_Info" };
 
@@ -606,7 +598,7 @@ static class LobbyParts
 		S2C_Event_List active = new S2C_Event_List { event_list = events.Select(id => new ActiveEventInfo { id = (int)id }).ToArray() };
 		s.Server.Reply = (name, body) => reply(name, body) ?? (name == "event_list" ? active
 			: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 0, item = new ItemInfo[0] } : null);
-		int asked = Count(s, "event_list");
+		int asked = s.Count("event_list");
 		UserInfo.Instance.Send_C2S_Event_List();
 		s.Request("event_list", asked);
 		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null);

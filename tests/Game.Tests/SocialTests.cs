@@ -81,7 +81,7 @@ public class SocialTests
 			MailUISlot gold = ShownSlots(mail)[0];
 			Assert.Equal("Ana sent you 500 Gold", gold._contextLabel.text);
 
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			gold.OnClickFetchButton();
 			Assert.Equal(11, (int)s.Request("mail_fetch")["uid"]);
 			Assert.True(s.RunUntil(() => ShownSlots(mail).Length == 2), "the claimed mail still shows");
@@ -180,7 +180,7 @@ public class SocialTests
 			ana.DeleteButtonClick();
 			Assert.Equal("Remove Ana from your friends?", MessageBoxUI.Instance._message.text);
 			friends = new[] { friends[1] };
-			int lists = LobbyParts.Count(s, "friend_list_mine");
+			int lists = s.Count("friend_list_mine");
 			LobbyParts.ClickOk();
 			Assert.Equal("2001", (string)s.Request("friend_delete")["user_uid"]);
 			s.Request("friend_list_mine", lists);
@@ -230,7 +230,7 @@ public class SocialTests
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			AnswerWaitFriendSlotUI[] waiting = Shown<AnswerWaitFriendSlotUI>(follow);
-			int asked = LobbyParts.Count(s, "friend_request_list");
+			int asked = s.Count("friend_request_list");
 			requests = new[] { requests[1] };
 			waiting[0].SendFriendRequestAcceptButtonClick();
 			JObject accept = s.Request("friend_request_answer");
@@ -334,7 +334,7 @@ public class SocialTests
 				name == "chat_channel" ? new S2C_Chat_Channel { result = ChattingUI.ResultType.kSuccess, channel = (string)body["channel"] == "-1" ? "1" : (string)body["channel"] }
 				: name == "chat_notice" ? new S2C_Chat_Notice { notice = "Be kind" }
 				: name == "chat_shield_list" ? (object)new S2C_ShieldList { shield_list = new[] { new ShieldUserInfo { user_uid = "5005", nickname = "Troll" } } } : null);
-			int joins = LobbyParts.Count(s, "chat_channel");
+			int joins = s.Count("chat_channel");
 			ChattingUI chat = AddChat();
 			Assert.Equal("-1", (string)s.Request("chat_channel", joins)["channel"]);
 			Assert.True(s.RunUntil(() => chat._channelLabel.text == "Channel 1"), "the first channel was not joined");
@@ -527,7 +527,7 @@ public class SocialTests
 			TownLobbyUI.Instance.On_HandinHand();
 			Assert.Equal("Invites open at level 3", MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
-			Assert.Equal(0, LobbyParts.Count(s, "register_invite_info"));
+			Assert.Equal(0, s.Count("register_invite_info"));
 
 			// At level 3 the lobby also offers the history of lootings while logged out.
 			LobbyParts.Need<LootedHistoryUI>("LootedHistoryUI");
@@ -550,7 +550,7 @@ public class SocialTests
 			notYet.On_GetReward();
 			Assert.Equal("Not reached yet", MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
-			Assert.Equal(0, LobbyParts.Count(s, "register_invite_reward"));
+			Assert.Equal(0, s.Count("register_invite_reward"));
 
 			reached.On_GetReward();
 			JObject claim = s.Request("register_invite_reward");

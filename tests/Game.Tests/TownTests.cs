@@ -165,7 +165,7 @@ public class TownTests
 			Assert.DoesNotContain(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "town_object_savepoint");
 
 			occupied = false;
-			int townInfos = s.Server.Received.FindAll(r => r.Key == "town_info").Count;
+			int townInfos = s.Count("town_info");
 			MessageBoxUI.Instance.ShowBox.On_OK();
 			Assert.Equal("1000009", (string)s.Request("town_capture_freedom")["target_uid"]);
 			s.Request("town_info", townInfos);
@@ -276,7 +276,7 @@ public class TownTests
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			TownObjectUpgradeUI.Instance.Hide();
 
-			int townInfos = s.Server.Received.FindAll(r => r.Key == "town_info").Count;
+			int townInfos = s.Count("town_info");
 			TownObjectInfoUI.Instance.UpgradeCancelClick();
 			ClickOk();
 			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cancel")["uid"]);
@@ -358,7 +358,7 @@ public class TownTests
 			GuardianInfoUI.Instance.UpgradeImmediateClick();
 			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate_gem")["table_id"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Finish the upgrade now for 7 gems?"));
-			int lists = s.Server.Received.FindAll(r => r.Key == "guardian_list").Count;
+			int lists = s.Count("guardian_list");
 			ClickOk();
 			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate")["table_id"]);
 			s.Request("guardian_list", lists);
@@ -463,7 +463,7 @@ public class TownTests
 			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
 			UserInfo.Instance.SendUserInfo(false);
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
-			int infos = s.Server.Received.FindAll(r => r.Key == "town_battle_info").Count;
+			int infos = s.Count("town_battle_info");
 			TownLobbyUI.Instance.OnTownBattleLobbyClick();
 			Assert.True(TownBattleModeUI.Instance.gameObject.activeSelf);
 			s.Request("town_battle_info", infos);
@@ -512,7 +512,7 @@ public class TownTests
 			Assert.True(s.RunUntil(() => daily.gameObject.activeSelf));
 			Assert.True(daily._button_GetHarfReward.isEnabled);
 
-			int userInfos = s.Server.Received.FindAll(r => r.Key == "user_info").Count;
+			int userInfos = s.Count("user_info");
 			daily.RefleshClick();
 			Assert.Equal("Refresh the opponents with a free ticket?", MessageBoxUI.Instance._message.text);
 			ClickOk();
@@ -582,7 +582,7 @@ public class TownTests
 
 			slot.OnMakeItemSlotClick();
 			Assert.True(dialog.gameObject.activeSelf);
-			int updates = s.Server.Received.FindAll(r => r.Key == "town_object_update").Count;
+			int updates = s.Count("town_object_update");
 			dialog.OnMakeItemOKClick();
 			JObject body = s.Request("town_object_make");
 			Assert.Equal(1, (int)body["make_item_table_id"]);
@@ -596,7 +596,7 @@ public class TownTests
 			dialog.OnMakeItemOKClick();
 			Assert.Equal("Short of materials: 2 gems make up for them", MessageBoxUI.Instance._message.text);
 			s.Frames(5);
-			Assert.Single(s.Server.Received.FindAll(r => r.Key == "town_object_make"));
+			Assert.Equal(1, s.Count("town_object_make"));
 		}
 	}
 
@@ -737,8 +737,8 @@ public class TownTests
 			Assert.Equal("Raider", rows[0].Name.text);
 			Assert.Equal("Scout", rows[1].Name.text);
 
-			int infos = s.Server.Received.FindAll(r => r.Key == "town_capture_info").Count;
-			int updates = s.Server.Received.FindAll(r => r.Key == "town_object_update").Count;
+			int infos = s.Count("town_capture_info");
+			int updates = s.Count("town_object_update");
 			rows[0].On_Collect();
 			Assert.Equal("1000007", (string)s.Request("town_capture_savepoint")["target_uid"]);
 			s.Request("town_capture_info", infos);
