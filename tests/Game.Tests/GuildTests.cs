@@ -192,11 +192,6 @@ public class GuildTests
 		Press(MessageBoxUI.Instance._cancelButtonMessage);
 	}
 
-	internal static T[] Many<T>(GameObject parent, string name, int count) where T : Component
-	{
-		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(parent, name + i)).ToArray();
-	}
-
 	/// <summary>
 	/// A button as NGUI buttons stand in a scene, with the collider that takes the touch.
 	/// </summary>
@@ -230,8 +225,8 @@ public class GuildTests
 				d.StaticLabels = Labels(d.gameObject, 17);
 				d.DonateTipsLabels = Labels(d.gameObject, 4);
 				d.ConsumeLabels = Labels(d.gameObject, 4);
-				d.ConsumeSprites = Many<UISprite>(d.gameObject, "Consume", 4);
-				d.ProductSprites = Many<UISprite>(d.gameObject, "Product", 4);
+				d.ConsumeSprites = Screens.Children<UISprite>(d.gameObject, "Consume", 4);
+				d.ProductSprites = Screens.Children<UISprite>(d.gameObject, "Product", 4);
 				d.DonateBtns = Enumerable.Range(0, 4).Select(i => Button(d.gameObject, "Donate" + i)).ToArray();
 				d.SignBtnGetkey = Button(d.gameObject, "SignBtnGetkey");
 			});
@@ -242,7 +237,7 @@ public class GuildTests
 				b.BuffLevelLabels = Labels(b.gameObject, 3);
 				b.ExpLabels = Labels(b.gameObject, 3);
 				b.ImproveTipLabels = Labels(b.gameObject, 3);
-				b.ExpSprites = Many<UISprite>(b.gameObject, "Exp", 3);
+				b.ExpSprites = Screens.Children<UISprite>(b.gameObject, "Exp", 3);
 			});
 			a.AtlarShopUI = Scenes.Add<GuildAtlarShopUI>(a.gameObject, "Shop");
 		});

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -20,16 +19,6 @@ public class OptionsTests
 		return toggles;
 	}
 
-	static T[] Widgets<T>(GameObject parent, string name, int count) where T : Component
-	{
-		T[] widgets = new T[count];
-		for (int i = 0; i < count; i++)
-		{
-			widgets[i] = Scenes.Add<T>(parent, name + i);
-		}
-		return widgets;
-	}
-
 	/// <summary>
 	/// The options window as the UI scene holds it (each option's toggles a group, the message
 	/// boxes, the option list, the country slot prefab), and the sound manager of the first scene.
@@ -37,8 +26,7 @@ public class OptionsTests
 	static GameOptionsUI Options()
 	{
 		Scenes.Add<SoundManager>(null, "SoundManager");
-		GameObject slot = Engine.CreatePrefab("Prefabs/GameOptionSlotRegion");
-		typeof(Scenes).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { slot.AddComponent<GameOptionSlotRegion>() });
+		GameObject slot = Screens.Prefab<GameOptionSlotRegion>("GameOptionSlotRegion");
 		return Scenes.Add<GameOptionsUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "GameOptionsUI", ui =>
 		{
 			GameObject go = ui.gameObject;
@@ -56,8 +44,8 @@ public class OptionsTests
 			{
 				ui._msgBoxObjType[i] = Scenes.Inactive(go, "MsgBox" + i);
 			}
-			ui.Lbl_options = Widgets<UILabel>(go, "OptionLabel", 15);
-			ui.Sprite_options = Widgets<UISprite>(go, "Option", 15);
+			ui.Lbl_options = Screens.Children<UILabel>(go, "OptionLabel", 15);
+			ui.Sprite_options = Screens.Children<UISprite>(go, "Option", 15);
 			ui.accountPanel = Scenes.Add<mycardWebUI>(go, "AccountPanel");
 			ui._prefabMsgCountrySlot = slot;
 		});
@@ -203,13 +191,6 @@ public class OptionsTests
 		Table<GameMessage>.TableList.Add(new GameMessage { ID = 90000 + Table<GameMessage>.Count, Name = name, koreanText = text });
 	}
 
-	static GameObject Prefab<T>(string name) where T : Component
-	{
-		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
-		typeof(Scenes).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { prefab.AddComponent<T>() });
-		return prefab;
-	}
-
 	/// <summary>
 	/// D13.4: the lobby's long help button opens the dragon help; a tab shows its three questions
 	/// and each answer's lines joined until the first missing line.
@@ -227,9 +208,9 @@ public class OptionsTests
 			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 			HelpUI_long help = Scenes.Add<HelpUI_long>(ngui, "HelpUI_long", ui =>
 			{
-				ui._txtHelpTags = Widgets<UILabel>(ui.gameObject, "Tag", 3);
-				ui._txtHelpSubTitles = Widgets<UILabel>(ui.gameObject, "Question", 3);
-				ui._txtHelpDetails = Widgets<UILabel>(ui.gameObject, "Answer", 3);
+				ui._txtHelpTags = Screens.Children<UILabel>(ui.gameObject, "Tag", 3);
+				ui._txtHelpSubTitles = Screens.Children<UILabel>(ui.gameObject, "Question", 3);
+				ui._txtHelpDetails = Screens.Children<UILabel>(ui.gameObject, "Answer", 3);
 			});
 
 			TownLobbyUI.Instance.OnHelpLongButtonClick();
@@ -257,8 +238,8 @@ public class OptionsTests
 			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 			HelpUI help = Scenes.Add<HelpUI>(ngui, "HelpUI", ui =>
 			{
-				ui._mainSlotPrefab = Prefab<HelpMainCategorySlot>("HelpMainCategorySlot");
-				ui._subSlotPrefab = Prefab<HelpSubCategorySlot>("HelpSubCategorySlot");
+				ui._mainSlotPrefab = Screens.Prefab<HelpMainCategorySlot>("HelpMainCategorySlot");
+				ui._subSlotPrefab = Screens.Prefab<HelpSubCategorySlot>("HelpSubCategorySlot");
 				ui._helpImage = Scenes.Add<DownloadSprite>(ui.gameObject, "HelpImage");
 			});
 			HelpEnableObject button = Scenes.Add<HelpEnableObject>(ngui, "HelpButton", b => b._helpTableID = 102);
@@ -423,7 +404,7 @@ public class OptionsTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			PrologueUI prologue = Scenes.Add<PrologueUI>(null, "PrologueUI", ui => ui._labels = Widgets<UILabel>(ui.gameObject, "Line", 2));
+			PrologueUI prologue = Scenes.Add<PrologueUI>(null, "PrologueUI", ui => ui._labels = Screens.Children<UILabel>(ui.gameObject, "Line", 2));
 
 			prologue.Show();
 			Assert.True(prologue._labels[0].gameObject.activeSelf);

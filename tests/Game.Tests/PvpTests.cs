@@ -30,8 +30,8 @@ public class PvpTests
 			Scenes.Add<KnightDuelsInfoUI>(k.gameObject, "KnightDuelsInfoUI");
 			Scenes.Add<KnightDuelRankUI>(k.gameObject, "KnightDuelRankUI", r =>
 			{
-				r.Toggles = Many<UIToggle>(r.gameObject, "Grade", 5);
-				r.Sprite_MyGrade = Many<UISprite>(r.gameObject, "MyGrade", 5);
+				r.Toggles = Screens.Children<UIToggle>(r.gameObject, "Grade", 5);
+				r.Sprite_MyGrade = Screens.Children<UISprite>(r.gameObject, "MyGrade", 5);
 				r.CameraRank = Scenes.Add<UIDraggableCamera>(r.gameObject, "CameraRank", c => c.gameObject.AddComponent<UIViewport>());
 				r.ObjRankSlot = Engine.CreatePrefab("Prefabs/RankSlotUI");
 				r.ObjRankSlot.AddComponent<UIDragCamera>();

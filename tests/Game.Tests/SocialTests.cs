@@ -20,11 +20,6 @@ public class SocialTests
 		})).ToArray();
 	}
 
-	static T[] Widgets<T>(MonoBehaviour screen, string name, int count) where T : Component
-	{
-		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(screen.gameObject, name + i)).ToArray();
-	}
-
 	static MailUI AddMail()
 	{
 		LobbyParts.Need<LinkObjects>("LinkObjects");
@@ -33,11 +28,11 @@ public class SocialTests
 		Scenes.With<MailUISlot>(slot);
 		return Scenes.Add<MailUI>(GameObject.Find("UIRoot"), "MailUI", mail =>
 		{
-			mail._stages = Widgets<UIWidget>(mail, "Stage", 3).Select(w => w.gameObject).ToArray();
+			mail._stages = Screens.Children<UIWidget>(mail.gameObject, "Stage", 3).Select(w => w.gameObject).ToArray();
 			mail._tabs = Tabs(mail, 2, "OnClickTab1", "OnClickTab2", "OnClickTab3", "OnClickTab4");
-			mail._tabNewSprites = Widgets<UISprite>(mail, "New", 4);
-			mail._tabHaveSprites = Widgets<UISprite>(mail, "Have", 4);
-			mail._staticLabels = Widgets<UILabel>(mail, "Static", 12);
+			mail._tabNewSprites = Screens.Children<UISprite>(mail.gameObject, "New", 4);
+			mail._tabHaveSprites = Screens.Children<UISprite>(mail.gameObject, "Have", 4);
+			mail._staticLabels = Screens.Children<UILabel>(mail.gameObject, "Static", 12);
 			mail._slotPrefab = slot;
 		});
 	}
@@ -97,13 +92,6 @@ public class SocialTests
 		}
 	}
 
-	static GameObject SlotPrefab<T>(string name) where T : Component
-	{
-		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
-		Scenes.With<T>(prefab);
-		return prefab;
-	}
-
 	/// <summary>
 	/// The friend screen with its three tabs: friends, finding friends with the requests to answer,
 	/// and the blocked users.
@@ -120,12 +108,12 @@ public class SocialTests
 			f._gameFriendUI = Scenes.Add<GameFriendUI>(f.gameObject, "GameFriendUI", g => g._friendSlotUIRes = friendSlot);
 			f._followFriendUI = Scenes.Add<FollowFriendUI>(f.gameObject, "FollowFriendUI", u =>
 			{
-				u._serchFriendSlotUIRes = SlotPrefab<SearchFriendSlotUI>("SearchFriendSlotUI");
-				u._answerWaitSlotUIRes = SlotPrefab<AnswerWaitFriendSlotUI>("AnswerWaitFriendSlotUI");
+				u._serchFriendSlotUIRes = Screens.Prefab<SearchFriendSlotUI>("SearchFriendSlotUI");
+				u._answerWaitSlotUIRes = Screens.Prefab<AnswerWaitFriendSlotUI>("AnswerWaitFriendSlotUI");
 			});
-			f._shieldListUI = Scenes.Add<ShieldListUI>(f.gameObject, "ShieldListUI", u => u._shieldSlotUIRes = SlotPrefab<ShieldListSlotUI>("ShieldListSlotUI"));
+			f._shieldListUI = Scenes.Add<ShieldListUI>(f.gameObject, "ShieldListUI", u => u._shieldSlotUIRes = Screens.Prefab<ShieldListSlotUI>("ShieldListSlotUI"));
 			f._toggle = Tabs(f, 3, "OnTabChanged", "OnTabChanged", "OnTabChanged");
-			f._spriteNewSigns = Widgets<UISprite>(f, "NewSign", 3);
+			f._spriteNewSigns = Screens.Children<UISprite>(f.gameObject, "NewSign", 3);
 		});
 	}
 

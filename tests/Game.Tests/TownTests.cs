@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -44,17 +43,6 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// A prefab as the scene's would be: its empty widget fields filled (as Scenes fills them).
-	/// </summary>
-	static GameObject Prefab<T>(string name) where T : Component
-	{
-		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
-		T component = prefab.AddComponent<T>();
-		typeof(Scenes).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component });
-		return prefab;
-	}
-
-	/// <summary>
 	/// What the town scene and the UI scene hold for the buildings (the anchors, the building art,
 	/// the icon prefabs and the building screens); then the town info arrives with these buildings
 	/// and the lobby puts them up.
@@ -74,11 +62,11 @@ public class TownTests
 				p.TownObjectPositionObj[i].transform.position = new Vector3(i * 10, 0, 0);
 			}
 		});
-		GameObject icon = Prefab<TownObjectIcon>("TownObjectIcon");
+		GameObject icon = Screens.Prefab<TownObjectIcon>("TownObjectIcon");
 		Scenes.Add<LinkObjects>(null, "LinkObjects", l =>
 			{
 			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon;
-			l.RankSlotUI = Prefab<RankSlotUI>("RankSlot");
+			l.RankSlotUI = Screens.Prefab<RankSlotUI>("RankSlot");
 			l.RankSlotUI.AddComponent<UIDragCamera>();
 		});
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
@@ -86,7 +74,7 @@ public class TownTests
 		Scenes.Add<HeroUIDataManager>(ngui, "HeroUIDataManager");
 		Scenes.Add<TownObjectInfoUI>(ngui, "TownObjectInfoUI", ui =>
 		{
-			ui._makeItemSlotRes = Prefab<MakeItemSlotUI>("MakeItemSlot");
+			ui._makeItemSlotRes = Screens.Prefab<MakeItemSlotUI>("MakeItemSlot");
 			ui._makeItemTables = new UITable[6];
 			ui._makeItemTableLevelLabel = new UILabel[6];
 			ui._tabToggle = new UIToggle[6];
@@ -387,8 +375,8 @@ public class TownTests
 		Scenes.Add<LootedHistoryUI>(ngui, "LootedHistoryUI");
 		return Scenes.Add<TownBattleDefenceListUI>(ngui, "TownBattleDefenceListUI", ui =>
 		{
-			ui._slotRes = Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
-			ui.Predatory = Prefab<PredatoryInfoItem>("PredatoryInfoItem");
+			ui._slotRes = Screens.Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
+			ui.Predatory = Screens.Prefab<PredatoryInfoItem>("PredatoryInfoItem");
 			ui.Viewport = Scenes.Add<UIViewport>(ui.gameObject, "Viewport");
 			ui._historyTab = new UIToggle[3];
 			for (int i = 0; i < 3; i++)
