@@ -8,7 +8,7 @@ using static Screens;
 /// <summary>
 /// What the tests of D9, D10 and D12 share: a session, the screens the example's scenes don't hold
 /// yet, added as a scene holds them, and the server's side of a request. The other areas' tests
-/// build their rows of children and their prefabs here too.
+/// build their rows of children and their prefabs and press the message box's OK here too.
 /// </summary>
 static class Screens
 {

@@ -448,14 +448,6 @@ public class HeroTests
 		return MessageBoxUI.Instance.gameObject.activeSelf ? MessageBoxUI.Instance._message.text : null;
 	}
 
-	// The message box's OK button: its callback, then the box closes (unless the callback put
-	// up another message).
-	internal static void PressOk()
-	{
-		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
-		MessageBoxUI.Instance.OnCloseButtonClick();
-	}
-
 	// An item as the server sends it; equipment, which does not stack, has a count of 0.
 	internal static ItemInfo Item(int uid, int tableId, int count = 1)
 	{
@@ -487,7 +479,7 @@ public class HeroTests
 
 			HeroUIUP.Instance.OnClickResertHeroBut();
 			Assert.Equal(0, s.Count("hero_reset"));
-			PressOk();
+			Screens.Ok();
 			Assert.Equal(11, (int)s.Request("hero_reset")["uidBase"]);
 			s.Request("hero_inven", 2);
 			s.Request("item_inven", 2);
@@ -515,7 +507,7 @@ public class HeroTests
 				HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
 				HeroUIUP.Instance.OnClickUpLevel();
 				Assert.Equal(uid == 11 ? "The hero has reached your account's level limit." : "Not enough materials.", Message());
-				PressOk();
+				Screens.Ok();
 				HeroUIInfo.Instance.CloseUI();
 			}
 			ShowHero(s, 12);
@@ -523,7 +515,7 @@ public class HeroTests
 			HeroUIUP.Instance.OnClickUpLevel();
 			s.Request("hero_levelup");
 			Assert.True(s.RunUntil(() => Message() == "Not enough materials."));
-			PressOk();
+			Screens.Ok();
 			HeroUIUP.Instance.OnClickUpLevel();
 			s.Request("hero_levelup", 1);
 			Assert.Equal(2, s.Count("hero_levelup"));
@@ -586,7 +578,7 @@ public class HeroTests
 			HeroUIStateUpStar.Instance.OnClickHeroEnsureBtn();
 			HeroUIStateUpStar.Instance.OnClickUpstar();
 			Assert.Equal("Not enough star-up items.", Message());
-			PressOk();
+			Screens.Ok();
 			Assert.Equal(0, s.Count("hero_evolution"));
 
 			relics.stack_count = 1;
@@ -672,7 +664,7 @@ public class HeroTests
 			HeroSkillUpgradeSlotUI slot = HeroSkillUpgradeUI.Instance._skillSlotUI[0];
 			Assert.Equal("+1", slot.SkillLevelLabel.text);
 			slot.OnUpgradeButtonClick();
-			PressOk();
+			Screens.Ok();
 			JObject upgrade = s.Request("hero_skill_upgrade");
 			Assert.Equal(11, (int)upgrade["hero_uid"]);
 			Assert.Equal(1101, (int)upgrade["skill_table_id"]);
@@ -680,7 +672,7 @@ public class HeroTests
 			Assert.Equal(1, HeroInven.Instance.GetHeroInfo(11).skill_list[1101]);
 
 			HeroSkillUpgradeUI.Instance.OnClickSkillResetBtn();
-			PressOk();
+			Screens.Ok();
 			Assert.Equal(11, (int)s.Request("hero_skill_reset")["hero_uid"]);
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).skill_list[1101] == 0));
 			Assert.Equal("+1", HeroUIInfo.Instance.SkillLevelLabel[0].text);
@@ -716,7 +708,7 @@ public class HeroTests
 			Assert.True(s.RunUntil(() => HeroSpecializeUI.Instance._label_level.text == "1"));
 
 			HeroSpecializeUI.Instance.Reset();
-			PressOk();
+			Screens.Ok();
 			JObject reset = s.Request("hero_specializereset");
 			Assert.Equal(0, (int)reset["type"]);
 			Assert.True(s.RunUntil(() => !HeroSpecializeUI.Instance._btnReset.isEnabled));
@@ -831,11 +823,11 @@ public class HeroTests
 			ShowHero(s, 11);
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Sell"));
 			Assert.Equal("A hero in a team cannot be sold.", Message());
-			PressOk();
+			Screens.Ok();
 			HeroUIInfo.Instance.CloseUI();
 			ShowHero(s, 12);
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Sell"));
-			PressOk();
+			Screens.Ok();
 			JObject sell = s.Request("hero_sell");
 			Assert.Equal(12, (int)sell["sell_list"][0]["sell_uid"]);
 			Assert.Equal(1, s.Count("hero_sell"));
@@ -866,7 +858,7 @@ public class HeroTests
 			HeroSellUI.Instance.OnClickOk();
 			// The Archer gives back its 5 fragments and the level's experience.
 			Assert.Equal(new[] { "Archer Fragment", "Hero Experience" }, MessageBoxUI.Instance.itemRestList.Where(i => i.activeSelf).Select(i => i.transform.Find("IconName").GetComponent<UILabel>().text));
-			PressOk();
+			Screens.Ok();
 			Assert.Equal(new[] { 12 }, s.Request("hero_resolve")["hero_uid"].ToObject<int[]>());
 			s.Request("item_inven", 2);
 			s.Request("hero_inven", 2);
@@ -929,7 +921,7 @@ public class HeroTests
 			AssessmentUI.Instance.OnClickPointStar4();
 			AssessmentUI.Instance.OnClickSendAssessmentScore();
 			Assert.Equal(0, s.Count("book_hero_assess_score"));
-			PressOk();
+			Screens.Ok();
 
 			slots[0].OnClickInfo();
 			PictureBookUI.Instance.OnClickAssessmentButton();

@@ -106,7 +106,7 @@ public class ItemTests
 			Popup.OnClickSell();
 			Assert.Equal("Sell for 100 Gold?", Message());
 			int infos = s.Count("user_info");
-			PressOk();
+			Screens.Ok();
 			JObject sell = s.Request("item_sell");
 			Assert.Equal(601, (int)sell["sell_info"][0]["sell_uid"]);
 			Assert.Equal(0, (int)sell["sell_info"][0]["count"]);
@@ -141,7 +141,7 @@ public class ItemTests
 			Card(503).OnClickItem();
 			int bags = s.Count("item_inven");
 			HeroUIEquipList.Instance.OnClickSellAll();
-			PressOk();
+			Screens.Ok();
 			Assert.Equal(new[] { 502, 503 }, s.Request("item_decompose", 1)["sell_list"].Select(i => (int)i["uidBase"]));
 			s.Request("item_inven", bags);
 			Assert.Empty(Thrown(s, since));
@@ -220,7 +220,7 @@ public class ItemTests
 			Assert.True(MessageBoxUI.Instance._extendInventoryBox.activeSelf);
 			Assert.Equal("Spend 50 gems for 5 more slots?", MessageBoxUI.Instance._lblExtendInventoryExplain.text);
 			int infos = s.Count("user_info");
-			PressOk();
+			Screens.Ok();
 			s.Request("inventory_extend");
 			s.Request("user_info", infos);
 			Assert.Empty(Thrown(s, since));

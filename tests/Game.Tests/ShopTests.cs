@@ -119,7 +119,7 @@ public class ShopTests
 			gold.OnClickProduct();
 			Assert.Equal("10", MessageBoxUI.Instance._shopPriceLabel.text);
 			int userInfos = s.Count("user_info");
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			JObject purchase = s.Request("shop_purchase");
 			Assert.Equal(1101, (int)purchase["id"]);
 			Assert.False((bool)purchase["isVerify"]);
@@ -200,7 +200,7 @@ public class ShopTests
 			UserInfo.Instance.UserInfoData.gem = 20;
 			int userInfos = s.Count("user_info");
 			gold.OnClickProduct();
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			s.Request("shop_purchase");
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "No purchases left"), "no refusal shown");
 			Assert.Equal(string.Empty, FightRatioUI.Instance.equipUp_FightRatio.text);
@@ -260,7 +260,7 @@ public class ShopTests
 
 			item.OnClickProduct();
 			Assert.Equal("Pay 10 Gem for Gold x1000?", MessageBoxUI.Instance._message.text);
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			Assert.Equal(7, (int)s.Request("shop_draw_reward")["uid"]);
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == gold + 1000), "the gold was not added");
 			Assert.Equal(gems - 10, UserInfo.Instance.UserInfoData.gem);
@@ -268,7 +268,7 @@ public class ShopTests
 
 			int lists = s.Count("shop_draw_info");
 			store.OnClickRefresh();
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			s.Request("shop_draw_refresh");
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gem == gems - 30), "the refresh's gems were not taken");
 			s.Request("shop_draw_info", lists);
@@ -373,14 +373,14 @@ public class ShopTests
 			ana.OnClickSendPresent();
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.Equal("Send Gem x27 gift to Ana?", MessageBoxUI.Instance._message.text);
-			LobbyParts.ClickOk();
+			Screens.Ok();
 
 			shop._presentFriendList.SetActive(true);
 			panel._inputField.GetComponentInChildren<UILabel>().text = "Cy";
 			shop.OnClickSearchFriend();
 			Assert.Equal("Cy", (string)s.Request("friend_find")["nickname"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Send Gem x27 gift to Cy?"), "the found friend was not offered");
-			LobbyParts.ClickOk();
+			Screens.Ok();
 
 			s.Frames(20);
 			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
@@ -520,7 +520,7 @@ public class ShopTests
 
 				draw.drawBtn_Many_One.OnClickDrawBtn();
 				Assert.Equal("Draw for 30 Gem?", MessageBoxUI.Instance._message.text);
-				LobbyParts.ClickOk();
+				Screens.Ok();
 				JObject request = s.Request("draw_draw");
 				Assert.Equal(11, (int)request["uid"]);
 				Assert.False((bool)request["isMany"]);
@@ -540,8 +540,8 @@ public class ShopTests
 }
 
 /// <summary>
-/// What the D5 and D6 tests share: the lobby scene's objects they need, the message box's OK
-/// button, the server's answers beside the job's own, and the exceptions a job's code threw.
+/// What the D5 and D6 tests share: the lobby scene's objects they need, the server's answers
+/// beside the job's own, and the exceptions a job's code threw.
 /// </summary>
 static class LobbyParts
 {
@@ -564,16 +564,6 @@ static class LobbyParts
 		FightRatioItems items = Scenes.With<FightRatioItems>(line, f => f.items_FightRatioLabel = Enumerable.Range(0, 6).Select(i => Scenes.Add<UILabel>(line, "Item" + i)).ToArray());
 		line.SetActive(true);
 		return items;
-	}
-
-	/// <summary>
-	/// The message box's OK button: it calls the function the box was given, and the box closes, as
-	/// the scene's button closes it.
-	/// </summary>
-	public static void ClickOk()
-	{
-		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
-		MessageBoxUI.Instance.OnCloseButtonClick();
 	}
 
 	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).

@@ -169,7 +169,7 @@ public class SocialTests
 			Assert.Equal("Remove Ana from your friends?", MessageBoxUI.Instance._message.text);
 			friends = new[] { friends[1] };
 			int lists = s.Count("friend_list_mine");
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			Assert.Equal("2001", (string)s.Request("friend_delete")["user_uid"]);
 			s.Request("friend_list_mine", lists);
 			Assert.True(s.RunUntil(() => Shown<FriendSlotUI>(list).Length == 1), "the removed friend still shows");
@@ -458,7 +458,7 @@ public class SocialTests
 
 			troll.DeleteButtonClick();
 			Assert.Equal("Unblock Troll?", MessageBoxUI.Instance._message.text);
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			Assert.Equal("5005", (string)s.Request("chat_shield_remove")["user_uid"]);
 			Assert.True(s.RunUntil(() => Shown<ShieldListSlotUI>(list).Length == 0), "the unblocked user still shows");
 			Assert.Empty(UserInfo.Instance.ShieldList.shield_list);

@@ -197,16 +197,6 @@ public class TownTests
 		}
 	}
 
-	/// <summary>
-	/// The confirm button of the open message box: its message goes out and, as every button of
-	/// the box does, it closes the box.
-	/// </summary>
-	static void ClickOk()
-	{
-		MessageBoxUI.Instance._okButtonMessage.gameObject.SendMessage("OnClick");
-		MessageBoxUI.Instance.OnCloseButtonClick();
-	}
-
 	static void OpenBuilding(GameSession s, TownObjectTypeEnum type)
 	{
 		TownLobbyUI.Instance.GetTownObject(type).ClickTownObject();
@@ -231,7 +221,7 @@ public class TownTests
 			TownObjectInfoUI.Instance.UpgradeImmediateClick();
 			Assert.Equal("Finish the upgrade now for 3 gems?", MessageBoxUI.Instance._message.text);
 			int sent = s.Server.Received.Count;
-			ClickOk();
+			Screens.Ok();
 
 			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cash")["uid"]);
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).town_object_table_id == 22));
@@ -266,7 +256,7 @@ public class TownTests
 
 			int townInfos = s.Count("town_info");
 			TownObjectInfoUI.Instance.UpgradeCancelClick();
-			ClickOk();
+			Screens.Ok();
 			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cancel")["uid"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The upgrade is already complete"));
 			s.Request("town_info", townInfos);
@@ -347,7 +337,7 @@ public class TownTests
 			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate_gem")["table_id"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Finish the upgrade now for 7 gems?"));
 			int lists = s.Count("guardian_list");
-			ClickOk();
+			Screens.Ok();
 			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate")["table_id"]);
 			s.Request("guardian_list", lists);
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
@@ -503,12 +493,12 @@ public class TownTests
 			int userInfos = s.Count("user_info");
 			daily.RefleshClick();
 			Assert.Equal("Refresh the opponents with a free ticket?", MessageBoxUI.Instance._message.text);
-			ClickOk();
+			Screens.Ok();
 			s.Request("town_daily_battle_list_reflesh");
 			Assert.True(s.RunUntil(() => TownInfo.Instance.TownDailyBattleList.vip_free_ticket == 0));
 			daily.RefleshClick();
 			Assert.Equal("Refresh the opponents for 10 gems?", MessageBoxUI.Instance._message.text);
-			ClickOk();
+			Screens.Ok();
 			s.Request("town_daily_battle_list_reflesh", 1);
 			s.Request("user_info", userInfos);
 
@@ -733,7 +723,7 @@ public class TownTests
 			s.Request("town_object_update", updates);
 
 			rows[1].On_GiveUp();
-			ClickOk();
+			Screens.Ok();
 			Assert.Equal("1000008", (string)s.Request("town_capture_cancle")["target_uid"]);
 			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 1));
 			Assert.Equal("Raider", log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false)[0].Name.text);
