@@ -228,9 +228,9 @@ static class Screens
 	/// <summary>
 	/// The reward lines that rise over the screen after a claim: six labels and their animation.
 	/// </summary>
-	public static void AddFightRatioItems()
+	public static FightRatioItems AddFightRatioItems()
 	{
-		Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f =>
+		return Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f =>
 		{
 			f.gameObject.AddComponent<Animation>();
 			f.items_FightRatioLabel = Children<UILabel>(f.gameObject, "Line", 6);

@@ -236,7 +236,7 @@ public class ShopTests
 				: name == "shop_draw_reward" ? new S2C_MagicTheAward { result = 0 }
 				: name == "shop_draw_refresh" ? (object)new S2C_MagicTheRefresh { result = 0 } : null);
 			LobbyParts.EmptyBag(s);
-			FightRatioItems rewards = LobbyParts.AddRewardLine();
+			FightRatioItems rewards = Screens.AddFightRatioItems();
 			LobbyParts.Need<BannerUI>("BannerUI");
 			LobbyParts.Need<LinkObjects>("LinkObjects");
 			GameObject offer = Engine.CreatePrefab("Prefabs/ShopItem");
@@ -552,18 +552,6 @@ static class LobbyParts
 	{
 		T held = UnityEngine.Object.FindObjectOfType<T>();
 		return held != null ? held : Scenes.Add<T>(GameObject.Find("UIRoot"), name, setup);
-	}
-
-	/// <summary>
-	/// The line that lists the rewards a claim gave.
-	/// </summary>
-	public static FightRatioItems AddRewardLine()
-	{
-		GameObject line = Scenes.Inactive(GameObject.Find("UIRoot"), "FightRatioItems");
-		line.AddComponent<Animation>();
-		FightRatioItems items = Scenes.With<FightRatioItems>(line, f => f.items_FightRatioLabel = Enumerable.Range(0, 6).Select(i => Scenes.Add<UILabel>(line, "Item" + i)).ToArray());
-		line.SetActive(true);
-		return items;
 	}
 
 	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).

@@ -64,7 +64,7 @@ public class SocialTests
 				: name == "mail_fetch" ? new S2C_Mail_Fetch { recv_uid = 11, table_type = (int)MailUI.TableType.kItem, table_id = 3001 }
 				: name == "mail_fetchall" ? (object)new S2C_Mail_FetchAll { recv_uids = new[] { 12, 13 } } : null);
 			MailUI mail = AddMail();
-			FightRatioItems rewards = LobbyParts.AddRewardLine();
+			FightRatioItems rewards = Screens.AddFightRatioItems();
 			s.Frames(2);
 
 			TownLobbyUI.Instance.OnClickRewardButton();
