@@ -7,7 +7,8 @@ using static Screens;
 
 /// <summary>
 /// What the tests of D9, D10 and D12 share: a session, the screens the example's scenes don't hold
-/// yet, added as a scene holds them, and the server's side of a request.
+/// yet, added as a scene holds them, and the server's side of a request. The other areas' tests
+/// build their rows of children and their prefabs and press the message box's OK here too.
 /// </summary>
 static class Screens
 {
@@ -64,14 +65,6 @@ static class Screens
 		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
 		Scenes.With(prefab, setup);
 		return prefab;
-	}
-
-	public static int Count(GameSession s, string name)
-	{
-		lock (s.Server.Received)
-		{
-			return s.Server.Received.Count(r => r.Key == name);
-		}
 	}
 
 	public static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
@@ -235,9 +228,9 @@ static class Screens
 	/// <summary>
 	/// The reward lines that rise over the screen after a claim: six labels and their animation.
 	/// </summary>
-	public static void AddFightRatioItems()
+	public static FightRatioItems AddFightRatioItems()
 	{
-		Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f =>
+		return Scenes.Add<FightRatioItems>(Ngui, "FightRatioItems", f =>
 		{
 			f.gameObject.AddComponent<Animation>();
 			f.items_FightRatioLabel = Children<UILabel>(f.gameObject, "Line", 6);
@@ -413,8 +406,8 @@ public class AdventureTests
 				return name == "adv_clear_rewardrecord"
 					? new InitChapter.S2C_AdvClearRewardRecord { result = 0, stageId = (int)body["stageId"], stars = 12, rewards = new[] { claimed, 0, 0 } } : null;
 			});
-			int records = Count(s, "adv_clear_rewardrecord");
-			int infos = Count(s, "user_info");
+			int records = s.Count("adv_clear_rewardrecord");
+			int infos = s.Count("user_info");
 
 			lobby.OnClickChaperBut();
 			Assert.Equal(10001, (int)s.Request("adv_clear_rewardrecord", records)["stageId"]);

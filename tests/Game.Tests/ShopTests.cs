@@ -118,8 +118,8 @@ public class ShopTests
 
 			gold.OnClickProduct();
 			Assert.Equal("10", MessageBoxUI.Instance._shopPriceLabel.text);
-			int userInfos = LobbyParts.Count(s, "user_info");
-			LobbyParts.ClickOk();
+			int userInfos = s.Count("user_info");
+			Screens.Ok();
 			JObject purchase = s.Request("shop_purchase");
 			Assert.Equal(1101, (int)purchase["id"]);
 			Assert.False((bool)purchase["isVerify"]);
@@ -156,7 +156,7 @@ public class ShopTests
 			s.Frames(200);
 			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
 
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.Success + "}");
 			s.Request("shop_buygem");
 			s.Request("user_info", userInfos);
@@ -198,16 +198,16 @@ public class ShopTests
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			UserInfo.Instance.UserInfoData.gem = 20;
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			gold.OnClickProduct();
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			s.Request("shop_purchase");
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "No purchases left"), "no refusal shown");
 			Assert.Equal(string.Empty, FightRatioUI.Instance.equipUp_FightRatio.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			bought = 3;
-			int infos = LobbyParts.Count(s, "shop_info");
+			int infos = s.Count("shop_info");
 			shop.Send_ShopUI();
 			s.Request("shop_info", infos);
 			Assert.True(s.RunUntil(() => shop._prShopUI.override_datas[0].buy_count == 3));
@@ -215,8 +215,8 @@ public class ShopTests
 			gold.OnClickProduct();
 			Assert.Equal("No purchases left at this VIP level", MessageBoxUI.Instance._message.text);
 			s.Frames(20);
-			Assert.Equal(1, LobbyParts.Count(s, "shop_purchase"));
-			Assert.Equal(userInfos, LobbyParts.Count(s, "user_info"));
+			Assert.Equal(1, s.Count("shop_purchase"));
+			Assert.Equal(userInfos, s.Count("user_info"));
 			LobbyParts.NoJobExceptions(s);
 		}
 	}
@@ -236,7 +236,7 @@ public class ShopTests
 				: name == "shop_draw_reward" ? new S2C_MagicTheAward { result = 0 }
 				: name == "shop_draw_refresh" ? (object)new S2C_MagicTheRefresh { result = 0 } : null);
 			LobbyParts.EmptyBag(s);
-			FightRatioItems rewards = LobbyParts.AddRewardLine();
+			FightRatioItems rewards = Screens.AddFightRatioItems();
 			LobbyParts.Need<BannerUI>("BannerUI");
 			LobbyParts.Need<LinkObjects>("LinkObjects");
 			GameObject offer = Engine.CreatePrefab("Prefabs/ShopItem");
@@ -260,15 +260,15 @@ public class ShopTests
 
 			item.OnClickProduct();
 			Assert.Equal("Pay 10 Gem for Gold x1000?", MessageBoxUI.Instance._message.text);
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			Assert.Equal(7, (int)s.Request("shop_draw_reward")["uid"]);
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == gold + 1000), "the gold was not added");
 			Assert.Equal(gems - 10, UserInfo.Instance.UserInfoData.gem);
 			Assert.Equal("Gold x1000", rewards.items_FightRatioLabel[0].text);
 
-			int lists = LobbyParts.Count(s, "shop_draw_info");
+			int lists = s.Count("shop_draw_info");
 			store.OnClickRefresh();
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			s.Request("shop_draw_refresh");
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gem == gems - 30), "the refresh's gems were not taken");
 			s.Request("shop_draw_info", lists);
@@ -313,11 +313,11 @@ public class ShopTests
 			HonorShopManager.Instance.MySources = 99;
 			slot.OnClickBuy();
 			s.Frames(20);
-			Assert.Equal(0, LobbyParts.Count(s, "shop_honor"));
+			Assert.Equal(0, s.Count("shop_honor"));
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			HonorShopManager.Instance.MySources = 150;
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			slot.OnClickBuy();
 			Assert.Equal(1, (int)s.Request("shop_honor")["id"]);
 			Assert.True(s.RunUntil(() => honor.myHonorLbl.text == "50"), "the price was not taken");
@@ -373,14 +373,14 @@ public class ShopTests
 			ana.OnClickSendPresent();
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.Equal("Send Gem x27 gift to Ana?", MessageBoxUI.Instance._message.text);
-			LobbyParts.ClickOk();
+			Screens.Ok();
 
 			shop._presentFriendList.SetActive(true);
 			panel._inputField.GetComponentInChildren<UILabel>().text = "Cy";
 			shop.OnClickSearchFriend();
 			Assert.Equal("Cy", (string)s.Request("friend_find")["nickname"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Send Gem x27 gift to Cy?"), "the found friend was not offered");
-			LobbyParts.ClickOk();
+			Screens.Ok();
 
 			s.Frames(20);
 			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
@@ -419,10 +419,10 @@ public class ShopTests
 
 			slot.OnClickProduct();
 			Assert.Equal("100", MessageBoxUI.Instance._eventShopMsgBox._lblPrice.text);
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			MessageBoxUI.Instance._eventShopMsgBox.OnClickPurchase();
 			Assert.Equal(7001, (int)s.Request("event_purchase")["id"]);
-			Assert.Equal(0, LobbyParts.Count(s, "shop_purchase"));
+			Assert.Equal(0, s.Count("shop_purchase"));
 			s.Request("user_info", userInfos);
 			Assert.Equal("Purchase complete", MessageBoxUI.Instance._message.text);
 			s.Request("shop_info", 1);
@@ -500,7 +500,7 @@ public class ShopTests
 			{
 				// The lobby, as it shows, asks for the draw pools for its banners and so takes their
 				// replies (the stand-in's town has no castle, so its lobby skips that step).
-				int lists = LobbyParts.Count(s, "draw_list");
+				int lists = s.Count("draw_list");
 				TownLobbyUI.Instance.Send_DrawList();
 				s.Request("draw_list", lists++);
 				s.Frames(2);
@@ -520,7 +520,7 @@ public class ShopTests
 
 				draw.drawBtn_Many_One.OnClickDrawBtn();
 				Assert.Equal("Draw for 30 Gem?", MessageBoxUI.Instance._message.text);
-				LobbyParts.ClickOk();
+				Screens.Ok();
 				JObject request = s.Request("draw_draw");
 				Assert.Equal(11, (int)request["uid"]);
 				Assert.False((bool)request["isMany"]);
@@ -528,7 +528,7 @@ public class ShopTests
 				Assert.Equal(3001, draw.boxInfo[0].itemId);
 				Assert.False(draw.gameObject.activeSelf);
 				Assert.True(draw.GateCamera.enabled);
-				Assert.Equal(1, LobbyParts.Count(s, "draw_draw"));
+				Assert.Equal(1, s.Count("draw_draw"));
 				LobbyParts.NoJobExceptions(s);
 			}
 			finally
@@ -540,8 +540,8 @@ public class ShopTests
 }
 
 /// <summary>
-/// What the D5 and D6 tests share: the lobby scene's objects they need, the message box's OK
-/// button, the server's answers beside the job's own, and the exceptions a job's code threw.
+/// What the D5 and D6 tests share: the lobby scene's objects they need, the server's answers
+/// beside the job's own, and the exceptions a job's code threw.
 /// </summary>
 static class LobbyParts
 {
@@ -552,36 +552,6 @@ static class LobbyParts
 	{
 		T held = UnityEngine.Object.FindObjectOfType<T>();
 		return held != null ? held : Scenes.Add<T>(GameObject.Find("UIRoot"), name, setup);
-	}
-
-	/// <summary>
-	/// The line that lists the rewards a claim gave.
-	/// </summary>
-	public static FightRatioItems AddRewardLine()
-	{
-		GameObject line = Scenes.Inactive(GameObject.Find("UIRoot"), "FightRatioItems");
-		line.AddComponent<Animation>();
-		FightRatioItems items = Scenes.With<FightRatioItems>(line, f => f.items_FightRatioLabel = Enumerable.Range(0, 6).Select(i => Scenes.Add<UILabel>(line, "Item" + i)).ToArray());
-		line.SetActive(true);
-		return items;
-	}
-
-	/// <summary>
-	/// The message box's OK button: it calls the function the box was given, and the box closes, as
-	/// the scene's button closes it.
-	/// </summary>
-	public static void ClickOk()
-	{
-		MessageBoxUI.Instance._okButtonMessage.SendMessage("OnClick");
-		MessageBoxUI.Instance.OnCloseButtonClick();
-	}
-
-	public static int Count(GameSession s, string name)
-	{
-		lock (s.Server.Received)
-		{
-			return s.Server.Received.Count(r => r.Key == name);
-		}
 	}
 
 	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).
@@ -606,7 +576,7 @@ static class LobbyParts
 		S2C_Event_List active = new S2C_Event_List { event_list = events.Select(id => new ActiveEventInfo { id = (int)id }).ToArray() };
 		s.Server.Reply = (name, body) => reply(name, body) ?? (name == "event_list" ? active
 			: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 0, item = new ItemInfo[0] } : null);
-		int asked = Count(s, "event_list");
+		int asked = s.Count("event_list");
 		UserInfo.Instance.Send_C2S_Event_List();
 		s.Request("event_list", asked);
 		s.RunUntil(() => UserInfo.Instance._eventList != null && UserInfo.Instance._eventList.event_list != null);

@@ -20,11 +20,6 @@ public class SocialTests
 		})).ToArray();
 	}
 
-	static T[] Widgets<T>(MonoBehaviour screen, string name, int count) where T : Component
-	{
-		return Enumerable.Range(0, count).Select(i => Scenes.Add<T>(screen.gameObject, name + i)).ToArray();
-	}
-
 	static MailUI AddMail()
 	{
 		LobbyParts.Need<LinkObjects>("LinkObjects");
@@ -33,11 +28,11 @@ public class SocialTests
 		Scenes.With<MailUISlot>(slot);
 		return Scenes.Add<MailUI>(GameObject.Find("UIRoot"), "MailUI", mail =>
 		{
-			mail._stages = Widgets<UIWidget>(mail, "Stage", 3).Select(w => w.gameObject).ToArray();
+			mail._stages = Screens.Children<UIWidget>(mail.gameObject, "Stage", 3).Select(w => w.gameObject).ToArray();
 			mail._tabs = Tabs(mail, 2, "OnClickTab1", "OnClickTab2", "OnClickTab3", "OnClickTab4");
-			mail._tabNewSprites = Widgets<UISprite>(mail, "New", 4);
-			mail._tabHaveSprites = Widgets<UISprite>(mail, "Have", 4);
-			mail._staticLabels = Widgets<UILabel>(mail, "Static", 12);
+			mail._tabNewSprites = Screens.Children<UISprite>(mail.gameObject, "New", 4);
+			mail._tabHaveSprites = Screens.Children<UISprite>(mail.gameObject, "Have", 4);
+			mail._staticLabels = Screens.Children<UILabel>(mail.gameObject, "Static", 12);
 			mail._slotPrefab = slot;
 		});
 	}
@@ -69,7 +64,7 @@ public class SocialTests
 				: name == "mail_fetch" ? new S2C_Mail_Fetch { recv_uid = 11, table_type = (int)MailUI.TableType.kItem, table_id = 3001 }
 				: name == "mail_fetchall" ? (object)new S2C_Mail_FetchAll { recv_uids = new[] { 12, 13 } } : null);
 			MailUI mail = AddMail();
-			FightRatioItems rewards = LobbyParts.AddRewardLine();
+			FightRatioItems rewards = Screens.AddFightRatioItems();
 			s.Frames(2);
 
 			TownLobbyUI.Instance.OnClickRewardButton();
@@ -81,7 +76,7 @@ public class SocialTests
 			MailUISlot gold = ShownSlots(mail)[0];
 			Assert.Equal("Ana sent you 500 Gold", gold._contextLabel.text);
 
-			int userInfos = LobbyParts.Count(s, "user_info");
+			int userInfos = s.Count("user_info");
 			gold.OnClickFetchButton();
 			Assert.Equal(11, (int)s.Request("mail_fetch")["uid"]);
 			Assert.True(s.RunUntil(() => ShownSlots(mail).Length == 2), "the claimed mail still shows");
@@ -95,13 +90,6 @@ public class SocialTests
 			Assert.False(mail._fetchAllButton.isEnabled);
 			LobbyParts.NoJobExceptions(s);
 		}
-	}
-
-	static GameObject SlotPrefab<T>(string name) where T : Component
-	{
-		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
-		Scenes.With<T>(prefab);
-		return prefab;
 	}
 
 	/// <summary>
@@ -120,12 +108,12 @@ public class SocialTests
 			f._gameFriendUI = Scenes.Add<GameFriendUI>(f.gameObject, "GameFriendUI", g => g._friendSlotUIRes = friendSlot);
 			f._followFriendUI = Scenes.Add<FollowFriendUI>(f.gameObject, "FollowFriendUI", u =>
 			{
-				u._serchFriendSlotUIRes = SlotPrefab<SearchFriendSlotUI>("SearchFriendSlotUI");
-				u._answerWaitSlotUIRes = SlotPrefab<AnswerWaitFriendSlotUI>("AnswerWaitFriendSlotUI");
+				u._serchFriendSlotUIRes = Screens.Prefab<SearchFriendSlotUI>("SearchFriendSlotUI");
+				u._answerWaitSlotUIRes = Screens.Prefab<AnswerWaitFriendSlotUI>("AnswerWaitFriendSlotUI");
 			});
-			f._shieldListUI = Scenes.Add<ShieldListUI>(f.gameObject, "ShieldListUI", u => u._shieldSlotUIRes = SlotPrefab<ShieldListSlotUI>("ShieldListSlotUI"));
+			f._shieldListUI = Scenes.Add<ShieldListUI>(f.gameObject, "ShieldListUI", u => u._shieldSlotUIRes = Screens.Prefab<ShieldListSlotUI>("ShieldListSlotUI"));
 			f._toggle = Tabs(f, 3, "OnTabChanged", "OnTabChanged", "OnTabChanged");
-			f._spriteNewSigns = Widgets<UISprite>(f, "NewSign", 3);
+			f._spriteNewSigns = Screens.Children<UISprite>(f.gameObject, "NewSign", 3);
 		});
 	}
 
@@ -180,8 +168,8 @@ public class SocialTests
 			ana.DeleteButtonClick();
 			Assert.Equal("Remove Ana from your friends?", MessageBoxUI.Instance._message.text);
 			friends = new[] { friends[1] };
-			int lists = LobbyParts.Count(s, "friend_list_mine");
-			LobbyParts.ClickOk();
+			int lists = s.Count("friend_list_mine");
+			Screens.Ok();
 			Assert.Equal("2001", (string)s.Request("friend_delete")["user_uid"]);
 			s.Request("friend_list_mine", lists);
 			Assert.True(s.RunUntil(() => Shown<FriendSlotUI>(list).Length == 1), "the removed friend still shows");
@@ -230,7 +218,7 @@ public class SocialTests
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			AnswerWaitFriendSlotUI[] waiting = Shown<AnswerWaitFriendSlotUI>(follow);
-			int asked = LobbyParts.Count(s, "friend_request_list");
+			int asked = s.Count("friend_request_list");
 			requests = new[] { requests[1] };
 			waiting[0].SendFriendRequestAcceptButtonClick();
 			JObject accept = s.Request("friend_request_answer");
@@ -334,7 +322,7 @@ public class SocialTests
 				name == "chat_channel" ? new S2C_Chat_Channel { result = ChattingUI.ResultType.kSuccess, channel = (string)body["channel"] == "-1" ? "1" : (string)body["channel"] }
 				: name == "chat_notice" ? new S2C_Chat_Notice { notice = "Be kind" }
 				: name == "chat_shield_list" ? (object)new S2C_ShieldList { shield_list = new[] { new ShieldUserInfo { user_uid = "5005", nickname = "Troll" } } } : null);
-			int joins = LobbyParts.Count(s, "chat_channel");
+			int joins = s.Count("chat_channel");
 			ChattingUI chat = AddChat();
 			Assert.Equal("-1", (string)s.Request("chat_channel", joins)["channel"]);
 			Assert.True(s.RunUntil(() => chat._channelLabel.text == "Channel 1"), "the first channel was not joined");
@@ -470,7 +458,7 @@ public class SocialTests
 
 			troll.DeleteButtonClick();
 			Assert.Equal("Unblock Troll?", MessageBoxUI.Instance._message.text);
-			LobbyParts.ClickOk();
+			Screens.Ok();
 			Assert.Equal("5005", (string)s.Request("chat_shield_remove")["user_uid"]);
 			Assert.True(s.RunUntil(() => Shown<ShieldListSlotUI>(list).Length == 0), "the unblocked user still shows");
 			Assert.Empty(UserInfo.Instance.ShieldList.shield_list);
@@ -527,7 +515,7 @@ public class SocialTests
 			TownLobbyUI.Instance.On_HandinHand();
 			Assert.Equal("Invites open at level 3", MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
-			Assert.Equal(0, LobbyParts.Count(s, "register_invite_info"));
+			Assert.Equal(0, s.Count("register_invite_info"));
 
 			// At level 3 the lobby also offers the history of lootings while logged out.
 			LobbyParts.Need<LootedHistoryUI>("LootedHistoryUI");
@@ -550,7 +538,7 @@ public class SocialTests
 			notYet.On_GetReward();
 			Assert.Equal("Not reached yet", MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
-			Assert.Equal(0, LobbyParts.Count(s, "register_invite_reward"));
+			Assert.Equal(0, s.Count("register_invite_reward"));
 
 			reached.On_GetReward();
 			JObject claim = s.Request("register_invite_reward");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -44,17 +43,6 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// A prefab as the scene's would be: its empty widget fields filled (as Scenes fills them).
-	/// </summary>
-	static GameObject Prefab<T>(string name) where T : Component
-	{
-		GameObject prefab = Engine.CreatePrefab("Prefabs/" + name);
-		T component = prefab.AddComponent<T>();
-		typeof(Scenes).GetMethod("Fill", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { component });
-		return prefab;
-	}
-
-	/// <summary>
 	/// What the town scene and the UI scene hold for the buildings (the anchors, the building art,
 	/// the icon prefabs and the building screens); then the town info arrives with these buildings
 	/// and the lobby puts them up.
@@ -74,11 +62,11 @@ public class TownTests
 				p.TownObjectPositionObj[i].transform.position = new Vector3(i * 10, 0, 0);
 			}
 		});
-		GameObject icon = Prefab<TownObjectIcon>("TownObjectIcon");
+		GameObject icon = Screens.Prefab<TownObjectIcon>("TownObjectIcon");
 		Scenes.Add<LinkObjects>(null, "LinkObjects", l =>
 			{
 			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon;
-			l.RankSlotUI = Prefab<RankSlotUI>("RankSlot");
+			l.RankSlotUI = Screens.Prefab<RankSlotUI>("RankSlot");
 			l.RankSlotUI.AddComponent<UIDragCamera>();
 		});
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
@@ -86,7 +74,7 @@ public class TownTests
 		Scenes.Add<HeroUIDataManager>(ngui, "HeroUIDataManager");
 		Scenes.Add<TownObjectInfoUI>(ngui, "TownObjectInfoUI", ui =>
 		{
-			ui._makeItemSlotRes = Prefab<MakeItemSlotUI>("MakeItemSlot");
+			ui._makeItemSlotRes = Screens.Prefab<MakeItemSlotUI>("MakeItemSlot");
 			ui._makeItemTables = new UITable[6];
 			ui._makeItemTableLevelLabel = new UILabel[6];
 			ui._tabToggle = new UIToggle[6];
@@ -165,7 +153,7 @@ public class TownTests
 			Assert.DoesNotContain(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "town_object_savepoint");
 
 			occupied = false;
-			int townInfos = s.Server.Received.FindAll(r => r.Key == "town_info").Count;
+			int townInfos = s.Count("town_info");
 			MessageBoxUI.Instance.ShowBox.On_OK();
 			Assert.Equal("1000009", (string)s.Request("town_capture_freedom")["target_uid"]);
 			s.Request("town_info", townInfos);
@@ -209,16 +197,6 @@ public class TownTests
 		}
 	}
 
-	/// <summary>
-	/// The confirm button of the open message box: its message goes out and, as every button of
-	/// the box does, it closes the box.
-	/// </summary>
-	static void ClickOk()
-	{
-		MessageBoxUI.Instance._okButtonMessage.gameObject.SendMessage("OnClick");
-		MessageBoxUI.Instance.OnCloseButtonClick();
-	}
-
 	static void OpenBuilding(GameSession s, TownObjectTypeEnum type)
 	{
 		TownLobbyUI.Instance.GetTownObject(type).ClickTownObject();
@@ -243,7 +221,7 @@ public class TownTests
 			TownObjectInfoUI.Instance.UpgradeImmediateClick();
 			Assert.Equal("Finish the upgrade now for 3 gems?", MessageBoxUI.Instance._message.text);
 			int sent = s.Server.Received.Count;
-			ClickOk();
+			Screens.Ok();
 
 			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cash")["uid"]);
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).town_object_table_id == 22));
@@ -276,9 +254,9 @@ public class TownTests
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			TownObjectUpgradeUI.Instance.Hide();
 
-			int townInfos = s.Server.Received.FindAll(r => r.Key == "town_info").Count;
+			int townInfos = s.Count("town_info");
 			TownObjectInfoUI.Instance.UpgradeCancelClick();
-			ClickOk();
+			Screens.Ok();
 			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cancel")["uid"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The upgrade is already complete"));
 			s.Request("town_info", townInfos);
@@ -358,8 +336,8 @@ public class TownTests
 			GuardianInfoUI.Instance.UpgradeImmediateClick();
 			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate_gem")["table_id"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Finish the upgrade now for 7 gems?"));
-			int lists = s.Server.Received.FindAll(r => r.Key == "guardian_list").Count;
-			ClickOk();
+			int lists = s.Count("guardian_list");
+			Screens.Ok();
 			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate")["table_id"]);
 			s.Request("guardian_list", lists);
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
@@ -387,8 +365,8 @@ public class TownTests
 		Scenes.Add<LootedHistoryUI>(ngui, "LootedHistoryUI");
 		return Scenes.Add<TownBattleDefenceListUI>(ngui, "TownBattleDefenceListUI", ui =>
 		{
-			ui._slotRes = Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
-			ui.Predatory = Prefab<PredatoryInfoItem>("PredatoryInfoItem");
+			ui._slotRes = Screens.Prefab<TownBattleDefenceSlotUI>("TownBattleDefenceSlot");
+			ui.Predatory = Screens.Prefab<PredatoryInfoItem>("PredatoryInfoItem");
 			ui.Viewport = Scenes.Add<UIViewport>(ui.gameObject, "Viewport");
 			ui._historyTab = new UIToggle[3];
 			for (int i = 0; i < 3; i++)
@@ -463,7 +441,7 @@ public class TownTests
 			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
 			UserInfo.Instance.SendUserInfo(false);
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
-			int infos = s.Server.Received.FindAll(r => r.Key == "town_battle_info").Count;
+			int infos = s.Count("town_battle_info");
 			TownLobbyUI.Instance.OnTownBattleLobbyClick();
 			Assert.True(TownBattleModeUI.Instance.gameObject.activeSelf);
 			s.Request("town_battle_info", infos);
@@ -512,15 +490,15 @@ public class TownTests
 			Assert.True(s.RunUntil(() => daily.gameObject.activeSelf));
 			Assert.True(daily._button_GetHarfReward.isEnabled);
 
-			int userInfos = s.Server.Received.FindAll(r => r.Key == "user_info").Count;
+			int userInfos = s.Count("user_info");
 			daily.RefleshClick();
 			Assert.Equal("Refresh the opponents with a free ticket?", MessageBoxUI.Instance._message.text);
-			ClickOk();
+			Screens.Ok();
 			s.Request("town_daily_battle_list_reflesh");
 			Assert.True(s.RunUntil(() => TownInfo.Instance.TownDailyBattleList.vip_free_ticket == 0));
 			daily.RefleshClick();
 			Assert.Equal("Refresh the opponents for 10 gems?", MessageBoxUI.Instance._message.text);
-			ClickOk();
+			Screens.Ok();
 			s.Request("town_daily_battle_list_reflesh", 1);
 			s.Request("user_info", userInfos);
 
@@ -582,7 +560,7 @@ public class TownTests
 
 			slot.OnMakeItemSlotClick();
 			Assert.True(dialog.gameObject.activeSelf);
-			int updates = s.Server.Received.FindAll(r => r.Key == "town_object_update").Count;
+			int updates = s.Count("town_object_update");
 			dialog.OnMakeItemOKClick();
 			JObject body = s.Request("town_object_make");
 			Assert.Equal(1, (int)body["make_item_table_id"]);
@@ -596,7 +574,7 @@ public class TownTests
 			dialog.OnMakeItemOKClick();
 			Assert.Equal("Short of materials: 2 gems make up for them", MessageBoxUI.Instance._message.text);
 			s.Frames(5);
-			Assert.Single(s.Server.Received.FindAll(r => r.Key == "town_object_make"));
+			Assert.Equal(1, s.Count("town_object_make"));
 		}
 	}
 
@@ -737,15 +715,15 @@ public class TownTests
 			Assert.Equal("Raider", rows[0].Name.text);
 			Assert.Equal("Scout", rows[1].Name.text);
 
-			int infos = s.Server.Received.FindAll(r => r.Key == "town_capture_info").Count;
-			int updates = s.Server.Received.FindAll(r => r.Key == "town_object_update").Count;
+			int infos = s.Count("town_capture_info");
+			int updates = s.Count("town_object_update");
 			rows[0].On_Collect();
 			Assert.Equal("1000007", (string)s.Request("town_capture_savepoint")["target_uid"]);
 			s.Request("town_capture_info", infos);
 			s.Request("town_object_update", updates);
 
 			rows[1].On_GiveUp();
-			ClickOk();
+			Screens.Ok();
 			Assert.Equal("1000008", (string)s.Request("town_capture_cancle")["target_uid"]);
 			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 1));
 			Assert.Equal("Raider", log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false)[0].Name.text);
