@@ -96,6 +96,17 @@ public sealed class GameSession : IDisposable
 	}
 
 	/// <summary>
+	/// The requests the server has received so far, in order, copied under the lock its thread adds under.
+	/// </summary>
+	public List<KeyValuePair<string, JObject>> Requests()
+	{
+		lock (Server.Received)
+		{
+			return new List<KeyValuePair<string, JObject>>(Server.Received);
+		}
+	}
+
+	/// <summary>
 	/// How many requests of this name the server has received so far.
 	/// </summary>
 	public int Count(string name)

@@ -951,7 +951,7 @@ public class GuildTests
 			Scenes.Add<GuildTrialInfo>(GuildUIManager.Instance.gameObject, "GuildTrialInfo");
 			s.Frames(2);
 			Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { result = 1 });
-			int before = s.Server.Received.Count;
+			int before = s.Requests().Count;
 			SociatyInfo.Instance.OnRecvExitNickMessage();
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			GuildUIWithJoin ui = GuildUIWithJoin.Instance;
@@ -962,7 +962,7 @@ public class GuildTests
 				MessageBoxUI.Instance.OnCloseButtonClick();
 			}
 			s.Frames(3);
-			Assert.DoesNotContain(s.Server.Received.Skip(before), r => r.Key.StartsWith("guild_"));
+			Assert.DoesNotContain(s.Requests().Skip(before), r => r.Key.StartsWith("guild_"));
 
 			ClientSocket.Instance._loginResult.guildID = "g1";
 			ui.OnClickGuildQuestButton();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -381,9 +382,10 @@ public class OptionsTests
 				ClientSocket.Instance._isTutorial = true;
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 30));
 				Assert.Equal(1, (int)s.Request("tutorial")["scenarioStep"]);
-				int tutorial = s.Server.Received.FindIndex(r => r.Key == "tutorial");
-				Assert.Equal(-1, s.Server.Received.FindLastIndex(tutorial, r => r.Key == "town_info"));
-				Assert.True(s.Server.Received.FindIndex(tutorial, r => r.Key == "town_info") > tutorial);
+				List<KeyValuePair<string, JObject>> sent = s.Requests();
+				int tutorial = sent.FindIndex(r => r.Key == "tutorial");
+				Assert.Equal(-1, sent.FindLastIndex(tutorial, r => r.Key == "town_info"));
+				Assert.True(sent.FindIndex(tutorial, r => r.Key == "town_info") > tutorial);
 				Assert.False(ScenarioTutorialManager.Instance._isScenarioTutorialPlay);
 				Assert.False(ScenarioTutorialManager.Instance.gameObject.activeSelf);
 			}

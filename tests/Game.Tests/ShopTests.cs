@@ -142,19 +142,19 @@ public class ShopTests
 		{
 			ShopUI shop = OpenShop(s);
 			int gems = UserInfo.Instance.UserInfoData.gem;
-			int requests = s.Server.Received.Count;
+			int requests = s.Requests().Count;
 			ShopUISlot pack = ShownSlots(shop).Single(slot => slot._slotData.ID == 6101);
 
 			pack.OnClickProduct();
 			Assert.Same(pack._slotData, shop.GetActiveProduct());
 			s.Frames(200);
-			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
+			Assert.DoesNotContain(s.Requests().Skip(requests), r => r.Key.StartsWith("shop_"));
 			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
 
 			GameObject platform = GameObject.Find("PlatformContext");
 			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.PayCancel + "}");
 			s.Frames(200);
-			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
+			Assert.DoesNotContain(s.Requests().Skip(requests), r => r.Key.StartsWith("shop_"));
 
 			int userInfos = s.Count("user_info");
 			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.Success + "}");
@@ -362,7 +362,7 @@ public class ShopTests
 				Scenes.Add<UILabel>(p._inputField.gameObject, "Label");
 			});
 			int gems = UserInfo.Instance.UserInfoData.gem;
-			int requests = s.Server.Received.Count;
+			int requests = s.Requests().Count;
 
 			ShownSlots(shop).Single(slot => slot._slotData.ID == 3007).OnClickProduct();
 			s.Request("friend_list_mine");
@@ -383,7 +383,7 @@ public class ShopTests
 			Screens.Ok();
 
 			s.Frames(20);
-			Assert.DoesNotContain(s.Server.Received.Skip(requests), r => r.Key.StartsWith("shop_"));
+			Assert.DoesNotContain(s.Requests().Skip(requests), r => r.Key.StartsWith("shop_"));
 			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
 			LobbyParts.NoJobExceptions(s);
 		}

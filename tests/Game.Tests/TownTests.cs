@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -144,13 +145,13 @@ public class TownTests
 			bool occupied = true;
 			BuildTown(s, () => TownReply(occupied, Buildings()))["town_capture_freedom"] = body => new S2CRansom { result = 0 };
 			MessageBoxUI.Instance.ShowBox = Scenes.Add<OccupyMessage>(MessageBoxUI.Instance.gameObject, "OccupyMessage");
-			int sent = s.Server.Received.Count;
+			int sent = s.Requests().Count;
 
 			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine)._objectUI.OnClickTownObjectIcon();
 			s.Frames(5);
 
 			Assert.True(MessageBoxUI.Instance.ShowBox.gameObject.activeSelf);
-			Assert.DoesNotContain(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "town_object_savepoint");
+			Assert.DoesNotContain(s.Requests().Skip(sent), r => r.Key == "town_object_savepoint");
 
 			occupied = false;
 			int townInfos = s.Count("town_info");
@@ -182,7 +183,7 @@ public class TownTests
 			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
 			TownObjectInfoUI.Instance.Upgrade();
 			Assert.True(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
-			int sent = s.Server.Received.Count;
+			int sent = s.Requests().Count;
 			TownObjectUpgradeUI.Instance.OnClickUpgrade();
 
 			JObject body = s.Request("town_object_upgrade_normal");
@@ -192,8 +193,8 @@ public class TownTests
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).build_end_time_seconds > 0));
 			Assert.False(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
 			Assert.True(TownObjectInfoUI.Instance._upgradeCancelButton.gameObject.activeSelf);
-			Assert.Contains(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "user_info");
-			Assert.Contains(s.Server.Received.GetRange(sent, s.Server.Received.Count - sent), r => r.Key == "item_inven");
+			Assert.Contains(s.Requests().Skip(sent), r => r.Key == "user_info");
+			Assert.Contains(s.Requests().Skip(sent), r => r.Key == "item_inven");
 		}
 	}
 
@@ -220,7 +221,7 @@ public class TownTests
 
 			TownObjectInfoUI.Instance.UpgradeImmediateClick();
 			Assert.Equal("Finish the upgrade now for 3 gems?", MessageBoxUI.Instance._message.text);
-			int sent = s.Server.Received.Count;
+			int sent = s.Requests().Count;
 			Screens.Ok();
 
 			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cash")["uid"]);
