@@ -12,12 +12,6 @@ public class HeroUIStateMix : HeroUIStateBase
 	public HeroUIMix _ui;
 	public UnityEngine.GameObject[] _stages;
 
-	private short _stageNum = -1;
-
-	private S2C_Hero_Mix _packetResult;
-
-	public S2C_Hero_Mix packetResult { get { return _packetResult; } }
-
 	void Awake()
 	{
 		if (Instance != null)
@@ -61,8 +55,7 @@ public class HeroUIStateMix : HeroUIStateBase
 					{
 						_stages[s].SetActive(true);
 					}
-					_stageNum = s;
-					_ui.SendMessage("SetupStage", _stageNum);
+					_ui.SendMessage("SetupStage", s);
 				}
 				else if (_stages[s].activeSelf)
 				{
@@ -81,12 +74,6 @@ public class HeroUIStateMix : HeroUIStateBase
 				_stages[s].SetActive(false);
 			}
 		}
-		_stageNum = -1;
-	}
-
-	public int GetStage()
-	{
-		return _stageNum;
 	}
 
 	public void Send_C2S_Hero_Mix(int uidBase, int uidMaterial)
@@ -113,9 +100,9 @@ public class HeroUIStateMix : HeroUIStateBase
 	{
 		if (packet != null)
 		{
-			_packetResult = packet.GetBsonPacket<S2C_Hero_Mix>();
+			S2C_Hero_Mix result = packet.GetBsonPacket<S2C_Hero_Mix>();
 			// The inventory itself changes through the server's hero_changed push.
-			if (_packetResult != null && _packetResult.hero != null)
+			if (result != null && result.hero != null)
 			{
 				SwitchStage(2);
 			}
