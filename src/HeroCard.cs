@@ -11,8 +11,6 @@ public class HeroCard : MonoBehaviour
 	private HeroInfo _info = null;
 	public HeroInfo Info { get { return _info; } }
 
-	public UIDragCamera _dragCamera = null;
-
 	public UISprite _backgroundImg;
 	public UISprite _charImage;
 	public UILabel _nameLabel;
@@ -40,11 +38,6 @@ public class HeroCard : MonoBehaviour
 	public void Show()
 	{
 		gameObject.SetActive(true);
-	}
-
-	public void Hide()
-	{
-		gameObject.SetActive(false);
 	}
 
 	/// <summary>
