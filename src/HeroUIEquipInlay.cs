@@ -145,7 +145,7 @@ public class HeroUIEquipInlay : HeroUIEquipBase
 		ItemInfo baseItem = GetBaseItem();
 		for (int i = 0; i < _selectGems.Length; i++)
 		{
-			if (_selectGems[i] == tableId && 0 < tableId && (baseItem == null || i >= baseItem.Slot.Length || baseItem.Slot[i] != tableId))
+			if (_selectGems[i] == tableId && IsPickedHere(baseItem, i))
 			{
 				_selectGems[i] = 0;
 				Refresh();
@@ -160,12 +160,20 @@ public class HeroUIEquipInlay : HeroUIEquipBase
 		ItemInfo baseItem = GetBaseItem();
 		for (int i = 0; i < _selectGems.Length; i++)
 		{
-			if (_selectGems[i] == tableId && (baseItem == null || i >= baseItem.Slot.Length || baseItem.Slot[i] != tableId))
+			if (_selectGems[i] == tableId && IsPickedHere(baseItem, i))
 			{
 				return true;
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// True when socket i holds a gem picked here rather than one the item already had.
+	/// </summary>
+	private bool IsPickedHere(ItemInfo baseItem, int i)
+	{
+		return 0 < _selectGems[i] && (baseItem == null || i >= baseItem.Slot.Length || baseItem.Slot[i] != _selectGems[i]);
 	}
 
 	private List<InlayInfo> GetNewInlays()
@@ -174,7 +182,7 @@ public class HeroUIEquipInlay : HeroUIEquipBase
 		ItemInfo baseItem = GetBaseItem();
 		for (int i = 0; i < _selectGems.Length; i++)
 		{
-			if (0 < _selectGems[i] && (baseItem == null || i >= baseItem.Slot.Length || baseItem.Slot[i] != _selectGems[i]))
+			if (IsPickedHere(baseItem, i))
 			{
 				InlayInfo inlay = new InlayInfo();
 				inlay.slot_id = i;
