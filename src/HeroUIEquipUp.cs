@@ -13,7 +13,6 @@ public class HeroUIEquipUp : HeroUIEquipBase
 
 	public static HeroUIEquipUp Instance;
 
-	public UILabel[] _staticLabels;
 	public HeroItemCardSmall _baseCard;
 	public GameObject _materialCardPrefab;
 	public GameObject[] _materialCardPositions;
@@ -26,7 +25,6 @@ public class HeroUIEquipUp : HeroUIEquipBase
 	private List<int> _materialUids = new List<int>();
 	private bool _isFullSuccessRate = false;
 	private int _price = 0;
-	private S2C_Item_Enchant _packetResult;
 
 	/// <summary>
 	/// True when the chosen materials already raise the item to its highest enchant, so more
@@ -243,16 +241,16 @@ public class HeroUIEquipUp : HeroUIEquipBase
 			return;
 		}
 
-		_packetResult = packet.GetBsonPacket<S2C_Item_Enchant>();
+		S2C_Item_Enchant result = packet.GetBsonPacket<S2C_Item_Enchant>();
 		OnUpdateFinish();
 
-		if (_packetResult != null && _packetResult.errorCode == 0)
+		if (result != null && result.errorCode == 0)
 		{
 			ItemInfo baseItem = ItemInven.Instance.GetItemInfo(GetBaseItemUid());
 			if (baseItem != null)
 			{
-				baseItem.enchant = _packetResult.enchant;
-				baseItem.enchantPoint = _packetResult.enchantPoint;
+				baseItem.enchant = result.enchant;
+				baseItem.enchantPoint = result.enchantPoint;
 			}
 
 			for (int i = 0; i < _materialUids.Count; i++)
