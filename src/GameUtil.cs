@@ -101,6 +101,19 @@ public class GameUtil
 			emit.rndVelocity *= rate;
 			emit.emitterVelocityScale *= rate;
 		}
+		foreach (ParticleAnimator animator in obj.GetComponentsInChildren<ParticleAnimator>())
+		{
+			animator.sizeGrow *= rate;
+			animator.force *= rate;
+			animator.rndForce *= rate;
+		}
+		foreach (ParticleRenderer renderer in obj.GetComponentsInChildren<ParticleRenderer>())
+		{
+			renderer.lengthScale *= rate;
+			renderer.velocityScale *= rate;
+			renderer.maxPartileSize *= rate;
+			renderer.maxParticleSize *= rate;
+		}
 		foreach (ParticleSystem system in obj.GetComponentsInChildren<ParticleSystem>())
 		{
 			system.startSize *= rate;
