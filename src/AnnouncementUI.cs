@@ -37,7 +37,6 @@ public class AnnouncementUI : MonoBehaviour
 		{
 			_gmAnnouncementObj.SetActive(!isUrlPageShowOnly && type == AnnouncementType.kAnnouncement && _gmAnnouncements.Count > 0);
 		}
-		UpdateGmAnnouncementLabel();
 		if (HTMLView.Instance != null)
 		{
 			HTMLView.Instance.OnClickShow();
