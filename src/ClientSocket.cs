@@ -657,8 +657,7 @@ public class ClientSocket : MonoBehaviour {
                         pack.SetBuffer(curBuffer, pos, packSize);
 						_QueuePacket.Enqueue(pack);		
                         pos += packSize;
-						// Its own flag: this thread may run on after the game object is gone.
-						if(isCheckRecvTime){
+						if(NativeDebug.CheckRecvTime){
 							NativeDebug.LogMsgRecvTime("Recv:" + pack.getType());
 							CPacket sendPacket;
 							PacketManager.Instance._recvWaitPacket.TryGetValue(pack._sequenceNumber, out sendPacket);
