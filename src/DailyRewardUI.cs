@@ -69,10 +69,11 @@ public class DailyRewardUI : MonoBehaviour
 			return;
 		}
 		_rewardIcon.gameObject.SetActive(true);
-		if (today.HeroID != 0 && HeroTable.GetProperty(today.HeroID) != null)
+		HeroTableData hero = today.HeroID != 0 ? HeroTable.GetProperty(today.HeroID) : null;
+		if (hero != null)
 		{
 			_rewardIcon.atlas = LinkObjects.Instance.HeroAtlas;
-			_rewardIcon.spriteName = HeroTable.GetProperty(today.HeroID).IconID;
+			_rewardIcon.spriteName = hero.IconID;
 		}
 		else if (ItemTable.GetProperty(today.ItemID) != null)
 		{
