@@ -131,7 +131,7 @@ namespace UnityEngine
 				frames++;
 				if (RealTime)
 				{
-					due += 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+					due += FrameStep;
 					double wait = due - pace.Elapsed.TotalSeconds;
 					if (wait > 0)
 						Thread.Sleep(TimeSpan.FromSeconds(wait));
