@@ -799,7 +799,6 @@ namespace UnityEngine
 			foreach (KeyValuePair<object, object> pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, map, 0);
-			root.transform.localScale = source.transform.localScale;
 			root.transform.position = position ?? source.transform.position;
 			root.transform.rotation = rotation ?? source.transform.rotation;
 			foreach (GameObject g in root.Walk(true))
