@@ -22,12 +22,9 @@ namespace UnityEngine
 			fixedDeltaTime = 0.02f;
 		}
 
-		public static int frameCount { get { return _frameCount; } }
 		public static float time { get { return (float)_time; } }
 		public static float deltaTime { get { return _deltaTime; } }
-		public static float unscaledTime { get { return (float)_unscaledTime; } }
 		public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
-		public static float fixedTime { get { return (float)_fixedTime; } }
 		public static float timeSinceLevelLoad { get { return (float)(_time - _levelLoadTime); } }
 		public static float fixedDeltaTime = 0.02f;
 

@@ -30,8 +30,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return _isDone; } }
 		public float progress { get { return _isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	public sealed class Coroutine : YieldInstruction

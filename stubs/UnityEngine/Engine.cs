@@ -600,11 +600,6 @@ namespace UnityEngine
 			_invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (name == null || e.name == name));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return _invokes.Exists(e => ReferenceEquals(e.owner, owner) && e.name == name);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in _invokes.ToArray())

@@ -38,11 +38,6 @@ namespace UnityEngine
 			Engine.StopCoroutines(this, co => ReferenceEquals(co._routine, routine));
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.StopCoroutines(this, co => ReferenceEquals(co, routine));
-		}
-
 		public void StopAllCoroutines()
 		{
 			Engine.StopCoroutines(this, co => true);
@@ -58,24 +53,9 @@ namespace UnityEngine
 			Engine.AddInvoke(this, methodName, time, repeatRate);
 		}
 
-		public void CancelInvoke()
-		{
-			Engine.CancelInvoke(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			Engine.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

@@ -43,8 +43,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static int allCamerasCount { get { return allCameras.Length; } }
-
 		public float pixelWidth { get { return rect.width * Screen.width; } }
 		public float pixelHeight { get { return rect.height * Screen.height; } }
 		public float aspect { get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; } }
@@ -124,7 +122,6 @@ namespace UnityEngine
 		public Shader shader;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
-		public Vector2 mainTextureScale = Vector2.one;
 
 		public Material(Shader shader)
 		{
@@ -165,7 +162,6 @@ namespace UnityEngine
 			_colors = new Dictionary<string, Color>(mat._colors);
 			mainTexture = mat.mainTexture;
 			mainTextureOffset = mat.mainTextureOffset;
-			mainTextureScale = mat.mainTextureScale;
 		}
 	}
 
@@ -219,7 +215,6 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit = true;
 		public float minSize, maxSize, emitterVelocityScale;
 		public Vector3 worldVelocity, localVelocity, rndVelocity;
 	}
@@ -367,8 +362,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public AudioClip clip;
 		public bool loop;
-		public bool mute;
-		public float pitch = 1f;
 
 		public bool isPlaying { get { return false; } }
 		public void Play() { }

@@ -123,8 +123,6 @@ namespace UnityEngine
 	{
 		readonly byte[] _bytes;
 
-		public TextAsset() : this(new byte[0]) { }
-
 		internal TextAsset(byte[] bytes) { _bytes = bytes; }
 
 		public byte[] bytes { get { return _bytes; } }
@@ -152,13 +150,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		readonly byte[] _data;
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-			_data = new byte[0];
-		}
 
 		internal Texture2D(byte[] data)
 		{

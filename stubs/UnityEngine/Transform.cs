@@ -76,27 +76,6 @@ namespace UnityEngine
 			return _children[index];
 		}
 
-		public int GetSiblingIndex()
-		{
-			return _parent != null ? _parent._children.IndexOf(this) : 0;
-		}
-
-		public void SetAsLastSibling()
-		{
-			if (_parent == null)
-				return;
-			_parent._children.Remove(this);
-			_parent._children.Add(this);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (ReferenceEquals(t, parent))
-					return true;
-			return false;
-		}
-
 		// A child by name, or a descendant by a path such as "A/B/C"; inactive children included.
 		public Transform Find(string name)
 		{
@@ -169,19 +148,11 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 lossyScale
-		{
-			get { return _parent != null ? Vector3.Scale(_parent.lossyScale, _localScale) : _localScale; }
-		}
-
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
 			set { rotation = Quaternion.LookRotation(value); }
 		}
-
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		// Local point to world point: scale, rotate and move by each transform up to the root.
 		public Vector3 TransformPoint(Vector3 p)
@@ -200,11 +171,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 direction)
 		{
 			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
 		}
 
 		static float Div(float a, float b)
@@ -237,11 +203,6 @@ namespace UnityEngine
 				_localRotation = _localRotation * q;
 			else
 				rotation = q * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
 		}
 
 		public void Translate(Vector3 translation)
