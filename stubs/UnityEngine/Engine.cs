@@ -131,7 +131,7 @@ namespace UnityEngine
 				frames++;
 				if (RealTime)
 				{
-					due += 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
+					due += FrameStep;
 					double wait = due - pace.Elapsed.TotalSeconds;
 					if (wait > 0)
 						Thread.Sleep(TimeSpan.FromSeconds(wait));
@@ -600,11 +600,6 @@ namespace UnityEngine
 			_invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (name == null || e.name == name));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return _invokes.Exists(e => ReferenceEquals(e.owner, owner) && e.name == name);
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in _invokes.ToArray())
@@ -799,7 +794,6 @@ namespace UnityEngine
 			foreach (KeyValuePair<object, object> pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, map, 0);
-			root.transform.localScale = source.transform.localScale;
 			root.transform.position = position ?? source.transform.position;
 			root.transform.rotation = rotation ?? source.transform.rotation;
 			foreach (GameObject g in root.Walk(true))
