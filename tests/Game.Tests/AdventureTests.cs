@@ -55,7 +55,12 @@ static class Screens
 		foreach (string name in path.Split('/'))
 		{
 			Transform found = parent.transform.FindChild(name);
-			parent = found != null ? found.gameObject : Scenes.Add<Transform>(parent, name).gameObject;
+			if (found == null)
+			{
+				found = new GameObject(name).transform;
+				found.parent = parent.transform;
+			}
+			parent = found.gameObject;
 		}
 		return parent;
 	}

@@ -554,7 +554,8 @@ static class LobbyParts
 		return held != null ? held : Scenes.Add<T>(GameObject.Find("UIRoot"), name, setup);
 	}
 
-	// Exceptions the lobby logs of its own while it loads and runs (another helper mends those).
+	// Exceptions the lobby's own code throws here whatever the job, from objects its scenes hold that the example's
+	// don't (the activity popups) and replies the stand-in sends without a body.
 	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime", "PvpArenaManager.IsPvpBattleTime", "ActivityInfo.Recv_Activity_Info" };
 
 	/// <summary>
