@@ -1,0 +1,104 @@
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using static Screens;
+
+/// <summary>
+/// The guild's stage jobs (jobs.md D7.7 and D7.8) from the member's guild screen: the guild
+/// trial up to its battle, and the guild boss raid's select screen and boss feeding.
+/// </summary>
+public class GuildStageTests
+{
+	/// <summary>
+	/// A member of guild "g1" opens the guild screen from the lobby, as the guild tests do.
+	/// </summary>
+	static void OpenGuild(GameSession s)
+	{
+		typeof(GuildTests).GetMethod("OpenWithJoin", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { s, 4, new GuildMemberMessage[0] });
+	}
+
+	/// <summary>
+	/// The hero screens, whose first folder also holds the guild trial's ready state, and the
+	/// trial screen with one stage button per trial, as the UI scene holds them.
+	/// </summary>
+	static GuildTrialUI AddTrial(GameSession s, int stages)
+	{
+		GiveHero(s);
+		AddBattleBase();
+		AddHeroScreens();
+		QuestLobbyUI lobby = AddQuestLobby();
+		lobby.gameObject.SetActive(false);
+		GameObject folder = HeroUIStateAdv.Instance.gameObject;
+		// The adventure's ready panel is shut until its state shows it.
+		HeroUIStateAdv.Instance._uiAdv.SetActive(false);
+		HeroUIManager first = HeroUIManager.Instance;
+		Scenes.With<HeroUIStateGuildTrial>(folder, t =>
+		{
+			t._staticLabels = Children<UILabel>(folder, "TrialLabel", 15);
+			t._uiStateTeam = HeroUIStateTeam.Instance;
+			t._portionPrefab = HeroUIStateAdv.Instance._portionPrefab;
+			t._portionPositions = Objects(folder, "TrialPotion", 6);
+			t._selectArrows = Children<UISprite>(folder, "TrialArrow", 6);
+			t._dropPortionPositions = Objects(folder, "TrialDrop", 6);
+		});
+		// The manager finds its states on its folder when it wakes: the scene's one wakes with the
+		// trial state there.
+		HeroUIManager.Instance = null;
+		Object.Destroy(first.gameObject);
+		Scenes.Add<HeroUIManager>(Ngui, "HeroUIManager", m => m._initFolders = new[] { folder });
+		GameObject manager = GuildUIManager.Instance.gameObject;
+		Scenes.Add<GuildTrialInfo>(manager, "GuildTrialInfo");
+		GuildTrialUI trial = Scenes.Add<GuildTrialUI>(manager, "GuildTrialUI", t =>
+			t.EnemySlot = Enumerable.Range(0, stages).Select(i => Scenes.Add<GuildTrialStageButton>(t.gameObject, "Stage" + i)).ToArray());
+		s.Frames(2);
+		return trial;
+	}
+
+	/// <summary>
+	/// D7.8: the trial button asks for the guild's trials and opens the trial screen; the first
+	/// stage's button opens its ready screen with the tries left; starting asks for the friend
+	/// helpers and sends the trial's start, whose answer starts the trial's battle and loads its
+	/// scene.
+	/// </summary>
+	[Fact]
+	public void TrialStageStartsItsBattle()
+	{
+		using (GameSession s = GuildTests.Session())
+		{
+			GuildTests.Answer(s, "guild_trial_info", new S2C_Guild_Trial_Info { TrialInfos = new GuildTrialInfos[0] });
+			GuildTests.Answer(s, "adv_friendlist", new S2C_AdvFriendList { friends = new AdvFriendInfo[0] });
+			GuildTests.Answer(s, "guild_trial_start", body => new S2C_Guild_Trial_Start { advIdx = (int)body["advIdx"] });
+			OpenGuild(s);
+			GuildTrialUI trial = AddTrial(s, 1);
+			Engine.LevelNames.Add("Challenge_Goblin");
+
+			GuildUIWithJoin.Instance.OnClikcGuildTrialButton();
+			s.Request("guild_trial_info");
+			GuildTests.Until(s, () => trial.gameObject.activeSelf);
+			Assert.Equal("1-1", trial.EnemySlot[0]._stageNumberLabel.text);
+			Assert.False(trial.EnemySlot[0]._closeSprite.gameObject.activeSelf);
+
+			trial.EnemySlot[0].OnQuestButtonClick();
+			HeroUIStateGuildTrial ready = HeroUIStateGuildTrial.Instance;
+			Assert.False(trial.gameObject.activeSelf);
+			Assert.True(ready._uiTownBattle.activeSelf);
+			Assert.Equal(70001, GuildTrialInfo.Instance.CurTrialID);
+			Assert.EndsWith(":2/2", ready.LabelGuildTrialRemainTimes.text);
+
+			ready.OnClickStart();
+			s.Request("adv_friendlist");
+			GuildTests.Until(s, () => AdvFriendListUI.Instance.gameObject.activeSelf);
+			AdvFriendListUI.Instance.OnAdvStartButtonClick();
+			JObject start = s.Request("guild_trial_start");
+			Assert.Equal(70001, (int)start["advIdx"]);
+			GuildTests.Until(s, () => Application.loadedLevelName == "Challenge_Goblin" && !LoadingUI.Instance.IsLoading);
+			Assert.True(QuestManager.Instance.IsGuildTrialMode);
+			Assert.Equal(70001, QuestManager.Instance._currentQuestIdx);
+			Assert.False(ready._uiTownBattle.activeSelf);
+			// The scene's own set-up stops at its camera, which is art.
+			Clean(s, "GuildTrial", "GuildUI", "HeroUI", "AdvFriend");
+		}
+	}
+}
