@@ -101,4 +101,88 @@ public class GuildStageTests
 			Clean(s, "GuildTrial", "GuildUI", "HeroUI", "AdvFriend");
 		}
 	}
+
+	/// <summary>
+	/// The guild raid's select screen with its boss card prefab and the boss feeding window (its
+	/// six foods, the first the boss meat), as the UI scene holds them, and the popup that shows a
+	/// gain.
+	/// </summary>
+	static GuildQuestSelectUI AddRaid(GameSession s)
+	{
+		AddBattleBase();
+		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
+		GameObject manager = GuildUIManager.Instance.gameObject;
+		Scenes.Add<GuildQuestBattleInfo>(manager, "GuildQuestBattleInfo");
+		GuildQuestSelectUI select = Scenes.Add<GuildQuestSelectUI>(manager, "GuildQuestSelectUI", q =>
+		{
+			q.StaticsLabels = Children<UILabel>(q.gameObject, "Label", 4);
+			q._Object_ChallengePanel = Prefab<GuildQuestSelectSlotUI>("GuildQuestPanel", p =>
+			{
+				p.StaticLabels = Children<UILabel>(p.gameObject, "Label", 8);
+				p._click_collider = Scenes.Add<UIDragCamera>(p.gameObject, "Collider").gameObject;
+				p.BtnFeed = GuildTests.Button(p.gameObject, "BtnFeed");
+				p.BtnDefend = GuildTests.Button(p.gameObject, "BtnDefend");
+			});
+			q.FeedBossUI = Scenes.Add<GuildBossFeedUI>(q.gameObject, "FeedBossUI", f =>
+			{
+				f.StaticLabels = Children<UILabel>(f.gameObject, "Label", 19);
+				f.StaticTipLabels = Children<UILabel>(f.gameObject, "Tip", 3);
+				f.BossFoodID = new[] { 9005, 9001, 9002, 9003, 9004, 2201 };
+				f.FoodPortions = Children<HeroPortionCard>(f.gameObject, "Food", 6);
+			});
+		});
+		s.Frames(2);
+		return select;
+	}
+
+	/// <summary>
+	/// D7.7: the raid button (from GuildTranscriptLevelLimit) asks for the guild's bosses and opens
+	/// the select screen: the first boss open with its experience, the second locked behind it.
+	/// Feeding the first boss one meat sends the boss's row, the count and the food; the answer
+	/// takes the meat from the bag, adds its points to the player's contribution and shows the
+	/// boss's new experience.
+	/// </summary>
+	[Fact]
+	public void RaidBossIsFedFromTheSelectScreen()
+	{
+		using (GameSession s = GuildTests.Session())
+		{
+			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3001, Exp = 40 } } });
+			GuildTests.Answer(s, "item_inven", new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 5, item_table_id = 9005, stack_count = 3 } } });
+			GuildTests.Answer(s, "guild_quest_update_boss", body => new S2C_Guild_Quest_Update_Boss { TableID = (int)body["TableID"], Exp = 50 });
+			OpenGuild(s);
+			GuildQuestSelectUI select = AddRaid(s);
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			GuildTests.Until(s, () => ItemInven.Instance.ItemInvenData.item.Any(i => i.item_table_id == 9005));
+			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
+			// Not a day of the guild battle's defender set-up.
+			Table<GlobalTableData>.GetProperty("GuildBattle_Ready").Note = ((int)GameUtil.GetDayOfWeek() + 1) % 7;
+
+			GuildUIWithJoin.Instance.OnClickGuildQuestButton();
+			s.Request("guild_quest_info");
+			GuildTests.Until(s, () => select.gameObject.activeSelf);
+			GuildQuestSelectSlotUI ogre = select.GetQuestSlotByQuestType(1);
+			GuildQuestSelectSlotUI troll = select.GetQuestSlotByQuestType(2);
+			Assert.Equal("Ogre", ogre.LabelName.text);
+			Assert.Equal("40/100", ogre.LabelHeroExp.text);
+			Assert.False(ogre._Object_Lock.activeSelf);
+			Assert.True(troll._Object_Lock.activeSelf);
+			Assert.False(troll.BtnFeed.collider.enabled);
+
+			ogre.OnClickFeedBoss();
+			GuildBossFeedUI feed = select.FeedBossUI;
+			Assert.True(feed.gameObject.activeSelf);
+			Assert.Equal(3, feed.FoodPortions[0].Count);
+			feed.OnFeedBossBtnClick1();
+			JObject request = s.Request("guild_quest_update_boss");
+			Assert.Equal(101, (int)request["TableID"]);
+			Assert.Equal(1, (int)request["Times"]);
+			Assert.Equal(9005, (int)request["ItemUID"]);
+			GuildTests.Until(s, () => feed.FoodPortions[0].Count == 2);
+			Assert.Equal(2, ItemInven.Instance.ItemInvenData.item.Single(i => i.item_table_id == 9005).stack_count);
+			Assert.Equal(20, GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint);
+			Assert.Equal("50/100", ogre.LabelHeroExp.text);
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
 }
