@@ -185,4 +185,102 @@ public class GuildStageTests
 			LobbyParts.NoJobExceptions(s);
 		}
 	}
+
+	/// <summary>
+	/// A trial keeps its tries (GuildTrainTime): a start the server refuses (result 3) tells why
+	/// and starts no battle; once the trial's tries are used the stage shows cleared, its ready
+	/// screen none left, and the start is refused without asking for the friend helpers.
+	/// </summary>
+	[Fact]
+	public void TrialStartIsRefusedByTheServerAndWithoutTries()
+	{
+		using (GameSession s = GuildTests.Session())
+		{
+			string noItem = Say("ItemNotEnough");
+			string noTime = Say("GuildTrainNoTime");
+			int used = 1;
+			GuildTests.Answer(s, "guild_trial_info", body => new S2C_Guild_Trial_Info { TrialInfos = new[] { new GuildTrialInfos { TrailID = 70001, Times = used } } });
+			GuildTests.Answer(s, "adv_friendlist", new S2C_AdvFriendList { friends = new AdvFriendInfo[0] });
+			GuildTests.Answer(s, "guild_trial_start", new S2C_Guild_Trial_Start { advStartResult = 3, advIdx = 70001 });
+			OpenGuild(s);
+			GuildTrialUI trial = AddTrial(s, 1);
+			GuildUIWithJoin.Instance.OnClikcGuildTrialButton();
+			GuildTests.Until(s, () => trial.gameObject.activeSelf);
+			Assert.False(trial.EnemySlot[0]._clearSprite.gameObject.activeSelf);
+			trial.EnemySlot[0].OnQuestButtonClick();
+			HeroUIStateGuildTrial ready = HeroUIStateGuildTrial.Instance;
+			Assert.EndsWith(":1/2", ready.LabelGuildTrialRemainTimes.text);
+			ready.OnClickStart();
+			GuildTests.Until(s, () => AdvFriendListUI.Instance.gameObject.activeSelf);
+			AdvFriendListUI.Instance.OnAdvStartButtonClick();
+			s.Request("guild_trial_start");
+			GuildTests.Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(noItem, MessageBoxUI.Instance._message.text);
+			Assert.Equal("town_main", Application.loadedLevelName);
+			Assert.False(QuestManager.Instance.IsGuildTrialMode);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			used = 2;
+			GuildUIWithJoin.Instance.OnClikcGuildTrialButton();
+			s.Request("guild_trial_info", 1);
+			GuildTests.Until(s, () => trial.EnemySlot[0]._clearSprite.gameObject.activeSelf);
+			trial.EnemySlot[0].OnQuestButtonClick();
+			Assert.EndsWith(":0/2", ready.LabelGuildTrialRemainTimes.text);
+			ready.OnClickStart();
+			Assert.Equal(noTime, MessageBoxUI.Instance._message.text);
+			s.Frames(3);
+			Assert.Equal(1, s.Count("adv_friendlist"));
+			Clean(s, "GuildTrial", "GuildUI", "HeroUI", "AdvFriend");
+		}
+	}
+
+	/// <summary>
+	/// Feeding all of a food sends the whole stack; an answer with the boss's next row raises the
+	/// card to that row's level and opens the next boss, whose unlock is that row. A food used up
+	/// is not sent, and a food not in the bag offers the guild shop.
+	/// </summary>
+	[Fact]
+	public void FeedingAllRaisesTheBossAndOpensTheNext()
+	{
+		using (GameSession s = GuildTests.Session())
+		{
+			string notEnough = Say("GuildNotEnough");
+			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3001, Exp = 90 } } });
+			GuildTests.Answer(s, "item_inven", new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 5, item_table_id = 9005, stack_count = 3 } } });
+			GuildTests.Answer(s, "guild_quest_update_boss", new S2C_Guild_Quest_Update_Boss { TableID = 102, Exp = 20 });
+			OpenGuild(s);
+			GuildQuestSelectUI select = AddRaid(s);
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			GuildTests.Until(s, () => ItemInven.Instance.ItemInvenData.item.Any(i => i.item_table_id == 9005));
+			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
+			Table<GlobalTableData>.GetProperty("GuildBattle_Ready").Note = ((int)GameUtil.GetDayOfWeek() + 1) % 7;
+			GuildUIWithJoin.Instance.OnClickGuildQuestButton();
+			GuildTests.Until(s, () => select.gameObject.activeSelf);
+			GuildQuestSelectSlotUI ogre = select.GetQuestSlotByQuestType(1);
+			GuildQuestSelectSlotUI troll = select.GetQuestSlotByQuestType(2);
+			Assert.True(troll._Object_Lock.activeSelf);
+
+			ogre.OnClickFeedBoss();
+			GuildBossFeedUI feed = select.FeedBossUI;
+			feed.OnFeedBossBtnAllClick1();
+			JObject request = s.Request("guild_quest_update_boss");
+			Assert.Equal(101, (int)request["TableID"]);
+			Assert.Equal(3, (int)request["Times"]);
+			GuildTests.Until(s, () => feed.FoodPortions[0].Count == 0);
+			Assert.Equal(40, GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint);
+			Assert.Equal("Lv.2", ogre.LabelLevel.text);
+			Assert.Equal("20/200", ogre.LabelHeroExp.text);
+			Assert.Equal(3002, GuildQuestBattleInfo.Instance.GetCurBossInfo.BossID);
+			Assert.False(troll._Object_Lock.activeSelf);
+			Assert.True(troll.BtnFeed.collider.enabled);
+
+			feed.OnFeedBossBtnClick1();
+			feed.OnFeedBossBtnClick2();
+			Assert.Equal(notEnough, MessageBoxUI.Instance._message.text);
+			Assert.Equal("showGuildShop", MessageBoxUI.Instance._okButtonMessage.functionName);
+			s.Frames(3);
+			Assert.Equal(1, s.Count("guild_quest_update_boss"));
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
 }
