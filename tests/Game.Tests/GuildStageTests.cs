@@ -21,9 +21,9 @@ public class GuildStageTests
 
 	/// <summary>
 	/// The hero screens, whose first folder also holds the guild trial's ready state, and the
-	/// trial screen with one stage button per trial, as the UI scene holds them.
+	/// trial screen with its first stage button, as the UI scene holds them.
 	/// </summary>
-	static GuildTrialUI AddTrial(GameSession s, int stages)
+	static GuildTrialUI AddTrial(GameSession s)
 	{
 		GiveHero(s);
 		AddBattleBase();
@@ -51,7 +51,7 @@ public class GuildStageTests
 		GameObject manager = GuildUIManager.Instance.gameObject;
 		Scenes.Add<GuildTrialInfo>(manager, "GuildTrialInfo");
 		GuildTrialUI trial = Scenes.Add<GuildTrialUI>(manager, "GuildTrialUI", t =>
-			t.EnemySlot = Enumerable.Range(0, stages).Select(i => Scenes.Add<GuildTrialStageButton>(t.gameObject, "Stage" + i)).ToArray());
+			t.EnemySlot = new[] { Scenes.Add<GuildTrialStageButton>(t.gameObject, "Stage0") });
 		s.Frames(2);
 		return trial;
 	}
@@ -71,7 +71,7 @@ public class GuildStageTests
 			GuildTests.Answer(s, "adv_friendlist", new S2C_AdvFriendList { friends = new AdvFriendInfo[0] });
 			GuildTests.Answer(s, "guild_trial_start", body => new S2C_Guild_Trial_Start { advIdx = (int)body["advIdx"] });
 			OpenGuild(s);
-			GuildTrialUI trial = AddTrial(s, 1);
+			GuildTrialUI trial = AddTrial(s);
 			Engine.LevelNames.Add("Challenge_Goblin");
 
 			GuildUIWithJoin.Instance.OnClikcGuildTrialButton();
@@ -203,7 +203,7 @@ public class GuildStageTests
 			GuildTests.Answer(s, "adv_friendlist", new S2C_AdvFriendList { friends = new AdvFriendInfo[0] });
 			GuildTests.Answer(s, "guild_trial_start", new S2C_Guild_Trial_Start { advStartResult = 3, advIdx = 70001 });
 			OpenGuild(s);
-			GuildTrialUI trial = AddTrial(s, 1);
+			GuildTrialUI trial = AddTrial(s);
 			GuildUIWithJoin.Instance.OnClikcGuildTrialButton();
 			GuildTests.Until(s, () => trial.gameObject.activeSelf);
 			Assert.False(trial.EnemySlot[0]._clearSprite.gameObject.activeSelf);
