@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,7 +15,7 @@ public class GuildStageTests
 	/// </summary>
 	static void OpenGuild(GameSession s)
 	{
-		typeof(GuildTests).GetMethod("OpenWithJoin", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { s, 4, new GuildMemberMessage[0] });
+		GuildTests.OpenWithJoin(s, 4);
 	}
 
 	/// <summary>

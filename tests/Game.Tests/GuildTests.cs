@@ -172,7 +172,7 @@ public class GuildTests
 	/// A member of guild "g1" at this job, whose login said so, opens the guild screen from the
 	/// lobby; the guild has these other members.
 	/// </summary>
-	static void OpenWithJoin(GameSession s, int job, params GuildMemberMessage[] others)
+	internal static void OpenWithJoin(GameSession s, int job, params GuildMemberMessage[] others)
 	{
 		ClientSocket.Instance._loginResult.guildID = "g1";
 		Answer(s, "guild_info", Info("g1", job, others));
