@@ -37,7 +37,7 @@ public class AttributeBattleSlotUI : MonoBehaviour
         AttributeBattleUI.Instance.Hide();
         HeroUIStateAdv.Instance.SetAdvIdx(this._idx);
         QuestManager.Instance.questType = QuestType.Attribute;
-        QuestStagePanel.Instance.SetStage(_stage, 2);
+        QuestStagePanel.Instance.SetAttributeStage(_stage, 2);
         QuestManager.Instance.SetCurQuestID(_stage, _idx);
         QuestManager.Instance.SetCurQuestInfo();
         HeroUIManager.Instance.Show(HeroUIConst.ContentType.kAdv);

@@ -127,11 +127,8 @@ public class HeroUIStateAdv : HeroUIStateBase
                 _keyMinusLable.text = "-" + Table<GlobalTableData>.GetProperty("EliteKey").Note.ToString();
                 break;
             case QuestType.Attribute:
-                // This id adds the raw weekday times 10, while Setup subtracts one first and
-                // wraps; the two lookups must stay in step for the key icon and count to match the
-                // chosen stage.
-                Sprite_Key.spriteName = ItemTable.GetProperty(Table<AttributeDungeonTableData>.GetProperty(82001 + _advIdx+10*(int)GameUtil.GetDayOfWeek()).NeedItemID).IconID;
-                _keyMinusLable.text = "-" + Table<AttributeDungeonTableData>.GetProperty(82001 + _advIdx + 10 * (int)GameUtil.GetDayOfWeek()).NeedItemNum;
+                Sprite_Key.spriteName = ItemTable.GetProperty(Table<AttributeDungeonTableData>.GetProperty(_questData.ID).NeedItemID).IconID;
+                _keyMinusLable.text = "-" + Table<AttributeDungeonTableData>.GetProperty(_questData.ID).NeedItemNum;
                 break;
         }
         ShowAdvTip();
