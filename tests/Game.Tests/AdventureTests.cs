@@ -225,7 +225,7 @@ static class Screens
 		Scenes.Add<MagicTrialUI>(Ngui, "MagicTrialUI", m =>
 		{
 			m._stageButton = Objects(m.gameObject, "StageButton", 2);
-			m._iconStar = Scenes.Add<Transform>(m.gameObject, "Stars");
+			m._iconStar = Child(m.gameObject, "Stars").transform;
 			Enumerable.Range(1, m.totalTrialDifficultyCount).Select(i => Scenes.Add<UISprite>(m._iconStar.gameObject, i.ToString())).ToArray();
 		});
 	}

@@ -119,12 +119,8 @@ public class HeroTests
 	// A widget at the end of a path of children under the root, as the code finds it by path.
 	internal static T AtPath<T>(GameObject root, string path) where T : Component
 	{
-		Transform at = root.transform;
-		foreach (string name in path.Split('/'))
-		{
-			at = at.Find(name) ?? Scenes.Add<Transform>(at.gameObject, name);
-		}
-		return at.GetComponent<T>() ?? at.gameObject.AddComponent<T>();
+		GameObject at = Screens.Child(root, path);
+		return at.GetComponent<T>() ?? at.AddComponent<T>();
 	}
 
 	/// <summary>
