@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -164,6 +163,53 @@ public class TranscriptBossTests
 			Assert.False(ArenaSocket.Instance.IsConnect());
 			Assert.True(ui.gameObject.activeSelf);
 			Assert.Equal("town_main", Application.loadedLevelName);
+			Clean(s, "Transcript", "ArenaSocket", "MagicTrialUI");
+		}
+	}
+
+	/// <summary>
+	/// With no entries left the hub's boss button is refused and asks for no rooms. With an
+	/// entry, a boss above the player's level is refused and its rooms not asked for; creating a
+	/// room sends the chosen boss, and a refused creation says so and connects nowhere.
+	/// </summary>
+	[Fact]
+	public void EntriesAndLevelGateTheBossesAndARefusedRoomConnectsNowhere()
+	{
+		using (GameSession s = Session())
+		{
+			string noEntry = Say("TranscriptBossCountFlase");
+			string tooLow = Say("TranscriptBossLevelLimit");
+			string refused = Say("TranscriptBoss_CreateRome");
+			int entries = 0;
+			Answer(s, (name, body) =>
+				name == "challenge_datainfo" ? new S2C_ChallengeDataInfo { TranscBossTime = entries }
+				: name == "transcript_room_info" ? new S2C_Transcript_Room_Info { Slots = new TranscriptBossRoomSlotInfo[0] }
+				: name == "transcript_room_create" ? new S2C_Transcript_Room_Create { result = 2, ip = "127.0.0.1", port = s.Server.Port } : (object)null);
+			TranscriptBossUI ui = Ready(s);
+			TownLobbyUI.Instance.OnTrialButtonClick();
+			s.Request("challenge_datainfo");
+			Assert.True(s.RunUntil(() => ChallengeDataInfo.Instance.ChallengeDataInfoInServer != null));
+			MagicTrialUI.Instance.OnClickTransBossBtn();
+			Assert.Equal(noEntry, MessageBoxUI.Instance._message.text);
+			Assert.False(ui.gameObject.activeSelf);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			entries = 1;
+			MagicTrialUI.Instance.SendChallengeData();
+			s.Request("challenge_datainfo", 1);
+			Assert.True(s.RunUntil(() => ChallengeDataInfo.Instance.ChallengeDataInfoInServer.TranscBossTime == 1));
+			MagicTrialUI.Instance.OnClickTransBossBtn();
+			s.Request("transcript_room_info");
+			ui.BossSlots[1].OnClickSlot();
+			Assert.Equal(string.Format(tooLow, 25), MessageBoxUI.Instance._message.text);
+			Assert.Equal(50001, ui.SelectQuestType);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			ui.OnClickCreateRoomBtn();
+			Assert.Equal(50001, (int)s.Request("transcript_room_create")["QuestID"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == refused));
+			Assert.Equal(1, s.Count("transcript_room_info"));
+			Assert.False(ArenaSocket.Instance.IsConnect());
 			Clean(s, "Transcript", "ArenaSocket", "MagicTrialUI");
 		}
 	}
