@@ -22,8 +22,6 @@ public class TranscriptBossTests
 		GiveHero(s);
 		AddBattleBase();
 		AddHeroScreens();
-		// The hub's difficulty stars are looked up under the stars object's own transform.
-		MagicTrialUI.Instance._iconStar = MagicTrialUI.Instance._iconStar.gameObject.transform;
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
 		Scenes.Add<CharacterManager>(null, "CharacterManager");
 		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
