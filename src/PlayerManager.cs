@@ -1070,6 +1070,8 @@ public class PlayerManager : MonoBehaviour
         for (int i = 0; i < userInfo.heros.Length; ++i)
         {
             HeroInfo heroInfo = HeroInven.Instance.HeroInvenData.hero.Find(rsh => rsh.uid == characterID[i]);
+            if (heroInfo == null)
+                continue;
 
             userInfo.heros[i] = new SomeoneInfo();
 

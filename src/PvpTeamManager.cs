@@ -393,10 +393,25 @@ public class PvpTeamManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ghost train: the parties stand; the fight starts when the server accepts.
+	/// Ghost train: the player's party and the floor's guards stand at the arena's start positions;
+	/// the fight starts when the server accepts.
 	/// </summary>
 	public void GhostTrainStart()
 	{
+		GhostTrainBattleUI battle = GhostTrainUIManager.Instance.ghostTrainBattle;
+		int[] party = HeroInven.Instance.HeroInvenData.party[HeroInven.Instance.HeroInvenData.selectPartyNumber];
+		battle.playerPos = new GameObject[party.Length];
+		for (int i = 0; i < party.Length; i++)
+		{
+			Transform start = FindStartPosition(kPlayerStartPos, i);
+			battle.playerPos[i] = start == null ? null : start.gameObject;
+		}
+		for (int i = 0; i < battle.enemyPos.Length; i++)
+		{
+			Transform start = FindStartPosition(kEnemyStartPos, i);
+			battle.enemyPos[i] = start == null ? null : start.gameObject;
+		}
+		battle.SetupInfos();
 		GhostTrainUIManager.Instance.Send_GhostTrain_Start();
 	}
 

@@ -1,0 +1,195 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+using static Screens;
+
+/// <summary>
+/// D10.6: the ghost train (the hero tower), from the battle mode screen: its floors, a floor's
+/// guards fought, the reset, the sweep, the ranking and the shop.
+/// </summary>
+public class GhostTrainTests
+{
+	/// <summary>
+	/// The ghost train's screens under their manager as the UI scene holds them (floor list, guard
+	/// and rewards on the ready screen, shop, ranking, battle and result), with the battle modes'
+	/// managers, woken and hidden.
+	/// </summary>
+	static GhostTrainUIManager AddGhostTrain(GameSession s)
+	{
+		AddBattleBase();
+		Scenes.Add<PvpTeamManager>(Ngui, "PvpTeamManager");
+		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
+		Scenes.Add<CharacterManager>(Ngui, "CharacterManager");
+		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
+		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
+		Scenes.Add<ScenarioTutorialManager>(Ngui, "ScenarioTutorialManager", t =>
+		{
+			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
+			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
+		});
+		GhostTrainUIManager manager = Scenes.Add<GhostTrainUIManager>(Ngui, "GhostTrainUIManager", m =>
+		{
+			m.ghostTrainReady = Scenes.Add<GhostTrainReadyUI>(m.gameObject, "Ready", r =>
+			{
+				r.LayerBtnPrefeb = Prefab<GhostTrainLayerBtn>("GhostTrainLayerBtn", b => b.darkStars = Objects(b.gameObject, "DarkStar", 3));
+				r.guard = Scenes.Add<GhostTrainGuard>(r.gameObject, "Guard");
+				r.rewardList = Scenes.Add<GhostTrainRewardList>(r.gameObject, "RewardList", l => l.itemPrefeb = Prefab<GhostTrainRewardItem>("GhostTrainRewardItem"));
+			});
+			m.ghostTrainShop = Scenes.Add<GhostTrainShopUI>(m.gameObject, "Shop", p => p.itemPrefeb = Prefab<GhostTrainShopItem>("GhostTrainShopItem"));
+			m.ghostTrainRank = Scenes.Add<GhostTrainRankUI>(m.gameObject, "Rank", p => p.itemPrefeb = Prefab<GhostTrainRankItem>("GhostTrainRankItem"));
+			m.ghostTrainBattle = Scenes.Add<GhostTrainBattleUI>(m.gameObject, "Battle", b =>
+			{
+				b.playerTopInfo = Scenes.Add<GhostTrainTopInfo>(b.gameObject, "PlayerTop");
+				b.enemyTopInfo = Scenes.Add<GhostTrainTopInfo>(b.gameObject, "EnemyTop");
+			});
+			m.ghostTrainResult = Scenes.Add<GhostTrainResultUI>(m.gameObject, "Result", r =>
+			{
+				r.RewardList = Children<UILabel>(r.gameObject, "Reward", 4);
+				r.itemicon = Children<UISprite>(r.gameObject, "Icon", 4);
+				r.Stars = Objects(r.gameObject, "Star", 3);
+			});
+		});
+		s.Frames(2);
+		foreach (MonoBehaviour screen in new MonoBehaviour[] { manager.ghostTrainReady, manager.ghostTrainShop, manager.ghostTrainRank, manager.ghostTrainBattle, manager.ghostTrainResult })
+		{
+			screen.gameObject.SetActive(false);
+		}
+		return manager;
+	}
+
+	/// <summary>
+	/// The player's three heroes (uids 1 to 3), which make the first party, asked for again as the
+	/// hero screens do.
+	/// </summary>
+	static void GiveTeam(GameSession s)
+	{
+		Answer(s, (name, body) => name == "hero_inven" ? new
+		{
+			hero_inven_count = 50,
+			hero = Enumerable.Range(1, 3).Select(i => new { uid = i, hero_table_id = 1901, level = 1 }).ToArray(),
+			party = new[] { new[] { 1, 2, 3, 0, 0 }, new int[5], new int[5] },
+			hero_master_ids = new int[0]
+		} : null);
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(3) != null));
+	}
+
+	static GhostTrainInfo Floor(int layerNum, int topLayer, params int[] stars)
+	{
+		return new GhostTrainInfo
+		{
+			uid = ClientSocket.Instance._loginResult.strAccountId,
+			layerNum = layerNum,
+			topLayer = topLayer,
+			remainResetCount = 1,
+			totalStars = stars.Sum(),
+			hasCompleteALl = false,
+			layer = stars.Select(n => new LayerStarInfo { star = n }).ToArray()
+		};
+	}
+
+	/// <summary>
+	/// The arena scene the guards are fought in, with the start positions it holds and its
+	/// player manager.
+	/// </summary>
+	static void ArenaScene(string level)
+	{
+		if (level != "Pvp_001")
+		{
+			return;
+		}
+		Scenes.Add<PlayerManager>(null, "PlayerManager");
+		for (int i = 1; i <= 5; i++)
+		{
+			new GameObject("PvpTeamStartPos_" + i);
+		}
+		for (int i = 1; i <= 3; i++)
+		{
+			new GameObject("PvpTeamStartPosEnemmy_" + i);
+		}
+	}
+
+	/// <summary>
+	/// D10.6: the ghost train button asks for the player's train; the reply opens the ready screen
+	/// on the current car with its guard, the top car reached, the stars and the car list (each
+	/// car's stars). Another car's button shows that car's guard and rewards. Attacking the
+	/// current car with a full team loads the arena, where the party and the guards stand and the
+	/// start is sent; the server's start runs the clock. The third guard's fall sends a win, and
+	/// the reply shows the result with its stars and rewards; its button goes back to the town
+	/// and asks for the train again.
+	/// </summary>
+	[Fact]
+	public void PlayerClimbsACarOfTheGhostTrain()
+	{
+		using (GameSession s = Session())
+		{
+			GhostTrainInfo info = Floor(3, 2, 3, 2);
+			Answer(s, (name, body) =>
+				name == "ghosttrain_info" ? new S2C_GhostTrainInfo { info = info, shop_record = new ShopInfo[0] }
+				: name == "ghosttrain_end" ? new S2C_GhostTrainEnd { starNum = 2, time = 40, rewards = new[] { new GhostTrainReward { itemId = 3025, itemCount = 30 } } } : (object)null);
+			GiveTeam(s);
+			GhostTrainUIManager manager = AddGhostTrain(s);
+			GhostTrainReadyUI ready = manager.ghostTrainReady;
+			// The heroes' and the guards' models are art: blank placeholders that play their clips.
+			foreach (string model in new[] { "Ranger", "Ghost" })
+			{
+				GameObject prefab = Engine.CreatePrefab("Arts/Character/Prefab/" + model);
+				prefab.AddComponent<Animation>();
+				prefab.AddComponent<CharacterAnimationEvent>();
+			}
+			Engine.LevelLoaded += ArenaScene;
+			try
+			{
+				PvpModeUI.Instance.OnClickGhostTrain();
+				s.Request("ghosttrain_info");
+				Assert.True(s.RunUntil(() => ready.gameObject.activeSelf));
+				Assert.Equal("Car 3", ready.lbl_CurLayer.text);
+				Assert.Equal("Car 2", ready.lbl_TopLayer.text);
+				Assert.Equal("5", ready.lbl_CollectStars.text);
+				Assert.Equal("Ghost conductor", ready.guard.lbl_name.text);
+				GhostTrainLayerBtn[] cars = ready.LayerBtnRoot.GetComponentsInChildren<GhostTrainLayerBtn>(true);
+				Assert.Equal(10, cars.Length);
+				Assert.Equal(new[] { false, false, true }, cars[1].darkStars.Select(d => d.activeSelf));
+				Assert.False(cars[2].stars.activeSelf);
+				Assert.True(cars[2].obj_curLayer.activeSelf);
+
+				cars[4].OnClickLayerBtn();
+				Assert.True(cars[4].Obj_select.activeSelf);
+				Assert.False(cars[2].Obj_select.activeSelf);
+				Assert.Equal("x100", ready.rewardList.firstItems[0].lbl_num.text);
+				Assert.Equal("x50", ready.rewardList.clearItems[0].lbl_num.text);
+
+				cars[2].OnClickLayerBtn();
+				Engine.LevelNames.Add("Pvp_001");
+				ready.guard.OnClickAttack();
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "Pvp_001" && !LoadingUI.Instance.IsLoading));
+				GhostTrainBattleUI battle = manager.ghostTrainBattle;
+				Assert.True(battle.gameObject.activeSelf);
+				Assert.Equal(BattleTypeEnum.kGhostTrain, BattleManager.Instance.GetCurrentBattleType());
+				s.Request("ghosttrain_start");
+				Assert.Equal(3, battle.player_UserInfo.heroCharacter.Count(h => h != null));
+				Assert.Equal(3, battle.enemy_UserInfo.monsterCharacter.Count(m => m != null));
+				Assert.True(s.RunUntil(() => GhostTrainBattleUI.isStartFight));
+
+				battle.player_UserInfo.killCount = 3;
+				battle.CheckIsEnd();
+				Assert.True((bool)s.Request("ghosttrain_end")["isWin"]);
+				GhostTrainResultUI result = manager.ghostTrainResult;
+				Assert.True(s.RunUntil(() => result.gameObject.activeSelf));
+				Assert.Equal(new[] { true, true, false }, result.Stars.Select(o => o.activeSelf));
+				Assert.Equal("x30", result.RewardList[0].text);
+
+				result.OnClickEnsureBtn();
+				s.Request("ghosttrain_info", 1);
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && ready.gameObject.activeSelf));
+			}
+			finally
+			{
+				Engine.LevelLoaded -= ArenaScene;
+			}
+			Clean(s, "GhostTrain", "PvpTeamManager", "PlayerManager.CreateGhostTrain");
+		}
+	}
+}
