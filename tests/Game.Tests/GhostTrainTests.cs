@@ -192,4 +192,90 @@ public class GhostTrainTests
 			Clean(s, "GhostTrain", "PvpTeamManager", "PlayerManager.CreateGhostTrain");
 		}
 	}
+
+	/// <summary>
+	/// Opens the ghost train from the battle mode screen with this train.
+	/// </summary>
+	static GhostTrainUIManager OpenTrain(GameSession s, GhostTrainInfo info)
+	{
+		Answer(s, (name, body) => name == "ghosttrain_info" ? new S2C_GhostTrainInfo { info = info, shop_record = new ShopInfo[0] } : null);
+		GhostTrainUIManager manager = AddGhostTrain(s);
+		PvpModeUI.Instance.OnClickGhostTrain();
+		Assert.True(s.RunUntil(() => manager.ghostTrainReady.gameObject.activeSelf));
+		return manager;
+	}
+
+	/// <summary>
+	/// The message box's item icon, as its prefab holds it.
+	/// </summary>
+	static void ItemIcon()
+	{
+		GameObject icon = Engine.CreatePrefab("Prefabs/MessageBoxItemIcon");
+		Child(icon, "Edge").AddComponent<UISprite>();
+		Child(icon, "IconTexture").AddComponent<UISprite>();
+		Child(icon, "count").AddComponent<UILabel>();
+		Child(icon, "IconName").AddComponent<UILabel>();
+		MessageBoxUI.Instance.itemIcon = icon;
+	}
+
+	/// <summary>
+	/// D10.6 on the ready screen: the reset, once confirmed, takes the player back to the first
+	/// car; the sweep, once confirmed, clears the cars up to the last tenth car reached and shows
+	/// its rewards; the ranking shows the player's own place; the shop sells a good for ghost
+	/// coins and counts the purchase.
+	/// </summary>
+	[Fact]
+	public void PlayerResetsSweepsRanksAndShops()
+	{
+		using (GameSession s = Session())
+		{
+			string sweepResult = Say("GhostTrain_Sweep_Result");
+			GhostTrainInfo me = Floor(4, 10, 3, 3, 3, 3, 3, 3, 3, 3, 3, 3);
+			Answer(s, (name, body) =>
+				name == "ghosttrain_reset" ? new S2C_GhostTrainReset { info = Floor(1, 10) }
+				: name == "ghosttrain_sweep" ? new S2C_GhostTrainSweep { info = Floor(10, 10), rewards = new[] { new GhostTrainReward { itemId = 3025, itemCount = 90 } } }
+				: name == "ghosttrain_ranklist" ? new S2C_GhostTrainRanklist { infos = new[] { new GhostTrainInfo { uid = "other", rank = 1, name = "Rival", totalStars = 45, rep_chr_table_id = 1901 }, new GhostTrainInfo { uid = me.uid, rank = 2, name = "Me", totalStars = 30, rep_chr_table_id = 1901 } } }
+				: name == "ghosttrain_shop" ? new S2C_GhostTrainShop() : (object)null);
+			GhostTrainUIManager manager = OpenTrain(s, me);
+			GhostTrainReadyUI ready = manager.ghostTrainReady;
+			ItemIcon();
+			UserInfo.Instance.UserInfoData.vip = 1;
+
+			ready.OnClickSweep();
+			Ok();
+			s.Request("ghosttrain_sweep");
+			Assert.True(s.RunUntil(() => ready.lbl_CurLayer.text == "Car 10"));
+			Assert.Equal(sweepResult, MessageBoxUI.Instance.desItemLabel.text);
+			Assert.Equal("x90", MessageBoxUI.Instance.itemRestList.Last().transform.FindChild("count").GetComponent<UILabel>().text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			ready.OnClickReset();
+			Ok();
+			s.Request("ghosttrain_reset");
+			Assert.True(s.RunUntil(() => ready.lbl_CurLayer.text == "Car 1"));
+			Assert.Equal("Car 10", ready.lbl_TopLayer.text);
+
+			ready.OnClickRankList();
+			s.Request("ghosttrain_ranklist");
+			GhostTrainRankUI rank = manager.ghostTrainRank;
+			Assert.True(s.RunUntil(() => rank.gameObject.activeSelf));
+			Assert.Equal("30", rank.lbl_Star.text);
+			Assert.Equal(new[] { "Rival", "Me" }, rank.rankItems.Select(r => r.lbl_name.text));
+			rank.OnClickCloseBtn();
+
+			// Thirty ghost coins, and room in the bag (its size above the items held).
+			ItemInven.Instance.ItemInvenData.item.Add(new ItemInfo { uid = 77, item_table_id = 3025, stack_count = 30 });
+			UserInfo.Instance.UserInfoData.accountInfo.ItemInvenCount = ItemInven.Instance.InvenMaxCount + 10;
+			ready.OnClickShop();
+			GhostTrainShopUI shop = manager.ghostTrainShop;
+			Assert.True(shop.gameObject.activeSelf);
+			shop.shopItems[0].OnClickBtn();
+			Ok();
+			Assert.Equal(1, (int)s.Request("ghosttrain_shop")["id"]);
+			Assert.True(s.RunUntil(() => manager.shopInfos.Length > 0));
+			Assert.Equal(1, manager.shopInfos.Single(i => i.id == 1).count);
+			Assert.Equal("[33FF00]Experience Potion +1", FightRatioUI.Instance.equipUp_FightRatio.text);
+			Clean(s, "GhostTrain");
+		}
+	}
 }
