@@ -196,9 +196,9 @@ public class GhostTrainTests
 	/// <summary>
 	/// Opens the ghost train from the battle mode screen with this train.
 	/// </summary>
-	static GhostTrainUIManager OpenTrain(GameSession s, GhostTrainInfo info)
+	static GhostTrainUIManager OpenTrain(GameSession s, GhostTrainInfo info, params ShopInfo[] bought)
 	{
-		Answer(s, (name, body) => name == "ghosttrain_info" ? new S2C_GhostTrainInfo { info = info, shop_record = new ShopInfo[0] } : null);
+		Answer(s, (name, body) => name == "ghosttrain_info" ? new S2C_GhostTrainInfo { info = info, shop_record = bought } : null);
 		GhostTrainUIManager manager = AddGhostTrain(s);
 		PvpModeUI.Instance.OnClickGhostTrain();
 		Assert.True(s.RunUntil(() => manager.ghostTrainReady.gameObject.activeSelf));
@@ -275,6 +275,76 @@ public class GhostTrainTests
 			Assert.True(s.RunUntil(() => manager.shopInfos.Length > 0));
 			Assert.Equal(1, manager.shopInfos.Single(i => i.id == 1).count);
 			Assert.Equal("[33FF00]Experience Potion +1", FightRatioUI.Instance.equipUp_FightRatio.text);
+			Clean(s, "GhostTrain");
+		}
+	}
+
+	/// <summary>
+	/// The button's rule refuses with this message and asks the server nothing.
+	/// </summary>
+	static void Refused(GameSession s, string key, Action press)
+	{
+		string message = Say(key);
+		int requests = s.Requests().Count;
+		press();
+		Assert.Equal(message, MessageBoxUI.Instance._message.text);
+		Assert.Equal("OnCloseButtonClick", MessageBoxUI.Instance._okButtonMessage.functionName);
+		MessageBoxUI.Instance.OnCloseButtonClick();
+		s.Frames(2);
+		Assert.Equal(requests, s.Requests().Count);
+	}
+
+	/// <summary>
+	/// The ready screen's rules: only the current car is attacked (not a higher or a cleared one,
+	/// nor any once the whole train is cleared) and only with three heroes; the first car is not
+	/// reset, nor any with no resets left; the sweep needs the VIP grade GhostTrain_Vip, a top car
+	/// of at least ten and a current car below the top's tenth; a good needs its stars, its price
+	/// in ghost coins and purchases left.
+	/// </summary>
+	[Fact]
+	public void ReadyScreenRefusesWhatItsRulesForbid()
+	{
+		using (GameSession s = Session())
+		{
+			GiveTeam(s);
+			GhostTrainUIManager manager = OpenTrain(s, Floor(3, 2, 3, 2), new ShopInfo { id = 1, count = 5 });
+			GhostTrainReadyUI ready = manager.ghostTrainReady;
+			GhostTrainInfo info = manager.CurInfo;
+
+			ready.ClickLayerBtns(4);
+			Refused(s, "GhostTrain_AttackError1", ready.guard.OnClickAttack);
+			ready.ClickLayerBtns(2);
+			Refused(s, "GhostTrain_AttackError2", ready.guard.OnClickAttack);
+			ready.ClickLayerBtns(3);
+			HeroInven.Instance.HeroInvenData.party[0] = new[] { 1, 2, 0, 0, 0 };
+			Refused(s, "GhostTrain_TeamError", ready.guard.OnClickAttack);
+			info.hasCompleteALl = true;
+			Refused(s, "GhostTrain_AttackError2", ready.guard.OnClickAttack);
+
+			info.remainResetCount = 0;
+			Refused(s, "GhostTrain_ResetError2", ready.OnClickReset);
+			info.remainResetCount = 1;
+			info.layerNum = 1;
+			Refused(s, "GhostTrain_ResetError1", ready.OnClickReset);
+
+			UserInfo.Instance.UserInfoData.vip = 0;
+			Refused(s, "GhostTrain_Sweep_VipError", ready.OnClickSweep);
+			UserInfo.Instance.UserInfoData.vip = 1;
+			info.topLayer = 9;
+			Refused(s, "GhostTrain_Sweep_SoWeak", ready.OnClickSweep);
+			info.topLayer = 10;
+			info.layerNum = 10;
+			Refused(s, "GhostTrain_Sweep_Top", ready.OnClickSweep);
+
+			ready.OnClickShop();
+			GhostTrainShopItem[] goods = manager.ghostTrainShop.shopItems.ToArray();
+			Assert.False(goods[1].Obj_canBuy.activeSelf);
+			Refused(s, "GhostTrain_Shop_Error2", goods[1].OnClickBtn);
+			ItemInven.Instance.ItemInvenData.item.Add(new ItemInfo { uid = 77, item_table_id = 3025, stack_count = 19 });
+			UserInfo.Instance.UserInfoData.accountInfo.ItemInvenCount = ItemInven.Instance.InvenMaxCount + 10;
+			Refused(s, "GhostTrain_Shop_Error1", goods[0].OnClickBtn);
+			manager.ghostTrainShop.coinCount = 20;
+			Refused(s, "BuyCountOver", goods[0].OnClickBtn);
 			Clean(s, "GhostTrain");
 		}
 	}
