@@ -7,8 +7,8 @@ using UnityEngine;
 /// rewards, the knight duel, the resource-mine war and the guild war altars. A started battle
 /// loads the PvP arena scene, where the player's selected party fights the opponent's heroes
 /// until one side is down or the clock runs out; the outcome is then reported to the server and
-/// the result screen of the mode is shown. Hero duel and ghost train build their own parties and
-/// only have their fight started here.
+/// the result screen of the mode is shown. Hero duel builds its own parties and only has its fight
+/// started here; the ghost train's battle screen builds its parties when started here.
 /// </summary>
 public class PvpTeamManager : MonoBehaviour
 {

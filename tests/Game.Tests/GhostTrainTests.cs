@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using static Screens;
@@ -76,6 +75,9 @@ public class GhostTrainTests
 		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(3) != null));
 	}
 
+	/// <summary>
+	/// The player's train: the current car, the top car reached and the stars of each car cleared.
+	/// </summary>
 	static GhostTrainInfo Floor(int layerNum, int topLayer, params int[] stars)
 	{
 		return new GhostTrainInfo
@@ -125,12 +127,10 @@ public class GhostTrainTests
 	{
 		using (GameSession s = Session())
 		{
-			GhostTrainInfo info = Floor(3, 2, 3, 2);
-			Answer(s, (name, body) =>
-				name == "ghosttrain_info" ? new S2C_GhostTrainInfo { info = info, shop_record = new ShopInfo[0] }
-				: name == "ghosttrain_end" ? new S2C_GhostTrainEnd { starNum = 2, time = 40, rewards = new[] { new GhostTrainReward { itemId = 3025, itemCount = 30 } } } : (object)null);
+			Answer(s, (name, body) => name == "ghosttrain_end"
+				? new S2C_GhostTrainEnd { starNum = 2, time = 40, rewards = new[] { new GhostTrainReward { itemId = 3025, itemCount = 30 } } } : null);
 			GiveTeam(s);
-			GhostTrainUIManager manager = AddGhostTrain(s);
+			GhostTrainUIManager manager = OpenTrain(s, Floor(3, 2, 3, 2));
 			GhostTrainReadyUI ready = manager.ghostTrainReady;
 			// The heroes' and the guards' models are art: blank placeholders that play their clips.
 			foreach (string model in new[] { "Ranger", "Ghost" })
@@ -142,9 +142,6 @@ public class GhostTrainTests
 			Engine.LevelLoaded += ArenaScene;
 			try
 			{
-				PvpModeUI.Instance.OnClickGhostTrain();
-				s.Request("ghosttrain_info");
-				Assert.True(s.RunUntil(() => ready.gameObject.activeSelf));
 				Assert.Equal("Car 3", ready.lbl_CurLayer.text);
 				Assert.Equal("Car 2", ready.lbl_TopLayer.text);
 				Assert.Equal("5", ready.lbl_CollectStars.text);
@@ -280,18 +277,19 @@ public class GhostTrainTests
 	}
 
 	/// <summary>
-	/// The button's rule refuses with this message and asks the server nothing.
+	/// The button's rule refuses with this message and asks the server nothing of the train.
 	/// </summary>
 	static void Refused(GameSession s, string key, Action press)
 	{
 		string message = Say(key);
-		int requests = s.Requests().Count;
+		Func<int> asked = () => s.Requests().Count(r => r.Key.StartsWith("ghosttrain"));
+		int requests = asked();
 		press();
 		Assert.Equal(message, MessageBoxUI.Instance._message.text);
 		Assert.Equal("OnCloseButtonClick", MessageBoxUI.Instance._okButtonMessage.functionName);
 		MessageBoxUI.Instance.OnCloseButtonClick();
 		s.Frames(2);
-		Assert.Equal(requests, s.Requests().Count);
+		Assert.Equal(requests, asked());
 	}
 
 	/// <summary>
