@@ -7,8 +7,8 @@ using UnityEngine;
 /// rewards, the knight duel, the resource-mine war and the guild war altars. A started battle
 /// loads the PvP arena scene, where the player's selected party fights the opponent's heroes
 /// until one side is down or the clock runs out; the outcome is then reported to the server and
-/// the result screen of the mode is shown. Hero duel and ghost train build their own parties and
-/// only have their fight started here.
+/// the result screen of the mode is shown. Hero duel builds its own parties and only has its fight
+/// started here; the ghost train's battle screen builds its parties when started here.
 /// </summary>
 public class PvpTeamManager : MonoBehaviour
 {
@@ -393,10 +393,25 @@ public class PvpTeamManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ghost train: the parties stand; the fight starts when the server accepts.
+	/// Ghost train: the player's party and the floor's guards stand at the arena's start positions;
+	/// the fight starts when the server accepts.
 	/// </summary>
 	public void GhostTrainStart()
 	{
+		GhostTrainBattleUI battle = GhostTrainUIManager.Instance.ghostTrainBattle;
+		int[] party = HeroInven.Instance.HeroInvenData.party[HeroInven.Instance.HeroInvenData.selectPartyNumber];
+		battle.playerPos = new GameObject[party.Length];
+		for (int i = 0; i < party.Length; i++)
+		{
+			Transform start = FindStartPosition(kPlayerStartPos, i);
+			battle.playerPos[i] = start == null ? null : start.gameObject;
+		}
+		for (int i = 0; i < battle.enemyPos.Length; i++)
+		{
+			Transform start = FindStartPosition(kEnemyStartPos, i);
+			battle.enemyPos[i] = start == null ? null : start.gameObject;
+		}
+		battle.SetupInfos();
 		GhostTrainUIManager.Instance.Send_GhostTrain_Start();
 	}
 
