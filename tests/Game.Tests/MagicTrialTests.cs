@@ -11,10 +11,10 @@ using static Screens;
 public class MagicTrialTests
 {
 	/// <summary>
-	/// The player's progress and hero, the battle modes' screens and the trial's ready screen as
+	/// The player's progress and a hero, the battle modes' screens and the trial's ready screen as
 	/// UIScene holds it: the hero manager's first folder holding the team and trial states, six
-	/// potion cards and six reward cards from the potion prefab. The trial's battle manager and
-	/// the character manager; the maze scene holds its main camera.
+	/// potion cards and six reward cards from the potion prefab; the battle's managers and screens
+	/// and the maze's art. The hub opens from level 1 (the shipped rows open it later).
 	/// </summary>
 	static void Ready(GameSession s)
 	{
@@ -81,10 +81,14 @@ public class MagicTrialTests
 		Engine.CreatePrefab("camera/BattleMainCamera").AddComponent<Camera>().gameObject.AddComponent<Animation>();
 		Engine.CreatePrefab("camera/bosscam").AddComponent<Animation>();
 		Table<GlobalTableData>.GetProperty("TranscriptOpenLevel").Note = 1;
-		Table<GlobalTableData>.GetProperty("MagicTrialOpenLevel").Note = 1;
 		s.Frames(1);
 	}
 
+	/// <summary>
+	/// What the maze scene holds (its camera and the player's manager) and the parts of the battle
+	/// overlay that the trial's rooms use: room arrows, party and skill slots, the joystick, the
+	/// room level marks, the mood sprite and the place labels.
+	/// </summary>
 	static void OnMaze(string level)
 	{
 		if (level == "Trial_Maze")
@@ -122,6 +126,7 @@ public class MagicTrialTests
 				name == "adv_trial_start" ? new S2C_TrialStart { result = (int)TrialStartResult.kChallengeStartSuccess, room = 1, time = 600 }
 				: name == "adv_trial_end" ? new S2C_TrialEnd { result = (int)TrialClearResult.kTrialClearFail, rewards = new TrialReward[0] } : (object)null);
 			Ready(s);
+			Table<GlobalTableData>.GetProperty("MagicTrialOpenLevel").Note = 1;
 			Engine.LevelLoaded += OnMaze;
 			try
 			{
@@ -155,17 +160,57 @@ public class MagicTrialTests
 				Assert.Equal(2, (int)enter["room"]);
 				Assert.Equal("Magic trial 1Vault", AdvQuestUI.Instance._questName.text);
 
-				System.IO.File.WriteAllText("/tmp/j3ex.txt", string.Join("\n----\n", s.Exceptions));
 				TrialBattleManager.Instance.SendChallengeFail();
 				Assert.False((bool)s.Request("adv_trial_end")["clear"]);
 				Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf));
-				Clean(s, "MagicTrialUI", "HeroUIStateMagicTrial", "TrialBattleManager", "AdvQuestUI.S2C_TrialClear");
+				Clean(s, "MagicTrialUI", "HeroUIStateMagicTrial", "TrialBattleManager", "WarpZone", "AdvQuestUI", "LoadingUI");
 			}
 			finally
 			{
-				System.IO.File.WriteAllText("/tmp/j3ex2.txt", string.Join("\n----\n", s.Exceptions));
 				Engine.LevelLoaded -= OnMaze;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Below the trial's open level the trial button says so and opens no ready screen. A start
+	/// the server refuses for want of tries, or for an unknown trial, says why and leaves the
+	/// player on the ready screen in town: no maze is loaded.
+	/// </summary>
+	[Fact]
+	public void ATrialBelowItsLevelOrRefusedIsNotEntered()
+	{
+		using (GameSession s = Session())
+		{
+			string belowLevel = Say("ValueAccountLevelLimit");
+			string noTries = Say("NotEnoughChallengeTime");
+			string invalid = Say("kInvalidAdvIdx");
+			TrialStartResult result = TrialStartResult.kNotEnoughTimes;
+			Answer(s, (name, body) => name == "adv_trial_start" ? new S2C_TrialStart { result = (int)result, room = 1, time = 600 } : null);
+			Ready(s);
+			PvpModeUI.Instance.OnClickMagic();
+			Assert.Equal(belowLevel, MessageBoxUI.Instance._message.text);
+			Assert.NotEqual(HeroUIConst.ContentType.kMagicTrialReady, HeroUIManager.Instance._contentType);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			Table<GlobalTableData>.GetProperty("MagicTrialOpenLevel").Note = 1;
+			PvpModeUI.Instance.OnClickMagic();
+			HeroUIStateMagicTrial ready = HeroUIStateMagicTrial.Instance;
+			Assert.True(ready._uiTrial.activeSelf);
+
+			ready.OnClickStartTrial();
+			s.Request("adv_trial_start");
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == noTries));
+			MessageBoxUI.Instance.OnCloseButtonClick();
+			result = TrialStartResult.kInvalidChallengeID;
+			ready.OnClickStartTrial();
+			s.Request("adv_trial_start", 1);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == invalid));
+			s.Frames(5);
+			Assert.Equal("town_main", Application.loadedLevelName);
+			Assert.True(ready._uiTrial.activeSelf);
+			Assert.NotEqual(BattleTypeEnum.kBatttleTrial, BattleManager.Instance.GetCurrentBattleType());
+			Clean(s, "MagicTrialUI", "HeroUIStateMagicTrial", "TrialBattleManager");
 		}
 	}
 }
