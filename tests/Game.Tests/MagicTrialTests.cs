@@ -31,8 +31,6 @@ public class MagicTrialTests
 		HeroInven.Instance.Send_C2S_Hero_Inven();
 		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(1).hero_table_id == 1001));
 		AddBattleBase();
-		// The hub's star row: the object that AddBattleBase hung the six stars under.
-		MagicTrialUI.Instance._iconStar = MagicTrialUI.Instance._iconStar.gameObject.transform;
 		GameObject folder = Scenes.Inactive(Ngui, "InitFolder");
 		GameObject potion = Engine.CreatePrefab("Prefabs/PotionCard");
 		Scenes.Add<HeroPortionCard>(potion, "Card", c => c.gameObject.AddComponent<BoxCollider>());
