@@ -104,10 +104,13 @@ public class GuildStageTests
 	/// <summary>
 	/// The guild raid's select screen with its boss card prefab and the boss feeding window (its
 	/// six foods, the first the boss meat), as the UI scene holds them, and the popup that shows a
-	/// gain.
+	/// gain; a member of a level-2 guild with three boss meats, on a day that is not the guild
+	/// battle's defender set-up, presses the raid button and the select screen opens.
 	/// </summary>
-	static GuildQuestSelectUI AddRaid(GameSession s)
+	static GuildQuestSelectUI OpenRaid(GameSession s)
 	{
+		GuildTests.Answer(s, "item_inven", new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 5, item_table_id = 9005, stack_count = 3 } } });
+		OpenGuild(s);
 		AddBattleBase();
 		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 		GameObject manager = GuildUIManager.Instance.gameObject;
@@ -131,6 +134,13 @@ public class GuildStageTests
 			});
 		});
 		s.Frames(2);
+		ItemInven.Instance.Send_C2S_Item_Inven();
+		GuildTests.Until(s, () => ItemInven.Instance.ItemInvenData.item.Any(i => i.item_table_id == 9005));
+		SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
+		Table<GlobalTableData>.GetProperty("GuildBattle_Ready").Note = ((int)GameUtil.GetDayOfWeek() + 1) % 7;
+		GuildUIWithJoin.Instance.OnClickGuildQuestButton();
+		s.Request("guild_quest_info");
+		GuildTests.Until(s, () => select.gameObject.activeSelf);
 		return select;
 	}
 
@@ -147,19 +157,8 @@ public class GuildStageTests
 		using (GameSession s = GuildTests.Session())
 		{
 			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3001, Exp = 40 } } });
-			GuildTests.Answer(s, "item_inven", new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 5, item_table_id = 9005, stack_count = 3 } } });
 			GuildTests.Answer(s, "guild_quest_update_boss", body => new S2C_Guild_Quest_Update_Boss { TableID = (int)body["TableID"], Exp = 50 });
-			OpenGuild(s);
-			GuildQuestSelectUI select = AddRaid(s);
-			ItemInven.Instance.Send_C2S_Item_Inven();
-			GuildTests.Until(s, () => ItemInven.Instance.ItemInvenData.item.Any(i => i.item_table_id == 9005));
-			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
-			// Not a day of the guild battle's defender set-up.
-			Table<GlobalTableData>.GetProperty("GuildBattle_Ready").Note = ((int)GameUtil.GetDayOfWeek() + 1) % 7;
-
-			GuildUIWithJoin.Instance.OnClickGuildQuestButton();
-			s.Request("guild_quest_info");
-			GuildTests.Until(s, () => select.gameObject.activeSelf);
+			GuildQuestSelectUI select = OpenRaid(s);
 			GuildQuestSelectSlotUI ogre = select.GetQuestSlotByQuestType(1);
 			GuildQuestSelectSlotUI troll = select.GetQuestSlotByQuestType(2);
 			Assert.Equal("Ogre", ogre.LabelName.text);
@@ -245,16 +244,8 @@ public class GuildStageTests
 		{
 			string notEnough = Say("GuildNotEnough");
 			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3001, Exp = 90 } } });
-			GuildTests.Answer(s, "item_inven", new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 5, item_table_id = 9005, stack_count = 3 } } });
 			GuildTests.Answer(s, "guild_quest_update_boss", new S2C_Guild_Quest_Update_Boss { TableID = 102, Exp = 20 });
-			OpenGuild(s);
-			GuildQuestSelectUI select = AddRaid(s);
-			ItemInven.Instance.Send_C2S_Item_Inven();
-			GuildTests.Until(s, () => ItemInven.Instance.ItemInvenData.item.Any(i => i.item_table_id == 9005));
-			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
-			Table<GlobalTableData>.GetProperty("GuildBattle_Ready").Note = ((int)GameUtil.GetDayOfWeek() + 1) % 7;
-			GuildUIWithJoin.Instance.OnClickGuildQuestButton();
-			GuildTests.Until(s, () => select.gameObject.activeSelf);
+			GuildQuestSelectUI select = OpenRaid(s);
 			GuildQuestSelectSlotUI ogre = select.GetQuestSlotByQuestType(1);
 			GuildQuestSelectSlotUI troll = select.GetQuestSlotByQuestType(2);
 			Assert.True(troll._Object_Lock.activeSelf);
