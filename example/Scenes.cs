@@ -11,6 +11,15 @@ using UnityEngine;
 
 public static class Scenes
 {
+	// The scenes of the build: the login's, and the battle scenes the shipped tables name. Those past
+	// the login have no scene file here: Battle builds what they hold.
+	public static readonly string[] Levels =
+	{
+		"Login", "UIScene", "LobbyBridge", "town_main",
+		"Quest_Forest", "Quest_Attribute", "Challenge_Goblin", "WorldBoss_Lair", "Invasion_Camp", "Pvp_001", "Trial_Maze",
+		"TownBattle_Valley", "TownPve_Bandit", "Transcript_Angel",
+	};
+
 	/// <summary>
 	/// Builds the first scene. The login config (ClientLogin, which the CDN would serve) is written
 	/// to a local file that points the client at the server stand-in on 127.0.0.1:port.
@@ -18,7 +27,7 @@ public static class Scenes
 	public static void Start(int port)
 	{
 		Engine.LevelNames.Clear();
-		Engine.LevelNames.AddRange(new string[] { "Login", "UIScene", "LobbyBridge", "town_main" });
+		Engine.LevelNames.AddRange(Levels);
 		Engine.LevelLoaded -= OnLevelLoaded;
 		Engine.LevelLoaded += OnLevelLoaded;
 
@@ -141,7 +150,19 @@ public static class Scenes
 			case "town_main":
 				Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
 				break;
+			default:
+				Battle(level);
+				break;
 		}
+	}
+
+	/// <summary>
+	/// What a battle scene holds before its load-complete runs: the main camera and the managers
+	/// that the battle's set-up reads.
+	/// </summary>
+	static void Battle(string level)
+	{
+		Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
 	}
 
 	/// <summary>

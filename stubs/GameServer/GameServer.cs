@@ -35,6 +35,9 @@ public class GameServer
 	public Func<string, JObject, object> Reply;
 	// Every request received, in order (name, body).
 	public readonly List<KeyValuePair<string, JObject>> Received = new List<KeyValuePair<string, JObject>>();
+	// The connection that sent the latest request: a push goes there, as the game's server sends
+	// on the session (main or battle socket) that the client is playing on.
+	NetworkStream _latest;
 
 	public int Port { get { return ((IPEndPoint)_listener.LocalEndpoint).Port; } }
 
@@ -138,6 +141,7 @@ public class GameServer
 					lock (Received)
 					{
 						Received.Add(new KeyValuePair<string, JObject>(name, body));
+						_latest = stream;
 					}
 
 					if (name == "ping")
@@ -151,11 +155,7 @@ public class GameServer
 					{
 						reply = Answer(name, body, local, ref account, ref replyName);
 					}
-					CPacket packet = new CPacket();
-					packet.AddBytes(replyName, WriteBody(reply));
-					packet.SetSequenceNumber(request._sequenceNumber);
-					stream.Write(packet.GetBuffer(), 0, packet.Size);
-					Log("server -> " + replyName + " seq " + request._sequenceNumber);
+					Send(stream, replyName, reply, request._sequenceNumber);
 				}
 			}
 		}
@@ -299,6 +299,48 @@ public class GameServer
 			default:
 				return new { result = 0 };
 		}
+	}
+
+	/// <summary>
+	/// Sends a packet unasked (sequence 0), in the client's framing, on the connection that sent the
+	/// latest request, as the game's server pushes; false when no client is connected.
+	/// </summary>
+	public bool Push(string name, object body)
+	{
+		NetworkStream stream;
+		lock (Received)
+		{
+			stream = _latest;
+		}
+		if (stream == null)
+		{
+			return false;
+		}
+		try
+		{
+			Send(stream, name, body, 0);
+			return true;
+		}
+		catch (IOException)
+		{
+			return false;
+		}
+		catch (ObjectDisposedException)
+		{
+			return false;
+		}
+	}
+
+	void Send(NetworkStream stream, string name, object body, int sequence)
+	{
+		CPacket packet = new CPacket();
+		packet.AddBytes(name, WriteBody(body));
+		packet.SetSequenceNumber(sequence);
+		lock (stream)
+		{
+			stream.Write(packet.GetBuffer(), 0, packet.Size);
+		}
+		Log("server -> " + name + " seq " + sequence);
 	}
 
 	Account AccountFor(string platformId)
