@@ -75,18 +75,13 @@ static class Screens
 	public static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
 	/// <summary>
-	/// The text of a message: the shipped row's, or a row of the test's own, so the box shows which
-	/// message the code chose.
+	/// The text of a message as src/Resources ships it, so the box shows which message the code chose.
 	/// </summary>
 	public static string Say(string key)
 	{
 		GameMessage shipped = InGameMessageTable.TableList.Find(m => m.Name == key);
-		if (shipped != null)
-		{
-			return shipped.koreanText;
-		}
-		InGameMessageTable.TableList.Add(new GameMessage { Name = key, koreanText = "<" + key + ">" });
-		return "<" + key + ">";
+		Assert.True(shipped != null, "no message row " + key + " ships");
+		return shipped.koreanText;
 	}
 
 	/// <summary>
