@@ -35,6 +35,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> _coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
 		static readonly List<PendingDestroy> _pendingDestroys = new List<PendingDestroy>();
+		static readonly List<NavMeshAgent> _agents = new List<NavMeshAgent>();
 		static readonly Dictionary<string, Object> _resources = new Dictionary<string, Object>();
 		static string _pendingLevel;
 		static AsyncOperation _pendingLevelOp;
@@ -68,7 +69,8 @@ namespace UnityEngine
 		internal static float RealSeconds { get { return (float)_clock.Elapsed.TotalSeconds; } }
 
 		// One frame: Start for new scripts, FixedUpdate at fixed steps, Update, Invokes, coroutines,
-		// LateUpdate, end-of-frame coroutines, then the Destroys and level load that are due.
+		// the navigation agents' moves, LateUpdate, end-of-frame coroutines, then the Destroys and
+		// level load that are due.
 		public static void RunFrame()
 		{
 			float step = FrameStep;
@@ -96,6 +98,7 @@ namespace UnityEngine
 					Call(b, "Update");
 			RunInvokes();
 			ResumeCoroutines(Coroutine.Wait.NextFrame);
+			MoveAgents();
 			foreach (MonoBehaviour b in _behaviours.ToArray())
 				if (b._live && b._started)
 					Call(b, "LateUpdate");
@@ -104,6 +107,14 @@ namespace UnityEngine
 			if (_pendingLevel != null)
 				LoadPendingLevel();
 			AnnounceQuit();
+		}
+
+		// The navigation agents walk their paths, between Update and LateUpdate as in the engine.
+		static void MoveAgents()
+		{
+			_agents.RemoveAll(a => a._destroyed);
+			foreach (NavMeshAgent agent in _agents.ToArray())
+				agent.Move(Time._deltaTime);
 		}
 
 		// Once Application.Quit is called: OnApplicationQuit for the scripts, and PlayerPrefs saved.
@@ -152,6 +163,7 @@ namespace UnityEngine
 			_coroutines.Clear();
 			_invokes.Clear();
 			_pendingDestroys.Clear();
+			_agents.Clear();
 			_resources.Clear();
 			LevelNames.Clear();
 			_pendingLevel = null;
@@ -199,6 +211,8 @@ namespace UnityEngine
 			{
 				Component c = (Component)Activator.CreateInstance(type, true);
 				c._gameObject = go;
+				if (c is NavMeshAgent)
+					_agents.Add((NavMeshAgent)c);
 				return c;
 			}
 			finally

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: rendering, animation, audio, navigation and particles, which are
-// not rebuilt. Cameras project points with plain maths; the rest keep the values set on them and
-// draw, play or move nothing.
+// not rebuilt. Cameras project points with plain maths; navigation agents walk straight to their
+// destination; the rest keep the values set on them and draw, play or move nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -375,10 +375,13 @@ namespace UnityEngine
 		NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance
 	}
 
-	// No navigation mesh: the agent keeps its settings, finds no path and moves only when warped.
+	// No navigation mesh: the whole ground is walkable. A destination gives the agent a straight
+	// path, along which the engine moves it each frame (after Update) at its speed, turned to face
+	// its way; the path ends on arrival (within the stopping distance) or on Stop.
 	public class NavMeshAgent : Behaviour
 	{
-		public Vector3 destination;
+		Vector3 _destination;
+		bool _hasPath;
 		public bool updatePosition = true;
 		public bool updateRotation = true;
 		public float speed = 3.5f;
@@ -390,20 +393,55 @@ namespace UnityEngine
 		public int avoidancePriority = 50;
 		public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 
-		public bool hasPath { get { return false; } }
+		public Vector3 destination
+		{
+			get { return _destination; }
+			set { SetDestination(value); }
+		}
+
+		public bool hasPath { get { return _hasPath; } }
+
+		public float remainingDistance { get { return _hasPath ? Vector3.Distance(transform.position, _destination) : 0f; } }
 
 		public bool SetDestination(Vector3 target)
 		{
-			destination = target;
+			_destination = target;
+			_hasPath = true;
 			return true;
 		}
 
-		public void Stop() { }
+		public void Stop()
+		{
+			_hasPath = false;
+		}
 
 		public bool Warp(Vector3 newPosition)
 		{
 			transform.position = newPosition;
+			_hasPath = false;
 			return true;
+		}
+
+		// One frame of travel along the path, for an agent that is on in the scene.
+		internal void Move(float deltaTime)
+		{
+			if (!_hasPath || !enabled || gameObject._isAsset || !gameObject.activeInHierarchy)
+				return;
+			Vector3 position = transform.position;
+			Vector3 way = _destination - position;
+			float left = way.magnitude;
+			if (left <= Mathf.Max(stoppingDistance, 0.01f))
+			{
+				_hasPath = false;
+				return;
+			}
+			if (!updatePosition)
+				return;
+			float step = speed * deltaTime;
+			transform.position = step >= left ? _destination : position + way * (step / left);
+			Vector3 flat = new Vector3(way.x, 0f, way.z);
+			if (updateRotation && flat.sqrMagnitude > 1e-6f)
+				transform.rotation = Quaternion.LookRotation(flat);
 		}
 	}
 
