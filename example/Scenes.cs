@@ -142,6 +142,15 @@ public static class Scenes
 				Add<WorldBossBattleManager>(null, "WorldBossBattleManager");
 				Add<PvpArenaManager>(ngui.gameObject, "PvpArenaManager");
 				Add<ActivityInfo>(ngui.gameObject, "ActivityInfo");
+				// What every activity reply reaches: the activity screen (its free-key page first, which
+				// the screen hides as it starts), the online-time and first recharge popups, and the
+				// lobby's online-time icon, which asks for the activities.
+				ActivityUIGetKey key = Add<ActivityUIGetKey>(ngui.gameObject, "ActivityUIGetKey");
+				Add<UILabel>(key.GetBtn.gameObject, "Label");
+				Add<ActivityUIManager>(ngui.gameObject, "ActivityUIManager");
+				Add<CumulativeOnlineUi>(popup.gameObject, "CumulativeOnlineUi");
+				Add<FirstRechargeUI>(popup.gameObject, "FirstRechargeUI");
+				Add<CumOnlineUi_Icon>(TownLobbyUI.Instance.gameObject, "CumOnlineUi_Icon");
 				Add<BannerUI>(ngui.gameObject, "BannerUI");
 				break;
 			case "LobbyBridge":

@@ -25,6 +25,12 @@ public class GameServer
 		public int gem = 50;
 		public int level = 1;
 		public long creattime;
+		// The activities the account takes part in: the four online-time rewards of the activity
+		// table, none reached yet.
+		public Activityinfo[] activities =
+		{
+			new Activityinfo(181001, 0, 0), new Activityinfo(181002, 0, 0), new Activityinfo(181003, 0, 0), new Activityinfo(181004, 0, 0)
+		};
 	}
 
 	TcpListener _listener;
@@ -296,6 +302,8 @@ public class GameServer
 					protective_time_seconds = 0,
 					id = 1
 				};
+			case "activity_info":
+				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
 			default:
 				return new { result = 0 };
 		}

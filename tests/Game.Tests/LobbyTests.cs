@@ -33,15 +33,6 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// The activity reply (Activity_Info, sent by the lobby's new-sign handler) reaches the activity
-	/// screens, which the example's scenes do not hold yet; its faults are not the lobby's.
-	/// </summary>
-	static string[] LobbyExceptions(GameSession s)
-	{
-		return s.Exceptions.Where(e => !e.Contains("ActivityInfo.Recv_Activity_Info")).ToArray();
-	}
-
-	/// <summary>
 	/// D2.1: entering the lobby asks for the town, its objects, the invasion bosses, the events and
 	/// the new signs; sign bit 0 lights the new-mail and reward signs, bit 2 the mail notice, and
 	/// the server's time goes back with the next sign request.
@@ -58,21 +49,23 @@ public class LobbyTests
 			s.Request("invasionboss_info");
 			s.Request("event_list");
 			Assert.Equal(AchieveStorage.Instance.UpdateTime, (long)first["update_time"]);
-			// The sign handler ends by asking for the user info and the activities.
-			s.Request("activity_info");
+			// The scene holds the signs shown; the reply hides the notice and keeps the others.
+			Assert.True(s.RunUntil(() => !TopInfoUI.Instance._mailNoticeSign.activeSelf));
 			Assert.True(TopInfoUI.Instance._mailNewSign.activeSelf);
 			Assert.True(TownLobbyUI.Instance._spriteRewardNewSign.gameObject.activeSelf);
-			Assert.False(TopInfoUI.Instance._mailNoticeSign.activeSelf);
 
-			// Back in the lobby from another screen: the next request carries the server's time.
+			// Back in the lobby from another screen (the online-time icon and the sign handler have
+			// asked for the activities): the next request carries the server's time.
+			s.RunUntil(() => s.Count("activity_info") == 2);
 			TownLobbyUI.Instance.Hide();
 			TownLobbyUI.Instance.Show();
 			Assert.Equal(1700000001L, (long)s.Request("lobby_newsign", 1)["update_time"]);
-			s.Request("activity_info", 1);
+			// The sign handler ends by asking for the user info and the activities.
+			s.Request("activity_info", 2);
+			Assert.True(s.RunUntil(() => TopInfoUI.Instance._mailNoticeSign.activeSelf));
 			Assert.False(TopInfoUI.Instance._mailNewSign.activeSelf);
 			Assert.False(TownLobbyUI.Instance._spriteRewardNewSign.gameObject.activeSelf);
-			Assert.True(TopInfoUI.Instance._mailNoticeSign.activeSelf);
-			Assert.Empty(LobbyExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -127,7 +120,7 @@ public class LobbyTests
 			UserInfo.Instance.SendUserInfo();
 			Assert.True(s.RunUntil(() => TownLobbyUI.Instance._goldLabel.text == "1,234,567"));
 			Assert.StartsWith("10/31 ", TownLobbyUI.Instance._ppLabel.text);
-			Assert.Empty(LobbyExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -168,7 +161,7 @@ public class LobbyTests
 			Assert.Equal("Maintenance at 03:00\nDouble gold today", board._gmAnnouncementLabel.text);
 			Assert.False(board.btn_exit.activeSelf);
 			Assert.True(s.RunUntil(() => board.btn_exit.activeSelf));
-			Assert.Empty(LobbyExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -267,7 +260,7 @@ public class LobbyTests
 			Assert.Equal(51, (int)page["start_rank"]);
 			Assert.Equal(100, (int)page["end_rank"]);
 			Assert.True(s.RunUntil(() => rows[0]._label_NickName.text == "P51"));
-			Assert.Empty(LobbyExceptions(s));
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
@@ -330,7 +323,7 @@ public class LobbyTests
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading));
 				Assert.True(TownLobbyUI.Instance.gameObject.activeSelf);
 				Assert.False(someone.gameObject.activeSelf);
-				Assert.Empty(LobbyExceptions(s));
+				LobbyParts.NoJobExceptions(s);
 			}
 			finally
 			{

@@ -554,17 +554,12 @@ static class LobbyParts
 		return held != null ? held : Scenes.Add<T>(GameObject.Find("UIRoot"), name, setup);
 	}
 
-	// Exceptions the lobby's own code throws here whatever the job, from objects its scenes hold that the example's
-	// don't (the activity popups) and replies the stand-in sends without a body.
-	static readonly string[] LobbyNoise = { "TownLobbyUI.TownSceneLoadComplete", "TownLobbyUI.Recv_S2C_Lobby_NewSign", "WorldBossBattleManager.IsWorldBossTime", "PvpArenaManager.IsPvpBattleTime", "ActivityInfo.Recv_Activity_Info" };
-
 	/// <summary>
 	/// Fails with the exceptions that the job's code threw during the frames, if any.
 	/// </summary>
 	public static void NoJobExceptions(GameSession s)
 	{
-		string[] thrown = s.Exceptions.Where(e => !LobbyNoise.Any(e.Contains)).ToArray();
-		Assert.True(thrown.Length == 0, string.Join("\n", thrown));
+		Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 	}
 
 	/// <summary>
