@@ -45,7 +45,7 @@ public static class Scenes
 		}
 
 		Add<ResourceManager>(null, "ResourceManager", r => r._buildVersion = int.Parse(config.version));
-		Add<Main>(null, "Main");
+		Add<Main>(null, "Main", m => m.responePosition = "Portal_S_1");
 		GameObject socket = Inactive(null, "ClientSocket");
 		With<ClientSocket>(socket, c => c._ipAndPortTableURL = new Uri(configPath).AbsoluteUri);
 		With<PacketManager>(socket);
@@ -172,6 +172,13 @@ public static class Scenes
 	static void Battle(string level)
 	{
 		Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
+		switch (level)
+		{
+			case "Quest_Forest":
+			case "Quest_Attribute":
+				Add<PlayerManager>(null, "PlayerManager");
+				break;
+		}
 	}
 
 	/// <summary>

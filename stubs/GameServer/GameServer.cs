@@ -304,6 +304,9 @@ public class GameServer
 				};
 			case "activity_info":
 				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
+			case "guardian_list":
+				// The guardians of the town asked for (uid): the new account's town has none yet.
+				return new S2C_Guardian_List { uid = (string)req["uid"], guardian_list = new GuardianInfo[0] };
 			default:
 				return new { result = 0 };
 		}

@@ -94,12 +94,10 @@ static class Screens
 	}
 
 	/// <summary>
-	/// No script of the job threw (the lobby's own faults are not the job's).
+	/// No exception at all was logged (the classes once named the scripts looked at; they are
+	/// ignored now, and the callers move to Assert.Empty(s.Exceptions)).
 	/// </summary>
-	public static void Clean(GameSession s, params string[] classes)
-	{
-		Assert.DoesNotContain(s.Exceptions, e => classes.Any(c => e.Contains("   at " + c)));
-	}
+	public static void Clean(GameSession s, params string[] ignored) => Assert.Empty(s.Exceptions);
 
 	/// <summary>
 	/// The test's answer to the requests it knows, before the answers set earlier.
@@ -119,12 +117,15 @@ static class Screens
 		Answer(s, (name, body) => name == "hero_inven" ? new
 		{
 			hero_inven_count = 50,
-			hero = new[] { new { uid = 1, hero_table_id = 1901, level = 1 } },
+			hero = new[] { new { uid = 1, hero_table_id = 1901, level = 1, skill_list = new System.Collections.Generic.Dictionary<int, int> { { 1102, 1 } } } },
 			party = new[] { new[] { 1, 0, 0, 0, 0 }, new int[5], new int[5] },
 			hero_master_ids = new int[0]
 		} : null);
 		// The hero's model is art: a blank placeholder that can play its clips.
-		Engine.CreatePrefab("Arts/Character/Prefab/Ranger").AddComponent<Animation>();
+		GameObject model = Engine.CreatePrefab("Arts/Character/Prefab/Ranger");
+		model.AddComponent<Animation>();
+		model.AddComponent<CharacterAnimationEvent>();
+		model.AddComponent<NavMeshAgent>();
 		HeroInven.Instance.Send_C2S_Hero_Inven();
 		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(1) != null));
 	}
@@ -168,6 +169,11 @@ static class Screens
 		{
 			Child(prefab, label).AddComponent<UILabel>();
 		}
+		foreach (string place in new[] { "_sprite01", "_sprite02", "_sprite03", "_sprite04", "back" })
+		{
+			Child(prefab, "Quest/Adv_place_info/Adv_place_info" + place);
+		}
+		Child(prefab, "Quest/PlayerPos/Player_Pos");
 		Child(prefab, "ButtonPanel/Button_Back");
 		Child(prefab, "ButtonPanel/Button_Chat").AddComponent<UIButton>();
 		Child(prefab, "QuestResultPanel/Panel_Success/AdvReward/DragPanel").AddComponent<UIPanel>();
@@ -196,7 +202,17 @@ static class Screens
 			Child(q.gameObject, "BG_Group/PanelBG_ACC1/StaticLabel_Title02").AddComponent<UILabel>();
 		});
 		Scenes.Add<AdvShardPanelUI>(prefab, "AdvShardPanelUI");
-		Scenes.With<AdvQuestUI>(prefab, a => a._autoButtonAniSkill = Scenes.Add<Animation>(prefab, "AutoSkill", n => n.gameObject.AddComponent<UILabel>()));
+		Scenes.With<AdvQuestUI>(prefab, a =>
+		{
+			a._autoButtonAniSkill = Scenes.Add<Animation>(prefab, "AutoSkill", n => n.gameObject.AddComponent<UILabel>());
+			a._partyHeroSlot = Children<PartyHeroSlot>(prefab, "PartyHeroSlot", 5);
+			a._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(prefab, "SkillButton" + i, b => b.gameObject.AddComponent<BoxCollider>())).ToArray();
+			a._accessorySkillButton = Scenes.Add<SkillButton>(prefab, "AccessorySkillButton");
+			a._townObjectHpBar = Scenes.Add<TownObjectHpBar>(prefab, "TownObjectHpBar");
+			a._heromovejoystick = Scenes.Add<EasyJoystick>(prefab, "HeroMoveJoystick");
+			a._advQuestProgress = Objects(prefab, "StepProgress", 3);
+			a._stepPosObj = Objects(prefab, "StepPos", 4);
+		});
 		return prefab;
 	}
 
@@ -206,7 +222,11 @@ static class Screens
 	public static void AddBattleBase()
 	{
 		Scenes.Add<QuestManager>(null, "QuestManager");
-		Scenes.Add<LinkObjects>(Ngui, "LinkObjects", l => l.advQuestWithNoJoyStick = AdvQuestPrefab());
+		Scenes.Add<LinkObjects>(Ngui, "LinkObjects", l =>
+		{
+			l.advQuestWithNoJoyStick = AdvQuestPrefab();
+			l.BossHpBar = Prefab<BossHpBar>("BossHpBar");
+		});
 		Scenes.Add<GameOptionsUI>(Ngui, "GameOptionsUI", g =>
 		{
 			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
@@ -215,6 +235,10 @@ static class Screens
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
 		AddFightRatioItems();
 		Scenes.Add<BattleManager>(Ngui, "BattleManager");
+		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI");
+		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
+		Scenes.Add<AdvQuestClearPanel>(Ngui, "AdvQuestClearPanel");
+		Scenes.Add<AdvQuestFail>(Ngui, "AdvQuestFail");
 		Scenes.Add<Camera>(Ngui, "UI Camera1");
 		Scenes.Add<PvpModeUI>(Ngui, "PvpModeUI");
 		Scenes.Add<MagicTrialUI>(Ngui, "MagicTrialUI", m =>
@@ -273,8 +297,48 @@ static class Screens
 		folder.SetActive(true);
 		Scenes.Add<HeroTeamUI>(Ngui, "HeroTeamUI");
 		Scenes.Add<HeroUIValidation>(Ngui, "HeroUIValidation");
+		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
+		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<AdvWipeOut>(Ngui, "AdvWipeOut");
 		Scenes.Add<AdvFriendListUI>(Ngui, "AdvFriendListUI", f => f._advFriendSlotUIRes = Prefab<AdvFriendSlotUI>("AdvFriendSlot"));
+	}
+
+	/// <summary>
+	/// The art a stage loads, blank placeholders: the monster and portal models, the move marker,
+	/// the dropped coin, and the battle and boss cameras.
+	/// </summary>
+	public static void StageArt()
+	{
+		foreach (string model in new[] { "Slime", "Portal" })
+		{
+			GameObject prefab = Engine.CreatePrefab("Arts/Character/Prefab/" + model);
+			prefab.AddComponent<Animation>();
+			prefab.AddComponent<CharacterAnimationEvent>();
+			prefab.AddComponent<NavMeshAgent>();
+		}
+		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+		GameObject coin = Engine.CreatePrefab("Arts/Effect/Instant_Coin/Instant_Coin");
+		coin.AddComponent<DelayDestroy>();
+		coin.AddComponent<InstantCoin>();
+		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<Animation>();
+		Engine.CreatePrefab("camera/bosscam").AddComponent<Animation>();
+		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
+	}
+
+	/// <summary>
+	/// The story screen as UIScene holds it (its skip button's label), and the managers a
+	/// dialogue pauses.
+	/// </summary>
+	public static AdvScenarioUI AddStory()
+	{
+		Scenes.Add<RequestMessageUI>(Ngui, "RequestMessageUI");
+		Scenes.Add<TownBattleManager>(Ngui, "TownBattleManager");
+		Scenes.Add<TownBattleUI>(Ngui, "TownBattleUI");
+		return Scenes.Add<AdvScenarioUI>(Ngui, "AdvScenarioUI", a =>
+			a._button_Skip = Scenes.Add<UIButton>(a.gameObject, "Skip", b => Scenes.Add<UILabel>(b.gameObject, "Label")));
 	}
 
 	static void StageButton(QuestStageButton button)
@@ -365,7 +429,7 @@ public class AdventureTests
 	{
 		using (GameSession s = Session())
 		{
-			string eliteShut = Say("EliteLevel_Account_Unlock");
+			string eliteShut = string.Format(Say("EliteLevel_Account_Unlock"), 10);
 			QuestLobbyUI lobby = OpenAdventure(s, 10001, new QuestInfo { questID = 10001, starLevels = 3 });
 
 			Assert.NotNull(AdvQuestUI.Instance);
@@ -380,7 +444,7 @@ public class AdventureTests
 			Assert.Equal(eliteShut, MessageBoxUI.Instance._message.text);
 			Assert.False(lobby.EliteBtn.GetComponent<UIToggle>().enabled);
 			Assert.Equal(QuestType.Common, QuestManager.Instance.questType);
-			Clean(s, "Quest", "AdvQuestUI", "InitChapter", "ShardUI");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -426,7 +490,7 @@ public class AdventureTests
 			Assert.True(s.RunUntil(() => !chapter.achievebuts[0].GetComponent<BoxCollider>().enabled));
 			chapter.GetComponent<ChapterBut>().CloseChapter();
 			Assert.Empty(InitChapter.iconArry);
-			Clean(s, "Quest", "InitChapter");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -446,7 +510,6 @@ public class AdventureTests
 				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] } : (object)null);
 			AddHeroScreens();
 			QuestLobbyUI lobby = OpenAdventure(s, 10001);
-			Engine.LevelNames.Add("Quest_Forest");
 
 			QuestStagePanel.Instance._stageButton[1].OnQuestButtonClick();
 			Assert.Equal(10002, QuestManager.Instance.CurCurQuestID);
@@ -471,7 +534,7 @@ public class AdventureTests
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Quest_Forest"));
 			Assert.Equal(keys - 5, UserInfo.Instance.UserInfoData.adv_play_point);
 			Assert.Equal(10002, QuestManager.Instance._currentQuestIdx);
-			Clean(s, "Quest", "HeroUI", "AdvFriend");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -480,7 +543,6 @@ public class AdventureTests
 	/// </summary>
 	static void StartStage(GameSession s, int index)
 	{
-		Engine.LevelNames.Add("Quest_Forest");
 		QuestStagePanel.Instance._stageButton[index].OnQuestButtonClick();
 		HeroUIStateAdv.Instance.OnClickStarAdv();
 		AdvFriendListUI friends = AdvFriendListUI.Instance;
@@ -491,12 +553,35 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.3: when the last monster of the stage's last step falls, the run is sent as cleared, with
-	/// its team and kills, and the common progress moves on; the server's result with three stars
-	/// records the stage's stars, adds the gold and deals the reward cards.
+	/// The party fights until done holds. The heroes' blows land in the game through their attack
+	/// clips' animation event, which the placeholder art does not raise: the test raises it on each
+	/// fighting hero (CharacterAnimationEvent.SetAnimationEvent), as the clip would; the rest
+	/// (targets, damage, deaths, the end check) is the code's.
+	/// </summary>
+	public static void Fight(GameSession s, Func<bool> done)
+	{
+		int frame = 0;
+		Assert.True(s.RunUntil(() =>
+		{
+			if (++frame % 5 == 0 && PlayerManager.Instance != null)
+			{
+				foreach (HeroCharacter hero in PlayerManager.Instance.Hero)
+				{
+					hero.GetComponent<CharacterAnimationEvent>().SetAnimationEvent(AnimationEventType.kAttack);
+				}
+			}
+			return done();
+		}, 60), "the fight did not end: " + string.Join("\n", s.Exceptions));
+	}
+
+	/// <summary>
+	/// D9.3: the stage's scene sets itself up (its portals, monsters, boss and the party), the
+	/// party fights on auto until the boss falls; the run is sent as cleared with its team and
+	/// kills, the common progress moves on, and the server's result with three stars records the
+	/// stage's stars, adds the gold and deals the reward cards.
 	/// </summary>
 	[Fact]
-	public void StageClearIsSentAndItsRewardsShown()
+	public void StageIsFoughtToItsClearAndItsRewardsShown()
 	{
 		using (GameSession s = Session())
 		{
@@ -513,28 +598,33 @@ public class AdventureTests
 				} : (object)null);
 			AddHeroScreens();
 			Scenes.Add<CharacterManager>(null, "CharacterManager");
+			StageArt();
+			AddStory();
 			OpenAdventure(s, 10001);
 			StartStage(s, 1);
-			// What the stage's scene holds (its portals, monsters and the party are art and not
-			// built here, so its set-up stops short of the fight).
-			Scenes.Add<PlayerManager>(null, "PlayerManager");
+			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
 			int gold = UserInfo.Instance.UserInfoData.gold;
+			// The stage's slime and its boss, made from the stage's rows.
+			Assert.Equal(new[] { false, true }, UnityEngine.Object.FindObjectsOfType<MonsterCharacter>().Select(m => m._isBoss).OrderBy(b => b));
 
-			// The battle with its overlay up, as its last step's last monster falls.
-			AdvQuestUI.Instance.gameObject.SetActive(true);
-			QuestManager.Instance.SetQuestState(QuestState.kPlaying);
-			QuestManager.Instance._currentStep = 1;
-			QuestManager.Instance.CheckClear();
+			AdvQuestUI.Instance.OnToggleAuto();
+			Fight(s, () => s.Count("adv_clear") > 0);
 			JObject clear = s.Request("adv_clear");
+			// What the fight produced: the slime and the boss killed, no hero lost.
 			Assert.True((bool)clear["is_clear"]);
 			Assert.Equal(1, (int)clear["teamNumber"]);
+			Assert.Equal(1, (int)clear["killMonster"]);
+			Assert.Equal(1, (int)clear["killBoss"]);
+			Assert.Equal(1, (int)clear["killMonsterDic"]["1091"]);
+			Assert.Equal(0, (int)clear["nDeadHeroCount"]);
+			Assert.Equal(40, (int)clear["getExp"]);
 			Assert.Equal(10002, UserInfo.Instance.UserInfoData.adv_clear_index);
 
 			Assert.True(s.RunUntil(() => AdvQuestClear.Instance != null && AdvQuestClear.Instance.gameObject.activeSelf));
 			Assert.Equal(3, UserInfo.Instance.UserInfoData.GetQuestInfo(10002).starLevels);
 			Assert.Equal(gold + 200, UserInfo.Instance.UserInfoData.gold);
 			Assert.Equal(Enumerable.Repeat(9002, 5), AdvQuestClear.Instance._itemID);
-			Clean(s, "QuestManager.CheckClear", "QuestManager.SendClear", "AdvQuest");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 }

@@ -71,11 +71,10 @@ public class AttributeDungeonTests
 			HeroUIStateAdv.Instance.OnClickStarAdv();
 			s.Request("adv_friendlist");
 			Assert.True(s.RunUntil(() => AdvFriendListUI.Instance.gameObject.activeSelf));
-			Engine.LevelNames.Add("Quest_Attribute");
 			AdvFriendListUI.Instance.OnAdvStartButtonClick();
 			Assert.Equal(Today + 1, (int)s.Request("adv_start")["advIdx"]);
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Quest_Attribute"));
-			Clean(s, "Attribute", "Quest", "HeroUI", "AdvFriend");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -91,14 +90,8 @@ public class AttributeDungeonTests
 			Progress(s, 10001, QuestManager.FIRST_ELITE_QUEST_INDEX);
 			AddBattleBase();
 			AddQuestLobby();
-			// What the UI scene holds for the story: its screen (the skip button's label) and the
-			// battle managers a dialogue pauses.
 			Scenes.Add<CharacterManager>(Ngui, "CharacterManager");
-			Scenes.Add<RequestMessageUI>(Ngui, "RequestMessageUI");
-			Scenes.Add<TownBattleManager>(Ngui, "TownBattleManager");
-			Scenes.Add<TownBattleUI>(Ngui, "TownBattleUI");
-			AdvScenarioUI story = Scenes.Add<AdvScenarioUI>(Ngui, "AdvScenarioUI", a =>
-				a._button_Skip = Scenes.Add<UIButton>(a.gameObject, "Skip", b => Scenes.Add<UILabel>(b.gameObject, "Label")));
+			AdvScenarioUI story = AddStory();
 			PlayerPrefs.DeleteKey("ShowAdvScenario_10001_kAdventureClear");
 			QuestManager.Instance.questType = QuestType.Common;
 			QuestManager.Instance.SetCurQuestID(0, 0);
@@ -120,7 +113,7 @@ public class AttributeDungeonTests
 			Assert.False(story._isScenarioTutorialPlay);
 			story.PlayStart(AdvScenarioConditionType.kAdventureClear);
 			Assert.False(story.gameObject.activeSelf);
-			Clean(s, "AdvScenario");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -147,7 +140,7 @@ public class AttributeDungeonTests
 			UserInfo.Instance.UserInfoData.adv_play_point = need;
 			HeroUIStateAdv.Instance.OnClickStarAdv();
 			s.Request("adv_friendlist");
-			Clean(s, "Attribute", "HeroUI");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 }
