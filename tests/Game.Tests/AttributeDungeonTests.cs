@@ -19,8 +19,19 @@ public class AttributeDungeonTests
 	{
 		Answer(s, (name, body) =>
 			name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
-			: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] } : (object)null);
+			: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] }
+			: name == "adv_clear" ? new S2C_AdvClear
+			{
+				advClearResult = (int)AdvClearResult.kAdvClearSuccess,
+				getExp = 30,
+				getGold = 100,
+				starRating = 2,
+				reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
+			} : (object)null);
 		AddHeroScreens();
+		Scenes.Add<CharacterManager>(null, "CharacterManager");
+		StageArt();
+		AddStory();
 		Progress(s, 10001, QuestManager.FIRST_ELITE_QUEST_INDEX, stars);
 		GiveHero(s);
 		AddBattleBase();
@@ -45,8 +56,10 @@ public class AttributeDungeonTests
 
 	/// <summary>
 	/// D9.5: the dungeon button opens the day's page of four stages with the stars the player has;
-	/// a stage's start opens its ready screen with the keys that stage takes, and the start sends
-	/// the stage and loads its scene.
+	/// a stage's start opens its ready screen with the keys that stage takes (the second stage's
+	/// eight, which no other stage of the day or the common stages take), and the start sends the
+	/// stage and loads its scene, where the party fights the stage to its clear and the result
+	/// shows the server's stars.
 	/// </summary>
 	[Fact]
 	public void TheDaysStageStartsFromTheDungeon()
@@ -60,20 +73,26 @@ public class AttributeDungeonTests
 			Assert.Equal(day + " trial", ui.Lbl_StageName.text);
 			Assert.Equal(Enumerable.Range(1, 4).Select(i => day + " trial " + i), ui.Lbls_Stage.Select(l => l.GetComponent<UILabel>().text));
 			Assert.Equal(new[] { true, true, false }, ui.Btns_Stage[0].GetComponent<AttributeBattleSlotUI>().Obj_Star.Select(o => o.activeSelf));
-			// A key count no other stage takes, so the ready screen shows the chosen stage's own.
-			Table<AttributeDungeonTableData>.GetProperty(Today + 1).NeedItemNum = 9;
 
 			ui.Btns_Stage[1].GetComponent<AttributeBattleSlotUI>().OnClickStart();
 			Assert.False(ui.gameObject.activeSelf);
 			Assert.Equal(QuestType.Attribute, QuestManager.Instance.questType);
 			Assert.True(HeroUIStateAdv.Instance._uiAdv.activeSelf);
-			Assert.Equal("-9", HeroUIStateAdv.Instance._keyMinusLable.text);
+			Assert.Equal("-8", HeroUIStateAdv.Instance._keyMinusLable.text);
 			HeroUIStateAdv.Instance.OnClickStarAdv();
 			s.Request("adv_friendlist");
 			Assert.True(s.RunUntil(() => AdvFriendListUI.Instance.gameObject.activeSelf));
 			AdvFriendListUI.Instance.OnAdvStartButtonClick();
 			Assert.Equal(Today + 1, (int)s.Request("adv_start")["advIdx"]);
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Quest_Attribute"));
+			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
+
+			AdvQuestUI.Instance.OnToggleAuto();
+			AdventureTests.Fight(s, () => s.Count("adv_clear") > 0);
+			JObject clear = s.Request("adv_clear");
+			Assert.Equal(1, (int)clear["killBoss"]);
+			Assert.True(s.RunUntil(() => AdvQuestClear.Instance != null && AdvQuestClear.Instance.gameObject.activeSelf));
+			Assert.Equal(2, UserInfo.Instance.UserInfoData.GetQuestInfo(Today + 1).starLevels);
 			Assert.Empty(s.Exceptions);
 		}
 	}
