@@ -154,6 +154,9 @@ public class AdvQuestUI : MonoBehaviour
 
         _showCountDownlabel = transform.FindChild("Quest/showCountDownLabel").GetComponent<UILabel>();
 
+        // Looked up here with the other labels: a sweep's result reads it before Start has run.
+        showTimeLabel = transform.FindChild("Quest/showTimeLabel").GetComponent<UILabel>();
+
         _buttonBack = transform.FindChild("ButtonPanel/Button_Back").gameObject;
 
         m_ButtonChat = transform.FindChild("ButtonPanel/Button_Chat").GetComponent<UIButton>();
@@ -169,8 +172,6 @@ public class AdvQuestUI : MonoBehaviour
 		
     void Start()
     {
-        showTimeLabel = transform.FindChild("Quest/showTimeLabel").GetComponent<UILabel>();
-
         _Challenge_step_Label.gameObject.SetActive(false);
 
         if (showTimeLabel != null)

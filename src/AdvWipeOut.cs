@@ -198,6 +198,10 @@ public class AdvWipeOut : MonoBehaviour
 
 		PlayerManager.Instance.CreateWipeOutPlayerParty();
 		PlayerManager.Instance.AddWipeOutExp(wipeOutRec.getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
+		// The result screen shows a won stage with the sweep's exp and gold.
+		QuestManager.Instance._bQuestClear = true;
+		QuestManager.Instance._getExp = wipeOutRec.getExp;
+		QuestManager.Instance._getGold = wipeOutRec.getGold;
 
 		int count = wipeOutRec.wipeOutReward == null ? 0 : wipeOutRec.wipeOutReward.Length;
 		int[] itemID = new int[count];

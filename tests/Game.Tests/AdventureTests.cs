@@ -186,7 +186,12 @@ static class Screens
 		}
 		Child(result, "Panel_Success/AdvResult/StarLevel");
 		Child(result, "Panel_Success/AdvResult/CostTime");
-		Scenes.With<AdvQuestResultUI>(result, r => r.camerViews = Children<UIViewport>(result, "CameraView", 2).Select(v => v.gameObject).ToArray());
+		Scenes.With<AdvQuestResultUI>(result, r =>
+		{
+			r.camerViews = Children<UIViewport>(result, "CameraView", 2).Select(v => v.gameObject).ToArray();
+			r._successHeroSlot = Children<AdvQuestResultHeroSlot>(result, "SuccessHero", 1);
+			r._failHeroSlot = Children<AdvQuestResultHeroSlot>(result, "FailHero", 1);
+		});
 		Scenes.Add<AdvQuestClear>(prefab, "AdvQuestClear", c =>
 		{
 			c._itemBox = Children<QuestRandomBox>(c.gameObject, "Card", 5);
@@ -236,6 +241,12 @@ static class Screens
 		AddFightRatioItems();
 		Scenes.Add<BattleManager>(Ngui, "BattleManager");
 		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI");
+		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f =>
+		{
+			f.gameObject.AddComponent<Animation>();
+			// The scene's serialized list holds a power a party slot.
+			f.herosFightRatio = new System.Collections.Generic.List<int> { 0, 0, 0 };
+		});
 		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
 		Scenes.Add<AdvQuestClearPanel>(Ngui, "AdvQuestClearPanel");
 		Scenes.Add<AdvQuestFail>(Ngui, "AdvQuestFail");
@@ -624,6 +635,54 @@ public class AdventureTests
 			Assert.Equal(3, UserInfo.Instance.UserInfoData.GetQuestInfo(10002).starLevels);
 			Assert.Equal(gold + 200, UserInfo.Instance.UserInfoData.gold);
 			Assert.Equal(Enumerable.Repeat(9002, 5), AdvQuestClear.Instance._itemID);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D9.3, the sweep: on the ready screen of a stage won with three stars, the sweep button with
+	/// a sweep ticket and the keys sends the stage and one run; the server's reply sets the keys
+	/// left and the sweep's reward cards are dealt without a battle.
+	/// </summary>
+	[Fact]
+	public void AWonStageIsSweptForItsRewards()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, (name, body) =>
+				name == "item_inven" ? new { item_inven_count = 50, item = new[] { new { uid = 7, item_table_id = 3501, stack_count = 2 } } }
+				// No invasion boss comes out after this stage.
+				: name == "invasionboss_trigger" ? new S2C_ReqHasInvasionBoss { result = 1 }
+				: name == "adv_wipeout" ? new S2C_WipeOut
+				{
+					result = 0,
+					advPlayPoint = 55,
+					getExp = 30,
+					getGold = 200,
+					wipeOutReward = Enumerable.Range(0, 5).Select(i => new WipeOutReward { itemType = "item", itemID = 9002, itemCount = 1 }).ToArray()
+				} : (object)null);
+			AddHeroScreens();
+			// What the town scene holds for the sweep: the party's and the characters' managers.
+			Scenes.Add<PlayerManager>(null, "PlayerManager");
+			Scenes.Add<CharacterManager>(null, "CharacterManager");
+			AddStory();
+			OpenAdventure(s, 10002, new QuestInfo { questID = 10002, starLevels = 3 });
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetWipeOutTicket() == 2));
+			QuestStagePanel.Instance._stageButton[1].OnQuestButtonClick();
+			Assert.True(HeroUIStateAdv.Instance._uiAdv.activeSelf);
+
+			AdvWipeOut.Instance.OnClickWipeOut();
+			JObject sweep = s.Request("adv_wipeout");
+			Assert.Equal(10002, (int)sweep["questID"]);
+			Assert.Equal(1, (int)sweep["wipeOutTimes"]);
+			// The cards are picked by themselves (three stars' worth), then the result screen shows
+			// the won stage with the sweep's exp.
+			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance != null && AdvQuestResultUI.Instance.gameObject.activeSelf));
+			Assert.Equal(55, UserInfo.Instance.UserInfoData.adv_play_point);
+			Assert.True(AdvQuestUI.Instance._bWipeOut);
+			Assert.Equal("30", AdvQuestResultUI.Instance._label_Success_GetExp.text);
+			Assert.Equal(Enumerable.Repeat(9002, 3), AdvQuestClear.Instance.getItemIDList);
 			Assert.Empty(s.Exceptions);
 		}
 	}
