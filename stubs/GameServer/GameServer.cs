@@ -25,6 +25,13 @@ public class GameServer
 		public int gem = 50;
 		public int level = 1;
 		public long creattime;
+		// The heroes the account holds: the hero table's knight and archer, at level 1 with their skill
+		// at level 1, in no party.
+		public object[] heroes =
+		{
+			new { uid = 1, hero_table_id = 1001, level = 1, skill_list = new Dictionary<int, int> { { 1101, 1 } } },
+			new { uid = 2, hero_table_id = 1002, level = 1, skill_list = new Dictionary<int, int> { { 1102, 1 } } }
+		};
 		// The activities the account takes part in: the four online-time rewards of the activity
 		// table, none reached yet.
 		public Activityinfo[] activities =
@@ -175,7 +182,7 @@ public class GameServer
 
 	/// <summary>
 	/// The reply to one request, in the shape of the client's S2C class for it. Where that class
-	/// reads the client's engine or table state when built or set (S2C_Login, S2C_UserInfo,
+	/// reads the client's engine or table state when built or set (S2C_Login, S2C_UserInfo, HeroInfo,
 	/// S2C_Town_Info), an anonymous object of its shape is sent instead.
 	/// </summary>
 	object Answer(string name, JObject req, IPEndPoint local, ref Account account, ref string replyName)
@@ -270,7 +277,7 @@ public class GameServer
 					hp = 0
 				};
 			case "hero_inven":
-				return new S2C_HeroInven { hero_inven_count = 50, hero = new HeroInfo[0], party = new int[][] { new int[5], new int[5], new int[5] }, hero_master_ids = new int[0] };
+				return new { hero_inven_count = 50, hero = account != null ? account.heroes : new object[0], party = new int[][] { new int[5], new int[5], new int[5] }, hero_master_ids = new int[0] };
 			case "item_inven":
 				return new S2C_Item_Inven { item_inven_count = 50, item = new ItemInfo[0] };
 			case "achieve_list":

@@ -348,7 +348,7 @@ public class AccountTests
 			ui._nicknameInput.value = "Taken7";
 			ui.OnLoginButtonClick();
 			Assert.Equal("Taken7", (string)s.Request("user_nickname")["nickname"]);
-			TakeMessage(s);
+			Assert.Equal("Someone has already made this nickname", TakeMessage(s));
 			Assert.True(ui.gameObject.activeSelf);
 			Assert.Equal(0, s.Count("user_info"));
 

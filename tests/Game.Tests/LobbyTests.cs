@@ -208,8 +208,9 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.5: the ranking screen asks for the first page of the tab the player picks and shows its
-	/// rows and the player's own place; another tab asks for its own list, and scrolling to the end
+	/// D2.5: the ranking screen opens on the hero tab, which asks for the first page with the
+	/// player's strongest hero and shows its rows; a tab the player picks then asks for the first
+	/// page of its own list and shows its rows and the player's own place, and scrolling to the end
 	/// asks for the next page.
 	/// </summary>
 	[Fact]
@@ -218,12 +219,15 @@ public class LobbyTests
 		using (GameSession s = new GameSession())
 		{
 			string me = UserInfo.Instance.UserInfoData.nickname;
-			s.Server.Reply = (name, body) => name == "challenge_rank"
+			s.Server.Reply = (name, body) => name == "hero_rank_fight"
+				? new S2C_FightHeroRankList { cur_rank = 1, fight = 5000, fight_hero_rank_list = new Rank_Info[] { Rank(1, me, 5000), Rank(2, "Second", 800) } }
+				: name == "challenge_rank"
 				? new S2C_ChallengeRankList { cur_rank = 2, challenge_rank_list = new Rank_Info[] { Rank(1, "Top", 900), Rank(2, me, 500) } }
 				: name == "hero_rank_defense"
 				? new S2C_FightDefenseRankList { fight_defense_rank_list = Enumerable.Range((int)body["start_rank"], 3).Select(r => Rank(r, "P" + r, 100)).ToArray() }
 				: null;
 			GameObject ngui = GameObject.Find("UIRoot");
+			LobbyParts.Need<HeroUIDataManager>("HeroUIDataManager");
 			Scenes.Add<PvpTeamManager>(ngui, "PvpTeamManager");
 			Scenes.Add<WorldBossUI>(ngui, "WorldBossUI");
 			FightRankUI ranks = Scenes.Add<FightRankUI>(ngui, "FightRankUI", f =>
@@ -238,13 +242,21 @@ public class LobbyTests
 			Assert.True(ranks.gameObject.activeSelf);
 			Assert.False(TownLobbyUI.Instance.gameObject.activeSelf);
 			Assert.Equal(TopInfoUI.TopInfoUIState.kFightRankUI, TopInfoUI.Instance._state);
-			// The player picks the challenge tab before the first page is asked for.
-			ranks.OnClickRank(new GameObject(((int)FightRankUI.FIGHTRANKSTATE.CHALLENGE).ToString()));
-			JObject page = s.Request("challenge_rank");
+			JObject page = s.Request("hero_rank_fight");
 			Assert.Equal(1, (int)page["start_rank"]);
 			Assert.Equal(50, (int)page["end_rank"]);
-			Assert.True(s.RunUntil(() => ranks._rankGrid.transform.GetChild(1).gameObject.activeSelf));
-			FightRankSlotUI[] rows = ranks._rankGrid.GetComponentsInChildren<FightRankSlotUI>(true);
+			// The account's heroes are the knight (uid 1) and the archer (uid 2).
+			Assert.Contains((int)page["hero_id"], new[] { 1, 2 });
+			FightRankSlotUI[] rows = null;
+			Assert.True(s.RunUntil(() => (rows = ranks._rankGrid.GetComponentsInChildren<FightRankSlotUI>(true)).Length > 1 && rows[1].gameObject.activeSelf));
+			Assert.Equal(new[] { me, "Second" }, rows.Where(r => r.gameObject.activeSelf).Select(r => r._label_NickName.text));
+
+			// The player picks the challenge tab.
+			ranks.OnClickRank(new GameObject(((int)FightRankUI.FIGHTRANKSTATE.CHALLENGE).ToString()));
+			page = s.Request("challenge_rank");
+			Assert.Equal(1, (int)page["start_rank"]);
+			Assert.Equal(50, (int)page["end_rank"]);
+			Assert.True(s.RunUntil(() => rows[0]._label_NickName.text == "Top"));
 			Assert.Equal(new[] { "Top", me }, rows.Where(r => r.gameObject.activeSelf).Select(r => r._label_NickName.text));
 			Assert.Equal("900", rows[0]._FightRatio.text);
 			// The player's own place; with no team leader its row shows the account level.

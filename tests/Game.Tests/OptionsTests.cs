@@ -187,11 +187,6 @@ public class OptionsTests
 		}
 	}
 
-	static void Message(string name, string text)
-	{
-		Table<GameMessage>.TableList.Add(new GameMessage { ID = 90000 + Table<GameMessage>.Count, Name = name, koreanText = text });
-	}
-
 	/// <summary>
 	/// D13.4: the lobby's long help button opens the dragon help; a tab shows its three questions
 	/// and each answer's lines joined until the first missing line.
@@ -201,11 +196,6 @@ public class OptionsTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			Message("DragonHelp_Text4_Q", "How do I get ore?");
-			Message("DragonHelp_Text4_A1", "The mine makes it.");
-			Message("DragonHelp_Text4_A2", "Collect it from the mine's icon.");
-			Message("DragonHelp_Text4_A4", "Never shown.");
-			Message("DragonHelp_Text5_Q", "How do I get wood?");
 			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 			HelpUI_long help = Scenes.Add<HelpUI_long>(ngui, "HelpUI_long", ui =>
 			{
@@ -222,7 +212,7 @@ public class OptionsTests
 			Assert.Equal("How do I get ore?", help._txtHelpSubTitles[0].text);
 			Assert.Equal("The mine makes it.\nCollect it from the mine's icon.", help._txtHelpDetails[0].text);
 			Assert.Equal("How do I get wood?", help._txtHelpSubTitles[1].text);
-			Assert.Equal(string.Empty, help._txtHelpDetails[1].text);
+			Assert.Equal("The lumber mill makes it.", help._txtHelpDetails[1].text);
 		}
 	}
 
@@ -341,8 +331,7 @@ public class OptionsTests
 
 	/// <summary>
 	/// What the UI scene holds for the story: the story manager (its skip button's label) and the
-	/// battle managers it resets; and the story switched off (FirstStoryOpen 1), as a server build
-	/// without the story battles would have it.
+	/// battle managers it resets.
 	/// </summary>
 	static void StoryScene(string level)
 	{
@@ -350,7 +339,6 @@ public class OptionsTests
 		{
 			return;
 		}
-		Table<GlobalTableData>.TableList.Add(new GlobalTableData { ID = 9001, Name = "FirstStoryOpen", Note = 1 });
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		Scenes.Add<BattleManager>(ngui, "BattleManager");
 		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
@@ -368,7 +356,8 @@ public class OptionsTests
 
 	/// <summary>
 	/// D13.6: with the tutorial on and its first step not cleared, the bridge to the town plays the
-	/// story instead of asking for the town; with the story switched off its first step ends it at
+	/// story instead of asking for the town; with the story switched off (the shipped FirstStoryOpen
+	/// 1: the build holds none of the story battles) its first step ends it at
 	/// once: step 1 is reported done and the town info then brings the new player to the town.
 	/// </summary>
 	[Fact]
@@ -429,9 +418,6 @@ public class OptionsTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			Message("JP_Law1", "Terms of service");
-			Message("JP_Law2", "Privacy policy");
-			Message("JP_Law3", "Payment terms");
 			GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 			LicenesUI licences = Scenes.Add<LicenesUI>(ngui, "LicenesUI");
 			IDBindingUI binding = Scenes.Add<IDBindingUI>(ngui, "IDBindingUI");
