@@ -25,12 +25,17 @@ public class GameServer
 		public int gem = 50;
 		public int level = 1;
 		public long creattime;
+		// The attendance the login reports: this month's login count, and whether this login gave
+		// that day's reward.
+		public int month = DateTime.Now.Month;
+		public int loginCount = 1;
+		public bool dailyReward;
 		// The heroes the account holds: the hero table's knight and archer, at level 1 with their skill
 		// at level 1, in no party.
 		public object[] heroes =
 		{
-			new { uid = 1, hero_table_id = 1001, level = 1, skill_list = new Dictionary<int, int> { { 1101, 1 } } },
-			new { uid = 2, hero_table_id = 1002, level = 1, skill_list = new Dictionary<int, int> { { 1102, 1 } } }
+			new { uid = 901, hero_table_id = 1001, level = 1, skill_list = new Dictionary<int, int> { { 1101, 1 } } },
+			new { uid = 902, hero_table_id = 1002, level = 1, skill_list = new Dictionary<int, int> { { 1102, 1 } } }
 		};
 		// The activities the account takes part in: the four online-time rewards of the activity
 		// table, none reached yet.
@@ -232,8 +237,8 @@ public class GameServer
 					result = (int)(account.nickname.Length > 0 ? LoginResult.kLoginSuccess : LoginResult.kEmptyNickname),
 					vip = 0,
 					rmb = 0,
-					reward = false,
-					dailyReward = new { month = DateTime.Now.Month, login_count = 1 },
+					reward = account.dailyReward,
+					dailyReward = new { month = account.month, login_count = account.loginCount },
 					version = (int)req["version"],
 					eventPopupIds = new int[0],
 					guildID = "-1",

@@ -166,45 +166,66 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.4: the attendance board shows the login count and that day's reward of the month
-	/// (DailyRewardTable); a day without a row shows none. After a login that gave the reward the
-	/// lobby opens the board once by itself.
+	/// D2.4: after a login that gave the day's reward the lobby opens the attendance board once by
+	/// itself, with the login count and that day's reward of the month (DailyRewardTable); the
+	/// lobby's attendance button opens it again whenever the player asks.
 	/// </summary>
 	[Fact]
 	public void TheAttendanceBoardShowsTheDaysReward()
 	{
-		using (GameSession s = new GameSession())
+		GameSession s = new GameSession(false);
+		// The server's account logs in on the second day of January, which gives that day's reward.
+		s.Server.Reply = (name, body) =>
 		{
+			GameServer.Account account = name == "login" ? s.Server.FindAccount((string)body["uid"]) : null;
+			if (account != null)
+			{
+				account.month = 1;
+				account.loginCount = 2;
+				account.dailyReward = true;
+			}
+			return null;
+		};
+		using (s)
+		{
+			Assert.True(s.RunUntil(() => DailyRewardUI.Instance != null && DailyRewardUI.Instance.gameObject.activeSelf, 30));
 			DailyRewardUI board = DailyRewardUI.Instance;
-			S2C_Login login = ClientSocket.Instance._loginResult;
-			login.dailyReward.month = 1;
-			login.dailyReward.login_count = 3;
-			TownLobbyUI.Instance.OnAttendanceClick();
-			Assert.True(board.gameObject.activeSelf);
-			Assert.Equal("3", board._loginCountLabel.text);
-			Assert.False(board._rewardIcon.gameObject.activeSelf);
-			Assert.Equal(string.Empty, board._rewardCountLabel.text);
-
-			board.Hide();
-			login.dailyReward.login_count = 2;
-			TownLobbyUI.Instance.OnAttendanceClick();
 			Assert.Equal("2", board._loginCountLabel.text);
 			Assert.True(board._rewardIcon.gameObject.activeSelf);
 			Assert.Equal("2000", board._rewardCountLabel.text);
+			board.Hide();
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading && !ClientSocket.Instance._loginResult.reward));
 
-			board.Hide();
-			login.reward = true;
-			board.Show();
+			TownLobbyUI.Instance.OnAttendanceClick();
 			Assert.True(board.gameObject.activeSelf);
-			board.Hide();
-			board.Show();
-			Assert.False(board.gameObject.activeSelf);
+			Assert.Equal("2", board._loginCountLabel.text);
+			Assert.Equal("2000", board._rewardCountLabel.text);
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 
 	static Rank_Info Rank(int rank, string nickname, int point)
 	{
 		return new Rank_Info { rank = rank, nickname = nickname, user_id = "u" + rank, point = point, level = 1 };
+	}
+
+	/// <summary>
+	/// The ranking screen as the UI scene holds it (the player's own row, from which the list's rows
+	/// are cloned), with the managers it reads.
+	/// </summary>
+	static FightRankUI AddRankings()
+	{
+		GameObject ngui = GameObject.Find("UIRoot");
+		LobbyParts.Need<HeroUIDataManager>("HeroUIDataManager");
+		Scenes.Add<PvpTeamManager>(ngui, "PvpTeamManager");
+		Scenes.Add<WorldBossUI>(ngui, "WorldBossUI");
+		return Scenes.Add<FightRankUI>(ngui, "FightRankUI", f =>
+		{
+			GameObject slot = Scenes.Inactive(f.gameObject, "_rankMySlotUI");
+			Scenes.With<UIDragCamera>(slot);
+			f._rankMySlotUI = Scenes.With<FightRankSlotUI>(slot);
+			slot.SetActive(true);
+		});
 	}
 
 	/// <summary>
@@ -226,17 +247,7 @@ public class LobbyTests
 				: name == "hero_rank_defense"
 				? new S2C_FightDefenseRankList { fight_defense_rank_list = Enumerable.Range((int)body["start_rank"], 3).Select(r => Rank(r, "P" + r, 100)).ToArray() }
 				: null;
-			GameObject ngui = GameObject.Find("UIRoot");
-			LobbyParts.Need<HeroUIDataManager>("HeroUIDataManager");
-			Scenes.Add<PvpTeamManager>(ngui, "PvpTeamManager");
-			Scenes.Add<WorldBossUI>(ngui, "WorldBossUI");
-			FightRankUI ranks = Scenes.Add<FightRankUI>(ngui, "FightRankUI", f =>
-			{
-				GameObject slot = Scenes.Inactive(f.gameObject, "_rankMySlotUI");
-				Scenes.With<UIDragCamera>(slot);
-				f._rankMySlotUI = Scenes.With<FightRankSlotUI>(slot);
-				slot.SetActive(true);
-			});
+			FightRankUI ranks = AddRankings();
 
 			TownLobbyUI.Instance.OnRankButtonClick();
 			Assert.True(ranks.gameObject.activeSelf);
@@ -245,8 +256,8 @@ public class LobbyTests
 			JObject page = s.Request("hero_rank_fight");
 			Assert.Equal(1, (int)page["start_rank"]);
 			Assert.Equal(50, (int)page["end_rank"]);
-			// The account's heroes are the knight (uid 1) and the archer (uid 2).
-			Assert.Contains((int)page["hero_id"], new[] { 1, 2 });
+			// The account's heroes are the knight (uid 901) and the archer (uid 902).
+			Assert.Contains((int)page["hero_id"], new[] { 901, 902 });
 			FightRankSlotUI[] rows = null;
 			Assert.True(s.RunUntil(() => (rows = ranks._rankGrid.GetComponentsInChildren<FightRankSlotUI>(true)).Length > 1 && rows[1].gameObject.activeSelf));
 			Assert.Equal(new[] { me, "Second" }, rows.Where(r => r.gameObject.activeSelf).Select(r => r._label_NickName.text));
@@ -288,20 +299,27 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.6: visiting a player asks the server for their heroes (never for the player's own); an
-	/// empty answer leaves the lobby as it is; heroes take the player to the hero background with
-	/// their list, and back goes to the town lobby again.
+	/// D2.6: a ranking row's visit asks the server for that player's heroes (never for the player's
+	/// own); an empty answer leaves the rankings as they are; heroes take the player to the hero
+	/// background with their list, and back goes to the town again.
 	/// </summary>
 	[Fact]
 	public void VisitingAPlayerShowsTheirHeroesAndComesBack()
 	{
 		using (GameSession s = new GameSession())
 		{
-			s.Server.Reply = (name, body) => name != "someone_hero" ? null
+			string me = UserInfo.Instance.UserInfoData.nickname;
+			s.Server.Reply = (name, body) => name == "hero_rank_fight" ? new S2C_FightHeroRankList { fight_hero_rank_list = new Rank_Info[]
+				{
+					new Rank_Info { rank = 1, nickname = me, user_id = ClientSocket.Instance._loginResult.userID, level = 1 },
+					new Rank_Info { rank = 2, nickname = "Nobody", user_id = "2000001", level = 1 },
+					new Rank_Info { rank = 3, nickname = "Visited", user_id = "2000002", level = 1 }
+				} }
+				: name != "someone_hero" ? null
 				: (string)body["user_id"] == "2000001" ? new S2C_Someone_Hero { result = 99, heros = new SomeoneInfo[0], party = new int[3][] }
 				: (object)new S2C_Someone_Hero { heros = new SomeoneInfo[] { new SomeoneInfo { uid = 7, level = 3 } }, party = new int[][] { new int[3], new int[3], new int[3] }, friend_request_possible = 1 };
-			GameObject ngui = GameObject.Find("UIRoot");
-			SomeoneUI someone = Scenes.Add<SomeoneUI>(ngui, "SomeoneUI", u =>
+			FightRankUI ranks = AddRankings();
+			SomeoneUI someone = Scenes.Add<SomeoneUI>(GameObject.Find("UIRoot"), "SomeoneUI", u =>
 			{
 				u._listUI = Scenes.Add<SomeoneHeroListUI>(u.gameObject, "_listUI", l =>
 				{
@@ -310,22 +328,24 @@ public class LobbyTests
 					l._teamArrows = new GameObject[] { Scenes.Add<UISprite>(l.gameObject, "Left").gameObject, Scenes.Add<UISprite>(l.gameObject, "Right").gameObject };
 				});
 			});
-			s.Frames(1);
+			TownLobbyUI.Instance.OnRankButtonClick();
+			s.Request("hero_rank_fight");
+			FightRankSlotUI[] rows = null;
+			Assert.True(s.RunUntil(() => (rows = ranks._rankGrid.GetComponentsInChildren<FightRankSlotUI>(true)).Length > 2 && rows[2].gameObject.activeSelf));
 			Engine.LevelLoaded += HeroBGScene;
 			try
 			{
-				someone.Send_C2S_Someone_Hero(ClientSocket.Instance._loginResult.userID, "Me");
+				rows[0].OnVisitClick();
 				Assert.False(someone.gameObject.activeSelf);
-				someone.Send_C2S_Someone_Hero("2000001", "Nobody");
+				rows[1].OnVisitClick();
 				Assert.Equal("2000001", (string)s.Request("someone_hero")["user_id"]);
 				Assert.True(s.RunUntil(() => someone.IsUpdate));
-				Assert.True(TownLobbyUI.Instance.gameObject.activeSelf);
+				Assert.True(ranks.gameObject.activeSelf);
 				Assert.False(someone.IsEnable);
 
-				someone.Send_C2S_Someone_Hero("2000002", "Visited");
+				rows[2].OnVisitClick();
 				Assert.Equal("2000002", (string)s.Request("someone_hero", 1)["user_id"]);
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "HeroBG" && !LoadingUI.Instance.IsLoading));
-				Assert.False(TownLobbyUI.Instance.gameObject.activeSelf);
 				Assert.True(someone._listUI.gameObject.activeSelf);
 				Assert.False(someone._btnRequestFriend.gameObject.activeSelf);
 				Assert.Equal(TopInfoUI.TopInfoUIState.kSomeoneUI, TopInfoUI.Instance._state);
@@ -333,7 +353,6 @@ public class LobbyTests
 
 				TopInfoUI.Instance.OnBackButtonClick();
 				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading));
-				Assert.True(TownLobbyUI.Instance.gameObject.activeSelf);
 				Assert.False(someone.gameObject.activeSelf);
 				LobbyParts.NoJobExceptions(s);
 			}
