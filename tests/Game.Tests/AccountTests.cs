@@ -44,13 +44,11 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// A packet the server sends, handed to the client's handlers as the socket hands them.
+	/// A packet the server sends, on the client's connection.
 	/// </summary>
-	static void Push(PacketType type, object body)
+	static void Push(GameSession s, PacketType type, object body)
 	{
-		CPacket packet = new CPacket();
-		packet.AddBsonPacket(body, type);
-		PacketManager.Instance.PushPacket(packet);
+		Assert.True(s.Server.Push(type.ToString().ToLower(), body));
 	}
 
 	/// <summary>
@@ -136,7 +134,7 @@ public class AccountTests
 			s.Server.Reply = (name, body) => name == "countplayers" ? new { } : null;
 			s.Request("countplayers");
 			string ip = "127.0.0.1";
-			Push(PacketType.CountPlayersReturn, new S2C_ServerInfo
+			Push(s, PacketType.CountPlayersReturn, new S2C_ServerInfo
 			{
 				count = 3,
 				name = new string[] { "East 1", "East 2", "West 1" },
@@ -147,7 +145,7 @@ public class AccountTests
 				Areas = new string[] { "East", "East", "West" }
 			});
 			ServerManagerUI ui = ServerManagerUI.instance;
-			Assert.Equal(2, ui.areaTable.transform.childCount);
+			Assert.True(s.RunUntil(() => ui.areaTable.transform.childCount == 2));
 			Assert.Equal("West 1", ui.recommList.Single().name);
 			Assert.Equal("East 2", ui.ServerItemInfo.name);
 
@@ -375,7 +373,7 @@ public class AccountTests
 	/// <summary>
 	/// D1.6: the SDK's answers to switching account and to quitting: a cancelled switch shows
 	/// nothing, a switch asks first; a failed exit asks before it quits, a done one quits at once;
-	/// the server's kick tells the player and quits.
+	/// the game server's kick, pushed to a player in the lobby, tells the player and quits.
 	/// </summary>
 	[Fact]
 	public void QuittingAndSwitchingGoThroughTheSdk()
@@ -402,9 +400,9 @@ public class AccountTests
 			Sdk("DestroyContextCallback", "{\"Status\":0}");
 			Assert.True(Engine.QuitRequested);
 		}
-		using (GameSession s = AtTheServerList())
+		using (GameSession s = new GameSession())
 		{
-			Push(PacketType.Kick, new { });
+			Push(s, PacketType.Kick, new { });
 			Assert.Equal("You have been disconnected by the server", TakeMessage(s));
 			Assert.True(Engine.QuitRequested);
 		}

@@ -23,13 +23,21 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// A packet the server sends unasked, handed to the client's handlers as the socket hands them.
+	/// Waits until the lobby's start-up has asked for all it asks by itself: the sign handler's user
+	/// info and then its activities (the online-time icon asked for them first), so that a push
+	/// after this comes after the user info's answer.
 	/// </summary>
-	static void Push(PacketType type, object body)
+	static void Settled(GameSession s)
 	{
-		CPacket packet = new CPacket();
-		packet.AddBsonPacket(body, type);
-		PacketManager.Instance.PushPacket(packet);
+		Assert.True(s.RunUntil(() => s.Count("activity_info") == 2));
+	}
+
+	/// <summary>
+	/// A packet the server sends unasked, on the client's connection.
+	/// </summary>
+	static void Push(GameSession s, PacketType type, object body)
+	{
+		Assert.True(s.Server.Push(type.ToString().ToLower(), body));
 	}
 
 	/// <summary>
@@ -54,9 +62,8 @@ public class LobbyTests
 			Assert.True(TopInfoUI.Instance._mailNewSign.activeSelf);
 			Assert.True(TownLobbyUI.Instance._spriteRewardNewSign.gameObject.activeSelf);
 
-			// Back in the lobby from another screen (the online-time icon and the sign handler have
-			// asked for the activities): the next request carries the server's time.
-			s.RunUntil(() => s.Count("activity_info") == 2);
+			// Back in the lobby from another screen: the next request carries the server's time.
+			Settled(s);
 			TownLobbyUI.Instance.Hide();
 			TownLobbyUI.Instance.Show();
 			Assert.Equal(1700000001L, (long)s.Request("lobby_newsign", 1)["update_time"]);
@@ -78,14 +85,15 @@ public class LobbyTests
 	{
 		using (GameSession s = new GameSession())
 		{
+			Settled(s);
+			Push(s, PacketType.User_InfoChange, new { gold = 4321, level = 2 });
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == 4321));
 			S2C_UserInfo info = UserInfo.Instance.UserInfoData;
-			Push(PacketType.User_InfoChange, new { gold = 4321, level = 2 });
-			Assert.Equal(4321, info.gold);
 			Assert.Equal(2, info.accountInfo.level);
 			Assert.Equal(50, info.gem);
 			Assert.Equal(10, info.adv_play_point);
-			Push(PacketType.User_InfoChange, new { gem = 0 });
-			Assert.Equal(0, info.gem);
+			Push(s, PacketType.User_InfoChange, new { gem = 0 });
+			Assert.True(s.RunUntil(() => info.gem == 0));
 			Assert.Equal(4321, info.gold);
 		}
 	}
@@ -147,12 +155,15 @@ public class LobbyTests
 				n._rollLabels = roll.AddComponent<UILabel>();
 				roll.AddComponent<TweenPosition>().enabled = false;
 			});
-			s.Frames(1);
-			Push(PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Maintenance at 03:00" }, new GameNoticeMsg { msg = "Double gold today" } } });
-			Assert.True(ticker._rollSubtitles.activeSelf);
+			Settled(s);
+			Push(s, PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Maintenance at 03:00" }, new GameNoticeMsg { msg = "Double gold today" } } });
+			Assert.True(s.RunUntil(() => ticker._rollSubtitles.activeSelf));
 			Assert.Equal("Maintenance at 03:00", ticker._rollLabels.text);
 			Assert.Equal(1, RollSubtitlesManager.Instance.QueueCount);
-			Push(PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Late notice" } } });
+			Push(s, PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Late notice" } } });
+			// A gold change pushed after it shows when the late notice has been handled too.
+			Push(s, PacketType.User_InfoChange, new { gold = 77 });
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == 77));
 			Assert.Equal(1, RollSubtitlesManager.Instance.QueueCount);
 
 			TownLobbyUI.Instance.OnWebEventButtonClick();
