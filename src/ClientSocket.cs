@@ -143,7 +143,7 @@ public class ClientSocket : MonoBehaviour {
 		loginKakaoKey = kakaokey;
 	}
 	
-	string GetKaKaoKey(){
+	public string GetKaKaoKey(){
 		string key = string.Empty;
 		
 		if(string.IsNullOrEmpty(loginKakaoKey))
@@ -300,7 +300,7 @@ public class ClientSocket : MonoBehaviour {
 							ConnectUI.Instance.Hide();
 						}
                         Debug.LogError("开始登陆");
-                        PreLogin.GetInstance().UnSaveUserLogin();
+                        PreLogin.GetInstance().OfficialLogin();
 						_clientState = ClientState.Waitting;
 						break;   
                     }

@@ -26,7 +26,7 @@ public class PreLogin{
 		
 	}
 	
-	private void OfficialLogin()
+	public void OfficialLogin()
 	{
 		if(ClientSocket.Instance.IsChangeLoginState)
 		{
@@ -36,8 +36,8 @@ public class PreLogin{
 		
 		string kakaostr = GetKaKaoKey();
 		string deviceidstr = GetDeviceID();
-		// The stored-key path is used only when both saved values are non-empty; otherwise the
-		// platform login packet is sent.
+		// With an account key (an email login's, else the saved one) the pre-login names that
+		// account and this device; otherwise the platform login packet is sent.
 		if(kakaostr.Length > 0 && deviceidstr.Length > 0)
 		{
 			SaveUserLogin(kakaostr,deviceidstr);
@@ -140,16 +140,13 @@ public class PreLogin{
 	
 	private string GetKaKaoKey()
 	{
-		if(!string.IsNullOrEmpty(PlayerPrefs.GetString("KakaoKey")))
-			return PlayerPrefs.GetString("KakaoKey");
-		
-		return string.Empty;
+		return ClientSocket.Instance.GetKaKaoKey();
 	}
 	
 	private string GetDeviceID()
 	{
 		if(!string.IsNullOrEmpty(PlayerPrefs.GetString("DeviceID")))
 			return PlayerPrefs.GetString("DeviceID");
-		return string.Empty;
+		return SystemInfo.deviceUniqueIdentifier;
 	}
 }

@@ -363,7 +363,10 @@ public class GameServer
 		Log("server -> " + name + " seq " + sequence);
 	}
 
-	Account AccountFor(string platformId)
+	/// <summary>
+	/// The account of a platform's (or the account server's) user id, made on first use.
+	/// </summary>
+	public Account AccountFor(string platformId)
 	{
 		lock (_accounts)
 		{

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -219,54 +218,66 @@ public class AccountTests
 	/// <summary>
 	/// D1.3: the email login checks the address and the password before it posts them to the
 	/// account server (users/login.php on clientLoginInfo.login_server); a wrong password and a
-	/// server error show a message, and a good one hands the account key to the client. A
-	/// forgotten password asks users/reset_request.php to send a new one.
+	/// server error show a message, and a good one names the account, as which the chosen server's
+	/// pre-login and login then log in to the lobby. A forgotten password asks
+	/// users/reset_request.php to send a new one.
 	/// </summary>
 	[Fact]
-	public void TheEmailLoginTakesTheAccountKey()
+	public void TheEmailLoginLogsInAsTheAccountItNames()
 	{
 		using (GameSession s = new GameSession(false))
-		using (AccountWeb web = new AccountWeb((path, body) =>
-			path == "/users/reset_request.php" ? "{\"result\":0}"
-			: body.Contains("password=secret7") ? "{\"result\":0,\"account\":\"7001\"}"
-			: body.Contains("password=wrong1") ? "{\"result\":1}" : null))
 		{
 			Stop<PlayerPart>();
-			Assert.True(s.RunUntil(() => ServerManagerUI.instance.ServerItemInfo != null));
-			ClientSocket.Instance.clientLoginInfo.login_server = web.Host;
-			GameObject login = GameObject.Find("LoginRoot");
-			AccountLoginUI ui = Scenes.Add<AccountLoginUI>(login, "AccountLoginUI");
-			JapanLoginUI japan = Scenes.Add<JapanLoginUI>(login, "JapanLoginUI", j => j._accountLoginUI = ui);
-			japan.OnClickAccountLogin();
-			Assert.True(ui.gameObject.activeSelf);
-			Assert.False(japan.gameObject.activeSelf);
+			// The account server and the game server share the email account, which has its nickname.
+			GameServer.Account mail = s.Server.AccountFor("player@example.com");
+			mail.nickname = "Mailer";
+			using (AccountWeb web = new AccountWeb((path, body) =>
+				path == "/users/reset_request.php" ? "{\"result\":0}"
+				: body.Contains("password=secret7") ? "{\"result\":0,\"account\":\"" + mail.id + "\"}"
+				: body.Contains("password=wrong1") ? "{\"result\":1}" : null))
+			{
+				Assert.True(s.RunUntil(() => ServerManagerUI.instance.ServerItemInfo != null));
+				ClientSocket.Instance.clientLoginInfo.login_server = web.Host;
+				GameObject login = GameObject.Find("LoginRoot");
+				AccountLoginUI ui = Scenes.Add<AccountLoginUI>(login, "AccountLoginUI");
+				JapanLoginUI japan = Scenes.Add<JapanLoginUI>(login, "JapanLoginUI", j => j._accountLoginUI = ui);
+				japan.OnClickAccountLogin();
+				Assert.True(ui.gameObject.activeSelf);
+				Assert.False(japan.gameObject.activeSelf);
 
-			ui.InputAccount.value = "player.example.com";
-			ui.OnBtnAccountLoginClick();
-			Assert.Equal("Please enter a valid email address", TakeMessage(s));
-			ui.InputAccount.value = "player@example.com";
-			ui.OnBtnAccountLoginClick();
-			Assert.Equal("Please enter a password", TakeMessage(s));
-			ui.InputPassword.value = "se cret!";
-			ui.OnBtnAccountLoginClick();
-			Assert.Equal("The password may hold only letters and digits", TakeMessage(s));
-			Assert.Empty(web.Requests);
+				ui.InputAccount.value = "player.example.com";
+				ui.OnBtnAccountLoginClick();
+				Assert.Equal("Please enter a valid email address", TakeMessage(s));
+				ui.InputAccount.value = "player@example.com";
+				ui.OnBtnAccountLoginClick();
+				Assert.Equal("Please enter a password", TakeMessage(s));
+				ui.InputPassword.value = "se cret!";
+				ui.OnBtnAccountLoginClick();
+				Assert.Equal("The password may hold only letters and digits", TakeMessage(s));
+				Assert.Empty(web.Requests);
 
-			ui.InputPassword.value = "wrong1";
-			ui.OnBtnAccountLoginClick();
-			Assert.Equal("Wrong password", TakeMessage(s));
-			Assert.Equal("/users/login.php?email=player%40example.com&password=wrong1", web.Requests.Single());
-			ui.InputPassword.value = "down0";
-			ui.OnBtnAccountLoginClick();
-			Assert.Equal("Cannot reach the server", TakeMessage(s));
-			ui.InputPassword.value = "secret7";
-			ui.OnBtnAccountLoginClick();
-			FieldInfo key = typeof(ClientSocket).GetField("loginKakaoKey", BindingFlags.NonPublic | BindingFlags.Instance);
-			Assert.True(s.RunUntil(() => (string)key.GetValue(ClientSocket.Instance) == "7001"));
+				ui.InputPassword.value = "wrong1";
+				ui.OnBtnAccountLoginClick();
+				Assert.Equal("Wrong password", TakeMessage(s));
+				Assert.Equal("/users/login.php?email=player%40example.com&password=wrong1", web.Requests.Single());
+				ui.InputPassword.value = "down0";
+				ui.OnBtnAccountLoginClick();
+				Assert.Equal("Cannot reach the server", TakeMessage(s));
+				ui.OnClickChanPassworld();
+				Assert.Equal("A new password has been sent to your email", TakeMessage(s));
+				Assert.Equal("/users/reset_request.php?email=player%40example.com", web.Requests.Last());
 
-			ui.OnClickChanPassworld();
-			Assert.Equal("A new password has been sent to your email", TakeMessage(s));
-			Assert.Equal("/users/reset_request.php?email=player%40example.com", web.Requests.Last());
+				ui.InputPassword.value = "secret7";
+				ui.OnBtnAccountLoginClick();
+				Assert.True(s.RunUntil(() => web.Requests.Count == 4 && !ConnectUI.Instance.gameObject.activeSelf));
+				ServerManagerUI.instance.OnClickServerChoose();
+				Assert.Equal(mail.id, (string)s.Request("preloginbyimei")["strAccountId"]);
+				Assert.Equal(mail.id, (string)s.Request("login")["uid"]);
+				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 30));
+				Assert.Equal("Mailer", UserInfo.Instance.UserInfoData.nickname);
+				Assert.Equal(0, s.Count("preloginbyplatform"));
+				Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+			}
 		}
 	}
 
