@@ -60,6 +60,11 @@ public class LuaBSON
                     }
                     Push = true;
                     break;
+                case JsonToken.Float:
+                    MemberName = "$" + (Index++);
+                    LuaDLL.lua_pushnumber(L, (double)reader.Value);
+                    Push = true;
+                    break;
                 case JsonToken.Null:
                     // Assigning nil stores no entry, so a null element is absent from the table,
                     // but its index is still used up.
@@ -136,6 +141,10 @@ public class LuaBSON
                     }
                     Push = true;
                     break;
+                case JsonToken.Float:
+                    LuaDLL.lua_pushnumber(L, (double)reader.Value);
+                    Push = true;
+                    break;
                 case JsonToken.Null:
                     LuaDLL.lua_pushnil(L);
                     Push = true;
@@ -180,21 +189,30 @@ public class LuaBSON
     }
 
     /// <summary>
-    /// Writes the table on top of the stack as an array and leaves the stack as it was. A non-table
-    /// writes nothing. Only the key suffix is used, and the "$n" names are not written.
+    /// Writes the table on top of the stack as an array, in the order of its "$n" keys, and leaves
+    /// the stack as it was. A non-table writes nothing. Only the key suffix is used, and the "$n"
+    /// names are not written.
     /// </summary>
     static void PopArray(IntPtr L, BsonWriter writer)
     {
         if (LuaDLL.lua_istable(L, -1) != 1) return;
 
         writer.WriteStartArray();
-        // A nil first key starts lua_next traversal. Each step puts the key at -2 and the value at
-        // -1, with the table at -3.
+        // lua_next walks the keys in hash order, so the "$n" names are gathered first and each
+        // value is then fetched in the order of n, with the table at -2 and the value at -1.
+        System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
         LuaDLL.lua_pushnil(L);
-        
         while (LuaDLL.lua_next(L, -2) != 0)
         {
-            string MemberName = LuaDLL.lua_tostring(L, -2);
+            names.Add(LuaDLL.lua_tostring(L, -2));
+            LuaDLL.lua_pop(L, 1);
+        }
+        names.Sort((a, b) => int.Parse(a.Substring(1).Split('@')[0]).CompareTo(int.Parse(b.Substring(1).Split('@')[0])));
+
+        foreach (string MemberName in names)
+        {
+            LuaDLL.lua_pushstring(L, MemberName);
+            LuaDLL.lua_gettable(L, -2);
 
             // A length above 2 requires a character before "@x", so a bare "@i" counts as untyped.
             // An unknown suffix letter writes nothing.
@@ -243,7 +261,6 @@ public class LuaBSON
                 }
             }
 
-            // Pops only the value, so the key stays for the next lua_next call.
             LuaDLL.lua_pop(L, 1);
         }
         writer.WriteEndArray();

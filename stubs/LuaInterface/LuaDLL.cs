@@ -69,6 +69,12 @@ namespace LuaInterface
 			return State(L).Next(index) ? 1 : 0;
 		}
 
+		// Pops a key and pushes the value the table at index holds under it.
+		public static void lua_gettable(IntPtr L, int index)
+		{
+			State(L).GetTable(index);
+		}
+
 		public static bool lua_toboolean(IntPtr L, int index)
 		{
 			return State(L).ToBoolean(index);

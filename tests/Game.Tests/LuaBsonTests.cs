@@ -24,6 +24,17 @@ public class LuaBsonTests
 			writer.WritePropertyName("alive"); writer.WriteValue(true);
 			writer.WritePropertyName("skills"); writer.WriteStartArray(); writer.WriteValue("slash"); writer.WriteEndArray();
 			writer.WriteEndObject();
+			writer.WritePropertyName("rate"); writer.WriteValue(1.25);
+			// Five elements of several types, in an order that Lua's hash order does not keep.
+			writer.WritePropertyName("drops"); writer.WriteStartArray();
+			writer.WriteValue("a1"); writer.WriteValue(2); writer.WriteValue(0.5); writer.WriteValue(false); writer.WriteValue("e5");
+			writer.WriteEndArray();
+			writer.WritePropertyName("party"); writer.WriteStartArray();
+			foreach (int uid in new[] { 11, 12, 13 })
+			{
+				writer.WriteStartObject(); writer.WritePropertyName("uid"); writer.WriteValue(uid); writer.WriteEndObject();
+			}
+			writer.WriteEndArray();
 			writer.WriteEndObject();
 		}
 		byte[] bson = ms.ToArray();
@@ -34,7 +45,9 @@ public class LuaBsonTests
 			lua.SetGlobal("doc");
 			// Keys carry the BSON type: "@l" long (BsonReader reads every integer as one), "@t" date in seconds,
 			// "@O" document, "@A" array whose elements are "$1", "$2"...
-			Assert.False(lua.DoString("return doc['gold@l'], doc['login@t'], doc['hero@O']['level@l'], doc['hero@O']['skills@A']['$1']"));
+			// A double goes in as a plain number.
+			Assert.False(lua.DoString("return doc['rate'], doc['gold@l'], doc['login@t'], doc['hero@O']['level@l'], doc['hero@O']['skills@A']['$1']"));
+			Assert.Equal(1.25, lua.ToNumber(-5));
 			Assert.Equal(12345678901, lua.ToNumber(-4));
 			Assert.Equal(new DateTimeOffset(login).ToUnixTimeSeconds(), lua.ToNumber(-3));
 			Assert.Equal(42, lua.ToNumber(-2));
