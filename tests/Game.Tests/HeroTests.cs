@@ -127,7 +127,7 @@ public class HeroTests
 	/// The hero management screens as the UI scene holds them, under the NGUI root, and the town's
 	/// position info; the server answers hero_inven with these heroes and party 1.
 	/// </summary>
-	internal static void HeroScreens(GameSession s, object[] heroes, int[] party, params ItemInfo[] items)
+	internal static void HeroScreens(GameSession s, IList<object> heroes, int[] party, params ItemInfo[] items)
 	{
 		Func<string, JObject, object> previous = s.Server.Reply;
 		s.Server.Reply = (name, body) =>
@@ -192,18 +192,38 @@ public class HeroTests
 			GameObject itemCard = Prefab<HeroItemCard>("HeroItemCard", 6);
 			// The grade label sits in the card's grade box.
 			itemCard.GetComponent<HeroItemCard>()._labelItemGrade = AtPath<UILabel>(itemCard, "GradeBox/ItemGrade");
+			// The small card is its own button, whose sprite shows the item.
+			GameObject smallCard = Prefab<HeroItemCardSmall>("HeroItemCardSmall", 6);
+			smallCard.AddComponent<UISprite>();
+			smallCard.GetComponent<HeroItemCardSmall>()._buttonSelf = smallCard.AddComponent<UIButton>();
+			Func<Component, string, HeroItemCardSmall> small = (screen, name) =>
+			{
+				GameObject card = NGUITools.AddChild(screen.gameObject, smallCard);
+				card.name = name;
+				return card.GetComponent<HeroItemCardSmall>();
+			};
+			// The enchant and inlay screens show the item on a small card, and the materials or
+			// gems on cards beside it.
 			e.heroUIEquipStates = new HeroUIEquipBase[]
 			{
 				Scenes.Add<HeroUIEquipInfo>(e.gameObject, "Info", i => { Arrays(i, 4); i._slotPrefab = heroCard; }),
-				Scenes.Add<HeroUIEquipUp>(e.gameObject, "Up", u => Arrays(u, 4)),
+				Scenes.Add<HeroUIEquipUp>(e.gameObject, "Up", u =>
+				{
+					Arrays(u, 4);
+					u._baseCard = small(u, "Base");
+					u._materialCardPrefab = smallCard;
+				}),
 				Scenes.Add<HeroUIEquipMix>(e.gameObject, "Mix", m =>
 				{
 					Arrays(m, 4);
-					m._itemCardMixPrefab = Prefab<HeroItemCardSmall>("HeroItemCardSmall", 6);
-					// The small card is its own button, whose sprite shows the item.
-					m._itemCardMixPrefab.AddComponent<UISprite>();
-					m._itemCardMixPrefab.GetComponent<HeroItemCardSmall>()._buttonSelf = m._itemCardMixPrefab.AddComponent<UIButton>();
+					m._itemCardMixPrefab = smallCard;
 					m._resultItemSlot = Scenes.Add<HeroUIEquipSlot>(m.gameObject, "Result", r => Arrays(r, 5));
+				}),
+				Scenes.Add<HeroUIEquipInlay>(e.gameObject, "Inlay", i =>
+				{
+					Arrays(i, 4);
+					i._baseCard = small(i, "Base");
+					i._slotCards = Enumerable.Range(0, 5).Select(n => small(i, "Socket" + n)).ToArray();
 				})
 			};
 			e.heroUIEquipSubStates = new HeroUIEquipBase[]
@@ -217,6 +237,8 @@ public class HeroTests
 					l._toggles = new UIToggle[8];
 					Toggles(l, l._toggles, "OnClickConsumeList", "OnClickWeaponList", "OnClickArmorList", "OnClickAccessoryList", "OnClickElementalList", "OnClickFragmentList", "OnClickJewelList", "OnClickEvolutionList");
 					Arrays(l, 13);
+					// The sale box of a decomposed item opens when a sale asks for it.
+					l.HeroEquipSellObj = Scenes.Inactive(l.gameObject, "HeroEquipSellObj");
 					l._slotPrefab = itemCard;
 				}),
 				Scenes.Add<HeroUIEquipModel>(e.gameObject, "Model", m =>
@@ -281,7 +303,9 @@ public class HeroTests
 				AtPath<UILabel>(line, "NickName");
 				AtPath<UILabel>(line, "UserComent");
 			}
-			a._uiInput = Child<UIInput>(a, "Input");
+			// The review's text field sits on the input box, where Start takes it from.
+			a._inputTextBox = Child<Transform>(a, "InputTextBox").gameObject;
+			a._uiInput = a._inputTextBox.AddComponent<UIInput>();
 			a._uiInput.label = Child<UILabel>(a._uiInput, "Label");
 		});
 		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
@@ -404,12 +428,6 @@ public class HeroTests
 		return new GameObject(name);
 	}
 
-	// The exceptions scripts threw since the lobby was reached, but for the lobby's own.
-	internal static string[] Thrown(GameSession s, int since)
-	{
-		return s.Exceptions.Skip(since).Where(e => !new[] { "TownLobbyUI", "ActivityInfo", "WorldBossBattleManager", "PvpArenaManager" }.Any(lobby => e.Contains("at " + lobby + "."))).ToArray();
-	}
-
 	/// <summary>
 	/// D3.1: the hero button lists the account's heroes, team 1 first and the rest by grade, or
 	/// by level once that tab is chosen, and a hero's card opens its details.
@@ -419,7 +437,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3), Hero(13, 1001, 7) }, new[] { 11, 0, 0 });
 			OpenHeroes(s);
 			JObject team = s.Request("hero_team");
@@ -434,7 +451,7 @@ public class HeroTests
 			Assert.Equal("3", HeroUIInfo.Instance._heroLevel.text);
 			// Attack 140 grown 10 % a level, plus the level 3 row's 20.
 			Assert.Equal("202", HeroUIInfo.Instance._heroAttack.text);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -460,7 +477,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 10));
 			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { hero_uid = (int)body["hero_uid"], level = 6 });
 			OpenHeroes(s);
@@ -479,7 +495,7 @@ public class HeroTests
 			Assert.Equal(11, (int)s.Request("hero_reset")["uidBase"]);
 			s.Request("hero_inven", 2);
 			s.Request("item_inven", 2);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -492,7 +508,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			// Level 6 takes 600 experience, a book gives 100; the account caps heroes at 10.
 			HeroScreens(s, new[] { Hero(11, 1001, 10), Hero(12, 1001, 5, 550), Hero(13, 1002, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 1));
 			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { errorCode = 2 });
@@ -515,7 +530,7 @@ public class HeroTests
 			HeroUIUP.Instance.OnClickUpLevel();
 			s.Request("hero_levelup", 1);
 			Assert.Equal(2, s.Count("hero_levelup"));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -529,7 +544,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3), Hero(13, 1001, 1) }, new[] { 11, 0, 0 },
 				Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), Item(605, 2305, 5));
 			s.Server.Reply = Also(s.Server.Reply, "hero_evolution", body => new S2C_Hero_Evolution { uid = 11, table_id = 1001 });
@@ -548,7 +562,7 @@ public class HeroTests
 			Assert.Equal(new[] { 13 }, evolution["material_ids"].ToObject<int[]>());
 			s.Request("hero_inven", 2);
 			s.Request("item_inven", 2);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -561,7 +575,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			ItemInfo relics = Item(605, 2305, 0);
 			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(13, 1001, 1) }, new[] { 11, 0, 0 },
 				Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), relics);
@@ -586,7 +599,7 @@ public class HeroTests
 			Assert.True(s.RunUntil(() => Message() == "The server found the materials short."));
 			s.Frames(5);
 			Assert.Equal(heroes, s.Count("hero_inven"));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -600,7 +613,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5, enchant: 10), Hero(12, 1002, 3), Hero(13, 1001, 1) }, new[] { 11, 0, 0 }, Item(701, 81991, 5));
 			s.Server.Reply = Also(s.Server.Reply, "hero_break", body => new S2C_Hero_Break { uid = 11 });
 			OpenHeroes(s);
@@ -616,7 +628,7 @@ public class HeroTests
 			Assert.Equal(new[] { 13 }, request["materialHeroIDs"].ToObject<int[]>());
 			s.Request("hero_inven", 2);
 			s.Request("item_inven", 2);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -651,7 +663,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 10) }, new[] { 11, 0, 0 });
 			Account(s, 1, 100);
 			s.Server.Reply = Also(s.Server.Reply, "hero_skill_upgrade", body => new S2C_Hero_Skill_Upgrade { hero_uid = 11, skill_table_id = 1101, skill_grade = 1 });
@@ -672,7 +683,7 @@ public class HeroTests
 			Assert.Equal(11, (int)s.Request("hero_skill_reset")["hero_uid"]);
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).skill_list[1101] == 0));
 			Assert.Equal("+1", HeroUIInfo.Instance.SkillLevelLabel[0].text);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -685,7 +696,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(801, 3061, 3));
 			s.Server.Reply = Also(Also(s.Server.Reply, "hero_specialize", body => new S2C_Hero_Specialize { hero_uid = 11, specialize_level = 1 }),
 				"hero_specializereset", body => new S2C_Hero_SpecializeReset { hero_uid = 11, specialize_level = 0 });
@@ -708,7 +718,7 @@ public class HeroTests
 			JObject reset = s.Request("hero_specializereset");
 			Assert.Equal(0, (int)reset["type"]);
 			Assert.True(s.RunUntil(() => !HeroSpecializeUI.Instance._btnReset.isEnabled));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -721,7 +731,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
 			// S2C_Hero_Enchant checks the uid against the client's hero when it is set.
 			s.Server.Reply = Also(s.Server.Reply, "hero_enchant", body => new { errorCode = 0, uidBase = (int)body["uidBase"], enchantPoint = 1 });
@@ -737,7 +746,7 @@ public class HeroTests
 			Assert.Equal(1, s.Count("hero_enchant"));
 			HeroUIUP.Instance.OnClickEnchantBtn();
 			s.Request("hero_enchant", 1);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -750,7 +759,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
 			OpenHeroes(s);
 			ShowHero(s, 12);
@@ -770,7 +778,7 @@ public class HeroTests
 			Assert.Equal(new[] { 11, 0, 0 }, remove["party"][0].ToObject<int[]>());
 			Assert.True(s.RunUntil(() => !HeroInven.Instance.GetHeroInfo(12).IsPartyMember(0)));
 			Assert.Equal(3, s.Count("hero_team"));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -783,7 +791,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
 			Account(s, 10);
 			OpenHeroes(s);
@@ -800,7 +807,7 @@ public class HeroTests
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_PlaceLeave"));
 			Assert.Equal(new[] { 0, 0 }, s.Request("hero_place", 1)["hero_uids"].ToObject<int[]>());
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12).town_object_seq == 0));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -813,7 +820,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
 			OpenHeroes(s);
 			ShowHero(s, 11);
@@ -830,7 +836,7 @@ public class HeroTests
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12) == null));
 			Assert.Equal(HeroUIConst.StateType.kTeam, HeroUIManager.Instance.GetState());
 			Assert.Equal(new[] { 11 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -844,7 +850,6 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
 			OpenHeroes(s);
 			HeroListUI.Instance.OnClickSellHeroChoose();
@@ -858,23 +863,29 @@ public class HeroTests
 			Assert.Equal(new[] { 12 }, s.Request("hero_resolve")["hero_uid"].ToObject<int[]>());
 			s.Request("item_inven", 2);
 			s.Request("hero_inven", 2);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
 	/// <summary>
 	/// D3.9: the picture book shows the heroes the account has had unveiled; a hero's card opens
-	/// its page, and with its 20 fragments it is compounded; its reviews are asked for and scored.
+	/// its page, and with its 20 fragments it is compounded: the new hero is among the heroes the
+	/// client asks for again, its fragments are spent and the book unveils it.
 	/// </summary>
 	[Fact]
 	public void PictureBookUnveilsOwnedHeroesAndCompoundsFromFragments()
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(1001, 2002, 20));
-			s.Server.Reply = Also(Also(s.Server.Reply, "book_hero_info", body => new S2C_Book_Hero_Info { take_hero_ids = new[] { new[] { 1, 1001 } } }),
-				"hero_compound", body => new S2C_Hero_Compound { uid = 21, hero_id = 1002, item_info = new[] { new HeroCompoundUse { uid = 1001, count = 0 } } });
+			List<object> heroes = new List<object> { Hero(11, 1001, 5) };
+			HeroScreens(s, heroes, new[] { 11, 0, 0 }, Item(1001, 2002, 20));
+			// The server's book and heroes hold the Archer once it is compounded.
+			s.Server.Reply = Also(Also(s.Server.Reply, "book_hero_info", body => new S2C_Book_Hero_Info { take_hero_ids = heroes.Count == 1 ? new[] { new[] { 1, 1001 } } : new[] { new[] { 1, 1001 }, new[] { 1, 1002 } } }),
+				"hero_compound", body =>
+				{
+					heroes.Add(Hero(21, 1002));
+					return new S2C_Hero_Compound { uid = 21, hero_id = 1002, item_info = new[] { new HeroCompoundUse { uid = 1001, count = 0 } } };
+				});
 			TownLobbyUI.Instance.OnClickPictureButton();
 			s.Request("book_hero_info");
 			Assert.True(s.RunUntil(() => PictureBookUI.Instance.gameObject.activeSelf && !PictureBookUI.Instance._isUpdate));
@@ -883,29 +894,37 @@ public class HeroTests
 			Assert.Equal(new[] { false, true }, slots.Select(slot => slot._veil.enabled));
 
 			slots[1].OnClickInfo();
+			int asked = s.Count("hero_inven");
 			PictureBookUI.Instance.OnClickHeroCompound();
 			Assert.Equal(1002, (int)s.Request("hero_compound")["hero_id"]);
-			// The new Archer joins the heroes and its fragments are spent.
-			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(21) != null));
+			// The client asks for the heroes again; the new Archer is among them and its fragments are spent.
+			s.Request("hero_inven", asked);
+			Assert.True(s.RunUntil(() => HeroInven.Instance.IsUpdate));
+			Assert.NotNull(HeroInven.Instance.GetHeroInfo(21));
 			Assert.Equal(0, ItemInven.Instance.GetItemCountByTableID(2002));
-			Assert.Empty(Thrown(s, since));
+			s.Request("book_hero_info", 1);
+			Assert.True(s.RunUntil(() => !slots[1]._veil.enabled));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
 	/// <summary>
 	/// D3.9 (reviews): an owned hero's page asks for its reviews and shows them; four stars scored
-	/// send 80 points. A hero never owned may not be scored.
+	/// send 80 points, and a review written is sent and shown first. A hero never owned may not be scored.
 	/// </summary>
 	[Fact]
 	public void PictureBookReviewsLoadAndAnOwnedHeroIsScored()
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
 			AssessmentData review = new AssessmentData { index_num = 1, user_nickname = "Ann", input_text = "Holds the line." };
 			s.Server.Reply = Also(Also(s.Server.Reply, "book_hero_info", body => new S2C_Book_Hero_Info { take_hero_ids = new[] { new[] { 1, 1001 } } }),
 				"book_hero_assess_data", body => new S2C_Book_Hero_Assess_Data { data = new HeroAssessmentData { hero_id = (int)body["hero_id"], assessment_score = 70, assessment_data = new[] { review } } });
+			s.Server.Reply = Also(s.Server.Reply, "book_hero_assess_text", body => new S2C_Book_Hero_Assess_Text
+			{
+				result = true, hero_id = (int)body["hero_id"], take_assessment_data = new AssessmentData { index_num = 2, user_nickname = "Me", input_text = (string)body["input_text"] }
+			});
 			TownLobbyUI.Instance.OnClickPictureButton();
 			Assert.True(s.RunUntil(() => PictureBookUI.Instance.gameObject.activeSelf && !PictureBookUI.Instance._isUpdate));
 			PictureBookUISlotCharacter[] slots = PictureBookUI.Instance._slotTable[0].GetComponentsInChildren<PictureBookUISlotCharacter>();
@@ -929,7 +948,17 @@ public class HeroTests
 			JObject score = s.Request("book_hero_assess_score");
 			Assert.Equal(1001, (int)score["hero_id"]);
 			Assert.Equal(80, (int)score["assessment_score"]);
-			Assert.Empty(Thrown(s, since));
+
+			// A review typed in the box goes to the server and, accepted, heads the list.
+			AssessmentUI.Instance._uiInput.value = "Worth the fragments.";
+			AssessmentUI.Instance.OnClickSendAssessmentText();
+			JObject text = s.Request("book_hero_assess_text");
+			Assert.Equal(1001, (int)text["hero_id"]);
+			Assert.Equal("Worth the fragments.", (string)text["input_text"]);
+			Assert.True(s.RunUntil(() => AssessmentUI.Instance._textScrollItem[0].transform.Find("UserComent").GetComponent<UILabel>().text == "Worth the fragments."));
+			Assert.Equal("Holds the line.", AssessmentUI.Instance._textScrollItem[1].transform.Find("UserComent").GetComponent<UILabel>().text);
+			Assert.Equal(string.Empty, AssessmentUI.Instance._uiInput.value);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 }

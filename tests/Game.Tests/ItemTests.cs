@@ -41,7 +41,6 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0));
 			s.Server.Reply = Also(Also(s.Server.Reply, "item_equip_hero", body => new S2C_Item_Equip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] }),
 				"item_unequip_hero", body => new S2C_Item_UnEquip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] });
@@ -54,10 +53,13 @@ public class ItemTests
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).weapon_id == 501));
 			Assert.Equal(11, ItemInven.Instance.GetItemInfo(501).equipCharacter);
 
-			HeroUIEquipInfo.Instance.OnUnEquip(501);
+			// The hero's weapon slot opens the worn sword's popup, whose button takes it off.
+			HeroUIEquipInfo.Instance.GetComponentsInChildren<HeroEquipCard>().First(card => card.GetHeroUID() == 11).OnClickWeapon();
+			Assert.True(Popup._buttonGroups[2].activeSelf);
+			Popup.OnClickUnEquip();
 			Assert.Equal(501, (int)s.Request("item_unequip_hero")["item_uid"]);
 			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501).equipCharacter == 0));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -70,7 +72,6 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			JObject knight = JObject.FromObject(Hero(11, 1001, 5));
 			knight["weapon_id"] = 501;
 			ItemInfo worn = Item(501, 5001, 0);
@@ -86,7 +87,7 @@ public class ItemTests
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).weapon_id == 502));
 			Assert.Equal(0, ItemInven.Instance.GetItemInfo(501).equipCharacter);
 			Assert.Equal(11, ItemInven.Instance.GetItemInfo(502).equipCharacter);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -99,7 +100,6 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2201, 10));
 			OpenEquipment(s, 11, HeroUIEquipList.ConsumeList);
 			Card(601).OnClickItem();
@@ -112,7 +112,7 @@ public class ItemTests
 			Assert.Equal(0, (int)sell["sell_info"][0]["count"]);
 			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(601) == null));
 			s.Request("user_info", infos);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -125,14 +125,15 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0), Item(503, 5002, 0));
 			OpenEquipment(s, 11);
 			Card(501).OnClickItem();
+			Assert.False(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
 			Popup.OnClickSell();
 			Assert.True(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
 			Assert.Equal(new[] { "x 10", "x 20" }, HeroUIEquipList.Instance._materialCount.Where(l => l.gameObject.activeSelf).Select(l => l.text));
 			HeroUIEquipList.Instance.OnClickSellEnsure();
+			Assert.False(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
 			Assert.Equal(501, (int)s.Request("item_decompose")["sell_list"][0]["uidBase"]);
 			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501) == null));
 
@@ -144,7 +145,7 @@ public class ItemTests
 			Screens.Ok();
 			Assert.Equal(new[] { 502, 503 }, s.Request("item_decompose", 1)["sell_list"].Select(i => (int)i["uidBase"]));
 			s.Request("item_inven", bags);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -157,7 +158,6 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2301, 5), Item(602, 2302, 5), Item(603, 2303, 5), Item(604, 2304, 5), Item(606, 2306, 6));
 			OpenHeroes(s);
 			ShowHero(s, 11);
@@ -169,24 +169,23 @@ public class ItemTests
 			HeroUIStateUpStar.Instance.OnClickCompound();
 			Assert.Equal(2305, (int)s.Request("item_compose")["itemid"]);
 			Assert.True(s.RunUntil(() => FightRatioUI.Instance.equipUp_FightRatio.text.Contains("Knight's Relic +1")));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
 	/// <summary>
-	/// D4.5: an experience potion used from the bag goes to the hero on the equipment screen; a
-	/// hero whose experience is full at the account's level gets the server's refusal. (A use
-	/// that succeeds answers with Update_Hero, Update_Play_Point or Open_Gift_Bag pushes, which
-	/// the server stand-in, answering each request under its own name, does not send.)
+	/// D4.5: an experience potion used from the bag goes to the hero on the equipment screen; the
+	/// server's pushed hero update raises the hero and takes the potion from the stack. A hero
+	/// whose experience is full at the account's level gets the server's refusal, and the stack stays.
 	/// </summary>
 	[Fact]
-	public void UsingAPotionNamesTheHeroAndShowsARefusal()
+	public void UsingAPotionRaisesTheHeroAndShowsARefusal()
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(601, 2201, 10));
-			s.Server.Reply = Also(s.Server.Reply, "item_consumeuse", body => new S2C_Item_Consume_Use { errorCode = (int)HeroUIEquipInfo.PacketReturnType.kExpFull, uid = (int)body["uid"] });
+			int uses = 0;
+			s.Server.Reply = Also(s.Server.Reply, "item_consumeuse", body => new S2C_Item_Consume_Use { errorCode = uses++ == 0 ? 0 : (int)HeroUIEquipInfo.PacketReturnType.kExpFull, uid = (int)body["uid"] });
 			OpenEquipment(s, 11, HeroUIEquipList.ConsumeList);
 			Card(601).OnClickItem();
 			Popup.OnClickUse();
@@ -194,9 +193,88 @@ public class ItemTests
 			Assert.Equal(601, (int)use["uid"]);
 			Assert.Equal(11, (int)use["hero_id"]);
 			Assert.False((bool)use["multi"]);
-			Assert.True(s.RunUntil(() => Message() == "The hero cannot go past your account's level."));
-			Assert.Equal(10, ItemInven.Instance.GetItemInfo(601).stack_count);
-			Assert.Empty(Thrown(s, since));
+			// The game's server follows a successful use with the hero's new level and experience.
+			Assert.True(s.Server.Push("update_hero", new S2C_Update_Hero { hero_uid = 11, level = 6, exp = 20, count = 1 }));
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).level == 6));
+			Assert.Equal(20, HeroInven.Instance.GetHeroInfo(11).exp);
+			Assert.Equal(9, ItemInven.Instance.GetItemInfo(601).stack_count);
+			Assert.True(HeroUIEquipInfo.Instance.ExpUseEffect.activeSelf);
+
+			Card(601).OnClickItem();
+			Popup.OnClickUse();
+			s.Request("item_consumeuse", 1);
+			Assert.True(s.RunUntil(() => Message() == Screens.Say("HeroLevelExceed_AccountLevel")));
+			Assert.Equal(9, ItemInven.Instance.GetItemInfo(601).stack_count);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D4.6 (enchant): a sword's popup opens its enchant; another sword tapped in the bag is its
+	/// material, which raises it a level for the level's gold; enchanted, the sword takes the
+	/// server's level and the material leaves the bag.
+	/// </summary>
+	[Fact]
+	public void EnchantASwordWithAnother()
+	{
+		using (GameSession s = new GameSession())
+		{
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0));
+			s.Server.Reply = Also(s.Server.Reply, "item_enchant", body => new S2C_Item_Enchant { enchant = 1, enchantPoint = 0 });
+			OpenEquipment(s, 11);
+			Card(501).OnClickItem();
+			Popup.OnClickEnchant();
+			Assert.Equal(HeroUIConst.EquipStateType.kStateUp, HeroUIEquip.Instance.ActiveStateType);
+			HeroUIEquipUp up = HeroUIEquipUp.Instance;
+			Assert.Equal("+0 > +0", up._labelEnchant.text);
+			Assert.False(up._buttonEnchant.isEnabled);
+			// An unenchanted sword gives 10 experience, which level 1 needs, for 100 gold.
+			Card(502).OnClickItem();
+			Assert.Equal("+0 > +1", up._labelEnchant.text);
+			Assert.Equal("0/20", up._labelExp.text);
+			Assert.Equal("100", up._labelPrice.text);
+			Assert.True(up._buttonEnchant.isEnabled);
+			int infos = s.Count("user_info");
+			up.OnClickEnchant();
+			JObject enchant = s.Request("item_enchant");
+			Assert.Equal(501, (int)enchant["uidBase"]);
+			Assert.Equal(new[] { 502 }, enchant["uidMaterial"].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501).enchant == 1));
+			Assert.Null(ItemInven.Instance.GetItemInfo(502));
+			Assert.Equal("+1 > +1", up._labelEnchant.text);
+			s.Request("user_info", infos);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D4.6 (inlay): a sword's popup opens its inlay on the gem bag; a ruby tapped goes into the
+	/// first empty socket, and once inlaid the sword's socket holds it and the stones are asked for again.
+	/// </summary>
+	[Fact]
+	public void InlayARubyIntoASword()
+	{
+		using (GameSession s = new GameSession())
+		{
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0));
+			s.Server.Reply = Also(s.Server.Reply, "item_stone_inven", body => new S2C_Item_Stone_Inven { stone_list = new[] { new StoneInfo { stone_id = 6001, count = 3 } } });
+			OpenEquipment(s, 11);
+			Card(501).OnClickItem();
+			Popup.OnClickInlay();
+			Assert.Equal(HeroUIConst.EquipStateType.kStateInlay, HeroUIEquip.Instance.ActiveStateType);
+			s.Request("item_stone_inven");
+			Assert.True(s.RunUntil(() => HeroUIEquipList.Instance.SlotList.Any(c => c.gameObject.activeSelf)));
+			Assert.False(HeroUIEquipInlay.Instance._buttonInlay.isEnabled);
+			Card(6001, true).OnClickItem();
+			Assert.True(HeroUIEquipInlay.Instance._buttonInlay.isEnabled);
+			HeroUIEquipInlay.Instance.OnClickInlay();
+			JObject inlay = s.Request("item_stone_inlay");
+			Assert.Equal(501, (int)inlay["item_id"]);
+			Assert.Equal(0, (int)inlay["inlays"][0]["slot_id"]);
+			Assert.Equal(6001, (int)inlay["inlays"][0]["stone_id"]);
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501).Slot[0] == 6001));
+			s.Request("item_stone_inven", 1);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -210,7 +288,6 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
 			// The shop screen the lobby holds, which sends the extension.
 			Scenes.Add<ShopUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "ShopUI", shop =>
@@ -223,12 +300,12 @@ public class ItemTests
 			Screens.Ok();
 			s.Request("inventory_extend");
 			s.Request("user_info", infos);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
 	/// <summary>
-	/// D4.6 (the gem bag; enchanting and inlaying have no screens here): the jewel tab asks for the
+	/// D4.6 (the gem bag): the jewel tab asks for the
 	/// stones and shows them; a ruby's popup combines rubies, after which the stones are asked for
 	/// again, and a refused stone sale says why.
 	/// </summary>
@@ -237,7 +314,6 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
 			s.Server.Reply = Also(Also(s.Server.Reply, "item_stone_inven", body => new S2C_Item_Stone_Inven { stone_list = new[] { new StoneInfo { stone_id = 6001, count = 3 } } }),
 				"item_stone_sell", body => new S2C_Item_Stone_Sell { result = 2 });
@@ -255,7 +331,7 @@ public class ItemTests
 			Popup.OnClickStoneSell();
 			Assert.Equal(6001, (int)s.Request("item_stone_sell")["stone_id"]);
 			Assert.True(s.RunUntil(() => Message() == "These stones cannot be used."));
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -268,7 +344,6 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			int since = s.Exceptions.Count;
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0), Item(503, 5001, 0), Item(504, 5001, 0));
 			s.Server.Reply = Also(s.Server.Reply, "item_mix", body => new S2C_Item_Mix { uid = 901, item_table_id = 5002 });
 			OpenEquipment(s, 11);
@@ -288,7 +363,7 @@ public class ItemTests
 			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(901) != null));
 			Assert.Null(ItemInven.Instance.GetItemInfo(501));
 			Assert.Equal(901, HeroUIEquip.Instance.ActiveItem.uid);
-			Assert.Empty(Thrown(s, since));
+			Assert.Empty(s.Exceptions);
 		}
 	}
 }
