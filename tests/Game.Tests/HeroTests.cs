@@ -517,7 +517,7 @@ public class HeroTests
 				ShowHero(s, uid);
 				HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
 				HeroUIUP.Instance.OnClickUpLevel();
-				Assert.Equal(uid == 11 ? "The hero has reached your account's level limit." : "Not enough materials.", Message());
+				Assert.Equal(Screens.Say(uid == 11 ? "limitLevel2" : "NotEnoughMateriels"), Message());
 				Screens.Ok();
 				HeroUIInfo.Instance.CloseUI();
 			}
@@ -525,7 +525,7 @@ public class HeroTests
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
 			HeroUIUP.Instance.OnClickUpLevel();
 			s.Request("hero_levelup");
-			Assert.True(s.RunUntil(() => Message() == "Not enough materials."));
+			Assert.True(s.RunUntil(() => Message() == Screens.Say("NotEnoughMateriels")));
 			Screens.Ok();
 			HeroUIUP.Instance.OnClickUpLevel();
 			s.Request("hero_levelup", 1);
@@ -586,7 +586,7 @@ public class HeroTests
 			GetPrivate<List<HeroCard>>(HeroUIStateUpStar.Instance, "heroCards")[0].OnClickCard();
 			HeroUIStateUpStar.Instance.OnClickHeroEnsureBtn();
 			HeroUIStateUpStar.Instance.OnClickUpstar();
-			Assert.Equal("Not enough star-up items.", Message());
+			Assert.Equal(Screens.Say("HeroUpstar_ItemMaterialNotEnough"), Message());
 			Screens.Ok();
 			Assert.Equal(0, s.Count("hero_evolution"));
 
@@ -596,7 +596,7 @@ public class HeroTests
 			int heroes = s.Count("hero_inven");
 			HeroUIStateUpStar.Instance.OnClickUpstar();
 			s.Request("hero_evolution");
-			Assert.True(s.RunUntil(() => Message() == "The server found the materials short."));
+			Assert.True(s.RunUntil(() => Message() == Screens.Say("HeroEvolutionMaterialNotenough")));
 			s.Frames(5);
 			Assert.Equal(heroes, s.Count("hero_inven"));
 			Assert.Empty(s.Exceptions);
@@ -824,7 +824,7 @@ public class HeroTests
 			OpenHeroes(s);
 			ShowHero(s, 11);
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Sell"));
-			Assert.Equal("A hero in a team cannot be sold.", Message());
+			Assert.Equal(Screens.Say("Label_MsgBox_HeroUI_Sell_NoParty"), Message());
 			Screens.Ok();
 			HeroUIInfo.Instance.CloseUI();
 			ShowHero(s, 12);
@@ -834,6 +834,7 @@ public class HeroTests
 			Assert.Equal(12, (int)sell["sell_list"][0]["sell_uid"]);
 			Assert.Equal(1, s.Count("hero_sell"));
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12) == null));
+			Assert.Equal(Screens.Say("Label_MsgBox_HeroUI_Sell_Success"), Message());
 			Assert.Equal(HeroUIConst.StateType.kTeam, HeroUIManager.Instance.GetState());
 			Assert.Equal(new[] { 11 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
 			Assert.Empty(s.Exceptions);
@@ -858,6 +859,7 @@ public class HeroTests
 			offered[0].OnClickCard();
 			HeroSellUI.Instance.OnClickOk();
 			// The Archer gives back its 5 fragments and the level's experience.
+			Assert.Equal(Screens.Say("HeroResolveTips"), Message());
 			Assert.Equal(new[] { "Archer Fragment", "Hero Experience" }, MessageBoxUI.Instance.itemRestList.Where(i => i.activeSelf).Select(i => i.transform.Find("IconName").GetComponent<UILabel>().text));
 			Screens.Ok();
 			Assert.Equal(new[] { 12 }, s.Request("hero_resolve")["hero_uid"].ToObject<int[]>());

@@ -330,7 +330,7 @@ public class ItemTests
 			Card(6001, true).OnClickItem();
 			Popup.OnClickStoneSell();
 			Assert.Equal(6001, (int)s.Request("item_stone_sell")["stone_id"]);
-			Assert.True(s.RunUntil(() => Message() == "These stones cannot be used."));
+			Assert.True(s.RunUntil(() => Message() == Screens.Say("MaterialWrong")));
 			Assert.Empty(s.Exceptions);
 		}
 	}
