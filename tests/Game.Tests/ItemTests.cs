@@ -243,6 +243,8 @@ public class ItemTests
 			Assert.Null(ItemInven.Instance.GetItemInfo(502));
 			Assert.Equal("+1 > +1", up._labelEnchant.text);
 			s.Request("user_info", infos);
+			up.OnClickClose();
+			Assert.Equal(HeroUIConst.EquipStateType.kStateInfo, HeroUIEquip.Instance.ActiveStateType);
 			Assert.Empty(s.Exceptions);
 		}
 	}
@@ -274,6 +276,8 @@ public class ItemTests
 			Assert.Equal(6001, (int)inlay["inlays"][0]["stone_id"]);
 			Assert.True(s.RunUntil(() => ItemInven.Instance.GetItemInfo(501).Slot[0] == 6001));
 			s.Request("item_stone_inven", 1);
+			HeroUIEquipInlay.Instance.OnClickClose();
+			Assert.Equal(HeroUIConst.EquipStateType.kStateInfo, HeroUIEquip.Instance.ActiveStateType);
 			Assert.Empty(s.Exceptions);
 		}
 	}
@@ -327,6 +331,9 @@ public class ItemTests
 			Assert.False((bool)compose["be_all"]);
 			s.Request("item_stone_inven", 1);
 
+			Card(6001, true).OnClickItem();
+			Popup.OnClickClose();
+			Assert.False(Popup.gameObject.activeSelf);
 			Card(6001, true).OnClickItem();
 			Popup.OnClickStoneSell();
 			Assert.Equal(6001, (int)s.Request("item_stone_sell")["stone_id"]);
