@@ -206,7 +206,14 @@ public class HeroTests
 			// gems on cards beside it.
 			e.heroUIEquipStates = new HeroUIEquipBase[]
 			{
-				Scenes.Add<HeroUIEquipInfo>(e.gameObject, "Info", i => { Arrays(i, 4); i._slotPrefab = heroCard; }),
+				Scenes.Add<HeroUIEquipInfo>(e.gameObject, "Info", i =>
+				{
+					Arrays(i, 4);
+					i._slotPrefab = heroCard;
+					// The effects of a used potion show while it works.
+					i.ExpUseEffect = Scenes.Inactive(i.gameObject, "ExpUseEffect");
+					i.ExpHeroEffect = Scenes.Inactive(i.gameObject, "ExpHeroEffect");
+				}),
 				Scenes.Add<HeroUIEquipUp>(e.gameObject, "Up", u =>
 				{
 					Arrays(u, 4);

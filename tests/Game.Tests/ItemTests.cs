@@ -193,10 +193,12 @@ public class ItemTests
 			Assert.Equal(601, (int)use["uid"]);
 			Assert.Equal(11, (int)use["hero_id"]);
 			Assert.False((bool)use["multi"]);
+			Assert.False(HeroUIEquipInfo.Instance.ExpUseEffect.activeSelf);
 			// The game's server follows a successful use with the hero's new level and experience.
 			Assert.True(s.Server.Push("update_hero", new S2C_Update_Hero { hero_uid = 11, level = 6, exp = 20, count = 1 }));
 			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(11).level == 6));
 			Assert.Equal(20, HeroInven.Instance.GetHeroInfo(11).exp);
+			Assert.Equal("LV.6", HeroUIEquipInfo.Instance.GetComponentsInChildren<HeroEquipCard>().First(card => card.GetHeroUID() == 11)._labelLevel.text);
 			Assert.Equal(9, ItemInven.Instance.GetItemInfo(601).stack_count);
 			Assert.True(HeroUIEquipInfo.Instance.ExpUseEffect.activeSelf);
 
