@@ -866,7 +866,7 @@ public class HeroTests
 			offered[0].OnClickCard();
 			HeroSellUI.Instance.OnClickOk();
 			// The Archer gives back its 5 fragments and the level's experience.
-			Assert.Equal(Screens.Say("HeroResolveTips"), Message());
+			Assert.Equal(Screens.Say("HeroResolveTips"), MessageBoxUI.Instance.desItemLabel.text);
 			Assert.Equal(new[] { "Archer Fragment", "Hero Experience" }, MessageBoxUI.Instance.itemRestList.Where(i => i.activeSelf).Select(i => i.transform.Find("IconName").GetComponent<UILabel>().text));
 			Screens.Ok();
 			Assert.Equal(new[] { 12 }, s.Request("hero_resolve")["hero_uid"].ToObject<int[]>());
