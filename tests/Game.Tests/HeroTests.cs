@@ -695,6 +695,33 @@ public class HeroTests
 	}
 
 	/// <summary>
+	/// D3.5 rules: a skill upgrade waits for the hero's level the skill's grade asks, then for the
+	/// hearts it costs; neither refusal asks the server.
+	/// </summary>
+	[Fact]
+	public void SkillUpgradeNeedsTheHerosLevelAndTheHearts()
+	{
+		using (GameSession s = new GameSession())
+		{
+			HeroScreens(s, new[] { Hero(11, 1001, 10), Hero(12, 1001, 5) }, new[] { 11, 0, 0 });
+			Account(s, 1, 0);
+			OpenHeroes(s);
+			ShowHero(s, 12);
+			HeroSkillUpgradeUI.Instance._skillSlotUI[0].OnUpgradeButtonClick();
+			Assert.Equal(string.Format(Screens.Say("SkillUpgrade_limit"), 10), Message());
+			Screens.Ok();
+			HeroUIInfo.Instance.CloseUI();
+			ShowHero(s, 11);
+			HeroSkillUpgradeUI.Instance._skillSlotUI[0].OnUpgradeButtonClick();
+			Assert.Equal(string.Format(Screens.Say("HeroSkillLevelUp_NotEnoughHeart"), 10), Message());
+			Screens.Ok();
+			s.Frames(5);
+			Assert.Equal(0, s.Count("hero_skill_upgrade"));
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// D3.6: a hero's attack specialization, raised with the scroll it costs, takes the server's
 	/// new grade and refreshes the heroes and items; its reset, confirmed, returns the grade.
 	/// </summary>
@@ -759,15 +786,22 @@ public class HeroTests
 
 	/// <summary>
 	/// D3.7 (team): a hero's Add button puts it on the team's left slot and the server's team is
-	/// kept; Remove takes it off again, while team 1's front hero cannot be removed.
+	/// kept; Remove takes it off again, while team 1's front hero cannot be removed. A hero of a
+	/// kind already in the team may not join.
 	/// </summary>
 	[Fact]
 	public void TeamTakesAHeroOnALeftSlotAndRemovesIt()
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3) }, new[] { 11, 0, 0 });
+			HeroScreens(s, new[] { Hero(11, 1001, 5), Hero(12, 1002, 3), Hero(13, 1001, 2) }, new[] { 11, 0, 0 });
 			OpenHeroes(s);
+			// A second Knight may not join the team the first leads.
+			ShowHero(s, 13);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_TeamAdd"));
+			Assert.Equal(Screens.Say("RejectPlaceSameID"), Message());
+			Screens.Ok();
+			HeroUIInfo.Instance.CloseUI();
 			ShowHero(s, 12);
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_TeamAdd"));
 			Assert.Equal(HeroUIConst.StateType.kTeam, HeroUIManager.Instance.GetState());
