@@ -20,7 +20,11 @@ public class ItemTests
 		HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Equip"));
 		s.Request("item_inven", asked);
 		Assert.True(s.RunUntil(() => HeroUIEquip.Instance.ActiveStateType == HeroUIConst.EquipStateType.kStateInfo));
-		s.Frames(2);
+		// The list opens on the hero's weapons: the details turn the weapon tab on, and look again
+		// every half second until they find it on.
+		Assert.True(s.RunUntil(() => HeroUIEquipList.Instance._toggles[HeroUIEquipList.WeaponList].value));
+		float settled = Time.time + 0.6f;
+		s.RunUntil(() => Time.time > settled);
 		HeroUIEquipList.Instance._toggles[tab].value = true;
 	}
 
