@@ -80,9 +80,8 @@ public class DrawUI : MonoBehaviour {
         _isFirstShow = true; 
         _shopNewSignTimes = 0; 
 
-        // The VIP counter row starts hidden. The instance then deactivates itself until Show.
+        // The VIP counter row starts hidden. Start deactivates the instance until Show.
         _lblVipCount.transform.parent.gameObject.SetActive(false);
-        gameObject.SetActive(false);
     }
 
     private void OnEnable()
@@ -149,15 +148,28 @@ public class DrawUI : MonoBehaviour {
 
     public void RemovePacket()
     {
+        PacketManager.Instance.RemovePacket(PacketType.Shop_Info);
+        PacketManager.Instance.RemovePacket(PacketType.Shop_Purchase);
+        PacketManager.Instance.RemovePacket(PacketType.Shop_Present);
+        PacketManager.Instance.RemovePacket(PacketType.Event_Purchase);
+        PacketManager.Instance.RemovePacket(PacketType.Inventory_Extend);
+        ShopUI.Instance.AddPacket();
     }
 
     public void AddPacket()
     {
+        ShopUI.Instance.RemovePacket();
+        PacketManager.Instance.AddPacket(PacketType.Shop_Info, Recv_ShopUI);
+        PacketManager.Instance.AddPacket(PacketType.Shop_Purchase, Recv_ShopUI_Purchase);
+        PacketManager.Instance.AddPacket(PacketType.Shop_Present, Recv_ShopUI_Present);
+        PacketManager.Instance.AddPacket(PacketType.Event_Purchase, Recv_ShopUI_EventPurchase);
+        PacketManager.Instance.AddPacket(PacketType.Inventory_Extend, Recv_S2C_Inventory_Extend);
     }
 
     public void Show()
     {
         gameObject.SetActive(true);
+        isShow = true;
         UpdateTopInfo();
         PrepareVariable();
         CheckEventData();
@@ -183,6 +195,8 @@ public class DrawUI : MonoBehaviour {
     {
         TownLobbyUI.Instance.Show();
         gameObject.SetActive(false);
+        isShow = false;
+        RemovePacket();
 
         if (ShopUIPresentPanel.Instance != null && ShopUIPresentPanel.Instance.gameObject.activeSelf)
         {

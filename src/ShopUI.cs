@@ -1716,6 +1716,11 @@ public class ShopUI : MonoBehaviour
 
     public void RemovePacket()
     {
+        PacketManager.Instance.RemovePacket(PacketType.Shop_Info);
+        PacketManager.Instance.RemovePacket(PacketType.Shop_Purchase);
+        PacketManager.Instance.RemovePacket(PacketType.Shop_Present);
+        PacketManager.Instance.RemovePacket(PacketType.Event_Purchase);
+        PacketManager.Instance.RemovePacket(PacketType.Inventory_Extend);
     }
 
     public void AddPacket()

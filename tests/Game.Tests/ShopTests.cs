@@ -15,14 +15,17 @@ public class ShopTests
 
 	/// <summary>
 	/// The shop screen under the lobby's NGUI root, with its tab toggles, slot prefab and VIP panel.
+	/// The engine tells a scene's scripts, as they start after Awake, that the application runs
+	/// (OnApplicationPause(false)); the stand-in does not, so the shop is told here and asks for its
+	/// info, whose reply, while the lobby shows, only lights the lobby's shop sign.
 	/// </summary>
-	static ShopUI AddShop()
+	static ShopUI AddShop(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
 		LobbyParts.Need<BannerUI>("BannerUI");
 		GameObject slot = Engine.CreatePrefab("Prefabs/ShopUISlot");
 		Scenes.With<ShopUISlot>(slot);
-		return Scenes.Add<ShopUI>(root, "ShopUI", shop =>
+		ShopUI added = Scenes.Add<ShopUI>(root, "ShopUI", shop =>
 		{
 			shop._stages = new GameObject[] { new GameObject("MainStage") };
 			shop._stages[0].transform.parent = shop.transform;
@@ -37,6 +40,11 @@ public class ShopTests
 			shop._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(shop.gameObject, "VipCount").gameObject, "_lblVipCount");
 			shop.VipPanel = Scenes.Add<ShopVipUI>(shop.gameObject, "VipPanel");
 		});
+		int infos = s.Count("shop_info");
+		added.SendMessage("OnApplicationPause", false);
+		s.Request("shop_info", infos);
+		Assert.True(s.RunUntil(() => added._prShopUI != null), "the shop's start-up info did not arrive");
+		return added;
 	}
 
 	/// <summary>
@@ -50,11 +58,12 @@ public class ShopTests
 		fight.AddComponent<Animation>();
 		Scenes.With<FightRatioUI>(fight);
 		fight.SetActive(true);
-		LobbyParts.Need<CommonUI>("CommonUI", common => common._stages = Enumerable.Range(0, 9).Select(i => Scenes.Inactive(common.gameObject, "Stage" + i)).ToArray());
+		LobbyParts.Common();
 		GameObject slot = Engine.CreatePrefab("Prefabs/DrawUISlot");
 		Scenes.With<DrawUISlot>(slot);
 		Scenes.Add<DrawUI>(root, "DrawUI", draw =>
 		{
+			draw._stages = new[] { Scenes.Add<Transform>(draw.gameObject, "MainStage").gameObject };
 			draw._slotPrefab = slot;
 			draw._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(draw.gameObject, "VipCount").gameObject, "_lblVipCount");
 		});
@@ -86,12 +95,12 @@ public class ShopTests
 	static ShopUI OpenShop(GameSession s, Func<string, JObject, object> reply = null, params EventID[] events)
 	{
 		LobbyParts.Serve(s, (name, body) => (reply != null ? reply(name, body) : null) ?? (name == "shop_info" ? ShopInfo() : null), events);
-		ShopUI shop = AddShop();
+		ShopUI shop = AddShop(s);
 		AddShopParts();
 		s.Frames(2);
 		Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 		TownLobbyUI.Instance.OnClickShopButton();
-		s.Request("shop_info");
+		s.Request("shop_info", 1);
 		Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB && shop._toggles[0].value), "the shop did not open");
 		// The shown shop draws a frame, in which its tabs start, before the player taps one.
 		s.Frames(1);
@@ -290,7 +299,7 @@ public class ShopTests
 			bool grant = true;
 			LobbyParts.Serve(s, (name, body) => name == "shop_honor" ? new S2C_ShopHonor { result = grant ? 0 : 1, table_type = 3, table_id = 3001 }
 				: name == "shop_info" ? ShopInfo() : null);
-			AddShop();
+			AddShop(s);
 			AddShopParts();
 			LobbyParts.Need<LinkObjects>("LinkObjects");
 			GameObject offer = Engine.CreatePrefab("Prefabs/HonorShopUISlot");
@@ -324,7 +333,7 @@ public class ShopTests
 			Assert.Equal("Bought Gold", FightRatioUI.Instance.equipUp_FightRatio.text);
 			s.Request("user_info", userInfos);
 
-			s.Request("shop_info");
+			s.Request("shop_info", 1);
 			s.Frames(5);
 			grant = false;
 			HonorShopManager.Instance.MySources = 150;
@@ -405,14 +414,14 @@ public class ShopTests
 				name == "shop_info" ? JObject.FromObject(new S2C_ShopUI { override_datas = new ShopOverrideData[0], normal_event = new Normal_Event[0], event_store_datas = new[] { sale } })
 				: name == "event_purchase" ? (object)new S2C_ShopUI_EventPurchase { result = 0, count = 1, event_type = 1, buy_items = new[] { new ShopProduct { table_type = 1, table_id = 7001, count = 1 } } } : null,
 				EventID.kEventShop);
-			ShopUI shop = AddShop();
+			ShopUI shop = AddShop(s);
 			AddShopParts();
 			MessageBoxUI.Instance._eventShopMsgBox = Scenes.Add<ShopUIEventShopMsgBox>(MessageBoxUI.Instance.gameObject, "EventShopMsgBox");
 			s.Frames(2);
 			Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 
 			TownLobbyUI.Instance.OnEventShopButtonClick();
-			s.Request("shop_info");
+			s.Request("shop_info", 1);
 			Assert.True(s.RunUntil(() => shop.State == ShopUI.LocalState.kEvent), "the event tab did not open: " + shop.State);
 			ShopUISlot slot = Assert.Single(ShownSlots(shop));
 			Assert.Equal(7001, slot._slotData.ID);
@@ -425,8 +434,54 @@ public class ShopTests
 			Assert.Equal(0, s.Count("shop_purchase"));
 			s.Request("user_info", userInfos);
 			Assert.Equal("Purchase complete", MessageBoxUI.Instance._message.text);
-			s.Request("shop_info", 1);
+			s.Request("shop_info", 2);
 			LobbyParts.NoJobExceptions(s);
+		}
+	}
+
+	/// <summary>
+	/// D5.4: while the event shop runs, the shop shows its event tab; once the event has ended
+	/// (the client's event list no longer holds it), that tab hands over to the draw screen, which
+	/// asks for the shop info itself and lists the store table's summons. A summon confirms its gem
+	/// price and sends Shop_Purchase for that product, and the summoned hero is shown on the common
+	/// result screen. Closing the draw screen gives the shop its replies back.
+	/// </summary>
+	[Fact]
+	public void TheDrawScreenSummonsAHeroOnceTheEventShopHasEnded()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Func<string, JObject, object> reply = (name, body) => name == "shop_purchase"
+				? new S2C_ShopUI_Purchase { result = 0, count = 1, buy_items = new[] { new ShopProduct { table_type = (int)MailUI.TableType.kHero, table_id = 1901, count = 1 } } } : null;
+			ShopUI shop = OpenShop(s, reply, EventID.kEventShop);
+			Assert.True(shop._toggles[7].gameObject.activeSelf);
+			// The lobby's building screen, which the shop's close reads (hidden until a building is tapped).
+			LobbyParts.Need<TownObjectInfoUI>("TownObjectInfoUI", ui => ui._makeItemTables = new UITable[6]);
+			// The quest manager, whose bag count a summon checks.
+			LobbyParts.Need<QuestManager>("QuestManager");
+			// The summoned hero's model is art: a blank placeholder that can play its clips.
+			Engine.CreatePrefab("Arts/Character/Prefab/Ranger").AddComponent<Animation>();
+			DrawUI draw = DrawUI.Instance;
+			// The event ends: the event list, asked for again, no longer holds it.
+			LobbyParts.Serve(s, (name, body) => reply(name, body) ?? (name == "shop_info" ? ShopInfo() : null));
+			Assert.True(s.RunUntil(() => !UserInfo.Instance.IsActiveEvent(EventID.kEventShop)));
+			int infos = s.Count("shop_info");
+
+			shop._toggles[7].value = true;
+			s.Request("shop_info", infos);
+			Assert.True(s.RunUntil(() => draw.gameObject.activeSelf && draw.State == DrawUI.LocalState.kDraw), "the draw screen did not open");
+			s.Frames(2);
+			Assert.True(draw.gameObject.activeSelf && draw.isShow);
+			Assert.False(shop.gameObject.activeSelf);
+			DrawUISlot[] pools = draw._slotRoot.GetComponentsInChildren<DrawUISlot>().Where(slot => slot.gameObject.activeSelf).ToArray();
+			Assert.Equal(new[] { 1001, 1011 }, pools.Select(p => p._slotData.ID));
+
+			pools[0].OnClickProduct();
+			Assert.Equal("30", MessageBoxUI.Instance._shopPriceLabel.text);
+			Screens.Ok();
+			Assert.Equal(1001, (int)s.Request("shop_purchase")["id"]);
+			Assert.True(s.RunUntil(() => CommonUI.Instance._modelName.text.Contains("Ranger")), "the summoned hero was not shown");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -565,6 +620,22 @@ static class LobbyParts
 	{
 		string[] thrown = s.Exceptions.Where(e => !LobbyNoise.Any(e.Contains)).ToArray();
 		Assert.True(thrown.Length == 0, string.Join("\n", thrown));
+	}
+
+	/// <summary>
+	/// The common result screen: its stages, and on the hero stage the grade stars and the three
+	/// close buttons (normal, draw, item), each with the click entry it rebinds.
+	/// </summary>
+	public static CommonUI Common()
+	{
+		return Need<CommonUI>("CommonUI", common =>
+		{
+			common._stages = Enumerable.Range(0, 9).Select(i => Scenes.Inactive(common.gameObject, "Stage" + i)).ToArray();
+			common._gradeObjs = Enumerable.Range(0, 6).Select(i => Scenes.Inactive(common._stages[0], "Grade" + i)).ToArray();
+			common._closeButtons = Enumerable.Range(0, 3).Select(i => Scenes.Add<UIButton>(common._stages[0], "Close" + i, b => b.onClick.Add(new EventDelegate()))).ToArray();
+			// The result effects are art: blank placeholders.
+			common._effectPrefabs = Enumerable.Range(0, 3).Select(i => Engine.CreatePrefab("Effect/CommonResult" + i)).ToArray();
+		});
 	}
 
 	/// <summary>

@@ -23,7 +23,7 @@ public class SocialTests
 	static MailUI AddMail()
 	{
 		LobbyParts.Need<LinkObjects>("LinkObjects");
-		LobbyParts.Need<CommonUI>("CommonUI", common => common._stages = Enumerable.Range(0, 9).Select(i => Scenes.Inactive(common.gameObject, "Stage" + i)).ToArray());
+		LobbyParts.Common();
 		GameObject slot = Engine.CreatePrefab("Prefabs/MailUISlot");
 		Scenes.With<MailUISlot>(slot);
 		return Scenes.Add<MailUI>(GameObject.Find("UIRoot"), "MailUI", mail =>
