@@ -70,11 +70,12 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// The player holds this quest, as the login's user info would say.
+	/// The player holds this quest: the server's user info, asked for again, says so.
 	/// </summary>
-	static void Cleared(int questId)
+	static void Cleared(GameSession s, int questId)
 	{
-		UserInfo.Instance.UserInfoData.questInfos = new[] { new QuestInfo { questID = questId } };
+		Screens.Progress(s, 0, 0, new QuestInfo { questID = questId });
+		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.GetQuestInfo(questId) != null), "the quest was not held");
 	}
 
 	static ShopUISlot[] ShownSlots(ShopUI shop)
@@ -98,7 +99,7 @@ public class ShopTests
 		ShopUI shop = AddShop(s);
 		AddShopParts();
 		s.Frames(2);
-		Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
+		Cleared(s, Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 		TownLobbyUI.Instance.OnClickShopButton();
 		s.Request("shop_info", 1);
 		Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB && shop._toggles[0].value), "the shop did not open");
@@ -418,7 +419,7 @@ public class ShopTests
 			AddShopParts();
 			MessageBoxUI.Instance._eventShopMsgBox = Scenes.Add<ShopUIEventShopMsgBox>(MessageBoxUI.Instance.gameObject, "EventShopMsgBox");
 			s.Frames(2);
-			Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
+			Cleared(s, Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 
 			TownLobbyUI.Instance.OnEventShopButtonClick();
 			s.Request("shop_info", 1);
@@ -451,9 +452,8 @@ public class ShopTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			Func<string, JObject, object> reply = (name, body) => name == "shop_purchase"
-				? new S2C_ShopUI_Purchase { result = 0, count = 1, buy_items = new[] { new ShopProduct { table_type = (int)MailUI.TableType.kHero, table_id = 1901, count = 1 } } } : null;
-			ShopUI shop = OpenShop(s, reply, EventID.kEventShop);
+			ShopUI shop = OpenShop(s, (name, body) => name == "shop_purchase"
+				? new S2C_ShopUI_Purchase { result = 0, count = 1, buy_items = new[] { new ShopProduct { table_type = (int)MailUI.TableType.kHero, table_id = 1901, count = 1 } } } : null, EventID.kEventShop);
 			Assert.True(shop._toggles[7].gameObject.activeSelf);
 			// The lobby's building screen, which the shop's close reads (hidden until a building is tapped).
 			LobbyParts.Need<TownObjectInfoUI>("TownObjectInfoUI", ui => ui._makeItemTables = new UITable[6]);
@@ -463,7 +463,7 @@ public class ShopTests
 			Engine.CreatePrefab("Arts/Character/Prefab/Ranger").AddComponent<Animation>();
 			DrawUI draw = DrawUI.Instance;
 			// The event ends: the event list, asked for again, no longer holds it.
-			LobbyParts.Serve(s, (name, body) => reply(name, body) ?? (name == "shop_info" ? ShopInfo() : null));
+			LobbyParts.Serve(s, (name, body) => null);
 			Assert.True(s.RunUntil(() => !UserInfo.Instance.IsActiveEvent(EventID.kEventShop)));
 			int infos = s.Count("shop_info");
 
@@ -481,6 +481,12 @@ public class ShopTests
 			Screens.Ok();
 			Assert.Equal(1001, (int)s.Request("shop_purchase")["id"]);
 			Assert.True(s.RunUntil(() => CommonUI.Instance._modelName.text.Contains("Ranger")), "the summoned hero was not shown");
+
+			// Closed, the draw screen gives the shop its replies back: the shop button opens the shop.
+			draw.HideBeforeCheck();
+			Assert.False(draw.isShow);
+			TownLobbyUI.Instance.OnClickShopButton();
+			Assert.True(s.RunUntil(() => shop.gameObject.activeSelf), "the shop did not open after the draw screen");
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
@@ -559,7 +565,7 @@ public class ShopTests
 				TownLobbyUI.Instance.Send_DrawList();
 				s.Request("draw_list", lists++);
 				s.Frames(2);
-				Cleared(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
+				Cleared(s, Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
 				TownLobbyUI.Instance.OnClickDrawButton();
 				s.Request("draw_list", lists);
 				Assert.True(s.RunUntil(() => JapanDrawUI.Instance != null && JapanDrawUI.Instance.drawInfoList.Count == 2), "the pools were not listed");
@@ -639,15 +645,16 @@ static class LobbyParts
 	}
 
 	/// <summary>
-	/// The server answers the job's requests through reply and the rest as the stand-in does, but
-	/// for the active events, which are the given ones, and the item bag, which is empty; the
-	/// lobby's event list, asked for at login, is asked for again with that answer.
+	/// The server answers the job's requests through reply, then as it answered before, and the
+	/// rest as the stand-in does, but for the active events, which are the given ones, and the item
+	/// bag, which is empty; the lobby's event list, asked for at login, is asked for again with
+	/// that answer.
 	/// </summary>
 	public static void Serve(GameSession s, Func<string, JObject, object> reply, params EventID[] events)
 	{
 		S2C_Event_List active = new S2C_Event_List { event_list = events.Select(id => new ActiveEventInfo { id = (int)id }).ToArray() };
-		s.Server.Reply = (name, body) => reply(name, body) ?? (name == "event_list" ? active
-			: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 0, item = new ItemInfo[0] } : null);
+		Screens.Answer(s, (name, body) => reply(name, body) ?? (name == "event_list" ? active
+			: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 0, item = new ItemInfo[0] } : null));
 		int asked = s.Count("event_list");
 		UserInfo.Instance.Send_C2S_Event_List();
 		s.Request("event_list", asked);
