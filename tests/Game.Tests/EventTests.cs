@@ -40,6 +40,16 @@ public class EventTests
 		return ui;
 	}
 
+	/// <summary>
+	/// The player reaches this account level: the server's user info, asked for again, says so.
+	/// </summary>
+	static void Level(GameSession s, int level)
+	{
+		s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = level;
+		UserInfo.Instance.SendUserInfo();
+		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == level), "the level was not reached");
+	}
+
 	static void Slot(AchievementUISlot slot)
 	{
 		slot._stages = Children<Transform>(slot.gameObject, "Stage", 3).Select(t => t.gameObject).ToArray();
@@ -63,6 +73,7 @@ public class EventTests
 			s.Server.Reply = (name, body) => name == "achieve_list"
 				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } }, update_time = Now }
 				: name == "achieve_reward" ? new S2C_Achieve_Reward { result = 0, id = (int)body["id"] } : null;
+			Level(s, 2);
 			int lists = s.Count("achieve_list");
 
 			TownLobbyUI.Instance.OnAchievementButtonClick();
@@ -75,7 +86,7 @@ public class EventTests
 			ui._slotContinue.OnClickGetReward();
 			Assert.Equal(2, (int)s.Request("achieve_reward")["id"]);
 			s.Request("achieve_list", lists + 1);
-			Clean(s, "Achieve", "LottoUi_Manage", "FightRatioItems", "MainQuestUI");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -90,7 +101,7 @@ public class EventTests
 		using (GameSession s = Session())
 		{
 			AchievementUI ui = AddAchievementUI();
-			string tooLow = Say("AchievementLimitAccountLevel");
+			string tooLow = string.Format(Say("AchievementLimitAccountLevel"), 2);
 			string notReached = Say("_txtAchieveMsgBoxNotEnoughGetReward");
 			string already = Say("AchieveStorage_AlreadyGetReward");
 			int claims = 0;
@@ -99,14 +110,13 @@ public class EventTests
 				: name == "achieve_reward" ? new S2C_Achieve_Reward { result = ++claims == 1 ? 2 : 1, id = (int)body["id"] } : null;
 			int lists = s.Count("achieve_list");
 
-			Table<GlobalTableData>.GetProperty("AchievementLevelLimit").Note = 2;
 			TownLobbyUI.Instance.OnAchievementButtonClick();
 			s.Request("achieve_list", lists);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == tooLow));
 			Assert.False(ui.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
-			Table<GlobalTableData>.GetProperty("AchievementLevelLimit").Note = 1;
+			Level(s, 2);
 			TownLobbyUI.Instance.OnAchievementButtonClick();
 			Assert.True(s.RunUntil(() => ui._slotContinue._info != null && ui._slotContinue._info.id == 2));
 			ui._slotContinue.OnClickGetReward();
@@ -120,7 +130,7 @@ public class EventTests
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == already));
 			Assert.False(ui._slotContinue._info.reward);
 			Assert.Equal(lists + 3, s.Count("achieve_list"));
-			Clean(s, "Achieve");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -137,6 +147,7 @@ public class EventTests
 			s.Server.Reply = (name, body) => name == "achieve_list"
 				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } }, update_time = Now }
 				: null;
+			Level(s, 2);
 
 			TownLobbyUI.Instance.OnAchievementButtonClick();
 			Assert.True(s.RunUntil(() => MainQuestUI.Instance._info != null));
@@ -147,7 +158,7 @@ public class EventTests
 
 			MainQuestUI.Instance.OnClickComplete();
 			Assert.Equal(2, (int)s.Request("achieve_reward")["id"]);
-			Clean(s, "Achieve", "MainQuestUI");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -200,33 +211,25 @@ public class EventTests
 			Assert.True(s.RunUntil(() => ui._lblTitle.text == "Timed: stage 1-4"));
 			Assert.Equal(4, AchieveStorage.Instance.limitId);
 			Assert.False(ui._Getreward.gameObject.activeSelf);
-			Clean(s, "Achieve", "LimitedTimeMissionUi");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
 	/// <summary>
-	/// The activity screen as UIScene holds it, with the level reward page at its type's index, and
-	/// the popups and lobby icon that read every activity reply (the online-time icon hidden, as
-	/// below its level).
+	/// The activity screen that UIScene holds, with its level reward page at its type's index and
+	/// its tab prefab, and the activity state stretched to the UI camera the pages' views use.
 	/// </summary>
 	static ActivityUIManager AddActivityUI()
 	{
 		Scenes.Add<QuestManager>(null, "QuestManager");
 		AddFightRatioItems();
-		// The activity state (UIScene holds it) stretched to the UI camera the pages' views use.
 		ActivityInfo.Instance.gameObject.AddComponent<UIStretch>();
-		Scenes.Add<CumulativeOnlineUi>(Ngui, "CumulativeOnlineUi");
-		Scenes.Add<CumOnlineUi_Icon>(Ngui, "CumOnlineUi_Icon").gameObject.SetActive(false);
-		Scenes.Add<FirstRechargeUI>(Ngui, "FirstRechargeUI");
-		ActivityUIGetKey key = Scenes.Add<ActivityUIGetKey>(Ngui, "ActivityUIGetKey");
-		Scenes.Add<UILabel>(key.GetBtn.gameObject, "Label");
-		return Scenes.Add<ActivityUIManager>(Ngui, "ActivityUIManager", m =>
-		{
-			m.UIGameObjects = new GameObject[Enum.GetValues(typeof(ActivityUIConst.ActivityType)).Length];
-			m.UIGameObjects[(int)ActivityUIConst.ActivityType.LevelReward] = Scenes.Add<ActivityUILevelReward>(m.gameObject, "LevelReward",
-				p => p.RewardPrefab = Prefab<ActivityUIRewardSlot>("ActivityRewardSlot")).gameObject;
-			m.TabPrefab = Prefab<ActivityUITab>("ActivityTab");
-		});
+		ActivityUIManager m = ActivityUIManager.Instance;
+		m.UIGameObjects = new GameObject[Enum.GetValues(typeof(ActivityUIConst.ActivityType)).Length];
+		m.UIGameObjects[(int)ActivityUIConst.ActivityType.LevelReward] = Scenes.Add<ActivityUILevelReward>(m.gameObject, "LevelReward",
+			p => p.RewardPrefab = Prefab<ActivityUIRewardSlot>("ActivityRewardSlot")).gameObject;
+		m.TabPrefab = Prefab<ActivityUITab>("ActivityTab");
+		return m;
 	}
 
 	/// <summary>
@@ -269,7 +272,7 @@ public class EventTests
 			s.Request("activity_info", 1);
 			Assert.True(s.RunUntil(() => page.RewardList[0].State == 2));
 			Assert.False(page.RewardList[0].GetButton.isEnabled);
-			Clean(s, "Activity", "FightRatioItems");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -286,7 +289,6 @@ public class EventTests
 			AddActivityUI();
 			Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 			string full = Say("GetKey_Done");
-			Table<GlobalTableData>.GetProperty("GetKey_Time1").StringNote = "00:00|23:59:59";
 			bool claimed = false;
 			s.Server.Reply = (name, body) =>
 			{
@@ -316,7 +318,7 @@ public class EventTests
 			key.OnClickGetKetBtn();
 			s.Request("getkey", 1);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == full));
-			Clean(s, "Activity", "FightRatioUI");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -369,7 +371,7 @@ public class EventTests
 			Assert.True(s.RunUntil(() => rewards.curVipSignInfo.state == 2));
 			Assert.False(rewards.vipSign_btn.isEnabled);
 			Assert.Equal(1, s.Count("activity_getreward"));
-			Clean(s, "Vip", "Activity");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -388,9 +390,7 @@ public class EventTests
 				Scenes.Inactive(e.gameObject, "Viewport").SetActive(true);
 				e._eventSlotRes = Prefab<EventSlotUI>("EventSlot");
 			});
-			string tooLow = Say("BannerLvError");
-			Say("ActivityAllDay");
-			InGameMessageTable.TableList.Add(new GameMessage { Name = "ActivityEveryDayTips", koreanText = "{0}-{1}" });
+			string tooLow = string.Format(Say("BannerLvError"), Table<GlobalTableData>.GetProperty("WorldBossLevel").Note);
 			s.Server.Reply = (name, body) => name == "event_list" ? new S2C_Event_List
 			{
 				event_list = new[]
@@ -409,8 +409,8 @@ public class EventTests
 			EventSlotUI[] slots = null;
 			Assert.True(s.RunUntil(() => (slots = ui._listTable.GetComponentsInChildren<EventSlotUI>()).Length == 3));
 			Assert.Equal(new[] { "Calendar", "World boss", "Resources" }, slots.Select(e => e._label_Title.text));
-			Assert.Equal("12-14", slots[1]._label_ActiveTime.text);
-			Assert.Equal("<ActivityAllDay>", slots[2]._label_ActiveTime.text);
+			Assert.Equal(string.Format(Say("ActivityEveryDayTips"), "12", "14"), slots[1]._label_ActiveTime.text);
+			Assert.Equal(Say("ActivityAllDay"), slots[2]._label_ActiveTime.text);
 			Assert.Equal("event_worldboss", slots[1].sprite.spriteName);
 
 			slots[1].OnClickGotoBtn();
@@ -418,7 +418,7 @@ public class EventTests
 			Assert.True(ui.gameObject.activeSelf);
 			slots[2].OnClickGotoBtn();
 			Assert.False(ui.gameObject.activeSelf);
-			Clean(s, "Event");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -487,7 +487,7 @@ public class EventTests
 			s.Request("event_gather_list", 2);
 			Assert.True(s.RunUntil(() => ui._rewardSlot[1]._sprite_Complete.gameObject.activeSelf));
 			Assert.Equal(new[] { false, false, true }, ui._rewardSlot.Select(r => r.GetComponent<UIButton>().isEnabled));
-			Clean(s, "EventCollect", "UserInfo.Recv_S2C_Event_Gather");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -511,8 +511,8 @@ public class EventTests
 				g.State = Children<Transform>(g.gameObject, "State", 2).Select(t => t.gameObject).ToArray();
 				g.ObjArrow = Children<Transform>(g.gameObject, "Arrow", 2).Select(t => t.gameObject).ToArray();
 			});
-			string locked = Say("DragonGuessSize_Error");
-			string shortOfCoins = Say("DragonGuessSize_ItemError");
+			string locked = string.Format(Say("DragonGuessSize_Error"), Table<DragonGuessSizeTableData>.GetProperty(2).Limit);
+			string shortOfCoins = string.Format(Say("DragonGuessSize_ItemError"), ItemTable.GetProperty(Table<DragonGuessSizeTableData>.GetProperty(1).Item_ID).Name);
 			int coins = 15;
 			s.Server.Reply = (name, body) =>
 			{
@@ -556,7 +556,7 @@ public class EventTests
 			ui.OnClickStartGame();
 			Assert.Equal(shortOfCoins, MessageBoxUI.Instance._message.text);
 			Assert.True(ui.ObjStart.activeSelf);
-			Clean(s, "GuessUI");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 }
