@@ -233,6 +233,15 @@ public class EventTests
 	}
 
 	/// <summary>
+	/// The account's activities as the server stand-in holds them (the online-time rewards), and
+	/// the given ones.
+	/// </summary>
+	static Activityinfo[] Activities(GameSession s, params Activityinfo[] more)
+	{
+		return s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).activities.Concat(more).ToArray();
+	}
+
+	/// <summary>
 	/// D12.3: the activity button asks for the activities; the reply opens the screen on the
 	/// first activity's page with a tab, a claimable row and a waiting one; claiming sends the
 	/// row's id and asks for the activities again, whose reply marks the row claimed.
@@ -253,7 +262,7 @@ public class EventTests
 				}
 				return name == "activity_info" ? new S2C_Activity_Info
 				{
-					info = new[] { new Activityinfo(100001, claimed == 100001 ? 2 : 1, 0), new Activityinfo(100002, 0, 0) }
+					info = Activities(s, new Activityinfo(100001, claimed == 100001 ? 2 : 1, 0), new Activityinfo(100002, 0, 0))
 				} : null;
 			};
 
@@ -294,7 +303,7 @@ public class EventTests
 			{
 				if (name != "getkey")
 				{
-					return name == "activity_info" ? new S2C_Activity_Info { info = new Activityinfo[0] } : null;
+					return null;
 				}
 				S2C_Activity_Get_Key reply = new S2C_Activity_Get_Key { result = (int)(claimed ? CSByteEnum.ActivityGetKeyResult.FullKey : CSByteEnum.ActivityGetKeyResult.Success) };
 				claimed = true;
@@ -349,7 +358,7 @@ public class EventTests
 					signed = (int)body["activityID"] == 101001;
 					return new S2C_Activity_GetReward { result = 0 };
 				}
-				return name == "activity_info" ? new S2C_Activity_Info { info = new[] { new Activityinfo(101001, signed ? 2 : 1, 0), new Activityinfo(151001, 1, 0) } } : null;
+				return name == "activity_info" ? new S2C_Activity_Info { info = Activities(s, new Activityinfo(101001, signed ? 2 : 1, 0), new Activityinfo(151001, 1, 0)) } : null;
 			};
 			VipActivityUI rewards = vip.vipActivityUI;
 
