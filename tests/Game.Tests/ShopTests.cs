@@ -508,6 +508,7 @@ public class ShopTests
 	{
 		GameObject root = GameObject.Find("UIRoot");
 		LobbyParts.Need<JapanDrawStars>("JapanDrawStars");
+		Scenes.Add<JapanDrawResult>(root, "JapanDrawResult", r => r._cardPrefab = Screens.Prefab<ResultCard>("ResultCard"));
 		GameObject slot = Engine.CreatePrefab("Prefabs/JapanDrawSlot");
 		Scenes.With<JapanDrawSlot>(slot);
 		GameObject draw = Scenes.Inactive(root, "JapanDrawUI");
@@ -590,6 +591,20 @@ public class ShopTests
 				Assert.False(draw.gameObject.activeSelf);
 				Assert.True(draw.GateCamera.enabled);
 				Assert.Equal(1, s.Count("draw_draw"));
+
+				// The reveal is skipped to the results, one card a prize; their OK goes back to the
+				// pools, asked for again, and to the new balances.
+				Assert.True(JapanDrawStars.Instance._skipBtn.activeSelf);
+				JapanDrawStars.Instance.OnClickSkip();
+				ResultCard card = Assert.Single(JapanDrawResult.Instance._grid.GetComponentsInChildren<ResultCard>());
+				Assert.Equal("x500", card.lbl_num.text);
+				Assert.False(JapanDrawStars.Instance._skipBtn.activeSelf);
+				int userInfos = s.Count("user_info");
+				JapanDrawResult.Instance.OnClickOk();
+				Assert.False(JapanDrawResult.Instance.gameObject.activeSelf);
+				s.Request("draw_list", lists + 1);
+				s.Request("user_info", userInfos);
+				Assert.True(s.RunUntil(() => draw.gameObject.activeSelf), "the pools were not shown again");
 				LobbyParts.NoJobExceptions(s);
 			}
 			finally
