@@ -284,25 +284,6 @@ public class SocialTests
 		return ui;
 	}
 
-	/// <summary>
-	/// A message the server pushes, handed to the client's packet manager as its socket does.
-	/// </summary>
-	static void Push(string name, object body)
-	{
-		CPacket packet = new CPacket();
-		using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
-		{
-			using (Newtonsoft.Json.Bson.BsonWriter writer = new Newtonsoft.Json.Bson.BsonWriter(stream))
-			{
-				new Newtonsoft.Json.JsonSerializer().Serialize(writer, body);
-			}
-			packet.AddBytes(name, stream.ToArray());
-		}
-		CPacket received = new CPacket();
-		received.SetBuffer(packet.GetBuffer(), 0, packet.Size);
-		PacketManager.Instance.PushPacket(received);
-	}
-
 	static string[] Lines(List<ChattingUISlot> slots)
 	{
 		return slots.Select(slot => string.Concat(slot._msgTypes.Where(l => l.gameObject.activeSelf).Select(l => l.text))).Where(t => t.Length > 0).ToArray();
@@ -345,10 +326,10 @@ public class SocialTests
 			Assert.Equal(string.Empty, chat._uiInput.value);
 
 			List<ChattingUISlot> slots = chat.GetComponentsInChildren<ChattingUISlot>(true).Where(c => c.transform.parent == chat._chatMsgRoot.transform).ToList();
-			Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "6006", userName = "Ana", recvChatMsg = "hi all", pvpGrade = 1 });
-			Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "5005", userName = "Troll", recvChatMsg = "spam", pvpGrade = 1 });
+			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "5005", userName = "Troll", recvChatMsg = "spam", pvpGrade = 1 }));
+			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "6006", userName = "Ana", recvChatMsg = "hi all", pvpGrade = 1 }));
+			Assert.True(s.RunUntil(() => Lines(slots).Any(l => l.Contains("Ana") && l.Contains("hi all"))), "the pushed line was not listed");
 			string[] lines = Lines(slots);
-			Assert.Contains(lines, l => l.Contains("Ana") && l.Contains("hi all"));
 			Assert.DoesNotContain(lines, l => l.Contains("spam"));
 			Assert.Contains("You joined channel 7", lines);
 			LobbyParts.NoJobExceptions(s);
@@ -387,10 +368,10 @@ public class SocialTests
 			Assert.Equal("hi Ana", (string)line["sendMsg"]);
 			Assert.True(s.RunUntil(() => Lines(room.m_PrivateChatMsgSlotList).Any(l => l.Contains("hi Ana"))), "the sent line was not listed");
 
-			Push("chat_private_recv", new S2C_Chat_Private_Recv { user_uid = "6006", user_name = "Ana", recvChatMsg = "hello back" });
-			Push("chat_private_recv", new S2C_Chat_Private_Recv { user_uid = "5005", user_name = "Troll", recvChatMsg = "spam" });
+			Assert.True(s.Server.Push("chat_private_recv", new S2C_Chat_Private_Recv { user_uid = "5005", user_name = "Troll", recvChatMsg = "spam" }));
+			Assert.True(s.Server.Push("chat_private_recv", new S2C_Chat_Private_Recv { user_uid = "6006", user_name = "Ana", recvChatMsg = "hello back" }));
+			Assert.True(s.RunUntil(() => Lines(room.m_PrivateChatMsgSlotList).Any(l => l.Contains("Ana") && l.Contains("hello back"))), "the pushed answer was not listed");
 			Assert.Same(room, chat.cur_privateChat);
-			Assert.Contains(Lines(room.m_PrivateChatMsgSlotList), l => l.Contains("Ana") && l.Contains("hello back"));
 			Assert.DoesNotContain(chat._privateChatRoot.SelectMany(r => Lines(r.m_PrivateChatMsgSlotList)), l => l.Contains("spam"));
 
 			online = false;
