@@ -97,15 +97,15 @@ public class GuildStageTests
 			Assert.Equal(70001, QuestManager.Instance._currentQuestIdx);
 			Assert.False(ready._uiTownBattle.activeSelf);
 			// The scene's own set-up stops at its camera, which is art.
-			Clean(s, "GuildTrial", "GuildUI", "HeroUI", "AdvFriend");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
 	/// <summary>
 	/// The guild raid's select screen with its boss card prefab and the boss feeding window (its
 	/// six foods, the first the boss meat), as the UI scene holds them, and the popup that shows a
-	/// gain; a member of a level-2 guild with three boss meats, on a day that is not the guild
-	/// battle's defender set-up, presses the raid button and the select screen opens.
+	/// gain; a member of a level-2 guild with three boss meats presses the raid button and the
+	/// select screen opens.
 	/// </summary>
 	static GuildQuestSelectUI OpenRaid(GameSession s)
 	{
@@ -137,7 +137,9 @@ public class GuildStageTests
 		ItemInven.Instance.Send_C2S_Item_Inven();
 		GuildTests.Until(s, () => ItemInven.Instance.ItemInvenData.item.Any(i => i.item_table_id == 9005));
 		SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
-		Table<GlobalTableData>.GetProperty("GuildBattle_Ready").Note = ((int)GameUtil.GetDayOfWeek() + 1) % 7;
+		// In the hour before the guild battle (GuildBattle_Ready) the screen also asks for the
+		// bosses' defenders.
+		GuildTests.Answer(s, "guild_pvp_defendheroinfo", new S2C_Guild_PVP_DefendHeroInfo { DefendHeroCounts = new int[4] });
 		GuildUIWithJoin.Instance.OnClickGuildQuestButton();
 		s.Request("guild_quest_info");
 		GuildTests.Until(s, () => select.gameObject.activeSelf);
@@ -180,7 +182,7 @@ public class GuildStageTests
 			Assert.Equal(2, ItemInven.Instance.ItemInvenData.item.Single(i => i.item_table_id == 9005).stack_count);
 			Assert.Equal(20, GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint);
 			Assert.Equal("50/100", ogre.LabelHeroExp.text);
-			LobbyParts.NoJobExceptions(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -228,7 +230,7 @@ public class GuildStageTests
 			Assert.Equal(noTime, MessageBoxUI.Instance._message.text);
 			s.Frames(3);
 			Assert.Equal(1, s.Count("adv_friendlist"));
-			Clean(s, "GuildTrial", "GuildUI", "HeroUI", "AdvFriend");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -270,7 +272,7 @@ public class GuildStageTests
 			Assert.Equal("showGuildShop", MessageBoxUI.Instance._okButtonMessage.functionName);
 			s.Frames(3);
 			Assert.Equal(1, s.Count("guild_quest_update_boss"));
-			LobbyParts.NoJobExceptions(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 }

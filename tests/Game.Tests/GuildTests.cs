@@ -89,17 +89,15 @@ public class GuildTests
 		});
 		manager.SetActive(true);
 		s.Frames(2);
-		s.Exceptions.Clear();
 	}
 
 	/// <summary>
-	/// The exceptions the guild code threw; the town lobby's own (its refresh after login) are
-	/// left to the lobby's tests.
+	/// No script threw: every exception logged, shown when there are any. The guild tests assert
+	/// Assert.Empty(s.Exceptions) themselves; the PvP tests still call this.
 	/// </summary>
 	internal static void NoErrors(GameSession s)
 	{
-		string[] ours = s.Exceptions.Where(e => !e.Contains("at TownLobbyUI.")).ToArray();
-		Assert.True(ours.Length == 0, string.Join("\n----\n", ours));
+		Assert.True(s.Exceptions.Count == 0, string.Join("\n----\n", s.Exceptions));
 	}
 
 	internal static UILabel[] Labels(GameObject parent, int count)
@@ -229,6 +227,7 @@ public class GuildTests
 				d.ProductSprites = Screens.Children<UISprite>(d.gameObject, "Product", 4);
 				d.DonateBtns = Enumerable.Range(0, 4).Select(i => Button(d.gameObject, "Donate" + i)).ToArray();
 				d.SignBtnGetkey = Button(d.gameObject, "SignBtnGetkey");
+				d.viewport = Viewport(d.gameObject);
 			});
 			a.AtlarBuffUI = Scenes.Add<GuildAtlarBuffUI>(a.gameObject, "Buff", b =>
 			{
@@ -239,9 +238,21 @@ public class GuildTests
 				b.ImproveTipLabels = Labels(b.gameObject, 3);
 				b.ExpSprites = Screens.Children<UISprite>(b.gameObject, "Exp", 3);
 			});
-			a.AtlarShopUI = Scenes.Add<GuildAtlarShopUI>(a.gameObject, "Shop");
+			a.AtlarShopUI = Scenes.Add<GuildAtlarShopUI>(a.gameObject, "Shop", p =>
+			{
+				p.SlotPrefab = Screens.Prefab<GuildShopUISlot>("GuildShopSlot");
+				p.viewport = Viewport(p.gameObject);
+			});
 		});
 		s.Frames(2);
+	}
+
+	/// <summary>
+	/// A tab's viewport: the camera that draws its scrolled list.
+	/// </summary>
+	static UIViewport Viewport(GameObject parent)
+	{
+		return Scenes.Add<UIViewport>(parent, "Viewport", v => v.gameObject.AddComponent<Camera>());
 	}
 
 	static GuildUIItem Row(GameObject parent, string name)
@@ -311,7 +322,7 @@ public class GuildTests
 			TownLobbyUI.Instance.OnGuildButtonClick();
 			s.Request("guild_withoutjoin");
 			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 			Assert.Equal("g1", GuildUIWithoutJoin.Instance.InviteGuild[0].UID);
 			Assert.Equal("g2", GuildUIWithoutJoin.Instance.ApplyGuildMessageList.Single().UID);
 
@@ -337,7 +348,7 @@ public class GuildTests
 			Assert.Equal("g1", ClientSocket.Instance._loginResult.guildID);
 			Assert.Equal("Guild g1", GuildUIWithJoin.Instance.GuildName.text);
 			Assert.Equal(Me, GuildUIWithJoin.Instance.OwnMember.Message.UserID);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -393,7 +404,7 @@ public class GuildTests
 			Ok();
 			s.Request("guild_info");
 			Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -436,7 +447,7 @@ public class GuildTests
 			Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
 			Assert.Equal("new", ClientSocket.Instance._loginResult.guildID);
 			Assert.False(ui.gameObject.activeSelf);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -486,7 +497,7 @@ public class GuildTests
 			Assert.False((bool)s.Request("guild_create")["isAuto"]);
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.False(SociatyInfo.Instance.IsInGuild);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -527,7 +538,7 @@ public class GuildTests
 			Assert.True((bool)invited["isInvite"]);
 			Assert.Equal("p1", (string)invited["aimUID"]);
 			s.Request("guild_open_invite", 1);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -571,7 +582,7 @@ public class GuildTests
 			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
 			s.Frames(3);
 			Assert.Equal(0, s.Count("guild_inviteorcancel"));
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -627,7 +638,7 @@ public class GuildTests
 			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
 			Assert.False(SociatyInfo.Instance.IsInGuild);
 			Assert.False(ui.gameObject.activeSelf);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -687,7 +698,7 @@ public class GuildTests
 			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
 			Assert.Equal("-1", ClientSocket.Instance._loginResult.guildID);
 			Assert.False(GuildManageUI.Instance.gameObject.activeSelf);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -730,7 +741,7 @@ public class GuildTests
 			Until(s, () => !SociatyInfo.Instance.bCanSign);
 			Assert.False(donate.SignBtnGetkey.collider.enabled);
 			Assert.Contains("Key +1", FightRatioUI.Instance.equipUp_FightRatio.text);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -773,7 +784,7 @@ public class GuildTests
 			SociatyInfo.Instance.Send_Guild_Atlar_Info();
 			Until(s, () => GuildAtlarUIManager.Instance.gameObject.activeSelf);
 			Assert.False(donate.DonateBtns[0].collider.enabled);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -814,7 +825,7 @@ public class GuildTests
 			s.Request("guild_newwar_reward");
 			Until(s, () => !ui.BtnGetReward.collider.enabled);
 			Assert.False(SociatyInfo.Instance.GuildInfo.IsNewwarReward);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -856,30 +867,37 @@ public class GuildTests
 			s.Request("guild_pvp_reward");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.True(SociatyInfo.Instance.GuildInfo.IsGetPVPReward);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
 	/// <summary>
-	/// The guild war's screens beside the guild screens: the war, its altar map and the altar
-	/// detail.
+	/// The guild war's screens beside the guild screens: the war, its altar map, the altar
+	/// detail and the message box's war choice; the hero screens whose team the attack checks,
+	/// and the team battle's manager.
 	/// </summary>
-	static void AddWar(GameSession s)
+	static PvpTeamManager AddWar(GameSession s)
 	{
+		Screens.GiveHero(s);
+		Screens.AddHeroScreens();
 		GameObject manager = GuildUIManager.Instance.gameObject;
 		Scenes.Add<GuildWar>(manager, "GuildWar");
 		GameObject altar = Engine.CreatePrefab("Prefabs/AltarInfo");
 		Scenes.With<AltarInfo>(altar);
 		Scenes.Add<AltarList>(manager, "AltarList", l => l.Info_Altar = altar.GetComponent<AltarInfo>());
 		Scenes.Add<AltarUI>(manager, "AltarUI");
+		MessageBoxUI.Instance.NewWarMessage = Scenes.Add<GuildNewWarMessage>(MessageBoxUI.Instance.gameObject, "NewWarMessage");
+		PvpTeamManager team = Scenes.Add<PvpTeamManager>(null, "PvpTeamManager");
 		s.Frames(2);
+		return team;
 	}
 
 	/// <summary>
-	/// A member opens the guild war when the guild is at NewGuildBattle_Lev and the battle is on
-	/// (the war info and the altar list are asked for, the map counts the free altars and the war
-	/// info names the player's altar); occupying an altar asks for both again; a refused attack
-	/// keeps no start.
+	/// A member opens the guild war when the guild is at NewGuildBattle_Lev (the war info and the
+	/// altar list are asked for, the map counts the free altars and the war info names the
+	/// player's altar); occupying a free altar from its map entry, while holding another, asks
+	/// first and then asks for both again; attacking another guild's altar from its entry sends
+	/// the start, and a refused start loads no battle.
 	/// </summary>
 	[Fact]
 	public void MemberOpensTheGuildWarOccupiesAndIsRefusedAnAttack()
@@ -887,52 +905,56 @@ public class GuildTests
 		using (GameSession s = Session())
 		{
 			OpenWithJoin(s, 4);
-			AddWar(s);
+			PvpTeamManager team = AddWar(s);
 			string me = UserInfo.Instance.UserInfoData.kakaoid;
 			Answer(s, "guild_newwar_list", new S2C_GUILD_NEWWAR_LIST { altars_list = new[]
 			{
 				new Altar_Info { Id = 10001, occupantUserId = me, occupatGuildId = "g1", GainTime = 60 },
 				new Altar_Info { Id = 10002, occupatGuildId = "-1" },
+				new Altar_Info { Id = 10003, occupantUserId = "u9", occupatUserName = "Rival", occupatGuildId = "g2", occupatGuildName = "Guild g2" },
 			} });
 			Answer(s, "guild_newwar_battle_start", new S2C_GuildNewWar_Start { result = 1 });
-			GlobalTableData battle = Table<GlobalTableData>.GetProperty("NewGuildBattle_Begin");
-			battle.Note = (int)DateTime.Now.DayOfWeek == 6 ? 5 : 6;
-			battle.StringNote = "00:00:00|23:59:59";
 
 			GuildUIWithJoin.Instance.OnClickGuildPvpButton();
-			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
-			MessageBoxUI.Instance.OnCloseButtonClick();
-			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
-			GuildUIWithJoin.Instance.OnClickGuildPvpButton();
-			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(Screens.Say("GuildBattleLevError"), MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
 			Assert.Equal(0, s.Count("guild_newwar_list"));
 
-			battle.Note = (int)DateTime.Now.DayOfWeek;
+			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
 			GuildUIWithJoin.Instance.OnClickGuildPvpButton();
 			s.Request("guild_newwar_info");
 			JObject list = s.Request("guild_newwar_list");
 			Assert.Equal(10001, (int)list["startPos"]);
 			Assert.Equal(50, (int)list["queryCount"]);
-			Until(s, () => AltarList.Instance.Lbl_AltarCount.text == "2");
+			Until(s, () => AltarList.Instance.Lbl_AltarCount.text == "3");
 			Assert.Equal("1", AltarList.Instance.Lbl_UnusedCount.text);
 			Assert.Equal("Altar 1", WarInfoUI.Instance.Label_AltarOccupied.text);
 
-			WarInfoUI.Instance.Send_C2S_War_Occupy(10002);
+			Transform entries = AltarList.Instance.Obj_List.transform;
+			entries.GetChild(1).GetComponent<AltarInfo>().OnClickAttack();
+			Assert.True(AltarUI.Instance.Btn_Occupy.gameObject.activeSelf);
+			AltarUI.Instance.OnClickOccupy();
+			Assert.Equal(Screens.Say("NewGuildWar_ AttackUI_Empty"), MessageBoxUI.Instance._message.text);
+			Ok();
 			Assert.Equal(10002, (int)s.Request("guild_newwar_occupy")["altarId"]);
 			s.Request("guild_newwar_list", 1);
 			s.Request("guild_newwar_info", 1);
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
-			PvpTeamManager manager = Scenes.Add<PvpTeamManager>(null, "PvpTeamManager");
-			manager.Sen_C2S_War_Start(10002);
-			Assert.Equal(10002, (int)s.Request("guild_newwar_battle_start")["altarId"]);
+			entries.GetChild(2).GetComponent<AltarInfo>().OnClickAttack();
+			Assert.Equal("Rival", AltarUI.Instance.Label_Occupy.text);
+			Assert.True(AltarUI.Instance.Btn_Attack.isEnabled);
+			AltarUI.Instance.OnClickAttack();
+			GuildNewWarMessage choice = MessageBoxUI.Instance.NewWarMessage;
+			Assert.True(choice.gameObject.activeSelf);
+			choice.On_OK();
+			Assert.Equal(10003, (int)s.Request("guild_newwar_battle_start")["altarId"]);
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
-			Assert.Null(manager.warStart);
+			Assert.Null(team.warStart);
 			Assert.Equal("town_main", Application.loadedLevelName);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -975,7 +997,7 @@ public class GuildTests
 			s.Request("guild_quest_info");
 			Until(s, () => GuildQuestBattleInfo.Instance.Guild_Quest_Info != null);
 			Assert.False(GuildQuestBattleInfo.Instance.IsUpdateBattleInfo);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
 		}
 	}
 
@@ -1029,7 +1051,49 @@ public class GuildTests
 			Assert.Equal(10, GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[0]);
 			Assert.Equal("Lv.2", buff.BuffLevelLabels[0].text);
 			Assert.Contains("Attack +2%", FightRatioUI.Instance.equipUp_FightRatio.text);
-			NoErrors(s);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D7.5: the altar's shop tab asks for the shop and lists the goods that GuildGoodTable
+	/// ships, with the server's buy counts; a good above the guild's level is locked. Buying the
+	/// boss meat confirms its price in contribution, sends its row, and the answer takes one buy
+	/// and the price from the player and asks for the bag and the player's info again.
+	/// </summary>
+	[Fact]
+	public void MemberBuysFromTheGuildShop()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, "guild_atlar_info", new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 101, 201, 301 }, BuffExps = new int[3] });
+			Answer(s, "guild_atlar_shopinfo", new S2C_Guild_ShopInfo { shopitems = new[] { new ShopOverrideData { id = 1, buy_count = 4 }, new ShopOverrideData { id = 2, buy_count = 2 } } });
+			OpenWithJoin(s, 4);
+			Screens.AddBattleBase();
+			AddAltar(s);
+			GuildUIWithJoin.Instance.OnClickGuildAltarButton();
+			Until(s, () => GuildAtlarUIManager.Instance.gameObject.activeSelf);
+			GuildAtlarUIManager.Instance.OnClickShowShopTabClick();
+			s.Request("guild_atlar_shopinfo");
+			GuildAtlarShopUI shop = GuildAtlarUIManager.Instance.AtlarShopUI;
+			Until(s, () => shop.gameObject.activeSelf);
+			GuildShopUISlot[] slots = shop.SlotParent.GetComponentsInChildren<GuildShopUISlot>();
+			Assert.Equal(new[] { "Boss meat", "Defence scroll", "Gold pouch" }, slots.Select(g => g.NameLabel.text));
+			Assert.Equal("20", slots[0].PriceLabel.text);
+			Assert.Equal(4, slots[0].BuyTimes);
+			Assert.Equal(string.Format(Screens.Say("GuildBuyLevelLimit"), 2), slots[2].PriceLabel.text);
+
+			GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint = 50;
+			int infos = s.Count("user_info");
+			slots[0].SendMessage("OnClickProduct");
+			Assert.Equal("20", MessageBoxUI.Instance._shopPriceLabel.text);
+			Ok();
+			Assert.Equal(1, (int)s.Request("guild_atlar_purchase")["id"]);
+			Until(s, () => slots[0].BuyTimes == 3);
+			Assert.Equal(30, GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint);
+			s.Request("user_info", infos);
+			s.Request("item_inven");
+			Assert.Empty(s.Exceptions);
 		}
 	}
 }
