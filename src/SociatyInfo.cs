@@ -725,10 +725,12 @@ public class SociatyInfo : MonoBehaviour
             MessageBoxUI.Instance.PushMessageBox(str, gameObject, "ReceiveGuildQuestInvite", null, gameObject, "NoReceiveGuildQuestInvite", null);
         }
     }
-    /// <summary>
-    /// Never set to true in this class.
-    /// </summary>
     bool b_IsReceive ;  // 是否接受邀请
+    void ReceiveGuildQuestInvite()
+    {
+        b_IsReceive = true;
+        Send_C2S_Guild_Quest_Invite_Response();
+    }
     void NoReceiveGuildQuestInvite()
     {
         b_IsReceive = false;

@@ -155,6 +155,11 @@ public class GameServer
 					{
 						reply = Answer(name, body, local, ref account, ref replyName);
 					}
+					if (reply == null)
+					{
+						// A request the server answers to another player only.
+						continue;
+					}
 					Send(stream, replyName, reply, request._sequenceNumber);
 				}
 			}
@@ -296,6 +301,9 @@ public class GameServer
 					protective_time_seconds = 0,
 					id = 1
 				};
+			case "guild_quest_invite_response":
+				// The invited player's answer goes to the inviter, as a push.
+				return null;
 			default:
 				return new { result = 0 };
 		}

@@ -275,4 +275,33 @@ public class GuildStageTests
 			Assert.Empty(s.Exceptions);
 		}
 	}
+
+	/// <summary>
+	/// D7.7: a guild mate's raid invitation, pushed by the server, shows the invitation box with
+	/// the inviter and the boss of the invitation's type; accepting it answers the inviter, and
+	/// the server's word that an invited mate accepted is told to the inviter.
+	/// </summary>
+	[Fact]
+	public void RaidInvitationIsShownAndAccepted()
+	{
+		using (GameSession s = GuildTests.Session())
+		{
+			OpenGuild(s);
+			Assert.True(s.Server.Push("guild_quest_invite_receive", new S2C_Guild_Quest_Invite_Receive { Name = "Member u2", SendUserID = "u2", BossType = 2 }));
+			GuildTests.Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(string.Format(Say("GuildTranscriptInviteBox1"), "Member u2", "Troll"), MessageBoxUI.Instance._message.text);
+
+			GuildTests.Ok();
+			JObject response = s.Request("guild_quest_invite_response");
+			Assert.Equal("u2", (string)response["TargetUserID"]);
+			Assert.True((bool)response["IsReceive"]);
+			s.Frames(5);
+			Assert.False(MessageBoxUI.Instance.gameObject.activeSelf);
+
+			s.Server.Push("guild_quest_invite_response", new S2C_Guild_Quest_Invite_Response { Name = "Member u3", IsReceive = true });
+			GuildTests.Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(string.Format(Say("GuildTranscriptInviteBox2"), "Member u3"), MessageBoxUI.Instance._message.text);
+			Assert.Empty(s.Exceptions);
+		}
+	}
 }
