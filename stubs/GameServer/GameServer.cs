@@ -25,6 +25,12 @@ public class GameServer
 		public int gem = 50;
 		public int level = 1;
 		public long creattime;
+		// The activities the account takes part in: the four online-time rewards of the activity
+		// table, none reached yet.
+		public Activityinfo[] activities =
+		{
+			new Activityinfo(181001, 0, 0), new Activityinfo(181002, 0, 0), new Activityinfo(181003, 0, 0), new Activityinfo(181004, 0, 0)
+		};
 	}
 
 	TcpListener _listener;
@@ -304,6 +310,8 @@ public class GameServer
 			case "guild_quest_invite_response":
 				// The invited player's answer goes to the inviter, as a push.
 				return null;
+			case "activity_info":
+				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
 			default:
 				return new { result = 0 };
 		}
