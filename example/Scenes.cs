@@ -17,7 +17,7 @@ public static class Scenes
 	{
 		"Login", "UIScene", "LobbyBridge", "town_main",
 		"Quest_Forest", "Quest_Attribute", "Challenge_Goblin", "WorldBoss_Lair", "Invasion_Camp", "Pvp_001", "Trial_Maze",
-		"TownBattle_Valley", "TownPve_Bandit", "Transcript_Angel",
+		"TownBattle_Valley", "TownPve_Bandit", "Transcript_Angel", "GuildQuest_Lair",
 	};
 
 	/// <summary>

@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 using static Screens;
 
@@ -19,13 +22,12 @@ public class GuildStageTests
 	}
 
 	/// <summary>
-	/// The hero screens, whose first folder also holds the guild trial's ready state, and the
-	/// trial screen with its first stage button, as the UI scene holds them.
+	/// The hero screens, whose first folder also holds a guild stage's ready state (added by
+	/// state), as the UI scene holds them: the scene's hero manager wakes with that state on its
+	/// folder.
 	/// </summary>
-	static GuildTrialUI AddTrial(GameSession s)
+	static void AddReady(GameSession s, Action<GameObject> state)
 	{
-		GiveHero(s);
-		AddBattleBase();
 		AddHeroScreens();
 		QuestLobbyUI lobby = AddQuestLobby();
 		lobby.gameObject.SetActive(false);
@@ -33,7 +35,21 @@ public class GuildStageTests
 		// The adventure's ready panel is shut until its state shows it.
 		HeroUIStateAdv.Instance._uiAdv.SetActive(false);
 		HeroUIManager first = HeroUIManager.Instance;
-		Scenes.With<HeroUIStateGuildTrial>(folder, t =>
+		state(folder);
+		HeroUIManager.Instance = null;
+		Object.Destroy(first.gameObject);
+		Scenes.Add<HeroUIManager>(Ngui, "HeroUIManager", m => m._initFolders = new[] { folder });
+	}
+
+	/// <summary>
+	/// The guild trial's ready state beside the hero screens, and the trial screen with its first
+	/// stage button.
+	/// </summary>
+	static GuildTrialUI AddTrial(GameSession s)
+	{
+		GiveHero(s);
+		AddBattleBase();
+		AddReady(s, folder => Scenes.With<HeroUIStateGuildTrial>(folder, t =>
 		{
 			t._staticLabels = Children<UILabel>(folder, "TrialLabel", 15);
 			t._uiStateTeam = HeroUIStateTeam.Instance;
@@ -41,12 +57,7 @@ public class GuildStageTests
 			t._portionPositions = Objects(folder, "TrialPotion", 6);
 			t._selectArrows = Children<UISprite>(folder, "TrialArrow", 6);
 			t._dropPortionPositions = Objects(folder, "TrialDrop", 6);
-		});
-		// The manager finds its states on its folder when it wakes: the scene's one wakes with the
-		// trial state there.
-		HeroUIManager.Instance = null;
-		Object.Destroy(first.gameObject);
-		Scenes.Add<HeroUIManager>(Ngui, "HeroUIManager", m => m._initFolders = new[] { folder });
+		}));
 		GameObject manager = GuildUIManager.Instance.gameObject;
 		Scenes.Add<GuildTrialInfo>(manager, "GuildTrialInfo");
 		GuildTrialUI trial = Scenes.Add<GuildTrialUI>(manager, "GuildTrialUI", t =>
@@ -301,6 +312,167 @@ public class GuildStageTests
 			s.Server.Push("guild_quest_invite_response", new S2C_Guild_Quest_Invite_Response { Name = "Member u3", IsReceive = true });
 			GuildTests.Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal(string.Format(Say("GuildTranscriptInviteBox2"), "Member u3"), MessageBoxUI.Instance._message.text);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// The raid's ready state beside the hero screens, with its room and the room's invitation
+	/// list (its slot prefab).
+	/// </summary>
+	static void AddRaidReady(GameSession s)
+	{
+		// The player's hero inventory asked for again, the server holding one guard (uid 1, its
+		// skill at level 1) that leads the first party.
+		Answer(s, (name, body) => name == "hero_inven" ? new
+		{
+			hero_inven_count = 50,
+			hero = new[] { new { uid = 1, hero_table_id = 1902, level = 1, skill_list = new Dictionary<int, int> { { 1902, 1 } } } },
+			party = new[] { new[] { 1, 0, 0, 0, 0 }, new int[5], new int[5] },
+			hero_master_ids = new int[0]
+		} : null);
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		GuildTests.Until(s, () => HeroInven.Instance.GetHeroInfo(1) != null);
+		AddReady(s, folder => Scenes.With<HeroUIStateGuildQuest>(folder, q =>
+		{
+			q._staticLabels = Children<UILabel>(folder, "RaidLabel", 14);
+			q._uiStateTeam = HeroUIStateTeam.Instance;
+			q._portionPrefab = HeroUIStateAdv.Instance._portionPrefab;
+			q._portionPositions = Objects(folder, "RaidPotion", 6);
+			q._selectArrows = Children<UISprite>(folder, "RaidArrow", 6);
+			q._dropPortionPositions = Objects(folder, "RaidDrop", 5);
+			q._lblVipAutoSkills = Children<UILabel>(folder, "RaidVipAutoSkill", 2);
+			q._resetTimesBtn = Scenes.Add<UIButton>(folder, "RaidResetTimes", b =>
+			{
+				b.gameObject.AddComponent<BoxCollider>();
+				b.gameObject.AddComponent<UISprite>();
+			});
+			q.FeedBossUI = GuildQuestSelectUI.Instance.FeedBossUI;
+			q.QuestRoomUI = Scenes.Add<GuildQuestRoomUI>(folder, "GuildQuestRoomUI", r =>
+			{
+				r.StaticLabels = Children<UILabel>(r.gameObject, "Label", 4);
+				r.OtherSlotUIs = Children<GuildQuestRoomSlotHeroUI>(r.gameObject, "Mate", 4);
+				r.QuestInviteUI = Scenes.Add<GuildQuestInviteUI>(r.gameObject, "GuildQuestInviteUI", i =>
+				{
+					i.StaticLabels = Children<UILabel>(i.gameObject, "Label", 3);
+					i.PrefabSlot = Prefab<GuildQuestInviteSlotUI>("GuildQuestInviteSlot").GetComponent<GuildQuestInviteSlotUI>();
+				});
+			});
+		}));
+		Scenes.Add<HeroUIModelManager>(Ngui, "HeroUIModelManager", m => HeroTests.Arrays(m, 3));
+		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
+		Scenes.Add<GuildQuestBattleManager>(Ngui, "GuildQuestBattleManager");
+		Scenes.Add<CharacterManager>(null, "CharacterManager");
+		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
+		GuildTests.AddAltarTabs(s);
+		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
+		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
+		// The battle overlay's party slots and skill buttons, one a hero of the team.
+		GameObject overlay = LinkObjects.Instance.advQuestWithNoJoyStick;
+		AdvQuestUI ui = overlay.GetComponent<AdvQuestUI>();
+		ui._partyHeroSlot = Children<PartyHeroSlot>(overlay, "PartyHeroSlot", 3);
+		ui._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(overlay, "SkillButton" + i, b => b.gameObject.AddComponent<BoxCollider>())).ToArray();
+		ui._accessorySkillButton = Scenes.Add<SkillButton>(overlay, "AccessorySkillButton", b => b.gameObject.AddComponent<BoxCollider>());
+		ui._heromovejoystick = Scenes.Add<EasyJoystick>(overlay, "HeroMoveJoystick");
+		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(overlay, "TownObjectHpBar");
+		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
+		foreach (string path in new[] { "Adv_place_info/Adv_place_info_sprite01", "Adv_place_info/Adv_place_info_sprite02", "Adv_place_info/Adv_place_info_sprite03",
+			"Adv_place_info/Adv_place_info_sprite04", "Adv_place_info/Adv_place_infoback", "PlayerPos/Player_Pos" })
+		{
+			Child(overlay, "Quest/" + path);
+		}
+		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
+		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
+		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
+		// The battle cameras and the move marker are art: blank prefabs with their parts.
+		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
+		camera.AddComponent<Camera>().gameObject.tag = "MainCamera";
+		camera.AddComponent<Animation>();
+		Engine.CreatePrefab("camera/bosscam").AddComponent<Camera>().gameObject.AddComponent<Animation>();
+		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+		// The hero's and the bosses' models: blank placeholders with their death clip.
+		foreach (string model in new[] { "Guard", "Ogre", "Troll" })
+		{
+			GameObject prefab = Engine.CreatePrefab("Arts/Character/Prefab/" + model);
+			prefab.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, model + "_die");
+			prefab.AddComponent<CharacterAnimationEvent>();
+			prefab.AddComponent<NavMeshAgent>();
+		}
+		Scenes.Add<ScenarioTutorialManager>(Ngui, "ScenarioTutorialManager", t =>
+		{
+			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
+			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
+		});
+		s.Frames(2);
+	}
+
+	/// <summary>
+	/// D7.7: the raid's boss card opens the raid's ready screen; its start opens the room, whose
+	/// invite button lists the guild mates online; one invited joins the room and the room's
+	/// start (confirmed, with fewer than three mates) loads the boss's lair. The lair's set-up
+	/// makes the player's party, the mate's heroes and the boss; when the boss falls (its blows
+	/// land as its animation events would), the raid's end is sent and its result shown.
+	/// </summary>
+	[Fact]
+	public void RaidPartyBeatsTheBoss()
+	{
+		using (GameSession s = GuildTests.Session())
+		{
+			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3001, Exp = 40 } } });
+			GuildTests.Answer(s, "guild_quest_lineinfo", new S2C_Guild_Quest_LineInfo { Members = new[] { new GuildInviteMember { UserUID = "u2", nickname = "Member u2", HeroID = 1902, FightNum = "900" } } });
+			GuildTests.Answer(s, "guild_quest_invite_send", new
+			{
+				result = 0,
+				OtherInfos = new[] { new { nick_name = "Member u2", hero = new[] { new { uid = 7, hero_table_id = 1902, level = 1 } } } }
+			});
+			GuildTests.Answer(s, "guild_quest_endoffline", new S2C_Guild_Quest_EndOffLine { result = 0 });
+			GuildQuestSelectUI select = OpenRaid(s);
+			AddRaidReady(s);
+			GuildQuestSelectSlotUI ogre = select.GetQuestSlotByQuestType(1);
+
+			ogre.OnClickCharacter();
+			HeroUIStateGuildQuest ready = HeroUIStateGuildQuest.Instance;
+			Assert.True(ready._uiTownBattle.activeSelf);
+			Assert.False(select.gameObject.activeSelf);
+			ready.OnClickStart();
+			GuildQuestRoomUI room = ready.QuestRoomUI;
+			Assert.True(room.gameObject.activeSelf);
+			room.OnClickInviteBtnClick();
+			s.Request("guild_quest_lineinfo");
+			GuildQuestInviteUI invite = room.QuestInviteUI;
+			GuildTests.Until(s, () => invite.gameObject.activeSelf);
+			GuildQuestInviteSlotUI mate = invite.SlotParent.GetComponentInChildren<GuildQuestInviteSlotUI>();
+			Assert.Equal("Member u2", mate.LabelName.text);
+			mate.OnClickInviteBtn();
+			invite.OnClickInviteClick();
+			JObject sent = s.Request("guild_quest_invite_send");
+			Assert.Equal("u2", (string)sent["UserID"][0]);
+			Assert.Equal(1, (int)sent["BossType"]);
+			GuildTests.Until(s, () => !invite.gameObject.activeSelf);
+			Assert.Equal("Member u2", room.OtherSlotUIs[1].LabelName.text);
+
+			room.OnClickOKBtnClick();
+			GuildTests.Ok();
+			GuildTests.Until(s, () => Application.loadedLevelName == "GuildQuest_Lair" && !LoadingUI.Instance.IsLoading && GuildQuestBattleManager.Instance.State == GuildQuestState.kPlaying, 10);
+			Character boss = GuildQuestBattleManager.Instance.GuildBoss;
+			Assert.Equal(3001, ((MonsterCharacter)boss).Data.ID);
+			Assert.NotNull(PlayerManager.Instance.GetPlayCharacter());
+			Assert.True(GuildQuestBattleManager.Instance.DicGuildQuestUserInfo.ContainsKey(1));
+
+			// The heroes' blows land through their clips' animation events, which the engine's
+			// blank clips do not raise: the boss takes them through its own damage method, as an
+			// event's hit would deal them, until it falls.
+			Character hero = PlayerManager.Instance.GetPlayCharacter();
+			GuildTests.Until(s, () =>
+			{
+				if (boss._hp.Get() > 0)
+				{
+					boss.SetDamageHP(hero, null, 1000, true);
+				}
+				return s.Count("guild_quest_endoffline") > 0;
+			}, 30);
+			Assert.Equal(101, (int)s.Request("guild_quest_endoffline")["BossID"]);
+			GuildTests.Until(s, () => AdvQuestResultUI.Instance != null && AdvQuestResultUI.Instance.gameObject.activeSelf);
 			Assert.Empty(s.Exceptions);
 		}
 	}

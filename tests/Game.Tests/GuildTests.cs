@@ -215,6 +215,14 @@ public class GuildTests
 	static void AddAltar(GameSession s)
 	{
 		Scenes.Add<FightRatioUI>(GameObject.Find("UIRoot"), "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
+		AddAltarTabs(s);
+	}
+
+	/// <summary>
+	/// The guild altar's tabs beside the guild screens (the heroes' guild buffs are read there).
+	/// </summary>
+	internal static void AddAltarTabs(GameSession s)
+	{
 		Scenes.Add<GuildAtlarUIManager>(GuildUIManager.Instance.gameObject, "GuildAtlar", a =>
 		{
 			a.StaticLabels = Labels(a.gameObject, 3);
@@ -272,7 +280,7 @@ public class GuildTests
 
 	static GuildMessage Guild(string uid, int isApply = 0, int level = 1)
 	{
-		return new GuildMessage { UID = uid, Name = "Guild " + uid, MaxCounts = 30, GuidePeopleNum = 3, Level = level, IsApply = isApply, TownBattleGradeLimit = 1, QuestLimit = 1 };
+		return new GuildMessage { UID = uid, Name = "Guild " + uid, MaxCounts = 30, GuidePeopleNum = 3, Level = level, IsApply = isApply, TownBattleGradeLimit = 1, QuestLimit = 10001 };
 	}
 
 	/// <summary>
