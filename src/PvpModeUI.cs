@@ -134,7 +134,8 @@ public class PvpModeUI : MonoBehaviour
         Lbl_ComingSoon.text = InGameMessageTable.GetPropertyFromLanguage ("Challenge_WorldBoss");
 
 		Lbl_Knight_Ticket.text = PvpTeamManager.Instance.KnightDuel_Info.ticket_count.ToString();
-		Lbl_Arena_Ticket.text = PvpArenaManager.Instance._pvpArenaInfo.pvp_arena_play_point.ToString();
+		// No arena info has come before the arena is first opened (as PvpArenaInfoUI allows for).
+		Lbl_Arena_Ticket.text = PvpArenaManager.Instance._pvpArenaInfo == null ? "0" : PvpArenaManager.Instance._pvpArenaInfo.pvp_arena_play_point.ToString();
 
         _staticLabel_PvpMode_PvpTeam.text = InGameMessageTable.GetPropertyFromLanguage ("KnightDuel");
         _staticLabel_PvpMode_PvpArena.text = InGameMessageTable.GetPropertyFromLanguage ("_staticLabel_PvpMode_PvpArena");
@@ -630,10 +631,12 @@ public class PvpModeUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Only sends the request. Entry happens in RecvCheckTeamBattleJoin when the reply arrives.
+    /// Takes the reply's type for this screen and sends the request. Entry happens in
+    /// RecvCheckTeamBattleJoin when the reply arrives.
     /// </summary>
     public void OnPvpTeamClick()
     {
+        PacketManager.Instance.AddPacket(PacketType.Account_Check_TeamBattle, RecvCheckTeamBattleJoin);
         AccountUI.Instance.SendCheckTeamBattleJoin();
     }
 
@@ -675,11 +678,13 @@ public class PvpModeUI : MonoBehaviour
 
     /// <summary>
     /// Result 1 admits the player. Any other value shows the server's limitLevel. The connect
-    /// overlay is hidden first so that neither outcome leaves it open.
+    /// overlay is hidden first so that neither outcome leaves it open, and the reply's type goes
+    /// back to the lobby's battle button (AccountUI).
     /// </summary>
     public void RecvCheckTeamBattleJoin(CPacket packet)
     {
         ConnectUI.Instance.Hide();
+        PacketManager.Instance.AddPacket(PacketType.Account_Check_TeamBattle, AccountUI.Instance.RecvCheckTeamBattleJoin);
 
         if (packet != null)
         {

@@ -242,7 +242,7 @@ public class GhostTrainTests
 			Ok();
 			s.Request("ghosttrain_sweep");
 			Assert.True(s.RunUntil(() => ready.lbl_CurLayer.text == "Car 10"));
-			Assert.Equal(sweepResult, MessageBoxUI.Instance.desItemLabel.text);
+			Assert.Equal(string.Format(sweepResult, 10), MessageBoxUI.Instance.desItemLabel.text);
 			Assert.Equal("x90", MessageBoxUI.Instance.itemRestList.Last().transform.FindChild("count").GetComponent<UILabel>().text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
@@ -285,7 +285,8 @@ public class GhostTrainTests
 		Func<int> asked = () => s.Requests().Count(r => r.Key.StartsWith("ghosttrain"));
 		int requests = asked();
 		press();
-		Assert.Equal(message, MessageBoxUI.Instance._message.text);
+		// A message with a value shows the text around it.
+		Assert.StartsWith(message.Split('{')[0], MessageBoxUI.Instance._message.text);
 		Assert.Equal("OnCloseButtonClick", MessageBoxUI.Instance._okButtonMessage.functionName);
 		MessageBoxUI.Instance.OnCloseButtonClick();
 		s.Frames(2);

@@ -21,7 +21,16 @@ public class PvpTests
 		GameObject root = GameObject.Find("UIRoot");
 		Scenes.Add<PvpTeamManager>(null, "PvpTeamManager");
 		Scenes.Add<BattleResEnter>(null, "BattleResEnter");
-		Scenes.Add<PvpModeUI>(root, "PvpModeUI");
+		Scenes.Add<PvpModeUI>(root, "PvpModeUI", Hub);
+		if (QuestManager.Instance == null)
+		{
+			Scenes.Add<QuestManager>(null, "QuestManager");
+		}
+		Scenes.Add<AttributeBattleUI>(root, "AttributeBattleUI", a =>
+		{
+			a.Btns_Stage = Enumerable.Range(0, 4).Select(i => Scenes.Add<AttributeBattleSlotUI>(a.gameObject, "Stage" + i, b => b.Obj_Star = Screens.Objects(b.gameObject, "Star", 3)).gameObject).ToArray();
+			a.Lbls_Stage = Screens.Children<UILabel>(a.gameObject, "StageName", 4).Select(l => l.gameObject).ToArray();
+		});
 		GameObject team = Scenes.Add<PvpTeamUI>(root, "PvpTeamUI").gameObject;
 		Scenes.Add<BattleResourcesMannger>(team, "BattleResourcesMannger");
 		Scenes.Add<KnightDuelUI>(root, "KnightDuelUI", k =>
@@ -39,7 +48,37 @@ public class PvpTests
 			});
 		});
 		s.Frames(2);
-		s.Exceptions.Clear();
+	}
+
+	/// <summary>
+	/// The mode screen's nine mode buttons, their lock labels, slots and reward icon rows, in the
+	/// order of its icon managers (attribute, arena, world boss, knight, challenge, resource,
+	/// magic, hero duel, ghost train).
+	/// </summary>
+	static void Hub(PvpModeUI hub)
+	{
+		GameObject go = hub.gameObject;
+		hub.modeTable = Scenes.Add<CustomTable>(go, "modeTable");
+		hub._effLockOpen = Scenes.Add<Animation>(go, "_effLockOpen").gameObject;
+		hub.lbl_Locks = Screens.Children<UILabel>(go, "Lock", 9);
+		hub.slots = Screens.Children<PvpModeSlotUI>(go, "Slot", 9);
+		hub.icon_Managers = Enumerable.Range(0, 9).Select(i => Scenes.Add<Icon_Manage>(go, "Icons" + i, m => m._icons = Screens.Children<UISprite>(m.gameObject, "Icon", 3))).ToArray();
+		hub.Obj_Knight = Button(go, "Obj_Knight").gameObject;
+		hub.Obj_Arena = Button(go, "Obj_Arena").gameObject;
+		hub.Obj_Resource = Button(go, "Obj_Resource").gameObject;
+		hub.Obj_Challange = Button(go, "Obj_Challange").gameObject;
+		hub.Obj_Boss = Button(go, "Obj_Boss").gameObject;
+		hub.Obj_Magic = Button(go, "Obj_Magic").gameObject;
+		hub.Obj_HeroDuel = Button(go, "Obj_HeroDuel").gameObject;
+		hub.Obj_GhostTrain = Button(go, "Obj_GhostTrain").gameObject;
+	}
+
+	/// <summary>
+	/// No script threw, with the exceptions shown when one did.
+	/// </summary>
+	static void NoExceptions(GameSession s)
+	{
+		Assert.True(s.Exceptions.Count == 0, string.Join("\n----\n", s.Exceptions));
 	}
 
 	static KnighDuel_RankInfo Knight(string uid, int rank)
@@ -78,7 +117,7 @@ public class PvpTests
 			Ok();
 			Sent(s, "knight_add");
 			Sent(s, "knight_info", 1);
-			NoErrors(s);
+			NoExceptions(s);
 		}
 	}
 
@@ -123,7 +162,7 @@ public class PvpTests
 			Sent(s, "knight_add");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal(1, s.Count("knight_info"));
-			NoErrors(s);
+			NoExceptions(s);
 		}
 	}
 
@@ -164,7 +203,7 @@ public class PvpTests
 			Sent(s, "mines_query", 2);
 			s.Frames(5);
 			Assert.False(PvpTeamUI.Instance.gameObject.activeSelf);
-			NoErrors(s);
+			NoExceptions(s);
 		}
 	}
 
@@ -217,7 +256,6 @@ public class PvpTests
 		Scenes.Add<UIButton>(root, "guildchannel");
 		Scenes.Add<ChattingUI>(root, "ChattingUI").gameObject.SetActive(false);
 		s.Frames(2);
-		s.Exceptions.Clear();
 	}
 
 	/// <summary>
@@ -257,7 +295,7 @@ public class PvpTests
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal("Error. Code : 3", MessageBoxUI.Instance._message.text);
 			Assert.Equal(PvpCheckInfoState.Ready, PvpArenaManager.Instance.PvpCheckRoomState);
-			NoErrors(s);
+			NoExceptions(s);
 		}
 	}
 
@@ -304,7 +342,7 @@ public class PvpTests
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Null(manager._pvpResStart);
 			Assert.Equal("town_main", Application.loadedLevelName);
-			NoErrors(s);
+			NoExceptions(s);
 		}
 	}
 
@@ -331,7 +369,6 @@ public class PvpTests
 			m.heroDuelResult = Scenes.Add<HeroDuelResultUI>(m.gameObject, "HeroDuelResultUI");
 		});
 		s.Frames(2);
-		s.Exceptions.Clear();
 	}
 
 	/// <summary>
@@ -375,7 +412,7 @@ public class PvpTests
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			Assert.True(ready.gameObject.activeSelf);
-			NoErrors(s);
+			NoExceptions(s);
 		}
 	}
 
@@ -420,7 +457,7 @@ public class PvpTests
 			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
 			Sent(s, "pvp_arena_reward_check");
 			Assert.False(PvpArenaInfoUI.Instance.btnGetReward.isEnabled);
-			NoErrors(s);
+			NoExceptions(s);
 		}
 	}
 
@@ -452,7 +489,7 @@ public class PvpTests
 			PvpArenaUI.Instance.OnPvpArenaGetRewardClick();
 			Sent(s, "pvp_arena_reward_check");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
-			NoErrors(s);
+			NoExceptions(s);
 		}
 	}
 
@@ -472,14 +509,15 @@ public class PvpTests
 		Scenes.Add<PvpTeamResultUI>(root, "PvpTeamResultUI");
 		Scenes.Add<PvpTeamBattleUI>(root, "PvpTeamBattleUI");
 		s.Frames(2);
-		s.Exceptions.Clear();
 	}
 
 	/// <summary>
-	/// From the PvP mode screen the player enters the team battle: the season info opens the
-	/// team lobby with its info and rank panels, which ask for the info again and for the rank
-	/// list; last season's reward is asked for only while not yet taken, and the server's "taken"
-	/// answer is told.
+	/// D8.3: the lobby's battle button opens the PvP mode screen (the server admits the account),
+	/// with the modes above the player's level locked; its team button asks again and this time
+	/// the reply opens the team lobby: the season info shows its info and rank panels, which ask
+	/// for the info again and for the rank list; last season's reward, not yet taken, is claimed
+	/// and the server's "taken" answer told. The lobby's battle button then opens the mode screen
+	/// again, not the team lobby.
 	/// </summary>
 	[Fact]
 	public void PlayerEntersTheTeamBattleLobbyAndAsksForLastSeasonsReward()
@@ -488,10 +526,22 @@ public class PvpTests
 		{
 			AddPvpScreens(s);
 			AddTeamScreens(s);
-			Answer(s, "pvp_team_info", new S2C_PvpTeamInfo { cur_season_rank = 4, cur_season_total_user_count = 40, cur_season_point = 300, cur_season_play_count = 10, cur_season_win_count = 6, pvp_play_point = 3, pre_season_reward = 1 });
+			Answer(s, "pvp_team_info", new S2C_PvpTeamInfo { cur_season_rank = 4, cur_season_total_user_count = 40, cur_season_point = 300, cur_season_play_count = 10, cur_season_win_count = 6, pvp_play_point = 3, pre_season_reward = 0 });
 			Answer(s, "pvp_team_rank_all", new S2C_PvpTeamRankList { pvp_team_rank_list = new Rank_Info[0] });
 			Answer(s, "pvp_team_preinfo", new S2C_PvpTeamPreSeasonInfo { result = 1 });
-			PvpModeUI.Instance.InPvpTeamMode();
+			Answer(s, "account_check_teambattle", new S2C_CheckTeamBattleJoin { result = 1 });
+			Level(s, 20);
+			TownLobbyUI.Instance.OnBattleButtonClick();
+			Sent(s, "account_check_teambattle");
+			Until(s, () => PvpModeUI.Instance.gameObject.activeSelf);
+			Assert.False(TownLobbyUI.Instance.gameObject.activeSelf);
+			Assert.Equal(TopInfoUI.TopInfoUIState.kPvpMode, TopInfoUI.Instance._state);
+			Assert.False(PvpModeUI.Instance.Obj_Resource.GetComponent<UIButton>().isEnabled);
+			Assert.True(PvpModeUI.Instance.lbl_Locks[2].gameObject.activeSelf);
+			Assert.True(PvpModeUI.Instance.Obj_GhostTrain.GetComponent<UIButton>().isEnabled);
+
+			PvpModeUI.Instance.OnPvpTeamClick();
+			Sent(s, "account_check_teambattle", 1);
 			Sent(s, "pvp_team_info");
 			Until(s, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kPvpTeam);
 			Assert.True(PvpTeamInfoUI.Instance.gameObject.activeSelf);
@@ -501,15 +551,17 @@ public class PvpTests
 			Sent(s, "pvp_team_info", 1);
 
 			PvpTeamUI.Instance.OnPvpTeamGetRewardClick();
-			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
-			MessageBoxUI.Instance.OnCloseButtonClick();
-			s.Frames(3);
-			Assert.Equal(0, s.Count("pvp_team_preinfo"));
-			PvpTeamManager.Instance._pvpTeamInfo.pre_season_reward = 0;
-			PvpTeamUI.Instance.OnPvpTeamGetRewardClick();
 			Sent(s, "pvp_team_preinfo");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
-			NoErrors(s);
+			MessageBoxUI.Instance.OnCloseButtonClick();
+
+			PvpTeamUI.Instance.Hide();
+			TownLobbyUI.Instance.OnBattleButtonClick();
+			Sent(s, "account_check_teambattle", 2);
+			Until(s, () => PvpModeUI.Instance.gameObject.activeSelf);
+			s.Frames(5);
+			Assert.Equal(2, s.Count("pvp_team_info"));
+			NoExceptions(s);
 		}
 	}
 }
