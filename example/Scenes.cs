@@ -16,7 +16,7 @@ public static class Scenes
 	public static readonly string[] Levels =
 	{
 		"Login", "UIScene", "LobbyBridge", "town_main",
-		"Quest_Forest", "Quest_Attribute", "Challenge_Goblin", "WorldBoss_Lair", "Invasion_Camp", "Pvp_001", "Trial_Maze",
+		"Quest_Forest", "Quest_Attribute", "Challenge_Goblin", "WorldBoss_Lair", "Invasion_Camp", "Pvp_001", "Scuffle", "Trial_Maze",
 		"TownBattle_Valley", "TownPve_Bandit", "Transcript_Angel",
 	};
 
@@ -172,6 +172,36 @@ public static class Scenes
 	static void Battle(string level)
 	{
 		Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
+		switch (level)
+		{
+			case "Scuffle":
+				// The arena: the player manager and the eight start zones the users are placed at.
+				Add<PlayerManager>(null, "PlayerManager");
+				Add<PvpArenaPositionInfo>(null, "PvpArenaPositionInfo", p =>
+				{
+					p.StartPosition = new GameObject[PvpArenaPositionInfo.All_Max];
+					for (int i = 0; i < p.StartPosition.Length; i++)
+					{
+						p.StartPosition[i] = new GameObject("StartPosition_" + i);
+						p.StartPosition[i].transform.parent = p.transform;
+						p.StartPosition[i].transform.localPosition = new Vector3(i * 10, 0, 0);
+					}
+				});
+				break;
+			case "Pvp_001":
+				// The duel ground (hero duel, ghost train): the player manager and the start
+				// positions of the two sides, which the code finds by name.
+				Add<PlayerManager>(null, "PlayerManager");
+				for (int i = 1; i <= 5; i++)
+				{
+					new GameObject("PvpTeamStartPos_" + i);
+				}
+				for (int i = 1; i <= 3; i++)
+				{
+					new GameObject("PvpTeamStartPosEnemmy_" + i);
+				}
+				break;
+		}
 	}
 
 	/// <summary>

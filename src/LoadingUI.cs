@@ -167,6 +167,8 @@ public class LoadingUI : MonoBehaviour
 			}
 			break;
 		case LoadingUIState.kPvpArena:
+			// The arena screen's play state shows the battle overlay, and the end waits for it.
+			PvpArenaUI.Instance.ChangeState(PvpArenaUI.PvpArenaUIState.kPvpArenaPlay);
 			PvpArenaManager.Instance.PvpArenaSceneLoadComplete();
 			break;
 		case LoadingUIState.kTownBattle:

@@ -93,27 +93,6 @@ public class GhostTrainTests
 	}
 
 	/// <summary>
-	/// The arena scene the guards are fought in, with the start positions it holds and its
-	/// player manager.
-	/// </summary>
-	static void ArenaScene(string level)
-	{
-		if (level != "Pvp_001")
-		{
-			return;
-		}
-		Scenes.Add<PlayerManager>(null, "PlayerManager");
-		for (int i = 1; i <= 5; i++)
-		{
-			new GameObject("PvpTeamStartPos_" + i);
-		}
-		for (int i = 1; i <= 3; i++)
-		{
-			new GameObject("PvpTeamStartPosEnemmy_" + i);
-		}
-	}
-
-	/// <summary>
 	/// D10.6: the ghost train button asks for the player's train; the reply opens the ready screen
 	/// on the current car with its guard, the top car reached, the stars and the car list (each
 	/// car's stars). Another car's button shows that car's guard and rewards. Attacking the
@@ -139,53 +118,44 @@ public class GhostTrainTests
 				prefab.AddComponent<Animation>();
 				prefab.AddComponent<CharacterAnimationEvent>();
 			}
-			Engine.LevelLoaded += ArenaScene;
-			try
-			{
-				Assert.Equal("Car 3", ready.lbl_CurLayer.text);
-				Assert.Equal("Car 2", ready.lbl_TopLayer.text);
-				Assert.Equal("5", ready.lbl_CollectStars.text);
-				Assert.Equal("Ghost conductor", ready.guard.lbl_name.text);
-				GhostTrainLayerBtn[] cars = ready.LayerBtnRoot.GetComponentsInChildren<GhostTrainLayerBtn>(true);
-				Assert.Equal(10, cars.Length);
-				Assert.Equal(new[] { false, false, true }, cars[1].darkStars.Select(d => d.activeSelf));
-				Assert.False(cars[2].stars.activeSelf);
-				Assert.True(cars[2].obj_curLayer.activeSelf);
+			Assert.Equal("Car 3", ready.lbl_CurLayer.text);
+			Assert.Equal("Car 2", ready.lbl_TopLayer.text);
+			Assert.Equal("5", ready.lbl_CollectStars.text);
+			Assert.Equal("Ghost conductor", ready.guard.lbl_name.text);
+			GhostTrainLayerBtn[] cars = ready.LayerBtnRoot.GetComponentsInChildren<GhostTrainLayerBtn>(true);
+			Assert.Equal(10, cars.Length);
+			Assert.Equal(new[] { false, false, true }, cars[1].darkStars.Select(d => d.activeSelf));
+			Assert.False(cars[2].stars.activeSelf);
+			Assert.True(cars[2].obj_curLayer.activeSelf);
 
-				cars[4].OnClickLayerBtn();
-				Assert.True(cars[4].Obj_select.activeSelf);
-				Assert.False(cars[2].Obj_select.activeSelf);
-				Assert.Equal("x100", ready.rewardList.firstItems[0].lbl_num.text);
-				Assert.Equal("x50", ready.rewardList.clearItems[0].lbl_num.text);
+			cars[4].OnClickLayerBtn();
+			Assert.True(cars[4].Obj_select.activeSelf);
+			Assert.False(cars[2].Obj_select.activeSelf);
+			Assert.Equal("x100", ready.rewardList.firstItems[0].lbl_num.text);
+			Assert.Equal("x50", ready.rewardList.clearItems[0].lbl_num.text);
 
-				cars[2].OnClickLayerBtn();
-				Engine.LevelNames.Add("Pvp_001");
-				ready.guard.OnClickAttack();
-				Assert.True(s.RunUntil(() => Application.loadedLevelName == "Pvp_001" && !LoadingUI.Instance.IsLoading));
-				GhostTrainBattleUI battle = manager.ghostTrainBattle;
-				Assert.True(battle.gameObject.activeSelf);
-				Assert.Equal(BattleTypeEnum.kGhostTrain, BattleManager.Instance.GetCurrentBattleType());
-				s.Request("ghosttrain_start");
-				Assert.Equal(3, battle.player_UserInfo.heroCharacter.Count(h => h != null));
-				Assert.Equal(3, battle.enemy_UserInfo.monsterCharacter.Count(m => m != null));
-				Assert.True(s.RunUntil(() => GhostTrainBattleUI.isStartFight));
+			cars[2].OnClickLayerBtn();
+			ready.guard.OnClickAttack();
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Pvp_001" && !LoadingUI.Instance.IsLoading));
+			GhostTrainBattleUI battle = manager.ghostTrainBattle;
+			Assert.True(battle.gameObject.activeSelf);
+			Assert.Equal(BattleTypeEnum.kGhostTrain, BattleManager.Instance.GetCurrentBattleType());
+			s.Request("ghosttrain_start");
+			Assert.Equal(3, battle.player_UserInfo.heroCharacter.Count(h => h != null));
+			Assert.Equal(3, battle.enemy_UserInfo.monsterCharacter.Count(m => m != null));
+			Assert.True(s.RunUntil(() => GhostTrainBattleUI.isStartFight));
 
-				battle.player_UserInfo.killCount = 3;
-				battle.CheckIsEnd();
-				Assert.True((bool)s.Request("ghosttrain_end")["isWin"]);
-				GhostTrainResultUI result = manager.ghostTrainResult;
-				Assert.True(s.RunUntil(() => result.gameObject.activeSelf));
-				Assert.Equal(new[] { true, true, false }, result.Stars.Select(o => o.activeSelf));
-				Assert.Equal("x30", result.RewardList[0].text);
+			battle.player_UserInfo.killCount = 3;
+			battle.CheckIsEnd();
+			Assert.True((bool)s.Request("ghosttrain_end")["isWin"]);
+			GhostTrainResultUI result = manager.ghostTrainResult;
+			Assert.True(s.RunUntil(() => result.gameObject.activeSelf));
+			Assert.Equal(new[] { true, true, false }, result.Stars.Select(o => o.activeSelf));
+			Assert.Equal("x30", result.RewardList[0].text);
 
-				result.OnClickEnsureBtn();
-				s.Request("ghosttrain_info", 1);
-				Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && ready.gameObject.activeSelf));
-			}
-			finally
-			{
-				Engine.LevelLoaded -= ArenaScene;
-			}
+			result.OnClickEnsureBtn();
+			s.Request("ghosttrain_info", 1);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && ready.gameObject.activeSelf));
 			Clean(s, "GhostTrain", "PvpTeamManager", "PlayerManager.CreateGhostTrain");
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -232,26 +233,67 @@ public class PvpTests
 		Scenes.With<RankSlotUI>(slot);
 		if (LinkObjects.Instance == null)
 		{
-			Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
+			Scenes.Add<LinkObjects>(root, "LinkObjects", l => l.RankSlotUI = slot);
 		}
 		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
+		Scenes.Add<HeroUIDataManager>(root, "HeroUIDataManager");
+		Scenes.Add<CharacterManager>(root, "CharacterManager");
+		Scenes.Add<BattleManager>(root, "BattleManager");
+		Scenes.Add<GuildAtlarUIManager>(root, "GuildAtlarUIManager", g => g.StaticLabels = Screens.Children<UILabel>(g.gameObject, "Label", 3));
+		Scenes.Add<GameOptionsUI>(root, "GameOptionsUI", g =>
+		{
+			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
+			g.Lbl_options = Screens.Children<UILabel>(g.gameObject, "Option", 15);
+		});
+		Scenes.Add<ScenarioTutorialManager>(root, "ScenarioTutorialManager", t =>
+		{
+			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
+			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
+		});
 		Scenes.Add<PvpArenaUI>(root, "PvpArenaUI");
 		Scenes.Add<PvpArenaInfoUI>(root, "PvpArenaInfoUI", i => ReadyButton(i.gameObject, "Button_PvpArenaReady"));
 		Scenes.Add<PvpArenaRankUI>(root, "PvpArenaRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
-		Scenes.Add<PvpArenaBattleUI>(root, "PvpArenaBattleUI");
+		Scenes.Add<PvpArenaBattleUI>(root, "PvpArenaBattleUI", b =>
+		{
+			b._partyHeroSlot = Screens.Children<PartyHeroSlot>(b.gameObject, "PartyHeroSlot", 3);
+			b._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(b.gameObject, "Skill" + i, k => k.gameObject.AddComponent<BoxCollider>())).ToArray();
+			b._accessorySkillButton = Scenes.Add<SkillButton>(b.gameObject, "AccessorySkill", k => k.gameObject.AddComponent<BoxCollider>());
+			b._arenaBattleRankList = Screens.Children<PvpArenaPlayerSlot>(b.gameObject, "RankList", PvpArenaBattleUI.kPvpArenaMaxUser);
+			b._arenaBattleRankListPlayer = Scenes.Add<PvpArenaPlayerSlot>(b.gameObject, "RankListPlayer");
+			b.root = Scenes.Add<CustomTable>(b.gameObject, "root");
+			b.EnemySlots = Enumerable.Range(0, 2).Select(i => Scenes.Add<PvpArenaBattleSlotUI>(b.root.gameObject, "Slot" + i, u => u.gameObject.AddComponent<UIButton>())).ToArray();
+		});
 		Scenes.Add<PvpArenaMyReward>(root, "PvpArenaMyReward");
+		Scenes.Add<PvpArenaResponUI>(root, "PvpArenaResponUI");
 		Scenes.Add<PvpArenaRewardList>(root, "PvpArenaRewardList", l =>
 		{
 			l._tab_GroupRank = Scenes.Add<UIToggle>(l.gameObject, "_tab_GroupRank").gameObject;
 			l._allRankList = Scenes.Add<UITable>(l.gameObject, "_allRankList").gameObject;
 			l._groupRankList = Scenes.Add<UITable>(l.gameObject, "_groupRankList").gameObject;
 		});
-		Scenes.Add<PvpArenaResultUI>(root, "PvpArenaResultUI");
+		Scenes.Add<PvpArenaResultUI>(root, "PvpArenaResultUI", r => r._resultRankSlots = Screens.Children<PvpArenaResultRankSlot>(r.gameObject, "Rank", PvpArenaResultUI.kRankMax));
 		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
-		HeroUIStatePvpArena arena = Scenes.Add<HeroUIStatePvpArena>(root, "HeroUIStatePvpArena", h =>
-			h._staticLabels = Enumerable.Range(0, 7).Select(i => Scenes.Add<UILabel>(Button(h.gameObject, "Button" + i).gameObject, "Label")).ToArray());
-		arena.gameObject.SetActive(false);
+		// The hero screens' folder holds the team state and the arena's hero-select state, with its
+		// four potion cards.
+		GameObject folder = Scenes.Inactive(root, "InitFolder");
+		GameObject potion = Engine.CreatePrefab("Prefabs/PotionCard");
+		Scenes.Add<HeroPortionCard>(potion, "Card");
+		HeroUIStateTeam team = Scenes.With<HeroUIStateTeam>(folder);
+		HeroUIStatePvpArena arena = Scenes.With<HeroUIStatePvpArena>(folder, h =>
+		{
+			h._staticLabels = Enumerable.Range(0, 7).Select(i => Scenes.Add<UILabel>(Button(folder, "Button" + i).gameObject, "Label")).ToArray();
+			h._uiStateTeam = team;
+			h._portionPrefab = potion;
+			h._portionPositions = Screens.Objects(folder, "Potion", 4);
+			h._selectArrows = Screens.Children<UISprite>(folder, "Arrow", 4);
+		});
+		// The potions' struct is not serialized: the scene leaves the array unset, for Setup to make.
+		arena._portions = null;
+		Scenes.Add<HeroUIManager>(root, "HeroUIManager", m => m._initFolders = new[] { folder });
+		folder.SetActive(true);
+		Scenes.Add<HeroTeamUI>(root, "HeroTeamUI");
+		Scenes.Add<HeroUIValidation>(root, "HeroUIValidation");
 		// The lobby's chat, which a match closes; woken and hidden, as it is until opened.
 		Scenes.Add<UIButton>(root, "guildchannel");
 		Scenes.Add<ChattingUI>(root, "ChattingUI").gameObject.SetActive(false);
@@ -259,42 +301,99 @@ public class PvpTests
 	}
 
 	/// <summary>
-	/// From the PvP mode screen the player enters the arena (the server admits the account), its
-	/// lobby shows the season and asks for the rank list; starting a match joins the arena, which
-	/// names its battle server: the client connects its second socket there, applies for a match
-	/// and, the room being ready, says it is ready on that socket; a refused ready is told and
-	/// leaves the player ready to start again.
+	/// The player's three knights (uids 1 to 3, their first skill at level 1), which make the
+	/// first party, asked for again as the hero screens do; their model is art, a blank
+	/// placeholder that plays its clips.
+	/// </summary>
+	static void GiveTeam(GameSession s)
+	{
+		Screens.Answer(s, (name, body) => name == "hero_inven" ? new
+		{
+			hero_inven_count = 50,
+			hero = Enumerable.Range(1, 3).Select(i => new { uid = i, hero_table_id = 1001, level = 1, skill_list = new Dictionary<string, int> { { "1101", 1 } } }).ToArray(),
+			party = new[] { new[] { 1, 2, 3, 0, 0 }, new int[5], new int[5] },
+			hero_master_ids = new int[0]
+		} : null);
+		GameObject model = Engine.CreatePrefab("Arts/Character/Prefab/Knight");
+		model.AddComponent<Animation>();
+		model.AddComponent<NavMeshAgent>();
+		model.AddComponent<CharacterAnimationEvent>();
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		Until(s, () => HeroInven.Instance.GetHeroInfo(3) != null);
+	}
+
+	/// <summary>
+	/// D8.1: from the PvP mode screen the player enters the arena (the server admits the account);
+	/// its lobby shows the season. The start button opens the hero select, whose start joins the
+	/// arena: the join names the battle server, where the client connects its second socket,
+	/// applies for a match and, the room being ready, says it is ready and asks who is in the
+	/// room; the roster loads "Scuffle", where the party stands at its start zone and the match is
+	/// started on the battle socket. The battle server's end, pushed on that socket, shows the
+	/// result with the ranks it holds.
 	/// </summary>
 	[Fact]
-	public void PlayerEntersTheArenaAndAppliesForAMatchOnTheBattleServer()
+	public void PlayerFightsAnArenaMatchOnTheBattleServer()
 	{
 		using (GameSession s = Session())
 		{
 			AddPvpScreens(s);
 			AddArenaScreens(s);
+			GiveTeam(s);
+			// The arena's battle camera prefab and its move marker (art: a blank placeholder).
+			Engine.CreatePrefab("camera/BattleMainCamera").AddComponent<Camera>().gameObject.tag = "MainCamera";
+			Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+			// The battle server's own number for the player in this match.
+			int me = 5;
+			PAUserHeroInfo rival = new PAUserHeroInfo { user_uid = 77, nick_name = "Rival", start_zone_index = 1, play_hero_index = 9, hero = new[] { new SomeoneInfo { uid = 9, hero_table_id = 1001, level = 1 } }, SummonHero = new SomeoneInfo[0], heroposinfo = new[] { new HeroPosInfo { herouid = 9, hp = 100 } } };
 			Answer(s, "account_check_arena", new S2C_CheckArenaJoin { result = 1 });
 			Answer(s, "pvp_arena_info", new S2C_PAInfo { cur_season_point = 120, pvp_arena_play_point = 5, cur_season_rank = 9, cur_season_total_user_count = 90 });
 			Answer(s, "pvp_arena_rank_all", new S2C_PARankList { pvp_arena_rank_list = new Rank_Info[0] });
 			Answer(s, "pvp_arena_battle_join", new S2C_PAJoin { pvp_server = "127.0.0.1", pvp_port = s.Server.Port });
 			Answer(s, "pvp_arena_battle_applystart", new S2C_Pvp_Arena_Battle_ApplyStart { is_ready = true });
-			Answer(s, "pvp_arena_battle_ready", new S2C_Pvp_Arena_Battle_Ready { result = 3 });
+			Answer(s, "pvp_arena_battle_ready", new S2C_Pvp_Arena_Battle_Ready { user_uid = me, start_zone_index = 0, end_time_seconds = 180 });
+			Answer(s, "pvp_arena_battle_user_info", new S2C_PAAllUserHeroInfo { user_info_list = new[] { new PAUserHeroInfo { user_uid = me, nick_name = "Me", hero = new SomeoneInfo[0], SummonHero = new SomeoneInfo[0] }, rival } });
+			Answer(s, "pvp_arena_battle_start", new S2C_PAStart { end_time_seconds = 180 });
+			// The battle server relays what a user does in the match to the room, the sender too.
+			string[] relayed = { "pvp_arena_battle_move", "pvp_arena_battle_changeidle", "pvp_arena_battle_changehero", "pvp_arena_battle_changetarget" };
+			Screens.Answer(s, (name, body) => relayed.Contains(name) ? body : null);
 			PvpModeUI.Instance.OnPvpArenaClick();
 			Sent(s, "account_check_arena");
 			Sent(s, "pvp_arena_info");
 			Until(s, () => PvpArenaUI.Instance.gameObject.activeSelf);
-			Assert.Equal(120, PvpArenaManager.Instance._pvpArenaInfo.cur_season_point);
-			Assert.Equal(1, (int)Sent(s, "pvp_arena_rank_all")["start_rank"]);
 
-			PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_Join();
+			PvpArenaUI.Instance.OnPvpArenaStartClick();
+			Assert.Equal(TopInfoUI.TopInfoUIState.kHeroUIPvpArena, TopInfoUI.Instance._state);
+			HeroUIStatePvpArena.Instance.OnClickStart();
 			Sent(s, "pvp_arena_battle_join");
 			JObject apply = Sent(s, "pvp_arena_battle_applystart");
-			Assert.Equal(Me, (string)apply["uid"]);
+			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)apply["uid"]);
 			Assert.True((bool)apply["isAuto"]);
 			Assert.True(ArenaSocket.Instance.IsConnect());
 			Sent(s, "pvp_arena_battle_ready");
-			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
-			Assert.Equal("Error. Code : 3", MessageBoxUI.Instance._message.text);
-			Assert.Equal(PvpCheckInfoState.Ready, PvpArenaManager.Instance.PvpCheckRoomState);
+			Sent(s, "pvp_arena_battle_user_info");
+			Until(s, () => Application.loadedLevelName == "Scuffle" && !LoadingUI.Instance.IsLoading);
+			JObject start = Sent(s, "pvp_arena_battle_start");
+			Assert.Equal(me, (int)start["user_uid"]);
+			Assert.Equal(1, (int)start["play_hero_index"]);
+			Assert.Equal(3, PlayerManager.Instance.Hero.Count);
+			Until(s, () => PvpArenaUI.Instance.GetArenaState() == PvpArenaUI.PvpArenaUIState.kPvpArenaPlay);
+
+			// The battle server ends the match (the client's end-time request sends nothing).
+			s.Server.Push("pvp_arena_battle_end", new S2C_PAEnd
+			{
+				total_rank_score = 135,
+				end_userinfo_list = new[]
+				{
+					new PAEndUserInfo { user_uid = 77, nick_name = "Rival", rank = 1, kill_count = 3, get_score = 20, before_score = 200 },
+					new PAEndUserInfo { user_uid = me, nick_name = "Me", rank = 2, kill_count = 1, death_count = 3, get_score = 15, before_score = 120 },
+				}
+			});
+			Until(s, () => PvpArenaResultUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Rival", PvpArenaResultUI.Instance._resultRankSlots[0]._label_Nickname.text);
+			Assert.Equal("Me", PvpArenaResultUI.Instance._resultRankSlots[1]._label_Nickname.text);
+			Assert.False(PvpArenaResultUI.Instance._resultRankSlots[2].gameObject.activeSelf);
+			Assert.Contains("2", PvpArenaResultUI.Instance._label_variable_myRank.text);
+			Assert.False(ArenaSocket.Instance.IsConnect());
 			NoExceptions(s);
 		}
 	}
