@@ -145,8 +145,21 @@ public class GhostTrainTests
 			Assert.Equal(3, battle.enemy_UserInfo.monsterCharacter.Count(m => m != null));
 			Assert.True(s.RunUntil(() => GhostTrainBattleUI.isStartFight));
 
-			battle.player_UserInfo.killCount = 3;
-			battle.CheckIsEnd();
+			// Blows land through the animation events of the heroes' clips, which are art and not in
+			// the tree: each blow goes through the guard's own damage method, as the event's handler
+			// calls it, until the guard falls (a blow can miss).
+			Character hero = battle.player_UserInfo.heroCharacter.First(h => h != null);
+			foreach (Character guard in battle.enemy_UserInfo.monsterCharacter)
+			{
+				Assert.True(s.RunUntil(() =>
+				{
+					if (!guard.IsDead)
+					{
+						guard.SetDamageHP(hero, null, 1000000, true);
+					}
+					return guard.IsDead;
+				}), "a guard did not fall");
+			}
 			Assert.True((bool)s.Request("ghosttrain_end")["isWin"]);
 			GhostTrainResultUI result = manager.ghostTrainResult;
 			Assert.True(s.RunUntil(() => result.gameObject.activeSelf));
@@ -156,8 +169,16 @@ public class GhostTrainTests
 			result.OnClickEnsureBtn();
 			s.Request("ghosttrain_info", 1);
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && ready.gameObject.activeSelf));
-			Clean(s, "GhostTrain", "PvpTeamManager", "PlayerManager.CreateGhostTrain");
+			NoExceptions(s);
 		}
+	}
+
+	/// <summary>
+	/// No script threw, with the exceptions shown when one did.
+	/// </summary>
+	static void NoExceptions(GameSession s)
+	{
+		Assert.True(s.Exceptions.Count == 0, string.Join("\n----\n", s.Exceptions));
 	}
 
 	/// <summary>
@@ -242,7 +263,7 @@ public class GhostTrainTests
 			Assert.True(s.RunUntil(() => manager.shopInfos.Length > 0));
 			Assert.Equal(1, manager.shopInfos.Single(i => i.id == 1).count);
 			Assert.Equal("[33FF00]Experience Potion +1", FightRatioUI.Instance.equipUp_FightRatio.text);
-			Clean(s, "GhostTrain");
+			NoExceptions(s);
 		}
 	}
 
@@ -314,7 +335,7 @@ public class GhostTrainTests
 			Refused(s, "GhostTrain_Shop_Error1", goods[0].OnClickBtn);
 			manager.ghostTrainShop.coinCount = 20;
 			Refused(s, "BuyCountOver", goods[0].OnClickBtn);
-			Clean(s, "GhostTrain");
+			NoExceptions(s);
 		}
 	}
 }
