@@ -15,19 +15,107 @@ public class BossTests
 	/// </summary>
 	static void Ready(GameSession s)
 	{
+		s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 20;
 		Progress(s, 10010, QuestManager.FIRST_ELITE_QUEST_INDEX);
-		GiveHero(s);
+		GiveKnight(s);
 		AddBattleBase();
 		AddHeroScreens();
+		Overlay();
+	}
+
+	/// <summary>
+	/// The player's heroes asked for again, the server holding one knight (uid 1), a hero with a
+	/// skill as the battles' skill buttons take, who leads the first party.
+	/// </summary>
+	internal static void GiveKnight(GameSession s)
+	{
+		Answer(s, (name, body) => name == "hero_inven" ? new
+		{
+			hero_inven_count = 50,
+			hero = new[] { new { uid = 1, hero_table_id = 1001, level = 1 } },
+			party = new[] { new[] { 1, 0, 0, 0, 0 }, new int[5], new int[5] },
+			hero_master_ids = new int[0]
+		} : null);
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(1) != null && HeroInven.Instance.GetHeroInfo(1).hero_table_id == 1001));
+	}
+
+	/// <summary>
+	/// A battle's art, blank placeholders: the models named (able to play their clips and walk),
+	/// the battle and boss cameras, the move marker and the dropped coin.
+	/// </summary>
+	internal static void BattleArt(params string[] models)
+	{
+		foreach (string model in models)
+		{
+			GameObject prefab = Engine.CreatePrefab("Arts/Character/Prefab/" + model);
+			prefab.AddComponent<Animation>();
+			prefab.AddComponent<CharacterAnimationEvent>();
+			prefab.AddComponent<NavMeshAgent>();
+		}
+		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<Animation>();
+		Engine.CreatePrefab("camera/bosscam").AddComponent<Animation>();
+		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+		GameObject coin = Engine.CreatePrefab("Arts/Effect/Instant_Coin/Instant_Coin");
+		coin.AddComponent<DelayDestroy>();
+		coin.AddComponent<InstantCoin>();
+	}
+
+	/// <summary>
+	/// The parts of the battle overlay prefab that the battles use: the fail box, room arrows,
+	/// party and skill slots, the building's hit-point bar, the joystick, the room level marks,
+	/// the mood sprite and the place labels; and the start banner.
+	/// </summary>
+	internal static void Overlay()
+	{
+		GameObject prefab = LinkObjects.Instance.advQuestWithNoJoyStick;
+		AdvQuestUI ui = prefab.GetComponent<AdvQuestUI>();
+		Scenes.Add<AdvQuestFail>(prefab, "AdvQuestFail");
+		ui.arrows = new TrialRemindArrow[4];
+		ui._partyHeroSlot = Children<PartyHeroSlot>(prefab, "PartyHeroSlot", 5);
+		ui._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(prefab, "SkillButton" + i, b => b.gameObject.AddComponent<BoxCollider>())).ToArray();
+		ui._accessorySkillButton = Scenes.Add<SkillButton>(prefab, "AccessorySkillButton");
+		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(prefab, "TownObjectHpBar");
+		ui._heromovejoystick = Scenes.Add<EasyJoystick>(prefab, "HeroMoveJoystick");
+		ui._trialRoomProgress = Objects(prefab, "RoomLevel", 5);
+		Scenes.Add<PlayAnim>(prefab, "PlayAnim", p => p.gameObject.AddComponent<UISprite>());
+		foreach (string place in new[] { "_sprite01", "_sprite02", "_sprite03", "_sprite04", "back" })
+		{
+			Child(prefab, "Quest/Adv_place_info/Adv_place_info" + place);
+		}
+		Child(prefab, "Quest/PlayerPos/Player_Pos");
+		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI");
+		// The heroes' stats, which a hero of the party reads when it is made.
+		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
+		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
+		Scenes.Add<TownBattleUI>(Ngui, "TownBattleUI");
+		// The battle managers that live from the start on, which the overlay reads in every mode.
+		Scenes.Add<CharacterManager>(null, "CharacterManager");
+		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
+		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
+		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
+	}
+
+	/// <summary>
+	/// The exceptions logged so far, for a failed wait's message.
+	/// </summary>
+	internal static string Thrown(GameSession s)
+	{
+		return string.Join("\n", s.Exceptions);
 	}
 
 	/// <summary>
 	/// D10.1: the challenge button opens the challenges and asks for the player's record; with it
 	/// the reached challenge opens and its ready screen shows the attempts left. A reset is
-	/// refused while attempts are left. A lost challenge is sent with its id and the result shows.
+	/// refused while attempts are left. Started, the challenge's camp is loaded with the party and
+	/// its goblin; the goblin falls, then the hero, and the fail box's OK sends the loss with the
+	/// challenge and the kill, and the result shows.
 	/// </summary>
 	[Fact]
-	public void ChallengeOpensReadiesAndSendsALoss()
+	public void ChallengeIsFoughtUntilTheHeroFallsAndTheLossSent()
 	{
 		using (GameSession s = Session())
 		{
@@ -37,8 +125,7 @@ public class BossTests
 				: name == "challenge_clear" ? new S2C_ChallengeClear { ChallengeClearResult = (int)ChallengeClearResult.kChallengeClearFail, challengeID = (int)body["challengeID"] } : (object)null);
 			Ready(s);
 			ChallengeUI ui = Scenes.Add<ChallengeUI>(Ngui, "ChallengeUI", c => c._Object_ChallengePanel = Prefab<challengePanel>("ChallengePanel", p => p._click_collider = Scenes.Add<UIDragCamera>(p.gameObject, "Collider").gameObject));
-			Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
-			Scenes.Add<CharacterManager>(null, "CharacterManager");
+			BattleArt("Knight", "Goblin");
 			s.Frames(1);
 			int infos = s.Count("user_info");
 
@@ -59,19 +146,27 @@ public class BossTests
 			Assert.Equal(notOver, MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
-			Engine.LevelNames.Add("Challenge_Goblin");
 			ready.OnClickStart();
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Challenge_Goblin" && !LoadingUI.Instance.IsLoading));
-			// The challenge's battle, its overlay up and its scene holding the party, given up.
-			Scenes.Add<PlayerManager>(null, "PlayerManager");
-			AdvQuestUI.Instance.gameObject.SetActive(true);
-			ChallengeBattleManager.Instance.SendChallengeFail();
+			Character hero = null;
+			MonsterCharacter goblin = null;
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && (goblin = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null
+				&& hero._currentState != null && goblin._currentState != null), Thrown(s));
+			Assert.Equal(ChallengeState.kPlaying, ChallengeBattleManager.Instance.GetChallengeState());
+			// The blows land as the clips' attack events would land them: the hero's on the
+			// goblin, then the goblin's on the hero.
+			goblin.SetDamageHP(hero, null, (int)goblin._hp, false);
+			Assert.True(s.RunUntil(() => goblin.IsDead));
+			hero.SetDamageHP(goblin, null, (int)hero._hp, false);
+			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Thrown(s));
+			AdvQuestFail.Instance.OnOkButtonClick();
 			JObject clear = s.Request("challenge_clear");
 			Assert.Equal(70001, (int)clear["challengeID"]);
 			Assert.False((bool)clear["IsChallengeSuccess"]);
+			Assert.Equal(1, (int)clear["monsterNum"]);
 			s.Request("user_info", infos);
 			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf));
-			Clean(s, "ChallengeUI", "challengePanel", "ChallengeBattleManager.SendChallengeFail", "HeroUIStateChallenge", "AdvQuestUI.S2C", "AdvQuestResultUI");
+			Assert.True(s.Exceptions.Count == 0, Thrown(s));
 		}
 	}
 
