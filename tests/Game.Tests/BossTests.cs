@@ -32,7 +32,7 @@ public class BossTests
 		Answer(s, (name, body) => name == "hero_inven" ? new
 		{
 			hero_inven_count = 50,
-			hero = new[] { new { uid = 1, hero_table_id = 1001, level = 1 } },
+			hero = new[] { new { uid = 1, hero_table_id = 1001, level = 1, skill_list = new System.Collections.Generic.Dictionary<int, int> { { 1101, 1 } } } },
 			party = new[] { new[] { 1, 0, 0, 0, 0 }, new int[5], new int[5] },
 			hero_master_ids = new int[0]
 		} : null);
@@ -67,7 +67,7 @@ public class BossTests
 	/// <summary>
 	/// The parts of the battle overlay prefab that the battles use: the fail box, room arrows,
 	/// party and skill slots, the building's hit-point bar, the joystick, the room level marks,
-	/// the mood sprite and the place labels; and the start banner.
+	/// the mood sprite and the place labels; the start banner and the managers every battle reads.
 	/// </summary>
 	internal static void Overlay()
 	{
@@ -87,7 +87,11 @@ public class BossTests
 			Child(prefab, "Quest/Adv_place_info/Adv_place_info" + place);
 		}
 		Child(prefab, "Quest/PlayerPos/Player_Pos");
-		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI");
+		// The start banner's clip (art) plays for a second, while the party takes its place.
+		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI", b => Scenes.Add<Animation>(b.gameObject, "Ani", a => (b._ani = a).AddClip(new AnimationClip { length = 1f }, "appear")));
+		// A boss's hit-point bar, which the overlay takes when a boss appears, and its intro.
+		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
+		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
 		// The heroes' stats, which a hero of the party reads when it is made.
 		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
@@ -151,7 +155,7 @@ public class BossTests
 			Character hero = null;
 			MonsterCharacter goblin = null;
 			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && (goblin = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null
-				&& hero._currentState != null && goblin._currentState != null), Thrown(s));
+				&& hero._currentState != null && goblin._currentState != null && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
 			Assert.Equal(ChallengeState.kPlaying, ChallengeBattleManager.Instance.GetChallengeState());
 			// The blows land as the clips' attack events would land them: the hero's on the
 			// goblin, then the goblin's on the hero.
@@ -173,11 +177,12 @@ public class BossTests
 	/// <summary>
 	/// D10.3: the world boss button asks for the boss; the reply opens its screen with the boss,
 	/// the hit points left and the tickets. Entering sends the start, and the server's start loads
-	/// the lair; the fight's end sends the damage done. A boss with no hit points left is not
-	/// entered.
+	/// the lair with the party and the boss. The hero's blow hurts the boss, the boss's fells the
+	/// hero, and the fail box's OK sends the damage done and brings the player back to the boss's
+	/// screen, asked for afresh; a boss with no hit points left is not entered.
 	/// </summary>
 	[Fact]
-	public void WorldBossOpensStartsAndSendsTheDamage()
+	public void WorldBossIsFoughtAndTheDamageSent()
 	{
 		using (GameSession s = Session())
 		{
@@ -186,13 +191,11 @@ public class BossTests
 			Answer(s, (name, body) =>
 				name == "worldboss_info" ? new S2C_WorldBoss_Info { level = 1, BossID = 2001, leftHp = leftHp, leftTime = 600, canbattlenum = 3, killer = "" }
 				: name == "worldboss_start" ? new S2C_WorldBossStart { result = 0 }
-				: name == "worldboss_end" ? new S2C_WorldBossEnd { leftHp = 0, isKillBoss = true } : (object)null);
+				: name == "worldboss_end" ? new S2C_WorldBossEnd { leftHp = leftHp = 0, isKillBoss = false } : (object)null);
 			Ready(s);
-			Table<GlobalTableData>.GetProperty("WorldBossLevel").Note = 1;
-			Engine.CreatePrefab("Arts/Character/Prefab/Dragon").AddComponent<Animation>();
+			BattleArt("Knight", "Dragon");
 			Scenes.Add<FightRankUI>(Ngui, "FightRankUI");
 			WorldBossUI ui = Scenes.Add<WorldBossUI>(Ngui, "WorldBossUI", w => w._rankMySlotUI = Scenes.Add<FightRankSlotUI>(w.gameObject, "MyRank", r => r.gameObject.AddComponent<UIDragCamera>()));
-			Engine.LevelNames.Add("WorldBoss_Lair");
 			s.Frames(1);
 
 			PvpModeUI.Instance.OnClickWorldBossUI();
@@ -206,17 +209,27 @@ public class BossTests
 			s.Request("worldboss_start");
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "WorldBoss_Lair" && !LoadingUI.Instance.IsLoading));
 			Assert.Equal(BattleTypeEnum.kWorldBoss, AdvQuestUI.Instance.AdvBattleType);
-			WorldBossBattleManager.Instance.SendWorldBossEnd();
-			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)s.Request("worldboss_end")["uid"]);
+			Character hero = null;
+			Character dragon = null;
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && hero._currentState != null
+				&& (dragon = WorldBossBattleManager.Instance.WorldBossCharacter) != null && dragon.gameObject.activeSelf && dragon._currentState.StateType != CharacterStateType.eHide && dragon._currentState.StateType != CharacterStateType.eShow && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
+			// The blows land as the clips' attack events would land them: the hero's on the
+			// dragon, then the dragon's on the hero.
+			dragon.SetDamageHP(hero, null, 500, false);
+			Assert.Equal(2000, (int)dragon._hp);
+			hero.SetDamageHP(dragon, null, (int)hero._hp, false);
+			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Thrown(s));
+			AdvQuestFail.Instance.OnOkButtonClick();
+			JObject end = s.Request("worldboss_end");
+			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)end["uid"]);
+			Assert.Equal(500, (int)end["damage"]);
 
-			leftHp = 0;
-			WorldBossUI.Instance.SendWorldBossInfo();
 			s.Request("worldboss_info", 1);
-			Assert.True(s.RunUntil(() => ui._label_left_blood.text == "0%"));
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && ui.gameObject.activeSelf && ui._label_left_blood.text == "0%"), Thrown(s));
 			ui.OnClickEnterWorldBoss();
 			Assert.Equal(dead, MessageBoxUI.Instance._message.text);
 			Assert.Equal(1, s.Count("worldboss_start"));
-			Clean(s, "WorldBossUI", "WorldBossBattleManager.StartAdventure", "WorldBossBattleManager.SendWorldBossEnd", "MagicTrialUI");
+			Assert.True(s.Exceptions.Count == 0, Thrown(s));
 		}
 	}
 
