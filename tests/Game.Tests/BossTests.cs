@@ -65,7 +65,7 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// The parts of the battle overlay prefab that the battles use: the fail box, room arrows,
+	/// The parts of the battle overlay prefab that the battles use: the fail and clear boxes, room arrows,
 	/// party and skill slots, the building's hit-point bar, the joystick, the room level marks,
 	/// the mood sprite and the place labels; the start banner and the managers every battle reads.
 	/// </summary>
@@ -74,6 +74,7 @@ public class BossTests
 		GameObject prefab = LinkObjects.Instance.advQuestWithNoJoyStick;
 		AdvQuestUI ui = prefab.GetComponent<AdvQuestUI>();
 		Scenes.Add<AdvQuestFail>(prefab, "AdvQuestFail");
+		Scenes.Add<AdvQuestClearPanel>(prefab, "AdvQuestClearPanel");
 		ui.arrows = new TrialRemindArrow[4];
 		ui._partyHeroSlot = Children<PartyHeroSlot>(prefab, "PartyHeroSlot", 5);
 		ui._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(prefab, "SkillButton" + i, b => b.gameObject.AddComponent<BoxCollider>())).ToArray();
@@ -234,13 +235,14 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// D10.4: the invasion boss button opens the bosses found and asks for the scrolls and the
-	/// boss list; each boss shows its hit points. The player's own live boss opens its details,
-	/// and entering it with a scroll sends the boss and loads its camp. A beaten boss is claimed
-	/// from its row instead.
+	/// D10.4: the town's invasion boss icon opens the bosses found and asks for the scrolls and
+	/// the boss list; each boss shows its hit points. A beaten boss is claimed from its row. The
+	/// player's own live boss opens its details, and entering it with a scroll sends the boss and
+	/// loads its camp with the party and the boss; the hero's blow fells the boss, the end sends
+	/// the boss, the damage and the hit points left, and the player is back in town.
 	/// </summary>
 	[Fact]
-	public void InvasionBossIsEnteredAndABeatenOneClaimed()
+	public void InvasionBossIsClaimedOrFoughtToItsEnd()
 	{
 		using (GameSession s = Session())
 		{
@@ -251,19 +253,19 @@ public class BossTests
 				name == "invasionboss_info" ? new S2C_InvasionBossInfo { remainTime = 3600, killAllCount = 2, bossinfo = new[] { live, beaten } }
 				: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 9, item_table_id = 9004, stack_count = 1 } } }
 				: name == "invasionboss_rank" ? new S2C_InvasionBossRank { bossrank = new Bossrank[0] }
-				: name == "invasionboss_start" ? new S2C_InvasionBossStartBattle { result = 0 } : (object)null);
+				: name == "invasionboss_start" ? new S2C_InvasionBossStartBattle { result = 0 }
+				: name == "invasionboss_end" ? new S2C_InvasionBossBattleEnd() : (object)null);
 			Ready(s);
+			BattleArt("Knight", "Raider");
 			InvasionBossUI ui = Scenes.Add<InvasionBossUI>(Ngui, "InvasionBossUI", i => i._BossInfoSlot = Scenes.Add<InvasionBossSlotUI>(i.gameObject, "Boss"));
 			Scenes.Add<InvasionBossDetailUI>(Ngui, "InvasionBossDetailUI");
 			Scenes.Add<InvasionRank>(Ngui, "InvasionRank");
-			Engine.LevelNames.Add("Invasion_Camp");
-			// The invasion bosses' monsters, as the town's boss marker loads them, and the battle
-			// overlay, made when the player went on the adventure that found the boss.
+			InvasionBossTownIcon icon = Scenes.Add<InvasionBossTownIcon>(Ngui, "InvasionBossIcon");
+			// The invasion bosses' monsters, as the town read them when it placed the boss.
 			MonsterTable.Instance.ReadFile("MonsterTable_81001");
-			NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick).GetComponent<AdvQuestUI>().AddPacket();
 			s.Frames(1);
 
-			TownLobbyUI.Instance.OnInvasionBossClick();
+			icon.OnObjectClick();
 			s.Request("invasionboss_info");
 			InvasionBossSlotUI[] rows = null;
 			Assert.True(s.RunUntil(() => (rows = ui.GetComponentsInChildren<InvasionBossSlotUI>()).Length == 2 && rows[1]._label_HP.text != string.Empty));
@@ -284,7 +286,22 @@ public class BossTests
 			Assert.Equal(1, (int)start["seq"]);
 			Assert.Equal(me, (string)start["boss_userid"]);
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Invasion_Camp" && !LoadingUI.Instance.IsLoading));
-			Clean(s, "InvasionBoss", "WorldBossBattleManager.StartInvasionBossAdventure");
+			Character hero = null;
+			Character raider = null;
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && hero._currentState != null
+				&& (raider = WorldBossBattleManager.Instance.WorldBossCharacter) != null && raider.gameObject.activeSelf && raider._currentState.StateType != CharacterStateType.eHide
+				&& raider._currentState.StateType != CharacterStateType.eShow && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
+			Assert.Equal(6000, (int)raider._hp);
+			// The hero's blow lands as the clip's attack event would land it.
+			raider.SetDamageHP(hero, null, 6000, false);
+			JObject end = s.Request("invasionboss_end");
+			Assert.Equal(1, (int)end["bossid"]);
+			Assert.Equal(1, (int)end["seq"]);
+			Assert.Equal(me, (string)end["boss_userid"]);
+			Assert.Equal(0, (int)end["bossLeftHP"]);
+			Assert.Equal(6000, (int)end["harm"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 20), Thrown(s));
+			Assert.True(s.Exceptions.Count == 0, Thrown(s));
 		}
 	}
 }
