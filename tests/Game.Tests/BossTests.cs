@@ -105,6 +105,15 @@ public class BossTests
 	}
 
 	/// <summary>
+	/// Whether a character is in the fight: made, shown and past its entrance.
+	/// </summary>
+	internal static bool Fights(Character character)
+	{
+		return character._currentState != null && character.gameObject.activeSelf && character._currentState.StateType != CharacterStateType.eHide
+			&& character._currentState.StateType != CharacterStateType.eShow;
+	}
+
+	/// <summary>
 	/// The exceptions logged so far, for a failed wait's message.
 	/// </summary>
 	internal static string Thrown(GameSession s)
@@ -156,7 +165,7 @@ public class BossTests
 			Character hero = null;
 			MonsterCharacter goblin = null;
 			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && (goblin = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null
-				&& hero._currentState != null && goblin._currentState != null && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
+				&& Fights(hero) && Fights(goblin) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
 			Assert.Equal(ChallengeState.kPlaying, ChallengeBattleManager.Instance.GetChallengeState());
 			// The blows land as the clips' attack events would land them: the hero's on the
 			// goblin, then the goblin's on the hero.
@@ -212,8 +221,8 @@ public class BossTests
 			Assert.Equal(BattleTypeEnum.kWorldBoss, AdvQuestUI.Instance.AdvBattleType);
 			Character hero = null;
 			Character dragon = null;
-			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && hero._currentState != null
-				&& (dragon = WorldBossBattleManager.Instance.WorldBossCharacter) != null && dragon.gameObject.activeSelf && dragon._currentState.StateType != CharacterStateType.eHide && dragon._currentState.StateType != CharacterStateType.eShow && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && Fights(hero)
+				&& (dragon = WorldBossBattleManager.Instance.WorldBossCharacter) != null && Fights(dragon) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
 			// The blows land as the clips' attack events would land them: the hero's on the
 			// dragon, then the dragon's on the hero.
 			dragon.SetDamageHP(hero, null, 500, false);
@@ -288,9 +297,8 @@ public class BossTests
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Invasion_Camp" && !LoadingUI.Instance.IsLoading));
 			Character hero = null;
 			Character raider = null;
-			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && hero._currentState != null
-				&& (raider = WorldBossBattleManager.Instance.WorldBossCharacter) != null && raider.gameObject.activeSelf && raider._currentState.StateType != CharacterStateType.eHide
-				&& raider._currentState.StateType != CharacterStateType.eShow && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && Fights(hero)
+				&& (raider = WorldBossBattleManager.Instance.WorldBossCharacter) != null && Fights(raider) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
 			Assert.Equal(6000, (int)raider._hp);
 			// The hero's blow lands as the clip's attack event would land it.
 			raider.SetDamageHP(hero, null, 6000, false);
