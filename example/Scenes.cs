@@ -170,7 +170,6 @@ public static class Scenes
 			case "WorldBoss_Lair":
 			case "Invasion_Camp":
 			case "Trial_Maze":
-			case "Transcript_Angel":
 				Add<PlayerManager>(null, "PlayerManager");
 				break;
 		}

@@ -238,6 +238,8 @@ public class PvpArenaManager : MonoBehaviour {
 	{
 		get
 		{
+			// No grade before the player's arena standing has come (the transcript boss's result screen asks at its start).
+			if (_pvpArenaInfo == null) return null;
 			return Array.Find<PvPGradeTableData>(Table<PvPGradeTableData>.DataList, 
 		                                     delegate(PvPGradeTableData rsh)
 		                                     {

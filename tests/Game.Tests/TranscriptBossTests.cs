@@ -11,24 +11,35 @@ using static Screens;
 public class TranscriptBossTests
 {
 	/// <summary>
-	/// A player at the boss's open level with a hero in the first party, the trial hub and the
+	/// A player at the boss's open level with a knight in the first party, the trial hub and the
 	/// transcript screens as the UI scene holds them (the boss cards, the room list with its slot
-	/// prefab, the battle overlay and managers), and the second socket of the real-time battles.
+	/// prefab, the battle overlay, its result and managers), the second socket of the real-time
+	/// battles and the battle's art.
 	/// </summary>
 	static TranscriptBossUI Ready(GameSession s)
 	{
 		s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 20;
 		Progress(s, 10010, QuestManager.FIRST_ELITE_QUEST_INDEX);
-		GiveHero(s);
+		BossTests.GiveKnight(s);
 		AddBattleBase();
 		AddHeroScreens();
+		BossTests.Overlay();
+		BossTests.BattleArt("Knight", "Angel");
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
-		Scenes.Add<CharacterManager>(null, "CharacterManager");
-		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
 		Scenes.Add<TranscriptBossInfo>(Ngui, "TranscriptBossInfo");
 		Scenes.Add<TranscriptBossBattleManager>(Ngui, "TranscriptBossBattleManager");
-		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
-		Scenes.Add<TranscriptBossBattleUI>(Ngui, "TranscriptBossBattleUI", b => b._battleHeroSlotUI = Children<BattleHeroSlotUI>(b.gameObject, "HeroSlot", 10));
+		Scenes.Add<TranscriptBossBattleUI>(Ngui, "TranscriptBossBattleUI", b =>
+		{
+			b._battleHeroSlotUI = Children<BattleHeroSlotUI>(b.gameObject, "HeroSlot", 10);
+			b.RankSlotUIs = Children<TranscriptBossBattleRankSlotUI>(b.gameObject, "RankSlot", 10);
+			b._partyHeroSlot = Children<PartyHeroSlot>(b.gameObject, "PartyHeroSlot", 5);
+			b._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(b.gameObject, "SkillButton" + i, k => k.gameObject.AddComponent<BoxCollider>())).ToArray();
+			b._accessorySkillButton = Scenes.Add<SkillButton>(b.gameObject, "AccessorySkillButton");
+		});
+		Scenes.Add<TranscriptBossBattleResponUI>(Ngui, "TranscriptBossBattleResponUI");
+		// The party's manager, which the UI scene holds for the boss.
+		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
+		Scenes.Add<TranscriptBossBattleResultUI>(Ngui, "TranscriptBossBattleResultUI", r => r._resultRankSlots = Children<PvpArenaResultRankSlot>(r.gameObject, "RankSlot", 10));
 		GameObject room = Prefab<TranscriptBossRoomSlotUI>("TranscriptBossRoomSlot");
 		TranscriptBossUI ui = Scenes.Add<TranscriptBossUI>(Ngui, "TranscriptBossUI", t =>
 		{
@@ -36,24 +47,8 @@ public class TranscriptBossTests
 			t.BossSlots = Children<TranscriptBossInfoSlotUI>(t.gameObject, "Boss", 4);
 			t.RoomSlot = room.GetComponent<TranscriptBossRoomSlotUI>();
 		});
-		Engine.LevelNames.Add("Transcript_Angel");
-		// The battle's cameras and move marker are art: blank placeholders.
-		Engine.CreatePrefab("camera/BattleMainCamera").AddComponent<Camera>().gameObject.tag = "MainCamera";
-		Engine.CreatePrefab("camera/bosscam").AddComponent<Camera>();
-		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
 		s.Frames(1);
 		return ui;
-	}
-
-	/// <summary>
-	/// The boss's scene: its camera.
-	/// </summary>
-	static void BossScene(string level)
-	{
-		if (level == "Transcript_Angel")
-		{
-			Scenes.Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
-		}
 	}
 
 	static TranscriptBossRoomSlotInfo Room(int idx, int people)
@@ -82,44 +77,60 @@ public class TranscriptBossTests
 	/// D10.5: the trial hub asks for the day's entries; the transcript boss button opens the boss
 	/// cards and asks for the first boss's rooms, which list newest first. Joining a room sends it
 	/// and, the server naming the battle server, the client connects its second socket there,
-	/// loads the boss's scene and asks that server for the battle; the battle's info asks to start.
+	/// loads the boss's scene and asks that server for the battle and its start. The start makes
+	/// the party, whose arena's info brings the angel; the hero's blow fells it, the damage goes
+	/// to the battle server, and the server's end shows the room's ranking.
 	/// </summary>
 	[Fact]
-	public void JoiningARoomConnectsToTheBattleServerItNames()
+	public void ARoomIsJoinedAndItsBossFoughtOnTheBattleServer()
 	{
 		using (GameSession s = Session())
 		{
+			const int me = 7;
+			string nickname = UserInfo.Instance.UserInfoData.nickname;
 			Answer(s, (name, body) =>
 				name == "challenge_datainfo" ? new S2C_ChallengeDataInfo { TranscBossTime = 2 }
 				: name == "transcript_room_info" ? new S2C_Transcript_Room_Info { Slots = new[] { Room(1, 2), Room(2, 3) } }
-				: name == "transcript_room_join" ? new S2C_Transcript_Room_Join { ip = "127.0.0.1", port = s.Server.Port } : (object)null);
+				: name == "transcript_room_join" ? new S2C_Transcript_Room_Join { ip = "127.0.0.1", port = s.Server.Port }
+				: name == "transcript_battle_info" ? new S2C_Transcript_Battle_Info { CurMonsterCount = 1, CurBossCount = 1, CurWaves = 1 }
+				: name == "transcript_battle_start" ? new S2C_Transcript_Battle_Start { UserID = me, ArenaID = 1, UserScores = new[] { new TranscriptHeroScore { name = nickname, score = 0 } } }
+				: name == "transcript_battle_arena_info" ? new S2C_Transcript_Battle_Arena_Info { CurArenaOwnerID = me, MonsterInfos = new[] { new TranscriptCharacterInfo { MonsterID = 5001, TargetID = me, Hp = 20000 } }, OtherPlayerInfos = new TranscriptUserInfo[0] }
+				: name == "transcript_battle_setdamage" ? new S2C_Transcript_Battle_SetDamage { attacker_uid = (int)body["attacker_uid"], target_uid = (int)body["target_uid"], damage = (int)body["damage"] } : (object)null);
 			TranscriptBossUI ui = Ready(s);
-			Engine.LevelLoaded += BossScene;
-			try
-			{
-				TranscriptBossRoomSlotUI[] rooms = OpenRooms(s, ui, 2);
-				Assert.Equal(new[] { 2, 1 }, TranscriptBossInfo.Instance.Transcript_Room_Info.Slots.Select(r => r.RoomIdx));
+			TranscriptBossRoomSlotUI[] rooms = OpenRooms(s, ui, 2);
+			Assert.Equal(new[] { 2, 1 }, TranscriptBossInfo.Instance.Transcript_Room_Info.Slots.Select(r => r.RoomIdx));
 
-				rooms[1].OnClickJoinBtn();
-				JObject join = s.Request("transcript_room_join");
-				Assert.Equal(501, (int)join["RoomID"]);
-				Assert.Equal(50001, (int)join["QuestID"]);
-				Assert.False((bool)join["IsDiamond"]);
-				Assert.True(s.RunUntil(() => Application.loadedLevelName == "Transcript_Angel" && !LoadingUI.Instance.IsLoading));
-				Assert.True(ArenaSocket.Instance.IsConnect());
-				JObject battle = s.Request("transcript_battle_info");
-				Assert.Equal(501, (int)battle["RoomID"]);
-				Assert.Equal(50001, (int)battle["QuestID"]);
-				Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)battle["LoginUID"]);
-				Assert.Equal(501, (int)s.Request("transcript_battle_start")["RoomID"]);
-				// The real-time battle that the start begins is not played here.
-				Clean(s, "TranscriptBossUI", "TranscriptBossInfo", "TranscriptBossRoomSlotUI", "TranscriptBossBattleManager.StartTranscriptBoss",
-					"TranscriptBossBattleManager.LoadSceneComplete", "ArenaSocket.Connect", "MagicTrialUI");
-			}
-			finally
-			{
-				Engine.LevelLoaded -= BossScene;
-			}
+			rooms[1].OnClickJoinBtn();
+			JObject join = s.Request("transcript_room_join");
+			Assert.Equal(501, (int)join["RoomID"]);
+			Assert.Equal(50001, (int)join["QuestID"]);
+			Assert.False((bool)join["IsDiamond"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Transcript_Angel" && !LoadingUI.Instance.IsLoading), BossTests.Thrown(s));
+			Assert.True(ArenaSocket.Instance.IsConnect());
+			JObject battle = s.Request("transcript_battle_info");
+			Assert.Equal(501, (int)battle["RoomID"]);
+			Assert.Equal(50001, (int)battle["QuestID"]);
+			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)battle["LoginUID"]);
+			Assert.Equal(501, (int)s.Request("transcript_battle_start")["RoomID"]);
+			Assert.True(s.RunUntil(() => s.Count("transcript_battle_arena_info") > 0), BossTests.Thrown(s));
+			Assert.Equal(1, (int)s.Request("transcript_battle_arena_info")["ArenaId"]);
+			Character hero = null;
+			Character angel = null;
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && BossTests.Fights(hero)
+				&& (angel = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null && BossTests.Fights(angel)), BossTests.Thrown(s));
+			Assert.Equal(20000, (int)angel._hp);
+
+			// The hero's blow lands as the clip's attack event would land it.
+			angel.SetDamageHP(hero, null, 20000, false);
+			JObject damage = s.Request("transcript_battle_setdamage");
+			Assert.Equal(me, (int)damage["attacker_uid"]);
+			Assert.True((bool)damage["TargetIsMon"]);
+			Assert.Equal(20000, (int)damage["damage"]);
+			Assert.True(s.RunUntil(() => angel.IsDead));
+			Assert.True(s.Server.Push("transcript_battle_end", new S2C_Transcript_Battle_End { RoomScore = 300 }));
+			Assert.True(s.RunUntil(() => TranscriptBossBattleResultUI.Instance.gameObject.activeSelf), BossTests.Thrown(s));
+			Assert.Equal("300p", TranscriptBossBattleResultUI.Instance._resultRankSlots[0]._label_GetPoint.text);
+			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
 		}
 	}
 
