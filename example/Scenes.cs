@@ -138,6 +138,8 @@ public static class Scenes
 				Add<AccountUI>(ngui.gameObject, "AccountUI");
 				Add<BigSizeEventPopupUI>(popup.gameObject, "BigSizeEventPopupUI");
 				Add<DailyRewardUI>(popup.gameObject, "DailyRewardUI");
+				// The town battles' losses since the last logout, which the lobby shows a player of level 3 and up.
+				Add<LootedHistoryUI>(popup.gameObject, "LootedHistoryUI");
 				Add<ClickLockPanel>(box.gameObject, "ClickLockPanel");
 				Add<TownInfo>(null, "TownInfo");
 				Add<WorldBossBattleManager>(null, "WorldBossBattleManager");

@@ -119,7 +119,7 @@ public sealed class GameSession : IDisposable
 
 	/// <summary>
 	/// A new run starts as a new process would: no script's static field still holds an object of
-	/// an earlier run (the singletons' Instance and the like).
+	/// an earlier run (the singletons' Instance and the like, the plain classes' own too).
 	/// </summary>
 	static void ForgetObjects()
 	{
@@ -131,7 +131,7 @@ public sealed class GameSession : IDisposable
 			}
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!field.IsLiteral && !field.IsInitOnly && typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
+				if (!field.IsLiteral && !field.IsInitOnly && (typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType) || field.FieldType == type))
 				{
 					field.SetValue(null, null);
 				}

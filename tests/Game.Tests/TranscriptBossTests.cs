@@ -172,7 +172,7 @@ public class TranscriptBossTests
 			Assert.False(ArenaSocket.Instance.IsConnect());
 			Assert.True(ui.gameObject.activeSelf);
 			Assert.Equal("town_main", Application.loadedLevelName);
-			Clean(s, "Transcript", "ArenaSocket", "MagicTrialUI");
+			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
 		}
 	}
 
@@ -219,7 +219,7 @@ public class TranscriptBossTests
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == refused));
 			Assert.Equal(1, s.Count("transcript_room_info"));
 			Assert.False(ArenaSocket.Instance.IsConnect());
-			Clean(s, "Transcript", "ArenaSocket", "MagicTrialUI");
+			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
 		}
 	}
 }
