@@ -65,9 +65,10 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// The parts of the battle overlay prefab that the battles use: the fail and clear boxes, room arrows,
-	/// party and skill slots, the building's hit-point bar, the joystick, the room level marks,
-	/// the mood sprite and the place labels; the start banner and the managers every battle reads.
+	/// The parts of the battle overlay prefab that the battles use: the fail and clear boxes, room
+	/// arrows, party and skill slots, the building's hit-point bar, the joystick, the room level
+	/// marks, the mood sprite and the place labels; the start banner, the boss's bar and intro, and
+	/// the screens and managers of the UI scene that every battle reads.
 	/// </summary>
 	internal static void Overlay()
 	{
@@ -116,7 +117,7 @@ public class BossTests
 	/// <summary>
 	/// The exceptions logged so far, for a failed wait's message.
 	/// </summary>
-	internal static string Thrown(GameSession s)
+	internal static string Logged(GameSession s)
 	{
 		return string.Join("\n", s.Exceptions);
 	}
@@ -165,14 +166,14 @@ public class BossTests
 			Character hero = null;
 			MonsterCharacter goblin = null;
 			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && (goblin = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null
-				&& Fights(hero) && Fights(goblin) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
+				&& Fights(hero) && Fights(goblin) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Logged(s));
 			Assert.Equal(ChallengeState.kPlaying, ChallengeBattleManager.Instance.GetChallengeState());
 			// The blows land as the clips' attack events would land them: the hero's on the
 			// goblin, then the goblin's on the hero.
 			goblin.SetDamageHP(hero, null, (int)goblin._hp, false);
 			Assert.True(s.RunUntil(() => goblin.IsDead));
 			hero.SetDamageHP(goblin, null, (int)hero._hp, false);
-			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Thrown(s));
+			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Logged(s));
 			AdvQuestFail.Instance.OnOkButtonClick();
 			JObject clear = s.Request("challenge_clear");
 			Assert.Equal(70001, (int)clear["challengeID"]);
@@ -180,7 +181,7 @@ public class BossTests
 			Assert.Equal(1, (int)clear["monsterNum"]);
 			s.Request("user_info", infos);
 			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf));
-			Assert.True(s.Exceptions.Count == 0, Thrown(s));
+			Assert.True(s.Exceptions.Count == 0, Logged(s));
 		}
 	}
 
@@ -222,24 +223,24 @@ public class BossTests
 			Character hero = null;
 			Character dragon = null;
 			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && Fights(hero)
-				&& (dragon = WorldBossBattleManager.Instance.WorldBossCharacter) != null && Fights(dragon) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
+				&& (dragon = WorldBossBattleManager.Instance.WorldBossCharacter) != null && Fights(dragon) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Logged(s));
 			// The blows land as the clips' attack events would land them: the hero's on the
 			// dragon, then the dragon's on the hero.
 			dragon.SetDamageHP(hero, null, 500, false);
 			Assert.Equal(2000, (int)dragon._hp);
 			hero.SetDamageHP(dragon, null, (int)hero._hp, false);
-			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Thrown(s));
+			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Logged(s));
 			AdvQuestFail.Instance.OnOkButtonClick();
 			JObject end = s.Request("worldboss_end");
 			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)end["uid"]);
 			Assert.Equal(500, (int)end["damage"]);
 
 			s.Request("worldboss_info", 1);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && ui.gameObject.activeSelf && ui._label_left_blood.text == "0%"), Thrown(s));
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && ui.gameObject.activeSelf && ui._label_left_blood.text == "0%"), Logged(s));
 			ui.OnClickEnterWorldBoss();
 			Assert.Equal(dead, MessageBoxUI.Instance._message.text);
 			Assert.Equal(1, s.Count("worldboss_start"));
-			Assert.True(s.Exceptions.Count == 0, Thrown(s));
+			Assert.True(s.Exceptions.Count == 0, Logged(s));
 		}
 	}
 
@@ -298,7 +299,7 @@ public class BossTests
 			Character hero = null;
 			Character raider = null;
 			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && Fights(hero)
-				&& (raider = WorldBossBattleManager.Instance.WorldBossCharacter) != null && Fights(raider) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Thrown(s));
+				&& (raider = WorldBossBattleManager.Instance.WorldBossCharacter) != null && Fights(raider) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Logged(s));
 			Assert.Equal(6000, (int)raider._hp);
 			// The hero's blow lands as the clip's attack event would land it.
 			raider.SetDamageHP(hero, null, 6000, false);
@@ -308,8 +309,8 @@ public class BossTests
 			Assert.Equal(me, (string)end["boss_userid"]);
 			Assert.Equal(0, (int)end["bossLeftHP"]);
 			Assert.Equal(6000, (int)end["harm"]);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 20), Thrown(s));
-			Assert.True(s.Exceptions.Count == 0, Thrown(s));
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 20), Logged(s));
+			Assert.True(s.Exceptions.Count == 0, Logged(s));
 		}
 	}
 }

@@ -75,7 +75,7 @@ public class MagicTrialTests
 		MonsterCharacter goblin = null;
 		Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && hero._currentState != null
 			&& (goblin = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null && BossTests.Fights(goblin)
-			&& AdvQuestUI.Instance.gameObject.activeInHierarchy && AdvQuestUI.Instance._questName.text == "Magic trial 1Hall"), BossTests.Thrown(s));
+			&& AdvQuestUI.Instance.gameObject.activeInHierarchy && AdvQuestUI.Instance._questName.text == "Magic trial 1Hall"), BossTests.Logged(s));
 		return new[] { hero, goblin };
 	}
 
@@ -109,12 +109,12 @@ public class MagicTrialTests
 			Assert.Equal(2, (int)enter["room"]);
 			Character keeper = null;
 			Assert.True(s.RunUntil(() => AdvQuestUI.Instance._questName.text == "Magic trial 1Vault"
-				&& (keeper = UnityEngine.Object.FindObjectsOfType<MonsterCharacter>().FirstOrDefault(m => m._isBoss && !m.IsDead)) != null && BossTests.Fights(keeper)), BossTests.Thrown(s));
+				&& (keeper = UnityEngine.Object.FindObjectsOfType<MonsterCharacter>().FirstOrDefault(m => m._isBoss && !m.IsDead)) != null && BossTests.Fights(keeper)), BossTests.Logged(s));
 			keeper.SetDamageHP(hero, null, (int)keeper._hp, false);
-			Assert.True(s.RunUntil(() => s.Count("adv_trial_end") > 0, 20), keeper.IsDead + BossTests.Thrown(s));
+			Assert.True(s.RunUntil(() => s.Count("adv_trial_end") > 0, 20), keeper.IsDead + BossTests.Logged(s));
 			Assert.True((bool)s.Request("adv_trial_end")["clear"]);
-			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf), BossTests.Thrown(s));
-			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
+			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf), BossTests.Logged(s));
+			Assert.True(s.Exceptions.Count == 0, BossTests.Logged(s));
 		}
 	}
 
@@ -132,8 +132,8 @@ public class MagicTrialTests
 			Ready(s);
 			EnterMaze(s);
 			Assert.False((bool)s.Request("adv_trial_end")["clear"]);
-			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf), BossTests.Thrown(s));
-			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
+			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf), BossTests.Logged(s));
+			Assert.True(s.Exceptions.Count == 0, BossTests.Logged(s));
 		}
 	}
 
@@ -178,7 +178,7 @@ public class MagicTrialTests
 			Assert.Equal("town_main", Application.loadedLevelName);
 			Assert.True(ready._uiTrial.activeSelf);
 			Assert.NotEqual(BattleTypeEnum.kBatttleTrial, BattleManager.Instance.GetCurrentBattleType());
-			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
+			Assert.True(s.Exceptions.Count == 0, BossTests.Logged(s));
 		}
 	}
 }

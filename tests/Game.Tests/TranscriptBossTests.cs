@@ -105,19 +105,19 @@ public class TranscriptBossTests
 			Assert.Equal(501, (int)join["RoomID"]);
 			Assert.Equal(50001, (int)join["QuestID"]);
 			Assert.False((bool)join["IsDiamond"]);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Transcript_Angel" && !LoadingUI.Instance.IsLoading), BossTests.Thrown(s));
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Transcript_Angel" && !LoadingUI.Instance.IsLoading), BossTests.Logged(s));
 			Assert.True(ArenaSocket.Instance.IsConnect());
 			JObject battle = s.Request("transcript_battle_info");
 			Assert.Equal(501, (int)battle["RoomID"]);
 			Assert.Equal(50001, (int)battle["QuestID"]);
 			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)battle["LoginUID"]);
 			Assert.Equal(501, (int)s.Request("transcript_battle_start")["RoomID"]);
-			Assert.True(s.RunUntil(() => s.Count("transcript_battle_arena_info") > 0), BossTests.Thrown(s));
+			Assert.True(s.RunUntil(() => s.Count("transcript_battle_arena_info") > 0), BossTests.Logged(s));
 			Assert.Equal(1, (int)s.Request("transcript_battle_arena_info")["ArenaId"]);
 			Character hero = null;
 			Character angel = null;
 			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && BossTests.Fights(hero)
-				&& (angel = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null && BossTests.Fights(angel)), BossTests.Thrown(s));
+				&& (angel = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null && BossTests.Fights(angel)), BossTests.Logged(s));
 			Assert.Equal(20000, (int)angel._hp);
 
 			// The hero's blow lands as the clip's attack event would land it.
@@ -128,9 +128,9 @@ public class TranscriptBossTests
 			Assert.Equal(20000, (int)damage["damage"]);
 			Assert.True(s.RunUntil(() => angel.IsDead));
 			Assert.True(s.Server.Push("transcript_battle_end", new S2C_Transcript_Battle_End { RoomScore = 300 }));
-			Assert.True(s.RunUntil(() => TranscriptBossBattleResultUI.Instance.gameObject.activeSelf), BossTests.Thrown(s));
+			Assert.True(s.RunUntil(() => TranscriptBossBattleResultUI.Instance.gameObject.activeSelf), BossTests.Logged(s));
 			Assert.Equal("300p", TranscriptBossBattleResultUI.Instance._resultRankSlots[0]._label_GetPoint.text);
-			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
+			Assert.True(s.Exceptions.Count == 0, BossTests.Logged(s));
 		}
 	}
 
@@ -172,7 +172,7 @@ public class TranscriptBossTests
 			Assert.False(ArenaSocket.Instance.IsConnect());
 			Assert.True(ui.gameObject.activeSelf);
 			Assert.Equal("town_main", Application.loadedLevelName);
-			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
+			Assert.True(s.Exceptions.Count == 0, BossTests.Logged(s));
 		}
 	}
 
@@ -219,7 +219,7 @@ public class TranscriptBossTests
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == refused));
 			Assert.Equal(1, s.Count("transcript_room_info"));
 			Assert.False(ArenaSocket.Instance.IsConnect());
-			Assert.True(s.Exceptions.Count == 0, BossTests.Thrown(s));
+			Assert.True(s.Exceptions.Count == 0, BossTests.Logged(s));
 		}
 	}
 }
