@@ -45,6 +45,7 @@ public static class Scenes
 		}
 
 		Add<ResourceManager>(null, "ResourceManager", r => r._buildVersion = int.Parse(config.version));
+		// The hero party's spawn point: the start portal that each stage's monster table places.
 		Add<Main>(null, "Main", m => m.responePosition = "Portal_S_1");
 		GameObject socket = Inactive(null, "ClientSocket");
 		With<ClientSocket>(socket, c => c._ipAndPortTableURL = new Uri(configPath).AbsoluteUri);
@@ -137,6 +138,8 @@ public static class Scenes
 				Add<AccountUI>(ngui.gameObject, "AccountUI");
 				Add<BigSizeEventPopupUI>(popup.gameObject, "BigSizeEventPopupUI");
 				Add<DailyRewardUI>(popup.gameObject, "DailyRewardUI");
+				// The town battles' losses since the last logout, which the lobby shows a player of level 3 and up.
+				Add<LootedHistoryUI>(popup.gameObject, "LootedHistoryUI");
 				Add<ClickLockPanel>(box.gameObject, "ClickLockPanel");
 				Add<TownInfo>(null, "TownInfo");
 				Add<WorldBossBattleManager>(null, "WorldBossBattleManager");
@@ -203,6 +206,10 @@ public static class Scenes
 				break;
 			case "Quest_Forest":
 			case "Quest_Attribute":
+			case "Challenge_Goblin":
+			case "WorldBoss_Lair":
+			case "Invasion_Camp":
+			case "Trial_Maze":
 				Add<PlayerManager>(null, "PlayerManager");
 				break;
 		}
