@@ -296,6 +296,10 @@ public class GameServer
 					protective_time_seconds = 0,
 					id = 1
 				};
+			case "guardian_list":
+				// The guardians of the town asked for (an account holds none at first): the client
+				// tells its own list from an enemy's by the uid.
+				return new { uid = (string)req["uid"], guardian_list = new object[0] };
 			default:
 				return new { result = 0 };
 		}
