@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Upgrade confirmation for a town building: the upgrade time, the gold and the three materials the
 /// next grade needs, next to what the player holds. Upgrading spends them, or gems in their place.
-/// A material's button lists the stages that drop it.
 /// </summary>
 public class TownObjectUpgradeUI : MonoBehaviour
 {
@@ -15,10 +14,6 @@ public class TownObjectUpgradeUI : MonoBehaviour
 	public UILabel _label_Gem;
 	public UISprite[] _sprite_Materials;
 	public UILabel[] _label_MaterialCounts;
-	/// <summary>
-	/// The stages that drop the chosen material.
-	/// </summary>
-	public PictureBoolUISlotCompond[] _sourceSlots;
 
 	TownObjectInfo _info;
 
@@ -81,10 +76,6 @@ public class TownObjectUpgradeUI : MonoBehaviour
 				_label_MaterialCounts[i].text = string.Format("{0}/{1}", ItemInven.Instance.GetItemCountByTableID(ids[i]), counts[i]);
 			}
 		}
-		for (int i = 0; i < _sourceSlots.Length; ++i)
-		{
-			_sourceSlots[i].Hide();
-		}
 	}
 
 	int[] MaterialIDs()
@@ -100,44 +91,5 @@ public class TownObjectUpgradeUI : MonoBehaviour
 	public void OnClickUpgradeGem()
 	{
 		TownInfo.Instance.Send_C2S_UpgradeTownObject(_info.uid, true);
-	}
-
-	public void OnClickMaterial1()
-	{
-		ShowMaterialSource(0);
-	}
-
-	public void OnClickMaterial2()
-	{
-		ShowMaterialSource(1);
-	}
-
-	public void OnClickMaterial3()
-	{
-		ShowMaterialSource(2);
-	}
-
-	/// <summary>
-	/// An item's OptionPoint holds, after its first entry, the stages that drop it.
-	/// </summary>
-	void ShowMaterialSource(int index)
-	{
-		ItemTableData item = ItemTable.GetProperty(MaterialIDs()[index]);
-		for (int i = 0; i < _sourceSlots.Length; ++i)
-		{
-			int questId = item != null && i + 1 < item.OptionPoint.Length ? item.OptionPoint[i + 1] : 0;
-			QuestTableData quest = questId != 0 ? Table<QuestTableData>.GetProperty(questId) : null;
-			if (quest != null)
-			{
-				_sourceSlots[i].IsMatrialMode = true;
-				_sourceSlots[i].IsMatrialModeEnum = PictureBoolUISlotCompond.MatrialMode.townUp;
-				_sourceSlots[i].Show(quest.ID, quest.Name, quest.QuestIcon);
-				_sourceSlots[i].gameObject.SetActive(true);
-			}
-			else
-			{
-				_sourceSlots[i].Hide();
-			}
-		}
 	}
 }

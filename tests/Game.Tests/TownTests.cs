@@ -54,6 +54,8 @@ public class TownTests
 		{
 			Engine.CreatePrefab("Arts/Town/Objects/" + art).AddComponent<Animation>();
 		}
+		// The castle's guardian model, shown on the guardian screen.
+		Engine.CreatePrefab("Arts/Character/Prefab/Guardian_Stone").AddComponent<Animation>();
 		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo", p =>
 		{
 			p.TownObjectPositionObj = new GameObject[10];
@@ -64,7 +66,7 @@ public class TownTests
 			}
 		});
 		GameObject icon = Screens.Prefab<TownObjectIcon>("TownObjectIcon");
-		Scenes.Add<LinkObjects>(null, "LinkObjects", l =>
+		Scenes.Add<LinkObjects>(UIManager.Instance._nguiLayerUIRoot.gameObject, "LinkObjects", l =>
 			{
 			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon;
 			l.RankSlotUI = Screens.Prefab<RankSlotUI>("RankSlot");
@@ -92,10 +94,22 @@ public class TownTests
 			Scenes.Add<UILabel>(ui._immediateButton.gameObject, "StaticLabel_developing_UpgradeImmediate");
 			ui._upgradeCancelButton = Scenes.Add<UIButton>(ui.gameObject, "UpgradeCancel");
 			Scenes.Add<UILabel>(ui._upgradeCancelButton.gameObject, "StaticLabel_developing_UpgradeCancel");
+			ui._staticLabel_CastleObjectInfo_Tip = Widgets(ui.gameObject, 3);
+			ui._guardianSlots = Screens.Children<GuardianSlotUI>(ui.gameObject, "GuardianSlot", 4);
+			ui._spritePlaceHeros = Screens.Children<UISprite>(ui.gameObject, "PlaceHero", 5);
 		});
 		Scenes.Add<TownGateInfoUI>(ngui, "TownGateInfoUI");
 		Scenes.Add<TownObjectUpgradeUI>(ngui, "TownObjectUpgradeUI");
-		Scenes.Add<TownObjectPlacementUI>(ngui, "TownObjectPlacementUI");
+		Scenes.Add<TownObjectPlacementUI>(ngui, "TownObjectPlacementUI", ui =>
+		{
+			ui._typeToggles = Screens.Children<UIToggle>(ui.gameObject, "TypeTab", 5);
+			foreach (UIToggle tab in ui._typeToggles)
+			{
+				tab.group = 2;
+				tab.onChange.Add(new EventDelegate(ui, "OnTypeChanged"));
+			}
+			ui._arrows = Screens.Children<UISprite>(ui.gameObject, "Arrow", 10);
+		});
 		Scenes.Add<GuardianInfoUI>(ngui, "GuardianInfoUI");
 		Scenes.Add<GuardianUpgradeUI>(ngui, "GuardianUpgradeUI");
 
@@ -129,6 +143,7 @@ public class TownTests
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).save_point == 140));
 			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).current_make_point);
 			Assert.Equal("40", mine._objectUI._label_SavePoint.text);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -159,6 +174,7 @@ public class TownTests
 			Assert.Equal("1000009", (string)s.Request("town_capture_freedom")["target_uid"]);
 			s.Request("town_info", townInfos);
 			Assert.True(s.RunUntil(() => !TownInfo.Instance.TownInfoData.occupy));
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -195,6 +211,7 @@ public class TownTests
 			Assert.True(TownObjectInfoUI.Instance._upgradeCancelButton.gameObject.activeSelf);
 			Assert.Contains(s.Requests().Skip(sent), r => r.Key == "user_info");
 			Assert.Contains(s.Requests().Skip(sent), r => r.Key == "item_inven");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -229,6 +246,7 @@ public class TownTests
 			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).build_end_time_seconds);
 			Assert.Equal(2, TownInfo.Instance.GetTownObjectInfo(kMineUid).tableData.Grade);
 			s.Request("user_info", 1);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -245,29 +263,37 @@ public class TownTests
 			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings(0, 0, 30)));
 			replies["town_object_upgrade_normal"] = body => new S2C_UpgradeTownObject { result = (int)UpgradeTownObjectResult.kNotEnoughGold, uid = (int)body["uid"] };
 			replies["town_object_upgrade_cancel"] = body => new S2C_TownObjectUpgradeCancel { result = (int)TownObjectUpgradeCancelResult.kAlreadyCompleate, uid = (int)body["uid"] };
-			OpenBuilding(s, TownObjectTypeEnum.kMine);
+			OpenBuilding(s, TownObjectTypeEnum.kTree);
 
-			TownObjectUpgradeUI.Instance.Show(TownInfo.Instance.GetTownObjectInfo(kTreeUid));
+			TownObjectInfoUI.Instance.Upgrade();
 			TownObjectUpgradeUI.Instance.OnClickUpgrade();
 			Assert.Equal(kTreeUid, (int)s.Request("town_object_upgrade_normal")["uid"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Not enough gold"));
 			Assert.True(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
+			// The cost screen's gem button pays in gems instead.
+			TownObjectUpgradeUI.Instance.OnClickUpgradeGem();
+			Assert.True((bool)s.Request("town_object_upgrade_normal", 1)["IsUseGem"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf));
+			MessageBoxUI.Instance.OnCloseButtonClick();
 			TownObjectUpgradeUI.Instance.Hide();
+			TopInfoUI.Instance.OnBackButtonClick();
 
 			int townInfos = s.Count("town_info");
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
 			TownObjectInfoUI.Instance.UpgradeCancelClick();
 			Screens.Ok();
 			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cancel")["uid"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The upgrade is already complete"));
 			s.Request("town_info", townInfos);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
 	/// <summary>
 	/// D11.5: in placement mode a tap on a building's place moves the picked building type (the
-	/// first tab, the lumber camp) there and the building there to the camp's old place; a tap on
-	/// the castle moves nothing; saving sends the whole layout and gives the lobby back.
+	/// mine's tab) there and the building there to the mine's old place; a tap on the castle moves
+	/// nothing; saving sends the whole layout and gives the lobby back.
 	/// </summary>
 	[Fact]
 	public void RearrangingTheTownSwapsTwoBuildingsAndSavesTheLayout()
@@ -284,7 +310,8 @@ public class TownTests
 			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf, 2));
 			MessageBoxUI.Instance.OnCloseButtonClick();
-			mine.ClickTownObject();
+			TownObjectPlacementUI.Instance._typeToggles[1].SendMessage("OnClick");
+			tree.ClickTownObject();
 			Assert.True(s.RunUntil(() => tree._info.town_place_index == 1, 2));
 			Assert.Equal(0, mine._info.town_place_index);
 			Assert.Equal(minePosition, tree.transform.position);
@@ -297,6 +324,7 @@ public class TownTests
 			Assert.False(TownObjectPlacementUI.Instance.gameObject.activeSelf);
 			Assert.Equal(TopInfoUI.TopInfoUIState.kTownLobby, TopInfoUI.Instance._state);
 			Assert.Equal(1, TownInfo.Instance.GetTownObjectInfo(kTreeUid).town_place_index);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -322,7 +350,9 @@ public class TownTests
 			};
 			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
 			Assert.True(s.RunUntil(() => TownCastleInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
-			GuardianInfoUI.Instance.Show(TownInfo.Instance.GuardianList.guardian_list[0]);
+			TownCastleInfoUI.Instance._guardianSlots[0].OnSlotClick();
+			Assert.True(GuardianInfoUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Lv1", GuardianInfoUI.Instance._label_Level.text);
 
 			GuardianInfoUI.Instance.UpgradeClick();
 			Assert.True(GuardianUpgradeUI.Instance.gameObject.activeSelf);
@@ -341,8 +371,11 @@ public class TownTests
 			Screens.Ok();
 			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate")["table_id"]);
 			s.Request("guardian_list", lists);
-			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list.Length == 1 && TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
 			Assert.Equal(2, TownInfo.Instance.GuardianList.guardian_list[0]._tableData.Grade);
+			Assert.True(s.RunUntil(() => GuardianInfoUI.Instance._lblGrade.text == "2"), "the open guardian screen kept the old grade");
+			Assert.False(GuardianInfoUI.Instance._label_UpgradeTime.gameObject.activeSelf);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -408,6 +441,7 @@ public class TownTests
 			Assert.Equal("No town battle ticket left. Buy keys?", MessageBoxUI.Instance._message.text);
 			Assert.Same(UserInfo.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
 			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -454,6 +488,7 @@ public class TownTests
 			Assert.Equal(1, (int)s.Request("town_battle_rank_group")["start_rank"]);
 			Assert.True(s.RunUntil(() => TownBattleRankUI.Instance.GetComponentsInChildren<RankSlotUI>(false).Length == 2));
 			Assert.False(TownBattleRankUI.Instance._rankMySlotUI.gameObject.activeSelf);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -507,6 +542,7 @@ public class TownTests
 			Assert.Equal(0, (int)s.Request("town_daily_battle_get_reward")["reward_type"]);
 			Assert.True(s.RunUntil(() => !TownInfo.Instance.TownDailyBattleList.is_get_harf_reward));
 			Assert.False(daily._button_GetHarfReward.isEnabled);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -533,6 +569,10 @@ public class TownTests
 			ui.StaticGodMakeLabel = Widgets(ui.gameObject, 5);
 			ui._makeOkButton = Scenes.Add<UIButton>(ui.gameObject, "MakeOk");
 			ui._makeOkButton.gameObject.AddComponent<BoxCollider>();
+			ui._itemIcon = Scenes.Add<UISprite>(ui.gameObject, "ItemIcon");
+			Scenes.Add<UISprite>(ui._itemIcon.gameObject, "Card_Grade");
+			ui._grade = Scenes.Add<UITable>(ui.gameObject, "Grade");
+			Screens.Children<UISprite>(ui._grade.gameObject, "Star", 6);
 			ui.tenBut = Scenes.Add<UIButton>(ui.gameObject, "MakeTen");
 			ui.tenBut.gameObject.AddComponent<BoxCollider>();
 			ui._objMakeSpecialItem = Scenes.Inactive(ui.gameObject, "MakeSpecialItem");
@@ -554,7 +594,7 @@ public class TownTests
 		{
 			int stored = 100;
 			BuildTown(s, () => TownReply(false, Buildings(0, stored)))["town_object_make"] = body =>
-				new S2C_MakeItem { result = (int)MakeItemResult.kSuccess, make_item_table_id = (int)body["make_item_table_id"], quality = 1 };
+				new S2C_MakeItem { result = (int)MakeItemResult.kSuccess, make_item_table_id = Table<MakeItemTableData>.GetProperty((int)body["make_item_table_id"]).MakeItemID, quality = 1 };
 			MakeItemDlgUI dialog = CraftDialog();
 			OpenBuilding(s, TownObjectTypeEnum.kMine);
 			MakeItemSlotUI slot = TownObjectInfoUI.Instance.GetComponentsInChildren<MakeItemSlotUI>(false)[0];
@@ -576,6 +616,7 @@ public class TownTests
 			Assert.Equal("Short of materials: 2 gems make up for them", MessageBoxUI.Instance._message.text);
 			s.Frames(5);
 			Assert.Equal(1, s.Count("town_object_make"));
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -613,6 +654,7 @@ public class TownTests
 			Assert.True(TownObjectInfoUI.Instance.gameObject.activeSelf);
 			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance._info.skill_index == 2));
 			Assert.Equal("Production", TownObjectInfoUI.Instance._label_Lx.text);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -646,6 +688,7 @@ public class TownTests
 			s.Request("town_battle_start", 1);
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownBattle_Valley"));
 			Assert.Equal("Raider", TownBattleManager.Instance._townBattleStart.nickname);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -681,6 +724,7 @@ public class TownTests
 			TownBattleManager.Instance.SendTownBattleQuestStart();
 			Assert.Equal(1, (int)s.Request("town_pve_start")["QuestID"]);
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit"));
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -728,6 +772,7 @@ public class TownTests
 			Assert.Equal("1000008", (string)s.Request("town_capture_cancle")["target_uid"]);
 			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 1));
 			Assert.Equal("Raider", log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false)[0].Name.text);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 }
