@@ -149,6 +149,7 @@ public static class Scenes
 				break;
 			case "town_main":
 				Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
+				TownPlaces();
 				break;
 			default:
 				Battle(level);
@@ -163,6 +164,46 @@ public static class Scenes
 	static void Battle(string level)
 	{
 		Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
+		switch (level)
+		{
+			case "TownBattle_Valley":
+			case "TownPve_Bandit":
+				Add<PlayerManager>(null, "PlayerManager");
+				TownPlaces();
+				break;
+		}
+	}
+
+	/// <summary>
+	/// The places of a town scene (the lobby's and the town battles'): one a building (the castle's
+	/// at TownPositionInfo.kCastlePositionIdx), one for each building's defenders beside it, and the
+	/// guardians' spawn points, the last the rare guardians'.
+	/// </summary>
+	static void TownPlaces()
+	{
+		Add<TownPositionInfo>(null, "TownPositionInfo", p =>
+		{
+			p.TownObjectPositionObj = new GameObject[10];
+			p.PetPositionObj = new GameObject[10];
+			p.ResponsePositionObj = new GameObject[5];
+			for (int i = 0; i < p.TownObjectPositionObj.Length; i++)
+			{
+				p.TownObjectPositionObj[i] = Place(p.gameObject, "Place" + i, new Vector3(i * 10, 0, 0));
+				p.PetPositionObj[i] = Place(p.gameObject, "Pet" + i, new Vector3(i * 10, 0, 5));
+			}
+			for (int i = 0; i < p.ResponsePositionObj.Length; i++)
+			{
+				p.ResponsePositionObj[i] = Place(p.gameObject, "Response" + i, new Vector3(i * 10, 0, 20));
+			}
+		});
+	}
+
+	static GameObject Place(GameObject parent, string name, Vector3 position)
+	{
+		GameObject place = Inactive(parent, name);
+		place.transform.position = position;
+		place.SetActive(true);
+		return place;
 	}
 
 	/// <summary>

@@ -56,15 +56,6 @@ public class TownTests
 		}
 		// The castle's guardian model, shown on the guardian screen.
 		Engine.CreatePrefab("Arts/Character/Prefab/Guardian_Stone").AddComponent<Animation>();
-		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo", p =>
-		{
-			p.TownObjectPositionObj = new GameObject[10];
-			for (int i = 0; i < p.TownObjectPositionObj.Length; i++)
-			{
-				p.TownObjectPositionObj[i] = new GameObject("Place" + i);
-				p.TownObjectPositionObj[i].transform.position = new Vector3(i * 10, 0, 0);
-			}
-		});
 		GameObject icon = Screens.Prefab<TownObjectIcon>("TownObjectIcon");
 		Scenes.Add<LinkObjects>(UIManager.Instance._nguiLayerUIRoot.gameObject, "LinkObjects", l =>
 			{
