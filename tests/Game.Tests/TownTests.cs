@@ -44,6 +44,17 @@ public class TownTests
 	}
 
 	/// <summary>
+	/// A model's art (a blank placeholder here) with its clips and the animation-event script that
+	/// its prefab carries.
+	/// </summary>
+	static void Model(string path)
+	{
+		GameObject model = Engine.CreatePrefab(path);
+		model.AddComponent<Animation>();
+		model.AddComponent<CharacterAnimationEvent>();
+	}
+
+	/// <summary>
 	/// What the town scene and the UI scene hold for the buildings (the anchors, the building art,
 	/// the icon prefabs and the building screens); then the town info arrives with these buildings
 	/// and the lobby puts them up.
@@ -52,10 +63,10 @@ public class TownTests
 	{
 		foreach (string art in Arts)
 		{
-			Engine.CreatePrefab("Arts/Town/Objects/" + art).AddComponent<Animation>();
+			Model("Arts/Town/Objects/" + art);
 		}
 		// The castle's guardian model, shown on the guardian screen.
-		Engine.CreatePrefab("Arts/Character/Prefab/Guardian_Stone").AddComponent<Animation>();
+		Model("Arts/Character/Prefab/Guardian_Stone");
 		GameObject icon = Screens.Prefab<TownObjectIcon>("TownObjectIcon");
 		Scenes.Add<LinkObjects>(UIManager.Instance._nguiLayerUIRoot.gameObject, "LinkObjects", l =>
 			{
@@ -650,35 +661,166 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.7: a raid's start (the hero screen's start button reaches the manager) asks for a random
-	/// target; without a ticket the server's refusal offers keys; with one, its yes loads the
-	/// target town's battle scene (the town table's BGSceneName) against the target it names.
+	/// The town battle's screens and prefabs as UIScene and Resources hold them: the hero screen
+	/// with its town battle state, the enemy's town info, the battle overlay, its start banner and
+	/// result, the battle's managers, the battle camera and the move marker.
+	/// </summary>
+	static void TownBattleScreens(GameSession s)
+	{
+		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		GameObject folder = Scenes.Inactive(ngui, "InitFolder");
+		HeroUIStateTeam team = Scenes.With<HeroUIStateTeam>(folder);
+		GameObject potion = Engine.CreatePrefab("Prefabs/TownBattlePotionCard");
+		Scenes.Add<HeroPortionCard>(potion, "Card");
+		Scenes.With<HeroUIStateTownBattle>(folder, b =>
+		{
+			b._uiStateTeam = team;
+			b._portionPrefab = potion;
+			b._portionPositions = Screens.Objects(folder, "Potion", 5);
+			b._selectArrows = Screens.Children<UISprite>(folder, "Arrow", 5);
+			b._staticLabels = Widgets(folder, 5);
+			b._lblVipAutoSkills = Widgets(folder, 2);
+		});
+		Scenes.Add<HeroUIManager>(ngui, "HeroUIManager", m => m._initFolders = new[] { folder });
+		folder.SetActive(true);
+		Scenes.Add<HeroTeamUI>(ngui, "HeroTeamUI");
+		Scenes.Add<HeroUIValidation>(ngui, "HeroUIValidation");
+		Scenes.Add<TownBattleDailyListUI>(ngui, "TownBattleDailyListUI", ui => ui._staticLabel_toolTip = Widgets(ui.gameObject, 3));
+		Scenes.Add<TownBattleEnemmyInfoUI>(ngui, "TownBattleEnemmyInfoUI", ui =>
+		{
+			ui._label_Level = Widgets(ui.gameObject, 6);
+			ui._lable_TownObjName = Widgets(ui.gameObject, 6);
+			ui._lable_TownObjMaterielCount = Widgets(ui.gameObject, 6);
+			ui._sprite_TownObjIcon = Screens.Children<UISprite>(ui.gameObject, "Icon", 6);
+			ui._sprite_TownObjMaterielIcon = Screens.Children<UISprite>(ui.gameObject, "MaterielIcon", 6);
+		});
+		Scenes.Add<KnightDuelUI>(ngui, "KnightDuelUI");
+		LobbyParts.Need<ShopUI>("ShopUI");
+		Scenes.Add<GameOptionsUI>(ngui, "GameOptionsUI", g =>
+		{
+			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
+			g.Lbl_options = Widgets(g.gameObject, 15);
+		});
+		Scenes.Add<ScenarioTutorialManager>(ngui, "ScenarioTutorialManager", m =>
+		{
+			m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton");
+			Scenes.Add<UILabel>(m._button_Skip.gameObject, "Label");
+		});
+		Scenes.Add<TownBattleUI>(ngui, "TownBattleUI", ui =>
+		{
+			ui._label_Material = Widgets(ui.gameObject, 6);
+			ui._materialGetEffect = Screens.Objects(ui.gameObject, "MaterialGet", 6);
+			ui._partyHeroSlot = Screens.Children<PartyHeroSlot>(ui.gameObject, "PartyHero", 5);
+			ui._skillButton = Screens.Children<SkillButton>(ui.gameObject, "Skill", 4);
+			ui._accessorySkillButton = Scenes.Add<SkillButton>(ui.gameObject, "AccessorySkill");
+			ui._townBattleHeroSlotUI = Screens.Children<TownBattleHeroSlotUI>(ui.gameObject, "TownHero", 10);
+			ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(ui.gameObject, "TownObjectHpBar");
+			foreach (SkillButton button in ui._skillButton)
+			{
+				button.gameObject.AddComponent<BoxCollider>();
+			}
+			ui._stars = Screens.Children<UISprite>(ui.gameObject, "Star", 3);
+			ui._finishStars = Screens.Objects(ui.gameObject, "FinishStar", 3);
+		});
+		Scenes.Add<BattleStartUI>(ngui, "BattleStartUI");
+		Scenes.Add<TownBattleResultUI>(ngui, "TownBattleResultUI", ui =>
+		{
+			ui.Buttons = Screens.Objects(ui.gameObject, "Button", 3);
+			ui._label_TownBattle_Success_GetMaterial = Widgets(ui.gameObject, 6);
+			ui._label_TownBattle_Fail_GetMaterial = Widgets(ui.gameObject, 6);
+			ui._success_AddMateriels = Screens.Objects(ui.gameObject, "SuccessAdd", 6);
+			ui._success_AddMaterielsCount = Widgets(ui.gameObject, 6);
+			ui._fail_AddMateriels = Screens.Objects(ui.gameObject, "FailAdd", 6);
+			ui._fail_AddMaterielsCount = Widgets(ui.gameObject, 6);
+			ui._stars = Screens.Children<UISprite>(ui.gameObject, "Star", 3);
+			ui._result_Tip_UI = Scenes.Add<AdvQuestTipUI>(ui.gameObject, "Tip");
+		});
+		Scenes.Add<BattleManager>(ngui, "BattleManager");
+		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
+		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<Animation>();
+		camera.tag = "MainCamera";
+		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+		// The player's party: one knight, whose skill the battle's skill button shows.
+		Screens.Answer(s, (name, body) => name == "hero_inven" ? new
+		{
+			hero_inven_count = 50,
+			hero = new[] { new { uid = 1, hero_table_id = 1001, level = 10, skill_list = new Dictionary<string, int> { { "1101", 1 } } } },
+			party = new[] { new[] { 1, 0, 0, 0, 0 }, new int[5], new int[5] },
+			hero_master_ids = new int[0]
+		} : null);
+		Model("Arts/Character/Prefab/Knight");
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(1) != null));
+	}
+
+	/// <summary>
+	/// D11.7: the raid lobby's ready button opens the hero screen, whose start button asks for a
+	/// target; the server's yes loads the target's town (the town table's BGSceneName) with its
+	/// buildings, the start on the enemy's info sends the play start, and with the enemy's guardians
+	/// and heroes in the fight begins. Each building falls to the party's blows; the last one's
+	/// death ends the raid, which sends what was destroyed, and the result screen shows the reply.
 	/// </summary>
 	[Fact]
-	public void ARaidStartLoadsTheTargetTownsBattleScene()
+	public void ARaidRunsFromTheStartButtonToItsResult()
 	{
 		using (GameSession s = new GameSession())
 		{
-			int result = (int)TownBattleStartResult.kNotEnoughPP;
-			BuildTown(s, () => TownReply(false, Buildings()))["town_battle_start"] = body =>
-				new { town_battle_start_result = result, uid = "1000007", nickname = "Raider", town_table_id = 1, town_objects = new object[0] };
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
+			replies["town_battle_start"] = body => new { town_battle_start_result = (int)TownBattleStartResult.kSuccess, uid = "1000007", nickname = "Raider",
+				town_table_id = 1, level = 10, castleLevel = 1, town_objects = new[] { Building(101, 1, 5), Building(111, 11, 0), Building(121, 21, 1) } };
+			replies["town_battle_playstart"] = body => new { result = 0 };
+			replies["town_battle_someonehero"] = body => new { result = 0, someone_hero_list = new object[0] };
+			replies["town_battle_end"] = body => new { battle_result = 0, get_score = 20, score = 120, grade_table_id = 1, destroy_object_info = body["destroy_object_info"] };
 			BattleLobby();
-			Scenes.Add<TownBattleDailyListUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattleDailyListUI",
-				ui => ui._staticLabel_toolTip = Widgets(ui.gameObject, 3));
-			Engine.LevelNames.Add("TownBattle_Valley");
+			TownBattleScreens(s);
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			UserInfo.Instance.SendUserInfo(false);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.town_battle_play_point == 5));
+			TownBattleModeUI.Instance.OnTownBattlePVPClick();
 
-			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
+			TownBattleLobbyUI.Instance.OnTownBattleReadyClick();
+			Assert.True(s.RunUntil(() => HeroUIStateTownBattle.Instance.gameObject.activeInHierarchy, 2), string.Join("\n", s.Exceptions));
+			HeroUIStateTownBattle.Instance.OnClickStart();
 			s.Request("town_battle_start");
-			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "No town battle ticket left. Buy keys?"));
-			Assert.Same(TownBattleManager.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
-			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
-			MessageBoxUI.Instance.OnCloseButtonClick();
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownBattle_Valley" && TownBattleEnemmyInfoUI.Instance.gameObject.activeSelf), string.Join("\n", s.Exceptions));
+			Assert.Equal("Raider", TownBattleEnemmyInfoUI.Instance._label_EnemmyNickname.text);
 
-			result = (int)TownBattleStartResult.kSuccess;
-			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
-			s.Request("town_battle_start", 1);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownBattle_Valley"));
-			Assert.Equal("Raider", TownBattleManager.Instance._townBattleStart.nickname);
+			TownBattleEnemmyInfoUI.Instance.OnTownBattleStartClick();
+			s.Request("town_battle_playstart");
+			Assert.Equal("1000007", (string)s.Request("guardian_list", 1)["uid"]);
+			s.Request("town_battle_someonehero");
+			Assert.True(s.RunUntil(() => TownBattleManager.Instance.State == TownBattleState.kPlaying), string.Join("\n", s.Exceptions));
+			Character leader = PlayerManager.Instance.GetPlayCharacter();
+			Assert.NotNull(leader);
+
+			// The party's blows land through the animation events of its clips (art not in the tree):
+			// each blow is dealt as such an event deals it, through the building's own SetDamageHP.
+			TownObjectCharacter[] buildings = UnityEngine.Object.FindObjectsOfType<TownObjectCharacter>();
+			Assert.Equal(3, buildings.Length);
+			foreach (TownObjectCharacter building in buildings)
+			{
+				Assert.True(s.RunUntil(() =>
+				{
+					if (!building.IsDead)
+					{
+						building.SetDamageHP(leader, null, building._maxHp, false);
+					}
+					return building.IsDead;
+				}), string.Join("\n", s.Exceptions));
+			}
+
+			JObject end = s.Request("town_battle_end");
+			Assert.Equal("1000007", (string)end["uid"]);
+			Assert.Equal(3, (int)end["total_destroy_count"]);
+			Assert.True(s.RunUntil(() => TownBattleResultUI.Instance._townBattleResultPanel.activeSelf), "the result was not shown");
+			Assert.True(TownBattleResultUI.Instance._Result_Success_Obj.activeSelf);
+			Assert.StartsWith("20", TownBattleResultUI.Instance._label_TownBattle_Success_GetScore.text);
+			Assert.StartsWith("120", TownBattleResultUI.Instance._label_TownBattle_Success_TotalScore.text);
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
