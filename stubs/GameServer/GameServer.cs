@@ -25,6 +25,12 @@ public class GameServer
 		public int gem = 50;
 		public int level = 1;
 		public long creattime;
+		// The activities the account takes part in: the four online-time rewards of the activity
+		// table, none reached yet.
+		public Activityinfo[] activities =
+		{
+			new Activityinfo(181001, 0, 0), new Activityinfo(181002, 0, 0), new Activityinfo(181003, 0, 0), new Activityinfo(181004, 0, 0)
+		};
 	}
 
 	TcpListener _listener;
@@ -300,6 +306,8 @@ public class GameServer
 				// The guardians of the town asked for (an account holds none at first): the client
 				// tells its own list from an enemy's by the uid.
 				return new { uid = (string)req["uid"], guardian_list = new object[0] };
+			case "activity_info":
+				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
 			default:
 				return new { result = 0 };
 		}
