@@ -365,6 +365,11 @@ public class TownBattleDefenceListUI : MonoBehaviour {
 
     IEnumerator UpdateSeasonEndTime()
     {
+        // The season is the arena's: its clock waits until an arena screen has loaded the arena info.
+        while (PvpArenaManager.Instance._pvpArenaInfo == null)
+        {
+            yield return new WaitForSeconds(1f);
+        }
         do
         {
 

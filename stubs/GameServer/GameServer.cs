@@ -302,6 +302,9 @@ public class GameServer
 					protective_time_seconds = 0,
 					id = 1
 				};
+			case "draw_list":
+				// No draw pool is open.
+				return new S2C_DrawList { info = new DrawInfo[0] };
 			case "guardian_list":
 				// The guardians of the town asked for (an account holds none at first): the client
 				// tells its own list from an enemy's by the uid.
