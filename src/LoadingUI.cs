@@ -169,10 +169,13 @@ public class LoadingUI : MonoBehaviour
 		case LoadingUIState.kPvpArena:
 			PvpArenaManager.Instance.PvpArenaSceneLoadComplete();
 			break;
+		// The town battle's overlay (its clouds, labels and finish) shows with the town battle's scene.
 		case LoadingUIState.kTownBattle:
+			TownBattleUI.Instance.Show();
 			TownBattleManager.Instance.TownBattleSceneLoadComplete();
 			break;
 		case LoadingUIState.kTownPve:
+			TownBattleUI.Instance.Show();
 			TownBattleManager.Instance.TownBattlePveSceneLoadComplete();
 			break;
 		case LoadingUIState.kGuildPvp:

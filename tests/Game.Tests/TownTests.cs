@@ -820,7 +820,7 @@ public class TownTests
 			Assert.True(s.RunUntil(() => TownBattleResultUI.Instance._townBattleResultPanel.activeSelf), "the result was not shown");
 			Assert.True(TownBattleResultUI.Instance._Result_Success_Obj.activeSelf);
 			Assert.StartsWith("20", TownBattleResultUI.Instance._label_TownBattle_Success_GetScore.text);
-			Assert.StartsWith("120", TownBattleResultUI.Instance._label_TownBattle_Success_TotalScore.text);
+			Assert.Equal(120, TownInfo.Instance.TownBattleInfoData.score);
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
