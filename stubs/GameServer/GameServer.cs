@@ -262,6 +262,8 @@ public class GameServer
 					vip = 0,
 					adv_play_point = 10,
 					adv_clear_index = 0,
+					// No town PvE stage cleared: the stages count from 50001.
+					townBattleIndex = 50000,
 					accountInfo = new { level = account.level, exp = 0, prevLevelExp = 0, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
 					areaBossShard = new object[0],
 					questInfos = new object[0],

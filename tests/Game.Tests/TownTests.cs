@@ -734,6 +734,7 @@ public class TownTests
 			ui._fail_AddMaterielsCount = Widgets(ui.gameObject, 6);
 			ui._stars = Screens.Children<UISprite>(ui.gameObject, "Star", 3);
 			ui._result_Tip_UI = Scenes.Add<AdvQuestTipUI>(ui.gameObject, "Tip");
+			ui.PveRewardItems = Screens.Children<HeroPortionCard>(ui.gameObject, "PveReward", 3);
 		});
 		Scenes.Add<BattleManager>(ngui, "BattleManager");
 		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
@@ -826,37 +827,87 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.8: from the mode screen the town PvE screen opens; its start sends the chosen stage,
-	/// and the server's yes loads the PvE town's battle scene (town 1001), even after a refused
-	/// raid start (the PvE reply's own result counts, not the raid's).
+	/// D11.8: the mode screen's PvE button lists the bandit stages; the first stage's slot opens its
+	/// info (rewards and building levels from the stage rows), whose ready button opens the hero
+	/// screen; its start sends the stage, and the server's yes loads the PvE town (town 1001) with
+	/// the stage's ten buildings and gates. All ten fall to the party's blows; the code's end sends
+	/// the stars the fight earned, and the result screen shows the clear.
 	/// </summary>
 	[Fact]
-	public void ATownPveStartLoadsThePveTownAfterARefusedRaid()
+	public void ATownPveStageRunsFromItsSlotToItsResult()
 	{
 		using (GameSession s = new GameSession())
 		{
 			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
-			replies["town_battle_start"] = body => new { town_battle_start_result = (int)TownBattleStartResult.kNotEnoughPP };
-			replies["town_pve_start"] = body => new { result = 0, town_table_id = 1001, level = 1, town_objects = new object[0] };
+			object[] bandits = new object[10];
+			for (int i = 0; i < 6; i++)
+			{
+				bandits[i] = Building(201 + i, new[] { 11, 21, 31, 41, 51, 1 }[i], i < 5 ? i : 5);
+			}
+			for (int i = 0; i < 4; i++)
+			{
+				bandits[6 + i] = Building(211 + i, 61 + i, 6 + i);
+			}
+			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
+			replies["town_pve_start"] = body => new { result = 0, town_table_id = 1001, level = 1, town_objects = bandits, guardian_list = new object[0], someone_hero_list = new object[0] };
+			replies["town_pve_end"] = body => new S2C_Town_Pve_End { result = 0 };
+			Model("Arts/Town/Objects/Gate");
 			BattleLobby();
-			TownBattlePveUI pve = Scenes.Add<TownBattlePveUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattlePveUI");
-			Engine.LevelNames.Add("TownPve_Bandit");
+			TownBattleScreens(s);
+			Scenes.Add<TownBattlePveUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattlePveUI", ui =>
+			{
+				ui._staticLabels = Widgets(ui.gameObject, 4);
+				ui._enemmySlot = Screens.Children<TownBattleDailyEnemmySlot>(ui.gameObject, "Stage", 10);
+			});
+			Scenes.Add<TownBattlePveInfo>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattlePveInfo", ui =>
+			{
+				ui.StaticLabels = Widgets(ui.gameObject, 7);
+				ui.SourcesCounts = Widgets(ui.gameObject, 6);
+				ui.ObjectsSprite = Screens.Children<UISprite>(ui.gameObject, "Object", 6);
+				ui.ItemRewards = Screens.Children<HeroPortionCard>(ui.gameObject, "Reward", 3);
+			});
 			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
 			UserInfo.Instance.SendUserInfo(false);
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
 			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.town_battle_play_point == 5));
 
 			TownBattleModeUI.Instance.OnTownBattlePVEClick();
-			Assert.True(pve.gameObject.activeSelf);
-			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
-			s.Request("town_battle_start");
-			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf));
-			MessageBoxUI.Instance.OnCloseButtonClick();
+			Assert.True(TownBattlePveUI.Instance.gameObject.activeSelf);
+			TownBattleDailyEnemmySlot first = TownBattlePveUI.Instance._enemmySlot[0];
+			Assert.Equal("Bandit scouts", first._label_Nickname.text);
+			first.StartTownBattlePVE();
+			Assert.True(TownBattlePveInfo.Instance.gameObject.activeSelf);
+			Assert.True(TownBattlePveInfo.Instance.StartButton.isEnabled);
+			Assert.Equal("1000", TownBattlePveInfo.Instance.SourcesCounts[0].text);
+			TownBattlePveInfo.Instance.OnReadyButtonClick();
+			Assert.True(s.RunUntil(() => HeroUIStateTownBattle.Instance.gameObject.activeInHierarchy, 2), string.Join("\n", s.Exceptions));
+			HeroUIStateTownBattle.Instance.OnClickStart();
+			Assert.Equal(50001, (int)s.Request("town_pve_start")["QuestID"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit" && TownBattleManager.Instance.State == TownBattleState.kPlaying), string.Join("\n", s.Exceptions));
+			Character leader = PlayerManager.Instance.GetPlayCharacter();
 
-			s.Frames(2);
-			TownBattleManager.Instance.SendTownBattleQuestStart();
-			Assert.Equal(1, (int)s.Request("town_pve_start")["QuestID"]);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit"));
+			// The party's blows land through the animation events of its clips (art not in the tree):
+			// each blow is dealt as such an event deals it, through the building's own SetDamageHP.
+			TownObjectCharacter[] buildings = UnityEngine.Object.FindObjectsOfType<TownObjectCharacter>();
+			Assert.Equal(10, buildings.Length);
+			foreach (TownObjectCharacter building in buildings)
+			{
+				Assert.True(s.RunUntil(() =>
+				{
+					if (!building.IsDead)
+					{
+						building.SetDamageHP(leader, null, building._maxHp, false);
+					}
+					return building.IsDead;
+				}), string.Join("\n", s.Exceptions));
+			}
+
+			JObject end = s.Request("town_pve_end");
+			Assert.Equal(50001, (int)end["QuestID"]);
+			Assert.Equal(5, (int)end["star"]);
+			Assert.True(s.RunUntil(() => TownBattleResultUI.Instance._townBattleResultPanel.activeSelf), "the result was not shown");
+			Assert.True(TownBattleResultUI.Instance._Result_Success_Obj.activeSelf);
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
