@@ -633,6 +633,8 @@ public class HeroTests
 			JObject request = s.Request("hero_break");
 			Assert.Equal(11, (int)request["breakHeroID"]);
 			Assert.Equal(new[] { 13 }, request["materialHeroIDs"].ToObject<int[]>());
+			// The result stage shows, and the heroes, items and user info are asked for again.
+			Assert.True(s.RunUntil(() => HeroUIStateEvolution.Instance._stages[3].activeSelf));
 			s.Request("hero_inven", 2);
 			s.Request("item_inven", 2);
 			Assert.Empty(s.Exceptions);
