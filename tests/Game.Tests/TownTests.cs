@@ -44,6 +44,17 @@ public class TownTests
 	}
 
 	/// <summary>
+	/// A model's art (a blank placeholder here) with its clips and the animation-event script that
+	/// its prefab carries.
+	/// </summary>
+	static void Model(string path)
+	{
+		GameObject model = Engine.CreatePrefab(path);
+		model.AddComponent<Animation>();
+		model.AddComponent<CharacterAnimationEvent>();
+	}
+
+	/// <summary>
 	/// What the town scene and the UI scene hold for the buildings (the anchors, the building art,
 	/// the icon prefabs and the building screens); then the town info arrives with these buildings
 	/// and the lobby puts them up.
@@ -52,19 +63,12 @@ public class TownTests
 	{
 		foreach (string art in Arts)
 		{
-			Engine.CreatePrefab("Arts/Town/Objects/" + art).AddComponent<Animation>();
+			Model("Arts/Town/Objects/" + art);
 		}
-		Scenes.Add<TownPositionInfo>(null, "TownPositionInfo", p =>
-		{
-			p.TownObjectPositionObj = new GameObject[10];
-			for (int i = 0; i < p.TownObjectPositionObj.Length; i++)
-			{
-				p.TownObjectPositionObj[i] = new GameObject("Place" + i);
-				p.TownObjectPositionObj[i].transform.position = new Vector3(i * 10, 0, 0);
-			}
-		});
+		// The castle's guardian model, shown on the guardian screen.
+		Model("Arts/Character/Prefab/Guardian_Stone");
 		GameObject icon = Screens.Prefab<TownObjectIcon>("TownObjectIcon");
-		Scenes.Add<LinkObjects>(null, "LinkObjects", l =>
+		Scenes.Add<LinkObjects>(UIManager.Instance._nguiLayerUIRoot.gameObject, "LinkObjects", l =>
 			{
 			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon;
 			l.RankSlotUI = Screens.Prefab<RankSlotUI>("RankSlot");
@@ -92,10 +96,22 @@ public class TownTests
 			Scenes.Add<UILabel>(ui._immediateButton.gameObject, "StaticLabel_developing_UpgradeImmediate");
 			ui._upgradeCancelButton = Scenes.Add<UIButton>(ui.gameObject, "UpgradeCancel");
 			Scenes.Add<UILabel>(ui._upgradeCancelButton.gameObject, "StaticLabel_developing_UpgradeCancel");
+			ui._staticLabel_CastleObjectInfo_Tip = Widgets(ui.gameObject, 3);
+			ui._guardianSlots = Screens.Children<GuardianSlotUI>(ui.gameObject, "GuardianSlot", 4);
+			ui._spritePlaceHeros = Screens.Children<UISprite>(ui.gameObject, "PlaceHero", 5);
 		});
 		Scenes.Add<TownGateInfoUI>(ngui, "TownGateInfoUI");
 		Scenes.Add<TownObjectUpgradeUI>(ngui, "TownObjectUpgradeUI");
-		Scenes.Add<TownObjectPlacementUI>(ngui, "TownObjectPlacementUI");
+		Scenes.Add<TownObjectPlacementUI>(ngui, "TownObjectPlacementUI", ui =>
+		{
+			ui._typeToggles = Screens.Children<UIToggle>(ui.gameObject, "TypeTab", 5);
+			foreach (UIToggle tab in ui._typeToggles)
+			{
+				tab.group = 2;
+				tab.onChange.Add(new EventDelegate(ui, "OnTypeChanged"));
+			}
+			ui._arrows = Screens.Children<UISprite>(ui.gameObject, "Arrow", 10);
+		});
 		Scenes.Add<GuardianInfoUI>(ngui, "GuardianInfoUI");
 		Scenes.Add<GuardianUpgradeUI>(ngui, "GuardianUpgradeUI");
 
@@ -129,6 +145,7 @@ public class TownTests
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).save_point == 140));
 			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).current_make_point);
 			Assert.Equal("40", mine._objectUI._label_SavePoint.text);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -159,6 +176,7 @@ public class TownTests
 			Assert.Equal("1000009", (string)s.Request("town_capture_freedom")["target_uid"]);
 			s.Request("town_info", townInfos);
 			Assert.True(s.RunUntil(() => !TownInfo.Instance.TownInfoData.occupy));
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -195,6 +213,7 @@ public class TownTests
 			Assert.True(TownObjectInfoUI.Instance._upgradeCancelButton.gameObject.activeSelf);
 			Assert.Contains(s.Requests().Skip(sent), r => r.Key == "user_info");
 			Assert.Contains(s.Requests().Skip(sent), r => r.Key == "item_inven");
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -229,6 +248,7 @@ public class TownTests
 			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).build_end_time_seconds);
 			Assert.Equal(2, TownInfo.Instance.GetTownObjectInfo(kMineUid).tableData.Grade);
 			s.Request("user_info", 1);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -245,29 +265,37 @@ public class TownTests
 			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings(0, 0, 30)));
 			replies["town_object_upgrade_normal"] = body => new S2C_UpgradeTownObject { result = (int)UpgradeTownObjectResult.kNotEnoughGold, uid = (int)body["uid"] };
 			replies["town_object_upgrade_cancel"] = body => new S2C_TownObjectUpgradeCancel { result = (int)TownObjectUpgradeCancelResult.kAlreadyCompleate, uid = (int)body["uid"] };
-			OpenBuilding(s, TownObjectTypeEnum.kMine);
+			OpenBuilding(s, TownObjectTypeEnum.kTree);
 
-			TownObjectUpgradeUI.Instance.Show(TownInfo.Instance.GetTownObjectInfo(kTreeUid));
+			TownObjectInfoUI.Instance.Upgrade();
 			TownObjectUpgradeUI.Instance.OnClickUpgrade();
 			Assert.Equal(kTreeUid, (int)s.Request("town_object_upgrade_normal")["uid"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Not enough gold"));
 			Assert.True(TownObjectUpgradeUI.Instance.gameObject.activeSelf);
 			MessageBoxUI.Instance.OnCloseButtonClick();
+			// The cost screen's gem button pays in gems instead.
+			TownObjectUpgradeUI.Instance.OnClickUpgradeGem();
+			Assert.True((bool)s.Request("town_object_upgrade_normal", 1)["IsUseGem"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf));
+			MessageBoxUI.Instance.OnCloseButtonClick();
 			TownObjectUpgradeUI.Instance.Hide();
+			TopInfoUI.Instance.OnBackButtonClick();
 
 			int townInfos = s.Count("town_info");
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
 			TownObjectInfoUI.Instance.UpgradeCancelClick();
 			Screens.Ok();
 			Assert.Equal(kMineUid, (int)s.Request("town_object_upgrade_cancel")["uid"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "The upgrade is already complete"));
 			s.Request("town_info", townInfos);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
 	/// <summary>
 	/// D11.5: in placement mode a tap on a building's place moves the picked building type (the
-	/// first tab, the lumber camp) there and the building there to the camp's old place; a tap on
-	/// the castle moves nothing; saving sends the whole layout and gives the lobby back.
+	/// mine's tab) there and the building there to the mine's old place; a tap on the castle moves
+	/// nothing; saving sends the whole layout and gives the lobby back.
 	/// </summary>
 	[Fact]
 	public void RearrangingTheTownSwapsTwoBuildingsAndSavesTheLayout()
@@ -284,7 +312,8 @@ public class TownTests
 			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf, 2));
 			MessageBoxUI.Instance.OnCloseButtonClick();
-			mine.ClickTownObject();
+			TownObjectPlacementUI.Instance._typeToggles[1].SendMessage("OnClick");
+			tree.ClickTownObject();
 			Assert.True(s.RunUntil(() => tree._info.town_place_index == 1, 2));
 			Assert.Equal(0, mine._info.town_place_index);
 			Assert.Equal(minePosition, tree.transform.position);
@@ -297,6 +326,7 @@ public class TownTests
 			Assert.False(TownObjectPlacementUI.Instance.gameObject.activeSelf);
 			Assert.Equal(TopInfoUI.TopInfoUIState.kTownLobby, TopInfoUI.Instance._state);
 			Assert.Equal(1, TownInfo.Instance.GetTownObjectInfo(kTreeUid).town_place_index);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -322,7 +352,9 @@ public class TownTests
 			};
 			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
 			Assert.True(s.RunUntil(() => TownCastleInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
-			GuardianInfoUI.Instance.Show(TownInfo.Instance.GuardianList.guardian_list[0]);
+			TownCastleInfoUI.Instance._guardianSlots[0].OnSlotClick();
+			Assert.True(GuardianInfoUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Lv1", GuardianInfoUI.Instance._label_Level.text);
 
 			GuardianInfoUI.Instance.UpgradeClick();
 			Assert.True(GuardianUpgradeUI.Instance.gameObject.activeSelf);
@@ -341,8 +373,11 @@ public class TownTests
 			Screens.Ok();
 			Assert.Equal(1001, (int)s.Request("guardian_upgrade_immediate")["table_id"]);
 			s.Request("guardian_list", lists);
-			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list.Length == 1 && TownInfo.Instance.GuardianList.guardian_list[0].table_id == 1002));
 			Assert.Equal(2, TownInfo.Instance.GuardianList.guardian_list[0]._tableData.Grade);
+			Assert.True(s.RunUntil(() => GuardianInfoUI.Instance._lblGrade.text == "2"), "the open guardian screen kept the old grade");
+			Assert.False(GuardianInfoUI.Instance._label_UpgradeTime.gameObject.activeSelf);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -408,6 +443,7 @@ public class TownTests
 			Assert.Equal("No town battle ticket left. Buy keys?", MessageBoxUI.Instance._message.text);
 			Assert.Same(UserInfo.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
 			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -454,6 +490,7 @@ public class TownTests
 			Assert.Equal(1, (int)s.Request("town_battle_rank_group")["start_rank"]);
 			Assert.True(s.RunUntil(() => TownBattleRankUI.Instance.GetComponentsInChildren<RankSlotUI>(false).Length == 2));
 			Assert.False(TownBattleRankUI.Instance._rankMySlotUI.gameObject.activeSelf);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -507,6 +544,7 @@ public class TownTests
 			Assert.Equal(0, (int)s.Request("town_daily_battle_get_reward")["reward_type"]);
 			Assert.True(s.RunUntil(() => !TownInfo.Instance.TownDailyBattleList.is_get_harf_reward));
 			Assert.False(daily._button_GetHarfReward.isEnabled);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -533,6 +571,10 @@ public class TownTests
 			ui.StaticGodMakeLabel = Widgets(ui.gameObject, 5);
 			ui._makeOkButton = Scenes.Add<UIButton>(ui.gameObject, "MakeOk");
 			ui._makeOkButton.gameObject.AddComponent<BoxCollider>();
+			ui._itemIcon = Scenes.Add<UISprite>(ui.gameObject, "ItemIcon");
+			Scenes.Add<UISprite>(ui._itemIcon.gameObject, "Card_Grade");
+			ui._grade = Scenes.Add<UITable>(ui.gameObject, "Grade");
+			Screens.Children<UISprite>(ui._grade.gameObject, "Star", 6);
 			ui.tenBut = Scenes.Add<UIButton>(ui.gameObject, "MakeTen");
 			ui.tenBut.gameObject.AddComponent<BoxCollider>();
 			ui._objMakeSpecialItem = Scenes.Inactive(ui.gameObject, "MakeSpecialItem");
@@ -554,7 +596,7 @@ public class TownTests
 		{
 			int stored = 100;
 			BuildTown(s, () => TownReply(false, Buildings(0, stored)))["town_object_make"] = body =>
-				new S2C_MakeItem { result = (int)MakeItemResult.kSuccess, make_item_table_id = (int)body["make_item_table_id"], quality = 1 };
+				new S2C_MakeItem { result = (int)MakeItemResult.kSuccess, make_item_table_id = Table<MakeItemTableData>.GetProperty((int)body["make_item_table_id"]).MakeItemID, quality = 1 };
 			MakeItemDlgUI dialog = CraftDialog();
 			OpenBuilding(s, TownObjectTypeEnum.kMine);
 			MakeItemSlotUI slot = TownObjectInfoUI.Instance.GetComponentsInChildren<MakeItemSlotUI>(false)[0];
@@ -576,6 +618,7 @@ public class TownTests
 			Assert.Equal("Short of materials: 2 gems make up for them", MessageBoxUI.Instance._message.text);
 			s.Frames(5);
 			Assert.Equal(1, s.Count("town_object_make"));
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -613,74 +656,259 @@ public class TownTests
 			Assert.True(TownObjectInfoUI.Instance.gameObject.activeSelf);
 			Assert.True(s.RunUntil(() => TownObjectInfoUI.Instance._info.skill_index == 2));
 			Assert.Equal("Production", TownObjectInfoUI.Instance._label_Lx.text);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
 	/// <summary>
-	/// D11.7: a raid's start (the hero screen's start button reaches the manager) asks for a random
-	/// target; without a ticket the server's refusal offers keys; with one, its yes loads the
-	/// target town's battle scene (the town table's BGSceneName) against the target it names.
+	/// The town battle's screens and prefabs as UIScene and Resources hold them: the hero screen
+	/// with its town battle state, the enemy's town info, the battle overlay, its start banner and
+	/// result, the battle's managers, the battle camera and the move marker.
 	/// </summary>
-	[Fact]
-	public void ARaidStartLoadsTheTargetTownsBattleScene()
+	static void TownBattleScreens(GameSession s)
 	{
-		using (GameSession s = new GameSession())
+		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
+		GameObject folder = Scenes.Inactive(ngui, "InitFolder");
+		HeroUIStateTeam team = Scenes.With<HeroUIStateTeam>(folder);
+		GameObject potion = Engine.CreatePrefab("Prefabs/TownBattlePotionCard");
+		Scenes.Add<HeroPortionCard>(potion, "Card");
+		Scenes.With<HeroUIStateTownBattle>(folder, b =>
 		{
-			int result = (int)TownBattleStartResult.kNotEnoughPP;
-			BuildTown(s, () => TownReply(false, Buildings()))["town_battle_start"] = body =>
-				new { town_battle_start_result = result, uid = "1000007", nickname = "Raider", town_table_id = 1, town_objects = new object[0] };
-			BattleLobby();
-			Scenes.Add<TownBattleDailyListUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattleDailyListUI",
-				ui => ui._staticLabel_toolTip = Widgets(ui.gameObject, 3));
-			Engine.LevelNames.Add("TownBattle_Valley");
-
-			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
-			s.Request("town_battle_start");
-			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "No town battle ticket left. Buy keys?"));
-			Assert.Same(TownBattleManager.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
-			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
-			MessageBoxUI.Instance.OnCloseButtonClick();
-
-			result = (int)TownBattleStartResult.kSuccess;
-			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
-			s.Request("town_battle_start", 1);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownBattle_Valley"));
-			Assert.Equal("Raider", TownBattleManager.Instance._townBattleStart.nickname);
-		}
+			b._uiStateTeam = team;
+			b._portionPrefab = potion;
+			b._portionPositions = Screens.Objects(folder, "Potion", 5);
+			b._selectArrows = Screens.Children<UISprite>(folder, "Arrow", 5);
+			b._staticLabels = Widgets(folder, 5);
+			b._lblVipAutoSkills = Widgets(folder, 2);
+		});
+		Scenes.Add<HeroUIManager>(ngui, "HeroUIManager", m => m._initFolders = new[] { folder });
+		folder.SetActive(true);
+		Scenes.Add<HeroTeamUI>(ngui, "HeroTeamUI");
+		Scenes.Add<HeroUIValidation>(ngui, "HeroUIValidation");
+		Scenes.Add<TownBattleDailyListUI>(ngui, "TownBattleDailyListUI", ui => ui._staticLabel_toolTip = Widgets(ui.gameObject, 3));
+		Scenes.Add<TownBattleEnemmyInfoUI>(ngui, "TownBattleEnemmyInfoUI", ui =>
+		{
+			ui._label_Level = Widgets(ui.gameObject, 6);
+			ui._lable_TownObjName = Widgets(ui.gameObject, 6);
+			ui._lable_TownObjMaterielCount = Widgets(ui.gameObject, 6);
+			ui._sprite_TownObjIcon = Screens.Children<UISprite>(ui.gameObject, "Icon", 6);
+			ui._sprite_TownObjMaterielIcon = Screens.Children<UISprite>(ui.gameObject, "MaterielIcon", 6);
+		});
+		Scenes.Add<KnightDuelUI>(ngui, "KnightDuelUI");
+		LobbyParts.Need<ShopUI>("ShopUI");
+		Scenes.Add<GameOptionsUI>(ngui, "GameOptionsUI", g =>
+		{
+			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
+			g.Lbl_options = Widgets(g.gameObject, 15);
+		});
+		Scenes.Add<ScenarioTutorialManager>(ngui, "ScenarioTutorialManager", m =>
+		{
+			m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton");
+			Scenes.Add<UILabel>(m._button_Skip.gameObject, "Label");
+		});
+		Scenes.Add<TownBattleUI>(ngui, "TownBattleUI", ui =>
+		{
+			ui._label_Material = Widgets(ui.gameObject, 6);
+			ui._materialGetEffect = Screens.Objects(ui.gameObject, "MaterialGet", 6);
+			ui._partyHeroSlot = Screens.Children<PartyHeroSlot>(ui.gameObject, "PartyHero", 5);
+			ui._skillButton = Screens.Children<SkillButton>(ui.gameObject, "Skill", 4);
+			ui._accessorySkillButton = Scenes.Add<SkillButton>(ui.gameObject, "AccessorySkill");
+			ui._townBattleHeroSlotUI = Screens.Children<TownBattleHeroSlotUI>(ui.gameObject, "TownHero", 10);
+			ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(ui.gameObject, "TownObjectHpBar");
+			foreach (SkillButton button in ui._skillButton)
+			{
+				button.gameObject.AddComponent<BoxCollider>();
+			}
+			ui._stars = Screens.Children<UISprite>(ui.gameObject, "Star", 3);
+			ui._finishStars = Screens.Objects(ui.gameObject, "FinishStar", 3);
+		});
+		Scenes.Add<BattleStartUI>(ngui, "BattleStartUI");
+		Scenes.Add<TownBattleResultUI>(ngui, "TownBattleResultUI", ui =>
+		{
+			ui.Buttons = Screens.Objects(ui.gameObject, "Button", 3);
+			ui._label_TownBattle_Success_GetMaterial = Widgets(ui.gameObject, 6);
+			ui._label_TownBattle_Fail_GetMaterial = Widgets(ui.gameObject, 6);
+			ui._success_AddMateriels = Screens.Objects(ui.gameObject, "SuccessAdd", 6);
+			ui._success_AddMaterielsCount = Widgets(ui.gameObject, 6);
+			ui._fail_AddMateriels = Screens.Objects(ui.gameObject, "FailAdd", 6);
+			ui._fail_AddMaterielsCount = Widgets(ui.gameObject, 6);
+			ui._stars = Screens.Children<UISprite>(ui.gameObject, "Star", 3);
+			ui._result_Tip_UI = Scenes.Add<AdvQuestTipUI>(ui.gameObject, "Tip");
+			ui.PveRewardItems = Screens.Children<HeroPortionCard>(ui.gameObject, "PveReward", 3);
+		});
+		Scenes.Add<BattleManager>(ngui, "BattleManager");
+		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
+		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<Animation>();
+		camera.tag = "MainCamera";
+		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+		// The player's party: one knight, whose skill the battle's skill button shows.
+		Screens.Answer(s, (name, body) => name == "hero_inven" ? new
+		{
+			hero_inven_count = 50,
+			hero = new[] { new { uid = 1, hero_table_id = 1001, level = 10, skill_list = new Dictionary<string, int> { { "1101", 1 } } } },
+			party = new[] { new[] { 1, 0, 0, 0, 0 }, new int[5], new int[5] },
+			hero_master_ids = new int[0]
+		} : null);
+		Model("Arts/Character/Prefab/Knight");
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(1) != null));
 	}
 
 	/// <summary>
-	/// D11.8: from the mode screen the town PvE screen opens; its start sends the chosen stage,
-	/// and the server's yes loads the PvE town's battle scene (town 1001), even after a refused
-	/// raid start (the PvE reply's own result counts, not the raid's).
+	/// D11.7: the raid lobby's ready button opens the hero screen, whose start button asks for a
+	/// target; the server's yes loads the target's town (the town table's BGSceneName) with its
+	/// buildings, the start on the enemy's info sends the play start, and with the enemy's guardians
+	/// and heroes in the fight begins. Each building falls to the party's blows; the last one's
+	/// death ends the raid, which sends what was destroyed, and the result screen shows the reply.
 	/// </summary>
 	[Fact]
-	public void ATownPveStartLoadsThePveTownAfterARefusedRaid()
+	public void ARaidRunsFromTheStartButtonToItsResult()
 	{
 		using (GameSession s = new GameSession())
 		{
 			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
-			replies["town_battle_start"] = body => new { town_battle_start_result = (int)TownBattleStartResult.kNotEnoughPP };
-			replies["town_pve_start"] = body => new { result = 0, town_table_id = 1001, level = 1, town_objects = new object[0] };
+			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
+			replies["town_battle_start"] = body => new { town_battle_start_result = (int)TownBattleStartResult.kSuccess, uid = "1000007", nickname = "Raider",
+				town_table_id = 1, level = 10, castleLevel = 1, town_objects = new[] { Building(101, 1, 5), Building(111, 11, 0), Building(121, 21, 1) } };
+			replies["town_battle_playstart"] = body => new { result = 0 };
+			replies["town_battle_someonehero"] = body => new { result = 0, someone_hero_list = new object[0] };
+			replies["town_battle_end"] = body => new { battle_result = 0, get_score = 20, score = 120, grade_table_id = 1, destroy_object_info = body["destroy_object_info"] };
 			BattleLobby();
-			TownBattlePveUI pve = Scenes.Add<TownBattlePveUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattlePveUI");
-			Engine.LevelNames.Add("TownPve_Bandit");
+			TownBattleScreens(s);
 			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
 			UserInfo.Instance.SendUserInfo(false);
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
 			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.town_battle_play_point == 5));
+			TownBattleModeUI.Instance.OnTownBattlePVPClick();
+
+			TownBattleLobbyUI.Instance.OnTownBattleReadyClick();
+			Assert.True(s.RunUntil(() => HeroUIStateTownBattle.Instance.gameObject.activeInHierarchy, 2), string.Join("\n", s.Exceptions));
+			HeroUIStateTownBattle.Instance.OnClickStart();
+			s.Request("town_battle_start");
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownBattle_Valley" && TownBattleEnemmyInfoUI.Instance.gameObject.activeSelf), string.Join("\n", s.Exceptions));
+			Assert.Equal("Raider", TownBattleEnemmyInfoUI.Instance._label_EnemmyNickname.text);
+
+			TownBattleEnemmyInfoUI.Instance.OnTownBattleStartClick();
+			s.Request("town_battle_playstart");
+			Assert.Equal("1000007", (string)s.Request("guardian_list", 1)["uid"]);
+			s.Request("town_battle_someonehero");
+			Assert.True(s.RunUntil(() => TownBattleManager.Instance.State == TownBattleState.kPlaying), string.Join("\n", s.Exceptions));
+			Character leader = PlayerManager.Instance.GetPlayCharacter();
+			Assert.NotNull(leader);
+
+			// The party's blows land through the animation events of its clips (art not in the tree):
+			// each blow is dealt as such an event deals it, through the building's own SetDamageHP.
+			TownObjectCharacter[] buildings = UnityEngine.Object.FindObjectsOfType<TownObjectCharacter>();
+			Assert.Equal(3, buildings.Length);
+			foreach (TownObjectCharacter building in buildings)
+			{
+				Assert.True(s.RunUntil(() =>
+				{
+					if (!building.IsDead)
+					{
+						building.SetDamageHP(leader, null, building._maxHp, false);
+					}
+					return building.IsDead;
+				}), string.Join("\n", s.Exceptions));
+			}
+
+			JObject end = s.Request("town_battle_end");
+			Assert.Equal("1000007", (string)end["uid"]);
+			Assert.Equal(3, (int)end["total_destroy_count"]);
+			Assert.True(s.RunUntil(() => TownBattleResultUI.Instance._townBattleResultPanel.activeSelf), "the result was not shown");
+			Assert.True(TownBattleResultUI.Instance._Result_Success_Obj.activeSelf);
+			Assert.StartsWith("20", TownBattleResultUI.Instance._label_TownBattle_Success_GetScore.text);
+			Assert.Equal(120, TownInfo.Instance.TownBattleInfoData.score);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
+	/// D11.8: the mode screen's PvE button lists the bandit stages; the first stage's slot opens its
+	/// info (rewards and building levels from the stage rows), whose ready button opens the hero
+	/// screen; its start sends the stage, and the server's yes loads the PvE town (town 1001) with
+	/// the stage's ten buildings and gates. All ten fall to the party's blows; the code's end sends
+	/// the stars the fight earned, and the result screen shows the clear.
+	/// </summary>
+	[Fact]
+	public void ATownPveStageRunsFromItsSlotToItsResult()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			object[] bandits = new object[10];
+			for (int i = 0; i < 6; i++)
+			{
+				bandits[i] = Building(201 + i, new[] { 11, 21, 31, 41, 51, 1 }[i], i < 5 ? i : 5);
+			}
+			for (int i = 0; i < 4; i++)
+			{
+				bandits[6 + i] = Building(211 + i, 61 + i, 6 + i);
+			}
+			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
+			replies["town_pve_start"] = body => new { result = 0, town_table_id = 1001, level = 1, town_objects = bandits, guardian_list = new object[0], someone_hero_list = new object[0] };
+			replies["town_pve_end"] = body => new S2C_Town_Pve_End { result = 0 };
+			Model("Arts/Town/Objects/Gate");
+			BattleLobby();
+			TownBattleScreens(s);
+			Scenes.Add<TownBattlePveUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattlePveUI", ui =>
+			{
+				ui._staticLabels = Widgets(ui.gameObject, 4);
+				ui._enemmySlot = Screens.Children<TownBattleDailyEnemmySlot>(ui.gameObject, "Stage", 10);
+			});
+			Scenes.Add<TownBattlePveInfo>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownBattlePveInfo", ui =>
+			{
+				ui.StaticLabels = Widgets(ui.gameObject, 7);
+				ui.SourcesCounts = Widgets(ui.gameObject, 6);
+				ui.ObjectsSprite = Screens.Children<UISprite>(ui.gameObject, "Object", 6);
+				ui.ItemRewards = Screens.Children<HeroPortionCard>(ui.gameObject, "Reward", 3);
+			});
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			UserInfo.Instance.SendUserInfo(false);
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+			TownLobbyUI.Instance.OnTownBattleLobbyClick();
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.town_battle_play_point == 5));
 
 			TownBattleModeUI.Instance.OnTownBattlePVEClick();
-			Assert.True(pve.gameObject.activeSelf);
-			TownBattleManager.Instance.Send_C2S_Town_Battle_Start();
-			s.Request("town_battle_start");
-			Assert.True(s.RunUntil(() => MessageBoxUI.Instance.gameObject.activeSelf));
-			MessageBoxUI.Instance.OnCloseButtonClick();
+			Assert.True(TownBattlePveUI.Instance.gameObject.activeSelf);
+			TownBattleDailyEnemmySlot first = TownBattlePveUI.Instance._enemmySlot[0];
+			Assert.Equal("Bandit scouts", first._label_Nickname.text);
+			first.StartTownBattlePVE();
+			Assert.True(TownBattlePveInfo.Instance.gameObject.activeSelf);
+			Assert.True(TownBattlePveInfo.Instance.StartButton.isEnabled);
+			Assert.Equal("1000", TownBattlePveInfo.Instance.SourcesCounts[0].text);
+			TownBattlePveInfo.Instance.OnReadyButtonClick();
+			Assert.True(s.RunUntil(() => HeroUIStateTownBattle.Instance.gameObject.activeInHierarchy, 2), string.Join("\n", s.Exceptions));
+			HeroUIStateTownBattle.Instance.OnClickStart();
+			Assert.Equal(50001, (int)s.Request("town_pve_start")["QuestID"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit" && TownBattleManager.Instance.State == TownBattleState.kPlaying), string.Join("\n", s.Exceptions));
+			Character leader = PlayerManager.Instance.GetPlayCharacter();
 
-			s.Frames(2);
-			TownBattleManager.Instance.SendTownBattleQuestStart();
-			Assert.Equal(1, (int)s.Request("town_pve_start")["QuestID"]);
-			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit"));
+			// The party's blows land through the animation events of its clips (art not in the tree):
+			// each blow is dealt as such an event deals it, through the building's own SetDamageHP.
+			TownObjectCharacter[] buildings = UnityEngine.Object.FindObjectsOfType<TownObjectCharacter>();
+			Assert.Equal(10, buildings.Length);
+			foreach (TownObjectCharacter building in buildings)
+			{
+				Assert.True(s.RunUntil(() =>
+				{
+					if (!building.IsDead)
+					{
+						building.SetDamageHP(leader, null, building._maxHp, false);
+					}
+					return building.IsDead;
+				}), string.Join("\n", s.Exceptions));
+			}
+
+			JObject end = s.Request("town_pve_end");
+			Assert.Equal(50001, (int)end["QuestID"]);
+			Assert.Equal(5, (int)end["star"]);
+			Assert.True(s.RunUntil(() => TownBattleResultUI.Instance._townBattleResultPanel.activeSelf), "the result was not shown");
+			Assert.True(TownBattleResultUI.Instance._Result_Success_Obj.activeSelf);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 
@@ -728,6 +956,7 @@ public class TownTests
 			Assert.Equal("1000008", (string)s.Request("town_capture_cancle")["target_uid"]);
 			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 1));
 			Assert.Equal("Raider", log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false)[0].Name.text);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
 }
