@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Sweep (wipe-out) panel of the stage-ready screen: clears a stage already won once, one or ten
-/// times, without a battle (Adv_WipeOut), and buys back elite runs (Adv_ResetWipeOut). The reward
+/// times, without a battle (Adv_WipeOut). The reward
 /// cards of a sweep are drawn by AdvQuestClear through AdvQuestUI.ShowQuestWipOutResult.
 /// </summary>
 public class AdvWipeOut : MonoBehaviour
@@ -31,7 +31,6 @@ public class AdvWipeOut : MonoBehaviour
 			Instance = this;
 		}
 		PacketManager.Instance.AddPacket(PacketType.Adv_WipeOut, new EventHandler(Recv_S2C_WipeOut));
-		PacketManager.Instance.AddPacket(PacketType.Adv_ResetWipeOut, new EventHandler(Recv_S2C_ResetWipeOut));
 	}
 
 	void OnDestroy()
@@ -226,43 +225,5 @@ public class AdvWipeOut : MonoBehaviour
 		AdvQuestUI.Instance.ShowQuestWipOutResult(itemID, itemCount, itemType);
 
 		UserInfo.Instance.SendUserInfo(false);
-	}
-
-	/// <summary>
-	/// Buys back the elite runs of the current stage.
-	/// </summary>
-	public void OnClickResetWipeOut()
-	{
-		C2S_ResetWipeOut reset = new C2S_ResetWipeOut();
-		reset.questID = QuestManager.Instance.CurCurQuestID;
-
-		CPacket packet = new CPacket();
-		packet.AddBsonPacket(reset, PacketType.Adv_ResetWipeOut);
-		ClientSocket.Instance.SendPacketWaitRequest(packet);
-	}
-
-	void Recv_S2C_ResetWipeOut(CPacket packet)
-	{
-		ConnectUI.Instance.Hide();
-		S2C_ResetWipeOut reset = packet.GetBsonPacket<S2C_ResetWipeOut>();
-
-		if (reset.result != 0)
-		{
-			MessageBoxUI.Instance.PushMessageBox("error code :" + reset.result);
-			return;
-		}
-
-		UserInfo.Instance.UserInfoData.gem = reset.gem;
-		QuestInfo questInfo = UserInfo.Instance.UserInfoData.GetQuestInfo(QuestManager.Instance.CurCurQuestID);
-		if (questInfo != null)
-		{
-			questInfo.wipeOutTimes = reset.wipeOutTimes;
-			questInfo.resetCount = reset.resetTimes;
-		}
-		OnEnable();
-		if (TopInfoUI.Instance != null)
-		{
-			TopInfoUI.Instance.UpdateTopInfo();
-		}
 	}
 }

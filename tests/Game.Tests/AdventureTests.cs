@@ -686,4 +686,29 @@ public class AdventureTests
 			Assert.Empty(s.Exceptions);
 		}
 	}
+
+	/// <summary>
+	/// The sweep's rule: ten runs need ten tickets, so with two the ten-times button says so and
+	/// asks nothing.
+	/// </summary>
+	[Fact]
+	public void TenSweepsNeedTenTickets()
+	{
+		using (GameSession s = Session())
+		{
+			string noTickets = Say("WipeOutKeyNotEnough");
+			Answer(s, (name, body) => name == "item_inven" ? new { item_inven_count = 50, item = new[] { new { uid = 7, item_table_id = 3501, stack_count = 2 } } } : null);
+			AddHeroScreens();
+			OpenAdventure(s, 10002, new QuestInfo { questID = 10002, starLevels = 3 });
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetWipeOutTicket() == 2));
+			QuestStagePanel.Instance._stageButton[1].OnQuestButtonClick();
+
+			AdvWipeOut.Instance.OnClickWipeOutTen();
+			Assert.Equal(noTickets, MessageBoxUI.Instance._message.text);
+			s.Frames(3);
+			Assert.Equal(0, s.Count("adv_wipeout"));
+			Assert.Empty(s.Exceptions);
+		}
+	}
 }
