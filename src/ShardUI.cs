@@ -2,17 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// Shard panel of the adventure lobby. For the area of the current chapter it shows the boss shards
-/// held and how many monster and boss summons are left today, and trades shards for a summon
-/// (Shard_Get_Normal, Shard_Get_Boss). The account info reply refreshes it while it is open.
+/// held and how many monster and boss summons are left today. The account info reply refreshes it
+/// while it is open.
 /// </summary>
 public class ShardUI : MonoBehaviour
 {
 	public static ShardUI Instance;
-
-	/// <summary>
-	/// Summons are paid with the area's shards.
-	/// </summary>
-	private const int USE_SHARD = 0;
 
 	public UISprite _shardIcon;
 	public UILabel _labelShardCount;
@@ -35,12 +30,6 @@ public class ShardUI : MonoBehaviour
 			return;
 		}
 		Instance = this;
-	}
-
-	void Start()
-	{
-		PacketManager.Instance.AddPacket(PacketType.Shard_Get_Normal, new EventHandler(Recv_S2C_GetShardMonsterNormal));
-		PacketManager.Instance.AddPacket(PacketType.Shard_Get_Boss, new EventHandler(Recv_S2C_GetShardMonsterBoss));
 	}
 
 	/// <summary>
@@ -94,89 +83,5 @@ public class ShardUI : MonoBehaviour
 	{
 		gameObject.SetActive(true);
 		Show();
-	}
-
-	public void OnClickGetNormal()
-	{
-		if (CanGet(_shardData != null ? _shardData.MonsterShardCount : 0, _shardData != null ? _shardData.MonsterGetCount : 0, _areaShard != null ? _areaShard.getCountNormal : 0))
-		{
-			CPacket packet = new CPacket();
-			C2S_GetShardMonsterNormal bson = new C2S_GetShardMonsterNormal();
-			bson.areaIndex = _areaIndex;
-			bson.useType = USE_SHARD;
-			packet.AddBsonPacket(bson, PacketType.Shard_Get_Normal);
-			ClientSocket.Instance.SendPacketWaitRequest(packet);
-		}
-	}
-
-	public void OnClickGetBoss()
-	{
-		if (CanGet(_shardData != null ? _shardData.BossShardCount : 0, _shardData != null ? _shardData.BossGetCount : 0, _areaShard != null ? _areaShard.getCountBoss : 0))
-		{
-			CPacket packet = new CPacket();
-			C2S_GetShardMonsterBoss bson = new C2S_GetShardMonsterBoss();
-			bson.areaIndex = _areaIndex;
-			bson.useType = USE_SHARD;
-			packet.AddBsonPacket(bson, PacketType.Shard_Get_Boss);
-			ClientSocket.Instance.SendPacketWaitRequest(packet);
-		}
-	}
-
-	/// <summary>
-	/// A summon needs the area's row, enough shards and a summon left today.
-	/// </summary>
-	private bool CanGet(int cost, int maxCount, int usedCount)
-	{
-		if (_shardData == null)
-		{
-			return false;
-		}
-		if (_areaShard == null || _areaShard.shardCount < cost)
-		{
-			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("ItemNotEnough"));
-			return false;
-		}
-		if (maxCount <= usedCount)
-		{
-			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("BuyCountOver"));
-			return false;
-		}
-		return true;
-	}
-
-	public void Recv_S2C_GetShardMonsterNormal(CPacket packet)
-	{
-		S2C_GetShardMonsterNormal result = packet.GetBsonPacket<S2C_GetShardMonsterNormal>();
-		if (result != null)
-		{
-			OnGetResult(result.result, result.heroId, result.getCount);
-		}
-	}
-
-	public void Recv_S2C_GetShardMonsterBoss(CPacket packet)
-	{
-		S2C_GetShardMonsterBoss result = packet.GetBsonPacket<S2C_GetShardMonsterBoss>();
-		if (result != null)
-		{
-			OnGetResult(result.result, result.heroId, result.getCount);
-		}
-	}
-
-	private void OnGetResult(int result, int heroId, int getCount)
-	{
-		if (result == 0)
-		{
-			HeroTableData hero = HeroTable.GetProperty(heroId);
-			if (hero != null && FightRatioUI.Instance != null)
-			{
-				FightRatioUI.Instance.SetItemInfo(string.Format("{0} x{1}", hero.Name, getCount));
-			}
-			// The shard counts come back with the account info, which calls Show again.
-			UserInfo.Instance.SendUserInfo(false);
-		}
-		else
-		{
-			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("MaterialWrong"));
-		}
 	}
 }
