@@ -240,16 +240,6 @@ static class Screens
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
 		AddFightRatioItems();
 		Scenes.Add<BattleManager>(Ngui, "BattleManager");
-		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI");
-		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f =>
-		{
-			f.gameObject.AddComponent<Animation>();
-			// The scene's serialized list holds a power a party slot.
-			f.herosFightRatio = new System.Collections.Generic.List<int> { 0, 0, 0 };
-		});
-		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
-		Scenes.Add<AdvQuestClearPanel>(Ngui, "AdvQuestClearPanel");
-		Scenes.Add<AdvQuestFail>(Ngui, "AdvQuestFail");
 		Scenes.Add<Camera>(Ngui, "UI Camera1");
 		Scenes.Add<PvpModeUI>(Ngui, "PvpModeUI");
 		Scenes.Add<MagicTrialUI>(Ngui, "MagicTrialUI", m =>
@@ -337,6 +327,24 @@ static class Screens
 		camera.AddComponent<Animation>();
 		Engine.CreatePrefab("camera/bosscam").AddComponent<Animation>();
 		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
+	}
+
+	/// <summary>
+	/// The screens a stage's battle and its result show: the start banner, the fight-ratio overlay
+	/// (its serialized list holds a power a party slot), the boss banner, the clear and fail panels.
+	/// </summary>
+	public static void AddStageScreens()
+	{
+		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI");
+		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f =>
+		{
+			f.gameObject.AddComponent<Animation>();
+			// The scene's serialized list holds a power a party slot.
+			f.herosFightRatio = new System.Collections.Generic.List<int> { 0, 0, 0 };
+		});
+		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
+		Scenes.Add<AdvQuestClearPanel>(Ngui, "AdvQuestClearPanel");
+		Scenes.Add<AdvQuestFail>(Ngui, "AdvQuestFail");
 	}
 
 	/// <summary>
@@ -611,6 +619,7 @@ public class AdventureTests
 			Scenes.Add<CharacterManager>(null, "CharacterManager");
 			StageArt();
 			AddStory();
+			AddStageScreens();
 			OpenAdventure(s, 10001);
 			StartStage(s, 1);
 			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
@@ -666,6 +675,7 @@ public class AdventureTests
 			Scenes.Add<PlayerManager>(null, "PlayerManager");
 			Scenes.Add<CharacterManager>(null, "CharacterManager");
 			AddStory();
+			AddStageScreens();
 			OpenAdventure(s, 10002, new QuestInfo { questID = 10002, starLevels = 3 });
 			ItemInven.Instance.Send_C2S_Item_Inven();
 			Assert.True(s.RunUntil(() => ItemInven.Instance.GetWipeOutTicket() == 2));

@@ -32,6 +32,7 @@ public class AttributeDungeonTests
 		Scenes.Add<CharacterManager>(null, "CharacterManager");
 		StageArt();
 		AddStory();
+		AddStageScreens();
 		Progress(s, 10001, QuestManager.FIRST_ELITE_QUEST_INDEX, stars);
 		GiveHero(s);
 		AddBattleBase();
