@@ -143,14 +143,14 @@ public class ShopTests
 	/// D5.2: a real-money product asks the platform's billing, not the game server; while the
 	/// platform reports no payment, or a cancelled one, nothing is requested and no gem is added.
 	/// When a payment is reported (the test's own call), the client only polls Shop_buyGem and
-	/// takes its balance from the server's answer.
+	/// takes the paid total and VIP grade from the server's answer, then asks for its balance.
 	/// </summary>
 	[Fact]
 	public void RealMoneyGemsComeOnlyFromTheServerAfterTheBillingReportsAPayment()
 	{
 		using (GameSession s = new GameSession())
 		{
-			ShopUI shop = OpenShop(s);
+			ShopUI shop = OpenShop(s, (name, body) => name == "shop_buygem" ? new S2C_ShopUI_Purchase { result = 0, rmb = 99, vip = 1 } : null);
 			int gems = UserInfo.Instance.UserInfoData.gem;
 			int requests = s.Requests().Count;
 			ShopUISlot pack = ShownSlots(shop).Single(slot => slot._slotData.ID == 6101);
@@ -169,6 +169,8 @@ public class ShopTests
 			int userInfos = s.Count("user_info");
 			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.Success + "}");
 			s.Request("shop_buygem");
+			Assert.True(s.RunUntil(() => ClientSocket.Instance._loginResult.vip == 1), "the VIP grade was not taken");
+			Assert.Equal(99, ClientSocket.Instance._loginResult.rmb);
 			s.Request("user_info", userInfos);
 			s.Frames(5);
 			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
