@@ -2871,6 +2871,7 @@ public class ShopUI : MonoBehaviour
 
     public void ShopUI_Present_InApp()
     {
+        Send_ShopUI_Present();
     }
 
     public void Send_ShopUI_Present()

@@ -348,19 +348,20 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.3: a giftable real-money product lists the player's friends to send it to, and a friend
-	/// found by nickname is offered too; choosing one asks to confirm naming the friend and the
-	/// product. The gift is paid through the platform's billing (ShopUI_Present_InApp, empty here),
-	/// so confirming sends no present and gives nothing.
+	/// D5.3: a giftable real-money product lists the player's friends to send it to; choosing one
+	/// asks to confirm naming the friend and the product, and the confirm sends the present (the
+	/// friend and the product's gems) and shows the server's answer. A friend found by nickname is
+	/// offered the same way; one the server no longer finds is refused with its reason.
 	/// </summary>
 	[Fact]
-	public void AGiftGoesToAChosenFriendButIsNotSentUnpaid()
+	public void AGiftIsSentToAChosenOrFoundFriend()
 	{
 		using (GameSession s = new GameSession())
 		{
 			ShopUI shop = OpenShop(s, (name, body) =>
 				name == "friend_list_mine" ? new S2C_FriendList { friend_list = new[] { SocialTests.Friend("2001", "Ana"), SocialTests.Friend("2002", "Bo") } }
-				: name == "friend_find" ? (object)new S2C_FriendFind { result = (int)FriendFindResult.kAlreadyFriend, friend_data = SocialTests.Friend("2003", "Cy") } : null);
+				: name == "friend_find" ? new S2C_FriendFind { result = (int)FriendFindResult.kAlreadyFriend, friend_data = SocialTests.Friend("2003", "Cy") }
+				: name == "shop_present" ? (object)new S2C_ShopUI_Present { result = (string)body["to_user_uid"] == "2001" ? (int)ShopUI_Present_Result.kSuccess : (int)ShopUI_Present_Result.kNotFoundFriend } : null);
 			SocialTests.AddFriends();
 			GameObject friendSlot = Engine.CreatePrefab("Prefabs/ShopUIPresentSlot");
 			friendSlot.AddComponent<UIDragCamera>();
@@ -373,8 +374,6 @@ public class ShopTests
 				p._inputField = Scenes.Add<UIInput>(p.gameObject, "Input");
 				Scenes.Add<UILabel>(p._inputField.gameObject, "Label");
 			});
-			int gems = UserInfo.Instance.UserInfoData.gem;
-			int requests = s.Requests().Count;
 
 			ShownSlots(shop).Single(slot => slot._slotData.ID == 3007).OnClickProduct();
 			s.Request("friend_list_mine");
@@ -386,6 +385,11 @@ public class ShopTests
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.Equal("Send Gem x27 gift to Ana?", MessageBoxUI.Instance._message.text);
 			Screens.Ok();
+			JObject present = s.Request("shop_present");
+			Assert.Equal("2001", (string)present["to_user_uid"]);
+			Assert.Equal(27, (int)present["jewel_count"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == Screens.Say("ShopUI_Present_Result_kSuccess")), "the sent gift was not confirmed");
+			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			shop._presentFriendList.SetActive(true);
 			panel._inputField.GetComponentInChildren<UILabel>().text = "Cy";
@@ -393,10 +397,8 @@ public class ShopTests
 			Assert.Equal("Cy", (string)s.Request("friend_find")["nickname"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Send Gem x27 gift to Cy?"), "the found friend was not offered");
 			Screens.Ok();
-
-			s.Frames(20);
-			Assert.DoesNotContain(s.Requests().Skip(requests), r => r.Key.StartsWith("shop_"));
-			Assert.Equal(gems, UserInfo.Instance.UserInfoData.gem);
+			Assert.Equal("2003", (string)s.Request("shop_present", 1)["to_user_uid"]);
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == Screens.Say("ShopUI_Present_Result_kNotFoundFriend")), "the refusal was not shown");
 			LobbyParts.NoJobExceptions(s);
 		}
 	}
