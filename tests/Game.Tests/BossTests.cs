@@ -15,19 +15,122 @@ public class BossTests
 	/// </summary>
 	static void Ready(GameSession s)
 	{
+		s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 20;
 		Progress(s, 10010, QuestManager.FIRST_ELITE_QUEST_INDEX);
-		GiveHero(s);
+		GiveKnight(s);
 		AddBattleBase();
 		AddHeroScreens();
+		Overlay();
+	}
+
+	/// <summary>
+	/// The player's heroes asked for again, the server holding one knight (uid 1), a hero with a
+	/// skill as the battles' skill buttons take, who leads the first party.
+	/// </summary>
+	internal static void GiveKnight(GameSession s)
+	{
+		Answer(s, (name, body) => name == "hero_inven" ? new
+		{
+			hero_inven_count = 50,
+			hero = new[] { new { uid = 1, hero_table_id = 1001, level = 1, skill_list = new System.Collections.Generic.Dictionary<int, int> { { 1101, 1 } } } },
+			party = new[] { new[] { 1, 0, 0, 0, 0 }, new int[5], new int[5] },
+			hero_master_ids = new int[0]
+		} : null);
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(1) != null && HeroInven.Instance.GetHeroInfo(1).hero_table_id == 1001));
+	}
+
+	/// <summary>
+	/// A battle's art, blank placeholders: the models named (able to play their clips and walk),
+	/// the battle and boss cameras, the move marker and the dropped coin.
+	/// </summary>
+	internal static void BattleArt(params string[] models)
+	{
+		foreach (string model in models)
+		{
+			GameObject prefab = Engine.CreatePrefab("Arts/Character/Prefab/" + model);
+			prefab.AddComponent<Animation>();
+			prefab.AddComponent<CharacterAnimationEvent>();
+			prefab.AddComponent<NavMeshAgent>();
+		}
+		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<Animation>();
+		Engine.CreatePrefab("camera/bosscam").AddComponent<Animation>();
+		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+		GameObject coin = Engine.CreatePrefab("Arts/Effect/Instant_Coin/Instant_Coin");
+		coin.AddComponent<DelayDestroy>();
+		coin.AddComponent<InstantCoin>();
+	}
+
+	/// <summary>
+	/// The parts of the battle overlay prefab that the battles use: the fail and clear boxes, room
+	/// arrows, party and skill slots, the building's hit-point bar, the joystick, the room level
+	/// marks, the mood sprite and the place labels; the start banner, the boss's bar and intro, and
+	/// the screens and managers of the UI scene that every battle reads.
+	/// </summary>
+	internal static void Overlay()
+	{
+		GameObject prefab = LinkObjects.Instance.advQuestWithNoJoyStick;
+		AdvQuestUI ui = prefab.GetComponent<AdvQuestUI>();
+		Scenes.Add<AdvQuestFail>(prefab, "AdvQuestFail");
+		Scenes.Add<AdvQuestClearPanel>(prefab, "AdvQuestClearPanel");
+		ui.arrows = new TrialRemindArrow[4];
+		ui._partyHeroSlot = Children<PartyHeroSlot>(prefab, "PartyHeroSlot", 5);
+		ui._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(prefab, "SkillButton" + i, b => b.gameObject.AddComponent<BoxCollider>())).ToArray();
+		ui._accessorySkillButton = Scenes.Add<SkillButton>(prefab, "AccessorySkillButton");
+		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(prefab, "TownObjectHpBar");
+		ui._heromovejoystick = Scenes.Add<EasyJoystick>(prefab, "HeroMoveJoystick");
+		ui._trialRoomProgress = Objects(prefab, "RoomLevel", 5);
+		Scenes.Add<PlayAnim>(prefab, "PlayAnim", p => p.gameObject.AddComponent<UISprite>());
+		foreach (string place in new[] { "_sprite01", "_sprite02", "_sprite03", "_sprite04", "back" })
+		{
+			Child(prefab, "Quest/Adv_place_info/Adv_place_info" + place);
+		}
+		Child(prefab, "Quest/PlayerPos/Player_Pos");
+		// The start banner's clip (art) plays for a second, while the party takes its place.
+		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI", b => Scenes.Add<Animation>(b.gameObject, "Ani", a => (b._ani = a).AddClip(new AnimationClip { length = 1f }, "appear")));
+		// A boss's hit-point bar, which the overlay takes when a boss appears, and its intro.
+		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
+		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
+		// The heroes' stats, which a hero of the party reads when it is made.
+		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
+		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
+		Scenes.Add<TownBattleUI>(Ngui, "TownBattleUI");
+		// The battle managers that live from the start on, which the overlay reads in every mode.
+		Scenes.Add<CharacterManager>(null, "CharacterManager");
+		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
+		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
+		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
+	}
+
+	/// <summary>
+	/// Whether a character is in the fight: made, shown and past its entrance.
+	/// </summary>
+	internal static bool Fights(Character character)
+	{
+		return character._currentState != null && character.gameObject.activeSelf && character._currentState.StateType != CharacterStateType.eHide
+			&& character._currentState.StateType != CharacterStateType.eShow;
+	}
+
+	/// <summary>
+	/// The exceptions logged so far, for a failed wait's message.
+	/// </summary>
+	internal static string Logged(GameSession s)
+	{
+		return string.Join("\n", s.Exceptions);
 	}
 
 	/// <summary>
 	/// D10.1: the challenge button opens the challenges and asks for the player's record; with it
 	/// the reached challenge opens and its ready screen shows the attempts left. A reset is
-	/// refused while attempts are left. A lost challenge is sent with its id and the result shows.
+	/// refused while attempts are left. Started, the challenge's camp is loaded with the party and
+	/// its goblin; the goblin falls, then the hero, and the fail box's OK sends the loss with the
+	/// challenge and the kill, and the result shows.
 	/// </summary>
 	[Fact]
-	public void ChallengeOpensReadiesAndSendsALoss()
+	public void ChallengeIsFoughtUntilTheHeroFallsAndTheLossSent()
 	{
 		using (GameSession s = Session())
 		{
@@ -37,8 +140,7 @@ public class BossTests
 				: name == "challenge_clear" ? new S2C_ChallengeClear { ChallengeClearResult = (int)ChallengeClearResult.kChallengeClearFail, challengeID = (int)body["challengeID"] } : (object)null);
 			Ready(s);
 			ChallengeUI ui = Scenes.Add<ChallengeUI>(Ngui, "ChallengeUI", c => c._Object_ChallengePanel = Prefab<challengePanel>("ChallengePanel", p => p._click_collider = Scenes.Add<UIDragCamera>(p.gameObject, "Collider").gameObject));
-			Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
-			Scenes.Add<CharacterManager>(null, "CharacterManager");
+			BattleArt("Knight", "Goblin");
 			s.Frames(1);
 			int infos = s.Count("user_info");
 
@@ -59,30 +161,39 @@ public class BossTests
 			Assert.Equal(notOver, MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 
-			Engine.LevelNames.Add("Challenge_Goblin");
 			ready.OnClickStart();
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Challenge_Goblin" && !LoadingUI.Instance.IsLoading));
-			// The challenge's battle, its overlay up and its scene holding the party, given up.
-			Scenes.Add<PlayerManager>(null, "PlayerManager");
-			AdvQuestUI.Instance.gameObject.SetActive(true);
-			ChallengeBattleManager.Instance.SendChallengeFail();
+			Character hero = null;
+			MonsterCharacter goblin = null;
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && (goblin = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null
+				&& Fights(hero) && Fights(goblin) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Logged(s));
+			Assert.Equal(ChallengeState.kPlaying, ChallengeBattleManager.Instance.GetChallengeState());
+			// The blows land as the clips' attack events would land them: the hero's on the
+			// goblin, then the goblin's on the hero.
+			goblin.SetDamageHP(hero, null, (int)goblin._hp, false);
+			Assert.True(s.RunUntil(() => goblin.IsDead));
+			hero.SetDamageHP(goblin, null, (int)hero._hp, false);
+			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Logged(s));
+			AdvQuestFail.Instance.OnOkButtonClick();
 			JObject clear = s.Request("challenge_clear");
 			Assert.Equal(70001, (int)clear["challengeID"]);
 			Assert.False((bool)clear["IsChallengeSuccess"]);
+			Assert.Equal(1, (int)clear["monsterNum"]);
 			s.Request("user_info", infos);
 			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf));
-			Clean(s, "ChallengeUI", "challengePanel", "ChallengeBattleManager.SendChallengeFail", "HeroUIStateChallenge", "AdvQuestUI.S2C", "AdvQuestResultUI");
+			Assert.True(s.Exceptions.Count == 0, Logged(s));
 		}
 	}
 
 	/// <summary>
 	/// D10.3: the world boss button asks for the boss; the reply opens its screen with the boss,
 	/// the hit points left and the tickets. Entering sends the start, and the server's start loads
-	/// the lair; the fight's end sends the damage done. A boss with no hit points left is not
-	/// entered.
+	/// the lair with the party and the boss. The hero's blow hurts the boss, the boss's fells the
+	/// hero, and the fail box's OK sends the damage done and brings the player back to the boss's
+	/// screen, asked for afresh; a boss with no hit points left is not entered.
 	/// </summary>
 	[Fact]
-	public void WorldBossOpensStartsAndSendsTheDamage()
+	public void WorldBossIsFoughtAndTheDamageSent()
 	{
 		using (GameSession s = Session())
 		{
@@ -91,13 +202,11 @@ public class BossTests
 			Answer(s, (name, body) =>
 				name == "worldboss_info" ? new S2C_WorldBoss_Info { level = 1, BossID = 2001, leftHp = leftHp, leftTime = 600, canbattlenum = 3, killer = "" }
 				: name == "worldboss_start" ? new S2C_WorldBossStart { result = 0 }
-				: name == "worldboss_end" ? new S2C_WorldBossEnd { leftHp = 0, isKillBoss = true } : (object)null);
+				: name == "worldboss_end" ? new S2C_WorldBossEnd { leftHp = leftHp = 0, isKillBoss = false } : (object)null);
 			Ready(s);
-			Table<GlobalTableData>.GetProperty("WorldBossLevel").Note = 1;
-			Engine.CreatePrefab("Arts/Character/Prefab/Dragon").AddComponent<Animation>();
+			BattleArt("Knight", "Dragon");
 			Scenes.Add<FightRankUI>(Ngui, "FightRankUI");
 			WorldBossUI ui = Scenes.Add<WorldBossUI>(Ngui, "WorldBossUI", w => w._rankMySlotUI = Scenes.Add<FightRankSlotUI>(w.gameObject, "MyRank", r => r.gameObject.AddComponent<UIDragCamera>()));
-			Engine.LevelNames.Add("WorldBoss_Lair");
 			s.Frames(1);
 
 			PvpModeUI.Instance.OnClickWorldBossUI();
@@ -111,28 +220,39 @@ public class BossTests
 			s.Request("worldboss_start");
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "WorldBoss_Lair" && !LoadingUI.Instance.IsLoading));
 			Assert.Equal(BattleTypeEnum.kWorldBoss, AdvQuestUI.Instance.AdvBattleType);
-			WorldBossBattleManager.Instance.SendWorldBossEnd();
-			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)s.Request("worldboss_end")["uid"]);
+			Character hero = null;
+			Character dragon = null;
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && Fights(hero)
+				&& (dragon = WorldBossBattleManager.Instance.WorldBossCharacter) != null && Fights(dragon) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Logged(s));
+			// The blows land as the clips' attack events would land them: the hero's on the
+			// dragon, then the dragon's on the hero.
+			dragon.SetDamageHP(hero, null, 500, false);
+			Assert.Equal(2000, (int)dragon._hp);
+			hero.SetDamageHP(dragon, null, (int)hero._hp, false);
+			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Logged(s));
+			AdvQuestFail.Instance.OnOkButtonClick();
+			JObject end = s.Request("worldboss_end");
+			Assert.Equal(ClientSocket.Instance._loginResult.userID, (string)end["uid"]);
+			Assert.Equal(500, (int)end["damage"]);
 
-			leftHp = 0;
-			WorldBossUI.Instance.SendWorldBossInfo();
 			s.Request("worldboss_info", 1);
-			Assert.True(s.RunUntil(() => ui._label_left_blood.text == "0%"));
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && ui.gameObject.activeSelf && ui._label_left_blood.text == "0%"), Logged(s));
 			ui.OnClickEnterWorldBoss();
 			Assert.Equal(dead, MessageBoxUI.Instance._message.text);
 			Assert.Equal(1, s.Count("worldboss_start"));
-			Clean(s, "WorldBossUI", "WorldBossBattleManager.StartAdventure", "WorldBossBattleManager.SendWorldBossEnd", "MagicTrialUI");
+			Assert.True(s.Exceptions.Count == 0, Logged(s));
 		}
 	}
 
 	/// <summary>
-	/// D10.4: the invasion boss button opens the bosses found and asks for the scrolls and the
-	/// boss list; each boss shows its hit points. The player's own live boss opens its details,
-	/// and entering it with a scroll sends the boss and loads its camp. A beaten boss is claimed
-	/// from its row instead.
+	/// D10.4: the town's invasion boss icon opens the bosses found and asks for the scrolls and
+	/// the boss list; each boss shows its hit points. A beaten boss is claimed from its row. The
+	/// player's own live boss opens its details, and entering it with a scroll sends the boss and
+	/// loads its camp with the party and the boss; the hero's blow fells the boss, the end sends
+	/// the boss, the damage and the hit points left, and the player is back in town.
 	/// </summary>
 	[Fact]
-	public void InvasionBossIsEnteredAndABeatenOneClaimed()
+	public void InvasionBossIsClaimedOrFoughtToItsEnd()
 	{
 		using (GameSession s = Session())
 		{
@@ -143,19 +263,19 @@ public class BossTests
 				name == "invasionboss_info" ? new S2C_InvasionBossInfo { remainTime = 3600, killAllCount = 2, bossinfo = new[] { live, beaten } }
 				: name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 9, item_table_id = 9004, stack_count = 1 } } }
 				: name == "invasionboss_rank" ? new S2C_InvasionBossRank { bossrank = new Bossrank[0] }
-				: name == "invasionboss_start" ? new S2C_InvasionBossStartBattle { result = 0 } : (object)null);
+				: name == "invasionboss_start" ? new S2C_InvasionBossStartBattle { result = 0 }
+				: name == "invasionboss_end" ? new S2C_InvasionBossBattleEnd() : (object)null);
 			Ready(s);
+			BattleArt("Knight", "Raider");
 			InvasionBossUI ui = Scenes.Add<InvasionBossUI>(Ngui, "InvasionBossUI", i => i._BossInfoSlot = Scenes.Add<InvasionBossSlotUI>(i.gameObject, "Boss"));
 			Scenes.Add<InvasionBossDetailUI>(Ngui, "InvasionBossDetailUI");
 			Scenes.Add<InvasionRank>(Ngui, "InvasionRank");
-			Engine.LevelNames.Add("Invasion_Camp");
-			// The invasion bosses' monsters, as the town's boss marker loads them, and the battle
-			// overlay, made when the player went on the adventure that found the boss.
+			InvasionBossTownIcon icon = Scenes.Add<InvasionBossTownIcon>(Ngui, "InvasionBossIcon");
+			// The invasion bosses' monsters, as the town read them when it placed the boss.
 			MonsterTable.Instance.ReadFile("MonsterTable_81001");
-			NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick).GetComponent<AdvQuestUI>().AddPacket();
 			s.Frames(1);
 
-			TownLobbyUI.Instance.OnInvasionBossClick();
+			icon.OnObjectClick();
 			s.Request("invasionboss_info");
 			InvasionBossSlotUI[] rows = null;
 			Assert.True(s.RunUntil(() => (rows = ui.GetComponentsInChildren<InvasionBossSlotUI>()).Length == 2 && rows[1]._label_HP.text != string.Empty));
@@ -176,7 +296,21 @@ public class BossTests
 			Assert.Equal(1, (int)start["seq"]);
 			Assert.Equal(me, (string)start["boss_userid"]);
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Invasion_Camp" && !LoadingUI.Instance.IsLoading));
-			Clean(s, "InvasionBoss", "WorldBossBattleManager.StartInvasionBossAdventure");
+			Character hero = null;
+			Character raider = null;
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && Fights(hero)
+				&& (raider = WorldBossBattleManager.Instance.WorldBossCharacter) != null && Fights(raider) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Logged(s));
+			Assert.Equal(6000, (int)raider._hp);
+			// The hero's blow lands as the clip's attack event would land it.
+			raider.SetDamageHP(hero, null, 6000, false);
+			JObject end = s.Request("invasionboss_end");
+			Assert.Equal(1, (int)end["bossid"]);
+			Assert.Equal(1, (int)end["seq"]);
+			Assert.Equal(me, (string)end["boss_userid"]);
+			Assert.Equal(0, (int)end["bossLeftHP"]);
+			Assert.Equal(6000, (int)end["harm"]);
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading, 20), Logged(s));
+			Assert.True(s.Exceptions.Count == 0, Logged(s));
 		}
 	}
 }
