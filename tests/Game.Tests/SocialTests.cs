@@ -284,6 +284,21 @@ public class SocialTests
 		return ui;
 	}
 
+	/// <summary>
+	/// The player's info popup that a chat line's name opens (and the visit screen beside it), then
+	/// the name on the listed line in which this user said this, tapped.
+	/// </summary>
+	static CommonInfoUI TapName(GameSession s, ChattingUI chat, string userName, string said)
+	{
+		LobbyParts.Need<SomeoneUI>("SomeoneUI");
+		CommonInfoUI info = LobbyParts.Need<CommonInfoUI>("CommonInfoUI", c => c._stageObjs = Screens.Objects(c.gameObject, "Stage", 4));
+		ChattingUISlot line = null;
+		Assert.True(s.RunUntil(() => (line = chat.GetComponentsInChildren<ChattingUISlot>().FirstOrDefault(c => Lines(new List<ChattingUISlot> { c }).Any(l => l.Contains(userName) && l.Contains(said)))) != null), "no line of " + userName);
+		line.OnClickUserName();
+		Assert.Equal(userName, info._s1UserNickNameLbl.text);
+		return info;
+	}
+
 	static string[] Lines(List<ChattingUISlot> slots)
 	{
 		return slots.Select(slot => string.Concat(slot._msgTypes.Where(l => l.gameObject.activeSelf).Select(l => l.text))).Where(t => t.Length > 0).ToArray();
@@ -356,7 +371,8 @@ public class SocialTests
 			chat.Show();
 			s.Request("chat_shield_list");
 
-			chat.OnShowPrivateChat("6006", "Ana");
+			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "6006", userName = "Ana", recvChatMsg = "hi all", pvpGrade = 1 }));
+			TapName(s, chat, "Ana", "hi all").OnClickPrivateChat();
 			PrivateChattingUI room = chat.cur_privateChat;
 			Assert.Equal("6006", room.userInfo.user_uid);
 			Assert.True(room.gameObject.activeSelf);
@@ -419,7 +435,8 @@ public class SocialTests
 			s.Request("chat_shield_list");
 			Assert.True(s.RunUntil(() => UserInfo.Instance.ShieldList.shield_list != null), "the blocked users were not listed");
 
-			MessageBoxUI.Instance.PushMessageBoxForShieldUser("5005");
+			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "5005", userName = "Troll", recvChatMsg = "spam", pvpGrade = 1 }));
+			TapName(s, chat, "Troll", "spam").OnClickShieldUser();
 			Assert.Equal("Block this player?", MessageBoxUI.Instance._lblChatShieldUserMsg.text);
 			MessageBoxUI.Instance.OnClickSendShieldUser();
 			Assert.Equal("5005", (string)s.Request("chat_shield_add")["user_uid"]);
@@ -500,7 +517,9 @@ public class SocialTests
 
 			// At level 3 the lobby also offers the history of lootings while logged out.
 			LobbyParts.Need<LootedHistoryUI>("LootedHistoryUI");
-			UserInfo.Instance.UserInfoData.accountInfo.level = 3;
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 3;
+			UserInfo.Instance.SendUserInfo();
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 3), "the level was not reached");
 			TownLobbyUI.Instance.On_HandinHand();
 			s.Request("register_invite_info");
 			Assert.True(s.RunUntil(() => invites.RankList.childCount == 5), "the invited friends were not listed");
