@@ -218,7 +218,7 @@ public class TownObject : MonoBehaviour {
 
 		_isClicked = true;
 
-		// In placement mode a tap moves the picked building here (ClickEvent).
+		// The placement screen takes taps too: ClickEvent moves the picked building here.
 		if (TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kTownLobby && TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kTownPlaceUI)
 			return;
 		
