@@ -414,6 +414,22 @@ public class TownTests
 	}
 
 	/// <summary>
+	/// The player, at the town battle's level (10) with these raid tickets, opens the town battle from
+	/// the lobby and the raid lobby from its mode screen (which shows the raid log).
+	/// </summary>
+	static void OpenRaidLobby(GameSession s, Dictionary<string, Func<JObject, object>> replies, int tickets = 5)
+	{
+		replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = tickets };
+		s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+		UserInfo.Instance.SendUserInfo(false);
+		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
+		TownLobbyUI.Instance.OnTownBattleLobbyClick();
+		Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData != null && TownInfo.Instance.TownBattleInfoData.town_battle_play_point == tickets));
+		TownBattleModeUI.Instance.OnTownBattlePVPClick();
+		Assert.True(TownBattleLobbyUI.Instance.gameObject.activeSelf);
+	}
+
+	/// <summary>
 	/// D11.9: the defence tab of the raid log asks for the raids on the town and lists them; a
 	/// revenge without a town battle ticket offers to buy keys instead of opening the battle.
 	/// </summary>
@@ -422,7 +438,8 @@ public class TownTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			BuildTown(s, () => TownReply(false, Buildings()))["town_battle_history"] = body => new S2C_Town_Battle_History
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["town_battle_history"] = body => new S2C_Town_Battle_History
 			{
 				is_attack = (bool)body["is_attack"],
 				history_list = new TownBattleHistoryInfo[]
@@ -432,7 +449,7 @@ public class TownTests
 				}
 			};
 			TownBattleDefenceListUI log = BattleLobby();
-			log.Show();
+			OpenRaidLobby(s, replies, 0);
 
 			log._historyTab[0].value = true;
 			Assert.False((bool)s.Request("town_battle_history")["is_attack"]);
@@ -769,7 +786,6 @@ public class TownTests
 		using (GameSession s = new GameSession())
 		{
 			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
-			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
 			replies["town_battle_start"] = body => new { town_battle_start_result = (int)TownBattleStartResult.kSuccess, uid = "1000007", nickname = "Raider",
 				town_table_id = 1, level = 10, castleLevel = 1, town_objects = new[] { Building(101, 1, 5), Building(111, 11, 0), Building(121, 21, 1) } };
 			replies["town_battle_playstart"] = body => new { result = 0 };
@@ -777,12 +793,7 @@ public class TownTests
 			replies["town_battle_end"] = body => new { battle_result = 0, get_score = 20, score = 120, grade_table_id = 1, destroy_object_info = body["destroy_object_info"] };
 			BattleLobby();
 			TownBattleScreens(s);
-			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
-			UserInfo.Instance.SendUserInfo(false);
-			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
-			TownLobbyUI.Instance.OnTownBattleLobbyClick();
-			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.town_battle_play_point == 5));
-			TownBattleModeUI.Instance.OnTownBattlePVPClick();
+			OpenRaidLobby(s, replies);
 
 			TownBattleLobbyUI.Instance.OnTownBattleReadyClick();
 			Assert.True(s.RunUntil(() => HeroUIStateTownBattle.Instance.gameObject.activeInHierarchy, 2), string.Join("\n", s.Exceptions));
@@ -936,7 +947,7 @@ public class TownTests
 				return new S2CGiveup { result = 0 };
 			};
 			TownBattleDefenceListUI log = BattleLobby();
-			log.Show();
+			OpenRaidLobby(s, replies);
 
 			log._historyTab[2].value = true;
 			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 2));
