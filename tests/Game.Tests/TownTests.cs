@@ -838,6 +838,31 @@ public class TownTests
 	}
 
 	/// <summary>
+	/// D11.7: without a raid ticket the hero screen's start offers keys (UserInfo's BuyKey) and asks
+	/// the server for no target.
+	/// </summary>
+	[Fact]
+	public void ARaidWithoutATicketOffersKeys()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			BattleLobby();
+			TownBattleScreens(s);
+			OpenRaidLobby(s, replies, 0);
+
+			TownBattleLobbyUI.Instance.OnTownBattleReadyClick();
+			HeroUIStateTownBattle.Instance.OnClickStart();
+			Assert.Equal(Screens.Say("kNotEnoughPP"), MessageBoxUI.Instance._message.text);
+			Assert.Same(UserInfo.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
+			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
+			s.Frames(5);
+			Assert.Equal(0, s.Count("town_battle_start"));
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
 	/// D11.8: the mode screen's PvE button lists the bandit stages; the first stage's slot opens its
 	/// info (rewards and building levels from the stage rows), whose ready button opens the hero
 	/// screen; its start sends the stage, and the server's yes loads the PvE town (town 1001) with
