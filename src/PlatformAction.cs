@@ -171,8 +171,10 @@ public class PlatformAction{
 		NativeDebug.LogError("购买回调:"+code);
 		if(code == PlatformStatus.Success)
 		{
-			// On success only the gem purchase is reported to the server; failures are ignored.
+			// On success the gem purchase is reported to the server, and a present bought for a
+			// friend is sent; failures are ignored.
 			UserInfo.Instance.SendBuyGem();
+			ShopUI.Instance.Send_ShopUI_Present();
 		}
 		else
 		{

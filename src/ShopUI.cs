@@ -2871,15 +2871,17 @@ public class ShopUI : MonoBehaviour
 
     public void ShopUI_Present_InApp()
     {
-        Send_ShopUI_Present();
+        // A present is a real-money product: the platform store takes the payment, and its paid
+        // callback (PlatformAction.BuyProductCB) sends the present.
+        PlatformContext.Instance.BuyProduct(_activeProductData.name, _activeProductData.id.ToString(), _activeProductData.CashDollar.ToString(), _activeProductData.ToolTip, _activeProductData.IosGoodID, 0, true);
     }
 
     public void Send_ShopUI_Present()
     {
-        _isUpdate = false;
-        // Without a chosen friend, nothing is sent and _isUpdate stays false.
+        // Without a chosen friend (a purchase for the player), nothing is sent.
         if (sendFriendInfo != null)
         {
+            _isUpdate = false;
             CPacket packet = new CPacket();
             C2S_ShopUI_Present bsonData = new C2S_ShopUI_Present();
             bsonData.to_user_uid = (sendFriendInfo.user_uid);
@@ -2888,6 +2890,7 @@ public class ShopUI : MonoBehaviour
             bsonData.jewel_count = (getJewelCount(_activeProductData.ID));
             packet.AddBsonPacket(bsonData, PacketType.Shop_Present);
             ClientSocket.Instance.SendPacketWaitRequest(packet);
+            sendFriendInfo = null;
         }
         else
         {

@@ -349,8 +349,9 @@ public class ShopTests
 
 	/// <summary>
 	/// D5.3: a giftable real-money product lists the player's friends to send it to; choosing one
-	/// asks to confirm naming the friend and the product, and the confirm sends the present (the
-	/// friend and the product's gems) and shows the server's answer. A friend found by nickname is
+	/// asks to confirm naming the friend and the product; the confirm goes to the platform store,
+	/// and once it reports the payment the present (the friend and the product's gems) is sent and
+	/// the server's answer shown. A friend found by nickname is
 	/// offered the same way; one the server no longer finds is refused with its reason.
 	/// </summary>
 	[Fact]
@@ -385,6 +386,11 @@ public class ShopTests
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.Equal("Send Gem x27 gift to Ana?", MessageBoxUI.Instance._message.text);
 			Screens.Ok();
+			// The confirm goes to the platform store, which answers unpaid until the SDK reports the payment.
+			s.Frames(100);
+			Assert.Equal(0, s.Count("shop_present"));
+			GameObject platform = GameObject.Find("PlatformContext");
+			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.Success + "}");
 			JObject present = s.Request("shop_present");
 			Assert.Equal("2001", (string)present["to_user_uid"]);
 			Assert.Equal(27, (int)present["jewel_count"]);
@@ -397,6 +403,7 @@ public class ShopTests
 			Assert.Equal("Cy", (string)s.Request("friend_find")["nickname"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == "Send Gem x27 gift to Cy?"), "the found friend was not offered");
 			Screens.Ok();
+			platform.SendMessage("BuyProductCallback", "{\"Status\":" + (int)PlatformStatus.Success + "}");
 			Assert.Equal("2003", (string)s.Request("shop_present", 1)["to_user_uid"]);
 			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == Screens.Say("ShopUI_Present_Result_kNotFoundFriend")), "the refusal was not shown");
 			LobbyParts.NoJobExceptions(s);
