@@ -46,7 +46,7 @@ public class LevelTableData : BaseProperty
 	public int LevelHPPlus;
 
 	/// <summary>
-	/// Kept obscured in memory like the other battle values; read from the AttackGrade attribute.
+	/// Held as a SecureFloat, the type the battle code reads it as; read from the AttackGrade attribute.
 	/// </summary>
 	[XmlIgnore]
 	public SecureFloat AttackGrade = new SecureFloat();

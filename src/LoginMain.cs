@@ -223,14 +223,6 @@ public class LoginMain : MonoBehaviour
 		_loginPanelObj.SetActive(show);
 	}
 
-	/// <summary>
-	/// The login button of the platform login panel.
-	/// </summary>
-	public void OnClickLogin()
-	{
-		PlatformContext.Instance.Login(0);
-	}
-
 	void Recv_S2C_PreLogin(CPacket packet)
 	{
 		ConnectUI.Instance.Hide();

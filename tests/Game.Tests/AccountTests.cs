@@ -282,6 +282,44 @@ public class AccountTests
 	}
 
 	/// <summary>
+	/// D13.3: the lobby's binding button opens the account binding; an empty address or password
+	/// is refused before anything is sent; the bind posts them with the playing account to
+	/// users/bind_request.php, a refusal shows its code and a bind closes the screen.
+	/// </summary>
+	[Fact]
+	public void BindingTheAccountPostsItWithTheEmail()
+	{
+		using (GameSession s = new GameSession())
+		using (AccountWeb web = new AccountWeb((path, body) =>
+			path != "/users/bind_request.php" ? null : body.Contains("password=taken1") ? "{\"result\":3}" : "{\"result\":0}"))
+		{
+			ClientSocket.Instance.clientLoginInfo.login_server = web.Host;
+			IDBindingUI binding = Scenes.Add<IDBindingUI>(GameObject.Find("UIRoot"), "IDBindingUI");
+			TownLobbyUI.Instance.UIBinding = binding;
+			binding.Hide();
+
+			TownLobbyUI.Instance.OnClickIDBindingBtn();
+			Assert.True(binding.gameObject.activeSelf);
+			binding.OnBtnBindClick();
+			Assert.Equal("Please enter a valid email address", TakeMessage(s));
+			binding.InputAccount.value = "player@example.com";
+			binding.OnBtnBindClick();
+			Assert.Equal("Please enter a password", TakeMessage(s));
+			Assert.Empty(web.Requests);
+
+			binding.InputPassword.value = "taken1";
+			binding.OnBtnBindClick();
+			Assert.Equal("Error Code : [3]", TakeMessage(s));
+			Assert.True(binding.gameObject.activeSelf);
+			binding.InputPassword.value = "secret7";
+			binding.OnBtnBindClick();
+			Assert.True(s.RunUntil(() => !binding.gameObject.activeSelf));
+			Assert.Equal("/users/bind_request.php?email=player%40example.com&password=secret7&account=" + ClientSocket.Instance._loginResult.strAccountId, web.Requests.Last());
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
 	/// D1.3: the Japanese start asks for the terms first; refusing closes them, accepting starts
 	/// the platform login with the progress shown.
 	/// </summary>
