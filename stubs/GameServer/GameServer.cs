@@ -173,6 +173,11 @@ public class GameServer
 					{
 						reply = Answer(name, body, local, ref account, ref replyName);
 					}
+					if (reply == null)
+					{
+						// A request the server answers to another player only.
+						continue;
+					}
 					Send(stream, replyName, reply, request._sequenceNumber);
 				}
 			}
@@ -274,6 +279,8 @@ public class GameServer
 					vip = 0,
 					adv_play_point = 10,
 					adv_clear_index = 0,
+					// No town PvE stage cleared: the stages count from 50001.
+					townBattleIndex = 50000,
 					accountInfo = new { level = account.level, exp = 0, prevLevelExp = 0, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
 					areaBossShard = new object[0],
 					questInfos = new object[0],
@@ -314,8 +321,17 @@ public class GameServer
 					protective_time_seconds = 0,
 					id = 1
 				};
+			case "guild_quest_invite_response":
+				// The invited player's answer goes to the inviter, as a push.
+				return null;
+			case "draw_list":
+				// No draw pool is open.
+				return new S2C_DrawList { info = new DrawInfo[0] };
 			case "activity_info":
 				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
+			case "guardian_list":
+				// The guardians of the town asked for (uid): the new account's town has none yet.
+				return new S2C_Guardian_List { uid = (string)req["uid"], guardian_list = new GuardianInfo[0] };
 			default:
 				return new { result = 0 };
 		}
