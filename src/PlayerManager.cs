@@ -868,8 +868,10 @@ public class PlayerManager : MonoBehaviour
         int presetNum = HeroInven.Instance.HeroInvenData.selectPartyNumber;
 
         List<int> characterID = new List<int>();
+        // The party's empty slots (0) are left out: a duel is entered with three heroes of five.
         for (int i = 0; i < HeroInven.Instance.HeroInvenData.party[presetNum].Length; i++)
-            characterID.Add(HeroInven.Instance.HeroInvenData.party[presetNum][i]);
+            if (HeroInven.Instance.HeroInvenData.party[presetNum][i] != 0)
+                characterID.Add(HeroInven.Instance.HeroInvenData.party[presetNum][i]);
 
         if((int)HeroDuelUIManager.Instance.cur_Division >= 1)
         {

@@ -20,7 +20,7 @@ public class PvpTests
 	static void AddPvpScreens(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
-		Scenes.Add<PvpTeamManager>(null, "PvpTeamManager");
+		Scenes.Add<PvpTeamManager>(root, "PvpTeamManager");
 		Scenes.Add<BattleResEnter>(null, "BattleResEnter");
 		Scenes.Add<PvpModeUI>(root, "PvpModeUI", Hub);
 		if (QuestManager.Instance == null)
@@ -464,10 +464,31 @@ public class PvpTests
 				r.gameObject.AddComponent<UIStretch>();
 				r.viewport = Scenes.Add<UIViewport>(r.gameObject, "Viewport");
 			});
-			m.heroDuelBattle = Scenes.Add<HeroDuelBattleUI>(m.gameObject, "HeroDuelBattleUI", b => b.gameObject.AddComponent<UIStretch>());
+			m.heroDuelBattle = Scenes.Add<HeroDuelBattleUI>(m.gameObject, "HeroDuelBattleUI", b =>
+			{
+				b.gameObject.AddComponent<UIStretch>();
+				b.playerTopinfo = Scenes.Add<HeroDuelTopInfo>(b.gameObject, "PlayerTop", DuelTopInfo);
+				b.enemyTopinfo = Scenes.Add<HeroDuelTopInfo>(b.gameObject, "EnemyTop", DuelTopInfo);
+			});
 			m.heroDuelResult = Scenes.Add<HeroDuelResultUI>(m.gameObject, "HeroDuelResultUI");
 		});
 		s.Frames(2);
+	}
+
+	/// <summary>
+	/// A side's top bar in the duel: its fighting hero's slot and the row of the others, built from
+	/// the slot prefab.
+	/// </summary>
+	static void DuelTopInfo(HeroDuelTopInfo top)
+	{
+		top.mainHeroSlot = Scenes.Add<PvpTeamHeroSlot>(top.gameObject, "MainHeroSlot", h =>
+		{
+			h._heroAccSkillSlot = Scenes.Add<PvpTeamHeroSkillSlot>(h.gameObject, "AccSkill");
+			h._heroEquipWeaponSlot = Scenes.Add<PvpTeamHeroEquipSlot>(h.gameObject, "Weapon");
+			h._heroEquipArmorSlot = Scenes.Add<PvpTeamHeroEquipSlot>(h.gameObject, "Armor");
+			h._heroEquipAccessorySlot = Scenes.Add<PvpTeamHeroEquipSlot>(h.gameObject, "Accessory");
+		});
+		top._rootPrefeb = Screens.Prefab<PvpTeamHeroSlot>("PvpTeamHeroSlot");
 	}
 
 	/// <summary>
@@ -511,6 +532,73 @@ public class PvpTests
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			Assert.True(ready.gameObject.activeSelf);
+			NoExceptions(s);
+		}
+	}
+
+	/// <summary>
+	/// D8.5: the hero duel's ready screen enters the duel with the first team of three; the
+	/// server's start names the rival's three heroes and loads the duel ground, where both parties
+	/// stand and the clock runs. The rival's heroes fall one after another; the last one's fall
+	/// sends the end with the kills and deaths of the fight, and the reply's score shows on the
+	/// result screen.
+	/// </summary>
+	[Fact]
+	public void PlayerFightsAHeroDuelToItsEnd()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddArenaScreens(s);
+			AddHeroDuelScreens(s);
+			GiveTeam(s);
+			Answer(s, "heroduel_info", new S2C_HeroDuelInfo { divisionType = 0, rankList = new heroDuelInfo[0] });
+			Answer(s, "heroduel_start", new S2C_HeroDuelStart
+			{
+				userInfo = new HeroDuelUserInfo
+				{
+					nick_name = "Rival",
+					user_uid = 77,
+					heros = Enumerable.Range(1, 3).Select(i => new SomeoneInfo { uid = 10 + i, hero_table_id = 1001, level = 1, sortIndex = i }).ToArray()
+				}
+			});
+			Answer(s, "heroduel_end", new S2C_HeroDuelEnd { get_score = 25, total_score = 125 });
+			PvpModeUI.Instance.OnClickHeroDuel();
+			Sent(s, "heroduel_info");
+			HeroDuelReadyUI ready = HeroDuelUIManager.Instance.heroDuelReady;
+			Until(s, () => ready.gameObject.activeSelf && HeroDuelUIManager.Instance.cur_Division == DivisionType.kThree);
+
+			ready.OnClickEnterGame();
+			Sent(s, "heroduel_start");
+			Until(s, () => Application.loadedLevelName == "Pvp_001" && !LoadingUI.Instance.IsLoading);
+			HeroDuelBattleUI battle = HeroDuelUIManager.Instance.heroDuelBattle;
+			Assert.True(battle.gameObject.activeSelf);
+			Assert.Equal(BattleTypeEnum.kHeroDuel, BattleManager.Instance.GetCurrentBattleType());
+			Assert.Equal(3, battle.enemy_UserInfo.heroCharacter.Count(h => h != null));
+
+			// Blows land through the animation events of the heroes' clips, which are art and not in
+			// the tree: each blow goes through the rival hero's own damage method, as the event's
+			// handler calls it, until it falls (a blow can miss; the next hero shows after a fall).
+			Character hero = PlayerManager.Instance.GetPlayCharacter();
+			foreach (HeroCharacter rival in battle.enemy_UserInfo.heroCharacter)
+			{
+				Until(s, () =>
+				{
+					if (!rival.IsDead)
+					{
+						rival.SetDamageHP(hero, null, 1000000, true);
+					}
+					return rival.IsDead;
+				});
+			}
+			JObject end = Sent(s, "heroduel_end");
+			Assert.Equal(3, (int)end["kill_count"]);
+			Assert.Equal(0, (int)end["death_count"]);
+			Assert.False((bool)end["isAdvQuit"]);
+			HeroDuelResultUI result = HeroDuelUIManager.Instance.heroDuelResult;
+			Until(s, () => result.lbl_Score.text == "25");
+			Assert.True(result.gameObject.activeSelf);
+			Assert.Equal("3", result.lbl_Kill.text);
 			NoExceptions(s);
 		}
 	}
