@@ -29,17 +29,4 @@ public class BattleResourcesMannger : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
-	/// <summary>
-	/// Attacks the mine with this ResourceTable ID with the selected team.
-	/// </summary>
-	public void AttackOre(int oreId)
-	{
-		if (!HeroUIValidation.Instance.CheckTeamMemeberPvp(HeroUIValidation.Type.kStartPvpTeam))
-		{
-			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("_valueHeroPvpTeam_CheckMember"));
-			return;
-		}
-		currentOreId = oreId;
-		PvpTeamManager.Instance.Send_C2S_PvpResStart(oreId);
-	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Asynchronous PvP against a saved team: the team battle with its season info, ranks and
-/// rewards, the knight duel, the resource-mine war and the guild war altars. A started battle
+/// rewards, the knight duel, the resource-mine war's mine list and the guild war altars. A started battle
 /// loads the PvP arena scene, where the player's selected party fights the opponent's heroes
 /// until one side is down or the clock runs out; the outcome is then reported to the server and
 /// the result screen of the mode is shown. Hero duel builds its own parties and only has its fight
@@ -18,7 +18,6 @@ public class PvpTeamManager : MonoBehaviour
 	{
 		kNone,
 		kTeam,
-		kResources,
 		kKnight,
 		kGuildWar
 	}
@@ -55,7 +54,6 @@ public class PvpTeamManager : MonoBehaviour
 	bool _isShowKnightDuelUI;
 	bool _isWaitBattleScene;
 	bool _isBattleEnd;
-	int _mineId;
 
 	void Awake()
 	{
@@ -68,8 +66,6 @@ public class PvpTeamManager : MonoBehaviour
 		PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Reward_List, new EventHandler(Recv_S2C_PvpTeamRewardList));
 		PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Battle_Start, new EventHandler(Recv_S2C_PvpTeamStart));
 		PacketManager.Instance.AddPacket(PacketType.Pvp_Team_Battle_End, new EventHandler(Recv_S2C_PvpTeamEnd));
-		PacketManager.Instance.AddPacket(PacketType.mines_battle_start, new EventHandler(Recv_S2C_PvpResStart));
-		PacketManager.Instance.AddPacket(PacketType.mines_battle_end, new EventHandler(Recv_S2C_PvpResEnd));
 		PacketManager.Instance.AddPacket(PacketType.knight_info, new EventHandler(Recv_S2C_KnightDuel_Info));
 		PacketManager.Instance.AddPacket(PacketType.knight_battle_start, new EventHandler(Recv_S2C_KnightDuel_Start));
 		PacketManager.Instance.AddPacket(PacketType.knight_battle_end, new EventHandler(Recv_S2C_KnightDuel_End));
@@ -324,39 +320,6 @@ public class PvpTeamManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Resource war: attacks the mine with this ResourceTable ID.
-	/// </summary>
-	public void Send_C2S_PvpResStart(int mineId)
-	{
-		_mineId = mineId;
-
-		C2S_PvpResStart start = new C2S_PvpResStart();
-		start.mineId = mineId;
-
-		CPacket packet = new CPacket();
-		packet.AddBsonPacket(start, PacketType.mines_battle_start);
-		ClientSocket.Instance.SendPacketWaitRequest(packet);
-	}
-
-	/// <summary>
-	/// The resource war answers with the team battle's result codes.
-	/// </summary>
-	void Recv_S2C_PvpResStart(CPacket packet)
-	{
-		ConnectUI.Instance.Hide();
-		_pvpResStart = packet.GetBsonPacket<S2C_PvpResStart>();
-		if (_pvpResStart.result == (int)PvpTeamStartResult.kSuccess)
-		{
-			LoadBattle(BattleMode.kResources);
-		}
-		else
-		{
-			PushStartError(_pvpResStart.result);
-			_pvpResStart = null;
-		}
-	}
-
-	/// <summary>
 	/// Opens the mine screen once the player's mines are known.
 	/// </summary>
 	public void Send_C2S_PvpTeamResourcesQuery()
@@ -487,16 +450,6 @@ public class PvpTeamManager : MonoBehaviour
 			CreateEnemyParty(_pvpTeamStart.match_user_hero, _pvpTeamStart.match_user_nickname);
 			PvpTeamUI.Instance.ChangeState(PvpTeamUI.PvpTeamUIState.kPvpTeamPlay);
 			PvpTeamBattleUI.Instance.Show();
-			break;
-		case BattleMode.kResources:
-			CreatePlayerParty(_pvpResStart.attackPoint, _pvpResStart.defencePoint, _pvpResStart.hp, _pvpResStart.GuildAttackLevel, _pvpResStart.GuildDefenceLevel, _pvpResStart.GuildHpLevel);
-			CreateEnemyParty(_pvpResStart.match_user_hero, _pvpResStart.match_user_nickname);
-			if (BattleResourcesMannger.Instance != null)
-			{
-				BattleResourcesMannger.Instance.Hide();
-			}
-			PvpTeamUI.Instance.ChangeState(PvpTeamUI.PvpTeamUIState.kPvpTeamResourcesPlay);
-			PvpTeamBattleUI.Instance.ShowRes();
 			break;
 		case BattleMode.kKnight:
 			CreatePlayerParty(KnightDuel_Start.attackPoint, KnightDuel_Start.defencePoint, KnightDuel_Start.hp, KnightDuel_Start.GuildAttackLevel, KnightDuel_Start.GuildDefenceLevel, KnightDuel_Start.GuildHpLevel);
@@ -699,7 +652,7 @@ public class PvpTeamManager : MonoBehaviour
 
 	/// <summary>
 	/// Stops the fight and reports it; is_win is 1 for a win. The knight duel also reports the hit
-	/// points its heroes lost, the resource war the hit points the mine's defenders lost.
+	/// points its heroes lost.
 	/// </summary>
 	void EndBattle(PvpTeamIsWin isWin)
 	{
@@ -721,19 +674,6 @@ public class PvpTeamManager : MonoBehaviour
 			C2S_PvpTeamEnd teamEnd = new C2S_PvpTeamEnd();
 			teamEnd.is_win = win;
 			packet.AddBsonPacket(teamEnd, PacketType.Pvp_Team_Battle_End);
-			break;
-		case BattleMode.kResources:
-			C2S_PvpResEnd resEnd = new C2S_PvpResEnd();
-			resEnd.is_win = win;
-			resEnd.mineId = _mineId;
-			resEnd.heros = new HeroConsumedHp[_enemmyParty.Count];
-			for (int i = 0; i < _enemmyParty.Count; i++)
-			{
-				resEnd.heros[i] = new HeroConsumedHp();
-				resEnd.heros[i].heroIndex = _pvpResStart.match_user_hero[i].Index;
-				resEnd.heros[i].consumedHP = (int)_enemmyParty[i]._maxHp - Mathf.Max(0, (int)_enemmyParty[i]._hp);
-			}
-			packet.AddBsonPacket(resEnd, PacketType.mines_battle_end);
 			break;
 		case BattleMode.kKnight:
 			C2S_KnightDuel_End knightEnd = new C2S_KnightDuel_End();
@@ -764,18 +704,6 @@ public class PvpTeamManager : MonoBehaviour
 			MessageBoxUI.Instance.PushMessageBox("ErrCode : " + _pvpTeamEnd.result);
 		}
 		PvpTeamUI.Instance.ChangeState(PvpTeamUI.PvpTeamUIState.kPvpTeamResult);
-		FinishBattle();
-	}
-
-	void Recv_S2C_PvpResEnd(CPacket packet)
-	{
-		ConnectUI.Instance.Hide();
-		S2C_PvpResEnd resEnd = packet.GetBsonPacket<S2C_PvpResEnd>();
-		if (resEnd.result != 0)
-		{
-			MessageBoxUI.Instance.PushMessageBox("ErrCode : " + resEnd.result);
-		}
-		PvpTeamUI.Instance.ChangeState(PvpTeamUI.PvpTeamUIState.kPvpTeamResourcesResult);
 		FinishBattle();
 	}
 

@@ -400,9 +400,9 @@ public class PvpTests
 
 	/// <summary>
 	/// The asynchronous battles start with the opponent the player chose (a friend match names the
-	/// friend as the user, a ranked one as the enemy; the knight duel the ranked knight; the
-	/// resource war the mine), and a refused start is told, keeps no start and loads no battle
-	/// (a refused friend match also ends the friend match).
+	/// friend as the user, a ranked one as the enemy; the knight duel the ranked knight), and a
+	/// refused start is told, keeps no start and loads no battle (a refused friend match also ends
+	/// the friend match).
 	/// </summary>
 	[Fact]
 	public void BattleStartsNameTheOpponentAndRefusalsLoadNoBattle()
@@ -412,7 +412,6 @@ public class PvpTests
 			AddPvpScreens(s);
 			Answer(s, "pvp_team_battle_start", new S2C_PvpTeamStart { result = (int)PvpTeamStartResult.kEnemyLocked });
 			Answer(s, "knight_battle_start", new S2C_KnightDuel_Start { result = 2 });
-			Answer(s, "mines_battle_start", new S2C_PvpResStart { result = (int)PvpTeamStartResult.kNoMatchPlayer });
 			PvpTeamManager manager = PvpTeamManager.Instance;
 
 			manager.IsFriendPK = true;
@@ -434,12 +433,6 @@ public class PvpTests
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal("ErrCode : 2", MessageBoxUI.Instance._message.text);
 			Assert.Null(manager.KnightDuel_Start);
-			MessageBoxUI.Instance.OnCloseButtonClick();
-
-			manager.Send_C2S_PvpResStart(7);
-			Assert.Equal(7, (int)Sent(s, "mines_battle_start")["mineId"]);
-			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
-			Assert.Null(manager._pvpResStart);
 			Assert.Equal("town_main", Application.loadedLevelName);
 			NoExceptions(s);
 		}
