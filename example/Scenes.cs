@@ -17,7 +17,7 @@ public static class Scenes
 	{
 		"Login", "UIScene", "LobbyBridge", "town_main",
 		"Quest_Forest", "Quest_Attribute", "Challenge_Goblin", "WorldBoss_Lair", "Invasion_Camp", "Pvp_001", "Scuffle", "Trial_Maze",
-		"TownBattle_Valley", "TownPve_Bandit", "Transcript_Angel",
+		"TownBattle_Valley", "TownPve_Bandit", "Transcript_Angel", "GuildQuest_Lair",
 	};
 
 	/// <summary>
@@ -45,7 +45,8 @@ public static class Scenes
 		}
 
 		Add<ResourceManager>(null, "ResourceManager", r => r._buildVersion = int.Parse(config.version));
-		Add<Main>(null, "Main");
+		// The hero party's spawn point: the start portal that each stage's monster table places.
+		Add<Main>(null, "Main", m => m.responePosition = "Portal_S_1");
 		GameObject socket = Inactive(null, "ClientSocket");
 		With<ClientSocket>(socket, c => c._ipAndPortTableURL = new Uri(configPath).AbsoluteUri);
 		With<PacketManager>(socket);
@@ -137,6 +138,8 @@ public static class Scenes
 				Add<AccountUI>(ngui.gameObject, "AccountUI");
 				Add<BigSizeEventPopupUI>(popup.gameObject, "BigSizeEventPopupUI");
 				Add<DailyRewardUI>(popup.gameObject, "DailyRewardUI");
+				// The town battles' losses since the last logout, which the lobby shows a player of level 3 and up.
+				Add<LootedHistoryUI>(popup.gameObject, "LootedHistoryUI");
 				Add<ClickLockPanel>(box.gameObject, "ClickLockPanel");
 				Add<TownInfo>(null, "TownInfo");
 				Add<WorldBossBattleManager>(null, "WorldBossBattleManager");
@@ -158,6 +161,7 @@ public static class Scenes
 				break;
 			case "town_main":
 				Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
+				TownPlaces();
 				break;
 			default:
 				Battle(level);
@@ -201,7 +205,52 @@ public static class Scenes
 					new GameObject("PvpTeamStartPosEnemmy_" + i);
 				}
 				break;
+			case "Quest_Forest":
+			case "Quest_Attribute":
+			case "Challenge_Goblin":
+			case "WorldBoss_Lair":
+			case "Invasion_Camp":
+			case "Trial_Maze":
+				Add<PlayerManager>(null, "PlayerManager");
+				break;
+			case "TownBattle_Valley":
+			case "TownPve_Bandit":
+				Add<PlayerManager>(null, "PlayerManager");
+				TownPlaces();
+				break;
 		}
+	}
+
+	/// <summary>
+	/// The places of a town scene (the lobby's and the town battles'): one a building (the castle's
+	/// at TownPositionInfo.kCastlePositionIdx), one for each building's defenders beside it, and the
+	/// guardians' spawn points, the last the rare guardians'.
+	/// </summary>
+	static void TownPlaces()
+	{
+		Add<TownPositionInfo>(null, "TownPositionInfo", p =>
+		{
+			p.TownObjectPositionObj = new GameObject[10];
+			p.PetPositionObj = new GameObject[10];
+			p.ResponsePositionObj = new GameObject[5];
+			for (int i = 0; i < p.TownObjectPositionObj.Length; i++)
+			{
+				p.TownObjectPositionObj[i] = Place(p.gameObject, "Place" + i, new Vector3(i * 10, 0, 0));
+				p.PetPositionObj[i] = Place(p.gameObject, "Pet" + i, new Vector3(i * 10, 0, 5));
+			}
+			for (int i = 0; i < p.ResponsePositionObj.Length; i++)
+			{
+				p.ResponsePositionObj[i] = Place(p.gameObject, "Response" + i, new Vector3(i * 10, 0, 20));
+			}
+		});
+	}
+
+	static GameObject Place(GameObject parent, string name, Vector3 position)
+	{
+		GameObject place = Inactive(parent, name);
+		place.transform.position = position;
+		place.SetActive(true);
+		return place;
 	}
 
 	/// <summary>
