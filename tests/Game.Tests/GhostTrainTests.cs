@@ -59,15 +59,15 @@ public class GhostTrainTests
 	}
 
 	/// <summary>
-	/// The player's three heroes (uids 1 to 3), which make the first party, asked for again as the
-	/// hero screens do.
+	/// The player's three heroes (uids 1 to 3, their skill at level 1), which make the first party,
+	/// asked for again as the hero screens do.
 	/// </summary>
 	static void GiveTeam(GameSession s)
 	{
 		Answer(s, (name, body) => name == "hero_inven" ? new
 		{
 			hero_inven_count = 50,
-			hero = Enumerable.Range(1, 3).Select(i => new { uid = i, hero_table_id = 1901, level = 1 }).ToArray(),
+			hero = Enumerable.Range(1, 3).Select(i => new { uid = i, hero_table_id = 1901, level = 1, skill_list = new System.Collections.Generic.Dictionary<string, int> { { "1102", 1 } } }).ToArray(),
 			party = new[] { new[] { 1, 2, 3, 0, 0 }, new int[5], new int[5] },
 			hero_master_ids = new int[0]
 		} : null);
