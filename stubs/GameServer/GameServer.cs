@@ -338,10 +338,11 @@ public class GameServer
 	}
 
 	/// <summary>
-	/// Sends a packet unasked (sequence 0), in the client's framing, on the connection that sent the
-	/// latest request, as the game's server pushes; false when no client is connected.
+	/// Sends a packet unasked (sequence 0, or the sequence of a request it answers), in the client's
+	/// framing, on the connection that sent the latest request, as the game's server pushes; false
+	/// when no client is connected.
 	/// </summary>
-	public bool Push(string name, object body)
+	public bool Push(string name, object body, int sequence = 0)
 	{
 		NetworkStream stream;
 		lock (Received)
@@ -354,7 +355,7 @@ public class GameServer
 		}
 		try
 		{
-			Send(stream, name, body, 0);
+			Send(stream, name, body, sequence);
 			return true;
 		}
 		catch (IOException)

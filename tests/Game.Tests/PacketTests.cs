@@ -90,6 +90,7 @@ public class PacketTests
 			Assert.Equal(new int[] { 5, 1, 3 }, manager._recvWaitPacketSeq);
 			Assert.Equal(new int[] { 1, 3, 5 }, new SortedSet<int>(manager._recvWaitPacket.Keys));
 
+			// The queue itself, before any socket: the replies are handed to it as ClientSocket.Update does.
 			manager.PushPacket(Received(Frame("hero_inven", new { }, 0)));
 			manager.PushPacket(Received(Frame("user_info", new { }, 1)));
 			Assert.Equal(new int[] { 5, 3 }, manager._recvWaitPacketSeq);
@@ -114,17 +115,23 @@ public class PacketTests
 			manager.AddPacket(PacketType.ChangeCountry, p => got.Add(p.getSType() + p._sequenceNumber));
 			manager.AddPacket("lua_event", p => got.Add(p.getSType()));
 
+			// The frames reach the socket's queue first; the next frame's Update hands them on while the scene loads.
+			session.Server.Push("changecountry", new { });
+			session.Server.Push("lua_event", new { });
+			session.Server.Push("changecountry", new { }, 9);
+			Thread.Sleep(300);
 			LoadingUI.Instance.LoadSecene("town_main", LoadingUI.LoadingUIState.kTownLobby);
-			manager.PushPacket(Received(Frame("changecountry", new { }, 0)));
-			manager.PushPacket(Received(Frame("lua_event", new { }, 0)));
-			manager.PushPacket(Received(Frame("changecountry", new { }, 9)));
+			session.Frames(1);
+			Assert.True(LoadingUI.Instance.IsLoading);
 			Assert.Equal(new string[] { "lua_event" }, got);
-			Assert.True(session.RunUntil(() => !LoadingUI.Instance.IsLoading));
+			Assert.True(session.RunUntil(() => !LoadingUI.Instance.IsLoading && got.Count == 3));
 			Assert.Equal(new string[] { "lua_event", "ChangeCountry0", "ChangeCountry9" }, got);
 
-			manager.PushPacket(Received(Frame("nobody", new { }, 0)));
-			manager.PushPacket(Received(Frame("ping", new { }, 0)));
+			session.Server.Push("nobody", new { });
+			session.Server.Push("ping", new { });
+			session.Frames(20);
 			Assert.Equal(3, got.Count);
+			Assert.Empty(session.Exceptions);
 		}
 	}
 
