@@ -102,7 +102,8 @@ public class MagicTrialTests
 			// The blows land as the clips' attack events would land them.
 			fighters[1].SetDamageHP(hero, null, (int)fighters[1]._hp, false);
 			Assert.True(s.RunUntil(() => fighters[1].IsDead));
-			// The player walks to the hall's east door.
+			// The player walks to the hall's east door (a joystick drag, which the input stand-in
+			// does not give: the hero is placed there).
 			hero.transform.position = new Vector3(0, 0, 10);
 			JObject enter = s.Request("adv_trial_enter");
 			Assert.Equal(1, (int)enter["preroom"]);
