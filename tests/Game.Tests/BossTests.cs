@@ -65,40 +65,20 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// The parts of the battle overlay prefab that the battles use: the fail and clear boxes, room
-	/// arrows, party and skill slots, the building's hit-point bar, the joystick, the room level
-	/// marks, the mood sprite and the place labels; the start banner, the boss's bar and intro, and
-	/// the screens and managers of the UI scene that every battle reads.
+	/// What the bosses' and trial's battles use beyond the shared battle base: the overlay's room
+	/// arrows, room level marks and mood sprite, the start banner's clip, the town battle screen
+	/// and the battle managers that the UI scene holds from the start.
 	/// </summary>
 	internal static void Overlay()
 	{
 		GameObject prefab = LinkObjects.Instance.advQuestWithNoJoyStick;
 		AdvQuestUI ui = prefab.GetComponent<AdvQuestUI>();
-		Scenes.Add<AdvQuestFail>(prefab, "AdvQuestFail");
-		Scenes.Add<AdvQuestClearPanel>(prefab, "AdvQuestClearPanel");
 		ui.arrows = new TrialRemindArrow[4];
-		ui._partyHeroSlot = Children<PartyHeroSlot>(prefab, "PartyHeroSlot", 5);
-		ui._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(prefab, "SkillButton" + i, b => b.gameObject.AddComponent<BoxCollider>())).ToArray();
-		ui._accessorySkillButton = Scenes.Add<SkillButton>(prefab, "AccessorySkillButton");
-		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(prefab, "TownObjectHpBar");
-		ui._heromovejoystick = Scenes.Add<EasyJoystick>(prefab, "HeroMoveJoystick");
 		ui._trialRoomProgress = Objects(prefab, "RoomLevel", 5);
 		Scenes.Add<PlayAnim>(prefab, "PlayAnim", p => p.gameObject.AddComponent<UISprite>());
-		foreach (string place in new[] { "_sprite01", "_sprite02", "_sprite03", "_sprite04", "back" })
-		{
-			Child(prefab, "Quest/Adv_place_info/Adv_place_info" + place);
-		}
-		Child(prefab, "Quest/PlayerPos/Player_Pos");
 		// The start banner's clip (art) plays for a second, while the party takes its place.
-		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI", b => Scenes.Add<Animation>(b.gameObject, "Ani", a => (b._ani = a).AddClip(new AnimationClip { length = 1f }, "appear")));
-		// A boss's hit-point bar, which the overlay takes when a boss appears, and its intro.
-		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
-		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
-		// The heroes' stats, which a hero of the party reads when it is made.
-		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
-		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
+		BattleStartUI.Instance._ani.AddClip(new AnimationClip { length = 1f }, "appear");
 		Scenes.Add<TownBattleUI>(Ngui, "TownBattleUI");
-		// The battle managers that live from the start on, which the overlay reads in every mode.
 		Scenes.Add<CharacterManager>(null, "CharacterManager");
 		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
 		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");

@@ -39,6 +39,8 @@ public class MagicTrialTests
 		folder.SetActive(true);
 		Scenes.Add<HeroTeamUI>(Ngui, "HeroTeamUI");
 		Scenes.Add<HeroUIValidation>(Ngui, "HeroUIValidation");
+		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
+		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<AdvFriendListUI>(Ngui, "AdvFriendListUI", f => f._advFriendSlotUIRes = Prefab<AdvFriendSlotUI>("AdvFriendSlot"));
 		BossTests.Overlay();
 		BossTests.BattleArt("Knight", "Goblin", "GoblinChief", "Portal");
@@ -54,6 +56,8 @@ public class MagicTrialTests
 	{
 		TownLobbyUI.Instance.OnTrialButtonClick();
 		s.Request("challenge_datainfo");
+		// The hub shows the player's record once it has come.
+		Assert.True(s.RunUntil(() => ChallengeDataInfo.Instance.ChallengeDataInfoInServer != null));
 		MagicTrialUI hub = MagicTrialUI.Instance;
 		Assert.True(hub.gameObject.activeSelf);
 		Assert.Equal("2", hub._trialFightNumber.text);
