@@ -65,12 +65,13 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// What the bosses' and trial's battles use beyond the shared battle base: the overlay's room
-	/// arrows, room level marks and mood sprite, the start banner's clip, the town battle screen
-	/// and the battle managers that the UI scene holds from the start.
+	/// What the bosses' and trial's battles use beyond the shared battle base: the stage's screens,
+	/// the overlay's room arrows, room level marks and mood sprite, the start banner's clip, the
+	/// town battle screen and the battle managers that the UI scene holds from the start.
 	/// </summary>
 	internal static void Overlay()
 	{
+		AddStageScreens();
 		GameObject prefab = LinkObjects.Instance.advQuestWithNoJoyStick;
 		AdvQuestUI ui = prefab.GetComponent<AdvQuestUI>();
 		ui.arrows = new TrialRemindArrow[4];
