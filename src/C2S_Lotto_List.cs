@@ -1,4 +1,4 @@
 public class C2S_Lotto_List
 {
-	public int type;
+    public int type;
 }

@@ -23,69 +23,69 @@ public class S2C_DailyRewardUI
 /// </summary>
 public class DailyRewardUI : MonoBehaviour
 {
-	public static DailyRewardUI Instance;
+    public static DailyRewardUI Instance;
 
-	public UILabel _loginCountLabel;
-	public UISprite _rewardIcon;
-	public UILabel _rewardCountLabel;
+    public UILabel _loginCountLabel;
+    public UISprite _rewardIcon;
+    public UILabel _rewardCountLabel;
 
-	void Awake()
-	{
-		Instance = this;
-		Hide();
-	}
+    void Awake()
+    {
+        Instance = this;
+        Hide();
+    }
 
-	void OnDestroy()
-	{
-		Instance = null;
-	}
+    void OnDestroy()
+    {
+        Instance = null;
+    }
 
-	public void Show()
-	{
-		S2C_Login login = ClientSocket.Instance._loginResult;
-		if (login == null || !login.reward)
-		{
-			return;
-		}
-		login.reward = false;
-		ShowTodayFirst();
-	}
+    public void Show()
+    {
+        S2C_Login login = ClientSocket.Instance._loginResult;
+        if (login == null || !login.reward)
+        {
+            return;
+        }
+        login.reward = false;
+        ShowTodayFirst();
+    }
 
-	public void ShowTodayFirst()
-	{
-		gameObject.SetActive(true);
-		DailyRewardUIData daily = ClientSocket.Instance._loginResult != null ? ClientSocket.Instance._loginResult.dailyReward : null;
-		if (daily == null)
-		{
-			return;
-		}
-		_loginCountLabel.text = daily.login_count.ToString();
-		DailyRewardTableData today = System.Array.Find(Table<DailyRewardTableData>.DataList,
-			(DailyRewardTableData row) => row.Monthly == daily.month && row.LoginCount == daily.login_count);
-		if (today == null)
-		{
-			_rewardIcon.gameObject.SetActive(false);
-			_rewardCountLabel.text = string.Empty;
-			return;
-		}
-		_rewardIcon.gameObject.SetActive(true);
-		HeroTableData hero = today.HeroID != 0 ? HeroTable.GetProperty(today.HeroID) : null;
-		if (hero != null)
-		{
-			_rewardIcon.atlas = LinkObjects.Instance.HeroAtlas;
-			_rewardIcon.spriteName = hero.IconID;
-		}
-		else if (ItemTable.GetProperty(today.ItemID) != null)
-		{
-			ItemTableData item = ItemTable.GetProperty(today.ItemID);
-			_rewardIcon.atlas = item.AtlasType ? LinkObjects.Instance.ItemAtlasPlus : LinkObjects.Instance.ItemAtlas;
-			_rewardIcon.spriteName = item.IconID;
-		}
-		_rewardCountLabel.text = today.ItemCount.ToString();
-	}
+    public void ShowTodayFirst()
+    {
+        gameObject.SetActive(true);
+        DailyRewardUIData daily = ClientSocket.Instance._loginResult != null ? ClientSocket.Instance._loginResult.dailyReward : null;
+        if (daily == null)
+        {
+            return;
+        }
+        _loginCountLabel.text = daily.login_count.ToString();
+        DailyRewardTableData today = System.Array.Find(Table<DailyRewardTableData>.DataList,
+            (DailyRewardTableData row) => row.Monthly == daily.month && row.LoginCount == daily.login_count);
+        if (today == null)
+        {
+            _rewardIcon.gameObject.SetActive(false);
+            _rewardCountLabel.text = string.Empty;
+            return;
+        }
+        _rewardIcon.gameObject.SetActive(true);
+        HeroTableData hero = today.HeroID != 0 ? HeroTable.GetProperty(today.HeroID) : null;
+        if (hero != null)
+        {
+            _rewardIcon.atlas = LinkObjects.Instance.HeroAtlas;
+            _rewardIcon.spriteName = hero.IconID;
+        }
+        else if (ItemTable.GetProperty(today.ItemID) != null)
+        {
+            ItemTableData item = ItemTable.GetProperty(today.ItemID);
+            _rewardIcon.atlas = item.AtlasType ? LinkObjects.Instance.ItemAtlasPlus : LinkObjects.Instance.ItemAtlas;
+            _rewardIcon.spriteName = item.IconID;
+        }
+        _rewardCountLabel.text = today.ItemCount.ToString();
+    }
 
-	public void Hide()
-	{
-		gameObject.SetActive(false);
-	}
+    public void Hide()
+    {
+        gameObject.SetActive(false);
+    }
 }

@@ -5,23 +5,23 @@ using UnityEngine;
 /// </summary>
 public class HeroUIStateBegin : HeroUIStateBase
 {
-	public HeroUIBegin _ui;
+    public HeroUIBegin _ui;
 
-	public override void Show()
-	{
-		base.Show();
-		if (_ui != null)
-		{
-			_ui.gameObject.SetActive(true);
-		}
-	}
+    public override void Show()
+    {
+        base.Show();
+        if (_ui != null)
+        {
+            _ui.gameObject.SetActive(true);
+        }
+    }
 
-	public override void Hide()
-	{
-		base.Hide();
-		if (_ui != null)
-		{
-			_ui.gameObject.SetActive(false);
-		}
-	}
+    public override void Hide()
+    {
+        base.Hide();
+        if (_ui != null)
+        {
+            _ui.gameObject.SetActive(false);
+        }
+    }
 }

@@ -6,24 +6,24 @@ using UnityEngine;
 /// </summary>
 public class HeroUIStateEquip : HeroUIStateBase
 {
-	public HeroUIEquip _ui;
+    public HeroUIEquip _ui;
 
-	public override void Show()
-	{
-		base.Show();
-		if (_ui != null)
-		{
-			_ui.gameObject.SetActive(true);
-			_ui.Show();
-		}
-	}
+    public override void Show()
+    {
+        base.Show();
+        if (_ui != null)
+        {
+            _ui.gameObject.SetActive(true);
+            _ui.Show();
+        }
+    }
 
-	public override void Hide()
-	{
-		base.Hide();
-		if (_ui != null)
-		{
-			_ui.Hide();
-		}
-	}
+    public override void Hide()
+    {
+        base.Hide();
+        if (_ui != null)
+        {
+            _ui.Hide();
+        }
+    }
 }

@@ -6,41 +6,41 @@ using UnityEngine;
 /// </summary>
 public class HeroUIStateHerit : HeroUIStateBase
 {
-	public static HeroUIStateHerit Instance;
+    public static HeroUIStateHerit Instance;
 
-	public GameObject _ui;
+    public GameObject _ui;
 
-	void Awake()
-	{
-		if (Instance != null)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		Instance = this;
-	}
+    void Awake()
+    {
+        if (Instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        Instance = this;
+    }
 
-	public override void Show()
-	{
-		base.Show();
-		if (_ui != null)
-		{
-			_ui.SetActive(true);
-		}
+    public override void Show()
+    {
+        base.Show();
+        if (_ui != null)
+        {
+            _ui.SetActive(true);
+        }
 
-		// The list filters its heroes by the panel being active, so it is rebuilt after showing it.
-		if (HeroListUI.Instance != null)
-		{
-			HeroListUI.Instance.UpdateSlotList();
-		}
-	}
+        // The list filters its heroes by the panel being active, so it is rebuilt after showing it.
+        if (HeroListUI.Instance != null)
+        {
+            HeroListUI.Instance.UpdateSlotList();
+        }
+    }
 
-	public override void Hide()
-	{
-		base.Hide();
-		if (_ui != null && _ui.activeSelf)
-		{
-			_ui.SetActive(false);
-		}
-	}
+    public override void Hide()
+    {
+        base.Hide();
+        if (_ui != null && _ui.activeSelf)
+        {
+            _ui.SetActive(false);
+        }
+    }
 }

@@ -5,36 +5,36 @@ using UnityEngine;
 /// </summary>
 public class HeroUIStateInfo : HeroUIStateBase
 {
-	public static HeroUIStateInfo Instance;
+    public static HeroUIStateInfo Instance;
 
-	public HeroUIInfo _ui;
+    public HeroUIInfo _ui;
 
-	void Awake()
-	{
-		// Keeps a single instance; any later copy destroys its own object.
-		if (Instance != null)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		Instance = this;
-	}
+    void Awake()
+    {
+        // Keeps a single instance; any later copy destroys its own object.
+        if (Instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        Instance = this;
+    }
 
-	public override void Show()
-	{
-		base.Show();
-		if (_ui != null)
-		{
-			_ui.Show();
-		}
-	}
+    public override void Show()
+    {
+        base.Show();
+        if (_ui != null)
+        {
+            _ui.Show();
+        }
+    }
 
-	public override void Hide()
-	{
-		base.Hide();
-		if (_ui != null)
-		{
-			_ui.Hide();
-		}
-	}
+    public override void Hide()
+    {
+        base.Hide();
+        if (_ui != null)
+        {
+            _ui.Hide();
+        }
+    }
 }

@@ -6,36 +6,36 @@ using UnityEngine;
 /// </summary>
 public class HeroUIStateTeam : HeroUIStateBase
 {
-	public static HeroUIStateTeam Instance;
+    public static HeroUIStateTeam Instance;
 
-	public HeroUITeam _ui;
+    public HeroUITeam _ui;
 
-	void Awake()
-	{
-		if (Instance != null)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		Instance = this;
-	}
+    void Awake()
+    {
+        if (Instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        Instance = this;
+    }
 
-	public override void Show()
-	{
-		base.Show();
-		if (_ui != null)
-		{
-			_ui.gameObject.SetActive(true);
-			_ui.Setup();
-		}
-	}
+    public override void Show()
+    {
+        base.Show();
+        if (_ui != null)
+        {
+            _ui.gameObject.SetActive(true);
+            _ui.Setup();
+        }
+    }
 
-	public override void Hide()
-	{
-		base.Hide();
-		if (_ui != null && _ui.gameObject.activeSelf)
-		{
-			_ui.gameObject.SetActive(false);
-		}
-	}
+    public override void Hide()
+    {
+        base.Hide();
+        if (_ui != null && _ui.gameObject.activeSelf)
+        {
+            _ui.gameObject.SetActive(false);
+        }
+    }
 }

@@ -3,7 +3,7 @@
 /// </summary>
 public class S2C_ChallengeClear
 {
-	public int ChallengeClearResult;
-	public int challengeID;
-	public int vip_add_exp;
+    public int ChallengeClearResult;
+    public int challengeID;
+    public int vip_add_exp;
 }

@@ -5,10 +5,10 @@
 /// </summary>
 public class S2C_ChallengeDataInfo
 {
-	public int CurChallengeID;
-	public int ChallengeTimes;
-	public int ChallengeResetTime;
-	public int TranscBossTime;
-	public int ResetChallengeSpend;
-	public ChallengeServerDataStruct[] ChallengeServerData;
+    public int CurChallengeID;
+    public int ChallengeTimes;
+    public int ChallengeResetTime;
+    public int TranscBossTime;
+    public int ResetChallengeSpend;
+    public ChallengeServerDataStruct[] ChallengeServerData;
 }

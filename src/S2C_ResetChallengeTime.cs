@@ -4,8 +4,8 @@
 /// </summary>
 public class S2C_ResetChallengeTime
 {
-	public int ResultChallengeReset;
-	public int gem;
-	public int ChallengeTimes;
-	public int ChallengeResetTime;
+    public int ResultChallengeReset;
+    public int gem;
+    public int ChallengeTimes;
+    public int ChallengeResetTime;
 }
