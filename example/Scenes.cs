@@ -45,7 +45,8 @@ public static class Scenes
 		}
 
 		Add<ResourceManager>(null, "ResourceManager", r => r._buildVersion = int.Parse(config.version));
-		Add<Main>(null, "Main");
+		// The hero party's spawn point: the start portal that each stage's monster table places.
+		Add<Main>(null, "Main", m => m.responePosition = "Portal_S_1");
 		GameObject socket = Inactive(null, "ClientSocket");
 		With<ClientSocket>(socket, c => c._ipAndPortTableURL = new Uri(configPath).AbsoluteUri);
 		With<PacketManager>(socket);

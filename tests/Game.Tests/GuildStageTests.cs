@@ -47,7 +47,7 @@ public class GuildStageTests
 	/// </summary>
 	static GuildTrialUI AddTrial(GameSession s)
 	{
-		GiveHero(s);
+		GiveGuard(s);
 		AddBattleBase();
 		AddReady(s, folder => Scenes.With<HeroUIStateGuildTrial>(folder, t =>
 		{
@@ -62,6 +62,7 @@ public class GuildStageTests
 		Scenes.Add<GuildTrialInfo>(manager, "GuildTrialInfo");
 		GuildTrialUI trial = Scenes.Add<GuildTrialUI>(manager, "GuildTrialUI", t =>
 			t.EnemySlot = new[] { Scenes.Add<GuildTrialStageButton>(t.gameObject, "Stage0") });
+		AddStageBattle(s);
 		s.Frames(2);
 		return trial;
 	}
@@ -82,7 +83,6 @@ public class GuildStageTests
 			GuildTests.Answer(s, "guild_trial_start", body => new S2C_Guild_Trial_Start { advIdx = (int)body["advIdx"] });
 			OpenGuild(s);
 			GuildTrialUI trial = AddTrial(s);
-			Engine.LevelNames.Add("Challenge_Goblin");
 
 			GuildUIWithJoin.Instance.OnClikcGuildTrialButton();
 			s.Request("guild_trial_info");
@@ -107,7 +107,11 @@ public class GuildStageTests
 			Assert.True(QuestManager.Instance.IsGuildTrialMode);
 			Assert.Equal(70001, QuestManager.Instance._currentQuestIdx);
 			Assert.False(ready._uiTownBattle.activeSelf);
-			// The scene's own set-up stops at its camera, which is art.
+			// The stage's set-up places its monsters and portals and makes the party.
+			GuildTests.Until(s, () => QuestManager.Instance.IsLoadQusetComplete);
+			Assert.Equal(QuestState.kPlaying, QuestManager.Instance.GetQuestState());
+			Assert.Equal(1902, ((HeroCharacter)PlayerManager.Instance.GetPlayCharacter()).Data.ID);
+			Assert.Contains(CharacterManager.Instance.GetCharacters(), c => c is MonsterCharacter && ((MonsterCharacter)c).Data.ID == 1199);
 			Assert.Empty(s.Exceptions);
 		}
 	}
@@ -317,13 +321,11 @@ public class GuildStageTests
 	}
 
 	/// <summary>
-	/// The raid's ready state beside the hero screens, with its room and the room's invitation
-	/// list (its slot prefab).
+	/// The player's hero inventory asked for again, the server holding one guard (uid 1, its
+	/// skill at level 1) that leads the first party.
 	/// </summary>
-	static void AddRaidReady(GameSession s)
+	static void GiveGuard(GameSession s)
 	{
-		// The player's hero inventory asked for again, the server holding one guard (uid 1, its
-		// skill at level 1) that leads the first party.
 		Answer(s, (name, body) => name == "hero_inven" ? new
 		{
 			hero_inven_count = 50,
@@ -333,6 +335,73 @@ public class GuildStageTests
 		} : null);
 		HeroInven.Instance.Send_C2S_Hero_Inven();
 		GuildTests.Until(s, () => HeroInven.Instance.GetHeroInfo(1) != null);
+	}
+
+	/// <summary>
+	/// What a guild stage's battle reads beside the hero screens, as the UI scene holds it: the
+	/// managers, the altar's buffs, the boss banner, the battle overlay's party slots and skill
+	/// buttons; and the battle's art (cameras, move marker, the models with their death clip).
+	/// </summary>
+	static void AddStageBattle(GameSession s)
+	{
+		Scenes.Add<HeroUIModelManager>(Ngui, "HeroUIModelManager", m => HeroTests.Arrays(m, 3));
+		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
+		Scenes.Add<GuildQuestBattleManager>(Ngui, "GuildQuestBattleManager");
+		Scenes.Add<CharacterManager>(null, "CharacterManager");
+		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
+		GuildTests.AddAltarTabs(s);
+		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
+		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
+		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI", b =>
+		{
+			b._ani = Scenes.Add<Animation>(b.gameObject, "Banner");
+			b._ani.AddClip(new AnimationClip { length = 0.5f }, "appear");
+		});
+		// The battle overlay's party slots and skill buttons, one a hero of the team.
+		GameObject overlay = LinkObjects.Instance.advQuestWithNoJoyStick;
+		AdvQuestUI ui = overlay.GetComponent<AdvQuestUI>();
+		ui._partyHeroSlot = Children<PartyHeroSlot>(overlay, "PartyHeroSlot", 3);
+		ui._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(overlay, "SkillButton" + i, b => b.gameObject.AddComponent<BoxCollider>())).ToArray();
+		ui._accessorySkillButton = Scenes.Add<SkillButton>(overlay, "AccessorySkillButton", b => b.gameObject.AddComponent<BoxCollider>());
+		ui._heromovejoystick = Scenes.Add<EasyJoystick>(overlay, "HeroMoveJoystick");
+		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(overlay, "TownObjectHpBar");
+		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
+		foreach (string path in new[] { "Adv_place_info/Adv_place_info_sprite01", "Adv_place_info/Adv_place_info_sprite02", "Adv_place_info/Adv_place_info_sprite03",
+			"Adv_place_info/Adv_place_info_sprite04", "Adv_place_info/Adv_place_infoback", "PlayerPos/Player_Pos" })
+		{
+			Child(overlay, "Quest/" + path);
+		}
+		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
+		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
+		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
+		// The battle cameras and the move marker are art: blank prefabs with their parts.
+		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
+		camera.AddComponent<Camera>().gameObject.tag = "MainCamera";
+		camera.AddComponent<Animation>();
+		Engine.CreatePrefab("camera/bosscam").AddComponent<Camera>().gameObject.AddComponent<Animation>();
+		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+		// The hero's and the bosses' models: blank placeholders with their death clip.
+		foreach (string model in new[] { "Guard", "Ogre", "Troll", "Goblin", "Portal" })
+		{
+			GameObject prefab = Engine.CreatePrefab("Arts/Character/Prefab/" + model);
+			prefab.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, model + "_die");
+			prefab.AddComponent<CharacterAnimationEvent>();
+			prefab.AddComponent<NavMeshAgent>();
+		}
+		Scenes.Add<ScenarioTutorialManager>(Ngui, "ScenarioTutorialManager", t =>
+		{
+			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
+			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
+		});
+	}
+
+	/// <summary>
+	/// The raid's ready state beside the hero screens, with its room and the room's invitation
+	/// list (its slot prefab).
+	/// </summary>
+	static void AddRaidReady(GameSession s)
+	{
+		GiveGuard(s);
 		AddReady(s, folder => Scenes.With<HeroUIStateGuildQuest>(folder, q =>
 		{
 			q._staticLabels = Children<UILabel>(folder, "RaidLabel", 14);
@@ -359,50 +428,7 @@ public class GuildStageTests
 				});
 			});
 		}));
-		Scenes.Add<HeroUIModelManager>(Ngui, "HeroUIModelManager", m => HeroTests.Arrays(m, 3));
-		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
-		Scenes.Add<GuildQuestBattleManager>(Ngui, "GuildQuestBattleManager");
-		Scenes.Add<CharacterManager>(null, "CharacterManager");
-		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
-		GuildTests.AddAltarTabs(s);
-		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
-		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
-		// The battle overlay's party slots and skill buttons, one a hero of the team.
-		GameObject overlay = LinkObjects.Instance.advQuestWithNoJoyStick;
-		AdvQuestUI ui = overlay.GetComponent<AdvQuestUI>();
-		ui._partyHeroSlot = Children<PartyHeroSlot>(overlay, "PartyHeroSlot", 3);
-		ui._skillButton = Enumerable.Range(0, 4).Select(i => Scenes.Add<SkillButton>(overlay, "SkillButton" + i, b => b.gameObject.AddComponent<BoxCollider>())).ToArray();
-		ui._accessorySkillButton = Scenes.Add<SkillButton>(overlay, "AccessorySkillButton", b => b.gameObject.AddComponent<BoxCollider>());
-		ui._heromovejoystick = Scenes.Add<EasyJoystick>(overlay, "HeroMoveJoystick");
-		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(overlay, "TownObjectHpBar");
-		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
-		foreach (string path in new[] { "Adv_place_info/Adv_place_info_sprite01", "Adv_place_info/Adv_place_info_sprite02", "Adv_place_info/Adv_place_info_sprite03",
-			"Adv_place_info/Adv_place_info_sprite04", "Adv_place_info/Adv_place_infoback", "PlayerPos/Player_Pos" })
-		{
-			Child(overlay, "Quest/" + path);
-		}
-		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
-		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
-		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
-		// The battle cameras and the move marker are art: blank prefabs with their parts.
-		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
-		camera.AddComponent<Camera>().gameObject.tag = "MainCamera";
-		camera.AddComponent<Animation>();
-		Engine.CreatePrefab("camera/bosscam").AddComponent<Camera>().gameObject.AddComponent<Animation>();
-		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
-		// The hero's and the bosses' models: blank placeholders with their death clip.
-		foreach (string model in new[] { "Guard", "Ogre", "Troll" })
-		{
-			GameObject prefab = Engine.CreatePrefab("Arts/Character/Prefab/" + model);
-			prefab.AddComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, model + "_die");
-			prefab.AddComponent<CharacterAnimationEvent>();
-			prefab.AddComponent<NavMeshAgent>();
-		}
-		Scenes.Add<ScenarioTutorialManager>(Ngui, "ScenarioTutorialManager", t =>
-		{
-			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
-			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
-		});
+		AddStageBattle(s);
 		s.Frames(2);
 	}
 
