@@ -81,6 +81,7 @@ public class GuildStageTests
 			GuildTests.Answer(s, "guild_trial_info", new S2C_Guild_Trial_Info { TrialInfos = new GuildTrialInfos[0] });
 			GuildTests.Answer(s, "adv_friendlist", new S2C_AdvFriendList { friends = new AdvFriendInfo[0] });
 			GuildTests.Answer(s, "guild_trial_start", body => new S2C_Guild_Trial_Start { advIdx = (int)body["advIdx"] });
+			GuildTests.Answer(s, "guild_trial_clear", new S2C_Guild_Trial_Clear { starRating = 3, reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1 }).ToArray() });
 			OpenGuild(s);
 			GuildTrialUI trial = AddTrial(s);
 
@@ -112,6 +113,24 @@ public class GuildStageTests
 			Assert.Equal(QuestState.kPlaying, QuestManager.Instance.GetQuestState());
 			Assert.Equal(1902, ((HeroCharacter)PlayerManager.Instance.GetPlayCharacter()).Data.ID);
 			Assert.Contains(CharacterManager.Instance.GetCharacters(), c => c is MonsterCharacter && ((MonsterCharacter)c).Data.ID == 1199);
+
+			// The player turns on the auto play and the party walks the stage; the heroes' blows land through their clips' animation
+			// events, which the engine's blank clips do not raise: each monster in sight takes them
+			// through its own damage method until it falls. The boss's fall clears the trial.
+			AdvQuestUI.Instance.OnToggleAuto();
+			Character hero = PlayerManager.Instance.GetPlayCharacter();
+			GuildTests.Until(s, () =>
+			{
+				foreach (Character monster in CharacterManager.Instance.GetCharacters().Where(c => c is MonsterCharacter && c.gameObject.activeInHierarchy && c._hp.Get() > 0).ToArray())
+				{
+					monster.SetDamageHP(hero, null, 1000, true);
+				}
+				return s.Count("guild_trial_clear") > 0;
+			}, 40);
+			JObject clear = s.Request("guild_trial_clear");
+			Assert.True((bool)clear["is_clear"]);
+			Assert.Equal(1, (int)clear["killBoss"]);
+			GuildTests.Until(s, () => AdvQuestClear.Instance.gameObject.activeSelf);
 			Assert.Empty(s.Exceptions);
 		}
 	}
@@ -339,7 +358,7 @@ public class GuildStageTests
 
 	/// <summary>
 	/// What a guild stage's battle reads beside the hero screens, as the UI scene holds it: the
-	/// managers, the altar's buffs, the boss banner, the battle overlay's party slots and skill
+	/// managers, the altar's buffs, the start, boss and clear banners, the battle overlay's party slots and skill
 	/// buttons; and the battle's art (cameras, move marker, the models with their death clip).
 	/// </summary>
 	static void AddStageBattle(GameSession s)
@@ -357,6 +376,11 @@ public class GuildStageTests
 			b._ani = Scenes.Add<Animation>(b.gameObject, "Banner");
 			b._ani.AddClip(new AnimationClip { length = 0.5f }, "appear");
 		});
+		Scenes.Add<AdvQuestClearPanel>(Ngui, "AdvQuestClearPanel", c =>
+		{
+			c._ani = Scenes.Add<Animation>(c.gameObject, "Banner");
+			c._ani.AddClip(new AnimationClip { length = 0.5f }, "appear");
+		});
 		// The battle overlay's party slots and skill buttons, one a hero of the team.
 		GameObject overlay = LinkObjects.Instance.advQuestWithNoJoyStick;
 		AdvQuestUI ui = overlay.GetComponent<AdvQuestUI>();
@@ -365,6 +389,8 @@ public class GuildStageTests
 		ui._accessorySkillButton = Scenes.Add<SkillButton>(overlay, "AccessorySkillButton", b => b.gameObject.AddComponent<BoxCollider>());
 		ui._heromovejoystick = Scenes.Add<EasyJoystick>(overlay, "HeroMoveJoystick");
 		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(overlay, "TownObjectHpBar");
+		ui._advQuestProgress = Objects(overlay, "StepProgress", 5);
+		ui._stepPosObj = Objects(overlay, "StepPos", 4);
 		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
 		foreach (string path in new[] { "Adv_place_info/Adv_place_info_sprite01", "Adv_place_info/Adv_place_info_sprite02", "Adv_place_info/Adv_place_info_sprite03",
 			"Adv_place_info/Adv_place_info_sprite04", "Adv_place_info/Adv_place_infoback", "PlayerPos/Player_Pos" })
@@ -374,12 +400,16 @@ public class GuildStageTests
 		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
 		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
 		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
-		// The battle cameras and the move marker are art: blank prefabs with their parts.
+		// The battle cameras, the move marker and the dropped coin are art: blank prefabs with
+		// their parts.
 		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
 		camera.AddComponent<Camera>().gameObject.tag = "MainCamera";
 		camera.AddComponent<Animation>();
 		Engine.CreatePrefab("camera/bosscam").AddComponent<Camera>().gameObject.AddComponent<Animation>();
 		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
+		GameObject coin = Engine.CreatePrefab("Arts/Effect/Instant_Coin/Instant_Coin");
+		coin.AddComponent<DelayDestroy>();
+		coin.AddComponent<InstantCoin>();
 		// The hero's and the bosses' models: blank placeholders with their death clip.
 		foreach (string model in new[] { "Guard", "Ogre", "Troll", "Goblin", "Portal" })
 		{
