@@ -167,12 +167,17 @@ public class LoadingUI : MonoBehaviour
 			}
 			break;
 		case LoadingUIState.kPvpArena:
+			// The arena screen's play state shows the battle overlay, and the end waits for it.
+			PvpArenaUI.Instance.ChangeState(PvpArenaUI.PvpArenaUIState.kPvpArenaPlay);
 			PvpArenaManager.Instance.PvpArenaSceneLoadComplete();
 			break;
+		// The town battle's overlay (its clouds, labels and finish) shows with the town battle's scene.
 		case LoadingUIState.kTownBattle:
+			TownBattleUI.Instance.Show();
 			TownBattleManager.Instance.TownBattleSceneLoadComplete();
 			break;
 		case LoadingUIState.kTownPve:
+			TownBattleUI.Instance.Show();
 			TownBattleManager.Instance.TownBattlePveSceneLoadComplete();
 			break;
 		case LoadingUIState.kGuildPvp:

@@ -25,6 +25,18 @@ public class GameServer
 		public int gem = 50;
 		public int level = 1;
 		public long creattime;
+		// The attendance the login reports: this month's login count, and whether this login gave
+		// that day's reward.
+		public int month = DateTime.Now.Month;
+		public int loginCount = 1;
+		public bool dailyReward;
+		// The heroes the account holds: the hero table's knight and archer, at level 1 with their skill
+		// at level 1, in no party.
+		public object[] heroes =
+		{
+			new { uid = 901, hero_table_id = 1001, level = 1, skill_list = new Dictionary<int, int> { { 1101, 1 } } },
+			new { uid = 902, hero_table_id = 1002, level = 1, skill_list = new Dictionary<int, int> { { 1102, 1 } } }
+		};
 		// The activities the account takes part in: the four online-time rewards of the activity
 		// table, none reached yet.
 		public Activityinfo[] activities =
@@ -180,7 +192,7 @@ public class GameServer
 
 	/// <summary>
 	/// The reply to one request, in the shape of the client's S2C class for it. Where that class
-	/// reads the client's engine or table state when built or set (S2C_Login, S2C_UserInfo,
+	/// reads the client's engine or table state when built or set (S2C_Login, S2C_UserInfo, HeroInfo,
 	/// S2C_Town_Info), an anonymous object of its shape is sent instead.
 	/// </summary>
 	object Answer(string name, JObject req, IPEndPoint local, ref Account account, ref string replyName)
@@ -230,8 +242,8 @@ public class GameServer
 					result = (int)(account.nickname.Length > 0 ? LoginResult.kLoginSuccess : LoginResult.kEmptyNickname),
 					vip = 0,
 					rmb = 0,
-					reward = false,
-					dailyReward = new { month = DateTime.Now.Month, login_count = 1 },
+					reward = account.dailyReward,
+					dailyReward = new { month = account.month, login_count = account.loginCount },
 					version = (int)req["version"],
 					eventPopupIds = new int[0],
 					guildID = "-1",
@@ -267,6 +279,8 @@ public class GameServer
 					vip = 0,
 					adv_play_point = 10,
 					adv_clear_index = 0,
+					// No town PvE stage cleared: the stages count from 50001.
+					townBattleIndex = 50000,
 					accountInfo = new { level = account.level, exp = 0, prevLevelExp = 0, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
 					areaBossShard = new object[0],
 					questInfos = new object[0],
@@ -275,7 +289,7 @@ public class GameServer
 					hp = 0
 				};
 			case "hero_inven":
-				return new S2C_HeroInven { hero_inven_count = 50, hero = new HeroInfo[0], party = new int[][] { new int[5], new int[5], new int[5] }, hero_master_ids = new int[0] };
+				return new { hero_inven_count = 50, hero = account != null ? account.heroes : new object[0], party = new int[][] { new int[5], new int[5], new int[5] }, hero_master_ids = new int[0] };
 			case "item_inven":
 				return new S2C_Item_Inven { item_inven_count = 50, item = new ItemInfo[0] };
 			case "achieve_list":
@@ -310,8 +324,14 @@ public class GameServer
 			case "guild_quest_invite_response":
 				// The invited player's answer goes to the inviter, as a push.
 				return null;
+			case "draw_list":
+				// No draw pool is open.
+				return new S2C_DrawList { info = new DrawInfo[0] };
 			case "activity_info":
 				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
+			case "guardian_list":
+				// The guardians of the town asked for (uid): the new account's town has none yet.
+				return new S2C_Guardian_List { uid = (string)req["uid"], guardian_list = new GuardianInfo[0] };
 			default:
 				return new { result = 0 };
 		}
@@ -359,7 +379,10 @@ public class GameServer
 		Log("server -> " + name + " seq " + sequence);
 	}
 
-	Account AccountFor(string platformId)
+	/// <summary>
+	/// The account of a platform's (or the account server's) user id, made on first use.
+	/// </summary>
+	public Account AccountFor(string platformId)
 	{
 		lock (_accounts)
 		{
