@@ -399,7 +399,6 @@ public class GuildStageTests
 		}
 		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
 		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
-		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
 		// The battle cameras, the move marker and the dropped coin are art: blank prefabs with
 		// their parts.
 		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
@@ -459,6 +458,8 @@ public class GuildStageTests
 			});
 		}));
 		AddStageBattle(s);
+		// The raid's party is made before the lair loads: the manager stands beside the screens.
+		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
 		s.Frames(2);
 	}
 
