@@ -140,7 +140,7 @@ public class BossTests
 				: name == "challenge_clear" ? new S2C_ChallengeClear { ChallengeClearResult = (int)ChallengeClearResult.kChallengeClearFail, challengeID = (int)body["challengeID"] } : (object)null);
 			Ready(s);
 			ChallengeUI ui = Scenes.Add<ChallengeUI>(Ngui, "ChallengeUI", c => c._Object_ChallengePanel = Prefab<challengePanel>("ChallengePanel", p => p._click_collider = Scenes.Add<UIDragCamera>(p.gameObject, "Collider").gameObject));
-			BattleArt("Knight", "Goblin");
+			BattleArt("Knight", "Goblin", "Portal");
 			s.Frames(1);
 			int infos = s.Count("user_info");
 
