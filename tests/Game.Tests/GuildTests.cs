@@ -91,15 +91,6 @@ public class GuildTests
 		s.Frames(2);
 	}
 
-	/// <summary>
-	/// No script threw: every exception logged, shown when there are any. The guild tests assert
-	/// Assert.Empty(s.Exceptions) themselves; the PvP tests still call this.
-	/// </summary>
-	internal static void NoErrors(GameSession s)
-	{
-		Assert.True(s.Exceptions.Count == 0, string.Join("\n----\n", s.Exceptions));
-	}
-
 	internal static UILabel[] Labels(GameObject parent, int count)
 	{
 		return Enumerable.Range(0, count).Select(i => Scenes.Add<UILabel>(parent, "Label" + i)).ToArray();
