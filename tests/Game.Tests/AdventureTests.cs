@@ -186,7 +186,12 @@ static class Screens
 		}
 		Child(result, "Panel_Success/AdvResult/StarLevel");
 		Child(result, "Panel_Success/AdvResult/CostTime");
-		Scenes.With<AdvQuestResultUI>(result, r => r.camerViews = Children<UIViewport>(result, "CameraView", 2).Select(v => v.gameObject).ToArray());
+		Scenes.With<AdvQuestResultUI>(result, r =>
+		{
+			r.camerViews = Children<UIViewport>(result, "CameraView", 2).Select(v => v.gameObject).ToArray();
+			r._successHeroSlot = Children<AdvQuestResultHeroSlot>(result, "SuccessHero", 1);
+			r._failHeroSlot = Children<AdvQuestResultHeroSlot>(result, "FailHero", 1);
+		});
 		Scenes.Add<AdvQuestClear>(prefab, "AdvQuestClear", c =>
 		{
 			c._itemBox = Children<QuestRandomBox>(c.gameObject, "Card", 5);
@@ -235,10 +240,6 @@ static class Screens
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
 		AddFightRatioItems();
 		Scenes.Add<BattleManager>(Ngui, "BattleManager");
-		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI");
-		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
-		Scenes.Add<AdvQuestClearPanel>(Ngui, "AdvQuestClearPanel");
-		Scenes.Add<AdvQuestFail>(Ngui, "AdvQuestFail");
 		Scenes.Add<Camera>(Ngui, "UI Camera1");
 		Scenes.Add<PvpModeUI>(Ngui, "PvpModeUI");
 		Scenes.Add<MagicTrialUI>(Ngui, "MagicTrialUI", m =>
@@ -326,6 +327,24 @@ static class Screens
 		camera.AddComponent<Animation>();
 		Engine.CreatePrefab("camera/bosscam").AddComponent<Animation>();
 		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
+	}
+
+	/// <summary>
+	/// The screens a stage's battle and its result show: the start banner, the fight-ratio overlay
+	/// (its serialized list holds a power a party slot), the boss banner, the clear and fail panels.
+	/// </summary>
+	public static void AddStageScreens()
+	{
+		Scenes.Add<BattleStartUI>(Ngui, "BattleStartUI");
+		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f =>
+		{
+			f.gameObject.AddComponent<Animation>();
+			// The scene's serialized list holds a power a party slot.
+			f.herosFightRatio = new System.Collections.Generic.List<int> { 0, 0, 0 };
+		});
+		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
+		Scenes.Add<AdvQuestClearPanel>(Ngui, "AdvQuestClearPanel");
+		Scenes.Add<AdvQuestFail>(Ngui, "AdvQuestFail");
 	}
 
 	/// <summary>
@@ -600,6 +619,7 @@ public class AdventureTests
 			Scenes.Add<CharacterManager>(null, "CharacterManager");
 			StageArt();
 			AddStory();
+			AddStageScreens();
 			OpenAdventure(s, 10001);
 			StartStage(s, 1);
 			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
@@ -624,6 +644,80 @@ public class AdventureTests
 			Assert.Equal(3, UserInfo.Instance.UserInfoData.GetQuestInfo(10002).starLevels);
 			Assert.Equal(gold + 200, UserInfo.Instance.UserInfoData.gold);
 			Assert.Equal(Enumerable.Repeat(9002, 5), AdvQuestClear.Instance._itemID);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D9.3, the sweep: on the ready screen of a stage won with three stars, the sweep button with
+	/// a sweep ticket and the keys sends the stage and one run; the server's reply sets the keys
+	/// left and the sweep's reward cards are dealt without a battle.
+	/// </summary>
+	[Fact]
+	public void AWonStageIsSweptForItsRewards()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, (name, body) =>
+				name == "item_inven" ? new { item_inven_count = 50, item = new[] { new { uid = 7, item_table_id = 3501, stack_count = 2 } } }
+				// No invasion boss comes out after this stage.
+				: name == "invasionboss_trigger" ? new S2C_ReqHasInvasionBoss { result = 1 }
+				: name == "adv_wipeout" ? new S2C_WipeOut
+				{
+					result = 0,
+					advPlayPoint = 55,
+					getExp = 30,
+					getGold = 200,
+					wipeOutReward = Enumerable.Range(0, 5).Select(i => new WipeOutReward { itemType = "item", itemID = 9002, itemCount = 1 }).ToArray()
+				} : (object)null);
+			AddHeroScreens();
+			// What the town scene holds for the sweep: the party's and the characters' managers.
+			Scenes.Add<PlayerManager>(null, "PlayerManager");
+			Scenes.Add<CharacterManager>(null, "CharacterManager");
+			AddStory();
+			AddStageScreens();
+			OpenAdventure(s, 10002, new QuestInfo { questID = 10002, starLevels = 3 });
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetWipeOutTicket() == 2));
+			QuestStagePanel.Instance._stageButton[1].OnQuestButtonClick();
+			Assert.True(HeroUIStateAdv.Instance._uiAdv.activeSelf);
+
+			AdvWipeOut.Instance.OnClickWipeOut();
+			JObject sweep = s.Request("adv_wipeout");
+			Assert.Equal(10002, (int)sweep["questID"]);
+			Assert.Equal(1, (int)sweep["wipeOutTimes"]);
+			// The cards are picked by themselves (three stars' worth), then the result screen shows
+			// the won stage with the sweep's exp.
+			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance != null && AdvQuestResultUI.Instance.gameObject.activeSelf));
+			Assert.Equal(55, UserInfo.Instance.UserInfoData.adv_play_point);
+			Assert.True(AdvQuestUI.Instance._bWipeOut);
+			Assert.Equal("30", AdvQuestResultUI.Instance._label_Success_GetExp.text);
+			Assert.Equal(Enumerable.Repeat(9002, 3), AdvQuestClear.Instance.getItemIDList);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// The sweep's rule: ten runs need ten tickets, so with two the ten-times button says so and
+	/// asks nothing.
+	/// </summary>
+	[Fact]
+	public void TenSweepsNeedTenTickets()
+	{
+		using (GameSession s = Session())
+		{
+			string noTickets = Say("WipeOutKeyNotEnough");
+			Answer(s, (name, body) => name == "item_inven" ? new { item_inven_count = 50, item = new[] { new { uid = 7, item_table_id = 3501, stack_count = 2 } } } : null);
+			AddHeroScreens();
+			OpenAdventure(s, 10002, new QuestInfo { questID = 10002, starLevels = 3 });
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			Assert.True(s.RunUntil(() => ItemInven.Instance.GetWipeOutTicket() == 2));
+			QuestStagePanel.Instance._stageButton[1].OnQuestButtonClick();
+
+			AdvWipeOut.Instance.OnClickWipeOutTen();
+			Assert.Equal(noTickets, MessageBoxUI.Instance._message.text);
+			s.Frames(3);
+			Assert.Equal(0, s.Count("adv_wipeout"));
 			Assert.Empty(s.Exceptions);
 		}
 	}
