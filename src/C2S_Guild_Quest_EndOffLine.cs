@@ -1,4 +1,4 @@
 public class C2S_Guild_Quest_EndOffLine
 {
-	public int BossID;
+    public int BossID;
 }

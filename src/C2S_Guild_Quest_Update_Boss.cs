@@ -3,7 +3,7 @@
 /// </summary>
 public class C2S_Guild_Quest_Update_Boss
 {
-	public int TableID;
-	public int Times;
-	public int ItemUID;
+    public int TableID;
+    public int Times;
+    public int ItemUID;
 }

@@ -1,4 +1,4 @@
 public class C2S_Guild_Quest_UseGemSummon
 {
-	public int hero_Id;
+    public int hero_Id;
 }

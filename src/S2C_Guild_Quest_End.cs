@@ -1,4 +1,4 @@
 public class S2C_Guild_Quest_End
 {
-	public bool isWin;
+    public bool isWin;
 }

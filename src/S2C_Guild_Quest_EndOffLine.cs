@@ -1,4 +1,4 @@
 public class S2C_Guild_Quest_EndOffLine
 {
-	public int result;
+    public int result;
 }

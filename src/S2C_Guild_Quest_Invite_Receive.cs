@@ -3,7 +3,7 @@
 /// </summary>
 public class S2C_Guild_Quest_Invite_Receive
 {
-	public string Name;
-	public string SendUserID;
-	public int BossType;
+    public string Name;
+    public string SendUserID;
+    public int BossType;
 }

@@ -3,6 +3,6 @@
 /// </summary>
 public class S2C_Guild_Quest_Invite_Response
 {
-	public string Name;
-	public bool IsReceive;
+    public string Name;
+    public bool IsReceive;
 }

@@ -3,6 +3,6 @@
 /// </summary>
 public class S2C_Guild_Quest_Invite_Send
 {
-	public int result;
-	public GuildQuestUserInfo[] OtherInfos;
+    public int result;
+    public GuildQuestUserInfo[] OtherInfos;
 }

@@ -3,6 +3,6 @@
 /// </summary>
 public class S2C_Guild_Quest_LineInfo
 {
-	public int result;
-	public GuildInviteMember[] Members;
+    public int result;
+    public GuildInviteMember[] Members;
 }
