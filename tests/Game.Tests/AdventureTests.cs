@@ -94,12 +94,6 @@ static class Screens
 	}
 
 	/// <summary>
-	/// No exception at all was logged (the classes once named the scripts looked at; they are
-	/// ignored now, and the callers move to Assert.Empty(s.Exceptions)).
-	/// </summary>
-	public static void Clean(GameSession s, params string[] ignored) => Assert.Empty(s.Exceptions);
-
-	/// <summary>
 	/// The test's answer to the requests it knows, before the answers set earlier.
 	/// </summary>
 	public static void Answer(GameSession s, Func<string, JObject, object> reply)
