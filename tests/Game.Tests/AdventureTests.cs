@@ -571,7 +571,7 @@ public class AdventureTests
 	/// fighting hero (CharacterAnimationEvent.SetAnimationEvent), as the clip would; the rest
 	/// (targets, damage, deaths, the end check) is the code's.
 	/// </summary>
-	public static void Fight(GameSession s, Func<bool> done)
+	internal static void Fight(GameSession s, Func<bool> done)
 	{
 		int frame = 0;
 		Assert.True(s.RunUntil(() =>
