@@ -5,8 +5,6 @@ public class SystemSaveType
 {
 	static eSystemOption _option;
 
-	public static eSystemOption Option { get { return _option; } }
-
 	public static void Create(eSystemOption option)
 	{
 		_option = option;
