@@ -584,6 +584,13 @@ public class ShopTests
 				JapanDrawUI draw = JapanDrawUI.Instance;
 				Assert.Equal("Draw", Application.loadedLevelName);
 				Assert.Equal(11, draw.CurDrawInfo.id);
+				// The list's other pool is picked from its button, then the first again.
+				JapanDrawSlot[] slots = draw.GetComponentsInChildren<JapanDrawSlot>();
+				slots.Single(slot => slot.name == "JapanDrawSlot2").OnClickSlot();
+				Assert.Equal(12, draw.CurDrawInfo.id);
+				Assert.False(draw.drawBtn_Many_Many.gameObject.activeSelf);
+				slots.Single(slot => slot.name == "JapanDrawSlot1").OnClickSlot();
+				Assert.Equal(11, draw.CurDrawInfo.id);
 				Assert.True(draw.drawBtn_Many_Many.gameObject.activeSelf);
 				Assert.Equal("x270", draw.drawBtn_Many_Many.item_label.text);
 
