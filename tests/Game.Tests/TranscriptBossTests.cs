@@ -95,7 +95,9 @@ public class TranscriptBossTests
 				: name == "transcript_battle_info" ? new S2C_Transcript_Battle_Info { CurMonsterCount = 1, CurBossCount = 1, CurWaves = 1 }
 				: name == "transcript_battle_start" ? new S2C_Transcript_Battle_Start { UserID = me, ArenaID = 1, UserScores = new[] { new TranscriptHeroScore { name = nickname, score = 0 } } }
 				: name == "transcript_battle_arena_info" ? new S2C_Transcript_Battle_Arena_Info { CurArenaOwnerID = me, MonsterInfos = new[] { new TranscriptCharacterInfo { MonsterID = 5001, TargetID = me, Hp = 20000 } }, OtherPlayerInfos = new TranscriptUserInfo[0] }
-				: name == "transcript_battle_setdamage" ? new S2C_Transcript_Battle_SetDamage { attacker_uid = (int)body["attacker_uid"], target_uid = (int)body["target_uid"], damage = (int)body["damage"] } : (object)null);
+				: name == "transcript_battle_setdamage" ? new S2C_Transcript_Battle_SetDamage { attacker_uid = (int)body["attacker_uid"], target_uid = (int)body["target_uid"], damage = (int)body["damage"] }
+				// The battle server relays each move to the room, its sender too.
+				: name == "transcript_battle_move" ? body : (object)null);
 			TranscriptBossUI ui = Ready(s);
 			TranscriptBossRoomSlotUI[] rooms = OpenRooms(s, ui, 2);
 			Assert.Equal(new[] { 2, 1 }, TranscriptBossInfo.Instance.Transcript_Room_Info.Slots.Select(r => r.RoomIdx));
@@ -120,9 +122,18 @@ public class TranscriptBossTests
 				&& (angel = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null && BossTests.Fights(angel)), BossTests.Logged(s));
 			Assert.Equal(20000, (int)angel._hp);
 
+			// The angel's blow fells the hero, as its clip's attack event would land it; the down panel
+			// offers a revival for gems, and the battle server's answer revives the party.
+			hero.SetDamageHP(angel, null, (int)hero._hp, false);
+			Assert.True(s.RunUntil(() => TranscriptBossBattleResponUI.Instance.gameObject.activeSelf), BossTests.Logged(s));
+			TranscriptBossBattleResponUI.Instance.OnClickCashRevirth();
+			Assert.Equal(me, (int)s.Request("transcript_battle_rebirth")["UserID"]);
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && !hero.IsDead && BossTests.Fights(hero)), BossTests.Logged(s));
+			int blows = s.Count("transcript_battle_setdamage");
+
 			// The hero's blow lands as the clip's attack event would land it.
 			angel.SetDamageHP(hero, null, 20000, false);
-			JObject damage = s.Request("transcript_battle_setdamage");
+			JObject damage = s.Request("transcript_battle_setdamage", blows);
 			Assert.Equal(me, (int)damage["attacker_uid"]);
 			Assert.True((bool)damage["TargetIsMon"]);
 			Assert.Equal(20000, (int)damage["damage"]);
