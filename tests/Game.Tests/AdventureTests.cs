@@ -304,22 +304,7 @@ static class Screens
 	/// </summary>
 	public static void StageArt()
 	{
-		foreach (string model in new[] { "Slime", "Portal" })
-		{
-			GameObject prefab = Engine.CreatePrefab("Arts/Character/Prefab/" + model);
-			prefab.AddComponent<Animation>();
-			prefab.AddComponent<CharacterAnimationEvent>();
-			prefab.AddComponent<NavMeshAgent>();
-		}
-		Engine.CreatePrefab("Arts/Effect/UI_Targeting/fx_move_point");
-		GameObject coin = Engine.CreatePrefab("Arts/Effect/Instant_Coin/Instant_Coin");
-		coin.AddComponent<DelayDestroy>();
-		coin.AddComponent<InstantCoin>();
-		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.AddComponent<Animation>();
-		Engine.CreatePrefab("camera/bosscam").AddComponent<Animation>();
+		BossTests.BattleArt("Slime", "Portal");
 		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
 	}
 
