@@ -810,21 +810,7 @@ public class TownTests
 			Character leader = PlayerManager.Instance.GetPlayCharacter();
 			Assert.NotNull(leader);
 
-			// The party's blows land through the animation events of its clips (art not in the tree):
-			// each blow is dealt as such an event deals it, through the building's own SetDamageHP.
-			TownObjectCharacter[] buildings = UnityEngine.Object.FindObjectsOfType<TownObjectCharacter>();
-			Assert.Equal(3, buildings.Length);
-			foreach (TownObjectCharacter building in buildings)
-			{
-				Assert.True(s.RunUntil(() =>
-				{
-					if (!building.IsDead)
-					{
-						building.SetDamageHP(leader, null, building._maxHp, false);
-					}
-					return building.IsDead;
-				}), string.Join("\n", s.Exceptions));
-			}
+			Raze(s, leader, 3);
 
 			JObject end = s.Request("town_battle_end");
 			Assert.Equal("1000007", (string)end["uid"]);
@@ -923,21 +909,7 @@ public class TownTests
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "TownPve_Bandit" && TownBattleManager.Instance.State == TownBattleState.kPlaying), string.Join("\n", s.Exceptions));
 			Character leader = PlayerManager.Instance.GetPlayCharacter();
 
-			// The party's blows land through the animation events of its clips (art not in the tree):
-			// each blow is dealt as such an event deals it, through the building's own SetDamageHP.
-			TownObjectCharacter[] buildings = UnityEngine.Object.FindObjectsOfType<TownObjectCharacter>();
-			Assert.Equal(10, buildings.Length);
-			foreach (TownObjectCharacter building in buildings)
-			{
-				Assert.True(s.RunUntil(() =>
-				{
-					if (!building.IsDead)
-					{
-						building.SetDamageHP(leader, null, building._maxHp, false);
-					}
-					return building.IsDead;
-				}), string.Join("\n", s.Exceptions));
-			}
+			Raze(s, leader, 10);
 
 			JObject end = s.Request("town_pve_end");
 			Assert.Equal(50001, (int)end["QuestID"]);
@@ -993,6 +965,28 @@ public class TownTests
 			Assert.True(s.RunUntil(() => log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false).Length == 1));
 			Assert.Equal("Raider", log._listOccupation.GetComponentsInChildren<PredatoryInfoItem>(false)[0].Name.text);
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
+	/// The party's blows land through the animation events of its clips (art not in the tree): each
+	/// blow is dealt as such an event deals it, through each building's own SetDamageHP, until the
+	/// given number of buildings has fallen.
+	/// </summary>
+	static void Raze(GameSession s, Character leader, int count)
+	{
+		TownObjectCharacter[] buildings = UnityEngine.Object.FindObjectsOfType<TownObjectCharacter>();
+		Assert.Equal(count, buildings.Length);
+		foreach (TownObjectCharacter building in buildings)
+		{
+			Assert.True(s.RunUntil(() =>
+			{
+				if (!building.IsDead)
+				{
+					building.SetDamageHP(leader, null, building._maxHp, false);
+				}
+				return building.IsDead;
+			}), string.Join("\n", s.Exceptions));
 		}
 	}
 }
