@@ -148,11 +148,8 @@ public class DrawUI : MonoBehaviour {
 
     public void RemovePacket()
     {
-        PacketManager.Instance.RemovePacket(PacketType.Shop_Info);
-        PacketManager.Instance.RemovePacket(PacketType.Shop_Purchase);
-        PacketManager.Instance.RemovePacket(PacketType.Shop_Present);
-        PacketManager.Instance.RemovePacket(PacketType.Event_Purchase);
-        PacketManager.Instance.RemovePacket(PacketType.Inventory_Extend);
+        // This screen took the shop's packet types: they are cleared and the shop takes them back.
+        ShopUI.Instance.RemovePacket();
         ShopUI.Instance.AddPacket();
     }
 
