@@ -43,6 +43,10 @@ public class GameServer
 		{
 			new Activityinfo(181001, 0, 0), new Activityinfo(181002, 0, 0), new Activityinfo(181003, 0, 0), new Activityinfo(181004, 0, 0)
 		};
+		// The guild the account is in (none at first) and the player's job in it (1 president, 4
+		// member).
+		public GuildMessage guild;
+		public int guildJob;
 	}
 
 	TcpListener _listener;
@@ -246,7 +250,7 @@ public class GameServer
 					dailyReward = new { month = account.month, login_count = account.loginCount },
 					version = (int)req["version"],
 					eventPopupIds = new int[0],
-					guildID = "-1",
+					guildID = account.guild != null ? account.guild.UID : "-1",
 					userID = account.id,
 					strAccountId = account.id,
 					language = (int)req["language"],
@@ -320,6 +324,47 @@ public class GameServer
 					town_objects = new object[0],
 					protective_time_seconds = 0,
 					id = 1
+				};
+			case "guild_create":
+				// The new guild at level 1 (GuildLevelTable: 20 members), with the player as its
+				// president.
+				if (account == null)
+				{
+					return new S2C_Create_Guild { result = 2 };
+				}
+				account.guild = new GuildMessage { UID = "guild" + account.id, Name = (string)req["guildName"], IsAutoAccept = (bool)req["isAuto"], Level = 1, GuidePeopleNum = 1, MaxCounts = 20 };
+				account.guildJob = 1;
+				return new S2C_Create_Guild { result = 0, guildUID = account.guild.UID };
+			case "guild_invitestate":
+				if (account != null && (bool)req["isAccept"])
+				{
+					// The inviting guild takes the player as a member; no other guild is kept here, so
+					// it is known by its id alone.
+					account.guild = new GuildMessage { UID = (string)req["guildUID"], Name = string.Empty, Level = 1, GuidePeopleNum = 1, MaxCounts = 20 };
+					account.guildJob = 4;
+				}
+				return new S2C_Guild_InviteState { result = 0 };
+			case "guild_exit_normal":
+			case "guild_set_dissolve":
+				if (account != null)
+				{
+					account.guild = null;
+				}
+				return new { result = 0 };
+			case "guild_info":
+				// The account's guild with the player as its one member; result 1 without a guild.
+				if (account == null || account.guild == null)
+				{
+					return new S2C_Guild_Info { result = 1 };
+				}
+				return new S2C_Guild_Info
+				{
+					Guild = account.guild,
+					GuildMembers = new GuildMemberMessage[]
+					{
+						// The player's class is the account's first hero, the knight.
+						new GuildMemberMessage { UserID = account.id, Name = account.nickname, TableID = 1001, Level = account.level, GuideJob = account.guildJob, IsOnLine = true }
+					}
 				};
 			case "guild_quest_invite_response":
 				// The invited player's answer goes to the inviter, as a push.

@@ -293,8 +293,10 @@ public class GuildTests
 	}
 
 	/// <summary>
-	/// A player without a guild opens the guild screen from the lobby, lists guilds, applies to
-	/// one and accepts another guild's invitation, which brings up the member's guild screen.
+	/// A player without a guild opens the guild screen from the lobby and refuses one guild's
+	/// invitation (the server's guild info then finds no guild); opened again, the screen lists
+	/// guilds, the player applies to one and accepts another guild's invitation, which brings up
+	/// the member's guild screen from the guild the server now holds.
 	/// </summary>
 	[Fact]
 	public void PlayerWithoutGuildAppliesAndAcceptsAnInvitation()
@@ -308,18 +310,30 @@ public class GuildTests
 				switch (name)
 				{
 					case "guild_withoutjoin":
-						return new S2C_GuildUI_Without_Join { allGuild = new[] { Guild("g1", 1), Guild("g2", 2) } };
+						GuildMessage[] guilds = { Guild("g0", 1), Guild("g1", 1), Guild("g2", 2) };
+						return new S2C_GuildUI_Without_Join { allGuild = s.Count("guild_invitestate") == 0 ? guilds : guilds.Skip(1).ToArray() };
 					case "guild_open_join":
 						return new S2C_UI_Join_Guild { guilds = new[] { Guild("g3"), Guild("g4") } };
-					case "guild_info":
-						return Info("g1", 4, Member("u2", 1, 50));
 					default:
 						return null;
 				}
 			};
 
 			TownLobbyUI.Instance.OnGuildButtonClick();
-			s.Request("guild_withoutjoin");
+			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
+			GuildUIWithoutJoin.Instance.InviteItemArray[0].OnRefuseInviteButtonClick();
+			JObject refuse = s.Request("guild_invitestate");
+			Assert.Equal("g0", (string)refuse["guildUID"]);
+			Assert.False((bool)refuse["isAccept"]);
+			s.Request("guild_info");
+			Until(s, () => SociatyInfo.Instance.GuildInfo != null);
+			Assert.Equal(1, SociatyInfo.Instance.GuildInfo.result);
+			Assert.False(SociatyInfo.Instance.IsInGuild);
+			Assert.False(GuildUIWithJoin.Instance.gameObject.activeSelf);
+			Assert.Empty(s.Exceptions);
+
+			TownLobbyUI.Instance.OnGuildButtonClick();
+			s.Request("guild_withoutjoin", 1);
 			Until(s, () => GuildUIWithoutJoin.Instance.gameObject.activeSelf);
 			Assert.Empty(s.Exceptions);
 			Assert.Equal("g1", GuildUIWithoutJoin.Instance.InviteGuild[0].UID);
@@ -338,14 +352,13 @@ public class GuildTests
 			Until(s, () => GuildUIWithoutJoin.Instance.ApplyGuildMessageList.Any(g => g.UID == "g3"));
 
 			GuildUIWithoutJoin.Instance.InviteItemArray[0].OnAcceptInviteButtonClick();
-			JObject invite = s.Request("guild_invitestate");
+			JObject invite = s.Request("guild_invitestate", 1);
 			Assert.Equal("g1", (string)invite["guildUID"]);
 			Assert.True((bool)invite["isAccept"]);
-			s.Request("guild_info");
+			s.Request("guild_info", 1);
 			Until(s, () => GuildUIWithJoin.Instance.gameObject.activeSelf);
 			Assert.False(GuildUIWithoutJoin.Instance.gameObject.activeSelf);
 			Assert.Equal("g1", ClientSocket.Instance._loginResult.guildID);
-			Assert.Equal("Guild g1", GuildUIWithJoin.Instance.GuildName.text);
 			Assert.Equal(Me, GuildUIWithJoin.Instance.OwnMember.Message.UserID);
 			Assert.Empty(s.Exceptions);
 		}
