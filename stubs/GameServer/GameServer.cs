@@ -43,6 +43,9 @@ public class GameServer
 		{
 			new Activityinfo(181001, 0, 0), new Activityinfo(181002, 0, 0), new Activityinfo(181003, 0, 0), new Activityinfo(181004, 0, 0)
 		};
+		// The guardians of the account's town: a new town holds the guardian table's grade 1
+		// guardian (the stone guardian) at level 1.
+		public object[] guardians = { new { table_id = 1001, level = 1, is_upgrade = false, upgrade_end_seconds = 0 } };
 		// The guild the account is in (none at first) and the player's job in it (1 president, 4
 		// member).
 		public GuildMessage guild;
@@ -375,8 +378,9 @@ public class GameServer
 			case "activity_info":
 				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
 			case "guardian_list":
-				// The guardians of the town asked for (uid): the new account's town has none yet.
-				return new S2C_Guardian_List { uid = (string)req["uid"], guardian_list = new GuardianInfo[0] };
+				// The guardians of the town asked for (uid): the account's own; another player's town
+				// has none.
+				return new { uid = (string)req["uid"], guardian_list = account != null && (string)req["uid"] == account.id ? account.guardians : new object[0] };
 			default:
 				return new { result = 0 };
 		}

@@ -331,9 +331,10 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.6: from the castle screen a guardian's upgrade screen sends the upgrade, whose timer the
-	/// guardian screen then shows; finishing it now first asks the server's gem price, and the yes
-	/// sends the finish, after which the client asks for the guardians again and gets the next grade.
+	/// D11.6: the castle screen shows the town's guardian that the server gave at login; its upgrade
+	/// screen sends the upgrade, whose timer the guardian screen then shows; finishing it now first
+	/// asks the server's gem price, and the yes sends the finish, after which the client asks for
+	/// the guardians again and gets the next grade.
 	/// </summary>
 	[Fact]
 	public void UpgradingAGuardianAndFinishingItNow()
@@ -354,6 +355,7 @@ public class TownTests
 			Assert.True(s.RunUntil(() => TownCastleInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
 			TownCastleInfoUI.Instance._guardianSlots[0].OnSlotClick();
 			Assert.True(GuardianInfoUI.Instance.gameObject.activeSelf);
+			Assert.Same(TownInfo.Instance.GuardianList.guardian_list[0], GuardianInfoUI.Instance.Info);
 			Assert.Equal("Lv1", GuardianInfoUI.Instance._label_Level.text);
 
 			GuardianInfoUI.Instance.UpgradeClick();
