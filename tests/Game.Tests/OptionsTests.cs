@@ -22,11 +22,10 @@ public class OptionsTests
 
 	/// <summary>
 	/// The options window as the UI scene holds it (each option's toggles a group, the message
-	/// boxes, the option list, the country slot prefab), and the sound manager of the first scene.
+	/// boxes, the option list, the country slot prefab).
 	/// </summary>
 	static GameOptionsUI Options()
 	{
-		Scenes.Add<SoundManager>(null, "SoundManager");
 		GameObject slot = Screens.Prefab<GameOptionSlotRegion>("GameOptionSlotRegion");
 		return Scenes.Add<GameOptionsUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "GameOptionsUI", ui =>
 		{
