@@ -5,6 +5,7 @@
 // scene would have them; art is the engine stand-in's blank placeholder.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -154,6 +155,27 @@ public static class Scenes
 				Add<FirstRechargeUI>(popup.gameObject, "FirstRechargeUI");
 				Add<CumOnlineUi_Icon>(TownLobbyUI.Instance.gameObject, "CumOnlineUi_Icon");
 				Add<BannerUI>(ngui.gameObject, "BannerUI");
+				// The managers the lobby's screens and the battles read, under the kept UI root: the
+				// heroes' figures (its stretch's camera is the hero list's), the hero screens' models
+				// (two stages, their circles, and the three glow effects, art), the shared prefabs (the
+				// boss's bar, the rank row, the buildings' icons), and the raid's manager, which starts
+				// the raid from the lobby and sets up its scene.
+				Add<HeroUIDataManager>(ngui.gameObject, "HeroUIDataManager", d => d.gameObject.AddComponent<UIStretch>());
+				Add<HeroUIModelManager>(ngui.gameObject, "HeroUIModelManager", m =>
+				{
+					m._herosPos = new[] { Place(m.gameObject, "HeroPos0", Vector3.zero), Place(m.gameObject, "HeroPos1", Vector3.zero) };
+					m._circleAreas = new[] { Place(m.gameObject, "CircleArea0", Vector3.zero), Place(m.gameObject, "CircleArea1", Vector3.zero) };
+					m._effectPrefabs = new[] { "Blue", "Red", "Yellow" }.Select(c => Engine.CreatePrefab("Effect/HeroUIModel" + c)).ToArray();
+				});
+				Add<LinkObjects>(ngui.gameObject, "LinkObjects", l =>
+				{
+					l.BossHpBar = Prefab<BossHpBar>("BossHpBar");
+					l.RankSlotUI = Prefab<RankSlotUI>("RankSlotUI");
+					l.RankSlotUI.AddComponent<UIDragCamera>();
+					l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana
+						= l.TownObjectIcon_Iron = Prefab<TownObjectIcon>("TownObjectIcon");
+				});
+				Add<GuildQuestBattleManager>(ngui.gameObject, "GuildQuestBattleManager");
 				break;
 			case "LobbyBridge":
 				Add<LobbyBridge>(null, "LobbyBridge");

@@ -216,16 +216,13 @@ static class Screens
 	}
 
 	/// <summary>
-	/// The managers and links the scenes hold for every battle mode.
+	/// The managers the scenes hold for every battle mode, and the battle overlay prefab on the UI
+	/// scene's links.
 	/// </summary>
 	public static void AddBattleBase()
 	{
 		Scenes.Add<QuestManager>(null, "QuestManager");
-		Scenes.Add<LinkObjects>(Ngui, "LinkObjects", l =>
-		{
-			l.advQuestWithNoJoyStick = AdvQuestPrefab();
-			l.BossHpBar = Prefab<BossHpBar>("BossHpBar");
-		});
+		LinkObjects.Instance.advQuestWithNoJoyStick = AdvQuestPrefab();
 		Scenes.Add<GameOptionsUI>(Ngui, "GameOptionsUI", g =>
 		{
 			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
@@ -292,7 +289,6 @@ static class Screens
 		folder.SetActive(true);
 		Scenes.Add<HeroTeamUI>(Ngui, "HeroTeamUI");
 		Scenes.Add<HeroUIValidation>(Ngui, "HeroUIValidation");
-		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<AdvWipeOut>(Ngui, "AdvWipeOut");
 		Scenes.Add<AdvFriendListUI>(Ngui, "AdvFriendListUI", f => f._advFriendSlotUIRes = Prefab<AdvFriendSlotUI>("AdvFriendSlot"));

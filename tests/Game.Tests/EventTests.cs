@@ -460,7 +460,6 @@ public class EventTests
 	{
 		using (GameSession s = Session())
 		{
-			Scenes.Add<LinkObjects>(null, "LinkObjects");
 			EventCollectUI ui = Scenes.Add<EventCollectUI>(Ngui, "EventCollectUI", e =>
 			{
 				int types = Enum.GetValues(typeof(EventGatherType)).Length;

@@ -363,11 +363,8 @@ public class GuildStageTests
 	/// </summary>
 	static void AddStageBattle(GameSession s)
 	{
-		Scenes.Add<HeroUIModelManager>(Ngui, "HeroUIModelManager", m => HeroTests.Arrays(m, 3));
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
-		Scenes.Add<GuildQuestBattleManager>(Ngui, "GuildQuestBattleManager");
 		Scenes.Add<CharacterManager>(null, "CharacterManager");
-		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
 		GuildTests.AddAltarTabs(s);
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
@@ -391,7 +388,6 @@ public class GuildStageTests
 		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(overlay, "TownObjectHpBar");
 		ui._advQuestProgress = Objects(overlay, "StepProgress", 5);
 		ui._stepPosObj = Objects(overlay, "StepPos", 4);
-		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
 		foreach (string path in new[] { "Adv_place_info/Adv_place_info_sprite01", "Adv_place_info/Adv_place_info_sprite02", "Adv_place_info/Adv_place_info_sprite03",
 			"Adv_place_info/Adv_place_info_sprite04", "Adv_place_info/Adv_place_infoback", "PlayerPos/Player_Pos" })
 		{

@@ -160,8 +160,6 @@ public class HeroTests
 		GameObject root = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		GameObject cardPrefab = Prefab<HeroCard>("HeroCard", 6);
 		Scenes.Add<BannerUI>(root, "BannerUI");
-		Scenes.Add<LinkObjects>(root, "LinkObjects");
-		Scenes.Add<HeroUIDataManager>(root, "HeroUIDataManager", d => d.gameObject.AddComponent<UIStretch>());
 		Scenes.Add<QuestLobbyUI>(root, "QuestLobbyUI", q => q.gameObject.AddComponent<UIStretch>());
 		CommonUI common = Scenes.Add<CommonUI>(root, "CommonUI", c => Arrays(c, 9));
 		foreach (string clip in new[] { "HeroEvolution_Appear", "HeroUpstar_Appear" })
@@ -316,7 +314,6 @@ public class HeroTests
 			a._uiInput.label = Child<UILabel>(a._uiInput, "Label");
 		});
 		Scenes.Add<FightRatioUI>(root, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
-		Scenes.Add<HeroUIModelManager>(root, "HeroUIModelManager", m => Arrays(m, 3));
 		HeroUIUP up = Scenes.Add<HeroUIUP>(root, "HeroUIUP", u =>
 		{
 			Arrays(u, 3, "_staticLabels");

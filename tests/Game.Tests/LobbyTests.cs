@@ -227,7 +227,6 @@ public class LobbyTests
 	static FightRankUI AddRankings()
 	{
 		GameObject ngui = GameObject.Find("UIRoot");
-		LobbyParts.Need<HeroUIDataManager>("HeroUIDataManager");
 		Scenes.Add<PvpTeamManager>(ngui, "PvpTeamManager");
 		Scenes.Add<WorldBossUI>(ngui, "WorldBossUI");
 		return Scenes.Add<FightRankUI>(ngui, "FightRankUI", f =>

@@ -39,7 +39,6 @@ public class MagicTrialTests
 		folder.SetActive(true);
 		Scenes.Add<HeroTeamUI>(Ngui, "HeroTeamUI");
 		Scenes.Add<HeroUIValidation>(Ngui, "HeroUIValidation");
-		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<AdvFriendListUI>(Ngui, "AdvFriendListUI", f => f._advFriendSlotUIRes = Prefab<AdvFriendSlotUI>("AdvFriendSlot"));
 		BossTests.Overlay();

@@ -228,16 +228,8 @@ public class PvpTests
 	static void AddArenaScreens(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
-		GameObject slot = Engine.CreatePrefab("Prefabs/ArenaRankSlotUI");
-		slot.AddComponent<UIDragCamera>();
-		Scenes.With<RankSlotUI>(slot);
-		if (LinkObjects.Instance == null)
-		{
-			Scenes.Add<LinkObjects>(root, "LinkObjects", l => l.RankSlotUI = slot);
-		}
 		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
-		Scenes.Add<HeroUIDataManager>(root, "HeroUIDataManager");
 		Scenes.Add<CharacterManager>(root, "CharacterManager");
 		Scenes.Add<BattleManager>(root, "BattleManager");
 		Scenes.Add<GuildAtlarUIManager>(root, "GuildAtlarUIManager", g => g.StaticLabels = Screens.Children<UILabel>(g.gameObject, "Label", 3));
@@ -674,16 +666,11 @@ public class PvpTests
 	}
 
 	/// <summary>
-	/// The team battle's lobby panels beside its screen, and the prefab registry its rank list
-	/// builds rows from.
+	/// The team battle's lobby panels beside its screen.
 	/// </summary>
 	static void AddTeamScreens(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
-		GameObject slot = Engine.CreatePrefab("Prefabs/TeamRankSlotUI");
-		slot.AddComponent<UIDragCamera>();
-		Scenes.With<RankSlotUI>(slot);
-		Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
 		Scenes.Add<PvpTeamInfoUI>(root, "PvpTeamInfoUI", i => ReadyButton(i.gameObject, "Button_PvpTeamReady"));
 		Scenes.Add<PvpTeamRankUI>(root, "PvpTeamRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
 		Scenes.Add<PvpTeamResultUI>(root, "PvpTeamResultUI");

@@ -250,7 +250,6 @@ public class ShopTests
 			LobbyParts.EmptyBag(s);
 			FightRatioItems rewards = Screens.AddFightRatioItems();
 			LobbyParts.Need<BannerUI>("BannerUI");
-			LobbyParts.Need<LinkObjects>("LinkObjects");
 			GameObject offer = Engine.CreatePrefab("Prefabs/ShopItem");
 			offer.AddComponent<UIButton>();
 			Scenes.With<ShopItem>(offer);
@@ -304,7 +303,6 @@ public class ShopTests
 				: name == "shop_info" ? ShopInfo() : null);
 			AddShop(s);
 			AddShopParts();
-			LobbyParts.Need<LinkObjects>("LinkObjects");
 			GameObject offer = Engine.CreatePrefab("Prefabs/HonorShopUISlot");
 			Scenes.With<HonorShopUISlot>(offer);
 			HonorShopUI honor = Scenes.Add<HonorShopUI>(GameObject.Find("UIRoot"), "HonorShopUI", h =>
@@ -565,7 +563,6 @@ public class ShopTests
 				: name == "draw_draw" ? (object)new S2C_Draw_draw { result = 0, boxInfo = new[] { prize } } : null);
 			LobbyParts.EmptyBag(s);
 			LobbyParts.Need<BannerUI>("BannerUI");
-			LobbyParts.Need<LinkObjects>("LinkObjects");
 			Engine.LevelNames.Add("Draw");
 			Action<string> scene = level => { if (level == "Draw") AddLuckyBoxScene(); };
 			Engine.LevelLoaded += scene;

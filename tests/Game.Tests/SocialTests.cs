@@ -22,7 +22,6 @@ public class SocialTests
 
 	static MailUI AddMail()
 	{
-		LobbyParts.Need<LinkObjects>("LinkObjects");
 		LobbyParts.Common();
 		GameObject slot = Engine.CreatePrefab("Prefabs/MailUISlot");
 		Scenes.With<MailUISlot>(slot);
@@ -485,7 +484,6 @@ public class SocialTests
 					activity_info = new[] { new Reward { activityID = 1, state = 1 }, new Reward { activityID = 2, state = 0 } } } } }
 				: name == "register_invite_reward" ? (object)new S2C_TheAward { result = 0 } : null);
 			LobbyParts.Need<BannerUI>("BannerUI");
-			LobbyParts.Need<LinkObjects>("LinkObjects");
 			GameObject root = GameObject.Find("UIRoot");
 			GameObject friendItem = Engine.CreatePrefab("Prefabs/FriendItem");
 			Scenes.With<FriendItem>(friendItem);

@@ -55,8 +55,8 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// What the town scene and the UI scene hold for the buildings (the anchors, the building art,
-	/// the icon prefabs and the building screens); then the town info arrives with these buildings
+	/// What the town scene and the UI scene hold for the buildings (the anchors, the building art
+	/// and the building screens); then the town info arrives with these buildings
 	/// and the lobby puts them up.
 	/// </summary>
 	static Dictionary<string, Func<JObject, object>> BuildTown(GameSession s, Func<object> town, Func<object[]> guardians = null)
@@ -67,16 +67,8 @@ public class TownTests
 		}
 		// The castle's guardian model, shown on the guardian screen.
 		Model("Arts/Character/Prefab/Guardian_Stone");
-		GameObject icon = Screens.Prefab<TownObjectIcon>("TownObjectIcon");
-		Scenes.Add<LinkObjects>(UIManager.Instance._nguiLayerUIRoot.gameObject, "LinkObjects", l =>
-			{
-			l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana = l.TownObjectIcon_Iron = icon;
-			l.RankSlotUI = Screens.Prefab<RankSlotUI>("RankSlot");
-			l.RankSlotUI.AddComponent<UIDragCamera>();
-		});
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
-		Scenes.Add<HeroUIDataManager>(ngui, "HeroUIDataManager");
 		Scenes.Add<TownObjectInfoUI>(ngui, "TownObjectInfoUI", ui =>
 		{
 			ui._makeItemSlotRes = Screens.Prefab<MakeItemSlotUI>("MakeItemSlot");
