@@ -176,6 +176,11 @@ public static class Scenes
 						= l.TownObjectIcon_Iron = Prefab<TownObjectIcon>("TownObjectIcon");
 				});
 				Add<GuildQuestBattleManager>(ngui.gameObject, "GuildQuestBattleManager");
+				// The battle managers that keep themselves across loads: the lobby starts the
+				// challenges and trials through them and clears the characters before a battle loads.
+				Add<CharacterManager>(null, "CharacterManager");
+				Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
+				Add<TrialBattleManager>(null, "TrialBattleManager");
 				break;
 			case "LobbyBridge":
 				Add<LobbyBridge>(null, "LobbyBridge");

@@ -591,7 +591,6 @@ public class AdventureTests
 					reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
 				} : (object)null);
 			AddHeroScreens();
-			Scenes.Add<CharacterManager>(null, "CharacterManager");
 			StageArt();
 			AddStory();
 			AddStageScreens();
@@ -646,9 +645,8 @@ public class AdventureTests
 					wipeOutReward = Enumerable.Range(0, 5).Select(i => new WipeOutReward { itemType = "item", itemID = 9002, itemCount = 1 }).ToArray()
 				} : (object)null);
 			AddHeroScreens();
-			// What the town scene holds for the sweep: the party's and the characters' managers.
+			// What the town scene holds for the sweep: the party's manager.
 			Scenes.Add<PlayerManager>(null, "PlayerManager");
-			Scenes.Add<CharacterManager>(null, "CharacterManager");
 			AddStory();
 			AddStageScreens();
 			OpenAdventure(s, 10002, new QuestInfo { questID = 10002, starLevels = 3 });

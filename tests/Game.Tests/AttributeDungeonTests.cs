@@ -29,7 +29,6 @@ public class AttributeDungeonTests
 				reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
 			} : (object)null);
 		AddHeroScreens();
-		Scenes.Add<CharacterManager>(null, "CharacterManager");
 		StageArt();
 		AddStory();
 		AddStageScreens();
@@ -110,7 +109,6 @@ public class AttributeDungeonTests
 			Progress(s, 10001, QuestManager.FIRST_ELITE_QUEST_INDEX);
 			AddBattleBase();
 			AddQuestLobby();
-			Scenes.Add<CharacterManager>(Ngui, "CharacterManager");
 			AdvScenarioUI story = AddStory();
 			PlayerPrefs.DeleteKey("ShowAdvScenario_10001_kAdventureClear");
 			QuestManager.Instance.questType = QuestType.Common;

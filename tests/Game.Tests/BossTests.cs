@@ -66,8 +66,8 @@ public class BossTests
 
 	/// <summary>
 	/// What the bosses' and trial's battles use beyond the shared battle base: the stage's screens,
-	/// the overlay's room arrows, room level marks and mood sprite, the start banner's clip, the
-	/// town battle screen and the battle managers that the UI scene holds from the start.
+	/// the overlay's room arrows, room level marks and mood sprite, the start banner's clip and the
+	/// town battle screen.
 	/// </summary>
 	internal static void Overlay()
 	{
@@ -80,9 +80,6 @@ public class BossTests
 		// The start banner's clip (art) plays for a second, while the party takes its place.
 		BattleStartUI.Instance._ani.AddClip(new AnimationClip { length = 1f }, "appear");
 		Scenes.Add<TownBattleUI>(Ngui, "TownBattleUI");
-		Scenes.Add<CharacterManager>(null, "CharacterManager");
-		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
-		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
 		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
 	}
 

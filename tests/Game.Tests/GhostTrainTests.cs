@@ -19,7 +19,6 @@ public class GhostTrainTests
 	{
 		AddBattleBase();
 		Scenes.Add<PvpTeamManager>(Ngui, "PvpTeamManager");
-		Scenes.Add<CharacterManager>(Ngui, "CharacterManager");
 		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<ScenarioTutorialManager>(Ngui, "ScenarioTutorialManager", t =>

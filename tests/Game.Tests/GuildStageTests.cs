@@ -364,7 +364,6 @@ public class GuildStageTests
 	static void AddStageBattle(GameSession s)
 	{
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
-		Scenes.Add<CharacterManager>(null, "CharacterManager");
 		GuildTests.AddAltarTabs(s);
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
@@ -393,8 +392,6 @@ public class GuildStageTests
 		{
 			Child(overlay, "Quest/" + path);
 		}
-		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
-		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
 		// The battle cameras, the move marker and the dropped coin are art: blank prefabs with
 		// their parts.
 		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");

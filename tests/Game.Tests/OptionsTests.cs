@@ -293,7 +293,6 @@ public class OptionsTests
 		ClientSocket.Instance._isTutorial = true;
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		Scenes.Add<BattleManager>(ngui, "BattleManager");
-		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
 		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
 		return Scenes.Add<TutorialUI>(ngui, "TutorialUI");
 	}
@@ -340,7 +339,6 @@ public class OptionsTests
 		}
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		Scenes.Add<BattleManager>(ngui, "BattleManager");
-		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
 		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
 		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
 		Scenes.Add<QuestManager>(ngui, "QuestManager");

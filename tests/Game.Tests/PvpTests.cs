@@ -230,7 +230,6 @@ public class PvpTests
 		GameObject root = GameObject.Find("UIRoot");
 		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
-		Scenes.Add<CharacterManager>(root, "CharacterManager");
 		Scenes.Add<BattleManager>(root, "BattleManager");
 		Scenes.Add<GuildAtlarUIManager>(root, "GuildAtlarUIManager", g => g.StaticLabels = Screens.Children<UILabel>(g.gameObject, "Label", 3));
 		Scenes.Add<GameOptionsUI>(root, "GameOptionsUI", g =>

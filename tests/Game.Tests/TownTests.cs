@@ -746,7 +746,6 @@ public class TownTests
 			ui.PveRewardItems = Screens.Children<HeroPortionCard>(ui.gameObject, "PveReward", 3);
 		});
 		Scenes.Add<BattleManager>(ngui, "BattleManager");
-		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
 		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
 		camera.AddComponent<Camera>();
 		camera.AddComponent<Animation>();
