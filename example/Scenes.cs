@@ -183,10 +183,16 @@ public static class Scenes
 				Add<TrialBattleManager>(null, "TrialBattleManager");
 				break;
 			case "LobbyBridge":
+				// The party's manager, which the tutorial's story, started by the bridge, clears as it
+				// loads its first battle or ends.
+				Add<PlayerManager>(null, "PlayerManager");
 				Add<LobbyBridge>(null, "LobbyBridge");
 				break;
 			case "town_main":
 				Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
+				// The party's manager: the lobby clears it before the raid and the transcript boss
+				// load, and the sweep makes its party there.
+				Add<PlayerManager>(null, "PlayerManager");
 				TownPlaces();
 				break;
 			default:
@@ -237,6 +243,8 @@ public static class Scenes
 			case "WorldBoss_Lair":
 			case "Invasion_Camp":
 			case "Trial_Maze":
+			case "GuildQuest_Lair":
+			case "Transcript_Angel":
 				Add<PlayerManager>(null, "PlayerManager");
 				break;
 			case "TownBattle_Valley":

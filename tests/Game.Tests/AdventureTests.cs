@@ -645,8 +645,6 @@ public class AdventureTests
 					wipeOutReward = Enumerable.Range(0, 5).Select(i => new WipeOutReward { itemType = "item", itemID = 9002, itemCount = 1 }).ToArray()
 				} : (object)null);
 			AddHeroScreens();
-			// What the town scene holds for the sweep: the party's manager.
-			Scenes.Add<PlayerManager>(null, "PlayerManager");
 			AddStory();
 			AddStageScreens();
 			OpenAdventure(s, 10002, new QuestInfo { questID = 10002, starLevels = 3 });

@@ -451,8 +451,6 @@ public class GuildStageTests
 			});
 		}));
 		AddStageBattle(s);
-		// The raid's party is made before the lair loads: the manager stands beside the screens.
-		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
 		s.Frames(2);
 	}
 

@@ -342,7 +342,6 @@ public class OptionsTests
 		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
 		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
 		Scenes.Add<QuestManager>(ngui, "QuestManager");
-		Scenes.Add<PlayerManager>(ngui, "PlayerManager");
 		Scenes.Add<TownBattleUI>(ngui, "TownBattleUI");
 		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m =>
 		{

@@ -37,8 +37,6 @@ public class TranscriptBossTests
 			b._accessorySkillButton = Scenes.Add<SkillButton>(b.gameObject, "AccessorySkillButton");
 		});
 		Scenes.Add<TranscriptBossBattleResponUI>(Ngui, "TranscriptBossBattleResponUI");
-		// The party's manager, which the UI scene holds for the boss.
-		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
 		Scenes.Add<TranscriptBossBattleResultUI>(Ngui, "TranscriptBossBattleResultUI", r => r._resultRankSlots = Children<PvpArenaResultRankSlot>(r.gameObject, "RankSlot", 10));
 		GameObject room = Prefab<TranscriptBossRoomSlotUI>("TranscriptBossRoomSlot");
 		TranscriptBossUI ui = Scenes.Add<TranscriptBossUI>(Ngui, "TranscriptBossUI", t =>
