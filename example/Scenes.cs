@@ -5,6 +5,7 @@
 // scene would have them; art is the engine stand-in's blank placeholder.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -154,12 +155,44 @@ public static class Scenes
 				Add<FirstRechargeUI>(popup.gameObject, "FirstRechargeUI");
 				Add<CumOnlineUi_Icon>(TownLobbyUI.Instance.gameObject, "CumOnlineUi_Icon");
 				Add<BannerUI>(ngui.gameObject, "BannerUI");
+				// The managers the lobby's screens and the battles read, under the kept UI root: the
+				// heroes' figures (its stretch's camera is the hero list's), the hero screens' models
+				// (two stages, their circles, and the three glow effects, art), the shared prefabs (the
+				// boss's bar, the rank row, the buildings' icons), and the raid's manager, which starts
+				// the raid from the lobby and sets up its scene.
+				Add<HeroUIDataManager>(ngui.gameObject, "HeroUIDataManager", d => d.gameObject.AddComponent<UIStretch>());
+				Add<HeroUIModelManager>(ngui.gameObject, "HeroUIModelManager", m =>
+				{
+					m._herosPos = new[] { Place(m.gameObject, "HeroPos0", Vector3.zero), Place(m.gameObject, "HeroPos1", Vector3.zero) };
+					m._circleAreas = new[] { Place(m.gameObject, "CircleArea0", Vector3.zero), Place(m.gameObject, "CircleArea1", Vector3.zero) };
+					m._effectPrefabs = new[] { "Blue", "Red", "Yellow" }.Select(c => Engine.CreatePrefab("Effect/HeroUIModel" + c)).ToArray();
+				});
+				Add<LinkObjects>(ngui.gameObject, "LinkObjects", l =>
+				{
+					l.BossHpBar = Prefab<BossHpBar>("BossHpBar");
+					l.RankSlotUI = Prefab<RankSlotUI>("RankSlotUI");
+					l.RankSlotUI.AddComponent<UIDragCamera>();
+					l.TownObjectIcon_Coin = l.TownObjectIcon_Wood = l.TownObjectIcon_Mineral = l.TownObjectIcon_Leather = l.TownObjectIcon_Mana
+						= l.TownObjectIcon_Iron = Prefab<TownObjectIcon>("TownObjectIcon");
+				});
+				Add<GuildQuestBattleManager>(ngui.gameObject, "GuildQuestBattleManager");
+				// The battle managers that keep themselves across loads: the lobby starts the
+				// challenges and trials through them and clears the characters before a battle loads.
+				Add<CharacterManager>(null, "CharacterManager");
+				Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
+				Add<TrialBattleManager>(null, "TrialBattleManager");
 				break;
 			case "LobbyBridge":
+				// The party's manager, which the tutorial's story, started by the bridge, clears as it
+				// loads its first battle or ends.
+				Add<PlayerManager>(null, "PlayerManager");
 				Add<LobbyBridge>(null, "LobbyBridge");
 				break;
 			case "town_main":
 				Add<Camera>(null, "Main Camera").gameObject.tag = "MainCamera";
+				// The party's manager: the lobby clears it before the raid and the transcript boss
+				// load, and the sweep makes its party there.
+				Add<PlayerManager>(null, "PlayerManager");
 				TownPlaces();
 				break;
 			default:
@@ -210,6 +243,8 @@ public static class Scenes
 			case "WorldBoss_Lair":
 			case "Invasion_Camp":
 			case "Trial_Maze":
+			case "GuildQuest_Lair":
+			case "Transcript_Angel":
 				Add<PlayerManager>(null, "PlayerManager");
 				break;
 			case "TownBattle_Valley":

@@ -216,16 +216,13 @@ static class Screens
 	}
 
 	/// <summary>
-	/// The managers and links the scenes hold for every battle mode.
+	/// The managers the scenes hold for every battle mode, and the battle overlay prefab on the UI
+	/// scene's links.
 	/// </summary>
 	public static void AddBattleBase()
 	{
 		Scenes.Add<QuestManager>(null, "QuestManager");
-		Scenes.Add<LinkObjects>(Ngui, "LinkObjects", l =>
-		{
-			l.advQuestWithNoJoyStick = AdvQuestPrefab();
-			l.BossHpBar = Prefab<BossHpBar>("BossHpBar");
-		});
+		LinkObjects.Instance.advQuestWithNoJoyStick = AdvQuestPrefab();
 		Scenes.Add<GameOptionsUI>(Ngui, "GameOptionsUI", g =>
 		{
 			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
@@ -292,7 +289,6 @@ static class Screens
 		folder.SetActive(true);
 		Scenes.Add<HeroTeamUI>(Ngui, "HeroTeamUI");
 		Scenes.Add<HeroUIValidation>(Ngui, "HeroUIValidation");
-		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<AdvWipeOut>(Ngui, "AdvWipeOut");
 		Scenes.Add<AdvFriendListUI>(Ngui, "AdvFriendListUI", f => f._advFriendSlotUIRes = Prefab<AdvFriendSlotUI>("AdvFriendSlot"));
@@ -595,7 +591,6 @@ public class AdventureTests
 					reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
 				} : (object)null);
 			AddHeroScreens();
-			Scenes.Add<CharacterManager>(null, "CharacterManager");
 			StageArt();
 			AddStory();
 			AddStageScreens();
@@ -650,9 +645,6 @@ public class AdventureTests
 					wipeOutReward = Enumerable.Range(0, 5).Select(i => new WipeOutReward { itemType = "item", itemID = 9002, itemCount = 1 }).ToArray()
 				} : (object)null);
 			AddHeroScreens();
-			// What the town scene holds for the sweep: the party's and the characters' managers.
-			Scenes.Add<PlayerManager>(null, "PlayerManager");
-			Scenes.Add<CharacterManager>(null, "CharacterManager");
 			AddStory();
 			AddStageScreens();
 			OpenAdventure(s, 10002, new QuestInfo { questID = 10002, starLevels = 3 });

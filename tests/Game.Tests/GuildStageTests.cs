@@ -363,11 +363,7 @@ public class GuildStageTests
 	/// </summary>
 	static void AddStageBattle(GameSession s)
 	{
-		Scenes.Add<HeroUIModelManager>(Ngui, "HeroUIModelManager", m => HeroTests.Arrays(m, 3));
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
-		Scenes.Add<GuildQuestBattleManager>(Ngui, "GuildQuestBattleManager");
-		Scenes.Add<CharacterManager>(null, "CharacterManager");
-		Scenes.Add<HeroUIDataManager>(Ngui, "HeroUIDataManager");
 		GuildTests.AddAltarTabs(s);
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
 		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
@@ -391,14 +387,11 @@ public class GuildStageTests
 		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(overlay, "TownObjectHpBar");
 		ui._advQuestProgress = Objects(overlay, "StepProgress", 5);
 		ui._stepPosObj = Objects(overlay, "StepPos", 4);
-		LinkObjects.Instance.BossHpBar = Prefab<BossHpBar>("BossHpBar");
 		foreach (string path in new[] { "Adv_place_info/Adv_place_info_sprite01", "Adv_place_info/Adv_place_info_sprite02", "Adv_place_info/Adv_place_info_sprite03",
 			"Adv_place_info/Adv_place_info_sprite04", "Adv_place_info/Adv_place_infoback", "PlayerPos/Player_Pos" })
 		{
 			Child(overlay, "Quest/" + path);
 		}
-		Scenes.Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
-		Scenes.Add<TrialBattleManager>(null, "TrialBattleManager");
 		// The battle cameras, the move marker and the dropped coin are art: blank prefabs with
 		// their parts.
 		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
@@ -458,8 +451,6 @@ public class GuildStageTests
 			});
 		}));
 		AddStageBattle(s);
-		// The raid's party is made before the lair loads: the manager stands beside the screens.
-		Scenes.Add<PlayerManager>(Ngui, "PlayerManager");
 		s.Frames(2);
 	}
 

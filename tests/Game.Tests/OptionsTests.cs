@@ -22,11 +22,10 @@ public class OptionsTests
 
 	/// <summary>
 	/// The options window as the UI scene holds it (each option's toggles a group, the message
-	/// boxes, the option list, the country slot prefab), and the sound manager of the first scene.
+	/// boxes, the option list, the country slot prefab).
 	/// </summary>
 	static GameOptionsUI Options()
 	{
-		Scenes.Add<SoundManager>(null, "SoundManager");
 		GameObject slot = Screens.Prefab<GameOptionSlotRegion>("GameOptionSlotRegion");
 		return Scenes.Add<GameOptionsUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "GameOptionsUI", ui =>
 		{
@@ -294,7 +293,6 @@ public class OptionsTests
 		ClientSocket.Instance._isTutorial = true;
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		Scenes.Add<BattleManager>(ngui, "BattleManager");
-		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
 		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
 		return Scenes.Add<TutorialUI>(ngui, "TutorialUI");
 	}
@@ -341,11 +339,9 @@ public class OptionsTests
 		}
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
 		Scenes.Add<BattleManager>(ngui, "BattleManager");
-		Scenes.Add<CharacterManager>(ngui, "CharacterManager");
 		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
 		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
 		Scenes.Add<QuestManager>(ngui, "QuestManager");
-		Scenes.Add<PlayerManager>(ngui, "PlayerManager");
 		Scenes.Add<TownBattleUI>(ngui, "TownBattleUI");
 		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m =>
 		{
