@@ -121,21 +121,22 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.2 (decompose): a sword is broken down after its materials are shown (half the recipe);
-	/// the bulk sell picks swords on the weapon tab and breaks them all down, then asks for the bag.
+	/// D4.2 (decompose): the iron sword is broken down after its materials are shown (half its
+	/// recipe's 50 ore); the bulk sell picks swords on the weapon tab and breaks them all down,
+	/// then asks for the bag.
 	/// </summary>
 	[Fact]
 	public void DecomposeASwordAndBulkSellPickedOnes()
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0), Item(503, 5002, 0));
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 4201, 0), Item(502, 5001, 0), Item(503, 5002, 0));
 			OpenEquipment(s, 11);
 			Card(501).OnClickItem();
 			Assert.False(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
 			Popup.OnClickSell();
 			Assert.True(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
-			Assert.Equal(new[] { "x 10", "x 20" }, HeroUIEquipList.Instance._materialCount.Where(l => l.gameObject.activeSelf).Select(l => l.text));
+			Assert.Equal(new[] { "x 25" }, HeroUIEquipList.Instance._materialCount.Where(l => l.gameObject.activeSelf).Select(l => l.text));
 			HeroUIEquipList.Instance.OnClickSellEnsure();
 			Assert.False(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
 			Assert.Equal(501, (int)s.Request("item_decompose")["sell_list"][0]["uidBase"]);

@@ -623,7 +623,7 @@ public class TownTests
 			int updates = s.Count("town_object_update");
 			dialog.OnMakeItemOKClick();
 			JObject body = s.Request("town_object_make");
-			Assert.Equal(1, (int)body["make_item_table_id"]);
+			Assert.Equal(4201, (int)body["make_item_table_id"]);
 			Assert.False((bool)body["immediate_make"]);
 			s.Request("town_object_update", updates);
 
