@@ -404,11 +404,16 @@ public class AdventureTests
 	/// </summary>
 	static QuestLobbyUI OpenAdventure(GameSession s, int cleared, params QuestInfo[] stars)
 	{
+		return OpenAdventure(s, cleared, GiveHero, stars);
+	}
+
+	static QuestLobbyUI OpenAdventure(GameSession s, int cleared, Action<GameSession> heroes, params QuestInfo[] stars)
+	{
 		// The chapter's reward record: no stars, nothing claimed.
 		Answer(s, (name, body) => name == "adv_clear_rewardrecord"
 			? new InitChapter.S2C_AdvClearRewardRecord { result = 0, stageId = (int)body["stageId"], rewards = new int[3] } : null);
 		Progress(s, cleared, QuestManager.FIRST_ELITE_QUEST_INDEX, stars);
-		GiveHero(s);
+		heroes(s);
 		AddBattleBase();
 		QuestLobbyUI lobby = AddQuestLobby();
 		s.Frames(1);
@@ -573,10 +578,24 @@ public class AdventureTests
 	}
 
 	/// <summary>
+	/// The account's own heroes as the server holds them (the knight and the archer), the knight
+	/// leading the first party, and the knight's model: blank art that can play its clips and walk.
+	/// </summary>
+	static void AccountKnight(GameSession s)
+	{
+		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+		Answer(s, (name, body) => name == "hero_inven"
+			? new { hero_inven_count = 50, hero = account.heroes, party = new[] { new[] { 901, 0, 0, 0, 0 }, new int[5], new int[5] }, hero_master_ids = new int[0] } : null);
+		BossTests.BattleArt("Knight");
+		HeroInven.Instance.Send_C2S_Hero_Inven();
+		Assert.True(s.RunUntil(() => HeroInven.Instance.HeroInvenData.party[0][0] == 901));
+	}
+
+	/// <summary>
 	/// D9.3: the stage's scene sets itself up (its portals, monsters, boss and the party), the
-	/// party fights on auto until the boss falls; the run is sent as cleared with its team and
-	/// kills, the common progress moves on, and the server's result with three stars records the
-	/// stage's stars, adds the gold and deals the reward cards.
+	/// account's knight fights on auto until the boss falls; the run is sent as cleared with its
+	/// team and kills, the common progress moves on, and the server's result with three stars
+	/// records the stage's stars, adds the gold and deals the reward cards.
 	/// </summary>
 	[Fact]
 	public void StageIsFoughtToItsClearAndItsRewardsShown()
@@ -599,14 +618,16 @@ public class AdventureTests
 			StageArt();
 			AddStory();
 			AddStageScreens();
-			OpenAdventure(s, 10001);
+			OpenAdventure(s, 10001, AccountKnight);
 			StartStage(s, 1);
 			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
 			int gold = UserInfo.Instance.UserInfoData.gold;
 			// The stage's slime and its boss, made from the stage's rows.
 			Assert.Equal(new[] { false, true }, UnityEngine.Object.FindObjectsOfType<MonsterCharacter>().Select(m => m._isBoss).OrderBy(b => b));
 
+			Assert.Equal(901, ((HeroCharacter)PlayerManager.Instance.GetPlayCharacter())._heroInfo.uid);
 			AdvQuestUI.Instance.OnToggleAuto();
+			// The knight's blows land through its attack clip's event, as Fight raises it.
 			Fight(s, () => s.Count("adv_clear") > 0);
 			JObject clear = s.Request("adv_clear");
 			// What the fight produced: the slime and the boss killed, no hero lost.
