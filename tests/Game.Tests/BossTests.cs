@@ -107,8 +107,9 @@ public class BossTests
 	/// D10.1: the challenge button opens the challenges and asks for the player's record; with it
 	/// the reached challenge opens and its ready screen shows the attempts left. A reset is
 	/// refused while attempts are left. Started, the challenge's camp is loaded with the party and
-	/// its goblin; the goblin falls, then the hero, and the fail box's OK sends the loss with the
-	/// challenge and the kill, and the result shows.
+	/// its goblin, the later steps hidden; the goblin falls and the steps move on to the chief's,
+	/// whose goblin falls too, then the chief fells the hero, and the fail box's OK sends the loss
+	/// with the challenge and the kills, and the result shows.
 	/// </summary>
 	[Fact]
 	public void ChallengeIsFoughtUntilTheHeroFallsAndTheLossSent()
@@ -149,17 +150,33 @@ public class BossTests
 			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && (goblin = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null
 				&& Fights(hero) && Fights(goblin) && AdvQuestUI.Instance.gameObject.activeInHierarchy), Logged(s));
 			Assert.Equal(ChallengeState.kPlaying, ChallengeBattleManager.Instance.GetChallengeState());
-			// The blows land as the clips' attack events would land them: the hero's on the
-			// goblin, then the goblin's on the hero.
-			goblin.SetDamageHP(hero, null, (int)goblin._hp, false);
-			Assert.True(s.RunUntil(() => goblin.IsDead));
-			hero.SetDamageHP(goblin, null, (int)hero._hp, false);
-			Assert.True(s.RunUntil(() => AdvQuestFail.Instance.gameObject.activeSelf), Logged(s));
+			// The camp's later steps are hidden at the start: the chief waits for step 3.
+			MonsterCharacter chief = CharacterManager.Instance.GetCharacters().OfType<MonsterCharacter>().Single(m => m._isBoss);
+			Assert.False(chief.gameObject.activeSelf);
+			Assert.Equal(1, ChallengeBattleManager.Instance.GetCurrentStep());
+			// The blows land through the clips' attack events, which the placeholder art does not
+			// raise: the test raises them on each fighter as the clips would; targets, damage,
+			// deaths and the steps are the code's.
+			int frame = 0;
+			Assert.True(s.RunUntil(() =>
+			{
+				if (++frame % 5 == 0)
+				{
+					foreach (Character fighter in CharacterManager.Instance.GetCharacters().Where(c => c.gameObject.activeSelf && !c._isPortal).ToArray())
+					{
+						fighter.GetComponent<CharacterAnimationEvent>().SetAnimationEvent(AnimationEventType.kAttack);
+					}
+				}
+				return AdvQuestFail.Instance.gameObject.activeSelf;
+			}, 60), Logged(s));
+			// The goblins of steps 1 and 3 fell; the chief, shown when its step came, fought on.
+			Assert.Equal(3, ChallengeBattleManager.Instance.GetCurrentStep());
+			Assert.True(goblin.IsDead && hero.IsDead && !chief.IsDead && chief._hp < chief._maxHp);
 			AdvQuestFail.Instance.OnOkButtonClick();
 			JObject clear = s.Request("challenge_clear");
 			Assert.Equal(70001, (int)clear["challengeID"]);
 			Assert.False((bool)clear["IsChallengeSuccess"]);
-			Assert.Equal(1, (int)clear["monsterNum"]);
+			Assert.Equal(2, (int)clear["monsterNum"]);
 			s.Request("user_info", infos);
 			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance.gameObject.activeSelf));
 			Assert.True(s.Exceptions.Count == 0, Logged(s));
