@@ -108,7 +108,7 @@ public class ItemTests
 			OpenEquipment(s, 11, HeroUIEquipList.ConsumeList);
 			Card(601).OnClickItem();
 			Popup.OnClickSell();
-			Assert.Equal("Sell for 100 Gold?", Message());
+			Assert.Equal(string.Format(Screens.Say("HeroUIEquipAskSell"), "100", "Gold"), Message());
 			int infos = s.Count("user_info");
 			Screens.Ok();
 			JObject sell = s.Request("item_sell");
@@ -136,6 +136,7 @@ public class ItemTests
 			Assert.False(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
 			Popup.OnClickSell();
 			Assert.True(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
+			Assert.Equal(string.Format(Screens.Say("Equipment_Sell"), "50"), HeroUIEquipList.Instance._materialInfoTxt.text);
 			Assert.Equal(new[] { "x 25" }, HeroUIEquipList.Instance._materialCount.Where(l => l.gameObject.activeSelf).Select(l => l.text));
 			HeroUIEquipList.Instance.OnClickSellEnsure();
 			Assert.False(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
