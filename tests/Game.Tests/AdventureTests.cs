@@ -299,12 +299,12 @@ static class Screens
 	}
 
 	/// <summary>
-	/// The art a stage loads, blank placeholders: the monster and portal models, the move marker,
-	/// the dropped coin, and the battle and boss cameras.
+	/// The art a stage loads, blank placeholders: the monster and portal models (and the heroes'
+	/// named), the move marker, the dropped coin, and the battle and boss cameras.
 	/// </summary>
-	public static void StageArt()
+	public static void StageArt(params string[] heroes)
 	{
-		BossTests.BattleArt("Slime", "Portal");
+		BossTests.BattleArt(heroes.Concat(new[] { "Slime", "Portal" }).ToArray());
 		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
 	}
 
@@ -579,14 +579,13 @@ public class AdventureTests
 
 	/// <summary>
 	/// The account's own heroes as the server holds them (the knight and the archer), the knight
-	/// leading the first party, and the knight's model: blank art that can play its clips and walk.
+	/// leading the first party.
 	/// </summary>
 	static void AccountKnight(GameSession s)
 	{
 		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
 		Answer(s, (name, body) => name == "hero_inven"
 			? new { hero_inven_count = 50, hero = account.heroes, party = new[] { new[] { 901, 0, 0, 0, 0 }, new int[5], new int[5] }, hero_master_ids = new int[0] } : null);
-		BossTests.BattleArt("Knight");
 		HeroInven.Instance.Send_C2S_Hero_Inven();
 		Assert.True(s.RunUntil(() => HeroInven.Instance.HeroInvenData.party[0][0] == 901));
 	}
@@ -615,7 +614,7 @@ public class AdventureTests
 				} : (object)null);
 			AddHeroScreens();
 			Scenes.Add<CharacterManager>(null, "CharacterManager");
-			StageArt();
+			StageArt("Knight");
 			AddStory();
 			AddStageScreens();
 			OpenAdventure(s, 10001, AccountKnight);
