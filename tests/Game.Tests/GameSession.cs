@@ -137,6 +137,8 @@ public sealed class GameSession : IDisposable
 				}
 			}
 		}
+		// The coin pool's static stacks hold the coins of an earlier run.
+		ObjectPool.pool.Clear();
 	}
 
 	void OnLogged(LogType type, string text)
