@@ -532,9 +532,9 @@ public class PvpTests
 	/// <summary>
 	/// D8.5: the hero duel's ready screen enters the duel with the first team of three; the
 	/// server's start names the rival's three heroes and loads the duel ground, where both parties
-	/// stand and the clock runs. The rival's heroes fall one after another; the last one's fall
-	/// sends the end with the kills and deaths of the fight, and the reply's score shows on the
-	/// result screen.
+	/// stand and the clock runs. The exit button's box tells what leaving costs. The rival's heroes
+	/// fall one after another; the last one's fall sends the end with the kills and deaths of the
+	/// fight, and the reply's score shows on the result screen.
 	/// </summary>
 	[Fact]
 	public void PlayerFightsAHeroDuelToItsEnd()
@@ -568,6 +568,12 @@ public class PvpTests
 			Assert.True(battle.gameObject.activeSelf);
 			Assert.Equal(BattleTypeEnum.kHeroDuel, BattleManager.Instance.GetCurrentBattleType());
 			Assert.Equal(3, battle.enemy_UserInfo.heroCharacter.Count(h => h != null));
+
+			// The exit button tells what leaving costs; the player closes the box and fights on.
+			battle.OnClickExitBtn();
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(string.Format(Screens.Say("HeroDuelOutPointsMsg"), Table<GlobalTableData>.GetProperty("HeroDuelOutPoints").Note), MessageBoxUI.Instance._message.text);
+			MessageBoxUI.Instance.OnCloseButtonClick();
 
 			// Blows land through the animation events of the heroes' clips, which are art and not in
 			// the tree: each blow goes through the rival hero's own damage method, as the event's
