@@ -232,13 +232,17 @@ namespace UnityEngine
 				Wake(b);
 		}
 
-		// Awake once, then OnEnable when enabled.
+		// Awake once, then, as the engine tells each script as it starts, OnApplicationPause(false)
+		// (the application runs) unless Awake left the object inactive; then OnEnable when enabled.
 		static void Wake(MonoBehaviour b)
 		{
 			if (!b._awoken)
 			{
 				b._awoken = true;
 				Call(b, "Awake");
+				MethodInfo m = FindMethod(b.GetType(), "OnApplicationPause", true);
+				if (m != null && !b._destroyed && b.gameObject._activeState)
+					Invoke(b, m, false);
 			}
 			if (b.enabled && !b._live && !b._destroyed && b.gameObject._activeState)
 			{

@@ -15,9 +15,9 @@ public class ShopTests
 
 	/// <summary>
 	/// The shop screen under the lobby's NGUI root, with its tab toggles, slot prefab and VIP panel.
-	/// The engine tells a scene's scripts, as they start after Awake, that the application runs
-	/// (OnApplicationPause(false)); the stand-in does not, so the shop is told here and asks for its
-	/// info, whose reply, while the lobby shows, only lights the lobby's shop sign.
+	/// The engine tells it, as it starts after Awake, that the application runs
+	/// (OnApplicationPause(false)), and it asks for its info, whose reply, while the lobby shows,
+	/// only lights the lobby's shop sign.
 	/// </summary>
 	static ShopUI AddShop(GameSession s)
 	{
@@ -25,6 +25,7 @@ public class ShopTests
 		LobbyParts.Need<BannerUI>("BannerUI");
 		GameObject slot = Engine.CreatePrefab("Prefabs/ShopUISlot");
 		Scenes.With<ShopUISlot>(slot);
+		int infos = s.Count("shop_info");
 		ShopUI added = Scenes.Add<ShopUI>(root, "ShopUI", shop =>
 		{
 			shop._stages = new GameObject[] { new GameObject("MainStage") };
@@ -40,8 +41,6 @@ public class ShopTests
 			shop._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(shop.gameObject, "VipCount").gameObject, "_lblVipCount");
 			shop.VipPanel = Scenes.Add<ShopVipUI>(shop.gameObject, "VipPanel");
 		});
-		int infos = s.Count("shop_info");
-		added.SendMessage("OnApplicationPause", false);
 		s.Request("shop_info", infos);
 		Assert.True(s.RunUntil(() => added._prShopUI != null), "the shop's start-up info did not arrive");
 		return added;
