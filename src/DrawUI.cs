@@ -80,8 +80,9 @@ public class DrawUI : MonoBehaviour {
         _isFirstShow = true; 
         _shopNewSignTimes = 0; 
 
-        // The VIP counter row starts hidden. Start deactivates the instance until Show.
+        // The VIP counter row starts hidden. The instance then deactivates itself until Show.
         _lblVipCount.transform.parent.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     private void OnEnable()
@@ -101,8 +102,8 @@ public class DrawUI : MonoBehaviour {
 
     private void Start()
     {
-        gameObject.SetActive(false);
-        isShow = false;
+        // Awake has hidden the screen, so Start runs as the first Show brings it up, which it
+        // leaves shown.
         Localization();
 
         // Sorting the shared table list in place by Position also changes the order for every
