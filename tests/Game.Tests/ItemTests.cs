@@ -299,9 +299,11 @@ public class ItemTests
 		using (GameSession s = new GameSession())
 		{
 			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
-			// The shop screen the lobby holds, which sends the extension.
-			Scenes.Add<ShopUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "ShopUI", shop =>
+			// The shop screen the lobby holds, which sends the extension; its start-up info comes
+			// while the lobby shows.
+			ShopUI added = Scenes.Add<ShopUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "ShopUI", shop =>
 				shop._lblVipCount = Scenes.Add<UILabel>(Scenes.Add<UISprite>(shop.gameObject, "VipCount").gameObject, "_lblVipCount"));
+			Assert.True(s.RunUntil(() => added._prShopUI != null));
 			OpenEquipment(s, 11);
 			HeroUIEquipList.Instance.OnClickExtendInven();
 			Assert.True(MessageBoxUI.Instance._extendInventoryBox.activeSelf);

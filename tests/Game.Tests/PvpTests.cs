@@ -251,8 +251,10 @@ public class PvpTests
 			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
 			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
 		});
-		Scenes.Add<PvpArenaUI>(root, "PvpArenaUI");
-		Scenes.Add<PvpArenaInfoUI>(root, "PvpArenaInfoUI", i => ReadyButton(i.gameObject, "Button_PvpArenaReady"));
+		// The arena's info panel sits in the arena screen, which hides itself as it wakes: the panel
+		// wakes, and asks for the arena info, as the screen first shows.
+		GameObject arenaScreen = Scenes.Add<PvpArenaUI>(root, "PvpArenaUI").gameObject;
+		Scenes.Add<PvpArenaInfoUI>(arenaScreen, "PvpArenaInfoUI", i => ReadyButton(i.gameObject, "Button_PvpArenaReady"));
 		Scenes.Add<PvpArenaRankUI>(root, "PvpArenaRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
 		Scenes.Add<PvpArenaBattleUI>(root, "PvpArenaBattleUI", b =>
 		{
@@ -604,6 +606,9 @@ public class PvpTests
 		Answer(s, "account_check_arena", new S2C_CheckArenaJoin { result = 1 });
 		Answer(s, "pvp_arena_info", body => info);
 		PvpModeUI.Instance.OnPvpArenaClick();
+		// The info panel, waking as the arena screen first shows, asks for the info again; that
+		// answer opens the lobby once more, which asks again for the rank list.
+		Sent(s, "pvp_arena_rank_all", 1);
 		Until(s, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null);
 	}
 
@@ -623,7 +628,7 @@ public class PvpTests
 			OpenArena(s, new S2C_PAInfo { cur_season_rank = 9, cur_season_group = 2, cur_season_total_user_count = 90, isReward = true });
 			Sent(s, "pvp_arena_rank_all");
 			PvpArenaUI.Instance.OnPvpArenaShowMyRankClick();
-			Assert.Equal(7, (int)Sent(s, "pvp_arena_rank_all", 1)["start_rank"]);
+			Assert.Equal(7, (int)Sent(s, "pvp_arena_rank_all", 2)["start_rank"]);
 			PvpArenaRankUI.Instance.OnClickGroupRank();
 			Assert.Equal(1, (int)Sent(s, "pvp_arena_rank_group")["start_rank"]);
 			PvpArenaUI.Instance.OnPvpArenaShowMyRankClick();
@@ -684,7 +689,8 @@ public class PvpTests
 		slot.AddComponent<UIDragCamera>();
 		Scenes.With<RankSlotUI>(slot);
 		Scenes.Add<LinkObjects>(null, "LinkObjects", l => l.RankSlotUI = slot);
-		Scenes.Add<PvpTeamInfoUI>(root, "PvpTeamInfoUI", i => ReadyButton(i.gameObject, "Button_PvpTeamReady"));
+		// In the team screen, which hides itself as it wakes: the panel wakes as the screen first shows.
+		Scenes.Add<PvpTeamInfoUI>(PvpTeamUI.Instance.gameObject, "PvpTeamInfoUI", i => ReadyButton(i.gameObject, "Button_PvpTeamReady"));
 		Scenes.Add<PvpTeamRankUI>(root, "PvpTeamRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
 		Scenes.Add<PvpTeamResultUI>(root, "PvpTeamResultUI");
 		Scenes.Add<PvpTeamBattleUI>(root, "PvpTeamBattleUI");
@@ -695,7 +701,8 @@ public class PvpTests
 	/// D8.3: the lobby's battle button opens the PvP mode screen (the server admits the account),
 	/// with the modes above the player's level locked; its team button asks again and this time
 	/// the reply opens the team lobby: the season info shows its info and rank panels, which ask
-	/// for the info again and for the rank list; last season's reward, not yet taken, is claimed
+	/// for the info again (the info panel twice, as it wakes and as it shows) and for the rank
+	/// list; last season's reward, not yet taken, is claimed
 	/// and the server's "taken" answer told. The lobby's battle button then opens the mode screen
 	/// again, not the team lobby.
 	/// </summary>
@@ -740,7 +747,7 @@ public class PvpTests
 			Sent(s, "account_check_teambattle", 2);
 			Until(s, () => PvpModeUI.Instance.gameObject.activeSelf);
 			s.Frames(5);
-			Assert.Equal(2, s.Count("pvp_team_info"));
+			Assert.Equal(3, s.Count("pvp_team_info"));
 			NoExceptions(s);
 		}
 	}
