@@ -824,8 +824,8 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.7: without a raid ticket the hero screen's start offers keys (UserInfo's BuyKey) and asks
-	/// the server for no target.
+	/// D11.7: without a raid ticket the raid lobby's ready button opens no hero screen: its box says
+	/// no ticket is left and offers keys (UserInfo's BuyKey), and the server is asked for no target.
 	/// </summary>
 	[Fact]
 	public void ARaidWithoutATicketOffersKeys()
@@ -838,11 +838,12 @@ public class TownTests
 			OpenRaidLobby(s, replies, 0);
 
 			TownBattleLobbyUI.Instance.OnTownBattleReadyClick();
-			HeroUIStateTownBattle.Instance.OnClickStart();
-			Assert.Equal(Screens.Say("kNotEnoughPP"), MessageBoxUI.Instance._message.text);
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(Screens.Say("PlunderTicketNotEnough"), MessageBoxUI.Instance._message.text);
 			Assert.Same(UserInfo.Instance.gameObject, MessageBoxUI.Instance._okButtonMessage.target);
 			Assert.Equal("BuyKey", MessageBoxUI.Instance._okButtonMessage.functionName);
 			s.Frames(5);
+			Assert.NotEqual(HeroUIConst.StateType.kStateTownBattle, HeroUIManager.Instance.GetState());
 			Assert.Equal(0, s.Count("town_battle_start"));
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
