@@ -303,17 +303,17 @@ public class PvpTests
 	}
 
 	/// <summary>
-	/// The player's three knights (uids 1 to 3, their first skill at level 1), which make the
-	/// first party, asked for again as the hero screens do; their model is art, a blank
+	/// The player's knights, three unless told (uids 1 up, their first skill at level 1), which
+	/// make the first party, asked for again as the hero screens do; their model is art, a blank
 	/// placeholder that plays its clips.
 	/// </summary>
-	static void GiveTeam(GameSession s)
+	static void GiveTeam(GameSession s, int heroes = 3)
 	{
 		Screens.Answer(s, (name, body) => name == "hero_inven" ? new
 		{
 			hero_inven_count = 50,
-			hero = Enumerable.Range(1, 3).Select(i => new { uid = i, hero_table_id = 1001, level = 1, skill_list = new Dictionary<string, int> { { "1101", 1 } } }).ToArray(),
-			party = new[] { new[] { 1, 2, 3, 0, 0 }, new int[5], new int[5] },
+			hero = Enumerable.Range(1, heroes).Select(i => new { uid = i, hero_table_id = 1001, level = 1, skill_list = new Dictionary<string, int> { { "1101", 1 } } }).ToArray(),
+			party = new[] { Enumerable.Range(1, 5).Select(i => i <= heroes ? i : 0).ToArray(), new int[5], new int[5] },
 			hero_master_ids = new int[0]
 		} : null);
 		GameObject model = Engine.CreatePrefab("Arts/Character/Prefab/Knight");
@@ -321,7 +321,7 @@ public class PvpTests
 		model.AddComponent<NavMeshAgent>();
 		model.AddComponent<CharacterAnimationEvent>();
 		HeroInven.Instance.Send_C2S_Hero_Inven();
-		Until(s, () => HeroInven.Instance.GetHeroInfo(3) != null);
+		Until(s, () => HeroInven.Instance.GetHeroInfo(heroes) != null);
 	}
 
 	/// <summary>
@@ -509,14 +509,14 @@ public class PvpTests
 			Assert.True(ready.gameObject.activeSelf);
 			Assert.Equal(TopInfoUI.TopInfoUIState.kHeroDuel, TopInfoUI.Instance._state);
 
-			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 0, 0, 0 };
+			GiveTeam(s, 2);
 			ready.OnClickEnterGame();
-			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
+			Assert.Equal(Screens.Say("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
 			Assert.Equal(0, s.Count("heroduel_start"));
 
-			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 13, 0, 0 };
+			GiveTeam(s);
 			ready.OnClickEnterGame();
 			Sent(s, "heroduel_start");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
@@ -525,7 +525,7 @@ public class PvpTests
 			ready.OnClickEnterGame();
 			Sent(s, "heroduel_start", 1);
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
-			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
+			Assert.Equal(Screens.Say("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			Assert.True(ready.gameObject.activeSelf);
 			NoExceptions(s);
 		}
