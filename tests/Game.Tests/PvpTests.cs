@@ -242,8 +242,10 @@ public class PvpTests
 			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
 			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
 		});
-		Scenes.Add<PvpArenaUI>(root, "PvpArenaUI");
-		Scenes.Add<PvpArenaInfoUI>(root, "PvpArenaInfoUI", i => ReadyButton(i.gameObject, "Button_PvpArenaReady"));
+		// The arena's info panel sits in the arena screen, which hides itself as it wakes: the panel
+		// wakes, and asks for the arena info, as the screen first shows.
+		GameObject arenaScreen = Scenes.Add<PvpArenaUI>(root, "PvpArenaUI").gameObject;
+		Scenes.Add<PvpArenaInfoUI>(arenaScreen, "PvpArenaInfoUI", i => ReadyButton(i.gameObject, "Button_PvpArenaReady"));
 		Scenes.Add<PvpArenaRankUI>(root, "PvpArenaRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
 		Scenes.Add<PvpArenaBattleUI>(root, "PvpArenaBattleUI", b =>
 		{
@@ -292,17 +294,17 @@ public class PvpTests
 	}
 
 	/// <summary>
-	/// The player's three knights (uids 1 to 3, their first skill at level 1), which make the
-	/// first party, asked for again as the hero screens do; their model is art, a blank
+	/// The player's knights, three unless told (uids 1 up, their first skill at level 1), which
+	/// make the first party, asked for again as the hero screens do; their model is art, a blank
 	/// placeholder that plays its clips.
 	/// </summary>
-	static void GiveTeam(GameSession s)
+	static void GiveTeam(GameSession s, int heroes = 3)
 	{
 		Screens.Answer(s, (name, body) => name == "hero_inven" ? new
 		{
 			hero_inven_count = 50,
-			hero = Enumerable.Range(1, 3).Select(i => new { uid = i, hero_table_id = 1001, level = 1, skill_list = new Dictionary<string, int> { { "1101", 1 } } }).ToArray(),
-			party = new[] { new[] { 1, 2, 3, 0, 0 }, new int[5], new int[5] },
+			hero = Enumerable.Range(1, heroes).Select(i => new { uid = i, hero_table_id = 1001, level = 1, skill_list = new Dictionary<string, int> { { "1101", 1 } } }).ToArray(),
+			party = new[] { Enumerable.Range(1, 5).Select(i => i <= heroes ? i : 0).ToArray(), new int[5], new int[5] },
 			hero_master_ids = new int[0]
 		} : null);
 		GameObject model = Engine.CreatePrefab("Arts/Character/Prefab/Knight");
@@ -310,7 +312,7 @@ public class PvpTests
 		model.AddComponent<NavMeshAgent>();
 		model.AddComponent<CharacterAnimationEvent>();
 		HeroInven.Instance.Send_C2S_Hero_Inven();
-		Until(s, () => HeroInven.Instance.GetHeroInfo(3) != null);
+		Until(s, () => HeroInven.Instance.GetHeroInfo(heroes) != null);
 	}
 
 	/// <summary>
@@ -498,14 +500,14 @@ public class PvpTests
 			Assert.True(ready.gameObject.activeSelf);
 			Assert.Equal(TopInfoUI.TopInfoUIState.kHeroDuel, TopInfoUI.Instance._state);
 
-			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 0, 0, 0 };
+			GiveTeam(s, 2);
 			ready.OnClickEnterGame();
-			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
+			Assert.Equal(Screens.Say("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			MessageBoxUI.Instance.OnCloseButtonClick();
 			s.Frames(3);
 			Assert.Equal(0, s.Count("heroduel_start"));
 
-			HeroInven.Instance.HeroInvenData.party[0] = new[] { 11, 12, 13, 0, 0 };
+			GiveTeam(s);
 			ready.OnClickEnterGame();
 			Sent(s, "heroduel_start");
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
@@ -514,7 +516,7 @@ public class PvpTests
 			ready.OnClickEnterGame();
 			Sent(s, "heroduel_start", 1);
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
-			Assert.Equal(InGameMessageTable.GetPropertyFromLanguage("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
+			Assert.Equal(Screens.Say("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			Assert.True(ready.gameObject.activeSelf);
 			NoExceptions(s);
 		}
@@ -601,6 +603,9 @@ public class PvpTests
 		Answer(s, "account_check_arena", new S2C_CheckArenaJoin { result = 1 });
 		Answer(s, "pvp_arena_info", body => info);
 		PvpModeUI.Instance.OnPvpArenaClick();
+		// The info panel, waking as the arena screen first shows, asks for the info again; that
+		// answer opens the lobby once more, which asks again for the rank list.
+		Sent(s, "pvp_arena_rank_all", 1);
 		Until(s, () => PvpArenaUI.Instance.gameObject.activeSelf && PvpArenaManager.Instance._pvpArenaInfo != null);
 	}
 
@@ -620,7 +625,7 @@ public class PvpTests
 			OpenArena(s, new S2C_PAInfo { cur_season_rank = 9, cur_season_group = 2, cur_season_total_user_count = 90, isReward = true });
 			Sent(s, "pvp_arena_rank_all");
 			PvpArenaUI.Instance.OnPvpArenaShowMyRankClick();
-			Assert.Equal(7, (int)Sent(s, "pvp_arena_rank_all", 1)["start_rank"]);
+			Assert.Equal(7, (int)Sent(s, "pvp_arena_rank_all", 2)["start_rank"]);
 			PvpArenaRankUI.Instance.OnClickGroupRank();
 			Assert.Equal(1, (int)Sent(s, "pvp_arena_rank_group")["start_rank"]);
 			PvpArenaUI.Instance.OnPvpArenaShowMyRankClick();
@@ -676,7 +681,8 @@ public class PvpTests
 	static void AddTeamScreens(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
-		Scenes.Add<PvpTeamInfoUI>(root, "PvpTeamInfoUI", i => ReadyButton(i.gameObject, "Button_PvpTeamReady"));
+		// In the team screen, which hides itself as it wakes: the panel wakes as the screen first shows.
+		Scenes.Add<PvpTeamInfoUI>(PvpTeamUI.Instance.gameObject, "PvpTeamInfoUI", i => ReadyButton(i.gameObject, "Button_PvpTeamReady"));
 		Scenes.Add<PvpTeamRankUI>(root, "PvpTeamRankUI", r => r._rankMySlotUI = Scenes.Add<RankSlotUI>(r.gameObject, "MyRank"));
 		Scenes.Add<PvpTeamResultUI>(root, "PvpTeamResultUI");
 		Scenes.Add<PvpTeamBattleUI>(root, "PvpTeamBattleUI");
@@ -687,7 +693,8 @@ public class PvpTests
 	/// D8.3: the lobby's battle button opens the PvP mode screen (the server admits the account),
 	/// with the modes above the player's level locked; its team button asks again and this time
 	/// the reply opens the team lobby: the season info shows its info and rank panels, which ask
-	/// for the info again and for the rank list; last season's reward, not yet taken, is claimed
+	/// for the info again (the info panel twice, as it wakes and as it shows) and for the rank
+	/// list; last season's reward, not yet taken, is claimed
 	/// and the server's "taken" answer told. The lobby's battle button then opens the mode screen
 	/// again, not the team lobby.
 	/// </summary>
@@ -732,7 +739,7 @@ public class PvpTests
 			Sent(s, "account_check_teambattle", 2);
 			Until(s, () => PvpModeUI.Instance.gameObject.activeSelf);
 			s.Frames(5);
-			Assert.Equal(2, s.Count("pvp_team_info"));
+			Assert.Equal(3, s.Count("pvp_team_info"));
 			NoExceptions(s);
 		}
 	}
