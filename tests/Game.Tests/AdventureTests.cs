@@ -677,10 +677,11 @@ public class AdventureTests
 			JObject sweep = s.Request("adv_wipeout");
 			Assert.Equal(10002, (int)sweep["questID"]);
 			Assert.Equal(1, (int)sweep["wipeOutTimes"]);
+			// The reply sets the keys left (the user info the client then asks for answers as before).
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.adv_play_point == 55));
 			// The cards are picked by themselves (three stars' worth), then the result screen shows
 			// the won stage with the sweep's exp.
 			Assert.True(s.RunUntil(() => AdvQuestResultUI.Instance != null && AdvQuestResultUI.Instance.gameObject.activeSelf));
-			Assert.Equal(55, UserInfo.Instance.UserInfoData.adv_play_point);
 			Assert.True(AdvQuestUI.Instance._bWipeOut);
 			Assert.Equal("30", AdvQuestResultUI.Instance._label_Success_GetExp.text);
 			Assert.Equal(Enumerable.Repeat(9002, 3), AdvQuestClear.Instance.getItemIDList);
