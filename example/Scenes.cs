@@ -176,11 +176,24 @@ public static class Scenes
 						= l.TownObjectIcon_Iron = Prefab<TownObjectIcon>("TownObjectIcon");
 				});
 				Add<GuildQuestBattleManager>(ngui.gameObject, "GuildQuestBattleManager");
+				// The battle modes' managers that the lobby starts a battle through and that stay for
+				// its load: the current battle's type, the town battles, the transcript boss; and the
+				// building skill panel, hidden.
+				Add<BattleManager>(ngui.gameObject, "BattleManager");
+				Add<TownBattleManager>(ngui.gameObject, "TownBattleManager");
+				Add<TranscriptBossBattleManager>(ngui.gameObject, "TranscriptBossBattleManager");
+				Add<TownObjSkillManager>(ngui.gameObject, "TownObjSkillManager", m =>
+					m._tabSprites = Enumerable.Range(0, 4).Select(i => Add<UISprite>(m.gameObject, "Tab" + i)).ToArray());
 				// The battle managers that keep themselves across loads: the lobby starts the
 				// challenges and trials through them and clears the characters before a battle loads.
 				Add<CharacterManager>(null, "CharacterManager");
 				Add<ChallengeBattleManager>(null, "ChallengeBattleManager");
 				Add<TrialBattleManager>(null, "TrialBattleManager");
+				// The stages' manager and the story's (its skip button's label), which keep themselves
+				// too; the story hides itself until the bridge or a stage plays it.
+				Add<QuestManager>(null, "QuestManager");
+				Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m =>
+					Add<UILabel>((m._button_Skip = Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
 				break;
 			case "LobbyBridge":
 				// The party's manager, which the tutorial's story, started by the bridge, clears as it

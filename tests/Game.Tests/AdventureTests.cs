@@ -216,12 +216,11 @@ static class Screens
 	}
 
 	/// <summary>
-	/// The managers the scenes hold for every battle mode, and the battle overlay prefab on the UI
+	/// The screens the scenes hold for every battle mode, and the battle overlay prefab on the UI
 	/// scene's links.
 	/// </summary>
 	public static void AddBattleBase()
 	{
-		Scenes.Add<QuestManager>(null, "QuestManager");
 		LinkObjects.Instance.advQuestWithNoJoyStick = AdvQuestPrefab();
 		Scenes.Add<GameOptionsUI>(Ngui, "GameOptionsUI", g =>
 		{
@@ -230,7 +229,6 @@ static class Screens
 		});
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
 		AddFightRatioItems();
-		Scenes.Add<BattleManager>(Ngui, "BattleManager");
 		Scenes.Add<Camera>(Ngui, "UI Camera1");
 		Scenes.Add<PvpModeUI>(Ngui, "PvpModeUI");
 		Scenes.Add<MagicTrialUI>(Ngui, "MagicTrialUI", m =>
@@ -301,7 +299,6 @@ static class Screens
 	public static void StageArt(params string[] heroes)
 	{
 		BossTests.BattleArt(heroes.Concat(new[] { "Slime", "Portal" }).ToArray());
-		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
 	}
 
 	/// <summary>
@@ -323,13 +320,12 @@ static class Screens
 	}
 
 	/// <summary>
-	/// The story screen as UIScene holds it (its skip button's label), and the managers a
-	/// dialogue pauses.
+	/// The story screen as UIScene holds it (its skip button's label), and the screens a
+	/// dialogue reads.
 	/// </summary>
 	public static AdvScenarioUI AddStory()
 	{
 		Scenes.Add<RequestMessageUI>(Ngui, "RequestMessageUI");
-		Scenes.Add<TownBattleManager>(Ngui, "TownBattleManager");
 		Scenes.Add<TownBattleUI>(Ngui, "TownBattleUI");
 		return Scenes.Add<AdvScenarioUI>(Ngui, "AdvScenarioUI", a =>
 			a._button_Skip = Scenes.Add<UIButton>(a.gameObject, "Skip", b => Scenes.Add<UILabel>(b.gameObject, "Label")));

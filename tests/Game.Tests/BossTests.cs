@@ -80,7 +80,6 @@ public class BossTests
 		// The start banner's clip (art) plays for a second, while the party takes its place.
 		BattleStartUI.Instance._ani.AddClip(new AnimationClip { length = 1f }, "appear");
 		Scenes.Add<TownBattleUI>(Ngui, "TownBattleUI");
-		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m => Scenes.Add<UILabel>((m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton")).gameObject, "Label"));
 	}
 
 	/// <summary>

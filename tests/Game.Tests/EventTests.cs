@@ -221,7 +221,6 @@ public class EventTests
 	/// </summary>
 	static ActivityUIManager AddActivityUI()
 	{
-		Scenes.Add<QuestManager>(null, "QuestManager");
 		AddFightRatioItems();
 		ActivityInfo.Instance.gameObject.AddComponent<UIStretch>();
 		ActivityUIManager m = ActivityUIManager.Instance;

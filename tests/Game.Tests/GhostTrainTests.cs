@@ -21,11 +21,6 @@ public class GhostTrainTests
 		Scenes.Add<PvpTeamManager>(Ngui, "PvpTeamManager");
 		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
 		Scenes.Add<KnightDuelUI>(Ngui, "KnightDuelUI");
-		Scenes.Add<ScenarioTutorialManager>(Ngui, "ScenarioTutorialManager", t =>
-		{
-			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
-			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
-		});
 		GhostTrainUIManager manager = Scenes.Add<GhostTrainUIManager>(Ngui, "GhostTrainUIManager", m =>
 		{
 			m.ghostTrainReady = Scenes.Add<GhostTrainReadyUI>(m.gameObject, "Ready", r =>

@@ -410,11 +410,6 @@ public class GuildStageTests
 			prefab.AddComponent<CharacterAnimationEvent>();
 			prefab.AddComponent<NavMeshAgent>();
 		}
-		Scenes.Add<ScenarioTutorialManager>(Ngui, "ScenarioTutorialManager", t =>
-		{
-			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
-			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
-		});
 	}
 
 	/// <summary>

@@ -292,7 +292,6 @@ public class OptionsTests
 	{
 		ClientSocket.Instance._isTutorial = true;
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
-		Scenes.Add<BattleManager>(ngui, "BattleManager");
 		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
 		return Scenes.Add<TutorialUI>(ngui, "TutorialUI");
 	}
@@ -328,8 +327,8 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// What the UI scene holds for the story: the story manager (its skip button's label) and the
-	/// battle managers it resets.
+	/// What the UI scene holds for the story beside its managers: the request box and the town
+	/// battle screen it reads.
 	/// </summary>
 	static void StoryScene(string level)
 	{
@@ -338,16 +337,8 @@ public class OptionsTests
 			return;
 		}
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
-		Scenes.Add<BattleManager>(ngui, "BattleManager");
 		Scenes.Add<RequestMessageUI>(ngui, "RequestMessageUI");
-		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
-		Scenes.Add<QuestManager>(ngui, "QuestManager");
 		Scenes.Add<TownBattleUI>(ngui, "TownBattleUI");
-		Scenes.Add<ScenarioTutorialManager>(null, "ScenarioTutorialManager", m =>
-		{
-			m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton");
-			Scenes.Add<UILabel>(m._button_Skip.gameObject, "Label");
-		});
 	}
 
 	/// <summary>

@@ -23,10 +23,6 @@ public class PvpTests
 		Scenes.Add<PvpTeamManager>(root, "PvpTeamManager");
 		Scenes.Add<BattleResEnter>(null, "BattleResEnter");
 		Scenes.Add<PvpModeUI>(root, "PvpModeUI", Hub);
-		if (QuestManager.Instance == null)
-		{
-			Scenes.Add<QuestManager>(null, "QuestManager");
-		}
 		Scenes.Add<AttributeBattleUI>(root, "AttributeBattleUI", a =>
 		{
 			a.Btns_Stage = Enumerable.Range(0, 4).Select(i => Scenes.Add<AttributeBattleSlotUI>(a.gameObject, "Stage" + i, b => b.Obj_Star = Screens.Objects(b.gameObject, "Star", 3)).gameObject).ToArray();
@@ -230,17 +226,11 @@ public class PvpTests
 		GameObject root = GameObject.Find("UIRoot");
 		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
-		Scenes.Add<BattleManager>(root, "BattleManager");
 		Scenes.Add<GuildAtlarUIManager>(root, "GuildAtlarUIManager", g => g.StaticLabels = Screens.Children<UILabel>(g.gameObject, "Label", 3));
 		Scenes.Add<GameOptionsUI>(root, "GameOptionsUI", g =>
 		{
 			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
 			g.Lbl_options = Screens.Children<UILabel>(g.gameObject, "Option", 15);
-		});
-		Scenes.Add<ScenarioTutorialManager>(root, "ScenarioTutorialManager", t =>
-		{
-			t._button_Skip = Scenes.Add<UIButton>(t.gameObject, "SkipButton");
-			Scenes.Add<UILabel>(t._button_Skip.gameObject, "Label");
 		});
 		// The arena's info panel sits in the arena screen, which hides itself as it wakes: the panel
 		// wakes, and asks for the arena info, as the screen first shows.

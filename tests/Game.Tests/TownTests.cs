@@ -68,7 +68,6 @@ public class TownTests
 		// The castle's guardian model, shown on the guardian screen.
 		Model("Arts/Character/Prefab/Guardian_Stone");
 		GameObject ngui = UIManager.Instance._nguiLayerUIRoot.gameObject;
-		Scenes.Add<TownBattleManager>(ngui, "TownBattleManager");
 		Scenes.Add<TownObjectInfoUI>(ngui, "TownObjectInfoUI", ui =>
 		{
 			ui._makeItemSlotRes = Screens.Prefab<MakeItemSlotUI>("MakeItemSlot");
@@ -649,8 +648,7 @@ public class TownTests
 				skill = (int)body["skill_index"];
 				return new S2C_Town_Object_Skill_Info { result = skill };
 			};
-			TownObjSkillManager skills = Scenes.Add<TownObjSkillManager>(UIManager.Instance._nguiLayerUIRoot.gameObject, "TownObjSkillManager",
-				ui => ui._tabSprites = new UISprite[] { Scenes.Add<UISprite>(ui.gameObject, "Tab0"), Scenes.Add<UISprite>(ui.gameObject, "Tab1") });
+			TownObjSkillManager skills = TownObjSkillManager.Instance;
 			OpenBuilding(s, TownObjectTypeEnum.kMine);
 
 			skills.Show();
@@ -674,7 +672,7 @@ public class TownTests
 	/// <summary>
 	/// The town battle's screens and prefabs as UIScene and Resources hold them: the hero screen
 	/// with its town battle state, the enemy's town info, the battle overlay, its start banner and
-	/// result, the battle's managers, the battle camera and the move marker.
+	/// result, the battle camera and the move marker.
 	/// </summary>
 	static void TownBattleScreens(GameSession s)
 	{
@@ -712,11 +710,6 @@ public class TownTests
 			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
 			g.Lbl_options = Widgets(g.gameObject, 15);
 		});
-		Scenes.Add<ScenarioTutorialManager>(ngui, "ScenarioTutorialManager", m =>
-		{
-			m._button_Skip = Scenes.Add<UIButton>(m.gameObject, "SkipButton");
-			Scenes.Add<UILabel>(m._button_Skip.gameObject, "Label");
-		});
 		Scenes.Add<TownBattleUI>(ngui, "TownBattleUI", ui =>
 		{
 			ui._label_Material = Widgets(ui.gameObject, 6);
@@ -747,7 +740,6 @@ public class TownTests
 			ui._result_Tip_UI = Scenes.Add<AdvQuestTipUI>(ui.gameObject, "Tip");
 			ui.PveRewardItems = Screens.Children<HeroPortionCard>(ui.gameObject, "PveReward", 3);
 		});
-		Scenes.Add<BattleManager>(ngui, "BattleManager");
 		GameObject camera = Engine.CreatePrefab("camera/BattleMainCamera");
 		camera.AddComponent<Camera>();
 		camera.AddComponent<Animation>();

@@ -13,7 +13,7 @@ public class TranscriptBossTests
 	/// <summary>
 	/// A player at the boss's open level with a knight in the first party, the trial hub and the
 	/// transcript screens as the UI scene holds them (the boss cards, the room list with its slot
-	/// prefab, the battle overlay, its result and managers), the second socket of the real-time
+	/// prefab, the battle overlay, its result and info), the second socket of the real-time
 	/// battles and the battle's art.
 	/// </summary>
 	static TranscriptBossUI Ready(GameSession s)
@@ -27,7 +27,6 @@ public class TranscriptBossTests
 		BossTests.BattleArt("Knight", "Angel");
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
 		Scenes.Add<TranscriptBossInfo>(Ngui, "TranscriptBossInfo");
-		Scenes.Add<TranscriptBossBattleManager>(Ngui, "TranscriptBossBattleManager");
 		Scenes.Add<TranscriptBossBattleUI>(Ngui, "TranscriptBossBattleUI", b =>
 		{
 			b._battleHeroSlotUI = Children<BattleHeroSlotUI>(b.gameObject, "HeroSlot", 10);
