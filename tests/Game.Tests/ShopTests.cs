@@ -465,8 +465,6 @@ public class ShopTests
 			Assert.True(shop._toggles[7].gameObject.activeSelf);
 			// The lobby's building screen, which the shop's close reads (hidden until a building is tapped).
 			LobbyParts.Need<TownObjectInfoUI>("TownObjectInfoUI", ui => ui._makeItemTables = new UITable[6]);
-			// The quest manager, whose bag count a summon checks.
-			LobbyParts.Need<QuestManager>("QuestManager");
 			// The summoned hero's model is art: a blank placeholder that can play its clips.
 			Engine.CreatePrefab("Arts/Character/Prefab/Ranger").AddComponent<Animation>();
 			DrawUI draw = DrawUI.Instance;
