@@ -189,7 +189,7 @@ public class GhostTrainTests
 	/// <summary>
 	/// The message box's item icon, as its prefab holds it.
 	/// </summary>
-	static void ItemIcon()
+	internal static void ItemIcon()
 	{
 		GameObject icon = Engine.CreatePrefab("Prefabs/MessageBoxItemIcon");
 		Child(icon, "Edge").AddComponent<UISprite>();

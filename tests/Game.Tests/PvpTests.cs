@@ -164,6 +164,33 @@ public class PvpTests
 	}
 
 	/// <summary>
+	/// The knight duel's reward button shows what the player's grade has earned in the time held
+	/// (its reward row, each item counted per whole period held), and the box's OK claims it.
+	/// </summary>
+	[Fact]
+	public void KnightDuelRewardButtonShowsTheEarnedRewards()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			GhostTrainTests.ItemIcon();
+			Answer(s, "knight_info", new S2C_KnightDuel_Info { cur_rank = 3, stay_seconds = 7200, hps = new[] { 0, 0 } });
+			Level(s, 20);
+			TownLobbyUI.Instance.Hide();
+			PvpModeUI.Instance.OnClickKnightDuel();
+			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
+
+			KnightDuelsInfoUI.Instance.OnClickGetReward();
+			Assert.Equal(new[] { "Gold x200", "Knight Fragment x1" }, MessageBoxUI.Instance.itemRestList.Select(i =>
+				i.transform.FindChild("IconName").GetComponent<UILabel>().text + " " + i.transform.FindChild("count").GetComponent<UILabel>().text));
+			Ok();
+			Sent(s, "knight_reward");
+			Sent(s, "knight_info", 2);
+			NoExceptions(s);
+		}
+	}
+
+	/// <summary>
 	/// The lobby's mine button asks which mines the player holds and opens the resource war's mine
 	/// screen; a mine that has gathered for more than an hour lights the resource mark, one at
 	/// exactly an hour does not, and a refused query opens nothing.
@@ -439,6 +466,7 @@ public class PvpTests
 			{
 				r.gameObject.AddComponent<UIStretch>();
 				r.viewport = Scenes.Add<UIViewport>(r.gameObject, "Viewport");
+				r.slotPrefeb = Screens.Prefab<PvpTeamRewardListItem>("PvpTeamRewardListItem");
 			});
 			m.heroDuelBattle = Scenes.Add<HeroDuelBattleUI>(m.gameObject, "HeroDuelBattleUI", b =>
 			{
@@ -508,6 +536,30 @@ public class PvpTests
 			Until(s, () => MessageBoxUI.Instance.gameObject.activeSelf);
 			Assert.Equal(Screens.Say("HeroDuel_Insufficiency"), MessageBoxUI.Instance._message.text);
 			Assert.True(ready.gameObject.activeSelf);
+			NoExceptions(s);
+		}
+	}
+
+	/// <summary>
+	/// The hero duel's ready screen's reward button lists the division's rank rewards: each row's
+	/// ranks and the gems it gives.
+	/// </summary>
+	[Fact]
+	public void HeroDuelRewardButtonListsTheDivisionsRewards()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddHeroDuelScreens(s);
+			Answer(s, "heroduel_info", new S2C_HeroDuelInfo { divisionType = 0, rankList = new heroDuelInfo[0] });
+			PvpModeUI.Instance.OnClickHeroDuel();
+			HeroDuelReadyUI ready = HeroDuelUIManager.Instance.heroDuelReady;
+			Until(s, () => ready.gameObject.activeSelf && HeroDuelUIManager.Instance.cur_Division == DivisionType.kThree);
+
+			ready.OnClickReward();
+			HeroDuelRewardList list = HeroDuelUIManager.Instance.heroDuelRewardList;
+			Assert.True(list.gameObject.activeSelf);
+			Assert.Equal(new[] { "  1 x300", "2 ~ 3 x200", "4 ~ 10 x100" }, list.rewardObjList.Select(r => r._textRankLbl.text + " " + r._label_rank_num.text));
 			NoExceptions(s);
 		}
 	}
