@@ -408,6 +408,29 @@ public class AccountTests
 	}
 
 	/// <summary>
+	/// D1.5: a nickname holding a word of a filter table (ChatFilterTable, SlangFilter1Table) or
+	/// one that is a word of SlangFilter2Table is refused before it is sent.
+	/// </summary>
+	[Fact]
+	public void ANicknameWithAListedWordIsRefused()
+	{
+		using (GameSession s = AtTheServerList())
+		{
+			ServerManagerUI.instance.OnClickServerChoose();
+			MakeNicknameUI ui = MakeNicknameUI.Instance;
+			Assert.True(s.RunUntil(() => ui.gameObject.activeSelf));
+			foreach (string name in new[] { "Idiot7", "BeStupid", "Admin" })
+			{
+				ui._nicknameInput.value = name;
+				ui.OnLoginButtonClick();
+				Assert.Equal(Screens.Say("SlangNickname"), TakeMessage(s));
+			}
+			Assert.Equal(0, s.Count("user_nickname"));
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// A first scene whose login has reached the server list (the SDK callbacks are set and the
 	/// tables loaded).
 	/// </summary>
