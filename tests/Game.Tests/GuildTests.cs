@@ -971,6 +971,88 @@ public class GuildTests
 	}
 
 	/// <summary>
+	/// The guild PvP screen beside the guild screens: the own and target rows and five ranked ones.
+	/// </summary>
+	static void AddGuildPvp(GameSession s)
+	{
+		Scenes.Add<GuildPVPUI>(GuildUIManager.Instance.gameObject, "GuildPVPUI", p =>
+		{
+			p.OurSlot = Scenes.Add<GuildPVPSlotUI>(p.gameObject, "OurSlot");
+			p.AttackSlot = Scenes.Add<GuildPVPSlotUI>(p.gameObject, "AttackSlot");
+			p.MemberArray = Enumerable.Range(0, 5).Select(i => Scenes.Add<GuildPVPSlotUI>(p.gameObject, "Rank" + i)).ToArray();
+		});
+		s.Frames(2);
+	}
+
+	/// <summary>
+	/// A guild log line (GuildMessageTable) as the code fills it in.
+	/// </summary>
+	static string GuildLog(int id, params object[] args)
+	{
+		GuildMessageTableData row = Table<GuildMessageTableData>.GetProperty(id);
+		Assert.True(row != null, "no guild message row " + id + " ships");
+		return string.Format(row.Tip, args);
+	}
+
+	/// <summary>
+	/// D7.9: an officer picks a ranked guild as the target (the screen opens on the server's rank,
+	/// pushed: no button asks for its first page); when the target's GuildBattle_Singletiem seconds
+	/// have run out on the engine's clock, the target row is cleared and a box says so.
+	/// </summary>
+	[Fact]
+	public void OfficerPicksAGuildWarTargetWhoseTimeRunsOut()
+	{
+		using (GameSession s = Session())
+		{
+			OpenWithJoin(s, 2);
+			AddGuildPvp(s);
+			Answer(s, "guild_pvp_selecttarget", new S2C_Guild_PVP_SelectTarget { result = 0 });
+			GuildPVPSlotInfo own = new GuildPVPSlotInfo { GuildID = "g1", GuildName = "Guild g1", PVPRank = 1 };
+			GuildPVPSlotInfo rival = new GuildPVPSlotInfo { GuildID = "g2", GuildName = "Guild g2", PVPRank = 2 };
+			Assert.True(s.Server.Push("guild_pvp_rank", new S2C_Guild_PVP_Rank { GuildPVPSlots = new[] { own, rival }, OwnSlotInfo = own }));
+			Until(s, () => GuildPVPUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Guild g2", GuildPVPUI.Instance.MemberArray[1].LabelGuildName.text);
+
+			GuildPVPUI.Instance.MemberArray[1].OnSelectTargetBtn();
+			Assert.Equal(Screens.Say("GuildBattleTips_Begin9"), MessageBoxUI.Instance._message.text);
+			Ok();
+			Assert.Equal("g2", (string)s.Request("guild_pvp_selecttarget")["TargetGuildID"]);
+			UILabel target = GuildPVPUI.Instance.AttackSlot.LabelGuildName;
+			Until(s, () => target.text == "Guild g2");
+
+			float end = Time.time + GlobalTable.GetNote("GuildBattle_Singletiem") + 2;
+			while (Time.time < end)
+			{
+				s.Frames(1);
+			}
+			Assert.Equal(GuildLog(18, "Guild g2"), MessageBoxUI.Instance._message.text);
+			Assert.True(MessageBoxUI.Instance.gameObject.activeSelf);
+			Assert.Equal(string.Empty, target.text);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D7.4: with the chat's guild tab open, the server's guild log push of a member leaving (type
+	/// 5, the member its target) adds that line to the guild log.
+	/// </summary>
+	[Fact]
+	public void MemberLeavingAddsALineToTheGuildLog()
+	{
+		using (GameSession s = Session())
+		{
+			OpenWithJoin(s, 4, Member("u2", 4));
+			ChattingUI chat = SocialTests.AddChat();
+			s.Frames(2);
+			chat.Show();
+			chat.OnShowGuildChatBtnClick();
+			Assert.True(s.Server.Push("guild_chat_recv", new S2C_Guild_Chat_Recv { type = 5, userID = "u2", userName = "Member u2", target = "Member u2" }));
+			Until(s, () => chat.GuildMessageLabel.text == "\n" + GuildLog(5, "Member u2", "Member u2"));
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// A member who was expelled meanwhile (the guild id is back to "-1") gets the expelled notice
 	/// from the trial, raid, altar and ranking buttons and asks for nothing; the guild raid opens
 	/// from GuildTranscriptLevelLimit on, and a failed raid info opens no raid screen.

@@ -252,7 +252,7 @@ public class SocialTests
 	/// The chat window as UIScene would hold it: the public, private (eight rooms) and guild views,
 	/// the guild channel tab it finds by name, and the stretch and viewport its start reads.
 	/// </summary>
-	static ChattingUI AddChat()
+	internal static ChattingUI AddChat()
 	{
 		GameObject slot = ChatSlotPrefab();
 		GameObject chat = Scenes.Inactive(GameObject.Find("UIRoot"), "ChattingUI");
