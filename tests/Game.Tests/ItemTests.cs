@@ -286,6 +286,9 @@ public class ItemTests
 			s.Request("item_stone_inven", 1);
 			HeroUIEquipInlay.Instance.OnClickClose();
 			Assert.Equal(HeroUIConst.EquipStateType.kStateInfo, HeroUIEquip.Instance.ActiveStateType);
+			// Back on the weapon tab, the sword's card adds the ruby's 10 attack.
+			HeroUIEquipList.Instance._toggles[HeroUIEquipList.WeaponList].value = true;
+			Assert.Equal("10", Card(501)._labelOption1Value.text);
 			Assert.Empty(s.Exceptions);
 		}
 	}

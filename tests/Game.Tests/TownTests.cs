@@ -610,6 +610,9 @@ public class TownTests
 			MakeItemDlgUI dialog = CraftDialog();
 			OpenBuilding(s, TownObjectTypeEnum.kMine);
 			MakeItemSlotUI slot = TownObjectInfoUI.Instance.GetComponentsInChildren<MakeItemSlotUI>(false)[0];
+			// The iron sword's slot shows its ore, the mine's 100 held and the 50 needed.
+			Assert.Equal("icon_item_ore", slot._skillIcon.spriteName);
+			Assert.Equal(string.Format(Screens.Say("materialEnough"), 100, 50), slot._itemNeedCount.text);
 
 			slot.OnMakeItemSlotClick();
 			Assert.True(dialog.gameObject.activeSelf);
