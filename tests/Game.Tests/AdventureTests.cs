@@ -178,6 +178,10 @@ static class Screens
 		{
 			Child(result, "Panel_Success/Buttons/Button_StageResult_" + button).AddComponent<UIButton>();
 		}
+		foreach (string button in new[] { "NextArea", "Replay" })
+		{
+			Child(result, "Panel_Fail/Panel_Result/Buttons/Button_StageResult_" + button).AddComponent<UIButton>();
+		}
 		Child(result, "Panel_Success/AdvResult/StarLevel");
 		Child(result, "Panel_Success/AdvResult/CostTime");
 		Scenes.With<AdvQuestResultUI>(result, r =>
@@ -185,6 +189,7 @@ static class Screens
 			r.camerViews = Children<UIViewport>(result, "CameraView", 2).Select(v => v.gameObject).ToArray();
 			r._successHeroSlot = Children<AdvQuestResultHeroSlot>(result, "SuccessHero", 1);
 			r._failHeroSlot = Children<AdvQuestResultHeroSlot>(result, "FailHero", 1);
+			r._result_Tip_UI = Scenes.Add<AdvQuestTipUI>(result, "Tip");
 		});
 		Scenes.Add<AdvQuestClear>(prefab, "AdvQuestClear", c =>
 		{
@@ -634,6 +639,53 @@ public class AdventureTests
 			Assert.Equal(3, UserInfo.Instance.UserInfoData.GetQuestInfo(10002).starLevels);
 			Assert.Equal(gold + 200, UserInfo.Instance.UserInfoData.gold);
 			Assert.Equal(Enumerable.Repeat(9002, 5), AdvQuestClear.Instance._itemID);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D9.3, a stage lost: the slime's blows fell the account's knight, and the fail box's OK ends
+	/// the run and shows the lost stage's result with a tip from the failed-battle tips.
+	/// </summary>
+	[Fact]
+	public void AStageLostShowsItsResultWithATip()
+	{
+		using (GameSession s = Session())
+		{
+			// The server holds no active event (the lost result asks for the adventure's gold event).
+			LobbyParts.Serve(s, (name, body) =>
+				name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
+				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] } : (object)null);
+			AddHeroScreens();
+			StageArt("Knight");
+			AddStory();
+			AddStageScreens();
+			OpenAdventure(s, 10001, AccountKnight);
+			StartStage(s, 1);
+			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
+
+			// On auto the knight walks to the slime. The slime's blows land through its attack clip's
+			// event, which the test raises as the clip would; the knight's are not raised.
+			AdvQuestUI.Instance.OnToggleAuto();
+			int frame = 0;
+			Assert.True(s.RunUntil(() =>
+			{
+				if (++frame % 5 == 0)
+				{
+					foreach (MonsterCharacter monster in UnityEngine.Object.FindObjectsOfType<MonsterCharacter>().Where(m => m.gameObject.activeSelf))
+					{
+						monster.GetComponent<CharacterAnimationEvent>().SetAnimationEvent(AnimationEventType.kAttack);
+					}
+				}
+				return AdvQuestFail.Instance.gameObject.activeSelf;
+			}, 60), string.Join("\n", s.Exceptions));
+			AdvQuestFail.Instance.OnOkButtonClick();
+			AdvQuestResultUI result = AdvQuestResultUI.Instance;
+			Assert.True(result.gameObject.activeSelf && result._failPanel.activeSelf && !result._successPanel.activeSelf);
+			AdvQuestTipUI tip = result._result_Tip_UI;
+			FailedTipTableData shown = FailedTipTable.Instance.Table.Single(t => t.Title == tip._label_Tip_Title.text);
+			Assert.Equal(shown.TipNumber.ToString("D2"), tip._label_Tip_Number.text);
+			Assert.Equal(shown.Description, tip._label_Tip_Description.text);
 			Assert.Empty(s.Exceptions);
 		}
 	}
