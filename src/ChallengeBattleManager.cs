@@ -1438,9 +1438,7 @@ public class ChallengeBattleManager : MonoBehaviour
 	{
 		if (ChallengeDataInfo.Instance != null)
 		{
-			// The check uses Count rather than Count + 1, so the last row's tooltip is never
-			// returned.
-			if (_currentStep > 0 && _currentStep < ChallengeDataInfo.Instance.ChallengeIntegraData.Count)
+			if (_currentStep > 0 && _currentStep <= ChallengeDataInfo.Instance.ChallengeIntegraData.Count)
 			{
 				if (ChallengeDataInfo.Instance.ChallengeIntegraData[_currentStep-1] != null)
 				{

@@ -104,8 +104,8 @@ public class BossTests
 	/// the reached challenge opens and its ready screen shows the attempts left. A reset is
 	/// refused while attempts are left. Started, the challenge's camp is loaded with the party and
 	/// its goblin, the later steps hidden; the goblin falls and the steps move on to the chief's,
-	/// whose goblin falls too, then the chief fells the hero, and the fail box's OK sends the loss
-	/// with the challenge and the kills, and the result shows.
+	/// whose name the step label shows and whose goblin falls too, then the chief fells the hero,
+	/// and the fail box's OK sends the loss with the challenge and the kills, and the result shows.
 	/// </summary>
 	[Fact]
 	public void ChallengeIsFoughtUntilTheHeroFallsAndTheLossSent()
@@ -167,6 +167,7 @@ public class BossTests
 			}, 60), Logged(s));
 			// The goblins of steps 1 and 3 fell; the chief, shown when its step came, fought on.
 			Assert.Equal(3, ChallengeBattleManager.Instance.GetCurrentStep());
+			Assert.Equal("Step 3", AdvQuestUI.Instance._Challenge_step_Label.text);
 			Assert.True(goblin.IsDead && hero.IsDead && !chief.IsDead && chief._hp < chief._maxHp);
 			AdvQuestFail.Instance.OnOkButtonClick();
 			JObject clear = s.Request("challenge_clear");
