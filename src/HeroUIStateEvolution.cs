@@ -180,8 +180,9 @@ public class HeroUIStateEvolution : HeroUIStateBase
     {
         Localization();
 
-        // The break reply is registered here, once per surviving instance.
+        // The break and awake replies are registered here, once per surviving instance.
         PacketManager.Instance.AddPacket(PacketType.Hero_Break, Recv_S2C_Hero_Break);
+        PacketManager.Instance.AddPacket(PacketType.Hero_Awake, Recv_S2C_HeroAwake);
     }
 
     void Localization()
@@ -1001,9 +1002,7 @@ public class HeroUIStateEvolution : HeroUIStateBase
     }
 
     /// <summary>
-    /// Only the Hero_Break packet is registered in Start, so this is the only reply handler wired
-    /// up here. _isUpdate is restored before the result check, so a failure also lets the player
-    /// retry.
+    /// _isUpdate is restored before the result check, so a failure also lets the player retry.
     /// </summary>
     void Recv_S2C_Hero_Break(CPacket packet)
     {
@@ -1826,6 +1825,17 @@ public class HeroUIStateEvolution : HeroUIStateBase
 
     void Send_HeroAwake(bool usegem = false)
     {
+        _isUpdate = false;
+
+        CPacket packet = new CPacket();
+        C2S_Hero_Awake packetInfo = new C2S_Hero_Awake();
+        packetInfo.awakeHeroUid = _activeHero.uid;
+        packetInfo.uid = heroMaterialUid;
+        packetInfo.material_ids = new int[] { heroMaterialUid, MaterialId };
+        packetInfo.IsUseGem = usegem;
+
+        packet.AddBsonPacket(packetInfo, PacketType.Hero_Awake);
+        ClientSocket.Instance.SendPacketWaitRequest(packet);
     }
 
     /// <summary>

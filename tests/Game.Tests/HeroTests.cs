@@ -161,7 +161,8 @@ public class HeroTests
 		GameObject cardPrefab = Prefab<HeroCard>("HeroCard", 6);
 		Scenes.Add<BannerUI>(root, "BannerUI");
 		Scenes.Add<QuestLobbyUI>(root, "QuestLobbyUI", q => q.gameObject.AddComponent<UIStretch>());
-		CommonUI common = Scenes.Add<CommonUI>(root, "CommonUI", c => Arrays(c, 9));
+		// The evolution result shows one material card.
+		CommonUI common = Scenes.Add<CommonUI>(root, "CommonUI", c => { Arrays(c, 1, "_s8HeroCards"); Arrays(c, 9); });
 		foreach (string clip in new[] { "HeroEvolution_Appear", "HeroUpstar_Appear" })
 		{
 			// The result pop-ups' appear clips, which the fight ratio notice waits for.
@@ -174,6 +175,7 @@ public class HeroTests
 			p._itemCard = Scenes.Add<HeroItemCard>(p.gameObject, "ItemCard", c => Arrays(c, 6));
 			p._itemCard._labelItemGrade = AtPath<UILabel>(p._itemCard.gameObject, "GradeBox/ItemGrade");
 		});
+		common._s8CloseButton.onClick.AddRange(new[] { new EventDelegate(), new EventDelegate() });
 		common._s9CloseButton.onClick.AddRange(new[] { new EventDelegate(), new EventDelegate() });
 		Array.ForEach(common._closeButtons, close => close.onClick.Add(new EventDelegate()));
 		foreach (GameObject stage in common._stages)
@@ -351,6 +353,11 @@ public class HeroTests
 			AtPath<UILabel>(e.newMaterial[0], "count");
 			AtPath<UILabel>(e.newMaterial[0], "des");
 			e._ui = Scenes.Inactive(folder, "Evolution(OFF)");
+			// The awakening's material card and its heading, as the screen's prefab holds them.
+			AtPath<Transform>(e.newHeroCard[2].gameObject, "Variable");
+			AtPath<Transform>(e.newHeroCard[2].gameObject, "Function");
+			AtPath<UILabel>(e._ui, "winEvolution/panelDes");
+			e._s1ButtonEvolution = Child<UISprite>(e, "_s1ButtonEvolution").gameObject.AddComponent<UIButton>();
 		});
 		info._state = Scenes.With<HeroUIStateInfo>(folder, i => i._ui = info);
 		Scenes.With<HeroUIShareList>(folder);
@@ -634,6 +641,61 @@ public class HeroTests
 			Assert.True(s.RunUntil(() => HeroUIStateEvolution.Instance._stages[3].activeSelf));
 			s.Request("hero_inven", 2);
 			s.Request("item_inven", 2);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D3.4 awakening: on an account of the awakening's level, a hero of its stars awakens with a hero
+	/// of its kind and the grade's soul orbs; the server's refusal says why, and a second confirm
+	/// awakens it: the result shows the new awake level, and so do the hero's details after it.
+	/// </summary>
+	[Fact]
+	public void AwakenSendsTheHeroOfItsKindAndShowsARefusalThenTheNewLevel()
+	{
+		using (GameSession s = new GameSession())
+		{
+			List<object> heroes = new List<object> { Hero(11, 1002, 5), Hero(12, 1002, 1), Hero(13, 1001, 1) };
+			HeroScreens(s, heroes, new[] { 11, 0, 0 }, Item(701, 81991, 5));
+			Account(s, 20);
+			bool refused = false;
+			// The server refuses the first awakening; the second consumes the material and raises the level.
+			s.Server.Reply = Also(s.Server.Reply, "hero_awake", body =>
+			{
+				if (!refused)
+				{
+					refused = true;
+					return new S2C_Hero_Awake { result = (int)Enum_Hero_Awake.kFailNotEnoughItemForAwaken };
+				}
+				heroes[0] = new { uid = 11, hero_table_id = 1002, level = 5, AwakeLevel = 1, skill_list = new Dictionary<int, int>() };
+				heroes.RemoveAt(1);
+				return new S2C_Hero_Awake();
+			});
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Awake"));
+			Assert.Equal(HeroUIConst.StateType.kStateAwake, HeroUIManager.Instance.GetState());
+			Assert.Equal(new[] { 12 }, HeroListUI.Instance.HeroList.Select(h => h.uid));
+			HeroListUI.Instance.SlotList[0].OnClickCard();
+			// Grade 1 takes 5 soul orbs, which the bag holds.
+			Assert.Equal("5/5", HeroUIStateEvolution.Instance.newMaterial[0].transform.FindChild("count").GetComponent<UILabel>().text);
+			Assert.True(HeroUIStateEvolution.Instance._s1ButtonEvolution.enabled);
+			HeroUIStateEvolution.Instance.OnClickEvolution();
+			JObject request = s.Request("hero_awake");
+			Assert.Equal(11, (int)request["awakeHeroUid"]);
+			Assert.Equal(new[] { 12, 81991 }, request["material_ids"].ToObject<int[]>());
+			Assert.True(s.RunUntil(() => Message() == Screens.Say("NotEnoughMateriels")));
+			Screens.Ok();
+
+			HeroUIStateEvolution.Instance.OnClickEvolution();
+			s.Request("hero_awake", 1);
+			// The result stage shows one awakening mark.
+			Assert.True(s.RunUntil(() => HeroUIStateEvolution.Instance._stages[3].activeSelf));
+			Assert.Equal(1, CommonUI.Instance._s8AwakeHeroSprites.Count(mark => mark.gameObject.activeSelf));
+			s.Request("hero_inven", 2);
+			Assert.True(s.RunUntil(() => HeroInven.Instance.HeroCount() == 2));
+			CommonUI.Instance._s8CloseButton.SendMessage("OnClick");
+			Assert.True(s.RunUntil(() => HeroUIInfo.Instance._lbAwake.text == "1"));
 			Assert.Empty(s.Exceptions);
 		}
 	}
