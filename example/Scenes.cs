@@ -136,7 +136,8 @@ public static class Scenes
 				});
 				Add<LimitedTimeMissionUi>(ngui.gameObject, "LimitedTimeMissionUi");
 				Add<AccountUI>(ngui.gameObject, "AccountUI");
-				Add<BigSizeEventPopupUI>(popup.gameObject, "BigSizeEventPopupUI");
+				// The event popup with its five cases of buy buttons, of which its type turns one on.
+				Add<BigSizeEventPopupUI>(popup.gameObject, "BigSizeEventPopupUI", p => p._btn_Case = Enumerable.Range(0, 5).Select(i => Inactive(p.gameObject, "Case" + i)).ToArray());
 				Add<DailyRewardUI>(popup.gameObject, "DailyRewardUI");
 				// The town battles' losses since the last logout, which the lobby shows a player of level 3 and up.
 				Add<LootedHistoryUI>(popup.gameObject, "LootedHistoryUI");

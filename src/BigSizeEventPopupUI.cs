@@ -360,6 +360,12 @@ public class BigSizeEventPopupUI : MonoBehaviour
 
     public void Send_C2S_EventPopup(EventPopupCallPlace popup_type)
     {
+        _isWaitPacket = true;
+        CPacket packet = new CPacket();
+        C2S_Event_Popup bsonData = new C2S_Event_Popup();
+        bsonData.popup_open_type = (int)popup_type;
+        packet.AddBsonPacket(bsonData, PacketType.Event_Popup);
+        ClientSocket.Instance.SendPacketWaitRequest(packet);
     }
 
     public void Recv_S2C_EventPopup(CPacket packet)

@@ -50,7 +50,13 @@ public class GameServer
 		// member).
 		public GuildMessage guild;
 		public int guildJob;
+		// The quests the account has cleared: none at first.
+		public QuestInfo[] quests = new QuestInfo[0];
 	}
+
+	// The event popups the server runs: each one's id (EventPopupTable) and the place it opens at
+	// (popup_open_type: 1 the town lobby, 6 the shop).
+	static readonly int[][] EventPopups = { new[] { 1, 1 }, new[] { 2, 6 } };
 
 	TcpListener _listener;
 	readonly Dictionary<string, Account> _accounts = new Dictionary<string, Account>();
@@ -290,7 +296,7 @@ public class GameServer
 					townBattleIndex = 50000,
 					accountInfo = new { level = account.level, exp = 0, prevLevelExp = 0, nextLevelExp = 100, heroInvenCount = 50, ItemInvenCount = 50, creattime = account.creattime },
 					areaBossShard = new object[0],
-					questInfos = new object[0],
+					questInfos = account.quests,
 					attackPoint = 0,
 					defencePoint = 0,
 					hp = 0
@@ -377,6 +383,9 @@ public class GameServer
 				return new S2C_DrawList { info = new DrawInfo[0] };
 			case "activity_info":
 				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
+			case "event_popup":
+				// The popups that open at the place asked for.
+				return new S2C_Event_Popup { popup_ids = Array.ConvertAll(Array.FindAll(EventPopups, p => p[1] == (int)req["popup_open_type"]), p => p[0]) };
 			case "guardian_list":
 				// The guardians of the town asked for (uid): the account's own; another player's town
 				// has none.

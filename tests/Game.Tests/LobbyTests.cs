@@ -215,6 +215,35 @@ public class LobbyTests
 		}
 	}
 
+	/// <summary>
+	/// D2.1: the lobby's first show asks for the town's event popups; for a player who has cleared
+	/// the quest that opens the shop, the server's town popup comes up with its package button, and
+	/// its exit closes it with no other popup after it.
+	/// </summary>
+	[Fact]
+	public void TheLobbysEventPopupComesUpAndItsExitClosesIt()
+	{
+		GameSession s = new GameSession(false);
+		s.Server.Reply = (name, body) =>
+		{
+			if (name == "login")
+			{
+				s.Server.FindAccount((string)body["uid"]).quests = new[] { new QuestInfo { questID = Table<GlobalTableData>.GetProperty("MallButton_Disable").Note } };
+			}
+			return null;
+		};
+		using (s)
+		{
+			Assert.True(s.RunUntil(() => BigSizeEventPopupUI.Instance != null && BigSizeEventPopupUI.Instance.gameObject.activeSelf, 30));
+			Assert.Equal((int)BigSizeEventPopupUI.EventPopupCallPlace.kTownLobby, (int)s.Request("event_popup")["popup_open_type"]);
+			BigSizeEventPopupUI popup = BigSizeEventPopupUI.Instance;
+			Assert.True(popup._btn_Case[1].activeSelf);
+			popup.OnClickExit();
+			Assert.False(popup.gameObject.activeSelf);
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
+
 	static Rank_Info Rank(int rank, string nickname, int point)
 	{
 		return new Rank_Info { rank = rank, nickname = nickname, user_id = "u" + rank, point = point, level = 1 };
