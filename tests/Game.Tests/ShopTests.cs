@@ -102,6 +102,12 @@ public class ShopTests
 		TownLobbyUI.Instance.OnClickShopButton();
 		s.Request("shop_info", 1);
 		Assert.True(s.RunUntil(() => shop.gameObject.activeSelf && shop.State == ShopUI.LocalState.kRMB && shop._toggles[0].value), "the shop did not open");
+		// The shop asks for its event popups: the town's, which waited for the quest that opens the
+		// shop, comes up over it, then the shop's; the player closes each.
+		Assert.True(s.RunUntil(() => BigSizeEventPopupUI.Instance.gameObject.activeSelf), "no event popup came up");
+		BigSizeEventPopupUI.Instance.OnClickExit();
+		BigSizeEventPopupUI.Instance.OnClickExit();
+		Assert.False(BigSizeEventPopupUI.Instance.gameObject.activeSelf);
 		// The shown shop draws a frame, in which its tabs start, before the player taps one.
 		s.Frames(1);
 		return shop;
