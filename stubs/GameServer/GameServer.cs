@@ -383,6 +383,9 @@ public class GameServer
 				return new S2C_DrawList { info = new DrawInfo[0] };
 			case "activity_info":
 				return new S2C_Activity_Info { info = account != null ? account.activities : new Activityinfo[0] };
+			case "event_list":
+				// No event is running.
+				return new S2C_Event_List { event_list = new ActiveEventInfo[0], boost_rate = new BoostRate[0] };
 			case "event_popup":
 				// The popups that open at the place asked for.
 				return new S2C_Event_Popup { popup_ids = Array.ConvertAll(Array.FindAll(EventPopups, p => p[1] == (int)req["popup_open_type"]), p => p[0]) };
