@@ -652,8 +652,7 @@ public class AdventureTests
 	{
 		using (GameSession s = Session())
 		{
-			// The server holds no active event (the lost result asks for the adventure's gold event).
-			LobbyParts.Serve(s, (name, body) =>
+			Answer(s, (name, body) =>
 				name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
 				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] } : (object)null);
 			AddHeroScreens();
