@@ -588,6 +588,25 @@ public class AdventureTests
 	}
 
 	/// <summary>
+	/// Stage 1-2 started from its button with the account's knight, the server answering its start
+	/// and, through reply, what comes after; returns once the stage's scene has loaded.
+	/// </summary>
+	static void StartKnightStage(GameSession s, Func<string, JObject, object> reply)
+	{
+		Answer(s, (name, body) =>
+			name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
+			: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] }
+			: reply(name, body));
+		AddHeroScreens();
+		StageArt("Knight");
+		AddStory();
+		AddStageScreens();
+		OpenAdventure(s, 10001, AccountKnight);
+		StartStage(s, 1);
+		Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
+	}
+
+	/// <summary>
 	/// D9.3: the stage's scene sets itself up (its portals, monsters, boss and the party), the
 	/// account's knight fights on auto until the boss falls; the run is sent as cleared with its
 	/// team and kills, the common progress moves on, and the server's result with three stars
@@ -598,24 +617,14 @@ public class AdventureTests
 	{
 		using (GameSession s = Session())
 		{
-			Answer(s, (name, body) =>
-				name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
-				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] }
-				: name == "adv_clear" ? new S2C_AdvClear
-				{
-					advClearResult = (int)AdvClearResult.kAdvClearSuccess,
-					getExp = 30,
-					getGold = 200,
-					starRating = 3,
-					reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
-				} : (object)null);
-			AddHeroScreens();
-			StageArt("Knight");
-			AddStory();
-			AddStageScreens();
-			OpenAdventure(s, 10001, AccountKnight);
-			StartStage(s, 1);
-			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
+			StartKnightStage(s, (name, body) => name == "adv_clear" ? new S2C_AdvClear
+			{
+				advClearResult = (int)AdvClearResult.kAdvClearSuccess,
+				getExp = 30,
+				getGold = 200,
+				starRating = 3,
+				reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
+			} : null);
 			int gold = UserInfo.Instance.UserInfoData.gold;
 			// The stage's slime and its boss, made from the stage's rows.
 			Assert.Equal(new[] { false, true }, UnityEngine.Object.FindObjectsOfType<MonsterCharacter>().Select(m => m._isBoss).OrderBy(b => b));
@@ -652,16 +661,7 @@ public class AdventureTests
 	{
 		using (GameSession s = Session())
 		{
-			Answer(s, (name, body) =>
-				name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
-				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] } : (object)null);
-			AddHeroScreens();
-			StageArt("Knight");
-			AddStory();
-			AddStageScreens();
-			OpenAdventure(s, 10001, AccountKnight);
-			StartStage(s, 1);
-			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
+			StartKnightStage(s, (name, body) => null);
 
 			// On auto the knight walks to the slime. The slime's blows land through its attack clip's
 			// event, which the test raises as the clip would; the knight's are not raised.
