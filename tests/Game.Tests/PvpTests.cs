@@ -44,7 +44,34 @@ public class PvpTests
 				Scenes.With<RankSlotUI>(r.ObjRankSlot);
 			});
 		});
+		// The reward list that the team battle and the knight duel share: its tabs, its two lists and
+		// the grade labels (ten, the knight duel hiding the last two), rows made from the list item
+		// prefab, whose icons the scene's item atlas holds.
+		Scenes.Add<PvpTeamRewardList>(root, "PvpTeamRewardList", l =>
+		{
+			l._tab_GroupRank = Scenes.Add<UIToggle>(l.gameObject, "Tab_GroupRank").gameObject;
+			l._tab_AllRank = Scenes.Add<UIToggle>(l.gameObject, "Tab_AllRank").gameObject;
+			l._groupRankList = Scenes.Add<UITable>(l.gameObject, "_groupRankList").gameObject;
+			l._allRankList = Scenes.Add<UITable>(l.gameObject, "_allRankList").gameObject;
+			l._itemPrefab = Screens.Prefab<PvpTeamRewardListItem>("PvpTeamRewardListItem");
+			l._label_grade_name = Screens.Children<UILabel>(l.gameObject, "GradeName", 10);
+			l._label_grade_score = Screens.Children<UILabel>(l.gameObject, "GradeScore", 10);
+			l.Sprite_Grade = Screens.Children<UISprite>(l.gameObject, "Grade", 10);
+		});
+		LinkObjects.Instance.ItemAtlas = Scenes.Add<UIAtlas>(root, "ItemAtlas");
 		s.Frames(2);
+	}
+
+	/// <summary>
+	/// Opens the knight duel from the PvP mode screen with this duel info.
+	/// </summary>
+	static void OpenKnightDuel(GameSession s, S2C_KnightDuel_Info info)
+	{
+		Answer(s, "knight_info", info);
+		Level(s, 20);
+		TownLobbyUI.Instance.Hide();
+		PvpModeUI.Instance.OnClickKnightDuel();
+		Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
 	}
 
 	/// <summary>
@@ -174,11 +201,7 @@ public class PvpTests
 		{
 			AddPvpScreens(s);
 			GhostTrainTests.ItemIcon();
-			Answer(s, "knight_info", new S2C_KnightDuel_Info { cur_rank = 3, stay_seconds = 7200, hps = new[] { 0, 0 } });
-			Level(s, 20);
-			TownLobbyUI.Instance.Hide();
-			PvpModeUI.Instance.OnClickKnightDuel();
-			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
+			OpenKnightDuel(s, new S2C_KnightDuel_Info { cur_rank = 3, stay_seconds = 7200, hps = new[] { 0, 0 } });
 
 			KnightDuelsInfoUI.Instance.OnClickGetReward();
 			Assert.Equal(new[] { "Gold x200", "Knight Fragment x1" }, MessageBoxUI.Instance.itemRestList.Select(i =>
@@ -186,6 +209,32 @@ public class PvpTests
 			Ok();
 			Sent(s, "knight_reward");
 			Sent(s, "knight_info", 2);
+			NoExceptions(s);
+		}
+	}
+
+	/// <summary>
+	/// The knight duel's reward list button shows the player's grade and a row for each of the
+	/// eight grades: its name, the gold it gives each hour and, from the third, its fragments.
+	/// </summary>
+	[Fact]
+	public void KnightDuelRewardListShowsEachGradesRewards()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			OpenKnightDuel(s, new S2C_KnightDuel_Info { cur_rank = 3, hps = new[] { 0, 0 } });
+
+			KnightDuelUI.Instance.OnClickRewardList();
+			s.Frames(2);
+			PvpTeamRewardList list = PvpTeamRewardList.Instance;
+			Assert.True(list._allRankList.activeSelf);
+			Assert.Equal("Knight 3", list._myGradeText.text);
+			PvpTeamRewardListItem[] rows = list._allRankList.GetComponentsInChildren<PvpTeamRewardListItem>();
+			Assert.Equal(new[] { 50, 80, 100, 150, 200, 250, 300, 400 }.Select((gold, i) => "Knight " + (i + 1) + ": Gold x" + gold + " every 1 h"),
+				rows.Select(r => r.LblKnightGrade.text + ": " + r.LblKnightRewardCount1.text));
+			Assert.Equal("Fragments x6", rows[7]._textCardGradeMax.text);
+			Assert.False(rows[0]._textCardGradeMax.gameObject.activeSelf);
 			NoExceptions(s);
 		}
 	}
