@@ -271,7 +271,7 @@ public class GuildTests
 
 	static GuildMessage Guild(string uid, int isApply = 0, int level = 1)
 	{
-		return new GuildMessage { UID = uid, Name = "Guild " + uid, MaxCounts = 30, GuidePeopleNum = 3, Level = level, IsApply = isApply, TownBattleGradeLimit = 1, QuestLimit = 10001 };
+		return new GuildMessage { UID = uid, Name = "Guild " + uid, MaxCounts = 30, GuidePeopleNum = 3, Level = level, IsApply = isApply, TownBattleGradeLimit = 1001, QuestLimit = 10001 };
 	}
 
 	/// <summary>

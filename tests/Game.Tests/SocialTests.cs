@@ -340,8 +340,8 @@ public class SocialTests
 			Assert.Equal(string.Empty, chat._uiInput.value);
 
 			List<ChattingUISlot> slots = chat.GetComponentsInChildren<ChattingUISlot>(true).Where(c => c.transform.parent == chat._chatMsgRoot.transform).ToList();
-			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "5005", userName = "Troll", recvChatMsg = "spam", pvpGrade = 1 }));
-			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "6006", userName = "Ana", recvChatMsg = "hi all", pvpGrade = 1 }));
+			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "5005", userName = "Troll", recvChatMsg = "spam", pvpGrade = 1001 }));
+			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "6006", userName = "Ana", recvChatMsg = "hi all", pvpGrade = 1001 }));
 			Assert.True(s.RunUntil(() => Lines(slots).Any(l => l.Contains("Ana") && l.Contains("hi all"))), "the pushed line was not listed");
 			string[] lines = Lines(slots);
 			Assert.DoesNotContain(lines, l => l.Contains("spam"));
@@ -370,7 +370,7 @@ public class SocialTests
 			chat.Show();
 			s.Request("chat_shield_list");
 
-			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "6006", userName = "Ana", recvChatMsg = "hi all", pvpGrade = 1 }));
+			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "6006", userName = "Ana", recvChatMsg = "hi all", pvpGrade = 1001 }));
 			TapName(s, chat, "Ana", "hi all").OnClickPrivateChat();
 			PrivateChattingUI room = chat.cur_privateChat;
 			Assert.Equal("6006", room.userInfo.user_uid);
@@ -434,7 +434,7 @@ public class SocialTests
 			s.Request("chat_shield_list");
 			Assert.True(s.RunUntil(() => UserInfo.Instance.ShieldList.shield_list != null), "the blocked users were not listed");
 
-			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "5005", userName = "Troll", recvChatMsg = "spam", pvpGrade = 1 }));
+			Assert.True(s.Server.Push("chat_recv", new S2C_Chat_Recv { type = (int)ChattingUI.ChatType.kChat, userID = "5005", userName = "Troll", recvChatMsg = "spam", pvpGrade = 1001 }));
 			TapName(s, chat, "Troll", "spam").OnClickShieldUser();
 			Assert.Equal("Block this player?", MessageBoxUI.Instance._lblChatShieldUserMsg.text);
 			MessageBoxUI.Instance.OnClickSendShieldUser();

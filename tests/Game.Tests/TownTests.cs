@@ -412,7 +412,7 @@ public class TownTests
 	/// </summary>
 	static void OpenRaidLobby(GameSession s, Dictionary<string, Func<JObject, object>> replies, int tickets = 5)
 	{
-		replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = tickets };
+		replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1001, town_battle_play_point = tickets };
 		s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
 		UserInfo.Instance.SendUserInfo(false);
 		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
@@ -515,7 +515,7 @@ public class TownTests
 		using (GameSession s = new GameSession())
 		{
 			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
-			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
+			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1001, town_battle_play_point = 5 };
 			Town_Daily_Battle_List_Info[] opponents =
 			{
 				new Town_Daily_Battle_List_Info { uid = "1000007", nickname = "Raider", isWin = 1, castle_table_id = 1 },
@@ -531,7 +531,7 @@ public class TownTests
 			UserInfo.Instance.SendUserInfo(false);
 			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.accountInfo.level == 10));
 			TownLobbyUI.Instance.OnTownBattleLobbyClick();
-			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.grade_table_id == 1));
+			Assert.True(s.RunUntil(() => TownInfo.Instance.TownBattleInfoData.grade_table_id == 1001));
 
 			TownBattleModeUI.Instance.OnTownDailyBattleClick();
 			s.Request("town_daily_battle_list");
@@ -778,7 +778,7 @@ public class TownTests
 				town_table_id = 1, level = 10, castleLevel = 1, town_objects = new[] { Building(101, 1, 5), Building(111, 11, 0), Building(121, 21, 1) } };
 			replies["town_battle_playstart"] = body => new { result = 0 };
 			replies["town_battle_someonehero"] = body => new { result = 0, someone_hero_list = new object[0] };
-			replies["town_battle_end"] = body => new { battle_result = 0, get_score = 20, score = 120, grade_table_id = 1, destroy_object_info = body["destroy_object_info"] };
+			replies["town_battle_end"] = body => new { battle_result = 0, get_score = 20, score = 120, grade_table_id = 1001, destroy_object_info = body["destroy_object_info"] };
 			BattleLobby();
 			TownBattleScreens(s);
 			OpenRaidLobby(s, replies);
@@ -859,7 +859,7 @@ public class TownTests
 			{
 				bandits[6 + i] = Building(211 + i, 61 + i, 6 + i);
 			}
-			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1, town_battle_play_point = 5 };
+			replies["town_battle_info"] = body => new S2C_Town_Battle_Info { grade_table_id = 1001, town_battle_play_point = 5 };
 			replies["town_pve_start"] = body => new { result = 0, town_table_id = 1001, level = 1, town_objects = bandits, guardian_list = new object[0], someone_hero_list = new object[0] };
 			replies["town_pve_end"] = body => new S2C_Town_Pve_End { result = 0 };
 			Model("Arts/Town/Objects/Gate");
