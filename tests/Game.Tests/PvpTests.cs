@@ -36,8 +36,9 @@ public class PvpTests
 			Scenes.Add<KnightDuelsInfoUI>(k.gameObject, "KnightDuelsInfoUI");
 			Scenes.Add<KnightDuelRankUI>(k.gameObject, "KnightDuelRankUI", r =>
 			{
-				r.Toggles = Screens.Children<UIToggle>(r.gameObject, "Grade", 5);
-				r.Sprite_MyGrade = Screens.Children<UISprite>(r.gameObject, "MyGrade", 5);
+				// A tab and a "my grade" mark per knight grade (PvPGradeTable 1001-1008), indexed by grade - 1.
+				r.Toggles = Screens.Children<UIToggle>(r.gameObject, "Grade", 8);
+				r.Sprite_MyGrade = Screens.Children<UISprite>(r.gameObject, "MyGrade", 8);
 				r.CameraRank = Scenes.Add<UIDraggableCamera>(r.gameObject, "CameraRank", c => c.gameObject.AddComponent<UIViewport>());
 				r.ObjRankSlot = Engine.CreatePrefab("Prefabs/RankSlotUI");
 				r.ObjRankSlot.AddComponent<UIDragCamera>();
@@ -112,7 +113,8 @@ public class PvpTests
 
 	/// <summary>
 	/// From the PvP mode screen the player opens the knight duel: the duel info (grade, the
-	/// heroes' remaining hit points) and the rank list of the player's grade show; restoring the
+	/// heroes' remaining hit points) and the rank list of the player's grade (the top one, 8) show,
+	/// its tab chosen and marked as the player's; restoring the
 	/// heroes' hit points costs the gems the prompt names and brings fresh info.
 	/// </summary>
 	[Fact]
@@ -121,7 +123,7 @@ public class PvpTests
 		using (GameSession s = Session())
 		{
 			AddPvpScreens(s);
-			Answer(s, "knight_info", new S2C_KnightDuel_Info { cur_rank = 3, stay_seconds = 600, hps = new[] { 20, 40 }, ticket_count = 2 });
+			Answer(s, "knight_info", new S2C_KnightDuel_Info { cur_rank = 8, stay_seconds = 600, hps = new[] { 20, 40 }, ticket_count = 2 });
 			Answer(s, "knight_list", new S2C_KnightDuel_RankList { mines_list = new[] { Knight("k1", 3), Knight("k2", 3) } });
 			Level(s, 20);
 			Wallet(s, 1000, 100);
@@ -130,11 +132,12 @@ public class PvpTests
 			Sent(s, "knight_info");
 			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
 			Assert.Contains("70", KnightDuelsInfoUI.Instance.LblHpRate.text);
-			Assert.Equal("Knight 3", KnightDuelsInfoUI.Instance.LblGrade.text);
+			Assert.Equal("Knight 8", KnightDuelsInfoUI.Instance.LblGrade.text);
+			Assert.True(KnightDuelRankUI.Instance.Toggles[7].value);
 			JObject list = Sent(s, "knight_list");
-			Assert.Equal(3, (int)list["rank"]);
+			Assert.Equal(8, (int)list["rank"]);
 			Assert.Equal(1, (int)list["start_rank"]);
-			Until(s, () => KnightDuelRankUI.Instance.Sprite_MyGrade[2].gameObject.activeSelf);
+			Until(s, () => KnightDuelRankUI.Instance.Sprite_MyGrade[7].gameObject.activeSelf);
 
 			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
 			Assert.Equal("Send_C2S_KnightDuel_HpUp", MessageBoxUI.Instance._okButtonMessage.functionName);
