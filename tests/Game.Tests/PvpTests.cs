@@ -36,8 +36,8 @@ public class PvpTests
 			Scenes.Add<KnightDuelsInfoUI>(k.gameObject, "KnightDuelsInfoUI");
 			Scenes.Add<KnightDuelRankUI>(k.gameObject, "KnightDuelRankUI", r =>
 			{
-				// A tab and a "my grade" mark per knight grade (PvPGradeTable 1001-1008), indexed by grade - 1.
-				r.Toggles = Screens.Children<UIToggle>(r.gameObject, "Grade", 8);
+				// A tab and a "my grade" mark per knight grade (PvPGradeTable 1001-1008), indexed by grade - 1; OnClickTab reads the grade from the tab's name.
+				r.Toggles = Enumerable.Range(1, 8).Select(i => Scenes.Add<UIToggle>(r.gameObject, i.ToString())).ToArray();
 				r.Sprite_MyGrade = Screens.Children<UISprite>(r.gameObject, "MyGrade", 8);
 				r.CameraRank = Scenes.Add<UIDraggableCamera>(r.gameObject, "CameraRank", c => c.gameObject.AddComponent<UIViewport>());
 				r.ObjRankSlot = Engine.CreatePrefab("Prefabs/RankSlotUI");
