@@ -192,13 +192,14 @@ public class GuildStageTests
 	{
 		using (GameSession s = GuildTests.Session())
 		{
-			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3001, Exp = 40 } } });
+			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3005, Exp = 40 } } });
 			GuildTests.Answer(s, "guild_quest_update_boss", body => new S2C_Guild_Quest_Update_Boss { TableID = (int)body["TableID"], Exp = 50 });
 			GuildQuestSelectUI select = OpenRaid(s);
 			GuildQuestSelectSlotUI ogre = select.GetQuestSlotByQuestType(1);
 			GuildQuestSelectSlotUI troll = select.GetQuestSlotByQuestType(2);
 			Assert.Equal("Ogre", ogre.LabelName.text);
-			Assert.Equal("40/100", ogre.LabelHeroExp.text);
+			Assert.Equal("Lv.5", ogre.LabelLevel.text);
+			Assert.Equal("40/500", ogre.LabelHeroExp.text);
 			Assert.False(ogre._Object_Lock.activeSelf);
 			Assert.True(troll._Object_Lock.activeSelf);
 			Assert.False(troll.BtnFeed.collider.enabled);
@@ -209,13 +210,13 @@ public class GuildStageTests
 			Assert.Equal(3, feed.FoodPortions[0].Count);
 			feed.OnFeedBossBtnClick1();
 			JObject request = s.Request("guild_quest_update_boss");
-			Assert.Equal(101, (int)request["TableID"]);
+			Assert.Equal(105, (int)request["TableID"]);
 			Assert.Equal(1, (int)request["Times"]);
 			Assert.Equal(9005, (int)request["ItemUID"]);
 			GuildTests.Until(s, () => feed.FoodPortions[0].Count == 2);
 			Assert.Equal(2, ItemInven.Instance.ItemInvenData.item.Single(i => i.item_table_id == 9005).stack_count);
 			Assert.Equal(20, GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint);
-			Assert.Equal("50/100", ogre.LabelHeroExp.text);
+			Assert.Equal("50/500", ogre.LabelHeroExp.text);
 			Assert.Empty(s.Exceptions);
 		}
 	}
@@ -270,8 +271,9 @@ public class GuildStageTests
 
 	/// <summary>
 	/// Feeding all of a food sends the whole stack; an answer with the boss's next row raises the
-	/// card to that row's level and opens the next boss, whose unlock is that row. A food used up
-	/// is not sent, and a food not in the bag offers the guild shop.
+	/// card to that row's level (here the last, GuildBossLevelMax, where the card shows MAX and
+	/// takes no more food) and opens the next boss, whose unlock is that row. A food used up is
+	/// not sent, and a food not in the bag offers the guild shop.
 	/// </summary>
 	[Fact]
 	public void FeedingAllRaisesTheBossAndOpensTheNext()
@@ -279,8 +281,8 @@ public class GuildStageTests
 		using (GameSession s = GuildTests.Session())
 		{
 			string notEnough = Say("GuildNotEnough");
-			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3001, Exp = 90 } } });
-			GuildTests.Answer(s, "guild_quest_update_boss", new S2C_Guild_Quest_Update_Boss { TableID = 102, Exp = 20 });
+			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3029, Exp = 2890 } } });
+			GuildTests.Answer(s, "guild_quest_update_boss", new S2C_Guild_Quest_Update_Boss { TableID = 130, Exp = 20 });
 			GuildQuestSelectUI select = OpenRaid(s);
 			GuildQuestSelectSlotUI ogre = select.GetQuestSlotByQuestType(1);
 			GuildQuestSelectSlotUI troll = select.GetQuestSlotByQuestType(2);
@@ -290,13 +292,14 @@ public class GuildStageTests
 			GuildBossFeedUI feed = select.FeedBossUI;
 			feed.OnFeedBossBtnAllClick1();
 			JObject request = s.Request("guild_quest_update_boss");
-			Assert.Equal(101, (int)request["TableID"]);
+			Assert.Equal(129, (int)request["TableID"]);
 			Assert.Equal(3, (int)request["Times"]);
 			GuildTests.Until(s, () => feed.FoodPortions[0].Count == 0);
 			Assert.Equal(40, GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint);
-			Assert.Equal("Lv.2", ogre.LabelLevel.text);
-			Assert.Equal("20/200", ogre.LabelHeroExp.text);
-			Assert.Equal(3002, GuildQuestBattleInfo.Instance.GetCurBossInfo.BossID);
+			Assert.Equal("Lv.30", ogre.LabelLevel.text);
+			Assert.Equal("MAX", ogre.LabelHeroExp.text);
+			Assert.False(ogre.BtnFeed.collider.enabled);
+			Assert.Equal(3030, GuildQuestBattleInfo.Instance.GetCurBossInfo.BossID);
 			Assert.False(troll._Object_Lock.activeSelf);
 			Assert.True(troll.BtnFeed.collider.enabled);
 
@@ -461,7 +464,7 @@ public class GuildStageTests
 	{
 		using (GameSession s = GuildTests.Session())
 		{
-			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3001, Exp = 40 } } });
+			GuildTests.Answer(s, "guild_quest_info", new S2C_Guild_Quest_Info { BossInfos = new[] { new GuildBossInfo { BossID = 3010, Exp = 40 } } });
 			GuildTests.Answer(s, "guild_quest_lineinfo", new S2C_Guild_Quest_LineInfo { Members = new[] { new GuildInviteMember { UserUID = "u2", nickname = "Member u2", HeroID = 1902, FightNum = "900" } } });
 			GuildTests.Answer(s, "guild_quest_invite_send", new
 			{
@@ -498,7 +501,7 @@ public class GuildStageTests
 			GuildTests.Ok();
 			GuildTests.Until(s, () => Application.loadedLevelName == "GuildQuest_Lair" && !LoadingUI.Instance.IsLoading && GuildQuestBattleManager.Instance.State == GuildQuestState.kPlaying, 10);
 			Character boss = GuildQuestBattleManager.Instance.GuildBoss;
-			Assert.Equal(3001, ((MonsterCharacter)boss).Data.ID);
+			Assert.Equal(3010, ((MonsterCharacter)boss).Data.ID);
 			Assert.NotNull(PlayerManager.Instance.GetPlayCharacter());
 			Assert.True(GuildQuestBattleManager.Instance.DicGuildQuestUserInfo.ContainsKey(1));
 
@@ -514,8 +517,10 @@ public class GuildStageTests
 				}
 				return s.Count("guild_quest_endoffline") > 0;
 			}, 30);
-			Assert.Equal(101, (int)s.Request("guild_quest_endoffline")["BossID"]);
+			Assert.Equal(110, (int)s.Request("guild_quest_endoffline")["BossID"]);
 			GuildTests.Until(s, () => AdvQuestResultUI.Instance != null && AdvQuestResultUI.Instance.gameObject.activeSelf);
+			Assert.Equal("Ogre", AdvQuestResultUI.Instance._label_Success_CurrentArea.text);
+			Assert.Equal("1,000", AdvQuestResultUI.Instance._label_Success_Gold.text);
 			Assert.Empty(s.Exceptions);
 		}
 	}
