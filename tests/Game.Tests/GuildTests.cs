@@ -1099,14 +1099,14 @@ public class GuildTests
 	/// Altar buffs are bought with guild coins (GuildContributeCoin1 for one donation,
 	/// GuildContributeCoin10 for ten, refused without them): the coins go, the contribution grows
 	/// by GuildContributeCoin percent of them, and experience past the buff level's UpExp raises
-	/// the buff to its next row and shows the gain.
+	/// the buff to its next row (grade 2 to 3) and shows the gain; the new grade takes donations on.
 	/// </summary>
 	[Fact]
 	public void AltarBuffDonationSpendsGuildCoinsAndRaisesTheBuff()
 	{
 		using (GameSession s = Session())
 		{
-			Answer(s, "guild_atlar_info", new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 101, 201, 301 }, BuffExps = new int[3] });
+			Answer(s, "guild_atlar_info", new S2C_Guild_Atlar_Info { DonateMatrix = 1, BuffID = new[] { 102, 201, 301 }, BuffExps = new[] { 100, 0, 0 } });
 			OpenWithJoin(s, 4);
 			AddAltar(s);
 			GuildUIWithJoin.Instance.OnClickGuildAltarButton();
@@ -1114,6 +1114,8 @@ public class GuildTests
 			GuildAtlarUIManager.Instance.OnClickShowBuffTabClick();
 			GuildAtlarBuffUI buff = GuildAtlarUIManager.Instance.AtlarBuffUI;
 			s.Frames(2);
+			Assert.Equal("Lv.2", buff.BuffLevelLabels[0].text);
+			Assert.Equal("100/200", buff.ExpLabels[0].text);
 			GuildUIMemberItem own = GuildUIWithJoin.Instance.OwnMember;
 			own.GuildCoinNum = 10;
 			buff.OnDonateBtnClick1();
@@ -1130,7 +1132,7 @@ public class GuildTests
 			Assert.Equal(1, (int)one["type"]);
 			Until(s, () => own.GuildCoinNum == 280);
 			Assert.Equal(20, own.Message.AppointPoint);
-			Assert.Equal(10, GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[0]);
+			Assert.Equal("110/200", buff.ExpLabels[0].text);
 
 			buff.OnDonateTenBtnClick1();
 			MessageBoxUI.Instance.OnCloseButtonClick();
@@ -1141,10 +1143,17 @@ public class GuildTests
 			Ok();
 			Assert.Equal(10, (int)s.Request("guild_update_buff", 1)["times"]);
 			Until(s, () => own.GuildCoinNum == 800);
-			Assert.Equal(102, GuildAtlarUIManager.Instance.AtlarInfo.BuffID[0]);
-			Assert.Equal(10, GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[0]);
-			Assert.Equal("Lv.2", buff.BuffLevelLabels[0].text);
-			Assert.Contains("Attack +2%", FightRatioUI.Instance.equipUp_FightRatio.text);
+			Assert.Equal("Lv.3", buff.BuffLevelLabels[0].text);
+			Assert.Equal("10/300", buff.ExpLabels[0].text);
+			Assert.Equal("Attack +3%", buff.ImproveTipLabels[0].text);
+			Assert.Contains("Attack +3%", FightRatioUI.Instance.equipUp_FightRatio.text);
+
+			// Grade 3 takes donations on.
+			buff.OnDonateBtnClick1();
+			Ok();
+			Assert.Equal(1, (int)s.Request("guild_update_buff", 2)["times"]);
+			Until(s, () => own.GuildCoinNum == 780);
+			Assert.Equal("20/300", buff.ExpLabels[0].text);
 			Assert.Empty(s.Exceptions);
 		}
 	}
