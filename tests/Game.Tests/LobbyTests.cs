@@ -185,14 +185,14 @@ public class LobbyTests
 	public void TheAttendanceBoardShowsTheDaysReward()
 	{
 		GameSession s = new GameSession(false);
-		// The server's account logs in on the second day of January, which gives that day's reward.
+		// The server's account logs in for the 28th time this month (the server sends the current
+		// month), which gives that day's reward.
 		s.Server.Reply = (name, body) =>
 		{
 			GameServer.Account account = name == "login" ? s.Server.FindAccount((string)body["uid"]) : null;
 			if (account != null)
 			{
-				account.month = 1;
-				account.loginCount = 2;
+				account.loginCount = 28;
 				account.dailyReward = true;
 			}
 			return null;
@@ -201,16 +201,16 @@ public class LobbyTests
 		{
 			Assert.True(s.RunUntil(() => DailyRewardUI.Instance != null && DailyRewardUI.Instance.gameObject.activeSelf, 30));
 			DailyRewardUI board = DailyRewardUI.Instance;
-			Assert.Equal("2", board._loginCountLabel.text);
+			Assert.Equal("28", board._loginCountLabel.text);
 			Assert.True(board._rewardIcon.gameObject.activeSelf);
-			Assert.Equal("2000", board._rewardCountLabel.text);
+			Assert.Equal("28000", board._rewardCountLabel.text);
 			board.Hide();
 			Assert.True(s.RunUntil(() => Application.loadedLevelName == "town_main" && !LoadingUI.Instance.IsLoading && !ClientSocket.Instance._loginResult.reward));
 
 			TownLobbyUI.Instance.OnAttendanceClick();
 			Assert.True(board.gameObject.activeSelf);
-			Assert.Equal("2", board._loginCountLabel.text);
-			Assert.Equal("2000", board._rewardCountLabel.text);
+			Assert.Equal("28", board._loginCountLabel.text);
+			Assert.Equal("28000", board._rewardCountLabel.text);
 			LobbyParts.NoJobExceptions(s);
 		}
 	}
