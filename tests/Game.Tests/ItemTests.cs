@@ -36,6 +36,17 @@ public class ItemTests
 		return HeroUIEquipList.Instance.SlotList.First(card => card.gameObject.activeSelf && card.ItemInfo != null && (stone ? card.ItemInfo.item_table_id : card.ItemInfo.uid) == itemUid);
 	}
 
+	// A sword as the server sends it: its enchant, and the attack it rolled as its one option
+	// (the bag sorts swords of one grade by the attack each was sent with).
+	static ItemInfo Sword(int uid, int tableId, int attack, int enchant = 0)
+	{
+		ItemInfo sword = Item(uid, tableId, 0);
+		sword.enchant = enchant;
+		sword.optiontype = new[] { (int)OptionTypeEnum.kATTACK_PLUS };
+		sword.optionvalue = new[] { attack };
+		return sword;
+	}
+
 	/// <summary>
 	/// D4.1: a sword tapped in the bag and equipped is worn by the hero once the server agrees;
 	/// taken off from the hero, it is back in the bag.
@@ -45,7 +56,7 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0));
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Sword(501, 5001, 50));
 			s.Server.Reply = Also(Also(s.Server.Reply, "item_equip_hero", body => new S2C_Item_Equip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] }),
 				"item_unequip_hero", body => new S2C_Item_UnEquip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] });
 			OpenEquipment(s, 11);
@@ -78,9 +89,9 @@ public class ItemTests
 		{
 			JObject knight = JObject.FromObject(Hero(11, 1001, 5));
 			knight["weapon_id"] = 501;
-			ItemInfo worn = Item(501, 5001, 0);
+			ItemInfo worn = Sword(501, 5001, 50);
 			worn.equipCharacter = 11;
-			HeroScreens(s, new object[] { knight }, new[] { 11, 0, 0 }, worn, Item(502, 5002, 0));
+			HeroScreens(s, new object[] { knight }, new[] { 11, 0, 0 }, worn, Sword(502, 5002, 90));
 			s.Server.Reply = Also(s.Server.Reply, "item_equip_hero", body => new S2C_Item_Equip_Hero { uid = (int)body["uid"], item_uid = (int)body["item_uid"] });
 			OpenEquipment(s, 11);
 			Card(502).OnClickItem();
@@ -130,7 +141,7 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 4201, 0), Item(502, 5001, 0), Item(503, 5002, 0));
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Sword(501, 4201, 30), Sword(502, 5001, 50), Sword(503, 5002, 90));
 			OpenEquipment(s, 11);
 			Card(501).OnClickItem();
 			Assert.False(HeroUIEquipList.Instance.HeroEquipSellObj.activeSelf);
@@ -227,7 +238,7 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0));
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Sword(501, 5001, 50), Sword(502, 5001, 50));
 			s.Server.Reply = Also(s.Server.Reply, "item_enchant", body => new S2C_Item_Enchant { enchant = 1, enchantPoint = 0 });
 			OpenEquipment(s, 11);
 			Card(501).OnClickItem();
@@ -258,17 +269,20 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.6 (inlay): a sword's popup opens its inlay on the gem bag; a ruby tapped goes into the
-	/// first empty socket, and once inlaid the sword's socket holds it and the stones are asked for again.
+	/// D4.6 (inlay): a sword's card shows the attack the server sent, raised by its enchant; its
+	/// popup opens its inlay on the gem bag; a ruby tapped goes into the first empty socket, and
+	/// once inlaid the sword's socket holds it and the stones are asked for again.
 	/// </summary>
 	[Fact]
 	public void InlayARubyIntoASword()
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0));
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Sword(501, 5002, 90, 4));
 			s.Server.Reply = Also(s.Server.Reply, "item_stone_inven", body => new S2C_Item_Stone_Inven { stone_list = new[] { new StoneInfo { stone_id = 6001, count = 3 } } });
 			OpenEquipment(s, 11);
+			// The steel sword's 90 attack at +4 (EquipUpAttributeTable: 140%).
+			Assert.Equal("126", Card(501)._labelOption1Value.text);
 			Card(501).OnClickItem();
 			Popup.OnClickInlay();
 			Assert.Equal(HeroUIConst.EquipStateType.kStateInlay, HeroUIEquip.Instance.ActiveStateType);
@@ -288,7 +302,7 @@ public class ItemTests
 			Assert.Equal(HeroUIConst.EquipStateType.kStateInfo, HeroUIEquip.Instance.ActiveStateType);
 			// Back on the weapon tab, the sword's card adds the ruby's 10 attack.
 			HeroUIEquipList.Instance._toggles[HeroUIEquipList.WeaponList].value = true;
-			Assert.Equal("10", Card(501)._labelOption1Value.text);
+			Assert.Equal("136", Card(501)._labelOption1Value.text);
 			Assert.Empty(s.Exceptions);
 		}
 	}
@@ -364,7 +378,7 @@ public class ItemTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 5001, 0), Item(502, 5001, 0), Item(503, 5001, 0), Item(504, 5001, 0));
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Sword(501, 5001, 50), Sword(502, 5001, 50), Sword(503, 5001, 50), Sword(504, 5001, 50));
 			s.Server.Reply = Also(s.Server.Reply, "item_mix", body => new S2C_Item_Mix { uid = 901, item_table_id = 5002 });
 			OpenEquipment(s, 11);
 			HeroUIEquipList.Instance.OnClickItemMix();
