@@ -40,9 +40,9 @@ public class HeroTests
 	}
 
 	// A hero as the server sends it (HeroInfo's wire fields).
-	internal static object Hero(int uid, int tableId, int level = 1, int exp = 0, int enchant = 0)
+	internal static object Hero(int uid, int tableId, int level = 1, int exp = 0, int enchant = 0, int breakLevel = 0)
 	{
-		return new { uid = uid, hero_table_id = tableId, level = level, exp = exp, enchant = enchant, breakLevel = 0, skill_list = new Dictionary<int, int>() };
+		return new { uid = uid, hero_table_id = tableId, level = level, exp = exp, enchant = enchant, breakLevel = breakLevel, skill_list = new Dictionary<int, int>() };
 	}
 
 	/// <summary>
@@ -480,28 +480,33 @@ public class HeroTests
 
 	/// <summary>
 	/// D3.2: the level tab of a hero's details spends experience books for a level; the server's
-	/// new level shows at once. Resetting the hero's enchant asks first, then refreshes the heroes,
-	/// items and user info.
+	/// new level shows at once. Resetting the hero's enchant asks first, showing the stones and gold
+	/// it gives back, then refreshes the heroes, items and user info.
 	/// </summary>
 	[Fact]
 	public void LevelUpShowsTheServersLevelAndResetRefreshesTheInventory()
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 10));
-			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { hero_uid = (int)body["hero_uid"], level = 6 });
+			// A level 35 hero, broken once and enchanted to +12; the account at level 1 caps heroes at 10.
+			HeroScreens(s, new[] { Hero(11, 1001, 35, enchant: 12, breakLevel: 1) }, new[] { 11, 0, 0 }, Item(501, 2201, 40));
+			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { hero_uid = (int)body["hero_uid"], level = 36 });
 			OpenHeroes(s);
 			ShowHero(s, 11);
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
-			Assert.Equal("5/10", HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text);
+			Assert.Equal("35/10", HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text);
+			// Level 36 takes 3600 experience, a book gives 100.
+			Assert.Equal("40/36", HeroUIUP.Instance.Lbl_MaterialCount.text);
 			HeroUIUP.Instance.OnClickUpLevel();
 			JObject levelup = s.Request("hero_levelup");
 			Assert.Equal(11, (int)levelup["hero_uid"]);
 			Assert.False((bool)levelup["isOnekey"]);
-			Assert.True(s.RunUntil(() => HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text == "6/10"));
+			Assert.True(s.RunUntil(() => HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text == "36/10"));
 
 			HeroUIUP.Instance.OnClickResertHeroBut();
 			Assert.Equal(0, s.Count("hero_reset"));
+			// The +12 row gives back 78 stones and 7800 gold.
+			Assert.Equal(new[] { "x78", "x7800" }, MessageBoxUI.Instance.itemRestList.Where(i => i.activeSelf).Select(i => i.transform.Find("count").GetComponent<UILabel>().text));
 			Screens.Ok();
 			Assert.Equal(11, (int)s.Request("hero_reset")["uidBase"]);
 			s.Request("hero_inven", 2);
@@ -826,14 +831,21 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
+			// A hero broken once (the cap is 20) and enchanted to +12, whose next step costs 13
+			// stones of 1300 gold each.
+			HeroScreens(s, new[] { Hero(11, 1001, 10, enchant: 12, breakLevel: 1) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).gold = 20000;
+			UserInfo.Instance.SendUserInfo();
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == 20000));
 			// S2C_Hero_Enchant checks the uid against the client's hero when it is set.
 			s.Server.Reply = Also(s.Server.Reply, "hero_enchant", body => new { errorCode = 0, uidBase = (int)body["uidBase"], enchantPoint = 1 });
 			OpenHeroes(s);
 			ShowHero(s, 11);
 			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_UP"));
-			Assert.Equal("0/10", HeroUIUP.Instance._statusBefore[0].text);
-			Assert.Equal("1/10", HeroUIUP.Instance._statusCurrent[0].text);
+			Assert.Equal("12/20", HeroUIUP.Instance._statusBefore[0].text);
+			Assert.Equal("13/20", HeroUIUP.Instance._statusCurrent[0].text);
+			// The tab shows the cost before the gold held.
+			Assert.Equal("16900/20000", HeroUIUP.Instance.LabelGoldCount.text);
 			HeroUIUP.Instance.OnClickEnchantBtn();
 			HeroUIUP.Instance.OnClickEnchantBtn();
 			Assert.Equal(11, (int)s.Request("hero_enchant")["uidBase"]);
