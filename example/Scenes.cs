@@ -74,7 +74,7 @@ public static class Scenes
 			l._loginNGUILayer = login;
 			l._loginMssageBoxLayer = messages;
 		});
-		Add<MessageBoxUI>(messages.gameObject, "MessageBoxUI");
+		Add<MessageBoxUI>(messages.gameObject, "MessageBoxUI", AccountLevelUpBox);
 		Add<ExitMessageBoxUI>(messages.gameObject, "ExitMessageBoxUI");
 		Add<ConnectUI>(messages.gameObject, "ConnectUI");
 		Add<ServerManagerUI>(login.gameObject, "ServerManagerUI", ServerList);
@@ -107,6 +107,16 @@ public static class Scenes
 		ui.recommServerList = Add<ServerList>(ui.gameObject, "Recommended", l => l.itemServer = item);
 	}
 
+	/// <summary>
+	/// The message box's account level-up panel, hidden until a level-up opens it: the level-up
+	/// popup with its labels, reward rows and view groups.
+	/// </summary>
+	static void AccountLevelUpBox(MessageBoxUI box)
+	{
+		box._accountLevelUpBox = Inactive(box.gameObject, "_accountLevelUpBox");
+		With<AccountLevelUpUI>(box._accountLevelUpBox);
+	}
+
 	static void OnLevelLoaded(string level)
 	{
 		Debug.Log("scene " + level + " loaded");
@@ -122,7 +132,7 @@ public static class Scenes
 					m._popupLayerUIRoot = popup;
 					m._messageBoxLayerUIRoot = box;
 				});
-				Add<MessageBoxUI>(box.gameObject, "MessageBoxUI");
+				Add<MessageBoxUI>(box.gameObject, "MessageBoxUI", AccountLevelUpBox);
 				Add<ConnectUI>(box.gameObject, "ConnectUI");
 				Add<LoadingUI>(box.gameObject, "LoadingUI");
 				Add<TopInfoUI>(ngui.gameObject, "TopInfoUI");
