@@ -190,12 +190,14 @@ static class Screens
 			r._successHeroSlot = Children<AdvQuestResultHeroSlot>(result, "SuccessHero", 1);
 			r._failHeroSlot = Children<AdvQuestResultHeroSlot>(result, "FailHero", 1);
 			r._result_Tip_UI = Scenes.Add<AdvQuestTipUI>(result, "Tip");
+			r.stars = Children<UISprite>(result, "Star", 3);
 		});
 		Scenes.Add<AdvQuestClear>(prefab, "AdvQuestClear", c =>
 		{
 			c._itemBox = Children<QuestRandomBox>(c.gameObject, "Card", 5);
 			foreach (QuestRandomBox card in c._itemBox)
 			{
+				card._boxIndex = Array.IndexOf(c._itemBox, card);
 				card.gameObject.AddComponent<UIButton>();
 				card.gameObject.AddComponent<BoxCollider>();
 			}
@@ -232,7 +234,9 @@ static class Screens
 			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
 			g.Lbl_options = Children<UILabel>(g.gameObject, "Option", 15);
 		});
-		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect");
+		// The account's level-up effect, hidden until a level-up plays it; its clip's events show the
+		// levels and open the level-up box.
+		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect", e => Scenes.With<AnimationEvent2>(e._effectObj = Scenes.Inactive(e.gameObject, "Effect")));
 		AddFightRatioItems();
 		Scenes.Add<Camera>(Ngui, "UI Camera1");
 		Scenes.Add<PvpModeUI>(Ngui, "PvpModeUI");
@@ -601,6 +605,9 @@ public class AdventureTests
 		StageArt("Knight");
 		AddStory();
 		AddStageScreens();
+		// The guild's manager, which the account's level-up reports read (the guild tests add it
+		// with their screens).
+		Scenes.Add<SociatyInfo>(null, "SociatyInfo");
 		OpenAdventure(s, 10001, AccountKnight);
 		StartStage(s, 1);
 		Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
@@ -610,21 +617,41 @@ public class AdventureTests
 	/// D9.3: the stage's scene sets itself up (its portals, monsters, boss and the party), the
 	/// account's knight fights on auto until the boss falls; the run is sent as cleared with its
 	/// team and kills, the common progress moves on, and the server's result with three stars
-	/// records the stage's stars, adds the gold and deals the reward cards.
+	/// records the stage's stars, adds the gold and deals the reward cards. D2.2: the clear takes
+	/// the account from level 20 to 21; back in the adventure lobby the level-up effect shows the
+	/// new level and its box the key reward of level 21's row.
 	/// </summary>
 	[Fact]
 	public void StageIsFoughtToItsClearAndItsRewardsShown()
 	{
 		using (GameSession s = Session())
 		{
-			StartKnightStage(s, (name, body) => name == "adv_clear" ? new S2C_AdvClear
+			GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+			account.level = 20;
+			StartKnightStage(s, (name, body) =>
 			{
-				advClearResult = (int)AdvClearResult.kAdvClearSuccess,
-				getExp = 30,
-				getGold = 200,
-				starRating = 3,
-				reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
-			} : null);
+				if (name == "invasionboss_trigger")
+				{
+					// No invasion boss comes out after this stage.
+					return new S2C_ReqHasInvasionBoss { result = 1 };
+				}
+				if (name != "adv_clear")
+				{
+					return null;
+				}
+				// The clear's exp raises the account, which the server records and reports as a
+				// change before the clear's result.
+				account.level = 21;
+				s.Server.Push("user_infochange", new S2C_UserInfoChange { level = 21, exp = 0, prevLevelExp = 2000, nextLevelExp = 2100 });
+				return new S2C_AdvClear
+				{
+					advClearResult = (int)AdvClearResult.kAdvClearSuccess,
+					getExp = 30,
+					getGold = 200,
+					starRating = 3,
+					reward_items = Enumerable.Range(0, 5).Select(i => new RewardItems { itemType = "item", itemID = 9002, itemCount = 1, uid = 10 + i }).ToArray()
+				};
+			});
 			int gold = UserInfo.Instance.UserInfoData.gold;
 			// The stage's slime and its boss, made from the stage's rows.
 			Assert.Equal(new[] { false, true }, UnityEngine.Object.FindObjectsOfType<MonsterCharacter>().Select(m => m._isBoss).OrderBy(b => b));
@@ -648,6 +675,30 @@ public class AdventureTests
 			Assert.Equal(3, UserInfo.Instance.UserInfoData.GetQuestInfo(10002).starLevels);
 			Assert.Equal(gold + 200, UserInfo.Instance.UserInfoData.gold);
 			Assert.Equal(Enumerable.Repeat(9002, 5), AdvQuestClear.Instance._itemID);
+
+			// The three cards the stars allow, tapped once shuffled; OK shows the result, whose OK
+			// goes back to the adventure lobby.
+			AdvQuestClear cards = AdvQuestClear.Instance;
+			Assert.True(s.RunUntil(() => cards._itemBox[0].GetComponent<UIButton>().isEnabled));
+			foreach (QuestRandomBox card in cards._itemBox.Take(3))
+			{
+				card.OnRandomBoxClick();
+			}
+			Assert.True(s.RunUntil(() => cards._okButton.gameObject.activeSelf));
+			cards.OnOkButtonClick();
+			Assert.Equal("21", AdvQuestResultUI.Instance._label_Account_Level.text);
+			AdvQuestUI.Instance.GoBack();
+			AnimationEvent2 effect = AccountLevelUpEffect.Instance._effectObj.GetComponent<AnimationEvent2>();
+			Assert.True(s.RunUntil(() => effect.gameObject.activeSelf), string.Join("\n", s.Exceptions));
+			// The effect's clip raises its events, as the clip would: the levels, then the box.
+			effect.SetAccountLevelImage();
+			Assert.Equal("21", effect._label_Account_Level_After.text);
+			effect.EndEffect();
+			AccountLevelUpUI box = MessageBoxUI.Instance._accountLevelUpBox.GetComponent<AccountLevelUpUI>();
+			Assert.True(s.RunUntil(() => box.label_Jewel.text != string.Empty));
+			Assert.Equal(string.Format(Say("Account_Text_Key"), AccountLevelTable.GetAccountLevelTableDataFromLevel(21).GetKeyCount), box.label_Jewel.text);
+			// Past level 20 the box shows the key reward alone.
+			Assert.False(box.reward_Item02.activeSelf);
 			Assert.Empty(s.Exceptions);
 		}
 	}
