@@ -187,6 +187,9 @@ public static class Scenes
 						= l.TownObjectIcon_Iron = Prefab<TownObjectIcon>("TownObjectIcon");
 				});
 				Add<GuildQuestBattleManager>(ngui.gameObject, "GuildQuestBattleManager");
+				// The guild's manager: its replies and the account's level-up report read it; a member
+				// asks for the guild's info as it wakes.
+				Add<SociatyInfo>(ngui.gameObject, "SociatyInfo");
 				// The battle modes' managers that the lobby starts a battle through and that stay for
 				// its load: the current battle's type, the town battles, the transcript boss; and the
 				// building skill panel, hidden.

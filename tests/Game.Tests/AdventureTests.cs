@@ -605,9 +605,6 @@ public class AdventureTests
 		StageArt("Knight");
 		AddStory();
 		AddStageScreens();
-		// The guild's manager, which the account's level-up reports read (the guild tests add it
-		// with their screens).
-		Scenes.Add<SociatyInfo>(null, "SociatyInfo");
 		OpenAdventure(s, 10001, AccountKnight);
 		StartStage(s, 1);
 		Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));

@@ -33,12 +33,12 @@ public class GuildTests
 	}
 
 	/// <summary>
-	/// The guild screens and their manager as the UI scene would hold them under its NGUI root.
+	/// The guild screens as the UI scene would hold them under its NGUI root (the shared builder
+	/// makes their manager, SociatyInfo).
 	/// </summary>
 	static void AddGuildScreens(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
-		Scenes.Add<SociatyInfo>(null, "SociatyInfo");
 		GameObject manager = Scenes.Inactive(root, "GuildUIManager");
 		GuildUIManager guild = Scenes.With<GuildUIManager>(manager);
 		guild.GuildWithoutJoinUI = Scenes.Add<GuildUIWithoutJoin>(manager, "GuildUIWithoutJoin", w =>
