@@ -38,6 +38,7 @@ public class PvpTests
 			{
 				// A tab and a "my grade" mark per knight grade (PvPGradeTable 1001-1008), indexed by grade - 1; OnClickTab reads the grade from the tab's name.
 				r.Toggles = Enumerable.Range(1, 8).Select(i => Scenes.Add<UIToggle>(r.gameObject, i.ToString())).ToArray();
+				r.LblsGrade = r.Toggles.Select(t => Scenes.Add<UILabel>(t.gameObject, "Label")).ToArray();
 				r.Sprite_MyGrade = Screens.Children<UISprite>(r.gameObject, "MyGrade", 8);
 				r.CameraRank = Scenes.Add<UIDraggableCamera>(r.gameObject, "CameraRank", c => c.gameObject.AddComponent<UIViewport>());
 				r.ObjRankSlot = Engine.CreatePrefab("Prefabs/RankSlotUI");
@@ -138,6 +139,8 @@ public class PvpTests
 			Assert.Equal(8, (int)list["rank"]);
 			Assert.Equal(1, (int)list["start_rank"]);
 			Until(s, () => KnightDuelRankUI.Instance.Sprite_MyGrade[7].gameObject.activeSelf);
+			s.Frames(1);
+			Assert.Equal("Knight 8", KnightDuelRankUI.Instance.LblsGrade[7].text);
 
 			KnightDuelsInfoUI.Instance.OnClickSupplyHp();
 			Assert.Equal("Send_C2S_KnightDuel_HpUp", MessageBoxUI.Instance._okButtonMessage.functionName);
