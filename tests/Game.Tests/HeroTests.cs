@@ -524,14 +524,22 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			// Level 6 takes 600 experience, a book gives 100; the account caps heroes at 10.
-			HeroScreens(s, new[] { Hero(11, 1001, 10), Hero(12, 1001, 5, 550), Hero(13, 1002, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 1));
+			// Level 6 takes 600 experience, a book gives 100. The account at level 80 caps heroes at
+			// the top level, 80, which hero 11 holds (its own cap 60 raised by +10 enchant).
+			HeroScreens(s, new[] { Hero(11, 1001, 80, enchant: 10), Hero(12, 1001, 5, 550), Hero(13, 1002, 5) }, new[] { 11, 0, 0 }, Item(501, 2201, 1));
+			Account(s, 80);
 			s.Server.Reply = Also(s.Server.Reply, "hero_levelup", body => new S2C_Hero_Levelup { errorCode = 2 });
 			OpenHeroes(s);
 			foreach (int uid in new[] { 11, 13 })
 			{
 				ShowHero(s, uid);
 				HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Level"));
+				if (uid == 11)
+				{
+					// The books still count toward level 81's row: 8100 experience.
+					Assert.Equal("80/80", HeroUIUP.Instance.Lbl_BeforeUpgrade[0].text);
+					Assert.Equal("[FF0000]1/81[-]", HeroUIUP.Instance.Lbl_MaterialCount.text);
+				}
 				HeroUIUP.Instance.OnClickUpLevel();
 				Assert.Equal(Screens.Say(uid == 11 ? "limitLevel2" : "NotEnoughMateriels"), Message());
 				Screens.Ok();
