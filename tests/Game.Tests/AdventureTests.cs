@@ -615,8 +615,9 @@ public class AdventureTests
 	/// account's knight fights on auto until the boss falls; the run is sent as cleared with its
 	/// team and kills, the common progress moves on, and the server's result with three stars
 	/// records the stage's stars, adds the gold and deals the reward cards. D2.2: the clear takes
-	/// the account from level 20 to 21; back in the adventure lobby the level-up effect shows the
-	/// new level and its box the key reward of level 21's row.
+	/// the account from level 79 to the top, 80; back in the adventure lobby the level-up effect
+	/// shows the new level and its box the key reward of level 80's row. The knight is at the top
+	/// hero level, 80: its party slot and its result slot read the level table's next row, 81.
 	/// </summary>
 	[Fact]
 	public void StageIsFoughtToItsClearAndItsRewardsShown()
@@ -624,7 +625,9 @@ public class AdventureTests
 		using (GameSession s = Session())
 		{
 			GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
-			account.level = 20;
+			account.level = 79;
+			// The server holds the knight at the top hero level.
+			account.heroes[0] = new { uid = 901, hero_table_id = 1001, level = 80, skill_list = new System.Collections.Generic.Dictionary<int, int> { { 1101, 1 } } };
 			StartKnightStage(s, (name, body) =>
 			{
 				if (name == "invasionboss_trigger")
@@ -638,8 +641,8 @@ public class AdventureTests
 				}
 				// The clear's exp raises the account, which the server records and reports as a
 				// change before the clear's result.
-				account.level = 21;
-				s.Server.Push("user_infochange", new S2C_UserInfoChange { level = 21, exp = 0, prevLevelExp = 2000, nextLevelExp = 2100 });
+				account.level = 80;
+				s.Server.Push("user_infochange", new S2C_UserInfoChange { level = 80, exp = 0, prevLevelExp = 7900, nextLevelExp = 8000 });
 				return new S2C_AdvClear
 				{
 					advClearResult = (int)AdvClearResult.kAdvClearSuccess,
@@ -657,6 +660,10 @@ public class AdventureTests
 			AdvQuestUI.Instance.OnToggleAuto();
 			// The knight's blows land through its attack clip's event, as Fight raises it.
 			Fight(s, () => s.Count("adv_clear") > 0);
+			// The knight's party slot: its level, and its exp against level 81's row.
+			PartyHeroSlot slot = AdvQuestUI.Instance._partyHeroSlot[0];
+			Assert.Equal("Lv.80", slot._label_Level.text);
+			Assert.Equal("0%", slot._label_Exp.text);
 			JObject clear = s.Request("adv_clear");
 			// What the fight produced: the slime and the boss killed, no hero lost.
 			Assert.True((bool)clear["is_clear"]);
@@ -683,17 +690,19 @@ public class AdventureTests
 			}
 			Assert.True(s.RunUntil(() => cards._okButton.gameObject.activeSelf));
 			cards.OnOkButtonClick();
-			Assert.Equal("21", AdvQuestResultUI.Instance._label_Account_Level.text);
+			Assert.Equal("80", AdvQuestResultUI.Instance._label_Account_Level.text);
+			// The knight's result slot, its exp against level 81's row.
+			Assert.Equal("Lv.80 (0%)", AdvQuestResultUI.Instance.instanceList.Single().GetComponent<AdvQuestResultHeroSlot>()._label_HeroExp.text);
 			AdvQuestUI.Instance.GoBack();
 			AnimationEvent2 effect = AccountLevelUpEffect.Instance._effectObj.GetComponent<AnimationEvent2>();
 			Assert.True(s.RunUntil(() => effect.gameObject.activeSelf), string.Join("\n", s.Exceptions));
 			// The effect's clip raises its events, as the clip would: the levels, then the box.
 			effect.SetAccountLevelImage();
-			Assert.Equal("21", effect._label_Account_Level_After.text);
+			Assert.Equal("80", effect._label_Account_Level_After.text);
 			effect.EndEffect();
 			AccountLevelUpUI box = MessageBoxUI.Instance._accountLevelUpBox.GetComponent<AccountLevelUpUI>();
 			Assert.True(s.RunUntil(() => box.label_Jewel.text != string.Empty));
-			Assert.Equal(string.Format(Say("Account_Text_Key"), AccountLevelTable.GetAccountLevelTableDataFromLevel(21).GetKeyCount), box.label_Jewel.text);
+			Assert.Equal(string.Format(Say("Account_Text_Key"), AccountLevelTable.GetAccountLevelTableDataFromLevel(80).GetKeyCount), box.label_Jewel.text);
 			// Past level 20 the box shows the key reward alone.
 			Assert.False(box.reward_Item02.activeSelf);
 			Assert.Empty(s.Exceptions);
