@@ -255,18 +255,18 @@ public class AchieveStorage : MonoBehaviour
       // Pushes the fresh counts into the stored entries. Each entry is written back at its index
       // in _infoDatas in the same "id,count,reward,update_time" form that LoadData parses.
       int playerpref = PlayerPrefs.GetInt(KEY_NUM);
-      for (int i = 0; i < playerpref; i++)
+      for (int i = 0; _infoDatas != null && i < playerpref && i < _infoDatas.Length; i++)
       {
         if (_prAchieveList != null)
         {
           foreach (AchieveInfo info in _prAchieveList.infos)
           {
             AchieveInfo infoitem = info;
-            if (infoitem.id == _infoDatas[i].id)
+            if (_infoDatas[i] != null && infoitem.id == _infoDatas[i].id)
             {
               _infoDatas[i].count = infoitem.count;
               int getIndex = 0;
-              getIndex = Array.FindIndex(_infoDatas, infoaData => infoaData.id == infoitem.id);
+              getIndex = Array.FindIndex(_infoDatas, infoaData => infoaData != null && infoaData.id == infoitem.id);
               PlayerPrefs.SetString(KEY_ID + getIndex.ToString(), string.Format("{0},{1},{2},{3}", infoitem.id, infoitem.count, Convert.ToInt32(infoitem.reward), infoitem.update_time));
             }
           }
@@ -634,7 +634,8 @@ public class AchieveStorage : MonoBehaviour
     if (packet != null)
     {
       _prAchieveReward = packet.GetBsonPacket<S2C_Achieve_Reward>();
-      LimitedTimeMissionUi.Instance.nextmission = packet.GetBsonPacket<S2C_Achieve_Reward>();
+      if (LimitedTimeMissionUi.Instance != null)
+        LimitedTimeMissionUi.Instance.nextmission = packet.GetBsonPacket<S2C_Achieve_Reward>();
       Execute_Achieve_Reward(_rewardId);
     }
     else
@@ -643,9 +644,12 @@ public class AchieveStorage : MonoBehaviour
     }
 
     //刷新临时任务RewardBtn
-    if (LimitedTimeMissionUi.Instance.gameObject.activeInHierarchy)
+    if (LimitedTimeMissionUi.Instance != null && LimitedTimeMissionUi.Instance.gameObject.activeInHierarchy)
     {
-      StopCoroutine(NextLimitMission(AchievementTable.GetNextLimitId(limitId)));
+      if (_limitCountDownRoutine != null)
+      {
+        StopCoroutine(_limitCountDownRoutine);
+      }
       limitId = AchievementTable.GetNextLimitId(limitId); //当前任务id
       if (limitId == AchievementTable.MaxLimitId)
       {
@@ -1333,6 +1337,10 @@ public class AchieveStorage : MonoBehaviour
         int recv_id = 0;
         for (int i = 0; i < recv_AchieveListExtend.Count; i++)
         {
+          if (recv_AchieveListExtend[i] == null)
+          {
+            continue;
+          }
           recv_id = recv_AchieveListExtend[i].ID;
           if (!completeIds.Exists(data => data == recv_id))
           {
@@ -1793,9 +1801,14 @@ public class AchieveStorage : MonoBehaviour
   /// </summary>
   public void StartLimitCountDown(int id)
   {
-    StopCoroutine(NextLimitMission(id));
-    StartCoroutine(NextLimitMission(id));
+    if (_limitCountDownRoutine != null)
+    {
+      StopCoroutine(_limitCountDownRoutine);
+    }
+    _limitCountDownRoutine = StartCoroutine(NextLimitMission(id));
   }
+
+  Coroutine _limitCountDownRoutine = null;
 
   /// <summary>
   /// Waits until the seconds elapsed since startTime reach the mission's Edate, read as a number of

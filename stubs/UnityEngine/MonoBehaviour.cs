@@ -38,6 +38,12 @@ namespace UnityEngine
 			Engine.StopCoroutines(this, co => ReferenceEquals(co._routine, routine));
 		}
 
+		// Stops the coroutine that StartCoroutine returned.
+		public void StopCoroutine(Coroutine routine)
+		{
+			Engine.StopCoroutines(this, co => ReferenceEquals(co, routine));
+		}
+
 		public void StopAllCoroutines()
 		{
 			Engine.StopCoroutines(this, co => true);
