@@ -391,6 +391,11 @@ public class AchievementUI : MonoBehaviour {
 			if (AchieveStorage.Instance.isTown)
 				OnClickTab3();
 		}
+		else if ( stage == StageTypeEnum.kNotify ) {
+			_stages[0].gameObject.SetActive( false );
+			_stages[1].gameObject.SetActive( true );
+			_stageState = StageTypeEnum.kNotify;
+		}
 	}
 	/// <summary>
 	///     메인 임무 비활성화 설정
@@ -478,7 +483,7 @@ public class AchievementUI : MonoBehaviour {
 		_slotDataProgressList.Clear();
 		// ClearNewSign must run before the loop, because the loop marks the signs from zero. In
 		// town the rebuild runs even when ClearNewSign fails.
-		if ((_slotDataOriginal != null &&  ClearNewSign()) || AchieveStorage.Instance.isTown) {
+		if ((ClearNewSign() || AchieveStorage.Instance.isTown) && _slotDataOriginal != null) {
 			
 			if (AchieveStorage.Instance.isTown)
 				_tabStatus = TAB_CONTINUE;
