@@ -131,7 +131,8 @@ public class ActivityUIGetKey : MonoBehaviour {
             }
             else
             {
-                GetBtnLabel.text = InGameMessageTable.GetPropertyFromLanguage("Activity_HaveReceived");
+                if (GetBtnLabel != null)
+                    GetBtnLabel.text = InGameMessageTable.GetPropertyFromLanguage("Activity_HaveReceived");
                 GetBtn.enabled = false;
                 GetBtn.state = UIButtonColor.State.Disabled;
                 NewSign.gameObject.SetActive(false);
