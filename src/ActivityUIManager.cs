@@ -409,7 +409,7 @@ public class ActivityUIManager : MonoBehaviour
                 {
                     IsGrayNewSign = true;
                 }
-                    // A type that has no tab would throw here; tabs are only created for types
+                    // A type that has no tab is skipped; tabs are only created for types
                     // passing AddActivityWindows.
                     if (m_TabDic.Count!=0
                     && curActive.ActivityType != ActivityUIConst.ActivityType.FirstAward
@@ -418,7 +418,8 @@ public class ActivityUIManager : MonoBehaviour
                     && curActive.ActivityType != ActivityUIConst.ActivityType.VipBag
                     && curActive.ActivityType != ActivityUIConst.ActivityType.VipSignReward)
                     {
-                        m_TabDic[curActive.ActivityType].SetNewIcon(true);
+                        if (m_TabDic.ContainsKey(curActive.ActivityType))
+                            m_TabDic[curActive.ActivityType].SetNewIcon(true);
                     }
                     else if(IsGrayNewSign)
                     {
