@@ -120,7 +120,7 @@ public class AdvFriendListUI : MonoBehaviour
 				_friendCurLastSlot++;
 					
 				for(int num= 0; num < _friendList.Count; num++)
-					_friendList[num].transform.localPosition = new Vector3(0,  num * (0 - slotHeight), 0);
+					_friendList[num].transform.localPosition = new Vector3(0, _friendStartY + (num * (0 - slotHeight)), 0);
 					
 			}
 		}
@@ -129,7 +129,7 @@ public class AdvFriendListUI : MonoBehaviour
 		// back at index 0, and the camera moves by minus slotHeight.
 		if(_friendCurStartSlot > 0)
         {	
-			if (this._friendDraggableCamera.transform.localPosition.y >= (0-slotHeight))
+			if (this._friendDraggableCamera.transform.localPosition.y >= slotHeight)
 			{
 				this._friendDraggableCamera.transform.localPosition = new Vector3(2000f, this._friendDraggableCamera.transform.localPosition.y - slotHeight, 0f);
 				Destroy(_friendList[_friendList.Count-1].gameObject);
@@ -147,7 +147,7 @@ public class AdvFriendListUI : MonoBehaviour
 				_friendList.Insert(0, goArtifactSlotUI);
 					
 				for(int num= 0; num < _friendList.Count; num++)
-					_friendList[num].transform.localPosition = new Vector3(0,  num * (0 - slotHeight), 0);
+					_friendList[num].transform.localPosition = new Vector3(0, _friendStartY + (num * (0 - slotHeight)), 0);
 					
 			}
 		}
