@@ -354,7 +354,7 @@ public class AdvQuestClear : MonoBehaviour
             ButtonAllHide();
             yield return new WaitForSeconds(0.3f);
             this._okButton.gameObject.SetActive(true);
-            if (this.moneyPickTimes > 1)
+            if (this.moneyPickTimes > 0)
                 this._secondItemGetButton.gameObject.SetActive(true);
             else
                 this._okButton.gameObject.transform.localPosition = new Vector3(0.0f, -280.0f, 0);
