@@ -17,13 +17,20 @@ public class AdvQuestDetailTipUI : MonoBehaviour
     // 출력 순번 : 0~
     private int tip_Index = 0;
 
+    private bool deactivatePending = false;
+
     /// <summary>
-    /// Deactivates itself whenever it is disabled. That way a parent being hidden also leaves this
-    /// panel inactive for the next activation.
+    /// Marks itself for deactivation whenever a parent disables it, and deactivates itself in the
+    /// next LateUpdate. That way a parent being hidden also leaves this panel inactive.
     /// </summary>
     void OnDisable()
     {
-        if( gameObject.activeSelf == true ) gameObject.SetActive( false );
+        if( gameObject.activeSelf == true ) deactivatePending = true;
+    }
+
+    void LateUpdate()
+    {
+        if( deactivatePending ) { deactivatePending = false; gameObject.SetActive( false ); }
     }
 
     public void Show()
