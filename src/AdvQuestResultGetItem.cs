@@ -54,7 +54,11 @@ public class AdvQuestResultGetItem : MonoBehaviour
                 grade = itemTableData.Grade;
             }
 
-            if (itemTableData.ItemType == ItemTypeEnum.kFragment || itemTableData.ItemType == ItemTypeEnum.kHeroFragment)
+            if (itemTableData == null)
+            {
+                _innerIconSprite.spriteName = string.Empty;
+            }
+            else if (itemTableData.ItemType == ItemTypeEnum.kFragment || itemTableData.ItemType == ItemTypeEnum.kHeroFragment)
             {
                 _innerIconSprite.atlas = LinkObjects.Instance.HeroAtlas;
 
