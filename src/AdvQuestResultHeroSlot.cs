@@ -118,6 +118,14 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
             // Culcal can overwrite the label and gauge set just above, and it changes
             // _heroInfo.level and exp.
             Culcal( _showExp, _showlevel );
+            if (_heroInfo.level != _endLevel)
+            {
+                _endLevel = _heroInfo.level;
+                if (_endLevel >= GlobalConst.kMaxCharacterLevel)
+                    _endExp = 1f;
+                else
+                    _endExp = (float)_heroInfo.exp / (float)LevelTable.GetPropertyFromLevel(_endLevel + 1).LevelUpExp[_heroInfo.tableData.Grade];
+            }
         }
         else if (!AdvQuestUI.Instance._saveExp.Equals("MAX"))
         {
@@ -160,8 +168,9 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
     /// </summary>
     private void Culcal(float tempshowExp, int tempLevel)
     {
-        if (_heroInfo.level >= GlobalConst.kMaxCharacterLevel)
+        if (tempLevel >= GlobalConst.kMaxCharacterLevel)
         {
+            _heroInfo.level = tempLevel;
             _label_HeroExp.text = string.Format("Lv.{0} (MAX)", GlobalConst.kMaxCharacterLevel);
             _filledSprite_Exp.fillAmount = 1;
             return;
@@ -179,6 +188,12 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
             exp = _heroInfo.exp - temp;
             
             tempLevel += 1;
+            if (tempLevel >= GlobalConst.kMaxCharacterLevel)
+            {
+                _heroInfo.exp = (int)exp;
+                Culcal(exp, tempLevel);
+                return;
+            }
 
 
             levelupData = LevelTable.GetPropertyFromLevel(tempLevel + 1);
