@@ -203,6 +203,7 @@ public class AdvQuestResultUI : MonoBehaviour
     public void Show()
     {
         SetCameraSource();
+		bool fromBtn = skipFromBtn;
 		skipFromBtn = false;
         // Normal adventure and attribute battles share this view, with stars, hero row clones and
         // the boss trigger. Challenge and trial use the fixed slots and no stars.
@@ -398,7 +399,7 @@ public class AdvQuestResultUI : MonoBehaviour
             }
 			else
 			{
-				if(!skipFromBtn)
+				if(!fromBtn)
 					SendReqInvasionBossTrigger();
 			}
             // Each coroutine is stopped by name before it is restarted, so that a repeated Show
@@ -897,10 +898,9 @@ public class AdvQuestResultUI : MonoBehaviour
                 // table reposition in the next frame can still move it.
                 shard.transform.localPosition = new Vector3(lastReward != null ? lastReward.localPosition.x + 84.0f : 0.0f, 0.0f, 0.0f);
                 shard.transform.localScale = Vector3.one;
-                // Shard data is filled in only when at least one regular item was dropped. With
-                // zero items, the shard object is still created and shown, but SetShardData is
-                // never called on it.
-                if (getItemCount > 0)
+                // Shard data is filled in whenever the shard object is created, even when no
+                // regular items were dropped.
+                if (TempShardDropCount > 0)
                 {
                     AdvQuestResultGetItem shardDetail = shard.GetComponent<AdvQuestResultGetItem>();
                     if (shardDetail != null)
