@@ -2789,8 +2789,9 @@ public class AdvQuestUI : MonoBehaviour
 
         if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
         {
-            // Unlike ShowQuestUIPanel, this has no guard for zero steps; index -1 would throw.
-            _advQuestProgress[QuestManager.Instance.GetAllStep() - 1].SetActive(true);
+            // As in ShowQuestUIPanel, the bar is skipped when the quest has no steps.
+            if (QuestManager.Instance.GetAllStep() > 0)
+                _advQuestProgress[QuestManager.Instance.GetAllStep() - 1].SetActive(true);
         }
         else
         {
@@ -2807,7 +2808,8 @@ public class AdvQuestUI : MonoBehaviour
 
         if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
         {
-            _advQuestProgress[QuestManager.Instance.GetAllStep() - 1].SetActive(false);
+            if (QuestManager.Instance.GetAllStep() > 0)
+                _advQuestProgress[QuestManager.Instance.GetAllStep() - 1].SetActive(false);
         }
         else
         {
@@ -3398,7 +3400,7 @@ public class AdvQuestUI : MonoBehaviour
         C2S_AdvStart advStart = new C2S_AdvStart();
         advStart.advIdx = QuestManager.Instance.CurCurQuestID;
         advStart.portion_uids = _uids;
-        advStart.is_auto_skill = HeroUIStateAdv.Instance.IsAutoSkill;
+        advStart.is_auto_skill = HeroUIStateAdv.Instance != null && HeroUIStateAdv.Instance.IsAutoSkill;
 
         advStart.use_frined_uid = AdvFriendListUI.Instance.WithFriendUID;
 
