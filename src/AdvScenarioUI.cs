@@ -61,6 +61,7 @@ public class AdvScenarioUI : MonoBehaviour
 	List<GameObject> _hideObjList = new List<GameObject>();
 	public bool _currentBattleActive = false;
 	private bool _saveBattleActive = false;
+	private bool _dialogPausedBattle = false;
 
 	// 화살표 이펙트
 	public GameObject Fx_Tutorial_PointerRes;
@@ -312,7 +313,10 @@ public class AdvScenarioUI : MonoBehaviour
 				break;
 			}
 
-			HideUI();
+			if( this.gameObject.activeSelf )
+			{
+				HideUI();
+			}
 		}
 	}
 
@@ -392,6 +396,12 @@ public class AdvScenarioUI : MonoBehaviour
 		_hideObjList.Clear();
 		
 		_isScenarioTutorialPlay = false;
+
+		if( _dialogPausedBattle && !_currentBattleActive )
+		{
+			BattleActive( true );
+		}
+		_dialogPausedBattle = false;
 
 		if( _curData != null )
 		{
@@ -596,6 +606,7 @@ public class AdvScenarioUI : MonoBehaviour
 				// The battle pauses while a dialogue is on screen and resumes through the button
 				// or touch handlers.
 				BattleActive( false );
+				_dialogPausedBattle = true;
 
 				_label_Dialog_Text_Left.gameObject.SetActive( false );
 				_label_Dialog_Text_Right.gameObject.SetActive( false );
@@ -799,7 +810,7 @@ public class AdvScenarioUI : MonoBehaviour
 			{
 				// Array.Find returns null when the name is not in this step's DisableUI list, and
 				// only those objects are re-shown.
-				string find = System.Array.Find( _curData.DisableUI, rsh => rsh.Equals( _hideObjList[ i ].name ) );
+				string find = _curData.DisableUI == null ? null : System.Array.Find( _curData.DisableUI, rsh => rsh.Equals( _hideObjList[ i ].name ) );
 				if( find == null )
 				{
 					_hideObjList[ i ].SetActive( true );
@@ -875,6 +886,17 @@ public class AdvScenarioUI : MonoBehaviour
 		_sprite_BlindPanel.gameObject.SetActive( false );
 
 		StopAllCoroutines();
+
+		if( _curData != null && _curData.ShapeType == ScenarioShapeType.kScenePlay )
+		{
+			Camera.main.farClipPlane = 30;
+			_timescaleLabelPanel.SetActive( false );
+			GameObject sceneObj = TutorialSceneManager.Instance.GetSceneFromName( _curData.ScenePlayName );
+			if( sceneObj != null )
+			{
+				sceneObj.SetActive( false );
+			}
+		}
 
 		RequestMessageUI.Instance.Hide();
 	}
