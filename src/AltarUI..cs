@@ -128,8 +128,9 @@ public class AltarUI : MonoBehaviour
             Btn_Occupy.gameObject.SetActive(false);
         }
 
-        // Started by name so it can be stopped by name. Earlier CountDown runs are not stopped
-        // here, so several may run if the view is reopened.
+        // Started by name so it can be stopped by name. Any earlier CountDown run is stopped
+        // here, so only one runs when the view is reopened.
+        StopCoroutine("CountDown");
         StartCoroutine("CountDown", info.Id);
     }
 
