@@ -58,7 +58,8 @@ public class ArenaSocket : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
         // 끊어주기
         CloseSocket();
     }
@@ -177,10 +178,7 @@ public class ArenaSocket : MonoBehaviour
                     else
                     {
                         NativeDebug.LogError("ArenaServer OnConnect Error : " + e.SocketError);
-                        string message = InGameMessageTable.GetPropertyFromLanguage("PvpServerBreakOff");
-                        MessageBoxUI.Instance.PushMessageBox(message);
-
-                        Shutdown();
+                        _connectFailed = true;
                     }
                 }
                 break;
@@ -209,8 +207,17 @@ public class ArenaSocket : MonoBehaviour
     }
 
     private bool _waitConnect = false;
+    private volatile bool _connectFailed = false;
     void Update()
     {
+        if (_connectFailed)
+        {
+            _connectFailed = false;
+            string message = InGameMessageTable.GetPropertyFromLanguage("PvpServerBreakOff");
+            MessageBoxUI.Instance.PushMessageBox(message);
+
+            Shutdown();
+        }
         if (_waitConnect && _bConnect)
         {
             ConnectUI.Instance.Hide();
@@ -412,7 +419,7 @@ public class ArenaSocket : MonoBehaviour
                     count++;
 
                     if (offset < _recvPos)
-                        packSize = BitConverter.ToInt16(recvBuffer, offset);
+                        packSize = BitConverter.ToInt32(recvBuffer, offset);
                     else
                         packSize = 0;
                 }
