@@ -65,8 +65,8 @@ public class AssessmentUI : MonoBehaviour
 		PacketManager.Instance.AddPacket( PacketType.Book_Hero_Assess_Data, new EventHandler(Recv_S2C_Book_Hero_Assess_Data));
 		PacketManager.Instance.AddPacket( PacketType.Book_Hero_Assess_Score, new EventHandler(Recv_S2C_Book_Hero_Assess_Score));
 		
-		// Runs only when _uiInput is already set, replacing it with the input on the text box.
-		if( _uiInput != null && _inputTextBox != null )
+		// Runs only when _uiInput is not set, taking the input on the text box.
+		if( _uiInput == null && _inputTextBox != null )
 		{
 			_uiInput = _inputTextBox.GetComponent<UIInput>();
 		}
