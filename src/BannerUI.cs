@@ -484,7 +484,10 @@ public class BannerUI : MonoBehaviour
                 {
                     if (headBanner.id != _slotObjList[_slotObjList.Count - 1].id)
                     {
-                        _slotObjList[_slotObjList.Count - 1] = headBanner;
+                        NGUITools.Destroy(_slotObjList[_slotObjList.Count - 1].gameObject);
+                        BannerSlot ss1 = NGUITools.AddChild(_slotRoot.gameObject, headBanner.gameObject).GetComponent<BannerSlot>();
+                        ss1.gameObject.name = "BannerSlot" + (_slotObjList.Count - 1);
+                        _slotObjList[_slotObjList.Count - 1] = ss1;
                     }                   
                 }
             }
@@ -624,6 +627,11 @@ public class BannerUI : MonoBehaviour
         {
             CancelInvoke("StartDragPrev");
             ResetSort();
+            currentStopSec = 0;
+            isDragging = false;
+            CancelInvoke("TickForStop");
+            InvokeRepeating("TickForStop", 1.0f, 1.0f);
+            return;
         }
         isDragging = true;
         if (_draggableCamera.transform.localPosition.x > lastCameraPosX - target_width)
@@ -663,7 +671,10 @@ public class BannerUI : MonoBehaviour
     {
         if(hasLoadOver == false)
         {
-            Hide();
+            if (!string.IsNullOrEmpty(ClientSocket.Instance.clientLoginInfo.bannerUrl))
+            {
+                camera.gameObject.SetActive(false);
+            }
 
             if (_slotObjList.Count > 0)
             {

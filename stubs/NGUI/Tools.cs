@@ -69,6 +69,12 @@ public static class NGUITools
 		return null;
 	}
 
+	public static void Destroy(Object obj)
+	{
+		if (obj != null)
+			Object.Destroy(obj);
+	}
+
 	public static void DestroyImmediate(Object obj)
 	{
 		if (obj != null)
