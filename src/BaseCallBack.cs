@@ -51,7 +51,7 @@ public class BaseCallBack
             Action fun = RecvCallBackOnce.Pop();
             fun();
         }
-        foreach (Action action in RecvCallBack)
+        foreach (Action action in RecvCallBack.ToArray())
         {
             action();
         }
