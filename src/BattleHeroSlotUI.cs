@@ -330,7 +330,10 @@ public class BattleHeroSlotUI : MonoBehaviour
 				// mode has no flag and counts whenever a hero is alive.
 				if (b_IsPvpMode)
 				{
-					PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_Summon(_info.hero_table_id, PlayerManager.Instance.Hero[PlayerManager.Instance.CurPlayCharacterIdx]._heroInfo.uid, _playTime, (int)_heroCharacter._hp, _heroCharacter.PvpArenaUID);
+					if (_heroCharacter != null)
+					{
+						PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_Summon(_info.hero_table_id, PlayerManager.Instance.Hero[PlayerManager.Instance.CurPlayCharacterIdx]._heroInfo.uid, _playTime, (int)_heroCharacter._hp, _heroCharacter.PvpArenaUID);
+					}
 					b_IsPvpCoolTime = true;
 				}
 				else if (b_IsGuildQuestMode)
@@ -343,7 +346,10 @@ public class BattleHeroSlotUI : MonoBehaviour
 				}
 				else if (b_IsTranscriptBossMode)
 				{
-					TranscriptBossBattleManager.Instance.Send_C2S_TranscriptBoss_Battle_Summon(_info.hero_table_id, _playTime,  (int)_heroCharacter._hp);
+					if (_heroCharacter != null)
+					{
+						TranscriptBossBattleManager.Instance.Send_C2S_TranscriptBoss_Battle_Summon(_info.hero_table_id, _playTime,  (int)_heroCharacter._hp);
+					}
 					b_IsTranscriptBossCoolTime = true;
 				}
 				else
