@@ -26,7 +26,10 @@ public class BattleManager : MonoBehaviour {
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
 
     /// <summary>

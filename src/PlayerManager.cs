@@ -2058,7 +2058,8 @@ public class PlayerManager : MonoBehaviour
 
     private void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
     }
 
     /// <summary>
