@@ -81,7 +81,7 @@ public class BattleSkillBuffIcon : MonoBehaviour
         while (tempBuff.BuffSprite.fillAmount > 0 || m_ContinueTime > 0)
         {
             gaptime = Time.realtimeSinceStartup - lasttime;
-            m_ContinueTime = (m_ContinueTime - gaptime) / Time.timeScale;
+            m_ContinueTime = m_ContinueTime - gaptime;
             lasttime = Time.realtimeSinceStartup;
             tempBuff.BuffSprite.fillAmount = m_ContinueTime / temptime;
             m_LastTime = Time.realtimeSinceStartup;
