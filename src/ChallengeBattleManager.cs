@@ -296,7 +296,8 @@ public class ChallengeBattleManager : MonoBehaviour
 
 	void OnDestroy()
 	{
-		Instance = null;
+		if (Instance == this)
+			Instance = null;
 	}
 
 	public void GetAccountLevel()
@@ -980,7 +981,7 @@ public class ChallengeBattleManager : MonoBehaviour
 		ChallengeClear.teamNumber = (HeroInven.Instance.HeroInvenData.selectPartyNumber + 1);
 		
 		//advID 
-		if (Instance._currentQuestIdx > UserInfo.Instance.UserInfoData.adv_clear_index)
+		if (ChallengeClear.IsChallengeSuccess && Instance._currentQuestIdx > UserInfo.Instance.UserInfoData.adv_clear_index)
 		{
 			UserInfo.Instance.UserInfoData.adv_clear_index += 1;
 		}
@@ -1038,11 +1039,12 @@ public class ChallengeBattleManager : MonoBehaviour
 		_baseExp = _getExp;
 		if (GameOptionsUI.Instance.IsJoystick)
 		{
-			// In joystick mode the rate is truncated to int, so 1.5 counts as 1.
-			int addedExp = (int)_getExp * (int)_expRate;
+			// In joystick mode the same rate and exp potion apply as in the other modes.
+			float potionRate = (HeroUIStateAdv.Instance != null && HeroUIStateAdv.Instance.ExpPotionRate.Get() > 0) ? HeroUIStateAdv.Instance.ExpPotionRate.Get() : 1f;
+			int addedExp = (int)((float)_getExp * (float)_expRate * potionRate);
 			// Only the extra amount, scaled minus what was already earned, is given to the player,
 			// because GetExp already granted the base exp.
-			PlayerManager.Instance.AddExp(addedExp - _getExp, accountLevel);
+			PlayerManager.Instance.AddExp(addedExp - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
 			_getExp = addedExp;
 		}
 		else if(HeroUIStateAdv.Instance != null && HeroUIStateAdv.Instance.ExpPotionRate.Get() > 0)
@@ -1060,12 +1062,12 @@ public class ChallengeBattleManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The rate is truncated to int, so a rate of 1.9 adds exp × 1.
+	/// The rate is not applied here; it is applied once in AddExpRate.
 	/// </summary>
 	public void GetExp(int exp)
 	{
-		_getExp = (int)_getExp + exp * (int)_expRate;
-		PlayerManager.Instance.AddExp(exp * (int)_expRate, accountLevel);
+		_getExp = (int)_getExp + exp;
+		PlayerManager.Instance.AddExp(exp, UserInfo.Instance.UserInfoData.accountInfo.level);
 	}
 	
 	public int GetMonsterGold()
