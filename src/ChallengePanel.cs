@@ -82,8 +82,7 @@ public class challengePanel : MonoBehaviour {
 	{
 		QuestTableData mylock = ChallengeDataInfo.Instance.getChallengeIDDataByIndex(CurMonsterIndex);
 		S2C_ChallengeDataInfo serverInfo =  ChallengeDataInfo.Instance.ChallengeDataInfoInServer;
-		// levelLimit is guarded against a null table row here, but the comparison below still
-		// reads mylock directly.
+		// levelLimit is guarded against a null table row here, and a missing row counts as locked.
 		levelLimit = (mylock == null)? 0:mylock.LevelLimit;
 		
 		// Without the server challenge record the entry counts as locked, so nothing can start
@@ -93,8 +92,8 @@ public class challengePanel : MonoBehaviour {
 			
 			// Locked when the account level is below the row's level limit, or when this
 			// challenge's ID is past the server's current challenge ID.
-			if((mylock.LevelLimit > UserInfo.Instance.UserInfoData.accountInfo.level)||
-			(mylock.ID > serverInfo.CurChallengeID))
+			if((levelLimit > UserInfo.Instance.UserInfoData.accountInfo.level)||
+			(mylock == null || mylock.ID > serverInfo.CurChallengeID))
 			{	
 				return true;
 			}
@@ -142,7 +141,7 @@ public class challengePanel : MonoBehaviour {
 			levelLimit = (mylock == null)? 0:mylock.LevelLimit;
 			// Locked for level reasons shows the required level; locked only by challenge order
 			// shows the other message.
-			if(mylock.LevelLimit > UserInfo.Instance.UserInfoData.accountInfo.level)
+			if(levelLimit > UserInfo.Instance.UserInfoData.accountInfo.level)
 			{	
 					MessageBoxUI.Instance.PushMessageBox( string.Format(InGameMessageTable.GetPropertyFromLanguage("GateOpenMessage"),levelLimit));
 			}else {	
