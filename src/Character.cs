@@ -2499,14 +2499,12 @@ public class Character : MonoBehaviour
 								}
 								else if (skill.SkillType == SkillType.kLowHPRecoverHp)
 								{
-									// The low-HP check and heal use this unit's HP, not each party
-									// member's.
 									float optionPointWithType = skill.GetOptionPointWithType(OptionTypeEnum.kLowHPRecoverHp);
 									float num = optionPointWithType / 10000f / 10000f;
 									float num2 = optionPointWithType % 10000f / 10000f;
-									if (this.GetHpRatio() < num)
+									if (heroCharacter.GetHpRatio() < num)
 									{
-										this.Heal(skill, (int)(num2 * (float)this._maxHp), true);
+										heroCharacter.Heal(skill, (int)(num2 * (float)heroCharacter._maxHp), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kHealAttack)
@@ -2549,7 +2547,7 @@ public class Character : MonoBehaviour
 									{
 										uid = string.Empty;
 									}
-									else if (heroCharacter2._heroInfo == null)
+									else if (heroCharacter2 == null || heroCharacter2._heroInfo == null)
 									{
 										uid = string.Empty;
 									}
@@ -2587,9 +2585,9 @@ public class Character : MonoBehaviour
 									float optionPointWithType2 = skill.GetOptionPointWithType(OptionTypeEnum.kLowHPRecoverHp);
 									float num3 = optionPointWithType2 / 10000f / 10000f;
 									float num4 = optionPointWithType2 % 10000f / 10000f;
-									if (this.GetHpRatio() < num3)
+									if (hero.GetHpRatio() < num3)
 									{
-										this.Heal(skill, (int)(num4 * (float)this._maxHp), true);
+										hero.Heal(skill, (int)(num4 * (float)hero._maxHp), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kHealAttack)
@@ -2632,7 +2630,7 @@ public class Character : MonoBehaviour
 									{
 										uid2 = string.Empty;
 									}
-									else if (heroCharacter4._heroInfo == null)
+									else if (heroCharacter4 == null || heroCharacter4._heroInfo == null)
 									{
 										uid2 = string.Empty;
 									}
@@ -3634,7 +3632,7 @@ public class Character : MonoBehaviour
 				if (this.IsBuffOption(OptionTypeEnum.kCOUNTERATTACK) && !isCounterAttack)
 				{
 					float num5 = this.GetAttackPoint(skill) * this.GetBuffDamageRate(OptionTypeEnum.kCOUNTERATTACK) / 10000f + this.GetBuffDamagePlus(OptionTypeEnum.kCOUNTERATTACK);
-					attacker.SetDamageHP(this, null, (int)num5, false, isCounterAttack);
+					attacker.SetDamageHP(this, null, (int)num5, false, true);
 				}
 				if (attacker.IsBuffOption(OptionTypeEnum.kSUCK_BLOOD))
 				{
