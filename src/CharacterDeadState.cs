@@ -455,7 +455,7 @@ public class CharacterDeadState : CharacterState
 					}
 					else
 					{
-						if (CharacterObj._pvpUID != ((HeroCharacter)CharacterObj)._pvpUID)
+						if (PlayerManager.Instance.GetPlayCharacter()._pvpUID != ((HeroCharacter)CharacterObj)._pvpUID)
 						{
 							PvpArenaManager.Instance.Send_C2S_SummonHeroDead(((HeroCharacter)CharacterObj).PvpArenaUID, ((HeroCharacter)CharacterObj)._pvpUID); //자기 소환수가 아닐때 소환수 보냄
 						}
