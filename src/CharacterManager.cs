@@ -163,7 +163,8 @@ public class CharacterManager : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
         _characters.Clear();
     }
 
@@ -829,7 +830,7 @@ public class CharacterManager : MonoBehaviour
             // If the chosen arena target has zero kills and zero damage, a random character is
             // picked instead; if that is the owner, the next index is taken, wrapping to 0 at the
             // end of the list.
-            if (iret != -1)
+            if (iret != -1 && pvpUser != null)
             {
                 if (pvpUser.KilledDic.ContainsKey(_characters[iret]._pvpUID) &&
                     pvpUser.DamagedDic.ContainsKey(_characters[iret]._pvpUID))
