@@ -584,7 +584,7 @@ public class ChattingUI : MonoBehaviour
 				PrivateChattingUI privateChattingUI = new PrivateChattingUI();
 				for (int i = 0; i < this._privateChatRoot.Count; i++)
 				{
-					if (this._privateChatRoot[i].userInfo != null && this._privateChatRoot[i].userInfo == this.cur_privateChatUser)
+					if (this._privateChatRoot[i].userInfo != null && this._privateChatRoot[i].userInfo.user_uid == this.cur_privateChatUser.user_uid)
 					{
 						privateChattingUI = this._privateChatRoot[i];
 					}
