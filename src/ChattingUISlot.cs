@@ -359,13 +359,14 @@ public class ChattingUISlot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Line with a fixed name and no user id, so _userId and _userName keep their earlier values
-	/// for OnClickUserName.
+	/// Line with a fixed name and no user id, so _userId is cleared and OnClickUserName does
+	/// nothing for it.
 	/// </summary>
 	public void Setup(string name, string msg, int vip, UIDraggableCamera camera)
 	{
 		ClearMsg();
-		
+		_userId = string.Empty;
+		_userName = name;
 		_userNameDragCamera.draggableCamera = camera;
 		
 		if (!string.IsNullOrEmpty(msg))
