@@ -262,11 +262,12 @@ public class CommonInfoUI : MonoBehaviour {
             _s2HeroData = null;
             _s2CharLevel = 1;
             _s2CharEnchant = 0;
+            _s2CharAwake = 0;
             _s2CharBreak = 0;
             if (chattingRecv != null)
             {                
                 // A level of 0 from chat is shown as level 1. Awake is set only from chat data, so
-                // without chat data it keeps its value from the previous hero.
+                // without chat data it stays at 0.
                 _s2CharLevel = chattingRecv.heroLevel == 0 ? 1 : chattingRecv.heroLevel;
                 _s2CharEnchant = chattingRecv.enchant;
                 _s2CharAwake = chattingRecv.awakeLevel;
@@ -664,9 +665,9 @@ public class CommonInfoUI : MonoBehaviour {
                         _s3ItemBaseAttackLabel.text = uiAttack.ToString("N0");
 						_s3ItemBaseDefenseLabel.text = uiDefense.ToString("N0");
 
-                        // Unused option rows are hidden only when at least one option was shown;
-                        // with zero options, rows from an earlier item stay as they were.
-                        if (0 < curOptions)
+                        // Unused option rows are hidden, including when no option was shown, so
+                        // rows from an earlier item never stay visible.
+                        if (0 <= curOptions)
 						{
 							for (; curOptions < _s3OptionNameLabels.Length; ++curOptions) {
                                 if (_s3OptionNameLabels[curOptions] != null) _s3OptionNameLabels[curOptions].gameObject.SetActive (false);
@@ -803,9 +804,8 @@ public class CommonInfoUI : MonoBehaviour {
     {
         if (_s2CharLevel < GlobalConst.kMaxCharacterLevel)
         {
-            // These buttons do not pass the awake level, so stats are recalculated with an awake
-            // level of 0 no matter what the header shows.
-            OnClickInfoChange(++_s2CharLevel, _s2CharEnchant, _s2CharBreak);
+            // These buttons pass the stored awake level, so stats match what the header shows.
+            OnClickInfoChange(++_s2CharLevel, _s2CharEnchant, _s2CharBreak, _s2CharAwake);
         }
     }
 
@@ -813,7 +813,7 @@ public class CommonInfoUI : MonoBehaviour {
     {
         if (1 < _s2CharLevel)
         {
-            OnClickInfoChange(--_s2CharLevel, _s2CharEnchant, _s2CharBreak);
+            OnClickInfoChange(--_s2CharLevel, _s2CharEnchant, _s2CharBreak, _s2CharAwake);
         }
     }
 
@@ -821,7 +821,7 @@ public class CommonInfoUI : MonoBehaviour {
     {
         if (_s2CharEnchant < GlobalConst.kMaxCharacterStep)
         {
-            OnClickInfoChange(_s2CharLevel, ++_s2CharEnchant, _s2CharBreak);
+            OnClickInfoChange(_s2CharLevel, ++_s2CharEnchant, _s2CharBreak, _s2CharAwake);
         }
     }
 
@@ -829,7 +829,7 @@ public class CommonInfoUI : MonoBehaviour {
     {
         if (0 < _s2CharEnchant)
         {
-            OnClickInfoChange(_s2CharLevel, --_s2CharEnchant, _s2CharBreak);
+            OnClickInfoChange(_s2CharLevel, --_s2CharEnchant, _s2CharBreak, _s2CharAwake);
         }
     }
 
