@@ -160,7 +160,7 @@ public class CumOnlineUi_Icon : MonoBehaviour
             UpdataTime(time);
             if (time >= Table<ActivityRewardTableData>.GetProperty(_CumOnline_Info[3].activity_id).ConditionValue1)
             {
-                yield break;
+                break;
             }
             
         }

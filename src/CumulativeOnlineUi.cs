@@ -356,12 +356,10 @@ public class CumulativeOnlineUi : MonoBehaviour {
 			time +=1;
 			yield return new WaitForSeconds(1);
 			UpdataTime(time);
-			// Reaching the threshold inside the loop ends the coroutine here. The hide below
-			// therefore runs only when canTime was already above the threshold and the loop never
-			// ran.
+			// Reaching the threshold inside the loop leaves it, so the hide below runs.
 			if(time>=Table<ActivityRewardTableData>.GetProperty(_CumOnline_Info[3].activity_id).ConditionValue1)
 				{
-					yield break;
+					break;
 				}
 		}
 		if(time>=Table<ActivityRewardTableData>.GetProperty(_CumOnline_Info[3].activity_id).ConditionValue1)
