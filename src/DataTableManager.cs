@@ -136,7 +136,7 @@ using System.IO;
 
             try
             {
-                return System.Convert.ToSingle(valueString);
+                return System.Convert.ToSingle(valueString, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
@@ -228,7 +228,7 @@ using System.IO;
 
         public override float GetFloat(int line, string cellName)
         {
-            return System.Convert.ToSingle( _reader.ReadString() );
+            return System.Convert.ToSingle( _reader.ReadString(), System.Globalization.CultureInfo.InvariantCulture );
         }
 
         public override bool GetBool(int line, string cellName)
