@@ -43,6 +43,7 @@ public class DrawBtn : MonoBehaviour
         obj_Normal.SetActive(true);
         obj_StepOver.SetActive(false);
         GetComponent<UIButton>().enabled = true;
+        GetComponent<UIButton>().isEnabled = true;
         
 
         // label_num holds the draw count as text; the inventory checks parse it back, so it must
@@ -64,7 +65,7 @@ public class DrawBtn : MonoBehaviour
     {
         obj_Normal.SetActive(false);
         obj_StepOver.SetActive(true);
-        // Uses isEnabled here while Setup sets enabled; Setup alone does not reverse this.
+        // Uses isEnabled here; Setup sets isEnabled back to true.
         GetComponent<UIButton>().isEnabled = false;
 
         lbl_stepOver.text = InGameMessageTable.GetPropertyFromLanguage("DrawStage_Finish");
