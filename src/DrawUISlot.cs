@@ -272,14 +272,13 @@ public class DrawUISlot : MonoBehaviour
                     }
                 }
 
-                // The VIP point label is hidden in both branches, and the else branch does not
-                // check for null.
+                // The VIP point label is hidden in both branches.
                 if (_label_ShopUI_Vip_Point != null && _slotData.Tap == 4)
                 {
                     _label_ShopUI_Vip_Point.gameObject.SetActive(false);
                 }
 
-                else
+                else if (_label_ShopUI_Vip_Point != null)
                 {
                     _label_ShopUI_Vip_Point.gameObject.SetActive(false);
                 }
@@ -958,7 +957,7 @@ public class DrawUISlot : MonoBehaviour
             {
                 case PERIODSTATE.STARTPERIOD:
                 case PERIODSTATE.FIRSTTIMESTARTPERIOD:
-                    if (now >= selectedTime)
+                    if (now >= selectedTime.Date)
                     {
                         this.gameObject.SetActive(true);
                     }

@@ -248,13 +248,12 @@ public class ShopUISlot : MonoBehaviour
                 }
             }
 
-            // Both branches hide the VIP point label, so it is never shown here. Only the else
-            // branch runs when the label is null, and it would then throw.
+            // Both branches hide the VIP point label, so it is never shown here.
             if (_label_ShopUI_Vip_Point != null && _slotData.Tap == (int)ShopUI.StoreTab.Vip)
             {
                 _label_ShopUI_Vip_Point.gameObject.SetActive(false);
             }
-            else
+            else if (_label_ShopUI_Vip_Point != null)
             {
                 _label_ShopUI_Vip_Point.gameObject.SetActive(false);
             }
@@ -1015,7 +1014,7 @@ public class ShopUISlot : MonoBehaviour
                 {
                     case PERIODSTATE.STARTPERIOD:
                     case PERIODSTATE.FIRSTTIMESTARTPERIOD:
-                        if (nowTime >= periodTime)
+                        if (nowTime >= periodTime.Date)
                         {
                             gameObject.SetActive(true);
                         }
