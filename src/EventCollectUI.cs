@@ -194,14 +194,15 @@ public class EventCollectUI : MonoBehaviour
         }
         else
         {
-            // When the selected type is inactive, this selects the last active entry by its array
-            // index. The later tab-toggle callback then rebuilds the panel for that type.
+            // When the selected type is inactive, this selects the last active entry by its event
+            // type. The later tab-toggle callback then rebuilds the panel for that type.
             for(int i = 0; i < (int)eventList.event_list.Length; ++i)
             {
-                if( eventList.event_list[i].is_active == true)
+                int type = eventList.event_list[i].event_type;
+                if( eventList.event_list[i].is_active == true && type >= 0 && type < _toggle_EventType.Length)
                 {
-                    _curType = (EventGatherType)i;
-                    _toggle_EventType[i].value = true;
+                    _curType = (EventGatherType)type;
+                    _toggle_EventType[type].value = true;
                 }
             }
         }
