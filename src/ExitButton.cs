@@ -24,7 +24,8 @@ public class ExitButton : MonoBehaviour
 
     void On_ButtonUp(string buttonName)
     {
-        // Any button release loads StartMenu, whatever its name.
-        Application.LoadLevel("StartMenu");
+        // Only the release of this object's own button loads StartMenu.
+        if (buttonName == gameObject.name)
+            Application.LoadLevel("StartMenu");
     }
 }
