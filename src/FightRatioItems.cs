@@ -42,8 +42,8 @@ public class FightRatioItems : MonoBehaviour
     }
 
     /// <summary>
-    /// The message box does not stop the method, so the labels are still filled; each index must
-    /// also exist in items_FightRatioLabel and itemCountsAni.
+    /// The message box does not stop the method, so the labels are still filled; entries beyond
+    /// items_FightRatioLabel are skipped, and each filled index must also exist in itemCountsAni.
     /// </summary>
     public void StartPlayItemsDes(List<string> itemNamesAni, List<int> itemCountsAni)
     {
@@ -54,7 +54,7 @@ public class FightRatioItems : MonoBehaviour
             MessageBoxUI.Instance.PushMessageBox("items length is too long");
         }
         ReviewItemDes();
-        for (int i = 0; i < itemNamesAni.Count; i++)
+        for (int i = 0; i < itemNamesAni.Count && i < items_FightRatioLabel.Length; i++)
         {
             // A count of 0 leaves its label empty.
             if (itemCountsAni[i] != 0)
@@ -78,7 +78,7 @@ public class FightRatioItems : MonoBehaviour
             MessageBoxUI.Instance.PushMessageBox("items length is too long");
         }
         ReviewItemDes();
-        for (int i = 0; i < itemIdAni.Length; i++)
+        for (int i = 0; i < itemIdAni.Length && i < items_FightRatioLabel.Length; i++)
         {
             if (itemCountsAni[i] != 0)
             {
