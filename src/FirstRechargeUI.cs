@@ -122,6 +122,7 @@ public class FirstRechargeUI : MonoBehaviour {
 		this.gameObject.SetActive(true);
 		index = 0;
 		LongCumulativeRechargeInfo.Clear();
+		firstRechargeInfo = null;
 		// A FirstRecharge entry wins: it is stored, the tabs and description are hidden, and the
 		// loop stops. LongCumulativeRecharge entries after it are not collected.
 		for (int i = 0; i < temp.info.Length; i++)
@@ -147,8 +148,8 @@ public class FirstRechargeUI : MonoBehaviour {
 
 	
 		}
-		// firstRechargeInfo is not reset at the start of this method, so once a first-recharge
-		// entry has been seen, later replies skip this tab setup. Without one, the list must have
+		// firstRechargeInfo is reset at the start of this method, so only a reply that holds a
+		// first-recharge entry skips this tab setup. Without one, the list must have
 		// an entry at CurIndex.
 		if (firstRechargeInfo == null)
 		{
