@@ -60,6 +60,7 @@ public class GameOptionSlotRegion : MonoBehaviour
             {
                 _imgRegion.spriteName = CountryData.CountryIcon;
                 _spriteSelect.gameObject.SetActive(false);
+                _isSelect = false;
 
                 if (isCountry)
                 {
@@ -121,7 +122,7 @@ public class GameOptionSlotRegion : MonoBehaviour
 			for (int i = 0; i < SlotList.Count; i++)
 			{
 				if (SlotList[i] != null)
-					GameObject.Destroy(SlotList[i]);
+					GameObject.Destroy(SlotList[i].gameObject);
 			}
 
 			SlotList.Clear();
