@@ -201,7 +201,7 @@ public class GameOptionsUI : UIWindow
         // The window starts hidden, and Show activates it later.
         Hide();
 
-        _isJoystick = true;
+        _isJoystick = PlayerPrefs.GetInt("IsJoystick", 1) == 1;
     }
 
     private void Start() {
@@ -1342,6 +1342,7 @@ public class GameOptionsUI : UIWindow
 
     public void OnJoystickStateChange(bool state)
     {
+        _isJoystick = state;
         PlayerPrefs.SetInt("IsJoystick", state ? 1 : 0);
         PlayerPrefs.Save();
     }
