@@ -100,13 +100,13 @@ public class GuardianCharacter : Character
         _defence = _data.Defence;
         _hp = _data.HP;
         _maxHp = _data.HP;
+        _level = level;
         UpdateMaxHp();
 
         _runSpeed = _data.RunSpeed;
         _dashSpeed = _runSpeed;
         _isEnemy = true;
         _baseAttackRate = _data.BaseAttackRate;
-        _level = level;
 
         // 레벨 테이블을 가져온다.
         LevelTableData levelData = LevelTable.GetPropertyFromLevel((int)_level);
