@@ -289,8 +289,13 @@ public class GuardianInfoUI : MonoBehaviour
             // redrawn, and the user info is sent.
             if (_label_UpgradeTime.gameObject.activeSelf == true && _info.upgrade_end_seconds <= 0)
             {
+                int upgradedTableId = _info.table_id;
                 for (int i = 0; i < TownInfo.Instance.GuardianList.guardian_list.Length; ++i)
                 {
+                    if (TownInfo.Instance.GuardianList.guardian_list[i].table_id != upgradedTableId)
+                    {
+                        continue;
+                    }
                     TownInfo.Instance.GuardianList.guardian_list[i].is_upgrade = false;
                     TownInfo.Instance.GuardianList.guardian_list[i].upgrade_end_seconds = 0;
                     TownInfo.Instance.GuardianList.guardian_list[i].table_id = Table<GuardianTableData>.GetProperty(_info.table_id).UpGradeID;
@@ -365,6 +370,7 @@ public class GuardianInfoUI : MonoBehaviour
                 if (_uiCharacterFullPath.Equals(url) == false || isReCreate == true)
                 {
                     Destroy(_uiCharacter);
+                    _uiCharacter = null;
                 }
             }
 
@@ -462,6 +468,7 @@ public class GuardianInfoUI : MonoBehaviour
                 if (_uiCharacterFullPath.Equals(url) == false)
                 {
                     Destroy(_uiCharacter);
+                    _uiCharacter = null;
                 }
             }
 
