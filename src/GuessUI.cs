@@ -69,6 +69,7 @@ public class GuessUI : MonoBehaviour
     private int _playerChoose;
     private S2C_Guess_Info _guessInfo;
     private S2C_Guess_Start _guessStart;
+    private GameObject _bao;
 
     public bool CanClick;
 
@@ -421,7 +422,12 @@ public class GuessUI : MonoBehaviour
     //显示骰子
     private void ShowDice()
     {
+        if (_bao != null)
+        {
+            Destroy(_bao);
+        }
         GameObject go = NGUITools.AddChild(DiceCup, ObjBao);
+        _bao = go;
         go.SetActive(true);
         int[] DicePoint = new int[3];
         // When the choice equals the result, the dice total 11–15. Otherwise they total 3–10.
