@@ -22,15 +22,15 @@ public class GuildAutoRatio : MonoBehaviour
 
 
 	/// <summary>
-	/// The panel size at Awake is the base for every ratio. Panel, AimObj and WrapContent must all
+	/// OriginalHeight and OriginalWidth are the base for every ratio; if unset, the panel size at Awake is used. Panel, AimObj and WrapContent must all
 	/// be set, or this throws.
 	/// </summary>
 	void Awake()
     {
         if (Panel != null)
         {
-            OriginalHeight = Panel.height;
-            OriginalWidth = Panel.width;
+            if (OriginalHeight <= 0) OriginalHeight = Panel.height;
+            if (OriginalWidth <= 0) OriginalWidth = Panel.width;
 
             m_OriAimObjScala = AimObj.transform.localScale;
 
