@@ -157,6 +157,7 @@ public class GuilManageJoinConditionUI : GuildManageUIBase
 
     public override void Show()
     {
+        m_State = GuildManageEnum.ManageJoinCondition;
         base.Show();
 
         TopInfoUI.Instance._label_TopInfoTitle.text = InGameMessageTable.GetPropertyFromLanguage("GuildJoinCondition");

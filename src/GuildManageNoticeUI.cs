@@ -62,6 +62,7 @@ public class GuildManageNoticeUI : GuildManageUIBase
 
 	public override void Show()
 	{
+		m_State = GuildManageEnum.ManageGuildNotice;
 		base.Show();
 		NoticeLabel.text = SociatyInfo.Instance.GuildNoticeInfo.notice;
 		PushLabel.text = SociatyInfo.Instance.GuildNoticeInfo.push;
