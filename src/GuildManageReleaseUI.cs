@@ -38,6 +38,7 @@ public class GuildManageReleaseUI : GuildManageUIBase
 
 	public override void Show()
 	{
+		m_State = GuildManageEnum.ManageGuildRelease;
 		base.Show();
 	}
 
