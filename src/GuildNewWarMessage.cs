@@ -58,7 +58,10 @@ public class GuildNewWarMessage : MonoBehaviour
         if (CancelHander != null)
         {
             CancelHander();
-            OnRevenge();
+            if (OnRevenge != null)
+            {
+                OnRevenge();
+            }
             gameObject.SetActive(false);
         }
     }
