@@ -45,6 +45,7 @@ public class GuildPVPSelectUI : MonoBehaviour
 
     private S2C_Guild_PVP_TargetInfo Guild_PVP_TargetInfo;
     private int m_SelectType = 0;
+    private int m_ShownSelectType = 1;
     private QueseState m_State=QueseState.kNoOccupy;
 
     public int CurSelectBossType
@@ -231,6 +232,7 @@ public class GuildPVPSelectUI : MonoBehaviour
             {
                 if (stateTime == 0)
                 {
+                    m_SelectType = m_ShownSelectType;
                     return;
                 }
             }
@@ -246,6 +248,7 @@ public class GuildPVPSelectUI : MonoBehaviour
     void Recv_S2C_Guild_PVP_EnemyDefendInfo(CPacket packet)
     {
         SelectDefendInfo = packet.GetBsonPacket<S2C_Guild_PVP_EnemyDefendInfo>();
+        m_ShownSelectType = m_SelectType;
         // The first boss's quest id comes from the table and replaces the server value.
         if (CurSelectBossType == Table<TranScriptTableData>.DataList[0].Type)
         {
@@ -292,7 +295,7 @@ public class GuildPVPSelectUI : MonoBehaviour
         {
             LabelBossStar.text = InGameMessageTable.GetPropertyFromLanguage("GuildBattle_NoBoss");
         }
-        else
+        else if (Table<TranScriptTableData>.GetProperty(SelectDefendInfo.QuestID) != null)
         {
             LabelBossStar.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildBattleTips_Begin1"), Table<TranScriptTableData>.GetProperty(SelectDefendInfo.QuestID).Level);
         }
