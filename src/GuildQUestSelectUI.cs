@@ -87,6 +87,23 @@ public class GuildQuestSelectUI : MonoBehaviour {
 		gameObject.SetActive(false);
 	}
 
+	void OnDisable(){
+		// A page move cut short by deactivation is completed at once so paging keeps working.
+		if(IsMonsterMoveing){
+			TweenPosition curTween = _Object_ChallengeMonsters.GetComponent<TweenPosition>();
+			if(curTween != null){
+				curTween.Sample(1f, true);
+				curTween.enabled = false;
+			}
+			if(IsMoveForward){
+				firstMonsterIndex++;
+			}else{
+				firstMonsterIndex--;
+			}
+			IsMonsterMoveing = false;
+		}
+	}
+
 	/// <summary>
 	/// 拥有怪物需求：初始化部分、增加怪物后
 	/// </summary>

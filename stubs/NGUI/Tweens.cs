@@ -70,7 +70,7 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	void Sample(float factor, bool isFinished)
+	public void Sample(float factor, bool isFinished)
 	{
 		float f = animationCurve != null ? animationCurve.Evaluate(factor) : factor;
 		OnUpdate(f, isFinished);
