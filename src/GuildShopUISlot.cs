@@ -99,7 +99,9 @@ public class GuildShopUISlot : MonoBehaviour
 		}
 		else
 		{
+			b_IsLimit = false;
 			PriceLabel.text = tempdata.BuyItemCount.ToString();
+			PriceLabel.pivot = UIWidget.Pivot.Right;
 			PriceIcon.spriteName = tempdata.BuyItemIcon;
 		}
 	}
