@@ -50,7 +50,7 @@ public class GuildUIApplyJoin : MonoBehaviour
 
 	public void OnNextPageButtonClick()
 	{
-		// Each press moves 50 guilds ahead, while endPos still comes from m_EndPos.
+		// Each press moves 50 guilds ahead; the send adds this offset to both ends of the window.
 		m_GuildStartIndex += 50;
 		Send_UI_Join_Guild();
 	}
@@ -103,8 +103,8 @@ public class GuildUIApplyJoin : MonoBehaviour
 		CPacket packet = new CPacket();
 		C2S_UI_Join_Guild c2sPacket = new C2S_UI_Join_Guild();
 		c2sPacket.isSearch = false;
-		c2sPacket.startPos = m_GuildStartIndex;
-		c2sPacket.endPos = m_EndPos;
+		c2sPacket.startPos = m_GuildStartIndex + m_StartPos;
+		c2sPacket.endPos = m_GuildStartIndex + m_EndPos;
 		packet.AddBsonPacket(c2sPacket, PacketType.Guild_Open_Join);
 		ClientSocket.Instance.SendPacketWaitRequest(packet);
 	}
