@@ -225,6 +225,7 @@ public class GuildPVPUI : MonoBehaviour {
 				// The index is relative to the loaded page, e.g. real index 57 with start 50 reads
 				// entry 7; anything outside the page hides the item.
 				MemberArray[index].SetSlot(GuildPVPInfo.Instance.PVPSlotInfos.GuildPVPSlots[realindex - m_StartPos]);
+				MemberArray[index].gameObject.SetActive(true);
 			}catch
 			{
 				MemberArray[index].gameObject.SetActive(false);

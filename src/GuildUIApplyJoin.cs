@@ -303,6 +303,7 @@ public class GuildUIApplyJoin : MonoBehaviour
 				// The index is relative to the loaded window; a row outside it makes the item hide
 				// instead of failing.
 				GuildItemArray[index].SetItem(m_GuildMessages[realindex - m_StartPos],false);
+				GuildItemArray[index].gameObject.SetActive(true);
 			}
 			catch
 			{

@@ -37,6 +37,7 @@ public class GuildUIRank : MonoBehaviour {
     /// ranking tab put it back.
     /// </summary>
     private int m_AppointRankNum;
+    private bool m_HasAppointRank;
 
     public GameObject GuildPeople;
 
@@ -108,6 +109,7 @@ public class GuildUIRank : MonoBehaviour {
             }
         } else {
             NativeDebug.LogError("guild rank error log :" + temp.result);
+            IsRecvRank = true;
         }
     }
 
@@ -139,6 +141,7 @@ public class GuildUIRank : MonoBehaviour {
         // Taken after SetOwnGuild, so it records the rank as it stands when the panel opens.
         if (SociatyInfo.Instance.GuildInfo != null) {
             m_AppointRankNum = SociatyInfo.Instance.GuildInfo.Guild.RankNum;
+            m_HasAppointRank = true;
         }
     }
 
@@ -154,7 +157,7 @@ public class GuildUIRank : MonoBehaviour {
         ResetView();
         gameObject.SetActive(false);
         MemberScrollView.gameObject.SetActive(false);
-        if (SociatyInfo.Instance.GuildInfo != null) {
+        if (SociatyInfo.Instance.GuildInfo != null && m_HasAppointRank) {
             SociatyInfo.Instance.GuildInfo.Guild.RankNum = m_AppointRankNum;
         }
     }
@@ -250,6 +253,8 @@ public class GuildUIRank : MonoBehaviour {
         // 51..100.
         if (m_GuildRank.guildMember.Length == 50 && realindex > m_StartPos + m_GuildRank.guildMember.Length - 1) {
             NativeDebug.LogError("end  and index :" + realindex);
+            S2C_Guild_Rank prevRank = m_GuildRank;
+            int prevStart = m_StartPos;
             m_StartPos = m_StartPos + 50;
             m_EndPos = m_StartPos + 49;
             IsRecvRank = false;
@@ -261,6 +266,10 @@ public class GuildUIRank : MonoBehaviour {
             }
             MemberScrollView.enabled = true;
             WrapContent.enabled = true;
+            if (m_GuildRank == prevRank) {
+                m_StartPos = prevStart;
+                m_EndPos = m_StartPos + 49;
+            }
             if (m_GuildRank.guildMember.Length == 50) {
                 WrapContent.minIndex = -(m_StartPos + m_GuildRank.guildMember.Length);
                 WrapContent.maxIndex = WrapContent.minIndex + 50;
@@ -284,6 +293,8 @@ public class GuildUIRank : MonoBehaviour {
         // forward fetch just ran in this call. m_StartPos is clamped at 0.
         if (m_GuildRank.guildMember.Length <= 50 && realindex == (-WrapContent.maxIndex) && !b_IsRunIn && realindex > 0) {
             NativeDebug.LogError("begin  and index :" + realindex);
+            S2C_Guild_Rank prevRank = m_GuildRank;
+            int prevStart = m_StartPos;
             m_StartPos -= 50;
             if (m_StartPos < 0) {
                 m_StartPos = 0;
@@ -298,6 +309,10 @@ public class GuildUIRank : MonoBehaviour {
             }
             MemberScrollView.enabled = true;
             WrapContent.enabled = true;
+            if (m_GuildRank == prevRank) {
+                m_StartPos = prevStart;
+                m_EndPos = m_StartPos + 49;
+            }
             if (m_GuildRank.guildMember.Length == 50) {
                 WrapContent.minIndex = -(m_StartPos + m_GuildRank.guildMember.Length);
             } else {
@@ -314,6 +329,7 @@ public class GuildUIRank : MonoBehaviour {
                 // current page are caught and hidden instead of being drawn.
                 MemberArray[index].SetItem(m_GuildRank.guildMember[realindex - m_StartPos], false);
                 MemberArray[index].ShowAppoint(m_Type == 0);
+                MemberArray[index].gameObject.SetActive(true);
             } catch (System.Exception ex) {
                 MemberArray[index].gameObject.SetActive(false);
                 NativeDebug.LogError("index :" + index + "  realindex  :" + realindex);
