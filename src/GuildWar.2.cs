@@ -82,6 +82,10 @@ public class GuildWar : MonoBehaviour
             // Only result 0 refreshes the view. Other codes are only logged.
             if (WarList.result == 0)
             {
+                if (WarList.altars_list == null)
+                {
+                    WarList.altars_list = new Altar_Info[0];
+                }
                 AltarList.Instance.SetupList(WarList.altars_list.Length);
                 ShowWarInfo();
             }
