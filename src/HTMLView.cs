@@ -30,14 +30,17 @@ public class HTMLView : MonoBehaviour
     {
         _webView = GetComponent<UniWebView>();
 
-        // Event handlers are attached only when the component is added here.
+        // Event handlers are attached on every show, once each.
         if (_webView == null)
         {
             _webView = gameObject.AddComponent<UniWebView>();
-            _webView.OnLoadComplete += OnLoadComplete;
-            _webView.OnWebViewShouldClose += OnWebViewShouldClose;
-            _webView.InsetsForScreenOreitation += InsetsForScreenOreitation;
         }
+        _webView.OnLoadComplete -= OnLoadComplete;
+        _webView.OnWebViewShouldClose -= OnWebViewShouldClose;
+        _webView.InsetsForScreenOreitation -= InsetsForScreenOreitation;
+        _webView.OnLoadComplete += OnLoadComplete;
+        _webView.OnWebViewShouldClose += OnWebViewShouldClose;
+        _webView.InsetsForScreenOreitation += InsetsForScreenOreitation;
 
         _webView.url = strUrl;
         _webView.Show();
