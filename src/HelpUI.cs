@@ -135,8 +135,8 @@ public class HelpUI : MonoBehaviour {
 
     public void Setup(int tableID) {
         if (0 < tableID) {
-            // An unknown id falls back to the first getting-started page. Note that the slots are
-            // still refreshed with the raw tableID.
+            // An unknown id falls back to the first getting-started page. The slots are refreshed
+            // with the resolved id.
             if (Array.Exists(Table<HelpTableData>.DataList, data => data.id == tableID)) {
                 _activeHelpID = tableID;
             } else {
@@ -153,16 +153,16 @@ public class HelpUI : MonoBehaviour {
                 } 
 
                 UpdateMainSlot();
-                RefreshMainSlot(tableID);
+                RefreshMainSlot(_activeHelpID);
             }
 
-            if (UpdateSubCategoryData(tableID)) {
+            if (UpdateSubCategoryData(_activeHelpID)) {
                 if (_subSlotList == null) {
                     CreateSubSlot();
                 }
 
                 UpdateSubSlot();
-                RefreshSubSlot(tableID);
+                RefreshSubSlot(_activeHelpID);
             }
         }
     }
@@ -448,7 +448,7 @@ public class HelpUI : MonoBehaviour {
 
             // Horizontal version of the same recycling, with the thresholds at 2 columns and 1
             // column.
-            if (_subLastSlot < _subCategoryDatas.Length) {
+            if (_subCategoryDatas != null && _subLastSlot < _subCategoryDatas.Length) {
                 if (_subScrollCam.transform.localPosition.x >= _subPrefabWidth * 2) {
                     _subScrollCam.transform.localPosition = new Vector3(_subScrollCam.transform.localPosition.x - _subPrefabWidth, 0, 0);
 
@@ -476,7 +476,7 @@ public class HelpUI : MonoBehaviour {
                 }
             }
 
-            if (_subStartSlot > 0) {
+            if (_subCategoryDatas != null && _subStartSlot > 0) {
                 if (_subScrollCam.transform.localPosition.x <= _subPrefabWidth) {
                     _subScrollCam.transform.localPosition = new Vector3(_subScrollCam.transform.localPosition.x + _subPrefabWidth, 0, 0);
 
@@ -515,6 +515,10 @@ public class HelpUI : MonoBehaviour {
             RefreshMainSlot(tableID);
 
             if (UpdateSubCategoryData(tableID)) {
+                if (_subSlotList == null) {
+                    CreateSubSlot();
+                }
+
                 UpdateSubSlot();
                 RefreshSubSlot(tableID);
             }
