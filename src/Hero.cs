@@ -24,9 +24,9 @@ public class S2C_Hero_Team
         get { return this._party; }
         set
         {
-            if(value != null && value.Length !=0)
+            if(value != null && value.Length !=0 && value[0] != null && value[0].Length != 0)
             {
-                // Throws if value[0] is null, since only the outer array is checked.
+                // The first slot is checked to hold at least one uid before it is read.
                 int _uid = value[0][0];
                 if (HeroInven.Instance != null && HeroInven.Instance.InfoLists != null && HeroInven.Instance.InfoLists.ContainsKey(_uid) == true)
                 {
