@@ -202,7 +202,7 @@ public class GuardianCharacter : Character
                     _skillProperty.Add(skillData);
                     // The begin count works as follows: -1 means unlimited uses, 0 means never
                     // used by the AI, and a positive number is the remaining uses.
-                    _skillUseCount[i] = skillData.MobBeginSkillNo;
+                    _skillUseCount[_skillProperty.Count - 1] = skillData.MobBeginSkillNo;
                 }
                 else
                 {

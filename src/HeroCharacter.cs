@@ -118,7 +118,11 @@ public class HeroCharacter : Character
         rateDefence += (1.0f - GetHpRatio()) * rateHP;
 
         HeroUIConst.HeroStatus heroStatus = HeroUIDataManager.Instance.HeroStatus(this);
-        // Unlike GetAttackPoint, this has no check for a null status.
+        // Like GetAttackPoint, a null status gives 0.
+        if (heroStatus == null)
+        {
+            return 0.0f;
+        }
         float result = (heroStatus.defense * (1.0f + rateDefence / 10000)) + addDefence;
 
         return result;
@@ -214,11 +218,11 @@ public class HeroCharacter : Character
                     if (_skill_list.ContainsKey(_data.SkillID[i]))
                     {
                         _skillProperty.Add(skillProperty);
-                        // _skillUseCount has only four slots and is indexed by the data slot i,
-                        // while _skillProperty and _skillCoolTime are indexed by add order.
-                        // SkillCount above 4 overflows this array, and a skipped slot makes the
-                        // two indexings differ.
-                        _skillUseCount[i] = skillProperty.BeginSkillNo;
+                        // _skillUseCount is indexed by add order, like _skillProperty and
+                        // _skillCoolTime, and grows when more skills are added.
+                        if (_skillUseCount.Length < _skillProperty.Count)
+                            System.Array.Resize(ref _skillUseCount, _skillProperty.Count);
+                        _skillUseCount[_skillProperty.Count - 1] = skillProperty.BeginSkillNo;
 
                         SkillCoolTime skillCoolTime = gameObject.AddComponent<SkillCoolTime>();
                         skillCoolTime.SetCoolTime((float)skillProperty.CoolTime / 100.0f);
@@ -865,12 +869,13 @@ public class HeroCharacter : Character
 
         if (this._itemList.Count > 0 && this._itemList[0] != null)
         {
-            // Only the set of the first item is counted. A set that does not include the first
-            // item never gives a bonus.
-            setId = this._itemList[0].tableData.SetID;           
+            // Each item's own set is counted. Items without a set never give a bonus.
             _setItem = null;
             for (int i = 0; i < this._itemList.Count; i++)
             {
+                setId = this._itemList[i].tableData.SetID;
+                if (setId == 0)
+                    continue;
                 int atSetCount = this._itemList[i].tableData.SetCount;
                 int count = 0;
                 for (int inum = 0; inum < this._itemList.Count; inum++) // 같은셋이있는지 체크~

@@ -288,17 +288,16 @@ public class MonsterCharacter : Character
 				if (skillProperty != null)
 				{
 					_skillProperty.Add(skillProperty);
-					// Counts and cooldowns are indexed by table slot i while _skillProperty gets
-					// only skills that were found, so a missing skill shifts every later skill off
-					// its count and cooldown.
-					_skillUseCount[i] = skillProperty.MobBeginSkillNo;
+					// Counts and cooldowns are indexed by add order, like _skillProperty, which
+					// gets only skills that were found.
+					_skillUseCount[_skillProperty.Count - 1] = skillProperty.MobBeginSkillNo;
 				}
 				else
 				{
 					NativeDebug.LogError(string.Format("MonsterCharacter[{0}] SkillTable Property Not Found. Skill_ID[{1}]", _monsterTableID, _data.SkillID[i]));
+					continue;
 				}
-				// A cooldown component is added for every slot, even one whose skill was not
-				// found.
+				// A cooldown component is added for every skill found.
 				SkillCoolTime skillCoolTime = gameObject.AddComponent<SkillCoolTime>();
 				skillCoolTime.SetCoolTime(skillProperty.CoolTime / 100f);
 				_skillCoolTime.Add(skillCoolTime);
