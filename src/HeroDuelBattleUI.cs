@@ -61,6 +61,7 @@ public class HeroDuelBattleUI : MonoBehaviour {
         // The object is activated after StartBattle and before the slots are built, so the party
         // and top info are set up on an active screen.
         gameObject.SetActive(true);
+        SetSpeedUpTimeScale();
 
         playerIndex = 1;
         enemyIndex = 1;
@@ -95,6 +96,8 @@ public class HeroDuelBattleUI : MonoBehaviour {
 
         // Stops PlayTimeCountDown too, so the label stops ticking once the screen is hidden.
         StopAllCoroutines();
+        // The speed toggle is kept for the next duel, which sets it again in Show.
+        Time.timeScale = 1f;
         TownInfo.Instance.LoadTownWithHeroDuelPlay();
 
         gameObject.SetActive(false);
@@ -340,7 +343,7 @@ public class HeroDuelBattleUI : MonoBehaviour {
     private void SetSpeedUpTimeScale() {
         _speedUpButtonEffect.gameObject.SetActive(_isSpeedUP);
 
-        // timeScale is global, so it stays at 2 until it is toggled off.
+        // timeScale is global, so it stays at 2 until it is toggled off or the screen is hidden.
         Time.timeScale = _isSpeedUP ? 2f : 1f;
 
         if (_isSpeedUP)
