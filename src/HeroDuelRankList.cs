@@ -56,9 +56,9 @@ public class HeroDuelRankList : MonoBehaviour {
             int dataCnt = rankDataList.Count;
             int slotCnt = rankObjList.Count;
 
-            // When there is no data, items keep their old content, yet the list is still
+            // When there is no data, every item is hidden, and the list is still
             // repositioned.
-            if (0 < dataCnt && 0 < slotCnt && dataCnt <= slotCnt) {
+            if (0 < slotCnt && dataCnt <= slotCnt) {
                 for (int i = 0; i < slotCnt; i++) {
                     if (i < dataCnt) {
                         rankObjList[i].gameObject.SetActive(true);
