@@ -291,7 +291,10 @@ public class HeroEquipCard : MonoBehaviour
                 }
             }
         }
-        _gradeTable.Reposition();
+        if (_gradeTable != null)
+        {
+            _gradeTable.Reposition();
+        }
 
 		ExpChange(_heroInfo);
 
@@ -351,7 +354,6 @@ public class HeroEquipCard : MonoBehaviour
                     if (0 < info.attribute_id)
                     {
                         Debug.LogError(string.Format("[Error/HeroEquipCard] there is no attribute_id : {0}", info.attribute_id ));
-                        info.weapon_id = 0;
                     }
                 }
             }
