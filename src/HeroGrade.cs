@@ -37,10 +37,10 @@ public class HeroGrade : MonoBehaviour {
 
     void RepositionRoot()
     {
-        // Grade 0 leaves the root where it was, and a grade above 6 would index past rootPosX.
+        // Grade 0 leaves the root where it was, and a grade above 6 uses the last rootPosX entry.
         if (grade > 0)
         {
-            starRoot.transform.localPosition = new Vector3(rootPosX[grade - 1], 0, 0);
+            starRoot.transform.localPosition = new Vector3(rootPosX[Mathf.Min(grade, rootPosX.Length) - 1], 0, 0);
             starRoot.repositionNow = true;
         }
     }
