@@ -167,6 +167,7 @@ public class HeroInven : MonoBehaviour
 		// fields are recomputed from the new objects.
 		UpdateInfoLists();
         UpdatePartyInfo();
+        _needToUpdatePlaceHeros = true;
         UpdatePlacementHeros();
 	}
 
@@ -211,6 +212,7 @@ public class HeroInven : MonoBehaviour
 		// 리스트 업데이트.
 		UpdateInfoLists();
         UpdatePartyInfo();
+        _needToUpdatePlaceHeros = true;
         UpdatePlacementHeros();
 
 		if(LoginMain.Instance)
@@ -613,8 +615,8 @@ public class HeroInven : MonoBehaviour
 			{
 				if(0 < _heroInven.party[i][j])
                 {
-                    // The dictionary indexer throws if a party uid is not present in _infoLists.
-                    info = _infoLists[_heroInven.party[i][j]];
+                    // A party uid that is not present in _infoLists is skipped.
+                    _infoLists.TryGetValue(_heroInven.party[i][j], out info);
 					if(info != null && info.tableData.Category == Category)
                     {
 						return true;
@@ -630,7 +632,10 @@ public class HeroInven : MonoBehaviour
     {
         HeroInfo info = null;
 
-        // These checks require the placement grid to have been built already.
+        // No hero is counted as locked until the placement grid has been built.
+        if (_placementHeros == null)
+            return false;
+
         int count1 = _placementHeros.GetLength(0);
         int count2 = _placementHeros.GetLength(1);
 
@@ -640,7 +645,7 @@ public class HeroInven : MonoBehaviour
             {
                 if (0 < _placementHeros[i, j])
                 {
-                    info = _infoLists[_placementHeros[i, j]];
+                    _infoLists.TryGetValue(_placementHeros[i, j], out info);
                     if (info != null && info.IsGuildPVPLock)
                     {
                         return true;
@@ -659,6 +664,9 @@ public class HeroInven : MonoBehaviour
 	{
         HeroInfo info = null;
 
+        if (_placementHeros == null)
+            return false;
+
         int count1 = _placementHeros.GetLength(0);
         int count2 = _placementHeros.GetLength(1);
 
@@ -669,7 +677,7 @@ public class HeroInven : MonoBehaviour
                 if (0 < _placementHeros[i, j])
                 {
                     // Castle placements are excluded from this check.
-                    info = _infoLists[_placementHeros[i, j]];
+                    _infoLists.TryGetValue(_placementHeros[i, j], out info);
                     if (info != null && info.tableData.Category == Category &&
                         GetTypeFromBuildingUid(info.town_object_seq) != PlacementEnum.kCastle)
                         return true;
@@ -853,14 +861,14 @@ public class HeroInven : MonoBehaviour
             //UID값
             for (int j = 0; j < heros.Length; j++)
             {
-                // Empty slots are skipped, but uids missing from the inventory still add a null
-                // entry.
+                // Empty slots and uids missing from the inventory are skipped.
                 if (heros[j] == 0)
                     continue;
 
                 HeroInfo hero = GetHeroInfo(heros[j]);
 
-                townHeroList.Add(hero);
+                if (hero != null)
+                    townHeroList.Add(hero);
             }
         }
     }
