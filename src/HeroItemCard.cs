@@ -982,7 +982,7 @@ public class HeroItemCard : MonoBehaviour
 
             // At most 3 god-item materials may be selected. A tap that would select a fourth stops
             // here, before the item or dialog is updated.
-            if(MakeItemDlgUI.Instance.GetGodSelectItemCount >= 3&&IsGodItemSelect) return;
+            if(MakeItemDlgUI.Instance.GetGodSelectItemCount >= 3&&IsGodItemSelect) { IsGodItemSelect = false; return; }
 
             _itemInfo.IsGodItemMaterial  = IsGodItemSelect ;
             _spriteSellEnsure.gameObject.SetActive(IsGodItemSelect);
