@@ -83,6 +83,9 @@ public class HeroItemCardSmall : MonoBehaviour
                 // Enchant 0 still shows "+0"; the label is never hidden here.
                 _labelEnchant.text = string.Format("+{0}", tempInfo.enchant);
 
+                _itemGradeBg.SetActive(true);
+                _tableGrade.gameObject.SetActive(true);
+
                 // Only weapons, armor and accessories get an enchant-grade frame. A null sprite
                 // name and every other type fall back to the default frame.
                 if(true == (_item.tableData.ItemType == ItemTypeEnum.kWeapon
@@ -123,6 +126,10 @@ public class HeroItemCardSmall : MonoBehaviour
                         DestroyImmediate(_fxItemEquipObj);
                     }
                     _fxItemEquipObj = NGUITools.AddChild(this.gameObject, _fxItemEquip);
+                }
+                else if (_fxItemEquipObj != null)
+                {
+                    DestroyImmediate(_fxItemEquipObj);
                 }
 
                 // Returning here keeps a filled card from reaching ClearCard below.
@@ -237,6 +244,11 @@ public class HeroItemCardSmall : MonoBehaviour
 
         _imageItem.gameObject.SetActive(false);
         _imageItemBlank.gameObject.SetActive(true);
+
+        if (_fxItemEquipObj != null)
+        {
+            DestroyImmediate(_fxItemEquipObj);
+        }
 
         if (false == isInlayView)
         {
