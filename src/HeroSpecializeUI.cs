@@ -296,10 +296,9 @@ public class HeroSpecializeUI : MonoBehaviour
 			}
 			if (position != PORTION_MAX)
 			{
-				// A normal potion sets addRate outright. This discards any special potion bonus
-				// already added. For example, with the special potion at +10 selected and then a
-				// +5 normal potion chosen, the label shows 5% even though both cards are selected.
-				addRate = (_portions[position].IsSelect ? ipData.OptionPoint[0] : 0);
+				// A normal potion sets addRate to its own bonus plus the special potion bonus when
+				// that card is also selected.
+				addRate = (_portions[position].IsSelect ? ipData.OptionPoint[0] : 0) + (_portions[PORTION_MAX].IsSelect ? ItemTable.GetProperty(PORTION_SPECIAL_ID).OptionPoint[0] : 0);
 			}
 			if (position == PORTION_MAX)
 			{
@@ -312,8 +311,7 @@ public class HeroSpecializeUI : MonoBehaviour
 					addRate -= ipData.OptionPoint[0];
 				}
 			}
-			// Clamped at 0, so deselecting the special potion after a normal potion reset addRate
-			// cannot show a negative bonus.
+			// Clamped at 0, so the label never shows a negative bonus.
 			addRate = ((addRate < 0) ? 0 : addRate);
 			_label_add.text = addRate + "%";
 			bool isFail = curSpecializeTable.ConstantRate == 0;
