@@ -598,6 +598,8 @@ public class HeroTeamUI : HeroUIStateBase
 	/// </summary>
 	private void JudgeTownGrade()
 	{
+		bool leftArrowShown = _arrowSprites[1].gameObject.activeSelf;
+		bool rightArrowShown = _arrowSprites[2].gameObject.activeSelf;
 		ResertAllLock(true);
 		tempTableInfo = TownInfo.Instance.TownInfoData.town_objects;
 		for(int i = 0; i < tempTableInfo.Length; i++)
@@ -609,7 +611,7 @@ public class HeroTeamUI : HeroUIStateBase
 					if(objectType == TownObjectTypeEnum.kCastle)
 					{
 						castlLeft.gameObject.SetActive(false);
-						_arrowSprites[1].gameObject.SetActive(true);
+						_arrowSprites[1].gameObject.SetActive(leftArrowShown);
 						_arrowPlaceSprites[0].gameObject.SetActive(false);
 					}
 					else
@@ -626,7 +628,7 @@ public class HeroTeamUI : HeroUIStateBase
 				if(tempCaslt.tableData.Grade >= tempTableInfo[i].tableData.StationLevel2 && tempTableInfo[i].tableData.TownObjectType == TownObjectTypeEnum.kCastle)
 				{
 					castlRight.gameObject.SetActive(false);
-					_arrowSprites[2].gameObject.SetActive(true);
+					_arrowSprites[2].gameObject.SetActive(rightArrowShown);
 					_arrowPlaceSprites[1].gameObject.SetActive(false);
 				}
 				else
