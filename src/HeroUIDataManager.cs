@@ -1425,7 +1425,7 @@ public class HeroUIDataManager : MonoBehaviour
         FightRatio = HeroStatus.attack * att + HeroStatus.defense * def + HeroStatus.hp * hp;
 
         int skillRatio = 0;
-        for (int i =0;i< _aHero.skill_list.Count-1;i++)
+        for (int i = 0; i < hero.SkillCount; i++)
         {
             int skilllevel = 0;
             _aHero.skill_list.TryGetValue(hero.SkillID[i], out skilllevel);
