@@ -117,9 +117,10 @@ public class HeroUIEquip : MonoBehaviour
 		else
 		{
 			Debug.Log("Not Found HeroUIManager or ItemInven");
-	        // This call uses HeroUIManager.Instance even in the branch reached when either
-	        // instance is missing.
-	        HeroUIManager.Instance.SwitchState(HeroUIConst.StateType.kStateTeam);
+	        // This call uses HeroUIManager.Instance only when it is present, since either
+	        // instance may be missing here.
+	        if (HeroUIManager.Instance != null)
+	            HeroUIManager.Instance.SwitchState(HeroUIConst.StateType.kStateTeam);
 	    }
     }
 	
