@@ -1396,7 +1396,10 @@ public class HeroUIEquipInfo : HeroUIEquipBase
 			
                 /// - LIstInfo 갱신 필요
                 HeroEquipCard slotCard = this.GetHeroEquipSlot(this._selectHeroUid);
-                slotCard.RefreshCard();
+                if (slotCard != null)
+                {
+                    slotCard.RefreshCard();
+                }
                 HeroUIEquipList.Instance.RefreshCard();
                 if (itemInfo != null)
                 {
