@@ -1489,11 +1489,14 @@ public class HeroUIEquipList : HeroUIEquipBase
                 _equipListState = 10;
                 OnClickFragmentList();
                 break;
-            // The evolution tab has no case here and falls to default, so its sort click reopens
-            // the consume tab.
             case JewelList:
                 _equipListState = 10;
                 OnClickJewelList();
+                break;
+            // The evolution tab has its own case here, so its sort click rebuilds that tab.
+            case EvolutionList:
+                _equipListState = 10;
+                OnClickEvolutionList();
                 break;
             default:
                 _equipListState = 1;
