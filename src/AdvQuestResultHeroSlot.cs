@@ -39,18 +39,18 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
         LevelTableData levelupData = LevelTable.GetPropertyFromLevel(_showlevel + 1);
         // The fill ratio is exp divided by the grade's requirement for the next level. For
         // example, 300 / 1000 gives 0.3, shown as "(30%)".
-        _showExp = (float)hero._heroInfo.exp / (float)levelupData.LevelUpExp[_heroInfo.tableData.Grade];
+        _showExp = (float)hero._heroInfo.exp / (float)levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
         
         if (_heroInfo != null)
         {
             _endLevel = _heroInfo.level;
-            _endExp = (float)hero._heroInfo.exp / (float)hero._heroInfo._nextLevelData.LevelUpExp[hero.Data.Grade];
+            _endExp = (float)hero._heroInfo.exp / (float)hero._heroInfo._nextLevelData.LevelUpExp[hero.Data.Grade - 1];
             // MAX is shown when exp is one short of the next level and either the hero has reached
             // the account level, or both are capped at 10.
             if (_heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level &&
-                _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade] - 1||
+                _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade - 1] - 1||
                 (_heroInfo.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 &&
-                 _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[hero._heroInfo.tableData.Grade] - 1))
+                 _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[hero._heroInfo.tableData.Grade - 1] - 1))
             {
                 _label_HeroExp.text = string.Format( "Lv.{0} (MAX)", _showlevel );
             }
@@ -97,17 +97,17 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
 			_showlevel = 1;
 		}
         LevelTableData levelupData = LevelTable.GetPropertyFromLevel(_showlevel + 1);
-        _showExp = (float)heroinfo.exp / (float)levelupData.LevelUpExp[_heroInfo.tableData.Grade];
+        _showExp = (float)heroinfo.exp / (float)levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
        
         if (_heroInfo != null)
         {
             _endLevel = _heroInfo.level;
-            _endExp = (float)heroinfo.exp / (float)heroinfo._nextLevelData.LevelUpExp[heroinfo.tableData.Grade];
+            _endExp = (float)heroinfo.exp / (float)heroinfo._nextLevelData.LevelUpExp[heroinfo.tableData.Grade - 1];
 
             if (_heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level &&
-                _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade] - 1 ||
+                _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade - 1] - 1 ||
                 (_heroInfo.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 &&
-                _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[heroinfo.tableData.Grade] - 1))
+                _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[heroinfo.tableData.Grade - 1] - 1))
                 _label_HeroExp.text = string.Format( "Lv.{0} (MAX)", _showlevel );
             else
             {
@@ -124,7 +124,7 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
                 if (_endLevel >= GlobalConst.kMaxCharacterLevel)
                     _endExp = 1f;
                 else
-                    _endExp = (float)_heroInfo.exp / (float)LevelTable.GetPropertyFromLevel(_endLevel + 1).LevelUpExp[_heroInfo.tableData.Grade];
+                    _endExp = (float)_heroInfo.exp / (float)LevelTable.GetPropertyFromLevel(_endLevel + 1).LevelUpExp[_heroInfo.tableData.Grade - 1];
             }
         }
         else if (!AdvQuestUI.Instance._saveExp.Equals("MAX"))
@@ -182,7 +182,7 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
             float temp = 0;
             float exp;
             LevelTableData levelupData = LevelTable.GetPropertyFromLevel(tempLevel + 1);
-            temp = levelupData.LevelUpExp[_heroInfo.tableData.Grade];
+            temp = levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
             // Leftover exp is what remains after paying this level's requirement. For example,
             // 1200 exp against a cost of 1000 leaves 200.
             exp = _heroInfo.exp - temp;
@@ -197,7 +197,7 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
 
 
             levelupData = LevelTable.GetPropertyFromLevel(tempLevel + 1);
-            temp = levelupData.LevelUpExp[_heroInfo.tableData.Grade];
+            temp = levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
             // Progress into the following level. For example, 200 / 1500 is about 0.13, shown as
             // "(13%)".
             float _culcalExp = exp / temp;
@@ -236,9 +236,9 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
         _filledSprite_Exp.fillAmount = _showExp;
 
         if (_heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level &&
-            _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade] - 1 ||
+            _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade - 1] - 1 ||
             (_heroInfo.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 &&
-            _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade] - 1))
+            _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade - 1] - 1))
         {
             _label_HeroExp.text = string.Format("Lv.{0} (MAX)", _showlevel);
         }

@@ -1518,10 +1518,10 @@ public class HeroCharacter : Character
 		// grade, and the leftover carries over with recursion. The same next-level data is used
 		// for every step and is not capped at kHeroMaxLevel. For example, a threshold of 100 with
 		// exp 250 gives two levels and 50 exp left.
-		if(_heroInfo.exp > _heroInfo._nextLevelData.LevelUpExp[Data.Grade])
+		if(_heroInfo.exp > _heroInfo._nextLevelData.LevelUpExp[Data.Grade - 1])
 		{
 			_heroInfo.level += 1;
-			_heroInfo.exp = _heroInfo.exp - _heroInfo._nextLevelData.LevelUpExp[Data.Grade];
+			_heroInfo.exp = _heroInfo.exp - _heroInfo._nextLevelData.LevelUpExp[Data.Grade - 1];
 			AddHeroExpWithGuildQuest();
 		}
 	}

@@ -523,8 +523,10 @@ public class HeroUIInfo : MonoBehaviour {
 					_heroHeritButton.SetActive(false);
 				}else
 				{
-					_heroUpButton.gameObject.SetActive(true);
-					_heroEvolutionButton.gameObject.SetActive(true);
+					_heroUpButton.gameObject.SetActive(Table<GlobalTableData>.GetProperty("HeroUpButton_Disable").Note <= 0
+						|| UserInfo.Instance.UserInfoData.GetQuestInfo(Table<GlobalTableData>.GetProperty("HeroUpButton_Disable").Note) != null);
+					_heroEvolutionButton.gameObject.SetActive(Table<GlobalTableData>.GetProperty("HeroEvolutionButton_Disable").Note <= 0
+						|| UserInfo.Instance.UserInfoData.GetQuestInfo(Table<GlobalTableData>.GetProperty("HeroEvolutionButton_Disable").Note) != null);
 					_heroHeritButton.SetActive(false);
 				}
 				
@@ -1121,8 +1123,8 @@ public class HeroUIInfo : MonoBehaviour {
 			
 			// Shows "(Max)" when the hero is capped by the account level and holds one less than
 			// the needed experience; an account at level 10 or below also caps the hero at 10.
-			if((_aHero.level == UserInfo.Instance.UserInfoData.accountInfo.level && _aHero.exp == _aHero._nextLevelData.LevelUpExp[_aHero.tableData.Grade]-1)
-			   || (_aHero.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 && _aHero.exp == _aHero._nextLevelData.LevelUpExp[_aHero.tableData.Grade]-1))
+			if((_aHero.level == UserInfo.Instance.UserInfoData.accountInfo.level && _aHero.exp == needExp-1)
+			   || (_aHero.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 && _aHero.exp == needExp-1))
 			{
 				_heroLevelPercent.text = "(Max)";
 			}else

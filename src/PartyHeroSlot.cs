@@ -71,8 +71,8 @@ public class PartyHeroSlot : MonoBehaviour
 
         // Shows MAX when experience sits one below the next threshold and the hero is capped by
         // account level, or is level 10 while the account is at most 10.
-        if ((_hero._heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level && _showExp == _hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade] - 1) ||
-            (_hero._heroInfo.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 && _showExp == _hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade] - 1))
+        if ((_hero._heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level && _showExp == _hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade - 1] - 1) ||
+            (_hero._heroInfo.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 && _showExp == _hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade - 1] - 1))
         {
 			_label_Exp.text = "MAX";
 		}
@@ -159,8 +159,8 @@ public class PartyHeroSlot : MonoBehaviour
                 {
                     _showExp = _hero._heroInfo.exp;
 
-                    if ((_hero._heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level && _showExp == _hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade] - 1) ||
-                        (_hero._heroInfo.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 && _showExp == _hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade] - 1))
+                    if ((_hero._heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level && _showExp == _hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade - 1] - 1) ||
+                        (_hero._heroInfo.level == 10 && UserInfo.Instance.UserInfoData.accountInfo.level <= 10 && _showExp == _hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade - 1] - 1))
                     {
 						_label_Exp.text = "MAX";
                     }

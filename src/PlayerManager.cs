@@ -2476,8 +2476,8 @@ public class PlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Same rules as AddWipeOutExp, but the cap is the global MaxHeroLevel, a hero already above
-    /// the account level is skipped, and LevelUpExp is indexed by grade itself.
+    /// Same rules as AddWipeOutExp, but the cap is the global MaxHeroLevel and a hero already above
+    /// the account level is skipped.
     /// </summary>
     public void AddExp(int exp, int accountLevel)
     {
@@ -2502,16 +2502,16 @@ public class PlayerManager : MonoBehaviour
 
             _heroes[i]._heroInfo.exp += exp;
 
-            while (_heroes[i]._heroInfo.exp >= nextLevelData.LevelUpExp[grade])
+            while (_heroes[i]._heroInfo.exp >= nextLevelData.LevelUpExp[grade - 1])
             {
                 if (_heroes[i]._heroInfo.level >= 10 && _heroes[i]._heroInfo.level >= accountLevel)
                 {
-                    _heroes[i]._heroInfo.exp = nextLevelData.LevelUpExp[grade] - 1;
+                    _heroes[i]._heroInfo.exp = nextLevelData.LevelUpExp[grade - 1] - 1;
                     break;
                 }
 
                 _heroes[i]._heroInfo.level++;
-                _heroes[i]._heroInfo.exp -= nextLevelData.LevelUpExp[grade];
+                _heroes[i]._heroInfo.exp -= nextLevelData.LevelUpExp[grade - 1];
                 _heroes[i].UpdateMaxHp();
 
                 if (_heroes[i]._heroInfo.level >= maxLevel)
