@@ -118,8 +118,8 @@ public class HeroUIModelManager : MonoBehaviour {
 	
 	/// <summary>
 	/// ModelType values are used minus one as the stage index, so Hero maps to 0 and HeroAddition
-	/// to 1. A model with a different name is destroyed before loading; a same-named one is not
-	/// destroyed, yet a new copy is still added.
+	/// to 1. A model with a different name is destroyed before loading; a same-named one is kept
+	/// and returned as it is.
 	/// </summary>
 	public GameObject GetHeros(HeroUIConst.ModelType type, string heroName)
 	{
@@ -132,6 +132,10 @@ public class HeroUIModelManager : MonoBehaviour {
 					if (_heros[(int)type - 1].name != heroName)
 					{
 						DestroyModel(_heros[(int)type - 1]);
+					}
+					else
+					{
+						return _heros[(int)type - 1];
 					}
 				}
 				
