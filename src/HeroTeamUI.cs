@@ -1536,7 +1536,7 @@ public class HeroTeamUI : HeroUIStateBase
 
     /// <summary>
     /// The tab index is 0-based, while the team number outside is 1-based. SetSelectTeam ignores
-    /// values outside 1 to MaxTeamMember.
+    /// values outside 1 to MaxTeamNum.
     /// </summary>
     public int GetSelectTeam()
     {
@@ -1545,7 +1545,7 @@ public class HeroTeamUI : HeroUIStateBase
 
     public void SetSelectTeam(int team)
     {
-        if (0 < team && team <= Table<GlobalTableData>.GetProperty("MaxTeamMember").Note)
+        if (0 < team && team <= Table<GlobalTableData>.GetProperty("MaxTeamNum").Note)
         {
             _tabTeamStatus = team - 1;
         }

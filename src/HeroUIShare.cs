@@ -108,7 +108,7 @@ public class HeroUIShare : MonoBehaviour
                 int cardObjNum    = 0;
 
                 // 팀 번호가 이상할 때 초기화 (Report Bug : 팀 번호가 0 이하 또는 설정된 팀 넘버 보다 높을 때)
-                if( editTeamNum > 0 && editTeamNum <= Table<GlobalTableData>.GetProperty("MaxTeamMember").Note) {
+                if( editTeamNum > 0 && editTeamNum <= Table<GlobalTableData>.GetProperty("MaxTeamNum").Note) {
 
                     for (int i = 0; i < restTeamNum.Length; i++)
                     {
