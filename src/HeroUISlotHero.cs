@@ -209,10 +209,10 @@ public class HeroUISlotHero : MonoBehaviour
             switch (teamType)
             {
                 case HeroUIConst.StateTypeTeam.kNormal:
-                    // ShowTeamMember reads _heroData, which is still the previous hero at this
-                    // point, because Setup(heroData) runs after the switch.
+                    // ShowTeamMember reads _heroData, so Setup(heroData) runs first.
+                    if (!Setup(heroData)) return false;
                     ShowTeamMember();
-                    break;
+                    return true;
 
                 case HeroUIConst.StateTypeTeam.kRegistor:
                     break;
@@ -220,8 +220,9 @@ public class HeroUISlotHero : MonoBehaviour
                 case HeroUIConst.StateTypeTeam.kChange:
                     break;
                 case HeroUIConst.StateTypeTeam.kLeave:
+                    if (!Setup(heroData)) return false;
                     ShowTeamMember();
-                    break;
+                    return true;
                 default:
                     Debug.Log("No StateTypeTeam.");
                     return false;
