@@ -582,7 +582,7 @@ public class HeroUIStateChallenge : HeroUIStateBase
 		    	CheckVipAutoSkill();
 		    }
 		    
-			if(UserInfo.Instance != null && UserInfo.Instance.UserInfoData.gold < _priceAutoSkill)						
+			if(UserInfo.Instance != null && !UserInfo.Instance.IsAutoSkillFree() && UserInfo.Instance.UserInfoData.gold < _priceAutoSkill)						
 			{ 
                 // Without enough gold the toggle is turned back off and the dialog offers BuyGold
                 // by method name.

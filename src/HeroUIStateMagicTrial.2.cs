@@ -204,7 +204,7 @@ public partial class HeroUIStateMagicTrial : HeroUIStateBase
 
             // With too little gold the box is unticked again and a prompt offers BuyGold, called
             // back on this object by name.
-            if (UserInfo.Instance != null && UserInfo.Instance.UserInfoData.gold < _priceAutoSkill)
+            if (UserInfo.Instance != null && !UserInfo.Instance.IsAutoSkillFree() && UserInfo.Instance.UserInfoData.gold < _priceAutoSkill)
             {
                 MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("_valueHeroTownBattlePriceAutoSkill"), gameObject, "BuyGold", InGameMessageTable.GetPropertyFromLanguage("_valueHeroTownBattleBuyGold"));
 
