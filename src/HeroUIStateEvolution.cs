@@ -937,7 +937,7 @@ public class HeroUIStateEvolution : HeroUIStateBase
             }
             else
             {
-                Send_HeroEvolution(b_IsUseGem);
+                Send_HeroBreak();
             }
             TopInfoUI.Instance.enabled = false;
 
@@ -1335,8 +1335,7 @@ public class HeroUIStateEvolution : HeroUIStateBase
 
     /// <summary>
     /// Rebuilds the placeholder card each time and marks every grade 6 hero as special.
-    /// RestAwakeSpecificHero clears this flag again on Hide, but only for heroes collected into
-    /// _evolutionSpecificCard.
+    /// RestAwakeSpecificHero clears this flag again on Hide.
     /// </summary>
     public void CreateAwakeSpecificHero()
     {
@@ -1519,8 +1518,8 @@ public class HeroUIStateEvolution : HeroUIStateBase
     public GameObject[] newMaterial;
     public int MaterialId;
     /// <summary>
-    /// Fills the before and after cards. afterBreak is read for the name without a null check, so a
-    /// break level with no next row reaches that line with null.
+    /// Fills the before and after cards. When a break level has no next row, afterBreak is null and
+    /// the name is shown without a break name.
     /// </summary>
     public void ShowTargetHero()
     {
@@ -1559,7 +1558,10 @@ public class HeroUIStateEvolution : HeroUIStateBase
         newHeroCard[1]._spriteAttribute.spriteName = newHeroCard[0]._spriteAttribute.spriteName;
         newHeroCard[1]._spriteAttribute.gameObject.SetActive(true);
         newHeroCard[1].SetGradeStar(targetHero.Grade);
-        newHeroCard[1]._nameLabel.text = string.Format("{0}{1}.{2}[-]", HeroGradeColor.GetHeroGradeColor(targetHero.Colour), afterBreak.BreakName, targetHero.name);
+        if (afterBreak != null)
+            newHeroCard[1]._nameLabel.text = string.Format("{0}{1}.{2}[-]", HeroGradeColor.GetHeroGradeColor(targetHero.Colour), afterBreak.BreakName, targetHero.name);
+        else
+            newHeroCard[1]._nameLabel.text = string.Format("{0}{1}[-]", HeroGradeColor.GetHeroGradeColor(targetHero.Colour), targetHero.name);
         newHeroCard[1]._spriteBackEvolution2.gameObject.SetActive(false);
         newHeroCard[1]._levelLabel.text = "LV " + _activeHero.level.ToString();
 
@@ -1919,6 +1921,12 @@ public class HeroUIStateEvolution : HeroUIStateBase
         {
             if (card.SlotCard != null && card.SlotCard.Info != null)
                 card.SlotCard.Info.isSpecificHero = false;
+        }
+
+        foreach (HeroInfo specificHero in HeroInven.Instance.InfoLists.Values)
+        {
+            if (specificHero.tableData.Grade == 6)
+                specificHero.isSpecificHero = false;
         }
     }
 
