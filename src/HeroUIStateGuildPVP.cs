@@ -265,6 +265,7 @@ public class HeroUIStateGuildPVP : HeroUIStateBase
             // Every Setup clears the selection, so potions picked before do not carry over to the
             // next battle.
             _portions[i].IsSelect = false;
+            _selectArrows[i].gameObject.SetActive(false);
 
             if (ITEM_INFO != null)
             {
@@ -614,10 +615,10 @@ public class HeroUIStateGuildPVP : HeroUIStateBase
         C2S_Guild_PVP_Start payload = new C2S_Guild_PVP_Start();
 
         int[] portions = null;
-        if (HeroUIStateGuildQuest.Instance != null)
+        if (Instance != null)
         {
             // The zero entries are removed, so only the uids of selected potions are sent.
-            // Example: {0, 12, 0, 0, 7, 0} is sent as {12, 7}. If HeroUIStateGuildQuest has no
+            // Example: {0, 12, 0, 0, 7, 0} is sent as {12, 7}. If this screen has no
             // instance, portion_uids is left null.
             portions = Instance.GetSelectPortion().Where(portion => portion != 0).ToArray();
         }
