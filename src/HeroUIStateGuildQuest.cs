@@ -25,8 +25,7 @@ public class HeroUIStateGuildQuest : HeroUIStateBase
     private const int VIP_MAX = 2;
 
     /// <summary>
-    /// Count of boss drop reward slots; GetSelectPortion also uses it as the potion slot count, so
-    /// with POTION_MAX at 6 its length check fails and it returns all zeros.
+    /// Count of boss drop reward slots.
     /// </summary>
     private const int PORTION_MAX = 5;
 
@@ -470,11 +469,11 @@ public class HeroUIStateGuildQuest : HeroUIStateBase
     /// before possibly changing it.
     /// </summary>
     public int[] GetSelectPortion() {
-        int[] selectPortions = new int[PORTION_MAX];
+        int[] selectPortions = new int[POTION_MAX];
         _expPotionRate.Set(1f);
 
-        if (_portions != null && _portions.Length == PORTION_MAX) {
-            for (int i = 0; i < PORTION_MAX; i++) {
+        if (_portions != null && _portions.Length == POTION_MAX) {
+            for (int i = 0; i < POTION_MAX; i++) {
                 if (_portions[i].Info != null) {
                     selectPortions[i] = _portions[i].IsSelect ? _portions[i].Info.uid : 0;
                     if (0 < selectPortions[i] && _portions[i].Info.tableData.OptionPoint[0] == 28) {
