@@ -167,10 +167,12 @@ public class HeroUIStateUP : HeroUIStateBase
 			if (_packetResult != null && UserInfo.Instance != null)
 			{
 				// A nonzero error code is logged and nothing is refreshed: no sound, no stage
-				// update and no combat power change.
+				// update and no combat power change. The pending flag is cleared here, since
+				// only the combat power notice clears it after a success.
 				if (packetResult.errorCode != 0)
 				{
 					NativeDebug.LogError("enchant errocode:" + packetResult.errorCode);
+					_isUpdata = false;
 					return;
 				}
 				
