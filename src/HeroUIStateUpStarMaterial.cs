@@ -22,8 +22,8 @@ public class HeroUIStateUpStarMaterial : MonoBehaviour
 	public int _itemNeedCount { get { return itemNeedCount; } }
 	
 	/// <summary>
-	/// Item materials need the inventory count to reach the need count, while hero materials need
-	/// more same-category heroes than the need count.
+	/// Item materials need the inventory count to reach the need count, and hero materials need
+	/// the same-category hero count to reach the need count.
 	/// </summary>
 	public bool isEnough
 	{
@@ -51,9 +51,8 @@ public class HeroUIStateUpStarMaterial : MonoBehaviour
 				}
 			}
 			
-			// This is a strict comparison, so with a need of 2 at least 3 other heroes of the
-			// category are required.
-			return ( nHeorCount > itemNeedCount );
+			// With a need of 2 at least 2 other heroes of the category are required.
+			return ( nHeorCount >= itemNeedCount );
 		}
 	}
 	
