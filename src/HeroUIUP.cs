@@ -289,8 +289,8 @@ public class HeroUIUP : MonoBehaviour
             b_IsLackMaterial = EnchantItemCount < 1;
             LabelEnchantMaterialCount.text = string.Format("{0}", EnchantItemCount);
 
-            // Argument {0} is the colour tag, so when gold is short only the text after the "/" is
-            // tinted red. For example, gold 800 of 2000 shows "800/[FF0000]2000".
+            // Argument {2} is the colour tag, so when gold is short only the gold held, after the
+            // "/", is tinted red. For example, gold 800 of 2000 shows "2000/[FF0000]800".
             LabelGoldCount.text = string.Format("{1}/{2}{0}"
                     ,UserInfo.Instance.UserInfoData.gold
                     ,expUptemp.NeedGold * expUptemp.NeedItemNum
@@ -380,11 +380,13 @@ public class HeroUIUP : MonoBehaviour
         #endregion
         //強化進度設定
         int PointNow = HeroInven.Instance.ActiveHero.enchantPoint;
-        // expUptemp is dereferenced here without the null check that guards its earlier use, so a
-        // level with no ExpUpGrade row stops here. If NeedItemNum is 0, the float division gives
-        // Infinity or NaN as the fill.
-        _curProgress.fillAmount = ((float)PointNow / (float)expUptemp.NeedItemNum);
-        _curItemNumLabel.text = string.Format("{0}/{1}", PointNow, expUptemp.NeedItemNum);
+        // The progress is set only when the level has an ExpUpGrade row. If NeedItemNum is 0, the
+        // float division gives Infinity or NaN as the fill.
+        if (expUptemp != null)
+        {
+            _curProgress.fillAmount = ((float)PointNow / (float)expUptemp.NeedItemNum);
+            _curItemNumLabel.text = string.Format("{0}/{1}", PointNow, expUptemp.NeedItemNum);
+        }
     }
 
     #region levelup 
@@ -444,7 +446,7 @@ public class HeroUIUP : MonoBehaviour
         //item exppotion
 
         LevelTableData LvMAX = LevelTable.GetPropertyFromLevel(heroLevel + 1);
-        if (leveldataaaa != null)
+        if (leveldataaaa != null && LvMAX != null)
         {
             //需要幾個exp道具才能升級
             expCount = Mathf.CeilToInt((float)(LvMAX.LevelUpEXP_1 - HeroInven.Instance.ActiveHero.exp) / (float)(itemdata.OptionPoint[0]));
@@ -1192,9 +1194,13 @@ public class HeroUIUP : MonoBehaviour
         // Integer division happens before the float store, so a ResetProportion of 150 gives 1,
         // not 1.5.
         resertRate = (GlobalTable.GetNote("ResetProportion") / 100);
-        // This is dereferenced below before the null check further down, so a missing row throws
-        // before the logged branch.
+        // A missing row is logged here and stops the reset before anything below reads it.
         expUpGradeTableUp = ExpUpGradeTable.GetPropertyFromLevel(HeroInven.Instance.ActiveHero.enchant);
+        if (expUpGradeTableUp == null)
+        {
+            NativeDebug.LogError("expUpGradeTableUp is null");
+            return;
+        }
         HeroTableData heroTable = HeroInven.Instance.ActiveHero.tableData;
         int[] ReturnItemNum = { expUpGradeTableUp.ReturnNum, expUpGradeTableUp.TotalGold };
         for (int i = 0; i < ReturnItemNum.Length; i++)
