@@ -115,6 +115,7 @@ public class HpBarUI : MonoBehaviour
                 DamageFont df = obj.GetComponent<DamageFont>();
                 if (df != null) df.SetDamage(damage);
             }
+            if (_lastHP != -1) _lastHP = (int)_owner._hp;
         }
 
         // This can never be true at this point, because inactive owners already returned above.
@@ -172,8 +173,8 @@ public class HpBarUI : MonoBehaviour
                 {
                     SetProgress((float)_owner._hp / _owner._maxHp);
                 }
-                // _lastHP is only updated when the bar is positioned. Without a top bone or a
-                // camera, each HP change is compared against a stale value.
+                // _lastHP is first set when the bar is positioned. After that, each HP change
+                // also updates it where the number is spawned.
                 _lastHP = (int)_owner._hp;
             }
         }
