@@ -69,7 +69,7 @@ public class InvasionInviteFriend : MonoBehaviour {
 	{
 			chooseID.Clear();
 			foreach(InvasionFriendSlot item in slots){
-					if(item.invateToggle.value){
+					if(item.gameObject.activeSelf && item.invateToggle.value){
 				       chooseID.Add(item.info.user_uid);
 					}
 			}		     
