@@ -12,6 +12,9 @@ public class ItemInven : MonoBehaviour
 
 	private Dictionary<int, ItemInfo> _infoLists = new Dictionary<int, ItemInfo>();
 
+	// kInventory items whose table id already carries the enchant offset.
+	private HashSet<ItemInfo> _enchantOffsetApplied = new HashSet<ItemInfo>();
+
 	public Dictionary<int, ItemInfo> InfoLilsts
 	{
 		get { return _infoLists; }
@@ -191,6 +194,7 @@ public class ItemInven : MonoBehaviour
 		// The list is replaced with a fresh copy of the server array. Any code still holding the
 		// old list reference sees it emptied by the Clear above.
 		_itemInven.item = data.item.ToList();
+		_enchantOffsetApplied.Clear();
 		_itemInven.item_inven_count = data.item_inven_count;
 
 		ClearInfoList();
@@ -475,7 +479,8 @@ public class ItemInven : MonoBehaviour
 								// For kInventory items the table id is offset by the enchant
 								// value. For example, table id 100 with enchant 3 becomes 102,
 								// while enchant 1 leaves it unchanged.
-								arrList[i].item_table_id += arrList[i].enchant - 1;
+								if (_enchantOffsetApplied.Add(arrList[i]))
+									arrList[i].item_table_id += arrList[i].enchant - 1;
 								arrItems.Add(i);
 							}
 							else if (arrList[i].tableData.ItemType == ItemTypeEnum.kPlunderSpeed)
@@ -790,8 +795,7 @@ public class ItemInven : MonoBehaviour
 			EquipPosEnum pos = info.tableData.eEquipPos;
 
 			// 속성만 여러개 있으면 해제에 대한 위치값을 읽지 못하는 문제가 있어서 추가 합니다.
-			if(pos == 0)
-				HeroInven.Instance.ResetHeroEquipItem(itemUniqueID, pos);
+			HeroInven.Instance.ResetHeroEquipItem(itemUniqueID, pos);
 
 			info.equipCharacter = 0;
 			VerifySetItem(itemUniqueID);
