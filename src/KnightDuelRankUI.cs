@@ -31,6 +31,7 @@ public class KnightDuelRankUI : MonoBehaviour
 
 	bool _isWait = false;
 	int _curRankStart = 0;
+	int _sendRankStart = 1;
 	/// <summary>
 	/// Page size; the slot pool holds exactly this many rows, and Show indexes _listRank up to it.
 	/// </summary>
@@ -162,6 +163,7 @@ public class KnightDuelRankUI : MonoBehaviour
 		// Set before sending so Update does not request more pages while a reply is pending; it is
 		// only cleared when a reply decodes.
 		_isWait = true;
+		_sendRankStart = start;
 		CPacket CSpacket = new CPacket();
 		C2S_KnightDuel_RankList PSacket = new C2S_KnightDuel_RankList();
 		PSacket.rank = _curRank;
@@ -208,8 +210,7 @@ public class KnightDuelRankUI : MonoBehaviour
                 {
 					for(int i =0; i < rankData.mines_list.Length; i++)
 					{
-						// Each BOT entry is swapped into index 0, so the first row's rank is read
-						// from whichever entry ends there.
+						// Each BOT entry is swapped into index 0.
 						if(rankData.mines_list[i].user_id.Contains("BOT"))
 						{
 							KnighDuel_RankInfo t= rankData.mines_list[i];
@@ -222,7 +223,7 @@ public class KnightDuelRankUI : MonoBehaviour
 						// Old start kept to decide scroll direction: a later or top page jumps to
 						// the top, an earlier page to the bottom.
 						int temp = _curRankStart;
-						_curRankStart = rankData.mines_list[0].rank;
+						_curRankStart = _sendRankStart;
 						_curRankSize = rankData.mines_list.Length;
 						
 						for (int i = 0; i < _listRank.Count; i++)
@@ -279,11 +280,11 @@ public class KnightDuelRankUI : MonoBehaviour
 	{
 		if (!_isWait)
 		{
-			// Scrolling below -6700 loads the page starting at the current first rank; scrolling
+			// Scrolling below -6700 loads the next page after the current one; scrolling
 			// above 110 loads the previous page.
 			if (CameraRank.transform.localPosition.y < -6700)
 			{
-				Send_KnightDuel_RankList(_curRankStart, _maxLine);
+				Send_KnightDuel_RankList(_curRankStart + _maxLine, _maxLine);
 			}
 			else if (CameraRank.gameObject.transform.localPosition.y > 110)
 			{
