@@ -160,9 +160,12 @@ public class LimitedTimeMissionUi : MonoBehaviour
 		int id = AchievementTable.GetNextLimitId (AchieveStorage.Instance.limitId);
 		for (int a=0;a<AchieveInfo_List.Count;a++)
 		{
-			// Find returns null when id is not in the list, and the next line reads info without a
-			// check.
+			// Find returns null when id is not in the list, which ends the walk.
 			info = AchieveInfo_List.Find (i => i.id == id);
+			if (info == null)
+			{
+				return null;
+			}
 				if (info.reward) 
 				{
 					return info;
@@ -410,15 +413,14 @@ public class LimitedTimeMissionUi : MonoBehaviour
 					this._lblRewardItem[i].text = string.Empty;
 					LabGrade[i].text = string.Empty;
 					SpriteGrade[i].gameObject.SetActive (false);
-					// The offset is also applied here, so with EXP slot 0's edge stays unchanged
-					// and the last iteration indexes Length; _IconEdge needs one more element than
-					// _imgRewardItem.
-					this._IconEdge[i + (this._info.Data.AccountEXP == 0 ? 0 : 1)].gameObject.SetActive(false);
+					// Edges are cleared by the same slot index as the images.
+					this._IconEdge[i].gameObject.SetActive(false);
 				}
 				if (this._info.Data.AccountEXP > 0)
 				{
 					this._imgRewardItem[0].atlas = AchievementUI.Instance._atlIcon1;
 					this._imgRewardItem[0].spriteName = this._info.Data.RewardIcon_1;
+					this._imgRewardItem[0].gameObject.SetActive(true);
 					this._lblRewardItem[0].text = this._info.Data.AccountEXP.ToString();
 				}
 				for (int i = 0; i < this._info.Data.ItemID.Length; ++i)
