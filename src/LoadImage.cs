@@ -30,13 +30,12 @@ public class LoadImage : MonoBehaviour
 	IEnumerator GetDownLoadTexture(string url,Vector2 size,int id = 0)
 	{
 		// The same url as the last request is ignored, so repeated calls do not reload or bump the
-		// loading count twice.
+		// loading count twice. A failed request clears _url so it can be retried.
 		if(url.Equals(_url))
 		{
 			yield break;
 		}
-		// loadingCount is only decremented at the end of a successful load; the error and
-		// missing-texture exits leave it raised.
+		// loadingCount is decremented on every exit after this point.
 		JapanDrawUI.Instance.loadingCount++;
 		JapanDrawUI.Instance.isLoading = true;
 		_url = url;
@@ -57,6 +56,8 @@ public class LoadImage : MonoBehaviour
 		{
 			DefaultPic ();
 			www.Dispose();
+			_url = "";
+			JapanDrawUI.Instance.loadingCount--;
 			yield break;
 		}
 				
@@ -68,7 +69,7 @@ public class LoadImage : MonoBehaviour
 			if(_dlTexture == null)
 			{
 				www.Dispose();
-
+				JapanDrawUI.Instance.loadingCount--;
 				yield break;
 			}
 			UITexture	ut;
