@@ -32,7 +32,10 @@ public class LoginLoadingUI : MonoBehaviour
 
     void OnDestroy()
     {
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
 
 	void Awake()
