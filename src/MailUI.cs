@@ -593,6 +593,10 @@ public class MailUI : MonoBehaviour
         else
         {
             HeroTableData itemData = HeroTable.GetProperty(_prFetchMail.table_id);
+            if (itemData == null)
+            {
+                return;
+            }
 
             itemNamesAchieve.Add(itemData.name);
             itemCountsAchieve.Add(1);
