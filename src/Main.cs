@@ -58,9 +58,10 @@ public class Main : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		// Clears the static on any destroy, including a duplicate's, which also happens to clear
-		// the live Instance.
-		Instance = null;
+		// Clears the static only when the live Instance itself is destroyed; a duplicate's
+		// destroy leaves it as is.
+		if (Instance == this)
+			Instance = null;
 	}
 	
 	void Start()
