@@ -238,7 +238,7 @@ public class MakeGodItemSelectUI : MonoBehaviour
             {
                 ItemInfo item = _itemInven.ElementAt(i).Value;
 
-                if (item.tableData.ItemType != m_GodItemData.ItemType)
+                if ((item.tableData.ItemType != m_GodItemData.ItemType) || (item.tableData.Grade != m_GodItemData.Grade) || item.quality > 2)
                     continue;
 
                 if (0 < item.equipCharacter)
@@ -316,6 +316,7 @@ public class MakeGodItemSelectUI : MonoBehaviour
                     {
                         GameObject obj = NGUITools.AddChild(_slotRoot, _slotPrefab);
                         HeroItemCard card = obj.GetComponent<HeroItemCard>();
+                        card._dragCamera.draggableCamera = _scrollCamera;
                         card.gameObject.SetActive(true);
 
                         card.UpdateCard(_itemList[_curLastSlot]);
@@ -356,6 +357,7 @@ public class MakeGodItemSelectUI : MonoBehaviour
                         GameObject obj = NGUITools.AddChild(_slotRoot, _slotPrefab);
 
                         HeroItemCard card = obj.GetComponent<HeroItemCard>();
+                        card._dragCamera.draggableCamera = _scrollCamera;
                         card.gameObject.SetActive(true);
 
                         card.UpdateCard(_itemList[_curStartSlot]);
