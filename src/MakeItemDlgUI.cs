@@ -1755,6 +1755,10 @@ public class MakeItemDlgUI : MonoBehaviour {
             SetItemLabel(itemCounts1);
             sliderValue.value = (float)itemCounts1 / (float)max;
         }
+        else
+        {
+            SetItemLabel(itemCounts1);
+        }
     }
     public void SubtractCount()
     {
