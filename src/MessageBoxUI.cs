@@ -397,7 +397,7 @@ public class MessageBoxUI : MonoBehaviour
                 itemRestList[abc].gameObject.SetActive(true);
 
                 // 아이템 획득이 0 인데 재료가 있을경우 두 번째 슬롯 기준으로 정렬
-                Vector3 posCheck = itemRestList[1].transform.localPosition;
+                Vector3 posCheck = itemRestList[itemRestList.Count > 1 ? 1 : 0].transform.localPosition;
                 // When slot 0 is empty every other visible slot is pulled one cell left, starting
                 // from slot 1. Example: slot 3 lands at slot 1's x + 2 × cellWidth.
                 if(tableCount[0] == 0 && abc != 1)
@@ -572,9 +572,10 @@ public class MessageBoxUI : MonoBehaviour
 
 
 		ClearMessageBox();
-        // ConnectUI is hidden here directly, with no null check on its Instance, unlike the
-        // checked call inside ClearMessageBox.
-        ConnectUI.Instance.Hide();
+        // ConnectUI is hidden here as well, with the same check on its Instance as the call
+        // inside ClearMessageBox.
+        if(ConnectUI.Instance)
+            ConnectUI.Instance.Hide();
 
 		// OK sits at x = 114 here and cancel at -144, not the ±144 of the other two-button
 		// layouts.
