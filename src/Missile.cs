@@ -55,15 +55,15 @@ public class Missile : MonoBehaviour
         }
         // Multi shots look at the attacker at their own height, then turn 180 degrees to fly
         // outward without pitch.
-        if (_missileType == MissileTypeEnum.kMultiShot)
+        if (_attacker != null && _missileType == MissileTypeEnum.kMultiShot)
         {
             Vector3 attackerPos = new Vector3(_attacker.transform.position.x, gameObject.transform.position.y, _attacker.transform.position.z);
             transform.LookAt(attackerPos);
             transform.Rotate(new Vector3(0,180.0f,0));
         }
-        else
+        else if (_attacker != null)
         {
-            transform.forward = attacker.transform.forward;
+            transform.forward = _attacker.transform.forward;
         }
         _speedPerSecond = skillInfo.MissileSpeed;
     }
@@ -182,7 +182,7 @@ public class Missile : MonoBehaviour
                     if (characters[i].IsActive() == false)
                         continue;
                     // Portals, dead characters and the attacker's own side are never hit.
-                    if (characters[i]._isPortal || characters[i].IsDead || characters[i]._isEnemy == _attacker._isEnemy)
+                    if (characters[i]._isPortal || characters[i].IsDead || (_attacker != null && characters[i]._isEnemy == _attacker._isEnemy))
                     {
                         continue;
                     }                    
