@@ -124,14 +124,15 @@ public class MonsterCharacter : Character
 	}
 
 	/// <summary>
-	/// Same stats as LoadMonster, but the row is held in a local and _data stays unset, so code
-	/// that reads _data (SetSkill, UpdateMaxHp, PreLoadEffectSound) depends on an earlier load.
+	/// Same stats as LoadMonster; the row is held in a local and also stored in _data, which
+	/// SetSkill, UpdateMaxHp and PreLoadEffectSound read.
 	/// </summary>
 	public void LoadTrialMonster(int monsterTableID)
 	{
 		_isEnemy = true;
 		_monsterTableID = monsterTableID;
 		MonsterTableData data = MonsterTable.GetProperty(_monsterTableID);
+		_data = data;
 
 		if (data == null)
 		{
