@@ -63,10 +63,10 @@ public class MonsterDirectionEffect : MonoBehaviour {
                 // arena it is only hidden.
                 if (BattleManager.Instance != null && BattleManager.Instance.GetCurrentBattleType() != BattleTypeEnum.kPvpArena)
                 {
-                    // Decrements even when the arrow was already inactive, so a hidden arrow
-                    // destroyed here lowers the count a second time.
+                    // Releases a slot only when the arrow was still active before it is destroyed.
+                    if (_effect.activeSelf)
+                        ShowCount--;
                     Destroy(_effect);
-                    ShowCount--;
                 }
                 else 
                 {
