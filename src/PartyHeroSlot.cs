@@ -207,8 +207,11 @@ public class PartyHeroSlot : MonoBehaviour
             }
             else
             {
-                SetButtonEnable(true);
-                SetCoolTimeEnable(false);
+                if (_isSelected || _curCoolTime <= 0)
+                {
+                    SetButtonEnable(true);
+                    SetCoolTimeEnable(false);
+                }
                 // The selected slot never counts down; its cooldown starts when ScaleDown
                 // deselects it.
                 if (!_isSelected && _curCoolTime > 0)
