@@ -1452,13 +1452,16 @@ public class PictureBookUI : MonoBehaviour
 
 					_skillInfos.Add(SkillTable.GetProperty(skills[i]));
 
-					// _skillInfos is indexed by i, which matches only while every earlier skill id
-					// was positive; a zero skill before a positive one shifts the list and would
-					// read the wrong entry or go out of range.
+					// _skillInfos is indexed by i; a null entry holds the place of each skill id
+					// that is not positive, so later entries stay aligned.
 					_skills[i].spriteName = _skillInfos[i].IconNO;
 				}
 				else
 				{
+					if (i < skills.Length)
+					{
+						_skillInfos.Add(null);
+					}
 					_skills[i].gameObject.SetActive(false);
 				}
 			}
@@ -1690,7 +1693,7 @@ public class PictureBookUI : MonoBehaviour
 			if (_iteminfo.item_table_id == _heroData.soulid2)
 			{
 				mergeMaterialItem2 = _iteminfo;
-				return (_iteminfo.stack_count >= _heroData.soulnum2);
+				return ((bCanHeroMerge || _heroData.soulnum1 == 0) && _iteminfo.stack_count >= _heroData.soulnum2);
 			}
 			else if (bCanHeroMerge && _heroData.soulid2 == 0)
 			{
