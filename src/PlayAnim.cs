@@ -45,6 +45,7 @@ public class PlayAnim : MonoBehaviour {
 	public void ChangeState(StateEnum st)
 	{
 		i = 0;
+		flag = 0;
 
 		switch(st)
 		{
