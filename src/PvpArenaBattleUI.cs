@@ -129,7 +129,7 @@ public class PvpArenaBattleUI : MonoBehaviour
 		
 		if (_label_Battle_Wait != null)
 		{
-			if (PvpArenaManager.Instance._pvpArenaReady.is_start == true)
+			if (PvpArenaManager.Instance._pvpArenaReady != null && PvpArenaManager.Instance._pvpArenaReady.is_start == true)
 				_label_Battle_Wait.gameObject.SetActive(false);
 			else
 				_label_Battle_Wait.gameObject.SetActive(true);
@@ -997,6 +997,8 @@ public class PvpArenaBattleUI : MonoBehaviour
 	IEnumerator CoTweenEffect(GameObject effect)
     {
 		// The effect stays visible for three seconds, then fades out over one second.
+		effect.SetActive(true);
+		TweenAlpha.Begin(effect, 0.0f, 1.0f);
 		yield return new WaitForSeconds(3.0f);
 		
 		TweenAlpha.Begin(effect, 1.0f, 0.0f);
