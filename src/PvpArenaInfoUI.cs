@@ -177,6 +177,13 @@ public class PvpArenaInfoUI : MonoBehaviour
 			_label_PvpArenaPlayPointChargeTime.text =
 				InGameMessageTable.GetPropertyFromLanguage("Label_PvpArenaPlayPointMax");
 		}
+		else if (this.gameObject.activeInHierarchy)
+		{
+			StopCoroutine("UpdatePlayPointChargeTime");
+			StartCoroutine("UpdatePlayPointChargeTime");
+			CancelInvoke("RepeatPlayTime");
+			InvokeRepeating("RepeatPlayTime", 1f, 1f);
+		}
 
 		PvPGradeTableData gradeData = PvpArenaManager.Instance.PvpGrade;
 		_image_PvpArenaMyGradeIcon.spriteName = gradeData != null ? gradeData.ScuffleIcon : string.Empty;
