@@ -186,6 +186,7 @@ public class PvpArenaManager : MonoBehaviour {
 		
 		PacketManager.Instance.AddPacket(PacketType.Pvp_Arena_Battle_Enemybot_End, new EventHandler(Recv_Pvp_Arena_Battle_enemybot_end));
 		_defaultCamera = _cameraZoom;
+		saveCameraZoom = _cameraZoom;
 	
 		isPlayKilltip = false;
 	}
@@ -432,10 +433,7 @@ public class PvpArenaManager : MonoBehaviour {
 		case PAJoinResult.kSuccess:
 			if(applyStartPacket.isBot){
 				b_IsRobotMode = applyStartPacket.isBot;
-				// StopCoroutine is given a new enumerator instance here. Unity only stops a
-				// coroutine through the same instance or a string name, so this call does not stop
-				// the running Ask_Pvp_CheckRoom.
-				StopCoroutine(Ask_Pvp_CheckRoom());				
+				StopCoroutine("Ask_Pvp_CheckRoom");				
 				isSendCheckRoom = false;
                 PvpCheckRoomState = PvpCheckInfoState.EnterRoom;						
 				StartRobotState();
@@ -449,14 +447,14 @@ public class PvpArenaManager : MonoBehaviour {
 				if(applyStartPacket.is_ready == false) {
 					pvpCheckRoomStartTime = Time.realtimeSinceStartup;
 					isSendCheckRoom = true;
-					StopCoroutine(Ask_Pvp_CheckRoom());
-					StartCoroutine(Ask_Pvp_CheckRoom());
+					StopCoroutine("Ask_Pvp_CheckRoom");
+					StartCoroutine("Ask_Pvp_CheckRoom");
 				} else {
 					PvpCheckRoomState = PvpCheckInfoState.EnterRoom;
 					HeroUIStatePvpArena.Instance.ChangePvpArenaState();
 					
 					isSendCheckRoom = false;
-					StopCoroutine(Ask_Pvp_CheckRoom());
+					StopCoroutine("Ask_Pvp_CheckRoom");
 					
 					Debug.Log("Ready State : " + PvpCheckRoomState);
 				
@@ -505,7 +503,7 @@ public class PvpArenaManager : MonoBehaviour {
 					if(checkRoomPacket.apply == 0) {
 						setStateReady();
 						MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("PvpArena_MatchingFailTip"));
-						StopCoroutine(Ask_Pvp_CheckRoom());
+						StopCoroutine("Ask_Pvp_CheckRoom");
 						return;
 					} else {
 						PvpCheckRoomState = PvpCheckInfoState.EnterRoom;
@@ -523,7 +521,7 @@ public class PvpArenaManager : MonoBehaviour {
 						// once per second. When it reaches zero the client gives up and closes the
 						// arena socket.
 						InvokeRepeating("waitPlayerTime", 0, 1);
-						StopCoroutine(Ask_Pvp_CheckRoom());
+						StopCoroutine("Ask_Pvp_CheckRoom");
 					}
 				}
 			break;
@@ -586,7 +584,7 @@ public class PvpArenaManager : MonoBehaviour {
 				// is ready
 				if(extendPacket.isBot==true){
 					b_IsRobotMode = extendPacket.isBot;
-					StopCoroutine(Ask_Pvp_CheckRoom());	
+					StopCoroutine("Ask_Pvp_CheckRoom");	
 					isSendCheckRoom = false;
                     PvpCheckRoomState = PvpCheckInfoState.EnterRoom;		
 		    		HeroUIStatePvpArena.Instance.ChangePvpArenaState();
@@ -614,7 +612,7 @@ public class PvpArenaManager : MonoBehaviour {
 					
 						HeroUIStatePvpArena.Instance.ChangePvpArenaState();
 					
-						StopCoroutine(Ask_Pvp_CheckRoom());
+						StopCoroutine("Ask_Pvp_CheckRoom");
 					
 						Debug.Log("Ready from Extend!!!");
 						Send_C2S_Pvp_Arena_Battle_Ready();
