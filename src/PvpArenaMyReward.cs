@@ -149,9 +149,9 @@ public class PvpArenaMyReward : MonoBehaviour
 					Debug.Log("Reward ItemId is 0, Index : " + i);
 				}
 
-				// Slot 1 is treated as a card reward and shows its grade range; this still runs
+				// Slot 1 is treated as a card reward and shows its grade range; this is skipped
 				// when the id is 0.
-				if (i == 1)
+				if (i == 1 && id != 0)
 				{
 					_allRewardCardGradeMin.gameObject.SetActive(true);
 					_allRewardCardGradeMax.gameObject.SetActive(true);
@@ -198,7 +198,7 @@ public class PvpArenaMyReward : MonoBehaviour
 					Debug.Log("Reward ItemId is 0, Index : " + i);
 				}
 
-				if(i == 1)
+				if(i == 1 && id != 0)
 				{
 					_groupRewardCardGradeMin.gameObject.SetActive(true);
 					_groupRewardCardGradeMax.gameObject.SetActive(true);
