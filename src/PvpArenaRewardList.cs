@@ -92,10 +92,10 @@ public class PvpArenaRewardList : MonoBehaviour
 		PvpArenaInfoUI.Instance.Hide();
 		PvpArenaRankUI.Instance.Hide();
 		TopInfoUI.Instance.Hide();
-		// _state is set to ALL, but the group tab is toggled on. The list is filled later through
+		// _state is set to ALL and the all-rank tab is toggled on. The list is filled later through
 		// SwitchState, once server data arrives.
 		_state = RewardState.ALL;
-		_tab_GroupRank.GetComponent<UIToggle>().value = true;
+		_tab_AllRank.GetComponent<UIToggle>().value = true;
 
 		PvPGradeTableData PvpGrade = PvpArenaManager.Instance.PvpGrade;
 
@@ -136,7 +136,10 @@ public class PvpArenaRewardList : MonoBehaviour
 				SwitchState(RewardState.GRAPH);
 
 				// Grade IDs start at 1001; for example, ID 1004 marks icon slot 3.
-				PrcMyGradePosition(PvpArenaManager.Instance.PvpGrade.ID);
+				if (PvpArenaManager.Instance.PvpGrade != null)
+				{
+					PrcMyGradePosition(PvpArenaManager.Instance.PvpGrade.ID);
+				}
 				break;
 			default:
 				break;

@@ -334,6 +334,7 @@ public class PvpTests
 		Scenes.Add<PvpArenaRewardList>(root, "PvpArenaRewardList", l =>
 		{
 			l._tab_GroupRank = Scenes.Add<UIToggle>(l.gameObject, "_tab_GroupRank").gameObject;
+			l._tab_AllRank = Scenes.Add<UIToggle>(l.gameObject, "_tab_AllRank").gameObject;
 			l._allRankList = Scenes.Add<UITable>(l.gameObject, "_allRankList").gameObject;
 			l._groupRankList = Scenes.Add<UITable>(l.gameObject, "_groupRankList").gameObject;
 		});
