@@ -190,6 +190,12 @@ public class PvpTeamInfoUI : MonoBehaviour
         StopCoroutine("UpdatePlayPointChargeTime");
         StartCoroutine("UpdatePlayPointChargeTime");
 
+        CancelInvoke("RepeatPlayTime");
+        if (PvpTeamManager.Instance._pvpTeamInfo.next_charge_pvp_play_point_seconds > 0)
+        {
+            InvokeRepeating("RepeatPlayTime", 1f, 1f);
+        }
+
         Debug.Log("Team Next time : " + PvpTeamManager.Instance._pvpTeamInfo.next_charge_pvp_play_point_seconds);
 
         // At ten or more tickets the recharge label shows the max message instead of a countdown.
@@ -257,7 +263,7 @@ public class PvpTeamInfoUI : MonoBehaviour
 
             yield return new WaitForSeconds(1f);
         }
-        while (PvpTeamManager.Instance._pvpTeamInfo.next_charge_pvp_play_point_seconds > 0);
+        while (PvpTeamManager.Instance._pvpTeamInfo.next_charge_pvp_play_point_seconds > 0 || PvpTeamManager.Instance._pvpTeamInfo.next_charge_pvp_play_point_seconds == -1);
     }
 
     void RepeatPlayTime()
