@@ -225,12 +225,12 @@ public class PvpTeamMyReward : MonoBehaviour
                 {
                     Debug.Log("Reward ItemId is 0, Index : " + i);
                 }
-                if (i == 1)
+                if (i == 1 && tableId != 0)
                 {
                     _groupRewardCardGradeMin.gameObject.SetActive(true);
                     _groupRewardCardGradeMax.gameObject.SetActive(true);
-                    // For slot 1 the grade range labels come from the item's Grade, which requires
-                    // a table row for that id even when the id is 0.
+                    // For slot 1 the grade range labels come from the item's Grade, so they are
+                    // filled only when the id is not 0.
                     _groupRewardCardGradeMin.text = PvpTeamRewardList.Instance.PrcCardItemGrade1(ItemTable.GetProperty(tableId).Grade).ToString();
                     _groupRewardCardGradeMax.text = PvpTeamRewardList.Instance.PrcCardItemGrade10(ItemTable.GetProperty(tableId).Grade).ToString();
                 }
