@@ -307,6 +307,9 @@ public class PvpTeamRankUI: MonoBehaviour
 			if(_pvpTeamGroupRankListData.pvp_team_rank_list != null
 				&& _pvpTeamGroupRankListData.pvp_team_rank_list.Length > 0)
 			{
+				int prev_startIndex = _currentStartRankIndex;
+
+				_currentStartRankIndex = _pvpTeamGroupRankListData.pvp_team_rank_list[0].rank;
 				_currentRankSize = _pvpTeamGroupRankListData.pvp_team_rank_list.Length;
 				for(int i = 0; i < _rankSlotList.Count; ++i)
 				{
@@ -321,7 +324,14 @@ public class PvpTeamRankUI: MonoBehaviour
 					}
 				}
 				_rankTable.Reposition();
-				ResetTopCamera();
+				if(_currentStartRankIndex >=prev_startIndex)
+				{
+					ResetTopCamera();
+				}
+				else
+				{
+					ResetBottomCamera();
+				}
 			}			
 		}
 		
