@@ -303,10 +303,19 @@ public class PvpTeamResultUI : MonoBehaviour
             Lbl_Knight.text = InGameMessageTable.GetPropertyFromLanguage("Knight");
             Lbl_Knight.transform.localPosition = new Vector3(0.787f, -0.728f, 0);
             Debug.Log(PvpTeamManager.Instance.KnightDuel_End.cur_rank);
-            // The grade table is keyed by rank plus 1000, so rank 3 reads row 1003. This branch
-            // reads the row without the null check that the lose branch uses.
-            Lbl_KnightGrade.text = Table<PvPGradeTableData>.GetProperty(PvpTeamManager.Instance.KnightDuel_End.cur_rank + 1000).Name4;
-            Sprite_KnightGrade.spriteName = Table<PvPGradeTableData>.GetProperty(PvpTeamManager.Instance.KnightDuel_End.cur_rank + 1000).KnightIcon;
+            // The grade table is keyed by rank plus 1000, so rank 3 reads row 1003. Without a row
+            // for this rank, the "NoGrade" text is shown and the grade icon is cleared.
+            PvPGradeTableData gradeRow = Table<PvPGradeTableData>.GetProperty(PvpTeamManager.Instance.KnightDuel_End.cur_rank + 1000);
+            if (gradeRow != null)
+            {
+                Lbl_KnightGrade.text = gradeRow.Name4;
+                Sprite_KnightGrade.spriteName = gradeRow.KnightIcon;
+            }
+            else
+            {
+                Lbl_KnightGrade.text = InGameMessageTable.GetPropertyFromLanguage("NoGrade");
+                Sprite_KnightGrade.spriteName = " ";
+            }
         }
         else if (PvpTeamManager.Instance._isWin == PvpTeamIsWin.kLose)
         {
