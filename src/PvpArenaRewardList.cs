@@ -199,11 +199,11 @@ public class PvpArenaRewardList : MonoBehaviour
 	/// <param name="state"></param>
 	private void CreateSlotObject(RewardState state, GameObject rewardList)
 	{
-		// Slots are only added when there are fewer than _rewardListCount. Then a full
-		// _rewardListCount more are added, not just the missing ones.
+		// Slots are only added when there are fewer than _rewardListCount, and only the missing
+		// ones are added.
 		if (rewardList.GetComponentInChildren<UITable>().GetChildList().Count < _rewardListCount)
 		{
-			for (int i = 0; i < _rewardListCount; i++)
+			for (int i = rewardList.GetComponentInChildren<UITable>().GetChildList().Count; i < _rewardListCount; i++)
 			{
 				NGUITools.AddChild(rewardList.GetComponentInChildren<UITable>().gameObject, _itemPrefab);
 			}

@@ -325,11 +325,11 @@ public class PvpTeamRewardList : MonoBehaviour {
 
 	void CreateSlotObject(RewardState state, GameObject rewardList)
 	{
-		// Rows are added only while the table holds fewer than _rewardListCount, and then that
-		// many are added in one go, so a partly filled table receives a full extra set.
+		// Rows are added only while the table holds fewer than _rewardListCount, and only the
+		// missing ones are added.
 		if (rewardList.GetComponentInChildren<UITable>().GetChildList().Count < _rewardListCount)
 		{
-			for (int index = 0; index < _rewardListCount; index++)
+			for (int index = rewardList.GetComponentInChildren<UITable>().GetChildList().Count; index < _rewardListCount; index++)
 			{
 				NGUITools.AddChild(rewardList.GetComponentInChildren<UITable>().gameObject, _itemPrefab);
 			}
@@ -338,11 +338,10 @@ public class PvpTeamRewardList : MonoBehaviour {
 
 	void SetupSlotObject(RewardState state, GameObject rewardList)
 	{
-		// One row per child in the table; reward_item must have at least that many entries, or the
-		// index throws.
+		// One row per child in the table; rows beyond the entries of reward_item are skipped.
 		for (int index = 0; index < rewardList.GetComponentInChildren<UITable>().GetChildList().Count; index++)
 		{
-			if (PvpTeamManager.Instance._rewardList.reward_item[index] != null)
+			if (index < PvpTeamManager.Instance._rewardList.reward_item.Length && PvpTeamManager.Instance._rewardList.reward_item[index] != null)
 			{
 				rewardList.GetComponentInChildren<UITable>().GetComponentsInChildren<PvpTeamRewardListItem>()[index].Set(PvpTeamManager.Instance._rewardList.reward_item[index]);
 			}
@@ -363,7 +362,7 @@ public class PvpTeamRewardList : MonoBehaviour {
 		
 		if (rewardList.GetComponentInChildren<UITable>().GetChildList().Count < _rewardListCount)
 		{
-			for (int index = 0; index < _rewardListCount; index++)
+			for (int index = rewardList.GetComponentInChildren<UITable>().GetChildList().Count; index < _rewardListCount; index++)
 			{
 				NGUITools.AddChild(rewardList.GetComponentInChildren<UITable>().gameObject, _itemPrefab);
 			}
@@ -377,7 +376,7 @@ public class PvpTeamRewardList : MonoBehaviour {
 		
 		for (int index = 0; index < rewardList.GetComponentInChildren<UITable>().GetChildList().Count; index++)
 		{
-			if (knightRankReward != null)
+			if (knightRankReward != null && index < knightRankReward.Length)
 			{
 				rewardList.GetComponentInChildren<UITable>().GetComponentsInChildren<PvpTeamRewardListItem>()[index].SetKnight(knightRankReward[index],index);
 			}
