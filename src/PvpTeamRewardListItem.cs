@@ -109,24 +109,24 @@ public class PvpTeamRewardListItem : MonoBehaviour {
 				LblKnightRewardCount1.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeSecond"),data.RewardNum1.ToString(),ItemTable.GetProperty(data.RewardItem1).name);
 			}
 			
+			// Second line is hidden when its count is zero, whatever its time.
+			LblKnightRewardCount2.gameObject.SetActive(data.RewardNum2 != 0);
+			if(data.RewardNum2 == 0)
+				return;
+			
 			if(data.RewardItemTime_2 >= 3600)
 			{
-				// Both reward lines use RewardItem1's name.
-				LblKnightRewardCount2.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeHour"),Mathf.FloorToInt(data.RewardItemTime_2/3600),data.RewardNum2.ToString(),ItemTable.GetProperty(data.RewardItem1).name);
+				// Each reward line uses its own item's name.
+				LblKnightRewardCount2.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeHour"),Mathf.FloorToInt(data.RewardItemTime_2/3600),data.RewardNum2.ToString(),ItemTable.GetProperty(data.RewardItem2).name);
 			}
 			else if(data.RewardItemTime_2 >= 60)
 			{
-				LblKnightRewardCount2.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeMinute"),data.RewardNum2.ToString(),ItemTable.GetProperty(data.RewardItem1).name);
+				LblKnightRewardCount2.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeMinute"),data.RewardNum2.ToString(),ItemTable.GetProperty(data.RewardItem2).name);
 			}
 			else
 			{
-				LblKnightRewardCount2.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeSecond"),data.RewardNum2.ToString(),ItemTable.GetProperty(data.RewardItem1).name);
+				LblKnightRewardCount2.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeSecond"),data.RewardNum2.ToString(),ItemTable.GetProperty(data.RewardItem2).name);
 			}
-			
-			LblKnightRewardCount2.gameObject.SetActive(true);
-			// Second line is hidden when its count is zero, whatever its time.
-			if(data.RewardNum2 == 0)
-				LblKnightRewardCount2.gameObject.SetActive(false);
 			
 		}
 	}
