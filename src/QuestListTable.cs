@@ -133,8 +133,8 @@ public class QuestListTable : Table<QuestListTableData>
     }
 
     /// <summary>
-    /// Mirrors GetPrevQuestID, but has no end-of-list guard. On the last quest of the last chapter
-    /// the lookup returns null and the call throws.
+    /// Mirrors GetPrevQuestID. The last quest of the last chapter has no next quest, so it
+    /// returns itself.
     /// </summary>
     static public int GetNextQuestID(int questId)
     {
@@ -168,6 +168,10 @@ public class QuestListTable : Table<QuestListTableData>
             // Moves to the first quest of the next chapter. For example, 10020 leads to chapter 2,
             // which starts at 10021.
             compData = TableList.Find(rsh => rsh.id == id + 1 && rsh.QuestType == type);
+            if (compData == null)
+            {
+                return questId;
+            }
             return compData.StartQuestID;
         }
         // 아니면 +1 해서 리턴
