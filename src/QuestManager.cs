@@ -375,7 +375,9 @@ public class QuestManager: MonoBehaviour
 		}
 
 		void OnDestroy () {
-				Instance = null;
+				if (Instance == this) {
+						Instance = null;
+				}
 		}
 
 		public void GetAccountLevel() {
@@ -643,18 +645,18 @@ public class QuestManager: MonoBehaviour
                 _startTime = Time.realtimeSinceStartup;
 
             }
-			_stepDistance[0] = Vector3.Distance(GameObject.Find("Portal_S_1").transform.localPosition, GameObject.Find("Portal_E_1").transform.localPosition);
-			_stepDistance[1] = Vector3.Distance(GameObject.Find("Portal_S_2").transform.localPosition, GameObject.Find("Portal_E_2").transform.localPosition);
-			_stepDistance[2] = Vector3.Distance(GameObject.Find("Portal_S_3").transform.localPosition, _boss.gameObject.transform.localPosition);
-			_endPortalPos[0] = GameObject.Find("Portal_E_1").transform.localPosition;
-			_endPortalPos[1] = GameObject.Find("Portal_E_2").transform.localPosition;
-			_endPortalPos[2] = _boss.gameObject.transform.localPosition;
+			_stepDistance[0] = Vector3.Distance(GetObjLocalPos("Portal_S_1"), GetObjLocalPos("Portal_E_1"));
+			_stepDistance[1] = Vector3.Distance(GetObjLocalPos("Portal_S_2"), GetObjLocalPos("Portal_E_2"));
+			_stepDistance[2] = Vector3.Distance(GetObjLocalPos("Portal_S_3"), _boss != null ? _boss.gameObject.transform.localPosition : Vector3.zero);
+			_endPortalPos[0] = GetObjLocalPos("Portal_E_1");
+			_endPortalPos[1] = GetObjLocalPos("Portal_E_2");
+			_endPortalPos[2] = _boss != null ? _boss.gameObject.transform.localPosition : Vector3.zero;
 			if (GetAllStep() == 1) {
-				_stepDistance[0] = Vector3.Distance(GameObject.Find("Portal_S_1").transform.localPosition, _endPortalPos[2]);
+				_stepDistance[0] = Vector3.Distance(GetObjLocalPos("Portal_S_1"), _endPortalPos[2]);
 			}
 			else if (GetAllStep() == 2) {
-				_stepDistance[0] = Vector3.Distance(GameObject.Find("Portal_S_1").transform.localPosition, GameObject.Find("Portal_E_1").transform.localPosition);
-				_stepDistance[1] = Vector3.Distance(GameObject.Find("Portal_S_2").transform.localPosition, _endPortalPos[2]);
+				_stepDistance[0] = Vector3.Distance(GetObjLocalPos("Portal_S_1"), GetObjLocalPos("Portal_E_1"));
+				_stepDistance[1] = Vector3.Distance(GetObjLocalPos("Portal_S_2"), _endPortalPos[2]);
 			}
 			GameObject camObjRes = ResourceManager.Instance.RetrieveObject<GameObject>("resources/camera/BattleMainCamera");
 			_mainCameraObj = (GameObject)Instantiate(camObjRes, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
@@ -1386,6 +1388,11 @@ public class QuestManager: MonoBehaviour
 			{
 				_curQuestTableData = Table<QuestTableData>.GetProperty(CurCurQuestID);
 			}
+		private Vector3 GetObjLocalPos(string objName)
+		{
+			GameObject obj = GameObject.Find(objName);
+			return obj != null ? obj.transform.localPosition : Vector3.zero;
+		}
 		private float[] _stepDistance = new float[3];
 		private Vector3[] _endPortalPos = new Vector3[3];
 		public void MovePlayerCharacter()
@@ -1564,8 +1571,9 @@ public class QuestManager: MonoBehaviour
         _baseExp = _getExp;
         if (GameOptionsUI.Instance.IsJoystick)
         {
-            int ah = _getExp * (int)_expRate;
-            PlayerManager.Instance.AddExp(ah - _getExp, accountLevel);
+            float potionRate = (HeroUIStateAdv.Instance != null && 0f < HeroUIStateAdv.Instance.ExpPotionRate.Get()) ? HeroUIStateAdv.Instance.ExpPotionRate.Get() : 1f;
+            int ah = (int)(_getExp * (float)_expRate * potionRate);
+            PlayerManager.Instance.AddExp(ah - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
             _getExp = ah;
         }
         else
@@ -1595,25 +1603,8 @@ public class QuestManager: MonoBehaviour
     }
     
     public void GetExp(int exp) {
-        if (GameOptionsUI.Instance.IsJoystick)
-        {
-            _getExp += exp;
-            PlayerManager.Instance.AddExp(exp, accountLevel);
-            
-        }
-        else
-        {
-            if (HeroUIStateAdv.Instance != null && 0f < HeroUIStateAdv.Instance.ExpPotionRate.Get())
-            {
-                _getExp += (int)(exp * HeroUIStateAdv.Instance.ExpPotionRate.Get());
-                PlayerManager.Instance.AddExp((int)(exp * HeroUIStateAdv.Instance.ExpPotionRate.Get()), UserInfo.Instance.UserInfoData.accountInfo.level);
-            }
-            else
-            {
-                _getExp += exp;
-                PlayerManager.Instance.AddExp(exp, UserInfo.Instance.UserInfoData.accountInfo.level);
-			}
-		}
+        _getExp += exp;
+        PlayerManager.Instance.AddExp(exp, UserInfo.Instance.UserInfoData.accountInfo.level);
     }
 
     public int GetMonsterGold()
@@ -1628,6 +1619,9 @@ public class QuestManager: MonoBehaviour
     
     public int GetBossGoldCount()
     {
+        if (_monsterGold == 0) {
+            return 0;
+        }
         return _bossGold / _monsterGold;
     }
 
