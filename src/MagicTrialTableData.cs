@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -109,7 +110,7 @@ public class MagicTrialTableData : BaseProperty {
 		get { 
 			// This is formatted to two decimals from the shared scratch position. Written back
 			// out, a value such as 1.234 becomes "1.23".
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
@@ -119,12 +120,12 @@ public class MagicTrialTableData : BaseProperty {
 			if(values.Length != 3) {
 				MonsterPositionList[0] = Vector3.zero;
 			} else {
-				// float.Parse uses the current culture, so the decimal separator in the table must
-				// match it. A part that cannot be parsed throws, and the slot keeps its earlier
+				// float.Parse uses the invariant culture, so the decimal separator in the table is
+				// always a point. A part that cannot be parsed throws, and the slot keeps its earlier
 				// value.
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 
 				// The slot gets a copy of the struct, so later setters that overwrite
 				// TrialCreationPos leave this entry unchanged.
@@ -137,7 +138,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster1CreationRotate")]
 	public string Monster1CreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
@@ -147,10 +148,10 @@ public class MagicTrialTableData : BaseProperty {
 			if(values.Length != 4) {
 				MonsterRotationList[0] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				MonsterRotationList[0] = TrialCreationRotate;
 			}
@@ -164,7 +165,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Creation1Scale")]
 	public string Creation1Scale {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
 		}
 		set {
 			// Only the scale setters check for null or empty text. An empty attribute stores a
@@ -177,9 +178,9 @@ public class MagicTrialTableData : BaseProperty {
 					// leaves TrialCreationScale untouched.
 					MonsterScaleList[0] = Vector3.zero;
 				} else {
-					TrialCreationScale.x =  float.Parse(values[0]);
-					TrialCreationScale.y =  float.Parse(values[1]);
-					TrialCreationScale.z =  float.Parse(values[2]);
+					TrialCreationScale.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+					TrialCreationScale.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+					TrialCreationScale.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 					
 					MonsterScaleList[0] = TrialCreationScale;
 				}
@@ -211,16 +212,16 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster2CreationPos")]
 	public string Monster2CreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				MonsterPositionList[1] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				MonsterPositionList[1] = TrialCreationPos;
 			}
@@ -229,17 +230,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster2CreationRotate")]
 	public string Monster2CreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				MonsterRotationList[1] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				MonsterRotationList[1] = TrialCreationRotate;
 			}
@@ -251,7 +252,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("CreationScale")]
 	public string Creation2Scale {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
 		}
 		set {
 			if(!string.IsNullOrEmpty(value)) {
@@ -260,9 +261,9 @@ public class MagicTrialTableData : BaseProperty {
 				if(values.Length != 3) {
 					MonsterScaleList[1] = Vector3.zero;
 				} else {
-					TrialCreationScale.x =  float.Parse(values[0]);
-					TrialCreationScale.y =  float.Parse(values[1]);
-					TrialCreationScale.z =  float.Parse(values[2]);
+					TrialCreationScale.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+					TrialCreationScale.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+					TrialCreationScale.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 					
 					MonsterScaleList[1] = TrialCreationScale;
 				}
@@ -289,15 +290,15 @@ public class MagicTrialTableData : BaseProperty {
 	}
 	[XmlAttribute("Monster3CreationPos")]
 	public string Monster3CreationPos {
-		get { return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); }
+		get { return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); }
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				MonsterPositionList[2] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				MonsterPositionList[2] = TrialCreationPos;
 			}
@@ -306,17 +307,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster3CreationRotate")]
 	public string Monster3CreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				MonsterRotationList[2] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				MonsterRotationList[2] = TrialCreationRotate;
 			}
@@ -325,7 +326,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Creation3Scale")]
 	public string Creation3Scale {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
 		}
 		set {
 			if(!string.IsNullOrEmpty(value)) {
@@ -334,9 +335,9 @@ public class MagicTrialTableData : BaseProperty {
 				if(values.Length != 3) {
 					MonsterScaleList[2] = Vector3.zero;
 				} else {
-					TrialCreationScale.x =  float.Parse(values[0]);
-					TrialCreationScale.y =  float.Parse(values[1]);
-					TrialCreationScale.z =  float.Parse(values[2]);
+					TrialCreationScale.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+					TrialCreationScale.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+					TrialCreationScale.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 					
 					MonsterScaleList[2] = TrialCreationScale;
 				}
@@ -364,16 +365,16 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster4CreationPos")]
 	public string Monster4CreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				MonsterPositionList[3] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				MonsterPositionList[3] = TrialCreationPos;
 			}
@@ -382,17 +383,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster4CreationRotate")]
 	public string Monster4CreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				MonsterRotationList[3] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				MonsterRotationList[3] = TrialCreationRotate;
 			}
@@ -401,7 +402,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Creation4Scale")]
 	public string Creation4Scale {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
 		}
 		set {
 			if(!string.IsNullOrEmpty(value)) {
@@ -410,9 +411,9 @@ public class MagicTrialTableData : BaseProperty {
 				if(values.Length != 3) {
 					MonsterScaleList[3] = Vector3.zero;
 				} else {
-					TrialCreationScale.x =  float.Parse(values[0]);
-					TrialCreationScale.y =  float.Parse(values[1]);
-					TrialCreationScale.z =  float.Parse(values[2]);
+					TrialCreationScale.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+					TrialCreationScale.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+					TrialCreationScale.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 					
 					MonsterScaleList[3] = TrialCreationScale;
 				}
@@ -440,16 +441,16 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster5CreationPos")]
 	public string Monster5CreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				MonsterPositionList[4] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				MonsterPositionList[4] = TrialCreationPos;
 			}
@@ -458,17 +459,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster5CreationRotate")]
 	public string Monster5CreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				MonsterRotationList[4] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				MonsterRotationList[4] = TrialCreationRotate;
 			}
@@ -477,7 +478,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Creation5Scale")]
 	public string Creation5Scale {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
 		}
 		set {
 			if(!string.IsNullOrEmpty(value)) {
@@ -486,9 +487,9 @@ public class MagicTrialTableData : BaseProperty {
 				if(values.Length != 3) {
 					MonsterScaleList[4] = Vector3.zero;
 				} else {
-					TrialCreationScale.x =  float.Parse(values[0]);
-					TrialCreationScale.y =  float.Parse(values[1]);
-					TrialCreationScale.z =  float.Parse(values[2]);
+					TrialCreationScale.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+					TrialCreationScale.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+					TrialCreationScale.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 					
 					MonsterScaleList[4] = TrialCreationScale;
 				}
@@ -516,16 +517,16 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster6CreationPos")]
 	public string Monster6CreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				MonsterPositionList[5] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				MonsterPositionList[5] = TrialCreationPos;
 			}
@@ -534,17 +535,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Monster6CreationRotate")]
 	public string Monster6CreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				MonsterRotationList[5] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				MonsterRotationList[5] = TrialCreationRotate;
 			}
@@ -553,7 +554,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("Creation6Scale")]
 	public string Creation6Scale {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationScale.x, TrialCreationScale.y, TrialCreationScale.z); 
 		}
 		set {
 			if(!string.IsNullOrEmpty(value)) {
@@ -562,9 +563,9 @@ public class MagicTrialTableData : BaseProperty {
 				if(values.Length != 3) {
 					MonsterScaleList[5] = Vector3.zero;
 				} else {
-					TrialCreationScale.x =  float.Parse(values[0]);
-					TrialCreationScale.y =  float.Parse(values[1]);
-					TrialCreationScale.z =  float.Parse(values[2]);
+					TrialCreationScale.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+					TrialCreationScale.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+					TrialCreationScale.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 					
 					MonsterScaleList[5] = TrialCreationScale;
 				}
@@ -597,7 +598,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("StartCreationPos")]
 	public string StartCreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			// This uses the same three-part rule as the monster positions, but writes into the
@@ -606,9 +607,9 @@ public class MagicTrialTableData : BaseProperty {
 			if(values.Length != 3) {
 				WarpZonePositionList[0] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				WarpZonePositionList[0] = TrialCreationPos;
 			}
@@ -619,7 +620,7 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("StartCreationRotate")]
 	public string StartCreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
@@ -628,10 +629,10 @@ public class MagicTrialTableData : BaseProperty {
 			if(values.Length != 4) {
 				WarpZoneRotationList[0] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				WarpZoneRotationList[0] = TrialCreationRotate;
 			}
@@ -653,16 +654,16 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("EastCreationPos")]
 	public string EastCreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				WarpZonePositionList[1] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				WarpZonePositionList[1] = TrialCreationPos;
 			}
@@ -671,17 +672,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("EastCreationRotate")]
 	public string EastCreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				WarpZoneRotationList[1] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				WarpZoneRotationList[1] = TrialCreationRotate;
 			}
@@ -700,16 +701,16 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("WestCreationPos")]
 	public string WestCreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				WarpZonePositionList[2] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				WarpZonePositionList[2] = TrialCreationPos;
 			}
@@ -718,17 +719,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("WestCreationRotate")]
 	public string WestCreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				WarpZoneRotationList[2] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				WarpZoneRotationList[2] = TrialCreationRotate;
 			}
@@ -747,16 +748,16 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("SouthCreationPos")]
 	public string SouthCreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				WarpZonePositionList[3] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				WarpZonePositionList[3] = TrialCreationPos;
 			}
@@ -765,17 +766,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("SouthCreationRotate")]
 	public string SouthCreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				WarpZoneRotationList[3] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				WarpZoneRotationList[3] = TrialCreationRotate;
 			}
@@ -794,16 +795,16 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("NorthCreationPos")]
 	public string NorthCreationPos {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				WarpZonePositionList[4] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				WarpZonePositionList[4] = TrialCreationPos;
 			}
@@ -812,17 +813,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("NorthCreationRotate")]
 	public string NorthCreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				WarpZoneRotationList[4] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				WarpZoneRotationList[4] = TrialCreationRotate;
 			}
@@ -840,15 +841,15 @@ public class MagicTrialTableData : BaseProperty {
 	}
 	[XmlAttribute("CenterCreationPos")]
 	public string CenterCreationPos {
-		get { return string.Format("{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); }
+		get { return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", TrialCreationPos.x, TrialCreationPos.y, TrialCreationPos.z); }
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 3) {
 				WarpZonePositionList[5] = Vector3.zero;
 			} else {
-				TrialCreationPos.x =  float.Parse(values[0]);
-				TrialCreationPos.y =  float.Parse(values[1]);
-				TrialCreationPos.z =  float.Parse(values[2]);
+				TrialCreationPos.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationPos.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationPos.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
 				
 				WarpZonePositionList[5] = TrialCreationPos;
 			}
@@ -857,17 +858,17 @@ public class MagicTrialTableData : BaseProperty {
 	[XmlAttribute("CenterCreationRotate")]
 	public string CenterCreationRotate {
 		get { 
-			return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
+			return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", TrialCreationRotate.x, TrialCreationRotate.y, TrialCreationRotate.z, TrialCreationRotate.w); 
 		}
 		set {
 			string[] values = value.Split(new char[] {','});
 			if(values.Length != 4) {
 				WarpZoneRotationList[5] = Quaternion.identity;
 			} else {
-				TrialCreationRotate.x =  float.Parse(values[0]);
-				TrialCreationRotate.y =  float.Parse(values[1]);
-				TrialCreationRotate.z =  float.Parse(values[2]);
-				TrialCreationRotate.w =  float.Parse(values[3]);
+				TrialCreationRotate.x =  float.Parse(values[0], CultureInfo.InvariantCulture);
+				TrialCreationRotate.y =  float.Parse(values[1], CultureInfo.InvariantCulture);
+				TrialCreationRotate.z =  float.Parse(values[2], CultureInfo.InvariantCulture);
+				TrialCreationRotate.w =  float.Parse(values[3], CultureInfo.InvariantCulture);
 				
 				WarpZoneRotationList[5] = TrialCreationRotate;
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 using UnityEngine;
 
@@ -18,14 +19,14 @@ public class QuestMonsterTableData : BaseProperty
     [XmlAttributeAttribute("CreationPos")]
     public string CreationPos
     {
-        get { return string.Format("{0:F2},{1:F2},{2:F2}", creationPos.x, creationPos.y, creationPos.z); }
+        get { return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", creationPos.x, creationPos.y, creationPos.z); }
         set
         {
             // Fewer than three parts throws IndexOutOfRangeException. Extra parts are ignored.
             string[] posArray = value.Split(new char[] { ',' });
-            creationPos.x = float.Parse(posArray[0]);
-            creationPos.y = float.Parse(posArray[1]);
-            creationPos.z = float.Parse(posArray[2]);
+            creationPos.x = float.Parse(posArray[0], CultureInfo.InvariantCulture);
+            creationPos.y = float.Parse(posArray[1], CultureInfo.InvariantCulture);
+            creationPos.z = float.Parse(posArray[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -34,14 +35,14 @@ public class QuestMonsterTableData : BaseProperty
     [XmlAttributeAttribute("CreationRotate")]
     public string CreationRotate
     {
-        get { return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", creationRotate.x, creationRotate.y, creationRotate.z, creationRotate.w); }
+        get { return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", creationRotate.x, creationRotate.y, creationRotate.z, creationRotate.w); }
         set
         {
             string[] rotateArray = value.Split(new char[] { ',' });
-            creationRotate.x = float.Parse(rotateArray[0]);
-            creationRotate.y = float.Parse(rotateArray[1]);
-            creationRotate.z = float.Parse(rotateArray[2]);
-            creationRotate.w = float.Parse(rotateArray[3]);
+            creationRotate.x = float.Parse(rotateArray[0], CultureInfo.InvariantCulture);
+            creationRotate.y = float.Parse(rotateArray[1], CultureInfo.InvariantCulture);
+            creationRotate.z = float.Parse(rotateArray[2], CultureInfo.InvariantCulture);
+            creationRotate.w = float.Parse(rotateArray[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -50,13 +51,13 @@ public class QuestMonsterTableData : BaseProperty
     [XmlAttributeAttribute("CreationScale")]
     public string CreationScale
     {
-        get { return string.Format("{0:F2},{1:F2},{2:F2}", creationScale.x, creationScale.y, creationScale.z); }
+        get { return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", creationScale.x, creationScale.y, creationScale.z); }
         set
         {
             string[] scaleArray = value.Split(new char[] { ',' });
-            creationScale.x = float.Parse(scaleArray[0]);
-            creationScale.y = float.Parse(scaleArray[1]);
-            creationScale.z = float.Parse(scaleArray[2]);
+            creationScale.x = float.Parse(scaleArray[0], CultureInfo.InvariantCulture);
+            creationScale.y = float.Parse(scaleArray[1], CultureInfo.InvariantCulture);
+            creationScale.z = float.Parse(scaleArray[2], CultureInfo.InvariantCulture);
         }
     }
 
