@@ -109,7 +109,23 @@ public class QuestStagePanel : MonoBehaviour
 
     public void SetButtonPosition(int stageNumber, int questGotoPlayIndex)
     {
-        int buttonCount = QuestListTable.GetQuestCountFromQuestId(questGotoPlayIndex);
+        // A non-positive index means no target was given. The next quest after the last one played
+        // is used, or the last one itself when no next row exists.
+        int layoutIndex = questGotoPlayIndex;
+        if (questGotoPlayIndex <=  0)
+        {
+            if(Table<QuestTableData>.GetProperty(QuestLobbyUI.Instance.LastPlayIndex + 1) == null)
+            {
+                layoutIndex = QuestLobbyUI.Instance.LastPlayIndex;
+            }
+            else
+            {
+                layoutIndex = QuestLobbyUI.Instance.LastPlayIndex + 1;
+            }
+
+        }
+
+        int buttonCount = QuestListTable.GetQuestCountFromQuestId(layoutIndex);
         // This rebuilds the X and Y grids with buttonCount columns, but _buttonIconType keeps its
         // size from Start, so buttonCount must not exceed 10.
         _buttonX = new int[_advQuestLastStage + 1, buttonCount];
@@ -122,11 +138,11 @@ public class QuestStagePanel : MonoBehaviour
                 int questId = 0;
                 // The quest type is the id divided by 10000. If it is neither common nor elite,
                 // questId stays 0 and the table lookup gets 0.
-                if (questGotoPlayIndex / 10000 == QuestListTable.QUEST_TYPE_COMMON)
+                if (layoutIndex / 10000 == QuestListTable.QUEST_TYPE_COMMON)
                 {
                     questId = QuestManager.FIRST_QUEST_INDEX + i * 10 + (j + 1);
                 }
-                else if (questGotoPlayIndex / 10000 == QuestListTable.QUEST_TYPE_ELITE)
+                else if (layoutIndex / 10000 == QuestListTable.QUEST_TYPE_ELITE)
                 {
                     questId = QuestManager.FIRST_ELITE_QUEST_INDEX + i * 10 + (j + 1);
                 }
@@ -135,21 +151,6 @@ public class QuestStagePanel : MonoBehaviour
                 _buttonY[i, j] = questTableData.IconY;
                 _buttonIconType[i, j] = questTableData.IconType;
             }
-        }
-
-        // A non-positive index means no target was given. The next quest after the last one played
-        // is used, or the last one itself when no next row exists.
-        if (questGotoPlayIndex <=  0)
-        {
-            if(Table<QuestTableData>.GetProperty(QuestLobbyUI.Instance.LastPlayIndex + 1) == null)
-            {
-                questGotoPlayIndex = QuestLobbyUI.Instance.LastPlayIndex;
-            }
-            else
-            {
-                questGotoPlayIndex = QuestLobbyUI.Instance.LastPlayIndex + 1;
-            }
-
         }
 
         bool isShowingCharacter = false;
@@ -177,7 +178,7 @@ public class QuestStagePanel : MonoBehaviour
                 {
                     // Matching is done on the offset from the type's first quest index. The minus
                     // one turns a 1-based slot into the 0-based button position.
-                    if (i + stageNumber * 10 == questGotoPlayIndex - QuestManager.FIRST_QUEST_INDEX - 1)
+                    if (i + stageNumber * 10 == layoutIndex - QuestManager.FIRST_QUEST_INDEX - 1)
                     {
                         // Stopping a fresh enumerator instance does not stop a coroutine that is
                         // already running; only the isShowingCharacter flag keeps this to one
@@ -198,7 +199,7 @@ public class QuestStagePanel : MonoBehaviour
                 }
                 else if (curQuestType == 1)
                 {
-                    if (i + stageNumber * 10 == questGotoPlayIndex - QuestManager.FIRST_ELITE_QUEST_INDEX - 1)
+                    if (i + stageNumber * 10 == layoutIndex - QuestManager.FIRST_ELITE_QUEST_INDEX - 1)
                     {
                         StopCoroutine(ShowAniCharacter(i));
                         StartCoroutine(ShowAniCharacter(i));
@@ -338,9 +339,9 @@ public class QuestStagePanel : MonoBehaviour
 
         if (_characterObj != null) Destroy(_characterObj);
 
-        // The button count is this chapter's inclusive id range. questTableData is used here
-        // without a null check, unlike the label above.
-        int buttonCount = questTableData.LastQuestID - questTableData.StartQuestID + 1;
+        // The button count is this chapter's inclusive id range. With no chapter row, every
+        // button is hidden.
+        int buttonCount = questTableData != null ? questTableData.LastQuestID - questTableData.StartQuestID + 1 : 0;
 
         for (int i = 0; i < _stageButton.Length; i++)
         {
@@ -362,9 +363,9 @@ public class QuestStagePanel : MonoBehaviour
 
                 if (questType == 1)
                 {
-                    // Elite quest ids start at 10000 plus chapter * 10 plus 1. Stars are summed
-                    // over the whole chapter.
-                    int firstQuestId = stageNumber * 10 + 10000 + 1;
+                    // Elite quest ids start at the elite first index plus chapter * 10 plus 1.
+                    // Stars are summed over the whole chapter.
+                    int firstQuestId = stageNumber * 10 + questStartIndex;
                     int amountStage = QuestListTable.GetQuestCountFromQuestId(firstQuestId);
                     int sumStar = 0;
                     for (int sCnt=0; sCnt < amountStage; sCnt++ )
@@ -382,9 +383,8 @@ public class QuestStagePanel : MonoBehaviour
                         _stageButton[i].isStarEnough = false;
                 }
 
-                // The lock test multiplies by buttonCount, while the other tests use a fixed 10.
-                // These agree only for chapters with 10 buttons.
-                if (i + stageNumber * buttonCount > buttonClearIndex)
+                // The lock test uses the same fixed 10 per chapter as the other tests.
+                if (i + stageNumber * 10 > buttonClearIndex)
                 {
                     if (bt != null)
                     {
@@ -1078,12 +1078,14 @@ public class QuestStagePanel : MonoBehaviour
         int[] selectPortionUids = null;
         if (HeroUIStateAdv.Instance != null)
         {
-            selectPortionUids = Array.FindAll(HeroUIStateAdv.Instance.GetSelectPortion(), portion => portion != 0);
+            selectPortionUids = HeroUIStateAdv.Instance.GetSelectPortion();
         }
 
         ItemInfo info = null;
         for (int i = 0; i < selectPortionUids.Length; i++)
         {
+            if (selectPortionUids[i] == 0)
+                continue;
             info = HeroUIStateAdv.Instance.GetItemInfoByPos(i);
             info.stack_count--; 
 
