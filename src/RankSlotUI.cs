@@ -109,6 +109,7 @@ public class RankSlotUI : MonoBehaviour {
             else
             {
                 _FightRatio.gameObject.SetActive(false);
+                _button_Visit.gameObject.SetActive(true);
             }
 
             // The icon is the hero's icon; HeroTable.GetProperty is used without a null check on
@@ -183,6 +184,7 @@ public class RankSlotUI : MonoBehaviour {
             {
                 _FightRatio.gameObject.SetActive(false);
                 
+                _button_Visit.gameObject.SetActive(true);
                 // Only in the arena does the background reflect online state. Elsewhere it stays
                 // at the bright reset value.
                 if (TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kPvpArena)
@@ -351,7 +353,7 @@ public class RankSlotUI : MonoBehaviour {
                 PvpTeamManager.Instance.Send_C2S_PvpTeamStart(_rankInfo.user_id, _rankInfo.rank);
             }
         }
-        else if (PvpTeamManager.Instance != null && HeroUIValidation.Instance != null)
+        else if (_log != null && PvpTeamManager.Instance != null && HeroUIValidation.Instance != null)
         {
             if ((HeroUIValidation.Instance != null && HeroUIValidation.Instance.CheckTeamMemeberPvp(HeroUIValidation.Type.kStartPvpTeam)) == false)
             {
