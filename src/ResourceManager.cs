@@ -89,11 +89,13 @@ public class ResourceManager : MonoBehaviour {
 
         _bundleTable = www.assetBundle;
 
-        _bundleTable.LoadAll();
+        if (_bundleTable != null)
+            _bundleTable.LoadAll();
 
 
         TextAsset sheet = null;
-        sheet = _bundleTable.Load("AndroidBundleTable", typeof(TextAsset)) as TextAsset;
+        if (_bundleTable != null)
+            sheet = _bundleTable.Load("AndroidBundleTable", typeof(TextAsset)) as TextAsset;
         if( sheet != null )
         {
             DataTable.InitializeTable(sheet.ToString(), "BundleTable");
@@ -175,11 +177,12 @@ public class ResourceManager : MonoBehaviour {
             if (_www == null)
             {
                 int idx = _downloadCount;
+                int started = -1;
                 while (idx < _downloadEndCount)
                 { 
-                    // Index 0 is exempt so the first bundle starts at once; after that, the loop
+                    // The first pass starts a bundle at once; after that, the loop
                     // waits until the child moves the counter on.
-                    while (idx == _downloadCount && idx != 0)
+                    while (idx == _downloadCount && idx == started)
                     {
                         if (_www != null)
                             _downloadProgress = _www.progress;
@@ -191,6 +194,7 @@ public class ResourceManager : MonoBehaviour {
                         yield return new WaitForSeconds(0.1f);
 
                     StopCoroutine("DownloadBundleData");
+                    started = idx;
                     // Uses idx + 1 because DataList[0] is the header row; idx 0 loads DataList[1].
                     StartCoroutine(DownloadBundleData(props[idx + 1]));
                 }
@@ -273,13 +277,15 @@ public class ResourceManager : MonoBehaviour {
             {
                 yield return new WaitForSeconds(0.1f);
             }
-            // On failure this returns without moving _downloadCount, so the driver loop keeps
-            // waiting on the same index.
+            // On failure this retries the same bundle without moving _downloadCount, so the
+            // driver loop keeps waiting on the same index.
             if (!string.IsNullOrEmpty(_www.error) || _www.assetBundle == null)
             {
                 NativeDebug.LogError("_www.error = " + _www.error);
                 ClearWWW();
                 GC.Collect();
+                yield return new WaitForSeconds(1);
+                StartCoroutine(DownloadBundleData(prop));
                 yield break;
             }
 
@@ -299,6 +305,8 @@ public class ResourceManager : MonoBehaviour {
                 NativeDebug.LogError("_www.error = " + _www.error);
                 ClearWWW();
                 GC.Collect();
+                yield return new WaitForSeconds(1);
+                StartCoroutine(DownloadBundleData(prop));
                 yield break;
             }
 
@@ -605,7 +613,7 @@ public class ResourceManager : MonoBehaviour {
         {
             if (Table<BundleProperty>.DataList[i].BundleFileName.ToLower().Equals(sceneName.ToLower()))
             {
-                _www = WWW.LoadFromCacheOrDownload(string.Format("{0}{1}.unity3d",
+                _www = WWW.LoadFromCacheOrDownload(string.Format("{0}/assetbundle/android/{1}.unity3d",
                         ClientSocket.Instance.clientLoginInfo.downloadURL,
                         Table<BundleProperty>.DataList[i].BundleFileName.ToString()),
                         Table<BundleProperty>.DataList[i].Version);
