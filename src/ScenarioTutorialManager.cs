@@ -312,6 +312,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 			}
 		}
 		_hideObjList.Clear();
+		_curData = null;
 		_isScenarioTutorialPlay = false;
 		TownBattleManager.Instance.State = TownBattleState.kIdle;
 		QuestManager.Instance.SetQuestState(QuestState.kIdle);
@@ -731,6 +732,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 			_sprite_LeftImg.gameObject.SetActive(true);
 			_sprite_LeftImg.width = property.LeftWidth;
 			_sprite_LeftImg.height = property.LeftHeight;
+			_sprite_LeftImg.spriteName = property.LeftImage;
 			_sprite_LeftImg.color = new Color(0.7f, 0.7f, 0.7f, 1f);
 			_leftNameObj.SetActive(false);
 			break;
