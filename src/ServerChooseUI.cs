@@ -112,7 +112,7 @@ public class ServerChooseItemLast : ServerChooseItem
 
     /// <summary>
     /// Looks up the live ServerInfo by name; if the saved server is no longer in the list,
-    /// serverInfo is null and showServerState will throw.
+    /// the item keeps its labels but is not selectable, selected or registered.
     /// </summary>
     public void displayItemInfo( ServerInfoLocal info)
     {
@@ -121,6 +121,11 @@ public class ServerChooseItemLast : ServerChooseItem
         nameLbl.text = info.serverName;
         icon.spriteName = info.icon;
         serverInfo = ServerManagerUI.instance.getServerInfo(info.serverName);
+        if (serverInfo == null)
+        {
+            toggle.enabled = false;
+            return;
+        }
 
         if (info.serverName == ServerManagerUI.instance.lastName)
         {
