@@ -66,13 +66,13 @@ public class ShieldListUI : MonoBehaviour
         {
             _isUpRelease = false;
         }
-        // Below y -12500 counts as bottom; the next page is requested only when the current page
-        // is full (50 slots).
+        // Below y -12500 counts as bottom; the next page is requested only when entries remain
+        // beyond the current page.
         if (_shieldListViewport.gameObject.transform.localPosition.y < -12500)
         {
             if (!_isDownRelease)
             {
-                if (_shieldSlotListUI.Count == _maxIndex)
+                if (UserInfo.Instance.ShieldList.shield_list != null && _currentStartIndex + _maxIndex < UserInfo.Instance.ShieldList.shield_list.Length)
                 {
                     _isWaitList = true;
                     _isDownRelease = true;
@@ -135,7 +135,7 @@ public class ShieldListUI : MonoBehaviour
 
         if (_shieldSlotListUI.Count > iShieldCount)
         {
-            for (int i = UserInfo.Instance.ShieldList.shield_list.Length - _currentStartIndex; i < _shieldSlotListUI.Count; i++)
+            for (int i = Math.Max(0, iShieldCount); i < _shieldSlotListUI.Count; i++)
                 _shieldSlotListUI[i].gameObject.SetActive(false);
         }
         
