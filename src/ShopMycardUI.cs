@@ -32,6 +32,8 @@ public class ShopMycardUI : MonoBehaviour
 
 	public GameObject accountPanel;
 
+	private Coroutine timeTickRoutine;
+
 	/// <summary>
 	/// 大额metadata.
 	/// </summary>
@@ -103,9 +105,11 @@ public class ShopMycardUI : MonoBehaviour
 		web_Password.text = password;
 
 		accountPanel.SetActive (true);
-		// The table value is in minutes; 30 gives 1800 seconds. A new call starts another
-		// coroutine without stopping the previous one, so two can write the timer label.
-		StartCoroutine(TimeTick(Table<GlobalTableData>.GetProperty("TaiWanWebUseTime").Note * 60));
+		// The table value is in minutes; 30 gives 1800 seconds. A new call stops the previous
+		// coroutine before starting another, so only one writes the timer label.
+		if (timeTickRoutine != null)
+			StopCoroutine(timeTickRoutine);
+		timeTickRoutine = StartCoroutine(TimeTick(Table<GlobalTableData>.GetProperty("TaiWanWebUseTime").Note * 60));
 
 	}
 
