@@ -1424,7 +1424,7 @@ public class AchieveStorage : MonoBehaviour
 
       strBlox = string.Format(strBlox, timerString[0], timerString[1], timerString[2], timerString[3], timerString[4], timerString[5]);
 
-      rtnTime = DateTime.Parse(strBlox);
+      rtnTime = DateTime.Parse(strBlox, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     return rtnTime;

@@ -951,7 +951,7 @@ public class DrawUISlot : MonoBehaviour
             // Assumes six digits. A shorter value such as 90101 makes Substring throw.
             periodString = string.Format("20{0}-{1}-{2} 23:59:59", periodString.Substring(0, 2), periodString.Substring(2, 2), periodString.Substring(4, 2));
 
-            selectedTime = System.DateTime.ParseExact(periodString, "yyyy-MM-dd HH:mm:ss",System.Globalization.CultureInfo.CurrentCulture);
+            selectedTime = System.DateTime.ParseExact(periodString, "yyyy-MM-dd HH:mm:ss",System.Globalization.CultureInfo.InvariantCulture);
 
             switch ((PERIODSTATE)state)
             {

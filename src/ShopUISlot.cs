@@ -90,6 +90,8 @@ public class ShopUISlot : MonoBehaviour
 
     private long expireSeconds;
 
+    private Coroutine _coolTimeRoutine;
+
     /// <summary>
     /// Unity stops coroutines when the object is disabled, so the limited-stock countdown is
     /// restarted here. The extra decrement applies only while the count is positive, though the
@@ -126,13 +128,13 @@ public class ShopUISlot : MonoBehaviour
 
         _slotData = data;
 
-        // On the App Store build this product returns before any binding, leaving the card in its
-        // prior state without hiding it.
+        // On the App Store build this product hides the card and returns before any binding.
         if (_slotData.ID == 3201)
         {
             // bool.Parse throws if the table note is not exactly "True" or "False" in any case.
             if (bool.Parse(Table<GlobalTableData>.GetProperty("IsAppStore").StringNote))
             {
+                gameObject.SetActive(false);
                 return;
             }
         }
@@ -352,9 +354,9 @@ public class ShopUISlot : MonoBehaviour
                                             gameObject.SetActive(false);
                                             return;
                                         }
-                                        // Moves on to the next record without setting
-                                        // overrideIndex, so RefreshCard uses whatever index an
-                                        // earlier binding left.
+                                        // Records this entry for RefreshCard, then moves on to the
+                                        // next record.
+                                        overrideIndex = i;
                                         continue;
                                     }
                                 }
@@ -839,12 +841,16 @@ public class ShopUISlot : MonoBehaviour
                 if (_label_First_Product_Price != null)
                 {
                     // Unlike the normal card, a zero price count also counts as a real-money price
-                    // here, and the dollar amount is formatted without the SEA divide.
+                    // here; the SEA divide applies as on the normal card.
                     if (_slotData.priceItemID <= 0 || _slotData.priceItemCount <= 0)
                     {
                         if (UnityEngine.Application.systemLanguage == SystemLanguage.Korean)
                         {
                             _label_First_Product_Price.text = _slotData.CashWon.ToString("N0");
+                        }
+                        else if (ClientSocket.Instance.IsSEA == true)
+                        {
+                            _label_First_Product_Price.text = (_slotData.CashDollar / 100f).ToString();
                         }
                         else
                         {
@@ -1008,7 +1014,7 @@ public class ShopUISlot : MonoBehaviour
                 // Needs at least six digits; a shorter value makes Substring throw.
                 string parse = string.Format("20{0}-{1}-{2} 23:59:59", tempString.Substring(0, 2), tempString.Substring(2, 2), tempString.Substring(4, 2));
 
-                periodTime = DateTime.ParseExact(parse, "yyyy-MM-dd HH:mm:ss" , CultureInfo.CurrentCulture);
+                periodTime = DateTime.ParseExact(parse, "yyyy-MM-dd HH:mm:ss" , CultureInfo.InvariantCulture);
 
                 switch ((PERIODSTATE)state)
                 {
@@ -1181,12 +1187,16 @@ public class ShopUISlot : MonoBehaviour
 			{
 				_label_ShopUI_Limit_day.gameObject.SetActive(true);
 
-                // This passes a new iterator, so it does not stop a countdown already running.
+                // Stops the countdown started by the previous call before starting another.
                 // ExpireTime resumes from the stored start when it receives the same value.
-                StopCoroutine(ExpireTime(cool_time));
+                if (_coolTimeRoutine != null)
+                {
+                    StopCoroutine(_coolTimeRoutine);
+                    _coolTimeRoutine = null;
+                }
                 if (gameObject.activeSelf == true)
                 {
-                    StartCoroutine(ExpireTime(cool_time));
+                    _coolTimeRoutine = StartCoroutine(ExpireTime(cool_time));
                 }
 			}
 		}
