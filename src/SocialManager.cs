@@ -12,6 +12,7 @@ public class SocialManager : MonoBehaviour
 
     bool _isActive = false;
     bool _isLogin = false;
+    bool _loginFailed = false;
 
     void Awake()
     {
@@ -55,12 +56,13 @@ public class SocialManager : MonoBehaviour
         {
             if (success == true)
             {
-              // Only a successful report raises the flag; on failure the flag stays false and
-              // ProceessLeaderboard keeps waiting.
+              // Success or failure both raise the flag, so ProceessLeaderboard stops waiting once
+              // every report has answered.
               lvMax = true;
             }
             else
             {
+              lvMax = true;
             }
         });
     }
@@ -75,6 +77,7 @@ public class SocialManager : MonoBehaviour
             }
             else
             {
+               tameBattleRank = true;
             }
         });
     }
@@ -89,12 +92,13 @@ public class SocialManager : MonoBehaviour
             }
             else
             {
+                arenaRank = true;
             }
         });
     }
 
     /// <summary>
-    /// Signs in if needed, reports all three scores, waits until every report succeeds, then opens
+    /// Signs in if needed, reports all three scores, waits until every report has answered, then opens
     /// the leaderboard UI.
     /// </summary>
     public IEnumerator ProceessLeaderboard()
@@ -104,11 +108,14 @@ public class SocialManager : MonoBehaviour
         if (false == _isLogin || null == Social.localUser || false == Social.localUser.authenticated)
         {
             StartCoroutine(SocialLogin());
-            // Waits without a timeout; if sign-in fails, _isLogin never becomes true and this loop
-            // keeps polling.
-            while (false == _isLogin) 
+            // Waits without a timeout until sign-in succeeds or fails; a failed sign-in ends this run.
+            while (false == _isLogin && false == _loginFailed) 
             {
                 yield return new WaitForSeconds(0.1f);
+            }
+            if (false == _isLogin)
+            {
+                yield break;
             }
         }
         ConnectUI.Instance.Show();
@@ -120,8 +127,7 @@ public class SocialManager : MonoBehaviour
         SetLeaderboardLevel();
         SetLeaderboardTeamBattle();
         SetLeaderboardArena();
-        // All three must succeed; one failed report keeps ConnectUI showing and the leaderboard
-        // closed.
+        // Waits until all three reports have answered, whether or not they succeeded.
         while ((lvMax == false || tameBattleRank == false || arenaRank == false))
         {
             yield return new WaitForSeconds(0.1f);
@@ -141,9 +147,13 @@ public class SocialManager : MonoBehaviour
         if (false == _isLogin || null == Social.localUser || false == Social.localUser.authenticated)
         {
             StartCoroutine(SocialLogin());
-            while (false == _isLogin)
+            while (false == _isLogin && false == _loginFailed)
             {
                 yield return new WaitForSeconds(0.1f);
+            }
+            if (false == _isLogin)
+            {
+                yield break;
             }
         }
         ConnectUI.Instance.Show();
@@ -178,9 +188,13 @@ public class SocialManager : MonoBehaviour
         if (false == _isLogin || null == Social.localUser || false == Social.localUser.authenticated)
         {
             StartCoroutine(SocialLogin());
-            while (false == _isLogin)
+            while (false == _isLogin && false == _loginFailed)
             {
                 yield return new WaitForSeconds(0.1f);
+            }
+            if (false == _isLogin)
+            {
+                yield break;
             }
         }
         NativeDebug.LogError(string.Format("Google Achievement Finish ID: {0}", id));
@@ -203,11 +217,12 @@ public class SocialManager : MonoBehaviour
 
     /// <summary>
     /// Clears _isLogin first, so any waiting coroutine pauses until this new Authenticate call
-    /// succeeds.
+    /// succeeds or fails.
     /// </summary>
     public IEnumerator SocialLogin()
     {
         _isLogin = false;
+        _loginFailed = false;
         ConnectUI.Instance.Show();
         if (false == _isLogin)
         {
@@ -224,11 +239,13 @@ public class SocialManager : MonoBehaviour
                 {
                     //  로그인 실패
                     MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("SocialAccountLoginFail"));
+                    _loginFailed = true;
+                    ConnectUI.Instance.Hide();
                 }
             });
         }
 
-        while (false == _isLogin)
+        while (false == _isLogin && false == _loginFailed)
         {
             yield return new WaitForSeconds(0.1f);
         }
