@@ -269,13 +269,20 @@ public class SociatyInfo : MonoBehaviour
             {
                 return -1;
             }
+            if(src.AppointPoint == dest.AppointPoint && src.LoginTime > dest.LoginTime)
+            {
+                return 1;
+            }
             
             if (src.AppointPoint > dest.AppointPoint)
             {
                 return -1;
             }
-            // Does not return 1 when dest should come first on points or login time, so the order
-            // among same-job members depends on where Array.Sort compares them.
+            if (src.AppointPoint < dest.AppointPoint)
+            {
+                return 1;
+            }
+            // Members equal in job, online status, points and login time compare equal.
             return 0;
         }
         {
