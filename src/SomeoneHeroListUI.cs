@@ -134,7 +134,7 @@ public class SomeoneHeroListUI : MonoBehaviour
 		_tabStateTeam = teamNum;
 		// Nothing is refreshed unless the first position of the first team holds a hero, even when
 		// another team is selected.
-		if (param != null && 0 < param.heros.Length && 0 < param.party[0][0]) // hero 수가 1이상이고, 인벤의 첫 팀원이 존재하는지
+		if (param != null && param.heros != null && 0 < param.heros.Length && 0 < param.party[0][0]) // hero 수가 1이상이고, 인벤의 첫 팀원이 존재하는지
 		{
 			//-- 0. 기본값 세팅
 			this._curStartSlot = 0;

@@ -175,9 +175,9 @@ public class SomeoneUI : MonoBehaviour
 		{			
 			this._prSomeoneHero = null;
 			this._prSomeoneHero = packet.GetBsonPacket<S2C_Someone_Hero>();
-			// AllData is filled before the null check below, so a packet that decodes to null
-			// throws here.
-			this.AllData = new HeroTableData[this._prSomeoneHero.heros.Length];
+			// AllData is filled before the null check below; a packet that decodes to null or has
+			// no hero array leaves it empty.
+			this.AllData = new HeroTableData[(this._prSomeoneHero != null && this._prSomeoneHero.heros != null) ? this._prSomeoneHero.heros.Length : 0];
 			for (int i = 0; i < this.AllData.Length; ++i)
 			{
 				this.AllData[i] = HeroTable.GetProperty(this._prSomeoneHero.heros[i].hero_table_id);
@@ -187,7 +187,7 @@ public class SomeoneUI : MonoBehaviour
 			{
 				// Result 99 with no heroes ends here, so the screen is shown but no state is saved
 				// and nothing is hidden.
-				if (this._prSomeoneHero.result == 99 && this._prSomeoneHero.heros.Length <= 0)
+				if (this._prSomeoneHero.result == 99 && (this._prSomeoneHero.heros == null || this._prSomeoneHero.heros.Length <= 0))
 				{
 			    	return;
 		    	}
