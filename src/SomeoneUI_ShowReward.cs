@@ -219,9 +219,9 @@ public class RewardSlot : MonoBehaviour
         {
             // The object name becomes a sort key: claimable rows get 0 plus the condition value,
             // unreached rows 10000 plus it, claimed rows 20000 plus it. For example, condition 5
-            // gives "5", "10005" or "20005", so a name-sorted grid lists claimable rows first,
+            // gives "00005", "10005" or "20005", so a name-sorted grid lists claimable rows first,
             // provided condition values stay below 10000.
-            gameObject.name = (0 + rebate.ConditionValue).ToString();
+            gameObject.name = (0 + rebate.ConditionValue).ToString("D5");
         }
         else if (reward.state == 0)
         {
