@@ -108,7 +108,7 @@ public class SummonCharacter : Character {
         _fxScale = 1.0f;
 
         // Skill slots are added in order only when found, so a missing first skill shifts the
-        // second into index 0 while its count stays in slot 1.
+        // second into index 0 and its count moves into slot 0 with it.
         _useSkillCount[0] = _data.UseSkill1_Count;
 
         if(_useSkillCount[0] > 0) {
@@ -133,6 +133,10 @@ public class SummonCharacter : Character {
             
             if(skill2 != null) {
                 _skillProperty.Add(skill2);
+                if(_skillProperty.Count == 1) {
+                    _useSkillCount[0] = _useSkillCount[1];
+                    _useSkillCount[1] = 0;
+                }
                 SkillCoolTime skillCoolTime201 = gameObject.AddComponent<SkillCoolTime>();
                 skillCoolTime201.SetCoolTime((float)(skill2.CoolTime) / 100.0f);
                 _skillCoolTime.Add(skillCoolTime201);
