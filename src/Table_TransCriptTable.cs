@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One stage row. The XML stores vectors and rewards as flat string or int attributes, and the
@@ -60,17 +61,17 @@ public class TranScriptTableData:BaseProperty
         {
             // The getter rounds to two decimals, so writing the table back loses precision: a
             // scale of 1.234 is saved as "1.23".
-            return string.Format("{0:F2},{1:F2},{2:F2}", bossCreationScale.x, bossCreationScale.y, bossCreationScale.z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", bossCreationScale.x, bossCreationScale.y, bossCreationScale.z);
         }
         set
         {
             // The value must hold at least three comma-separated numbers, or indexing strArr
-            // throws; extra parts are ignored. float.Parse uses the current culture, so on a
-            // culture with a comma decimal separator "1.50,2,3" fails or misreads.
+            // throws; extra parts are ignored. float.Parse uses the invariant culture, so the
+            // decimal separator is always a point, whatever the device culture.
             string[] strArr = value.Split(',');
-            bossCreationScale.x = float.Parse(strArr[0]);
-            bossCreationScale.y = float.Parse(strArr[1]);
-            bossCreationScale.z = float.Parse(strArr[2]);
+            bossCreationScale.x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            bossCreationScale.y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            bossCreationScale.z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BossCreationPos")]
@@ -78,14 +79,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", bossCreationPos.x, bossCreationPos.y, bossCreationPos.z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", bossCreationPos.x, bossCreationPos.y, bossCreationPos.z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            bossCreationPos.x = float.Parse(strArr[0]);
-            bossCreationPos.y = float.Parse(strArr[1]);
-            bossCreationPos.z = float.Parse(strArr[2]);
+            bossCreationPos.x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            bossCreationPos.y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            bossCreationPos.z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BossCreationRotate")]
@@ -93,7 +94,7 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", bossCreationRotate.x, bossCreationRotate.y, bossCreationRotate.z, bossCreationRotate.w);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", bossCreationRotate.x, bossCreationRotate.y, bossCreationRotate.z, bossCreationRotate.w);
         }
         set
         {
@@ -101,10 +102,10 @@ public class TranScriptTableData:BaseProperty
             // three-part value throws here. The parts are copied into the Quaternion as given, not
             // normalized.
             string[] strArr = value.Split(',');
-            bossCreationRotate.x = float.Parse(strArr[0]);
-            bossCreationRotate.y = float.Parse(strArr[1]);
-            bossCreationRotate.z = float.Parse(strArr[2]);
-            bossCreationRotate.w = float.Parse(strArr[3]);
+            bossCreationRotate.x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            bossCreationRotate.y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            bossCreationRotate.z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
+            bossCreationRotate.w = float.Parse(strArr[3], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationPos1")]
@@ -112,14 +113,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BornCreationPos[0].x, BornCreationPos[0].y, BornCreationPos[0].z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BornCreationPos[0].x, BornCreationPos[0].y, BornCreationPos[0].z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationPos[0].x = float.Parse(strArr[0]);
-            BornCreationPos[0].y = float.Parse(strArr[1]);
-            BornCreationPos[0].z = float.Parse(strArr[2]);
+            BornCreationPos[0].x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationPos[0].y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationPos[0].z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationPos2")]
@@ -127,14 +128,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BornCreationPos[1].x, BornCreationPos[1].y, BornCreationPos[1].z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BornCreationPos[1].x, BornCreationPos[1].y, BornCreationPos[1].z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationPos[1].x = float.Parse(strArr[0]);
-            BornCreationPos[1].y = float.Parse(strArr[1]);
-            BornCreationPos[1].z = float.Parse(strArr[2]);
+            BornCreationPos[1].x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationPos[1].y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationPos[1].z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationPos3")]
@@ -142,14 +143,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BornCreationPos[2].x, BornCreationPos[2].y, BornCreationPos[2].z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BornCreationPos[2].x, BornCreationPos[2].y, BornCreationPos[2].z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationPos[2].x = float.Parse(strArr[0]);
-            BornCreationPos[2].y = float.Parse(strArr[1]);
-            BornCreationPos[2].z = float.Parse(strArr[2]);
+            BornCreationPos[2].x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationPos[2].y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationPos[2].z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationPos4")]
@@ -157,14 +158,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BornCreationPos[3].x, BornCreationPos[3].y, BornCreationPos[3].z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BornCreationPos[3].x, BornCreationPos[3].y, BornCreationPos[3].z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationPos[3].x = float.Parse(strArr[0]);
-            BornCreationPos[3].y = float.Parse(strArr[1]);
-            BornCreationPos[3].z = float.Parse(strArr[2]);
+            BornCreationPos[3].x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationPos[3].y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationPos[3].z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationRotate1")]
@@ -172,14 +173,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BornCreationRotate[0].x, BornCreationRotate[0].y, BornCreationRotate[0].z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BornCreationRotate[0].x, BornCreationRotate[0].y, BornCreationRotate[0].z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationRotate[0].x = float.Parse(strArr[0]);
-            BornCreationRotate[0].y = float.Parse(strArr[1]);
-            BornCreationRotate[0].z = float.Parse(strArr[2]);
+            BornCreationRotate[0].x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationRotate[0].y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationRotate[0].z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationRotate2")]
@@ -187,14 +188,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BornCreationRotate[1].x, BornCreationRotate[1].y, BornCreationRotate[1].z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BornCreationRotate[1].x, BornCreationRotate[1].y, BornCreationRotate[1].z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationRotate[1].x = float.Parse(strArr[0]);
-            BornCreationRotate[1].y = float.Parse(strArr[1]);
-            BornCreationRotate[1].z = float.Parse(strArr[2]);
+            BornCreationRotate[1].x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationRotate[1].y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationRotate[1].z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationRotate3")]
@@ -202,14 +203,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BornCreationRotate[2].x, BornCreationRotate[2].y, BornCreationRotate[2].z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BornCreationRotate[2].x, BornCreationRotate[2].y, BornCreationRotate[2].z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationRotate[2].x = float.Parse(strArr[0]);
-            BornCreationRotate[2].y = float.Parse(strArr[1]);
-            BornCreationRotate[2].z = float.Parse(strArr[2]);
+            BornCreationRotate[2].x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationRotate[2].y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationRotate[2].z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationRotate4")]
@@ -217,14 +218,14 @@ public class TranScriptTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BornCreationRotate[3].x, BornCreationRotate[3].y, BornCreationRotate[3].z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BornCreationRotate[3].x, BornCreationRotate[3].y, BornCreationRotate[3].z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationRotate[3].x = float.Parse(strArr[0]);
-            BornCreationRotate[3].y = float.Parse(strArr[1]);
-            BornCreationRotate[3].z = float.Parse(strArr[2]);
+            BornCreationRotate[3].x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationRotate[3].y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationRotate[3].z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -430,14 +431,14 @@ public class WorldBossTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BossCreationScale.x, BossCreationScale.y, BossCreationScale.z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BossCreationScale.x, BossCreationScale.y, BossCreationScale.z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BossCreationScale.x = float.Parse(strArr[0]);
-            BossCreationScale.y = float.Parse(strArr[1]);
-            BossCreationScale.z = float.Parse(strArr[2]);
+            BossCreationScale.x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BossCreationScale.y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BossCreationScale.z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     /// <summary>
@@ -449,14 +450,14 @@ public class WorldBossTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}", BossCreationPos.x, BossCreationPos.y, BossCreationPos.z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", BossCreationPos.x, BossCreationPos.y, BossCreationPos.z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BossCreationPos.x = float.Parse(strArr[0]);
-            BossCreationPos.y = float.Parse(strArr[1]);
-            BossCreationPos.z = float.Parse(strArr[2]);
+            BossCreationPos.x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BossCreationPos.y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BossCreationPos.z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BossCreationRotate")]
@@ -464,15 +465,15 @@ public class WorldBossTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", BossCreationRotate.x, BossCreationRotate.y, BossCreationRotate.z, BossCreationRotate.w);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", BossCreationRotate.x, BossCreationRotate.y, BossCreationRotate.z, BossCreationRotate.w);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BossCreationRotate.x = float.Parse(strArr[0]);
-            BossCreationRotate.y = float.Parse(strArr[1]);
-            BossCreationRotate.z = float.Parse(strArr[2]);
-            BossCreationRotate.w = float.Parse(strArr[3]);
+            BossCreationRotate.x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BossCreationRotate.y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BossCreationRotate.z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
+            BossCreationRotate.w = float.Parse(strArr[3], CultureInfo.InvariantCulture);
         }
     }
     [XmlAttribute("BornCreationPos")]
@@ -480,14 +481,14 @@ public class WorldBossTableData:BaseProperty
     {
         get
         {
-            return string.Format("{0:F2},{1:F2},{2:F2}",BornCreationPos.x, BornCreationPos.y, BornCreationPos.z);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}",BornCreationPos.x, BornCreationPos.y, BornCreationPos.z);
         }
         set
         {
             string[] strArr = value.Split(',');
-            BornCreationPos.x = float.Parse(strArr[0]);
-            BornCreationPos.y = float.Parse(strArr[1]);
-            BornCreationPos.z = float.Parse(strArr[2]);
+            BornCreationPos.x = float.Parse(strArr[0], CultureInfo.InvariantCulture);
+            BornCreationPos.y = float.Parse(strArr[1], CultureInfo.InvariantCulture);
+            BornCreationPos.z = float.Parse(strArr[2], CultureInfo.InvariantCulture);
         }
     }
     /// <summary>
