@@ -138,6 +138,7 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
         // Cleared locally before sending, so the shield check in the countdown and click paths no
         // longer triggers for this battle.
         TownInfo.Instance.TownInfoData.protective_time_seconds = 0;
+        StopCoroutine("StartCountDown");
 
         int[] portion_uids = null;
         if (HeroUIStateTownBattle.Instance != null)
@@ -200,11 +201,11 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
 	
 	public void OnTownBattleChangeEnemmyClick()
 	{
-        // Gold is tried first; only when gold is below 100 does the gem path get offered, with the
+        // Gold is tried first; only when gold is below the table change cost does the gem path get offered, with the
         // gem price computed in Show.
         b_IsUseGem = false;
 
-        if (UserInfo.Instance != null && UserInfo.Instance.UserInfoData.gold >= 100)
+        if (UserInfo.Instance != null && UserInfo.Instance.UserInfoData.gold >= Table<PlunderListTableData>.GetProperty(TownInfo.Instance.TownBattleInfoData.grade_table_id).ChangeGold)
         {
             CPacket packet = new CPacket();
             C2S_Town_Battle_EnemmyChange change = new C2S_Town_Battle_EnemmyChange();
