@@ -284,7 +284,7 @@ public class TownBattleInfoUI : MonoBehaviour
 			}
 
 			yield return new WaitForSeconds(1.0f);
-		} while (TownInfo.Instance.TownBattleInfoData.town_battle_play_point_charge_time_seconds > 0);
+		} while (TownInfo.Instance.TownBattleInfoData.town_battle_play_point_charge_time_seconds > 0 || TownInfo.Instance.TownBattleInfoData.town_battle_play_point_charge_time_seconds == -1);
 	}
 
 	/// <summary>
