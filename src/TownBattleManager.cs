@@ -101,8 +101,8 @@ public class TownBattleManager : MonoBehaviour
 				{
 					// The cast truncates, so 99.9% damage records 99. Only entries at exactly 100
 					// count toward IsWin, DestroyObjectCount and total_destroy_count. Overkill (HP
-					// below zero) can record more than 100.
-					_townObjDestoryInfoList[i].destroy_rate = (int)(rate * 100);
+					// below zero) records 100.
+					_townObjDestoryInfoList[i].destroy_rate = Mathf.Min( 100, (int)(rate * 100) );
 					// Points scale with damage. Example: _totalPoint 400 at rate 0.75 gives 300.
 					_townObjDestoryInfoList[i].get_point = (int)(townObject._totalPoint * rate);
 					if(_townObjDestoryInfoList[i].get_point > 0)
@@ -1708,6 +1708,10 @@ public class TownBattleManager : MonoBehaviour
 			packet.AddBsonPacket( bson, PacketType.Town_Pve_Start );
 			
 			ClientSocket.Instance.SendPacketWaitRequest( packet );
+		}
+		else
+		{
+			return;
 		}
 		
 		if( TopInfoUI.Instance != null )
