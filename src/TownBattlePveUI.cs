@@ -29,18 +29,15 @@ public class TownBattlePveUI : MonoBehaviour {
 		else
 			Destroy(this.gameObject);
 		
+		CurSectionIndex = 1;
+		CurSelectQuestIndex = 1;
+		_CurPageIndex = 0;
 		Hide();
 	}
 	
 	// Use this for initialization
 	void Start() {
 		Localization();
-		CurSectionIndex = 1;
-		CurSelectQuestIndex = 1;
-		_CurPageIndex = 0;
-		// Integer division drops any partial page: 25 rows give 2 pages and stages 50021 to 50025
-		// cannot be reached.
-		_MaxPage = Table<AdventurePlunderBotTableData>.Count/10;
 	}
 
 	void Localization()
@@ -87,6 +84,9 @@ public class TownBattlePveUI : MonoBehaviour {
 		// Opens on the page of the player's progress. For example, townBattleIndex 50023 gives
 		// (23)/10 = page 2.
 		_CurPageIndex = (UserInfo.Instance.UserInfoData.townBattleIndex - 50000) / 10;
+		// Integer division drops any partial page: 25 rows give 2 pages and stages 50021 to 50025
+		// cannot be reached.
+		_MaxPage = Table<AdventurePlunderBotTableData>.Count/10;
 		this.gameObject.SetActive(true);
 		OnRefershQuest();
 		TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kTownBattlePve);
