@@ -315,6 +315,7 @@ public class TownBattleRankUI : UnityEngine.MonoBehaviour
                 // when the player has a nonzero rank.
                 _rankMySlotUI.gameObject.SetActive(false);
                 notInRank.text = InGameMessageTable.GetPropertyFromLanguage("NotInRank");
+                notInRank.gameObject.SetActive(true);
                 if (_rankListData.town_battle_rank_list.Length > 0)
                 {
                     SetTownRankListMyRank(_rankListData.cur_rank, _rankListData.cur_score);
@@ -348,6 +349,7 @@ public class TownBattleRankUI : UnityEngine.MonoBehaviour
             {
                 _rankMySlotUI.gameObject.SetActive(false);
                 notInRank.text = InGameMessageTable.GetPropertyFromLanguage("NotInRank");
+                notInRank.gameObject.SetActive(true);
                 if (_groupRankListData.town_battle_group_rank_list.Length > 0)
                 {
                     SetTownRankListMyRank(_groupRankListData.cur_rank, _groupRankListData.cur_score);
