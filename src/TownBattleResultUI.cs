@@ -497,10 +497,9 @@ public class TownBattleResultUI : MonoBehaviour
                 .GetComponent<UILabel>().text = InGameMessageTable.GetPropertyFromLanguage("Text_Button_Lobby_Hero");
        
 
-            // Unlike the success branch, there is no null check on destroy_object_info here, so a
-            // null array throws. Also, get_point is flipped in place before the town object
-            // lookup, even if that lookup then fails.
-            for (int i = 0; i <  TownBattleManager.Instance._townBattleEnd.destroy_object_info.Length; i++)
+            // A null destroy_object_info skips this loop. Also, get_point is flipped in place
+            // before the town object lookup, even if that lookup then fails.
+            for (int i = 0; TownBattleManager.Instance._townBattleEnd.destroy_object_info != null && i <  TownBattleManager.Instance._townBattleEnd.destroy_object_info.Length; i++)
             {
                 if ( TownBattleManager.Instance._townBattleEnd.destroy_object_info[i].uid < 7)
                 {
@@ -567,9 +566,8 @@ public class TownBattleResultUI : MonoBehaviour
         // 獲得スコア
         int getScore = 0;
 
-        // This loop reads destroy_object_info without a null check. That holds for wins as well,
-        // even though the win branch guarded against null above.
-        for (int i = 0; i < TownBattleManager.Instance._townBattleEnd.destroy_object_info.Length; i++)
+        // A null destroy_object_info skips this loop, so no stars are counted.
+        for (int i = 0; TownBattleManager.Instance._townBattleEnd.destroy_object_info != null && i < TownBattleManager.Instance._townBattleEnd.destroy_object_info.Length; i++)
         {
             if (TownBattleManager.Instance._townBattleEnd.destroy_object_info[i].destroy_rate == 100)
             {
