@@ -1448,9 +1448,9 @@ public class TownLobbyUI : MonoBehaviour
 		// mismatch forces a full rebuild below.
 		if (_townObjectList.Count > 0)
 		{
-			for (int i = 0; i < town_objects.Length; i++)
+			for (int i = 0; i < town_objects.Length && i < _townObjectList.Count; i++)
 			{
-				if (_townObjectList[i]._info.tableData.ID != town_objects[i].tableData.ID)
+				if (town_objects[i] != null && _townObjectList[i]._info.tableData.ID != town_objects[i].tableData.ID)
 				{
 					flag = true;
 					break;
