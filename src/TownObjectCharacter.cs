@@ -49,9 +49,9 @@ public class TownObjectCharacter : Character {
           _target = CharacterManager.Instance.GetFindAttackTarget( this );
         }
 		
-		// selectSkillIndex is the one-based skill_index minus one, so slot 0 is never chosen as a
-		// special skill here.
-		if (selectSkillIndex > 0 && _info.tableData.SkillID[selectSkillIndex] != 0) {
+		// selectSkillIndex is the one-based skill_index minus one, so a negative index means no
+		// special skill.
+		if (selectSkillIndex >= 0 && _info.tableData.SkillID[selectSkillIndex] != 0) {
 			SkillTableData skillTableData = SkillTable.GetProperty(_info.tableData.SkillID[selectSkillIndex]);
 			if (IsAutoSkill(skillTableData)) {
 				UseAttackAI(skillTableData);
