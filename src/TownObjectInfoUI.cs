@@ -287,7 +287,7 @@ public class TownObjectInfoUI : MonoBehaviour
 			// over from a building shown earlier don't stay visible.
 			if(data.MakeLevel > _lastShowMakeItemLevel)
 			{
-				for(int m = showItemCount; m < MAX_MAKE_ITEM_COUNT; ++m)
+				for(int m = showItemCount; showTypeCount < MAX_SHOW_LEVEL_COUNT && m < MAX_MAKE_ITEM_COUNT; ++m)
 				{
 					_makeItemSlotList[showTypeCount, m].gameObject.SetActive(false);
 				}
@@ -311,10 +311,14 @@ public class TownObjectInfoUI : MonoBehaviour
 			++showItemCount;
 		}
 		
-		// The loop can leave showTypeCount at 6 when the levels fill every tab. It is pulled back
-		// to the last valid row of the slot array before the trailing slots are hidden.
+		// The loop can leave showTypeCount at 6 or more when the levels fill every tab. It is pulled
+		// back to the last valid row of the slot array, whose trailing slots were already hidden
+		// when its tab closed.
 		if(showTypeCount >= MAX_SHOW_LEVEL_COUNT)
-			showTypeCount -= 1;
+		{
+			showTypeCount = MAX_SHOW_LEVEL_COUNT - 1;
+			showItemCount = MAX_MAKE_ITEM_COUNT;
+		}
 		
 		for(int l = showItemCount; l < MAX_MAKE_ITEM_COUNT; ++l)
 		{
