@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 using UnityEngine;
 
@@ -62,14 +63,14 @@ public class TownTableData : BaseProperty
             {
                 str = new string[placePos.Length];
                 for (int i = 0; i < placePos.Length; ++i)
-                    str[i] = string.Format("{0:F2},{1:F2},{2:F2}", placePos[i].x, placePos[i].y, placePos[i].z);
+                    str[i] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", placePos[i].x, placePos[i].y, placePos[i].z);
             }
             else
             {
                 // With no positions, a single origin entry is written, so the attribute always
                 // holds at least one item.
                 str = new string[1];
-                str[0] = string.Format("{0:F2},{1:F2},{2:F2}", (float)0, (float)0, (float)0);
+                str[0] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", (float)0, (float)0, (float)0);
             }
             return str;
         }
@@ -86,9 +87,9 @@ public class TownTableData : BaseProperty
                 // Each item needs at least three comma-separated numbers in x,y,z order. Anything
                 // after the third is ignored.
                 string[] str = value[i].Split(',');
-                placePos[i].x = float.Parse(str[0]);
-                placePos[i].y = float.Parse(str[1]);
-                placePos[i].z = float.Parse(str[2]);
+                placePos[i].x = float.Parse(str[0], CultureInfo.InvariantCulture);
+                placePos[i].y = float.Parse(str[1], CultureInfo.InvariantCulture);
+                placePos[i].z = float.Parse(str[2], CultureInfo.InvariantCulture);
             }
         }
     }
@@ -102,13 +103,13 @@ public class TownTableData : BaseProperty
             {
                 str = new string[placeRot.Length];
                 for (int i = 0; i < placeRot.Length; ++i)
-                    str[i] = string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", placeRot[i].x, placeRot[i].y, placeRot[i].z, placeRot[i].w);
+                    str[i] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", placeRot[i].x, placeRot[i].y, placeRot[i].z, placeRot[i].w);
             }
             else
             {
                 str = new string[1];
                 // The zeros here are ints, and F2 still formats them as "0.00".
-                str[0] = string.Format("{0:F2},{1:F2},{2:F2},{3:F2}", 0, 0, 0, 0);
+                str[0] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", 0, 0, 0, 0);
             }
             return str;
         }
@@ -123,10 +124,10 @@ public class TownTableData : BaseProperty
                 // The order is x,y,z,w, matching the getter. The value is copied as written and is
                 // not normalised.
                 string[] str = value[i].Split(',');
-                placeRot[i].x = float.Parse(str[0]);
-                placeRot[i].y = float.Parse(str[1]);
-                placeRot[i].z = float.Parse(str[2]);
-                placeRot[i].w = float.Parse(str[3]);
+                placeRot[i].x = float.Parse(str[0], CultureInfo.InvariantCulture);
+                placeRot[i].y = float.Parse(str[1], CultureInfo.InvariantCulture);
+                placeRot[i].z = float.Parse(str[2], CultureInfo.InvariantCulture);
+                placeRot[i].w = float.Parse(str[3], CultureInfo.InvariantCulture);
             }
         }
     }
