@@ -259,6 +259,18 @@ public class TranscriptBossBattleManager : MonoBehaviour {
         NativeDebug.LogError("the uid character is null : " + uid);
         // The user is removed from the dictionary before the request. The reply then builds their
         // party from scratch, not through the reuse path.
+        TranscriptUserInfo oldInfo = null;
+        if(uid != TranscriptBossInfo.Instance.CurQuestUserID && m_TranscriptUserDic.TryGetValue(uid, out oldInfo) && oldInfo.heroCharacter != null)
+        {
+            for(int i = 0; i < oldInfo.heroCharacter.Length; i++)
+            {
+                if(oldInfo.heroCharacter[i] != null)
+                {
+                    CharacterManager.Instance.RemoveCharacter(oldInfo.heroCharacter[i]);
+                    UnityEngine.Object.Destroy(oldInfo.heroCharacter[i].gameObject);
+                }
+            }
+        }
         m_TranscriptUserDic.Remove(uid);
         ArenaSocket.Instance.SendPacket(packet);
 
@@ -285,9 +297,12 @@ public class TranscriptBossBattleManager : MonoBehaviour {
             {
                 TranscriptUserInfo userinfo = null;
                 m_TranscriptUserDic.TryGetValue(summonhero.UserID, out userinfo);
-                // userinfo is null when the summoner is unknown, and Array.Find then throws. The
-                // result heroinfo is also not null-checked.
+                // An unknown summoner or summon id is skipped.
+                if(userinfo == null || userinfo.SummonHero == null)
+                    return;
                 SomeoneInfo heroinfo = Array.Find(userinfo.SummonHero, rsh => rsh.hero_table_id == summonhero.summonid );
+                if(heroinfo == null)
+                    return;
             HeroCharacter character = null;
             HeroTableData heroData = HeroTable.GetProperty( heroinfo.hero_table_id );
             if ( heroData != null && PlayerManager.Instance != null && PlayerManager.Instance.GetPlayCharacter() != null)
@@ -383,12 +398,11 @@ public class TranscriptBossBattleManager : MonoBehaviour {
             }
             else 
             {
-                // When the target is a monster, the monster is looked up by attacker_uid, not
-                // target_uid. A monster with no entry under that id falls through to the player
-                // lookup by target_uid.
-                if(recvDatat.TargetIsMon && m_CurMonsterDic.ContainsKey(recvDatat.attacker_uid))
+                // When the target is a monster, the monster is looked up by target_uid. A monster
+                // with no entry under that id falls through to the player lookup by target_uid.
+                if(recvDatat.TargetIsMon && m_CurMonsterDic.ContainsKey(recvDatat.target_uid))
                 {
-                    target = m_CurMonsterDic[recvDatat.attacker_uid];
+                    target = m_CurMonsterDic[recvDatat.target_uid];
                 }
                 else
                 {
@@ -472,9 +486,8 @@ public class TranscriptBossBattleManager : MonoBehaviour {
                 attacker = m_CurMonsterDic[recvData.attacker_uid];
             }
             int nSkillIndex = recvData.skill_number;
-            // attacker stays null when the monster id is not in m_CurMonsterDic, and reading
-            // _skillProperty then throws.
-            if ( nSkillIndex < attacker._skillProperty.Count && nSkillIndex >= 0 )
+            // The skill is skipped when the monster id is not in m_CurMonsterDic.
+            if ( attacker != null && nSkillIndex < attacker._skillProperty.Count && nSkillIndex >= 0 )
             {
                 target = CharacterManager.Instance.GetTranscriptBossCharacter(recvData.target_uid);
                 if(target != null)
@@ -522,11 +535,10 @@ public class TranscriptBossBattleManager : MonoBehaviour {
                         {
                             if(recvData.TargetIsMon)
                             {
-                                // As in SetDamage, a monster target is looked up by attacker_uid,
-                                // not target_uid.
-                                if(m_CurMonsterDic.ContainsKey(recvData.attacker_uid))
+                                // As in SetDamage, a monster target is looked up by target_uid.
+                                if(m_CurMonsterDic.ContainsKey(recvData.target_uid))
                                 {
-                                    target = m_CurMonsterDic[recvData.attacker_uid];
+                                    target = m_CurMonsterDic[recvData.target_uid];
                                 }
                             }
                             else if(recvData.target_uid != 0)
@@ -851,13 +863,13 @@ public class TranscriptBossBattleManager : MonoBehaviour {
                             userinfo.heroCharacter[i]._hp = otherInfo.heroposinfo.Hp;
                             userinfo.heroCharacter[i].MoveSet(new Vector3(otherInfo.heroposinfo.x,otherInfo.heroposinfo.y,otherInfo.heroposinfo.z));
                             userinfo.heroCharacter[i].ChangeState(CharacterStateType.eShow);
-                            if(userinfo.heroposinfo.TargetID != 0)
+                            if(otherInfo.heroposinfo.TargetID != 0)
                             {
                                 userinfo.heroCharacter[i]._target = CharacterManager.Instance.GetTranscriptBossCharacter(otherInfo.heroposinfo.TargetID);
                             }
-                            else if(userinfo.heroposinfo.MonsterID != 0)
+                            else if(otherInfo.heroposinfo.MonsterID != 0 && m_CurMonsterDic.ContainsKey(otherInfo.heroposinfo.MonsterID))
                             {
-                                // The indexer throws if the monster id is not in m_CurMonsterDic.
+                                // Only a monster id present in m_CurMonsterDic is used.
                                 userinfo.heroCharacter[i]._target = m_CurMonsterDic[otherInfo.heroposinfo.MonsterID];
                             }
                             CharacterManager.Instance.AddCharacter(userinfo.heroCharacter[i]);
@@ -1481,10 +1493,11 @@ public class TranscriptBossBattleManager : MonoBehaviour {
         {
             if(user.UserID != TranscriptBossInfo.Instance.CurQuestUserID)
             {
-                // Assumes every other user has at least 3 hero characters.
-                for(int i = 0; i < 3;i++)
+                // Every loaded hero character of another user is hidden.
+                for(int i = 0; i < user.heroCharacter.Length;i++)
                 {
-                    user.heroCharacter[i].ChangeState(CharacterStateType.eHide);
+                    if(user.heroCharacter[i] != null)
+                        user.heroCharacter[i].ChangeState(CharacterStateType.eHide);
                 }
             }
         }
