@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 [XmlRoot("TranscriptBossTable")]
@@ -78,9 +79,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[0].x = (float)float.Parse(strtemp[0]);
-            CreationPos[0].y = (float)float.Parse(strtemp[1]);
-            CreationPos[0].z = (float)float.Parse(strtemp[2]);
+            CreationPos[0].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[0].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[0].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -99,10 +100,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[0].x = (float)float.Parse(strtemp[0]);
-            CreationRotate[0].y = (float)float.Parse(strtemp[1]);
-            CreationRotate[0].z = (float)float.Parse(strtemp[2]);
-            CreationRotate[0].w = (float)float.Parse(strtemp[3]);
+            CreationRotate[0].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[0].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[0].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[0].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -138,9 +139,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[1].x = (float)float.Parse(strtemp[0]);
-            CreationPos[1].y = (float)float.Parse(strtemp[1]);
-            CreationPos[1].z = (float)float.Parse(strtemp[2]);
+            CreationPos[1].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[1].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[1].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -157,10 +158,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[1].x = (float)float.Parse(strtemp[0]);
-            CreationRotate[1].y = (float)float.Parse(strtemp[1]);
-            CreationRotate[1].z = (float)float.Parse(strtemp[2]);
-            CreationRotate[1].w = (float)float.Parse(strtemp[3]);
+            CreationRotate[1].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[1].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[1].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[1].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -189,9 +190,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[2].x = (float)float.Parse(strtemp[0]);
-            CreationPos[2].y = (float)float.Parse(strtemp[1]);
-            CreationPos[2].z = (float)float.Parse(strtemp[2]);
+            CreationPos[2].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[2].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[2].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -208,10 +209,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[2].x = (float)float.Parse(strtemp[0]);
-            CreationRotate[2].y = (float)float.Parse(strtemp[1]);
-            CreationRotate[2].z = (float)float.Parse(strtemp[2]);
-            CreationRotate[2].w = (float)float.Parse(strtemp[3]);
+            CreationRotate[2].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[2].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[2].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[2].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -238,9 +239,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[3].x = (float)float.Parse(strtemp[0]);
-            CreationPos[3].y = (float)float.Parse(strtemp[1]);
-            CreationPos[3].z = (float)float.Parse(strtemp[2]);
+            CreationPos[3].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[3].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[3].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -257,10 +258,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[3].x = (float)float.Parse(strtemp[0]);
-            CreationRotate[3].y = (float)float.Parse(strtemp[1]);
-            CreationRotate[3].z = (float)float.Parse(strtemp[2]);
-            CreationRotate[3].w = (float)float.Parse(strtemp[3]);
+            CreationRotate[3].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[3].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[3].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[3].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -293,9 +294,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[4].x = (float)float.Parse(strtemp[0]);
-            CreationPos[4].y = (float)float.Parse(strtemp[1]);
-            CreationPos[4].z = (float)float.Parse(strtemp[2]);
+            CreationPos[4].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[4].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[4].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -312,10 +313,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[4].x = (float)float.Parse(strtemp[0]);
-            CreationRotate[4].y = (float)float.Parse(strtemp[1]);
-            CreationRotate[4].z = (float)float.Parse(strtemp[2]);
-            CreationRotate[4].w = (float)float.Parse(strtemp[3]);
+            CreationRotate[4].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[4].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[4].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[4].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -339,7 +340,7 @@ public class TranscriptBossTableData : BaseProperty
             }
             // Same ordering rule as the entry counts: FirstDoor must already be read, and a
             // repeated door ID throws.
-            EnterArenaPosDic.Add(FirstDoor, new Vector3(float.Parse(strtemp[0]), float.Parse(strtemp[1]), float.Parse(strtemp[2])));
+            EnterArenaPosDic.Add(FirstDoor, new Vector3(float.Parse(strtemp[0], CultureInfo.InvariantCulture), float.Parse(strtemp[1], CultureInfo.InvariantCulture), float.Parse(strtemp[2], CultureInfo.InvariantCulture)));
         }
     }
 
@@ -354,7 +355,7 @@ public class TranscriptBossTableData : BaseProperty
             {
                 return;
             }
-            EnterArenaPosDic.Add(SecendDoor, new Vector3(float.Parse(strtemp[0]), float.Parse(strtemp[1]), float.Parse(strtemp[2])));
+            EnterArenaPosDic.Add(SecendDoor, new Vector3(float.Parse(strtemp[0], CultureInfo.InvariantCulture), float.Parse(strtemp[1], CultureInfo.InvariantCulture), float.Parse(strtemp[2], CultureInfo.InvariantCulture)));
         }
     }
 
@@ -369,7 +370,7 @@ public class TranscriptBossTableData : BaseProperty
             {
                 return;
             }
-            EnterArenaPosDic.Add(ThreeDoor, new Vector3(float.Parse(strtemp[0]), float.Parse(strtemp[1]), float.Parse(strtemp[2])));
+            EnterArenaPosDic.Add(ThreeDoor, new Vector3(float.Parse(strtemp[0], CultureInfo.InvariantCulture), float.Parse(strtemp[1], CultureInfo.InvariantCulture), float.Parse(strtemp[2], CultureInfo.InvariantCulture)));
         }
     }
 
@@ -384,7 +385,7 @@ public class TranscriptBossTableData : BaseProperty
             {
                 return;
             }
-            EnterArenaPosDic.Add(FourthDoor, new Vector3(float.Parse(strtemp[0]), float.Parse(strtemp[1]), float.Parse(strtemp[2])));
+            EnterArenaPosDic.Add(FourthDoor, new Vector3(float.Parse(strtemp[0], CultureInfo.InvariantCulture), float.Parse(strtemp[1], CultureInfo.InvariantCulture), float.Parse(strtemp[2], CultureInfo.InvariantCulture)));
         }
     }
 }
