@@ -279,7 +279,8 @@ public class TrialBattleManager : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		Instance = null;
+		if (Instance == this)
+			Instance = null;
 	}
 	
 	/// <summary>
@@ -1213,10 +1214,10 @@ public class TrialBattleManager : MonoBehaviour
 
 	public void GetExp(int exp)
 	{
-		// The rate is truncated to int before multiplying, so a rate of 1.5 counts as 1 here. A
+		// The rate is not applied here; it is applied once in AddExpRate. A
 		// kill worth 10 exp adds 10 to _getExp and grants 10 to the player at once.
-		_getExp += exp * (int)_expRate;
-		PlayerManager.Instance.AddExp(exp * (int)_expRate, accountLevel);
+		_getExp += exp;
+		PlayerManager.Instance.AddExp(exp, UserInfo.Instance.UserInfoData.accountInfo.level);
 	}
 	
 	public int GetMonsterGold()
@@ -1233,6 +1234,8 @@ public class TrialBattleManager : MonoBehaviour
 	{
 		// Integer division of boss gold by monster gold, for example 50 / 20 gives 2. Both values
 		// come from the SecureInt fields, which only CalcMonsterGold would fill.
+		if ((int)_monsterGold == 0)
+			return 0;
 		return (int)_bossGold / (int)_monsterGold;
 	}
 	
@@ -1562,13 +1565,14 @@ public class TrialBattleManager : MonoBehaviour
 		
 		if(GameOptionsUI.Instance.IsJoystick == true)
 		{
-			// Integer product of the two values, so the fraction of the rate is dropped. With 100
-			// exp and a rate of 1.0 the result is 100.
-			int joystickModeExpGet = (int)_getExp * (int)_expRate;
+			// The same rate and exp potion apply as in the other modes. With 100 exp and a rate
+			// of 1.0 the result is 100.
+			float potionRate = (HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate.Get()) ? HeroUIStateAdv.Instance.ExpPotionRate.Get() : 1f;
+			int joystickModeExpGet = (int)((float)_getExp * (float)_expRate * potionRate);
 			
 			// Per-kill exp was already granted in GetExp, so only the difference is added here.
 			// With a rate of 1.0 that difference is 0.
-			PlayerManager.Instance.AddExp( joystickModeExpGet - (int)_getExp, accountLevel );
+			PlayerManager.Instance.AddExp( joystickModeExpGet - (int)_getExp, UserInfo.Instance.UserInfoData.accountInfo.level );
 			
 			_getExp = (int)joystickModeExpGet;
 		}
