@@ -641,6 +641,7 @@ public class TutorialUI : MonoBehaviour
 										}
 
 										_activeTutorialData = temp;
+										break;
 									}
 								}
 								else
@@ -1174,7 +1175,7 @@ public class TutorialUI : MonoBehaviour
 					// height. For example, 100x40 shifts by (+50, -20).
 					if (sprite.pivotOffset == new Vector2(0, 1))
 					{
-						buttonObj.transform.localPosition +=
+						_buttonRoot.transform.localPosition +=
 							new Vector3((float)(sprite.width / 2),
 							            (float)(-sprite.height / 2),
 							            0);
@@ -1187,7 +1188,7 @@ public class TutorialUI : MonoBehaviour
 					if (null != slicedSprite &&
 						slicedSprite.pivotOffset == new Vector2(0, 1))
 					{
-						buttonObj.transform.localPosition +=
+						_buttonRoot.transform.localPosition +=
 							new Vector3((float)(slicedSprite.width / 2),
 							            (float)(-slicedSprite.height / 2),
 							            0);
@@ -1220,8 +1221,7 @@ public class TutorialUI : MonoBehaviour
 			else
 			{
 				// When no button is found, this step is dropped, and _curSetp jumps ahead to the
-				// next start row. The search assumes such a row follows in the table; otherwise
-				// GetProperty returns null and this throws.
+				// next start row. If no such row follows in the table, the search simply stops.
 				if (null != _activeTutorialData)
 				{
 					_isPlaying = false;
@@ -1236,9 +1236,11 @@ public class TutorialUI : MonoBehaviour
 					_scenarioStep[_curSetp] = (int)0;
 					_curSetp++;
 					int idx = _curSetp;
-					while (tempdata.Scenario == _activeTutorialData.Scenario)
+					while (idx < _scenarioStep.Length && tempdata.Scenario == _activeTutorialData.Scenario)
 					{
 						tempdata = Table<TutorialTableData>.GetProperty(_scenarioStep[idx]);
+						if (tempdata == null)
+							break;
 						if (tempdata.SpecialType == Scenario_SpecialType_TutorialStart)
 						{
 							while (_scenarioStep[_curSetp] != tempdata.ID)
