@@ -34,7 +34,7 @@ public class UVAnimation : MonoBehaviour {
   public bool UseRandomFrame = false;
 
   /// <summary>
-  /// 材質寬度乘上一格的寬度比例所得的水平邊界。
+  /// 一格的寬度比例所得的水平格數（1 除以該比例）。
   /// </summary>
   private int _horizBound;
 
@@ -83,8 +83,8 @@ public class UVAnimation : MonoBehaviour {
     // The start frame is random even when UseRandomFrame is false. The int Range excludes
     // TotalFrame.
     _curFrame = UnityEngine.Random.Range(0, TotalFrame);
-    // Texture width times Size.x: a 256-pixel texture with Size.x 0.25 gives 64.
-    this._horizBound = (int)(this._material.mainTexture.width * this.Size.x);
+    // Columns per row from Size.x: Size.x 0.25 gives 4.
+    this._horizBound = Mathf.RoundToInt(1f / this.Size.x);
     SetFrame(this._curFrame);
   }
 
