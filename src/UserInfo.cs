@@ -472,7 +472,7 @@ public class UserInfo : MonoBehaviour
 		{
 			// In the shop an empty friend list shows a "no data" message instead of opening the
 			// present panel.
-			if (this._friendList.friend_list.Length > 0)
+			if (this._friendList.friend_list != null && this._friendList.friend_list.Length > 0)
 			{
 				ShopUI.Instance._presentFriendList.gameObject.SetActive(true);
 				ShopUIPresentPanel.Instance.UpdateFriendList();
@@ -636,7 +636,7 @@ public class UserInfo : MonoBehaviour
 			// Here an already-known user leads straight into a friend request when FriendUI is
 			// open, or into a shop present when ShopUI is open.
 			case FriendFindResult.kAlreadyFriend:
-				if (FriendUI.Instance.gameObject.activeSelf)
+				if (FriendUI.Instance && FriendUI.Instance.gameObject.activeSelf)
 				{
 					CPacket cPacket = new CPacket();
 					C2S_FriendRequest c2S_FriendRequest = new C2S_FriendRequest();
@@ -644,7 +644,7 @@ public class UserInfo : MonoBehaviour
 					cPacket.AddBsonPacket(c2S_FriendRequest, PacketType.Friend_Request_Other);
 					ClientSocket.Instance.SendPacketWaitRequest(cPacket);
 				}
-				else if (ShopUI.Instance.gameObject.activeSelf)
+				else if (ShopUI.Instance && ShopUI.Instance.gameObject.activeSelf)
 				{
 					ShopUI.Instance.OnClickSendPresent(bsonPacket.friend_data);
 				}
