@@ -123,9 +123,9 @@ public class AccountInfo
 		set {if(0 < value) 
 				{	
 					_heroInvenCount = value;
-					// The null check is on QuestLobbyUI, but the members used are on TownLobbyUI.
+					// The null check is on TownLobbyUI, whose members are used.
 					// invenCountBefore is seeded only the first time, while it is still 0 or less.
-					if(QuestLobbyUI.Instance != null && TownLobbyUI.Instance.invenCountBefore <= 0)
+					if(TownLobbyUI.Instance != null && TownLobbyUI.Instance.invenCountBefore <= 0)
 						TownLobbyUI.Instance.invenCountBefore = value;
 				} 
 			} 
