@@ -287,14 +287,15 @@ public class VipActivityUI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A full bag only shows a message here; the claim is still sent and the button is disabled
-	/// right away.
+	/// A full bag shows a message and stops the claim; otherwise the claim is sent and the button
+	/// is disabled right away.
 	/// </summary>
 	public void VipSignRewardClick()
 	{
 		if (!QuestManager.Instance.EnoughItemCntInBag (1, 1)) 
 		{
 			MessageBoxUI.Instance.PushMessageBox (InGameMessageTable.GetPropertyFromLanguage ("ActivityReward_InventoryMaxTip"));
+			return;
 		}
 		ActivityInfo.Instance.getRewardId = curVipSignInfo.activity_id;
 		Send_Get_Reward (curVipSignInfo.activity_id);
