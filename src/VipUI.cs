@@ -280,7 +280,7 @@ public class VipUI : MonoBehaviour
 		// Page index of the selected grade, by integer division. With 4 tabs per page, grade 6
 		// gives page 1 and grade 3 gives page 0. MAX_TAB_COUNT is set in Awake from
 		// vipTabs.Length, so an empty tab array makes this a division by zero.
-		curTabPageNum = _curTabGrade / MAX_TAB_COUNT;
+		curTabPageNum = (_curTabGrade - 1) / MAX_TAB_COUNT;
 
 		SetTabs();
 
@@ -508,9 +508,9 @@ public class VipUI : MonoBehaviour
 
 		if (ClientSocket.Instance.IsSEA)
 		{
-			// Next is offered only if grade + 1 exists in the table, which is two above the
+			// Next is offered only if grade exists in the table, which is one above the
 			// displayed grade. Prev is offered only if the grade below the displayed one exists.
-			_sea_button_Next.gameObject.SetActive(VipTable.GetPropertyFromGrade(grade + 1) != null);
+			_sea_button_Next.gameObject.SetActive(VipTable.GetPropertyFromGrade(grade) != null);
 			_sea_button_Prev.gameObject.SetActive(VipTable.GetPropertyFromGrade(grade - 2) != null);
 		}
 
@@ -639,7 +639,7 @@ public class VipUI : MonoBehaviour
 		// The right arrow is hidden once the next page would start past the visible limit.
 		// GotoNextPart and GotoPrevPart do not clamp curTabPageNum themselves; they rely on these
 		// arrows being hidden at the ends.
-		if ((curTabPageNum+1) * MAX_TAB_COUNT > visibleMaxGrade)
+		if ((curTabPageNum+1) * MAX_TAB_COUNT + 1 >= visibleMaxGrade)
 		{
 			RightTabArrow.SetActive(false);
 		}
