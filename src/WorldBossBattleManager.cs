@@ -221,7 +221,8 @@ public class WorldBossBattleManager : MonoBehaviour {
 	
 	void OnDestroy()
 	{
-        Instance = null;
+        if(Instance == this)
+            Instance = null;
 	}
 
 	public void GetAccountLevel()
@@ -910,15 +911,15 @@ public class WorldBossBattleManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Exp is scaled by _expRate and granted to the player immediately. AddExpRate later multiplies
-	/// the running total again.
+	/// Base exp is granted to the player immediately. AddExpRate later applies the rate to the
+	/// running total.
 	/// </summary>
 	public void GetExp( int exp )
 	{
 		//sec coding 성능 이슈로 임시 사용함
-		_getExp += (int)(exp * _expRate);
+		_getExp += exp;
 		
-		PlayerManager.Instance.AddExp( (int)(exp * _expRate), accountLevel );
+		PlayerManager.Instance.AddExp( exp, UserInfo.Instance.UserInfoData.accountInfo.level );
 	}
 
 	public int GetMonsterGold()
@@ -1229,12 +1230,12 @@ public class WorldBossBattleManager : MonoBehaviour {
 	{
 		_baseExp = _getExp;
 
-		// The joystick branch uses the cached accountLevel, while the other branches read the live
-		// level. The joystick branch also ignores the exp potion rate.
+		// Every branch reads the live level and applies the exp potion rate when one is active.
 		if(GameOptionsUI.Instance.IsJoystick)
 		{
-			int tempExp = (int)(_getExp * _expRate);
-			PlayerManager.Instance.AddExp( tempExp - (int)_getExp, accountLevel);
+			var potionRate = (HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate) ? (float)HeroUIStateAdv.Instance.ExpPotionRate : 1f;
+			int tempExp = (int)(_getExp * _expRate * potionRate);
+			PlayerManager.Instance.AddExp( tempExp - (int)_getExp, UserInfo.Instance.UserInfoData.accountInfo.level );
 			_getExp = tempExp;
 		}
 		else if(HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate)
