@@ -543,6 +543,27 @@ public class AdventureTests
 	}
 
 	/// <summary>
+	/// D9.1, the elite tab: elite stage n asks for 10 * n stars earned in the elite chapter. With
+	/// twelve there (and none in the common chapter) the first stage shows no lock, the second
+	/// still does.
+	/// </summary>
+	[Fact]
+	public void EliteStagesUnlockOnTheEliteChaptersStars()
+	{
+		using (GameSession s = Session())
+		{
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).level = 10;
+			QuestLobbyUI lobby = OpenAdventure(s, 10004, Enumerable.Range(20001, 4).Select(id => new QuestInfo { questID = id, starLevels = 3 }).ToArray());
+
+			lobby.GotoEliteLevel(null);
+			Assert.Equal(QuestType.Elite, QuestManager.Instance.questType);
+			Assert.Equal("Forest (elite)", QuestStagePanel.Instance._label_StageName.text);
+			Assert.Equal(new[] { false, true }, QuestStagePanel.Instance._stageButton.Take(2).Select(b => b._closeSprite.gameObject.activeSelf));
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// A stage started from its button with no friend helper, up to its scene.
 	/// </summary>
 	static void StartStage(GameSession s, int index)
