@@ -601,32 +601,33 @@ public class AdventureTests
 
 	/// <summary>
 	/// The account's own heroes as the server holds them (the knight and the archer), the knight
-	/// leading the first party.
+	/// leading the first party, with second (the archer's uid 902, or 0 for none) after it.
 	/// </summary>
-	static void AccountKnight(GameSession s)
+	static void AccountKnight(GameSession s, int second)
 	{
 		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
 		Answer(s, (name, body) => name == "hero_inven"
-			? new { hero_inven_count = 50, hero = account.heroes, party = new[] { new[] { 901, 0, 0, 0, 0 }, new int[5], new int[5] }, hero_master_ids = new int[0] } : null);
+			? new { hero_inven_count = 50, hero = account.heroes, party = new[] { new[] { 901, second, 0, 0, 0 }, new int[5], new int[5] }, hero_master_ids = new int[0] } : null);
 		HeroInven.Instance.Send_C2S_Hero_Inven();
 		Assert.True(s.RunUntil(() => HeroInven.Instance.HeroInvenData.party[0][0] == 901));
 	}
 
 	/// <summary>
-	/// Stage 1-2 started from its button with the account's knight, the server answering its start
-	/// and, through reply, what comes after; returns once the stage's scene has loaded.
+	/// Stage 1-2 started from its button with the account's knight (and second, see
+	/// AccountKnight), the server answering its start and, through reply, what comes after;
+	/// returns once the stage's scene has loaded.
 	/// </summary>
-	static void StartKnightStage(GameSession s, Func<string, JObject, object> reply)
+	static void StartKnightStage(GameSession s, Func<string, JObject, object> reply, int second = 0)
 	{
 		Answer(s, (name, body) =>
 			name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
 			: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] }
 			: reply(name, body));
 		AddHeroScreens();
-		StageArt("Knight");
+		StageArt("Knight", "Archer");
 		AddStory();
 		AddStageScreens();
-		OpenAdventure(s, 10001, AccountKnight);
+		OpenAdventure(s, 10001, g => AccountKnight(g, second));
 		StartStage(s, 1);
 		Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
 	}
@@ -726,6 +727,29 @@ public class AdventureTests
 			Assert.Equal(string.Format(Say("Account_Text_Key"), AccountLevelTable.GetAccountLevelTableDataFromLevel(80).GetKeyCount), box.label_Jewel.text);
 			// Past level 20 the box shows the key reward alone.
 			Assert.False(box.reward_Item02.activeSelf);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// D9.3, a hero swapped in battle: the party slot of the hero swapped out shows its swap
+	/// cooldown, its shade and its count, while the cooldown runs.
+	/// </summary>
+	[Fact]
+	public void ASwappedOutHeroShowsItsSwapCooldown()
+	{
+		using (GameSession s = Session())
+		{
+			StartKnightStage(s, (name, body) => null, 902);
+			PartyHeroSlot knight = AdvQuestUI.Instance._partyHeroSlot[0];
+			// The start banner's end picks the knight: its slot is enlarged.
+			Assert.True(s.RunUntil(() => knight.transform.localScale.x > 1f), string.Join("\n", s.Exceptions));
+			Assert.False(knight._coolTimeLabel.gameObject.activeSelf);
+
+			AdvQuestUI.Instance._partyHeroSlot[1].OnHeroSlotClick();
+			Assert.Equal(902, ((HeroCharacter)PlayerManager.Instance.GetPlayCharacter())._heroInfo.uid);
+			s.Frames(2);
+			Assert.True(knight._coolTimeSprite.gameObject.activeSelf && knight._coolTimeLabel.gameObject.activeSelf);
 			Assert.Empty(s.Exceptions);
 		}
 	}
