@@ -421,6 +421,35 @@ public class GuildTests
 	}
 
 	/// <summary>
+	/// The guild list's next-page button asks the server for the next 50 guilds, 51 to 100 after
+	/// a full first page, and lists them.
+	/// </summary>
+	[Fact]
+	public void GuildListNextPageListsTheNextFifty()
+	{
+		using (GameSession s = Session())
+		{
+			AddGuildScreens(s);
+			Answer(s, "guild_open_join", body => new S2C_UI_Join_Guild
+			{
+				guilds = Enumerable.Range((int)body["startPos"], Math.Max(0, (int)body["endPos"] - (int)body["startPos"] + 1)).Select(i => Guild("g" + i)).ToArray()
+			});
+			OpenWithoutJoin(s);
+			GuildUIWithoutJoin.Instance.OnApplySociatyButtonClick();
+			s.Request("guild_open_join");
+			GuildUIApplyJoin list = GuildUIWithoutJoin.Instance.ApplyJoinWindow;
+			Until(s, () => list.gameObject.activeSelf && list.GuildItemArray[0].UID == "g1");
+
+			list.OnNextPageButtonClick();
+			JObject next = s.Request("guild_open_join", 1);
+			Assert.Equal(51, (int)next["startPos"]);
+			Assert.Equal(100, (int)next["endPos"]);
+			Until(s, () => list.GuildItemArray[0].UID == "g51");
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// A player past the create level names a guild, confirms it and takes applicants
 	/// automatically; the server's new guild makes the player its member.
 	/// </summary>
