@@ -1000,6 +1000,29 @@ public class GuildTests
 	}
 
 	/// <summary>
+	/// A member opens the guild war while the server lists no altars (its answer carries no list):
+	/// the map counts none and the war info names none.
+	/// </summary>
+	[Fact]
+	public void GuildWarWithNoAltarsListedShowsAnEmptyMap()
+	{
+		using (GameSession s = Session())
+		{
+			OpenWithJoin(s, 4);
+			AddWar(s);
+			Answer(s, "guild_newwar_list", new S2C_GUILD_NEWWAR_LIST());
+			SociatyInfo.Instance.GuildInfo.Guild.Level = 2;
+			GuildUIWithJoin.Instance.OnClickGuildPvpButton();
+			s.Request("guild_newwar_info");
+			s.Request("guild_newwar_list");
+			Until(s, () => AltarList.Instance.Lbl_AltarCount.text == "0");
+			Assert.Equal("0", AltarList.Instance.Lbl_UnusedCount.text);
+			Assert.Equal(Screens.Say("Lbl_Nothing"), WarInfoUI.Instance.Label_AltarOccupied.text);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// The guild PvP screen beside the guild screens: the own and target rows and five ranked ones.
 	/// </summary>
 	static void AddGuildPvp(GameSession s)
