@@ -866,6 +866,32 @@ public class HeroTests
 	}
 
 	/// <summary>
+	/// D3.6 (the enchant tab): an enchant that the server refuses may be tried again.
+	/// </summary>
+	[Fact]
+	public void AnEnchantTheServerRefusesMayBeTriedAgain()
+	{
+		using (GameSession s = new GameSession())
+		{
+			HeroScreens(s, new[] { Hero(11, 1001, 10, enchant: 12, breakLevel: 1) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
+			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).gold = 20000;
+			UserInfo.Instance.SendUserInfo();
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == 20000));
+			s.Server.Reply = Also(s.Server.Reply, "hero_enchant", body => new { errorCode = 1, uidBase = (int)body["uidBase"], enchantPoint = 0 });
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_UP"));
+			HeroUIUP.Instance.OnClickEnchantBtn();
+			s.Request("hero_enchant");
+			// The refusal ends the wait, so the next tap is sent.
+			Assert.True(s.RunUntil(() => !HeroUIStateUP.Instance._isUpdata));
+			HeroUIUP.Instance.OnClickEnchantBtn();
+			s.Request("hero_enchant", 1);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// D3.7 (team): a hero's Add button puts it on the team's left slot and the server's team is
 	/// kept; Remove takes it off again, while team 1's front hero cannot be removed. A hero of a
 	/// kind already in the team may not join.
