@@ -831,6 +831,32 @@ public class HeroTests
 	}
 
 	/// <summary>
+	/// D3.6: the sure potion's bonus adds to a focus potion's, in either order, and only its own
+	/// bonus goes when it is put back.
+	/// </summary>
+	[Fact]
+	public void SpecializePotionBonusesAddUp()
+	{
+		using (GameSession s = new GameSession())
+		{
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 }, Item(801, 3061, 3), Item(802, 3062, 1), Item(803, 3071, 1));
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Specialize"));
+			s.Frames(1);
+			HeroSpecializeUI.Instance._skillSlotUI[0].OnUpgradeButtonClick();
+			HeroPortionCard minor = HeroSpecializeUI.Instance._portionPositions[0].GetComponentInChildren<HeroPortionCard>();
+			HeroSpecializeUI.Instance.SpecialCard.OnClickCard();
+			Assert.Equal("100%", HeroSpecializeUI.Instance._label_add.text);
+			minor.OnClickCard();
+			Assert.Equal("110%", HeroSpecializeUI.Instance._label_add.text);
+			HeroSpecializeUI.Instance.SpecialCard.OnClickCard();
+			Assert.Equal("10%", HeroSpecializeUI.Instance._label_add.text);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// D3.6 (the enchant tab): an enchant with a stone waits for the server's answer before
 	/// another may be sent, and the answer redraws the tab.
 	/// </summary>
