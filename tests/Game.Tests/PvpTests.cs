@@ -246,6 +246,46 @@ public class PvpTests
 	}
 
 	/// <summary>
+	/// The knight duel and the team battle share the reward list: after the knight duel's eight
+	/// grade rows, the team lobby's reward button shows one row for each of the server's ten team
+	/// rewards, no more.
+	/// </summary>
+	[Fact]
+	public void TeamRewardListAfterTheKnightDuelsShowsOneRowPerReward()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			AddTeamScreens(s);
+			Answer(s, "account_check_teambattle", new S2C_CheckTeamBattleJoin { result = 1 });
+			Answer(s, "pvp_team_info", new S2C_PvpTeamInfo { cur_season_rank = 4, cur_season_total_user_count = 40, pvp_play_point = 3 });
+			Answer(s, "pvp_team_rank_all", new S2C_PvpTeamRankList { pvp_team_rank_list = new Rank_Info[0] });
+			Answer(s, "pvp_team_reward_list", new S2C_PvpTeamRewardList
+			{
+				reward_item = Enumerable.Range(1, 10).Select(r => new RewardListItem { min_ranking = r, max_ranking = r, reward_item_id_1 = 3001, reward_item_count_1 = 100 }).ToArray()
+			});
+			OpenKnightDuel(s, new S2C_KnightDuel_Info { cur_rank = 3, hps = new[] { 0, 0 } });
+			KnightDuelUI.Instance.OnClickRewardList();
+			s.Frames(2);
+			PvpTeamRewardList list = PvpTeamRewardList.Instance;
+			Assert.Equal(8, list._allRankList.GetComponentsInChildren<PvpTeamRewardListItem>().Length);
+			list.OnClickKnightDuelBack();
+			Until(s, () => KnightDuelUI.Instance.gameObject.activeSelf);
+			TopInfoUI.Instance.OnBackButtonClick();
+			Until(s, () => PvpModeUI.Instance.gameObject.activeSelf);
+
+			PvpModeUI.Instance.OnPvpTeamClick();
+			Until(s, () => TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kPvpTeam);
+			PvpTeamUI.Instance.OnPvpTeamRewardClick();
+			Sent(s, "pvp_team_reward_list");
+			Until(s, () => list._allRankList.GetComponentInChildren<PvpTeamRewardListItem>()._textRankLbl.text == "  1");
+			Assert.Equal(Enumerable.Range(1, 10).Select(r => "  " + r),
+				list._allRankList.GetComponentsInChildren<PvpTeamRewardListItem>().Select(r => r._textRankLbl.text));
+			NoExceptions(s);
+		}
+	}
+
+	/// <summary>
 	/// The lobby's mine button asks which mines the player holds and opens the resource war's mine
 	/// screen; a mine that has gathered for more than an hour lights the resource mark, one at
 	/// exactly an hour does not, and a refused query opens nothing.
