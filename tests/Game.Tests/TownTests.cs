@@ -505,6 +505,40 @@ public class TownTests
 	}
 
 	/// <summary>
+	/// D11.7: each tab of the ranking shows the player's own row where the player is ranked and
+	/// the not-ranked line where not: third in the group, then not ranked in the whole ranking.
+	/// </summary>
+	[Fact]
+	public void TheRankingTabsShowTheOwnRowOrNotRanked()
+	{
+		using (GameSession s = new GameSession())
+		{
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			Rank_Info[] ranks =
+			{
+				new Rank_Info { rank = 1, nickname = "Raider", user_id = "1000007", point = 900, level = 30 },
+				new Rank_Info { rank = 2, nickname = "Scout", user_id = "1000008", point = 500, level = 20 }
+			};
+			replies["town_battle_rank_group"] = body => new S2C_Town_Battle_GroupRankList { town_battle_group_rank_list = ranks, cur_rank = 3, cur_score = 100 };
+			replies["town_battle_rank_all"] = body => new S2C_Town_Battle_RankList { town_battle_rank_list = ranks, cur_rank = 0, cur_score = 100 };
+			BattleLobby();
+			OpenRaidLobby(s, replies);
+			TownBattleRankUI ranking = TownBattleRankUI.Instance;
+
+			ranking.Show();
+			s.Request("town_battle_rank_group");
+			Assert.True(s.RunUntil(() => ranking.GetComponentsInChildren<RankSlotUI>(false).Length == 3));
+			Assert.False(ranking.notInRank.gameObject.activeSelf);
+			ranking.OnClickTabAll();
+			s.Request("town_battle_rank_all");
+			Assert.True(s.RunUntil(() => !ranking._rankMySlotUI.gameObject.activeSelf));
+			Assert.True(ranking.notInRank.gameObject.activeSelf, "neither the own row nor the not-ranked line is shown");
+			Assert.Equal(Screens.Say("NotInRank"), ranking.notInRank.text);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
 	/// D11.8: the daily town battles list the day's opponents; a refresh spends a free VIP ticket
 	/// while there is one (the gold and gems are not asked again) and gems after it (they are); the
 	/// half reward is claimed once.
