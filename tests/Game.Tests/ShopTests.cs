@@ -414,6 +414,26 @@ public class ShopTests
 	}
 
 	/// <summary>
+	/// D5.3, a player without friends: the friend list the giftable product asks for comes back
+	/// with no list, and the shop says there is no one to send the gift to instead of opening the
+	/// friend panel.
+	/// </summary>
+	[Fact]
+	public void AGiftWithoutFriendsSaysThereIsNoOneToSendItTo()
+	{
+		using (GameSession s = new GameSession())
+		{
+			ShopUI shop = OpenShop(s, (name, body) => name == "friend_list_mine" ? new S2C_FriendList() : null);
+
+			ShownSlots(shop).Single(slot => slot._slotData.ID == 3007).OnClickProduct();
+			s.Request("friend_list_mine");
+			Assert.True(s.RunUntil(() => MessageBoxUI.Instance._message.text == Screens.Say("ShopUIFriendSeachNoData")), "the missing friends were not said");
+			Assert.False(shop._presentFriendList.activeSelf);
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
+
+	/// <summary>
 	/// D5.1, the event shop: while the event shop event runs, the lobby's event shop button opens
 	/// the shop on its event tab, which lists the server's event products (not the table's); buying
 	/// one confirms in the event box and sends Event_Purchase, then asks for the new balance and
