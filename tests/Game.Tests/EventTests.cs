@@ -331,6 +331,21 @@ public class EventTests
 	}
 
 	/// <summary>
+	/// The VIP screen as UIScene holds it, with its four tabs and its activity part, beside the
+	/// activity screen and the shop.
+	/// </summary>
+	static VipUI AddVipUI()
+	{
+		AddActivityUI();
+		Scenes.Add<ShopUI>(Ngui, "ShopUI");
+		return Scenes.Add<VipUI>(Ngui, "VipUI", v =>
+		{
+			v.vipTabs = Children<VipTabUI>(v.gameObject, "Tab", 4);
+			v.vipActivityUI = Scenes.Add<VipActivityUI>(v.gameObject, "VipActivityUI");
+		});
+	}
+
+	/// <summary>
 	/// D12.4: the VIP button asks for the activities; the reply opens the VIP screen on the
 	/// player's grade, with tabs up to the grade shown to low VIPs, and its gift bag and sign-in
 	/// reward. A bag the gems can't pay for is not
@@ -341,13 +356,7 @@ public class EventTests
 	{
 		using (GameSession s = Session())
 		{
-			AddActivityUI();
-			Scenes.Add<ShopUI>(Ngui, "ShopUI");
-			VipUI vip = Scenes.Add<VipUI>(Ngui, "VipUI", v =>
-			{
-				v.vipTabs = Children<VipTabUI>(v.gameObject, "Tab", 4);
-				v.vipActivityUI = Scenes.Add<VipActivityUI>(v.gameObject, "VipActivityUI");
-			});
+			VipUI vip = AddVipUI();
 			string needGem = Say("Label_MsgBox_HeroUI_RandomLv_NeedGem");
 			bool signed = false;
 			s.Server.Reply = (name, body) =>
@@ -379,6 +388,38 @@ public class EventTests
 			Assert.True(s.RunUntil(() => rewards.curVipSignInfo.state == 2));
 			Assert.False(rewards.vipSign_btn.isEnabled);
 			Assert.Equal(1, s.Count("activity_getreward"));
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
+	/// D12.4, a full bag: the sign-in reward is not claimed while the bag holds as many items as
+	/// it has room for; the screen says the bag is full, sends no claim and leaves the button on.
+	/// </summary>
+	[Fact]
+	public void VipSignInRewardIsNotClaimedIntoAFullBag()
+	{
+		using (GameSession s = Session())
+		{
+			VipUI vip = AddVipUI();
+			s.Server.Reply = (name, body) =>
+				name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = Enumerable.Range(1, 50).Select(uid => new ItemInfo { uid = uid, item_table_id = 5001, stack_count = 1 }).ToArray() }
+				: name == "activity_info" ? (object)new S2C_Activity_Info { info = Activities(s, new Activityinfo(101001, 1, 0)) } : null;
+			// The bag as the server holds it, loaded as the lobby loads it.
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			Assert.True(s.RunUntil(() => ItemInven.Instance.ItemCount == 50), "the bag was not loaded");
+			VipActivityUI rewards = vip.vipActivityUI;
+
+			TownLobbyUI.Instance.OnVipButtonClick();
+			s.Request("activity_info");
+			Assert.True(s.RunUntil(() => vip.gameObject.activeSelf));
+			Assert.True(rewards.vipSign_btn.isEnabled);
+
+			rewards.VipSignRewardClick();
+			Assert.Equal(Say("ActivityReward_InventoryMaxTip"), MessageBoxUI.Instance._message.text);
+			Assert.True(rewards.vipSign_btn.isEnabled);
+			s.Frames(100);
+			Assert.Equal(0, s.Count("activity_getreward"));
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
