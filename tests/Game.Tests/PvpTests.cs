@@ -220,6 +220,28 @@ public class PvpTests
 	}
 
 	/// <summary>
+	/// A first-grade knight earns gold alone: the reward button shows that single reward, and the
+	/// box's OK claims it.
+	/// </summary>
+	[Fact]
+	public void KnightDuelRewardButtonShowsASingleEarnedReward()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			GhostTrainTests.ItemIcon();
+			OpenKnightDuel(s, new S2C_KnightDuel_Info { cur_rank = 1, stay_seconds = 7200, hps = new[] { 0, 0 } });
+
+			KnightDuelsInfoUI.Instance.OnClickGetReward();
+			Assert.Equal(new[] { "Gold x100" }, MessageBoxUI.Instance.itemRestList.Select(i =>
+				i.transform.FindChild("IconName").GetComponent<UILabel>().text + " " + i.transform.FindChild("count").GetComponent<UILabel>().text));
+			Ok();
+			Sent(s, "knight_reward");
+			NoExceptions(s);
+		}
+	}
+
+	/// <summary>
 	/// The knight duel's reward list button shows the player's grade and a row for each of the
 	/// eight grades: its name, the gold it gives each hour and, from the third, its fragments.
 	/// </summary>
