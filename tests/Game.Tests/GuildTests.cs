@@ -36,7 +36,7 @@ public class GuildTests
 	/// The guild screens as the UI scene would hold them under its NGUI root (the shared builder
 	/// makes their manager, SociatyInfo).
 	/// </summary>
-	static void AddGuildScreens(GameSession s)
+	internal static void AddGuildScreens(GameSession s)
 	{
 		GameObject root = GameObject.Find("UIRoot");
 		GameObject manager = Scenes.Inactive(root, "GuildUIManager");

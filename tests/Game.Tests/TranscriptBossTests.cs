@@ -143,6 +143,52 @@ public class TranscriptBossTests
 	}
 
 	/// <summary>
+	/// Another player of the room, with a single hero, fights beside the party. The battle server
+	/// sends the next wave, and the client asks for the arena again: the other player's hero is
+	/// hidden for the move and the wave's angel comes to fight.
+	/// </summary>
+	[Fact]
+	public void AnotherPlayerWithOneHeroStaysThroughTheNextWave()
+	{
+		using (GameSession s = Session())
+		{
+			const int me = 7;
+			const int mate = 8;
+			TranscriptUserInfo other = new TranscriptUserInfo
+			{
+				UserID = mate, nick_name = "Mate", play_hero_index = 1, SummonHero = new SomeoneInfo[0], heroposinfo = new TranscriptCharacterInfo { Hp = 1000 },
+				hero = new[] { new SomeoneInfo { uid = 1, hero_table_id = 1001, level = 1, skill_list = new System.Collections.Generic.Dictionary<int, int> { { 1101, 1 } } } }
+			};
+			Answer(s, (name, body) =>
+				name == "challenge_datainfo" ? new S2C_ChallengeDataInfo { TranscBossTime = 2 }
+				: name == "transcript_room_info" ? new S2C_Transcript_Room_Info { Slots = new[] { Room(1, 2) } }
+				: name == "transcript_room_join" ? new S2C_Transcript_Room_Join { ip = "127.0.0.1", port = s.Server.Port }
+				: name == "transcript_battle_info" ? new S2C_Transcript_Battle_Info { CurMonsterCount = 1, CurBossCount = 1, CurWaves = 2 }
+				: name == "transcript_battle_start" ? new S2C_Transcript_Battle_Start { UserID = me, ArenaID = 1, UserScores = new[] { new TranscriptHeroScore { name = UserInfo.Instance.UserInfoData.nickname, score = 0 } } }
+				: name == "transcript_battle_arena_info" ? new S2C_Transcript_Battle_Arena_Info { CurArenaOwnerID = me, MonsterInfos = new[] { new TranscriptCharacterInfo { MonsterID = 5001, TargetID = me, Hp = 20000 } }, OtherPlayerInfos = new[] { other } }
+				: (object)null);
+			TranscriptBossUI ui = Ready(s);
+			// The other player's hero reads its guild buffs at the altar, as the UI scene holds it.
+			GuildTests.AddGuildScreens(s);
+			GuildTests.AddAltarTabs(s);
+			OpenRooms(s, ui, 1)[0].OnClickJoinBtn();
+			Assert.True(s.RunUntil(() => Application.loadedLevelName == "Transcript_Angel" && !LoadingUI.Instance.IsLoading), BossTests.Logged(s));
+			Character hero = null;
+			Character angel = null;
+			Assert.True(s.RunUntil(() => (hero = PlayerManager.Instance.GetPlayCharacter()) != null && BossTests.Fights(hero)
+				&& (angel = UnityEngine.Object.FindObjectOfType<MonsterCharacter>()) != null && BossTests.Fights(angel)
+				&& CharacterManager.Instance.GetTranscriptBossCharacter(mate) != null), BossTests.Logged(s));
+
+			// The battle server sends the next wave.
+			Assert.True(s.Server.Push("transcript_battle_nextmonster", new S2C_Transcript_Battle_NextMonster()));
+			Assert.True(s.RunUntil(() => s.Count("transcript_battle_arena_info") > 1), BossTests.Logged(s));
+			Assert.True(s.RunUntil(() => UnityEngine.Object.FindObjectsOfType<MonsterCharacter>().Any(m => m != angel && BossTests.Fights(m))
+				&& BossTests.Fights(CharacterManager.Instance.GetTranscriptBossCharacter(mate))), BossTests.Logged(s));
+			Assert.True(s.Exceptions.Count == 0, BossTests.Logged(s));
+		}
+	}
+
+	/// <summary>
 	/// A room of more than eight asks to pay diamonds, and its OK sends the join with diamonds; a
 	/// reply of too few gems says so. A full room's reply says it is full. Neither connects to a
 	/// battle server nor leaves the rooms.
