@@ -1037,17 +1037,9 @@ public class ChallengeBattleManager : MonoBehaviour
 	public void AddExpRate()
 	{
 		_baseExp = _getExp;
-		if (GameOptionsUI.Instance.IsJoystick)
-		{
-			// In joystick mode the same rate and exp potion apply as in the other modes.
-			float potionRate = (HeroUIStateAdv.Instance != null && HeroUIStateAdv.Instance.ExpPotionRate.Get() > 0) ? HeroUIStateAdv.Instance.ExpPotionRate.Get() : 1f;
-			int addedExp = (int)((float)_getExp * (float)_expRate * potionRate);
-			// Only the extra amount, scaled minus what was already earned, is given to the player,
-			// because GetExp already granted the base exp.
-			PlayerManager.Instance.AddExp(addedExp - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
-			_getExp = addedExp;
-		}
-		else if(HeroUIStateAdv.Instance != null && HeroUIStateAdv.Instance.ExpPotionRate.Get() > 0)
+		// Whatever the control scheme, only the extra amount, scaled minus what was already
+		// earned, is given to the player, because GetExp already granted the base exp.
+		if(HeroUIStateAdv.Instance != null && HeroUIStateAdv.Instance.ExpPotionRate.Get() > 0)
 		{
 			int potionAddedExp = (int)((float)_getExp * (float)_expRate * HeroUIStateAdv.Instance.ExpPotionRate.Get());
 			PlayerManager.Instance.AddExp(potionAddedExp - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);

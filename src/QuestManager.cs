@@ -1569,28 +1569,19 @@ public class QuestManager: MonoBehaviour
 
     public void AddExpRate() {
         _baseExp = _getExp;
-        if (GameOptionsUI.Instance.IsJoystick)
+        // Whatever the control scheme, the rate and an active exp potion apply once, on the total.
+        if (HeroUIStateAdv.Instance != null && 0f < HeroUIStateAdv.Instance.ExpPotionRate.Get())
         {
-            float potionRate = (HeroUIStateAdv.Instance != null && 0f < HeroUIStateAdv.Instance.ExpPotionRate.Get()) ? HeroUIStateAdv.Instance.ExpPotionRate.Get() : 1f;
-            int ah = (int)(_getExp * (float)_expRate * potionRate);
-            PlayerManager.Instance.AddExp(ah - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
-            _getExp = ah;
+            int a = (int)(_getExp * (float)_expRate * HeroUIStateAdv.Instance.ExpPotionRate.Get());
+            PlayerManager.Instance.AddExp(a - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
+            _getExp = a;
         }
         else
         {
-            if (HeroUIStateAdv.Instance != null && 0f < HeroUIStateAdv.Instance.ExpPotionRate.Get())
-            {
-                int a = (int)(_getExp * (float)_expRate * HeroUIStateAdv.Instance.ExpPotionRate.Get());
-                PlayerManager.Instance.AddExp(a - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
-                _getExp = a;
-            }
-            else
-            {
-                int a = (int)(_getExp * (float)_expRate);
-                PlayerManager.Instance.AddExp(a - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
-                _getExp = a;
+            int a = (int)(_getExp * (float)_expRate);
+            PlayerManager.Instance.AddExp(a - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
+            _getExp = a;
 
-            }
         }
     }
     

@@ -1563,20 +1563,9 @@ public class TrialBattleManager : MonoBehaviour
 		// 아만큼 계산해서 보내주자. 경험치
 		_baseExp = (int)_getExp;
 		
-		if(GameOptionsUI.Instance.IsJoystick == true)
-		{
-			// The same rate and exp potion apply as in the other modes. With 100 exp and a rate
-			// of 1.0 the result is 100.
-			float potionRate = (HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate.Get()) ? HeroUIStateAdv.Instance.ExpPotionRate.Get() : 1f;
-			int joystickModeExpGet = (int)((float)_getExp * (float)_expRate * potionRate);
-			
-			// Per-kill exp was already granted in GetExp, so only the difference is added here.
-			// With a rate of 1.0 that difference is 0.
-			PlayerManager.Instance.AddExp( joystickModeExpGet - (int)_getExp, UserInfo.Instance.UserInfoData.accountInfo.level );
-			
-			_getExp = (int)joystickModeExpGet;
-		}
-		else if(HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate.Get())
+		// Whatever the control scheme: per-kill exp was already granted in GetExp, so only the
+		// difference is added here. With a rate of 1.0 that difference is 0.
+		if(HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate.Get())
 		{
 			// 경험치 포션 사용시
 			int potionExpGet = (int)((float)_getExp * (float)_expRate * HeroUIStateAdv.Instance.ExpPotionRate.Get());

@@ -1230,15 +1230,9 @@ public class WorldBossBattleManager : MonoBehaviour {
 	{
 		_baseExp = _getExp;
 
-		// Every branch reads the live level and applies the exp potion rate when one is active.
-		if(GameOptionsUI.Instance.IsJoystick)
-		{
-			var potionRate = (HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate) ? (float)HeroUIStateAdv.Instance.ExpPotionRate : 1f;
-			int tempExp = (int)(_getExp * _expRate * potionRate);
-			PlayerManager.Instance.AddExp( tempExp - (int)_getExp, UserInfo.Instance.UserInfoData.accountInfo.level );
-			_getExp = tempExp;
-		}
-		else if(HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate)
+		// Whatever the control scheme, both branches read the live level, and the exp potion rate
+		// applies when one is active.
+		if(HeroUIStateAdv.Instance != null && 0 < HeroUIStateAdv.Instance.ExpPotionRate)
 		{
 			int tempExp = (int)(_getExp * _expRate *HeroUIStateAdv.Instance.ExpPotionRate);
 			PlayerManager.Instance.AddExp( tempExp - (int)_getExp, UserInfo.Instance.UserInfoData.accountInfo.level );
