@@ -49,6 +49,8 @@ public class WorldBossRewardList : MonoBehaviour
             return;
         }
 
+        gridKill.gameObject.SetActive(true);
+
         // The grid needs at least two children. Child 0 shows the normal reward and child 1 shows
         // the kill reward.
         gridKill.transform.GetChild(0).GetComponent<WorldBossRewardSlotUI>().RefreshView(getRewardItem(_wbtd.RewardItems), _wbtd.RewardNums, "");
