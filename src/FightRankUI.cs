@@ -389,9 +389,15 @@ public class FightRankUI : MonoBehaviour
                     ResetBottomCamera();
                 }
             }
+            else if (_fightRankDraggableCamera.gameObject.transform.localPosition.y < -6700f)
+            {
+                // An empty page after a scroll past the last page keeps the shown page and moves
+                // the view back inside the threshold; the start index is left unchanged.
+                ResetBottomCamera();
+            }
             else
             {
-                // An empty page hides every slot but leaves the start index unchanged.
+                // Any other empty page hides every slot but leaves the start index unchanged.
                 for (int i = 0; i < _rankSlotList.Count; ++i)
                 {
                     if (_rankSlotList[i])

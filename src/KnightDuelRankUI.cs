@@ -251,6 +251,12 @@ public class KnightDuelRankUI : MonoBehaviour
 						}
 					}
                 }
+				// An empty page keeps the shown one; after a scroll past the last page the view
+				// moves back inside the threshold, so the request is not repeated.
+				if (CameraRank.transform.localPosition.y < -6700)
+				{
+					ResetBottomCamera();
+				}
 			}
 			
 		}

@@ -256,6 +256,12 @@ public class PvpArenaRankUI : MonoBehaviour
             }
         }
 
+        // An empty page keeps the shown one; after a scroll past the last page the view moves
+        // back inside the threshold, so the request is not repeated.
+        if (_pvpArenaRankDraggableCamera.gameObject.transform.localPosition.y < -5285)
+        {
+            ResetBottomCamera();
+        }
         _isWaitList = false;
     }
 

@@ -265,8 +265,8 @@ public class PvpTeamRankUI: MonoBehaviour
 		if(_state == RANKSTATE.ALL)
 		{	
 			_pvpTeamRankListData = packet.GetBsonPacket<S2C_PvpTeamRankList>();
-			// An empty or missing page changes nothing, so scrolling past the last rank keeps the
-			// current rows.
+			// An empty or missing page leaves the rows as they are, so scrolling past the last
+			// rank keeps the current rows.
 			if(_pvpTeamRankListData.pvp_team_rank_list != null
 				&& _pvpTeamRankListData.pvp_team_rank_list.Length > 0)
 			{			
@@ -335,6 +335,12 @@ public class PvpTeamRankUI: MonoBehaviour
 			}			
 		}
 		
+		// An empty page keeps the shown one; after a scroll past the last page the view moves
+		// back inside the threshold, so the request is not repeated.
+		if(_pvpTeamRankDraggableCamera.gameObject.transform.localPosition.y < -5395)
+		{
+			ResetBottomCamera();
+		}
 		_isWaitList = false;
 	}
 	#endregion PacketMethod

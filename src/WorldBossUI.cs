@@ -434,6 +434,7 @@ public class WorldBossUI : MonoBehaviour
     void RceiveWorldBossRank(CPacket packet)
     {
         S2C_WorldBossRankList pData = packet.GetBsonPacket<S2C_WorldBossRankList>();
+        _isWaitList = false;
         if (pData != null)
         {
             myRank = pData.cur_rank;
@@ -452,6 +453,7 @@ public class WorldBossUI : MonoBehaviour
             // 51 to 100.
             if (_fightRankDraggableCamera.gameObject.transform.localPosition.y < -6700)
             {
+                _isWaitList = true;
                 SendWorldBossRank(_currentStartRankIndex + kMaxRankSlot,
                     _currentStartRankIndex + (kMaxRankSlot * 2) - 1);
             }
@@ -465,6 +467,7 @@ public class WorldBossUI : MonoBehaviour
                 {
                     if (_startIdx < 1)
                         _startIdx = 1;
+                    _isWaitList = true;
                     SendWorldBossRank(_startIdx, _endIdx);
                 }
             }
@@ -530,12 +533,21 @@ public class WorldBossUI : MonoBehaviour
             }
             else
             {
-                // An empty page hides every slot and keeps the current page start.
-                for (int i = 0; i < _rankSlotList.Count; i++)
+                // An empty page keeps the current page start. When it follows a scroll past the
+                // last page, the shown page stays and the view moves back inside the threshold;
+                // otherwise every slot is hidden.
+                if (_fightRankDraggableCamera.gameObject.transform.localPosition.y < -6700)
                 {
-                    if (_rankSlotList[i])
+                    ResetBottomCamera();
+                }
+                else
+                {
+                    for (int i = 0; i < _rankSlotList.Count; i++)
                     {
-                        _rankSlotList[i].gameObject.SetActive(false);
+                        if (_rankSlotList[i])
+                        {
+                            _rankSlotList[i].gameObject.SetActive(false);
+                        }
                     }
                 }
             }
