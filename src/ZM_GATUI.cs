@@ -98,9 +98,9 @@ public class ZM_GATUI : MonoBehaviour
 
     public void SwitchList(int rebateType)
     {
-        // Indexing throws for a type with no rewards, so this check never prevents that. txtTitle
+        // A type with no rewards is skipped. txtTitle
         // must have an entry at index rebateType.
-        if (m_Reward[rebateType]!=null)
+        if (m_Reward.ContainsKey(rebateType) && m_Reward[rebateType]!=null)
         {
             Init(rebateType,m_Reward[rebateType]);
             DisEnable();
