@@ -756,6 +756,29 @@ public class PvpTests
 	}
 
 	/// <summary>
+	/// Dragging the knight rank list past its last page asks once for the next page; the empty
+	/// answer keeps the shown rows and asks no more.
+	/// </summary>
+	[Fact]
+	public void KnightRankListPastItsLastPageAsksOnce()
+	{
+		using (GameSession s = Session())
+		{
+			AddPvpScreens(s);
+			Answer(s, "knight_list", body => new S2C_KnightDuel_RankList { mines_list = (int)body["start_rank"] == 1 ? new[] { Knight("k1", 3) } : new KnighDuel_RankInfo[0] });
+			OpenKnightDuel(s, new S2C_KnightDuel_Info { cur_rank = 8, hps = new[] { 20, 40 } });
+			GameObject slot = null;
+			Until(s, () => (slot = GameObject.Find("RankSlotUI_0")) != null);
+			slot.SendMessage("OnDrag", new Vector2(0f, 7000f));
+			Assert.Equal(51, (int)Sent(s, "knight_list", 1)["start_rank"]);
+			s.RunUntil(() => false, 1);
+			Assert.Equal(2, s.Count("knight_list"));
+			Assert.True(slot.activeSelf);
+			NoExceptions(s);
+		}
+	}
+
+	/// <summary>
 	/// Opens the arena lobby from the PvP mode screen with this season info.
 	/// </summary>
 	static void OpenArena(GameSession s, S2C_PAInfo info)
