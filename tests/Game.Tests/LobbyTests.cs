@@ -327,6 +327,32 @@ public class LobbyTests
 	}
 
 	/// <summary>
+	/// D2.5: scrolling past the end of the last page gets an empty next page, which keeps the shown
+	/// rows and is not asked for again.
+	/// </summary>
+	[Fact]
+	public void AnEmptyNextRankingPageKeepsTheShownRows()
+	{
+		using (GameSession s = new GameSession())
+		{
+			s.Server.Reply = (name, body) => name == "hero_rank_fight"
+				? new S2C_FightHeroRankList { fight_hero_rank_list = (int)body["start_rank"] == 1 ? new Rank_Info[] { Rank(1, "Top", 900) } : new Rank_Info[0] }
+				: null;
+			FightRankUI ranks = AddRankings();
+			TownLobbyUI.Instance.OnRankButtonClick();
+			FightRankSlotUI[] rows = null;
+			Assert.True(s.RunUntil(() => (rows = ranks._rankGrid.GetComponentsInChildren<FightRankSlotUI>(true)).Length > 0 && rows[0].gameObject.activeSelf));
+			ranks._fightRankDraggableCamera.transform.localPosition = new Vector3(0f, -6800f, 0f);
+			Assert.Equal(51, (int)s.Request("hero_rank_fight", 1)["start_rank"]);
+			Assert.True(s.RunUntil(() => ranks._fightRankDraggableCamera.transform.localPosition.y > -6700f, 2));
+			Assert.False(s.RunUntil(() => s.Count("hero_rank_fight") > 2, 1));
+			Assert.True(rows[0].gameObject.activeSelf);
+			Assert.Equal("Top", rows[0]._label_NickName.text);
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
+
+	/// <summary>
 	/// The "HeroBG" scene as far as a visit reaches: its town positions object.
 	/// </summary>
 	static void HeroBGScene(string level)
