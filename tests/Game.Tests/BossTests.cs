@@ -240,6 +240,38 @@ public class BossTests
 	}
 
 	/// <summary>
+	/// D10.3: the world boss screen's ranking shows its first page; scrolled past its end, it asks
+	/// once for the next page while the reply is pending, and an empty next page keeps the rows.
+	/// </summary>
+	[Fact]
+	public void WorldBossRankingAsksOnceForTheNextPageAndKeepsItsRows()
+	{
+		using (GameSession s = Session())
+		{
+			string me = UserInfo.Instance.UserInfoData.nickname;
+			Answer(s, (name, body) =>
+				name == "worldboss_info" ? new S2C_WorldBoss_Info { level = 1, BossID = 2001, leftHp = 2500, leftTime = 600, canbattlenum = 3, killer = "" }
+				: name == "worldboss_rank" ? new S2C_WorldBossRankList { world_boss_rank_list = (int)body["start_rank"] > 1 ? new Rank_Info[0]
+					: new[] { new Rank_Info { rank = 1, nickname = me, level = 1 }, new Rank_Info { rank = 2, nickname = "Second", level = 1 } } } : (object)null);
+			Ready(s);
+			BattleArt("Dragon");
+			Scenes.Add<FightRankUI>(Ngui, "FightRankUI");
+			WorldBossUI ui = Scenes.Add<WorldBossUI>(Ngui, "WorldBossUI", w => w._rankMySlotUI = Scenes.Add<FightRankSlotUI>(w.gameObject, "MyRank", r => r.gameObject.AddComponent<UIDragCamera>()));
+			s.Frames(1);
+
+			PvpModeUI.Instance.OnClickWorldBossUI();
+			Assert.True(s.RunUntil(() => ui._rankGrid.GetComponentsInChildren<FightRankSlotUI>().Length == 2));
+			ui._fightRankDraggableCamera.transform.localPosition = new Vector3(0f, -6800f, 0f);
+			s.Frames(5);
+			Assert.Equal(51, (int)s.Request("worldboss_rank", 1)["start_rank"]);
+			s.RunUntil(() => !PacketManager.Instance.IsWaitPacket(PacketType.WorldBoss_Rank), 3);
+			Assert.Equal(2, s.Count("worldboss_rank"));
+			Assert.Equal(new[] { me, "Second" }, ui._rankGrid.GetComponentsInChildren<FightRankSlotUI>().Select(r => r._label_NickName.text));
+			Assert.True(s.Exceptions.Count == 0, Logged(s));
+		}
+	}
+
+	/// <summary>
 	/// D10.4: the town's invasion boss icon opens the bosses found and asks for the scrolls and
 	/// the boss list; each boss shows its hit points. A beaten boss is claimed from its row. The
 	/// player's own live boss opens its details, and entering it with a scroll sends the boss and
