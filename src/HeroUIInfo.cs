@@ -499,6 +499,10 @@ public class HeroUIInfo : MonoBehaviour {
 						_heroUpButton.SetActive(true);
 					}
 				}
+				else
+				{
+					_heroUpButton.SetActive(true);
+				}
 				
 				if(Table<GlobalTableData>.GetProperty("HeroEvolutionButton_Disable").Note > 0)
 				{
@@ -509,6 +513,10 @@ public class HeroUIInfo : MonoBehaviour {
 					}else {
 						_heroEvolutionButton.SetActive(true);
 					}
+				}
+				else
+				{
+					_heroEvolutionButton.SetActive(true);
 				}
 				
 				// Hero types 3 and 4 lose every growth, team and placement action; this runs after
@@ -523,10 +531,6 @@ public class HeroUIInfo : MonoBehaviour {
 					_heroHeritButton.SetActive(false);
 				}else
 				{
-					_heroUpButton.gameObject.SetActive(Table<GlobalTableData>.GetProperty("HeroUpButton_Disable").Note <= 0
-						|| UserInfo.Instance.UserInfoData.GetQuestInfo(Table<GlobalTableData>.GetProperty("HeroUpButton_Disable").Note) != null);
-					_heroEvolutionButton.gameObject.SetActive(Table<GlobalTableData>.GetProperty("HeroEvolutionButton_Disable").Note <= 0
-						|| UserInfo.Instance.UserInfoData.GetQuestInfo(Table<GlobalTableData>.GetProperty("HeroEvolutionButton_Disable").Note) != null);
 					_heroHeritButton.SetActive(false);
 				}
 				

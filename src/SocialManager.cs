@@ -54,16 +54,9 @@ public class SocialManager : MonoBehaviour
         // hold the exact platform leaderboard ID.
         Social.ReportScore(UserInfo.Instance.UserInfoData.accountInfo.level, Table<GlobalTableData>.GetProperty("LeaderBoard_Lv_Max").StringNote, (bool success) =>
         {
-            if (success == true)
-            {
-              // Success or failure both raise the flag, so ProceessLeaderboard stops waiting once
-              // every report has answered.
-              lvMax = true;
-            }
-            else
-            {
-              lvMax = true;
-            }
+            // Success or failure both raise the flag, so ProceessLeaderboard stops waiting once
+            // every report has answered.
+            lvMax = true;
         });
     }
     void SetLeaderboardTeamBattle()//테미배틀
@@ -71,14 +64,7 @@ public class SocialManager : MonoBehaviour
         NativeDebug.LogError("LeaderBoard_TeamBattle_Rank : " + Table<GlobalTableData>.GetProperty("LeaderBoard_TeamBattle_Rank").StringNote);
         Social.ReportScore(PvpTeamManager.Instance._pvpTeamInfo.cur_season_rank, Table<GlobalTableData>.GetProperty("LeaderBoard_TeamBattle_Rank").StringNote, (bool success) =>
         {
-            if (success == true)
-            {
-               tameBattleRank = true;
-            }
-            else
-            {
-               tameBattleRank = true;
-            }
+            tameBattleRank = true;
         });
     }
     void SetLeaderboardArena()
@@ -86,14 +72,7 @@ public class SocialManager : MonoBehaviour
         NativeDebug.LogError("LeaderBoard_Arena_Rank : " + Table<GlobalTableData>.GetProperty("LeaderBoard_Arena_Rank").StringNote);
         Social.ReportScore(PvpArenaManager.Instance._pvpArenaInfo.cur_season_rank, Table<GlobalTableData>.GetProperty("LeaderBoard_Arena_Rank").StringNote, (bool success) =>
         {
-            if (success == true)
-            {
-                arenaRank = true;
-            }
-            else
-            {
-                arenaRank = true;
-            }
+            arenaRank = true;
         });
     }
 
