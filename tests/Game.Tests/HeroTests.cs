@@ -857,6 +857,24 @@ public class HeroTests
 	}
 
 	/// <summary>
+	/// Opens the enchant tab of a hero broken once (the cap is 20) and enchanted to +12, whose next
+	/// step costs 13 stones of 1300 gold each, with 20000 gold held; the server answers an enchant
+	/// with this error code and enchant point.
+	/// </summary>
+	static void OpenEnchantTab(GameSession s, int errorCode, int enchantPoint)
+	{
+		HeroScreens(s, new[] { Hero(11, 1001, 10, enchant: 12, breakLevel: 1) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
+		s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).gold = 20000;
+		UserInfo.Instance.SendUserInfo();
+		Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == 20000));
+		// S2C_Hero_Enchant checks the uid against the client's hero when it is set.
+		s.Server.Reply = Also(s.Server.Reply, "hero_enchant", body => new { errorCode, uidBase = (int)body["uidBase"], enchantPoint });
+		OpenHeroes(s);
+		ShowHero(s, 11);
+		HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_UP"));
+	}
+
+	/// <summary>
 	/// D3.6 (the enchant tab): an enchant with a stone waits for the server's answer before
 	/// another may be sent, and the answer redraws the tab.
 	/// </summary>
@@ -865,17 +883,7 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			// A hero broken once (the cap is 20) and enchanted to +12, whose next step costs 13
-			// stones of 1300 gold each.
-			HeroScreens(s, new[] { Hero(11, 1001, 10, enchant: 12, breakLevel: 1) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
-			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).gold = 20000;
-			UserInfo.Instance.SendUserInfo();
-			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == 20000));
-			// S2C_Hero_Enchant checks the uid against the client's hero when it is set.
-			s.Server.Reply = Also(s.Server.Reply, "hero_enchant", body => new { errorCode = 0, uidBase = (int)body["uidBase"], enchantPoint = 1 });
-			OpenHeroes(s);
-			ShowHero(s, 11);
-			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_UP"));
+			OpenEnchantTab(s, 0, 1);
 			Assert.Equal("12/20", HeroUIUP.Instance._statusBefore[0].text);
 			Assert.Equal("13/20", HeroUIUP.Instance._statusCurrent[0].text);
 			// The tab shows the cost before the gold held.
@@ -899,14 +907,7 @@ public class HeroTests
 	{
 		using (GameSession s = new GameSession())
 		{
-			HeroScreens(s, new[] { Hero(11, 1001, 10, enchant: 12, breakLevel: 1) }, new[] { 11, 0, 0 }, Item(901, 2101, 3));
-			s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId).gold = 20000;
-			UserInfo.Instance.SendUserInfo();
-			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == 20000));
-			s.Server.Reply = Also(s.Server.Reply, "hero_enchant", body => new { errorCode = 1, uidBase = (int)body["uidBase"], enchantPoint = 0 });
-			OpenHeroes(s);
-			ShowHero(s, 11);
-			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_UP"));
+			OpenEnchantTab(s, 1, 0);
 			HeroUIUP.Instance.OnClickEnchantBtn();
 			s.Request("hero_enchant");
 			// The refusal ends the wait, so the next tap is sent.

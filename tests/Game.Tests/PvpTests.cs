@@ -197,6 +197,20 @@ public class PvpTests
 	}
 
 	/// <summary>
+	/// Opens the knight duel at this grade, held for two hours, and taps its reward button: the
+	/// claim box's item rows, each as its name and count.
+	/// </summary>
+	static string[] TapKnightReward(GameSession s, int grade)
+	{
+		AddPvpScreens(s);
+		GhostTrainTests.ItemIcon();
+		OpenKnightDuel(s, new S2C_KnightDuel_Info { cur_rank = grade, stay_seconds = 7200, hps = new[] { 0, 0 } });
+		KnightDuelsInfoUI.Instance.OnClickGetReward();
+		return MessageBoxUI.Instance.itemRestList.Select(i =>
+			i.transform.FindChild("IconName").GetComponent<UILabel>().text + " " + i.transform.FindChild("count").GetComponent<UILabel>().text).ToArray();
+	}
+
+	/// <summary>
 	/// The knight duel's reward button shows what the player's grade has earned in the time held
 	/// (its reward row, each item counted per whole period held), and the box's OK claims it.
 	/// </summary>
@@ -205,13 +219,7 @@ public class PvpTests
 	{
 		using (GameSession s = Session())
 		{
-			AddPvpScreens(s);
-			GhostTrainTests.ItemIcon();
-			OpenKnightDuel(s, new S2C_KnightDuel_Info { cur_rank = 3, stay_seconds = 7200, hps = new[] { 0, 0 } });
-
-			KnightDuelsInfoUI.Instance.OnClickGetReward();
-			Assert.Equal(new[] { "Gold x200", "Knight Fragment x1" }, MessageBoxUI.Instance.itemRestList.Select(i =>
-				i.transform.FindChild("IconName").GetComponent<UILabel>().text + " " + i.transform.FindChild("count").GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "Gold x200", "Knight Fragment x1" }, TapKnightReward(s, 3));
 			Ok();
 			Sent(s, "knight_reward");
 			Sent(s, "knight_info", 2);
@@ -228,13 +236,7 @@ public class PvpTests
 	{
 		using (GameSession s = Session())
 		{
-			AddPvpScreens(s);
-			GhostTrainTests.ItemIcon();
-			OpenKnightDuel(s, new S2C_KnightDuel_Info { cur_rank = 1, stay_seconds = 7200, hps = new[] { 0, 0 } });
-
-			KnightDuelsInfoUI.Instance.OnClickGetReward();
-			Assert.Equal(new[] { "Gold x100" }, MessageBoxUI.Instance.itemRestList.Select(i =>
-				i.transform.FindChild("IconName").GetComponent<UILabel>().text + " " + i.transform.FindChild("count").GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "Gold x100" }, TapKnightReward(s, 1));
 			Ok();
 			Sent(s, "knight_reward");
 			NoExceptions(s);
