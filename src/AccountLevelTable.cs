@@ -81,7 +81,7 @@ public class AccountLevelTable : Table<AccountLevelTableData>
 	[XmlArrayItem("AccountLevel")]
     public AccountLevelTableData[] AccountLevelList
 	{
-        get { return DataList as AccountLevelTableData[]; }
+        get { return DataList; }
 		set{ DataList = value; }
 	}
 

@@ -858,7 +858,7 @@ public class AchievementUI : MonoBehaviour {
 				// 프로그레스바
 				if ( _spriteProgressBar != null ) {
 					// For example, a count of 3 with a target of 10 fills 0.3 of the bar.
-					float progress = (float) progressInfo.count / (float) progressInfo.Data.ConditionCount;
+					float progress = progressInfo.count / (float) progressInfo.Data.ConditionCount;
 					_spriteProgressBar.fillAmount = progress;
 				}
 

@@ -307,7 +307,7 @@ public partial class AchievementUISlot : MonoBehaviour
                 {
                     // ConditionCount is not zero on this path, because count would otherwise be at
                     // least it; for example, 3 of 10 fills the bar to 0.3.
-                    float fillValue = ((float)info.count) / ((float)info.Data.ConditionCount);
+                    float fillValue = info.count / ((float)info.Data.ConditionCount);
 
                     _imgAchiveBar.fillAmount = fillValue;
                 }
@@ -589,7 +589,7 @@ public partial class AchievementUISlot : MonoBehaviour
             // 보상 수령 가능 여부 표시
             if(_imgAchiveBar != null)
             {
-                float fillValue = ((float)info.count) / ((float)info.Data.ConditionCount);
+                float fillValue = info.count / ((float)info.Data.ConditionCount);
 
                 _imgAchiveBar.fillAmount = fillValue;
             }

@@ -39,12 +39,12 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
         LevelTableData levelupData = LevelTable.GetPropertyFromLevel(_showlevel + 1);
         // The fill ratio is exp divided by the grade's requirement for the next level. For
         // example, 300 / 1000 gives 0.3, shown as "(30%)".
-        _showExp = (float)hero._heroInfo.exp / (float)levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
+        _showExp = hero._heroInfo.exp / (float)levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
         
         if (_heroInfo != null)
         {
             _endLevel = _heroInfo.level;
-            _endExp = (float)hero._heroInfo.exp / (float)hero._heroInfo._nextLevelData.LevelUpExp[hero.Data.Grade - 1];
+            _endExp = hero._heroInfo.exp / (float)hero._heroInfo._nextLevelData.LevelUpExp[hero.Data.Grade - 1];
             // MAX is shown when exp is one short of the next level and either the hero has reached
             // the account level, or both are capped at 10.
             if (_heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level &&
@@ -97,12 +97,12 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
 			_showlevel = 1;
 		}
         LevelTableData levelupData = LevelTable.GetPropertyFromLevel(_showlevel + 1);
-        _showExp = (float)heroinfo.exp / (float)levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
+        _showExp = heroinfo.exp / (float)levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
        
         if (_heroInfo != null)
         {
             _endLevel = _heroInfo.level;
-            _endExp = (float)heroinfo.exp / (float)heroinfo._nextLevelData.LevelUpExp[heroinfo.tableData.Grade - 1];
+            _endExp = heroinfo.exp / (float)heroinfo._nextLevelData.LevelUpExp[heroinfo.tableData.Grade - 1];
 
             if (_heroInfo.level == UserInfo.Instance.UserInfoData.accountInfo.level &&
                 _heroInfo.exp == _heroInfo._nextLevelData.LevelUpExp[_heroInfo.tableData.Grade - 1] - 1 ||
@@ -124,7 +124,7 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
                 if (_endLevel >= GlobalConst.kMaxCharacterLevel)
                     _endExp = 1f;
                 else
-                    _endExp = (float)_heroInfo.exp / (float)LevelTable.GetPropertyFromLevel(_endLevel + 1).LevelUpExp[_heroInfo.tableData.Grade - 1];
+                    _endExp = _heroInfo.exp / (float)LevelTable.GetPropertyFromLevel(_endLevel + 1).LevelUpExp[_heroInfo.tableData.Grade - 1];
             }
         }
         else if (!AdvQuestUI.Instance._saveExp.Equals("MAX"))

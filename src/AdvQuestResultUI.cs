@@ -352,8 +352,8 @@ public class AdvQuestResultUI : MonoBehaviour
                 if (_label_Fail_EventGold != null)
                     _label_Fail_EventGold.text = "0";
             }
-            float Exp = (float)UserInfo.Instance.UserInfoData.accountInfo.exp;
-            float needExp = (float)UserInfo.Instance.UserInfoData.accountInfo.nextLevelExp;
+            float Exp = UserInfo.Instance.UserInfoData.accountInfo.exp;
+            float needExp = UserInfo.Instance.UserInfoData.accountInfo.nextLevelExp;
             // nextLevelExp comes straight from account data and the division has no guard. A value
             // of 0 gives Infinity or NaN for the gauge. Example: exp 450 of 1000 gives 0.45.
             float Percent = Exp / needExp;
@@ -480,8 +480,8 @@ public class AdvQuestResultUI : MonoBehaviour
                 _label_ResultTiele.text = InGameMessageTable.GetPropertyFromLanguage("Challenge_result");
                 dny_label_AdvResult.text = _label_ResultTiele.text;
             }
-            float Exp = (float)UserInfo.Instance.UserInfoData.accountInfo.exp;
-            float needExp = (float)UserInfo.Instance.UserInfoData.accountInfo.nextLevelExp;
+            float Exp = UserInfo.Instance.UserInfoData.accountInfo.exp;
+            float needExp = UserInfo.Instance.UserInfoData.accountInfo.nextLevelExp;
             float Percent = Exp / needExp;
             if (costTime != null)
                 costTime.text = AdvQuestUI.ShowTimeLabel.text;
@@ -564,8 +564,8 @@ public class AdvQuestResultUI : MonoBehaviour
                 _label_ResultTiele.text = InGameMessageTable.GetPropertyFromLanguage("Trial_TrialResultTitle");
                 dny_label_AdvResult.text = _label_ResultTiele.text;
             }
-            float Exp = (float)UserInfo.Instance.UserInfoData.accountInfo.exp;
-            float needExp = (float)UserInfo.Instance.UserInfoData.accountInfo.nextLevelExp;
+            float Exp = UserInfo.Instance.UserInfoData.accountInfo.exp;
+            float needExp = UserInfo.Instance.UserInfoData.accountInfo.nextLevelExp;
             float Percent = Exp / needExp;
             if (costTime != null)
                 costTime.text = costTime.text = AdvQuestUI.ShowTimeLabel.text;
@@ -690,8 +690,8 @@ public class AdvQuestResultUI : MonoBehaviour
             PlayerManager.Instance.UpdateHeroLevel(GuildQuestBattleManager.Instance.GetExp() +vipExp);
             
 
-            float Exp = (float)UserInfo.Instance.UserInfoData.accountInfo.exp;
-            float needExp = (float)UserInfo.Instance.UserInfoData.accountInfo.nextLevelExp;
+            float Exp = UserInfo.Instance.UserInfoData.accountInfo.exp;
+            float needExp = UserInfo.Instance.UserInfoData.accountInfo.nextLevelExp;
             float Percent = Exp / needExp;
             if (costTime != null)
                 costTime.text = costTime.text = AdvQuestUI.ShowTimeLabel.text;
@@ -772,7 +772,7 @@ public class AdvQuestResultUI : MonoBehaviour
                         AdvQuestResultGetItem rewardDetail = reward.GetComponent<AdvQuestResultGetItem>();
                         if (rewardDetail != null)
                         {
-                            rewardDetail.Show("item", (int)tabledata.RewardItems[i], (int)tabledata.RewardNums[i]);
+                            rewardDetail.Show("item", tabledata.RewardItems[i], tabledata.RewardNums[i]);
                         }
                     }
                 }
@@ -817,7 +817,7 @@ public class AdvQuestResultUI : MonoBehaviour
                         AdvQuestResultGetItem rewardDetail = reward.GetComponent<AdvQuestResultGetItem>();
                         if (rewardDetail != null)
                         {
-                            rewardDetail.Show("item", (int)tabledata.RewardItems[i], (int)tabledata.RewardNums[i]);
+                            rewardDetail.Show("item", tabledata.RewardItems[i], tabledata.RewardNums[i]);
                         }
                     }
                 }

@@ -814,7 +814,7 @@ public class ChallengeBattleManager : MonoBehaviour
 			// share.
 			if (data.Number == _currentStep)
 			{
-				_CurChallengeIntegral += data.MonsterBase * (int)_CurStepKillMonsterMun * AdvQuestUI.Instance.getCurIntegralRatio(_currentStep);
+				_CurChallengeIntegral += data.MonsterBase * _CurStepKillMonsterMun * AdvQuestUI.Instance.getCurIntegralRatio(_currentStep);
 			}
 		}
 		_CurStepKillMonsterMun = 0;
@@ -1389,7 +1389,7 @@ public class ChallengeBattleManager : MonoBehaviour
 			ChallengeIntegralTableData data = ChallengeDataInfo.Instance.ChallengeIntegraData[i];
 			if (data.Number == _currentStep)
 			{
-				_CurChallengeIntegral += (data.MonsterBase * (int)_CurStepKillMonsterMun + data.BossBase)* AdvQuestUI.Instance.getCurIntegralRatio(_currentStep);
+				_CurChallengeIntegral += (data.MonsterBase * _CurStepKillMonsterMun + data.BossBase)* AdvQuestUI.Instance.getCurIntegralRatio(_currentStep);
 			}
 		}
 		_CurStepKillMonsterMun = 0;

@@ -2436,18 +2436,18 @@ public class Character : MonoBehaviour
 						if (attacker._isHero)
 						{
 							HeroUIConst.HeroStatus ownerStatus = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
-							this.Heal(skill, (int)((float)ownerStatus.attack * skill.HPRecovery), true);
+							this.Heal(skill, (int)(ownerStatus.attack * skill.HPRecovery), true);
 						}
 						else
 						{
-							this.Heal(skill, (int)((float)attacker._attack.Get() * skill.HPRecovery), true);
+							this.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 						}
 					}
 					else if (skill.SkillType == SkillType.kAutotoPeople)
 					{
 						// Costs the caster HP in proportion to DamageRate. Example: 2000 costs
 						// 20%, so 1000 HP becomes 800.
-						attacker._hp = (int)((float)attacker._hp.Get() * (1f - (float)skill.DamageRate / 10000f));
+						attacker._hp = (int)(attacker._hp.Get() * (1f - skill.DamageRate / 10000f));
 						if (attacker._pvpMode)
 						{
 							HeroCharacter ownerHero = null;
@@ -2481,7 +2481,7 @@ public class Character : MonoBehaviour
 					{
 						if (skill.SkillType == SkillType.kAutotoPeople)
 						{
-							attacker._hp = (int)((float)attacker._hp.Get() * (1f - (float)skill.DamageRate / 10000f));
+							attacker._hp = (int)(attacker._hp.Get() * (1f - skill.DamageRate / 10000f));
 						}
 						for (int i = 0; i < PvpTeamManager.Instance._playerParty.Count; i++)
 						{
@@ -2512,11 +2512,11 @@ public class Character : MonoBehaviour
 									if (attacker._isHero)
 									{
 										HeroUIConst.HeroStatus heroStatus = HeroUIDataManager.Instance.HeroStatus(heroCharacter2);
-										heroCharacter.Heal(skill, (int)((float)heroStatus.attack * skill.HPRecovery), true);
+										heroCharacter.Heal(skill, (int)(heroStatus.attack * skill.HPRecovery), true);
 									}
 									else
 									{
-										heroCharacter.Heal(skill, (int)((float)attacker._attack.Get() * skill.HPRecovery), true);
+										heroCharacter.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kAutotoPeople)
@@ -2564,7 +2564,7 @@ public class Character : MonoBehaviour
 					{
 						if (skill.SkillType == SkillType.kAutotoPeople)
 						{
-							attacker._hp = (int)((float)attacker._hp.Get() * (1f - (float)skill.DamageRate / 10000f));
+							attacker._hp = (int)(attacker._hp.Get() * (1f - skill.DamageRate / 10000f));
 						}
 						for (int j = 0; j < PlayerManager.Instance.GetHeroCount(); j++)
 						{
@@ -2595,11 +2595,11 @@ public class Character : MonoBehaviour
 									if (attacker._isHero)
 									{
 										HeroUIConst.HeroStatus heroStatus2 = HeroUIDataManager.Instance.HeroStatus(heroCharacter4);
-										hero.Heal(skill, (int)((float)heroStatus2.attack * skill.HPRecovery), true);
+										hero.Heal(skill, (int)(heroStatus2.attack * skill.HPRecovery), true);
 									}
 									else
 									{
-										hero.Heal(skill, (int)((float)attacker._attack.Get() * skill.HPRecovery), true);
+										hero.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kAutotoPeople)
@@ -2676,16 +2676,16 @@ public class Character : MonoBehaviour
 						if (attacker._isHero)
 						{
 							HeroUIConst.HeroStatus ownerStatus = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
-							this.Heal(skill, (int)((float)ownerStatus.attack * skill.HPRecovery), true);
+							this.Heal(skill, (int)(ownerStatus.attack * skill.HPRecovery), true);
 						}
 						else
 						{
-							this.Heal(skill, (int)((float)attacker._attack.Get() * skill.HPRecovery), true);
+							this.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 						}
 					}
 					else if (skill.SkillType == SkillType.kAutotoPeople)
 					{
-						attacker._hp = (int)((float)attacker._hp.Get() * (1f - (float)skill.DamageRate / 10000f));
+						attacker._hp = (int)(attacker._hp.Get() * (1f - skill.DamageRate / 10000f));
 						if (attacker._pvpMode)
 						{
 							HeroCharacter ownerHero = null;
@@ -2715,7 +2715,7 @@ public class Character : MonoBehaviour
 					{
 						if (skill.SkillType == SkillType.kAutotoPeople)
 						{
-							attacker._hp = (int)((float)attacker._hp.Get() * (1f - (float)skill.DamageRate / 10000f));
+							attacker._hp = (int)(attacker._hp.Get() * (1f - skill.DamageRate / 10000f));
 						}
 						for (int k = 0; k < PvpTeamManager.Instance._enemmyParty.Count; k++)
 						{
@@ -2731,11 +2731,11 @@ public class Character : MonoBehaviour
 									if (attacker._isHero)
 									{
 										HeroUIConst.HeroStatus heroStatus3 = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
-										heroCharacter6.Heal(skill, (int)((float)heroStatus3.attack * skill.HPRecovery), true);
+										heroCharacter6.Heal(skill, (int)(heroStatus3.attack * skill.HPRecovery), true);
 									}
 									else
 									{
-										heroCharacter6.Heal(skill, (int)((float)attacker._attack.Get() * skill.HPRecovery), true);
+										heroCharacter6.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kAutotoPeople)
@@ -2773,7 +2773,7 @@ public class Character : MonoBehaviour
 						Vector3 position = this.m_Transform.position;
 						if (skill.SkillType == SkillType.kAutotoPeople)
 						{
-							attacker._hp = (int)((float)attacker._hp.Get() * (1f - (float)skill.DamageRate / 10000f));
+							attacker._hp = (int)(attacker._hp.Get() * (1f - skill.DamageRate / 10000f));
 						}
 						for (int l = 0; l < characters.Count; l++)
 						{
@@ -2806,11 +2806,11 @@ public class Character : MonoBehaviour
 											if (attacker._isHero)
 											{
 												HeroUIConst.HeroStatus heroStatus4 = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
-												characters[l].Heal(skill, (int)((float)heroStatus4.attack * skill.HPRecovery), true);
+												characters[l].Heal(skill, (int)(heroStatus4.attack * skill.HPRecovery), true);
 											}
 											else
 											{
-												characters[l].Heal(skill, (int)((float)attacker._attack.Get() * skill.HPRecovery), true);
+												characters[l].Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 											}
 										}
 										else if (skill.SkillType == SkillType.kAutotoPeople)
@@ -2849,11 +2849,11 @@ public class Character : MonoBehaviour
 									if (attacker._isHero)
 									{
 										HeroUIConst.HeroStatus heroStatus5 = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
-										characters[l].Heal(skill, (int)((float)heroStatus5.attack * skill.HPRecovery), true);
+										characters[l].Heal(skill, (int)(heroStatus5.attack * skill.HPRecovery), true);
 									}
 									else
 									{
-										characters[l].Heal(skill, (int)((float)attacker._attack.Get() * skill.HPRecovery), true);
+										characters[l].Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kAutotoPeople)
@@ -3005,19 +3005,19 @@ public class Character : MonoBehaviour
 	public float GetDamagePlus(SkillTableData skill)
 	{
 		int damagePlus = skill.DamagePlus;
-		return (float)damagePlus;
+		return damagePlus;
 	}
 
 	public float GetDamageRate(SkillTableData skill)
 	{
 		int optionPointWithType = skill.GetOptionPointWithType(OptionTypeEnum.kDAMAGE_RATE);
-		return (float)optionPointWithType;
+		return optionPointWithType;
 	}
 
 	public float GetSkillDamageRate(SkillTableData skill)
 	{
 		int damageRate = skill.DamageRate;
-		return (float)damageRate;
+		return damageRate;
 	}
 
 	/// <summary>
@@ -3139,7 +3139,7 @@ public class Character : MonoBehaviour
 		}
 		// Example: attack 200, defence 100, DamageRate 10000, no rate or plus bonuses, attribute
 		// 10000: 200/100 × 200 × 1 × 1 = 400. Defence 0 divides by zero.
-		damage = (int)((attacker.GetAttackPoint(skill) / this.GetDefencePoint() * attacker.GetAttackPoint(skill) * ((float)skill.DamageRate / 10000f) * (1f + (attacker.GetDamageRate(skill) - this.GetGetDamageRate()) / 10000f) + attacker.GetDamagePlus(skill) - this.GetGetDamagePlus()) * (float)this.attrValue / 10000f);
+		damage = (int)((attacker.GetAttackPoint(skill) / this.GetDefencePoint() * attacker.GetAttackPoint(skill) * (skill.DamageRate / 10000f) * (1f + (attacker.GetDamageRate(skill) - this.GetGetDamageRate()) / 10000f) + attacker.GetDamagePlus(skill) - this.GetGetDamagePlus()) * attrValue / 10000f);
 		// The int version of Random.Range never returns its upper bound. Example:
 		// _randomDamageRate 500 gives a factor between 0.95 and just under 1.05.
 		float num = 1f + UnityEngine.Random.Range(-(int)this._randomDamageRate, (int)this._randomDamageRate) * 0.0001f;
@@ -3178,7 +3178,7 @@ public class Character : MonoBehaviour
 		}
 		// Every hit deals at least 1 after spread and crit, even when defence bonuses push the
 		// formula result negative.
-		damage = (int)((float)damage * num * num2);
+		damage = (int)(damage * num * num2);
 		if (damage < 1)
 		{
 			damage = 1;
@@ -3250,11 +3250,11 @@ public class Character : MonoBehaviour
 		case SkillType.kAutotomy:
 			// Self-harm strike: the attacker loses OptionPoint_1/10000 of its current HP. Example:
 			// 1000 costs 10%.
-			attacker._hp = (int)((float)attacker._hp.Get() * (1f - (float)skill.OptionPoint_1 / 10000f));
+			attacker._hp = (int)(attacker._hp.Get() * (1f - skill.OptionPoint_1 / 10000f));
 			this.SetDamageHP(attacker, skill, damage, skill.UseHitAny, false);
 			break;
 		case SkillType.kAutotoPeople:
-			attacker._hp = (int)((float)attacker._hp.Get() * (1f - (float)skill.DamageRate / 10000f));
+			attacker._hp = (int)(attacker._hp.Get() * (1f - skill.DamageRate / 10000f));
 			if (attacker._pvpMode)
 			{
 				HeroCharacter heroCharacter2 = null;
@@ -3278,7 +3278,7 @@ public class Character : MonoBehaviour
 			this.SetDamageHP(attacker, skill, damage, skill.UseHitAny, false);
 			// HPRecovery is divided by 10000 here, unlike the heal branches in Damage, which
 			// multiply it directly.
-			this.Heal(skill, (int)((float)attacker._attack.Get() * skill.HPRecovery / 10000f), true);
+			this.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery / 10000f), true);
 			break;
 		case SkillType.kObsolete:
 		{
@@ -3287,8 +3287,8 @@ public class Character : MonoBehaviour
 			// of 15000/10000 = 1.5, used when HP is at or below that threshold.
 			int num3 = skill.OptionPoint_1 % 100000;
 			float num4 = skill.OptionPoint_1 / 100000f / 10000f;
-			int num5 = (int)((float)this._maxHp.Get() * num4);
-			damage = ((this._hp.Get() <= num5) ? ((int)((float)damage * ((float)num3 / 10000f))) : damage);
+			int num5 = (int)(this._maxHp.Get() * num4);
+			damage = ((this._hp.Get() <= num5) ? ((int)(damage * (num3 / 10000f))) : damage);
 			this.SetDamageHP(attacker, skill, damage, skill.UseHitAny, false);
 			break;
 		}
@@ -3509,7 +3509,7 @@ public class Character : MonoBehaviour
 						}
 						if (attacker.IsBuffOption(OptionTypeEnum.kSUCK_BLOOD))
 						{
-							float num3 = (float)damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
+							float num3 = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
 							attacker.Heal(null, (int)num3, false);
 						}
 						PvpArenaBattleUI.Instance.UpdateBattleSlotUI();
@@ -3598,7 +3598,7 @@ public class Character : MonoBehaviour
 			{
 				if (attacker.IsBuffOption(OptionTypeEnum.kSUCK_BLOOD))
 				{
-					float num4 = (float)damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
+					float num4 = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
 					attacker.Heal(null, (int)num4, true);
 				}
 				// Clears the global selection if it pointed at this unit.
@@ -3636,7 +3636,7 @@ public class Character : MonoBehaviour
 				}
 				if (attacker.IsBuffOption(OptionTypeEnum.kSUCK_BLOOD))
 				{
-					float num6 = (float)damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
+					float num6 = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
 					attacker.Heal(null, (int)num6, true);
 				}
 				if (this._target == null && !this._pvpMode && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
@@ -3994,10 +3994,10 @@ public class Character : MonoBehaviour
 			}
 			if (skillTableData != null)
 			{
-				float num = (float)skillTableData.OptionPoint_1 / 100f;
+				float num = skillTableData.OptionPoint_1 / 100f;
 				this._navAgent.updatePosition = true;
 				this._navAgent.angularSpeed = 0f;
-				this._navAgent.speed = (float)skillTableData.OptionPoint_2 / 100f;
+				this._navAgent.speed = skillTableData.OptionPoint_2 / 100f;
 				this.SetAvoidance(ObstacleAvoidanceType.NoObstacleAvoidance);
 				Vector3 normalized = (this._target.gameObject.transform.localPosition - this.m_Transform.localPosition).normalized;
 				Vector3 vector = this.m_Transform.localPosition - num * normalized;
@@ -4044,8 +4044,8 @@ public class Character : MonoBehaviour
 		{
 			return;
 		}
-		float num = (float)skill.OptionPoint_1 / 100f;
-		float speed = (float)skill.OptionPoint_2 / 100f;
+		float num = skill.OptionPoint_1 / 100f;
+		float speed = skill.OptionPoint_2 / 100f;
 		this._navAgent.updatePosition = true;
 		this._navAgent.angularSpeed = 0f;
 		this._navAgent.speed = speed;
@@ -4178,7 +4178,7 @@ public class Character : MonoBehaviour
 		if (this.IsBuffOption(OptionTypeEnum.kMEZ_IMMUNE))
 		{
 			int num = (int)this.GetBuffOptionPoint(OptionTypeEnum.kMEZ_IMMUNE);
-			if (UnityEngine.Random.Range(1, 100) <= (int)((float)num / 100f))
+			if (UnityEngine.Random.Range(1, 100) <= (int)(num / 100f))
 			{
 				return true;
 			}
@@ -4441,7 +4441,7 @@ public class Character : MonoBehaviour
 		{
 			return 0f;
 		}
-		return (float)this._hp.Get() / (float)this._maxHp.Get();
+		return this._hp.Get() / (float)this._maxHp.Get();
 	}
 
 	/// <summary>

@@ -98,7 +98,7 @@ public class ChattingUI : MonoBehaviour
 		this._chatRestrictionInputCount = Table<GlobalTableData>.GetProperty("ChatRestrictionInputCount").Note;
 		this._chatRestrictionSameCount = Table<GlobalTableData>.GetProperty("ChatRestrictionSameTextInputCount").Note;
 		this._chatRestrictionTime = Table<GlobalTableData>.GetProperty("ChatRestrictionTime").Note;
-		this._chatInterval = (float)Table<GlobalTableData>.GetProperty("ChatInterval").Note;
+		this._chatInterval = Table<GlobalTableData>.GetProperty("ChatInterval").Note;
 		// Table values of zero or less fall back to these defaults: a 10-second window, 5 inputs,
 		// 3 repeats, a 300-second block, and a 1-second interval.
 		if (this._chatRestrictionInputTimeRange <= 0)
@@ -316,9 +316,9 @@ public class ChattingUI : MonoBehaviour
 					else
 					{
 						float num = this._currentGuildMsgTime - this._restrictGuildLastChatTime;
-						if (num < (float)this._chatRestrictionTime)
+						if (num < _chatRestrictionTime)
 						{
-							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)((float)this._chatRestrictionTime - num))), true, null);
+							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - num))), true, null);
 							this.GuildChatInput.value = string.Empty;
 							this.GuildChatInput.isSelected = false;
 							return;
@@ -333,7 +333,7 @@ public class ChattingUI : MonoBehaviour
 					// seconds give a 300-second block.
 					if (this._restrictGuildInputCount < this._chatRestrictionInputCount)
 					{
-						if (this._currentGuildMsgTime - this._restrictGuildLastChatTime < (float)this._chatRestrictionInputTimeRange)
+						if (this._currentGuildMsgTime - this._restrictGuildLastChatTime < _chatRestrictionInputTimeRange)
 						{
 							this._restrictGuildInputCount++;
 						}
@@ -345,9 +345,9 @@ public class ChattingUI : MonoBehaviour
 					else
 					{
 						float num2 = this._currentGuildMsgTime - this._restrictGuildLastChatTime;
-						if (num2 < (float)this._chatRestrictionTime)
+						if (num2 < _chatRestrictionTime)
 						{
-							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)((float)this._chatRestrictionTime - num2))), true, null);
+							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - num2))), true, null);
 							this.GuildChatInput.value = string.Empty;
 							this.GuildChatInput.isSelected = false;
 							return;
@@ -460,9 +460,9 @@ public class ChattingUI : MonoBehaviour
 					else
 					{
 						float num = this._currentMsgTime - this._restrictLastChatTime;
-						if (num < (float)this._chatRestrictionTime)
+						if (num < _chatRestrictionTime)
 						{
-							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)((float)this._chatRestrictionTime - num))), false, null);
+							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - num))), false, null);
 							this._uiInput.value = string.Empty;
 							this._uiInput.isSelected = false;
 							return;
@@ -473,7 +473,7 @@ public class ChattingUI : MonoBehaviour
 					// the guild ones, so traffic in one channel does not throttle the other.
 					if (this._restrictInputCount < this._chatRestrictionInputCount)
 					{
-						if (this._currentMsgTime - this._restrictLastChatTime < (float)this._chatRestrictionInputTimeRange)
+						if (this._currentMsgTime - this._restrictLastChatTime < _chatRestrictionInputTimeRange)
 						{
 							this._restrictInputCount++;
 						}
@@ -485,9 +485,9 @@ public class ChattingUI : MonoBehaviour
 					else
 					{
 						float num2 = this._currentMsgTime - this._restrictLastChatTime;
-						if (num2 < (float)this._chatRestrictionTime)
+						if (num2 < _chatRestrictionTime)
 						{
-							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)((float)this._chatRestrictionTime - num2))), false, null);
+							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - num2))), false, null);
 							this._uiInput.value = string.Empty;
 							this._uiInput.isSelected = false;
 							return;

@@ -769,7 +769,7 @@ public class ClientSocket : MonoBehaviour {
 
     void Recv_S2C_ServerInfo(CPacket packet) {
         Shutdown();
-        _serverInfo = packet.GetBsonPacket<S2C_ServerInfo>() as S2C_ServerInfo;
+        _serverInfo = packet.GetBsonPacket<S2C_ServerInfo>();
         ConnectUI.Instance.ShowConectUI(false);	
 		LoginLoadingUI.Instance.gameObject.SetActive(false);
         ServerManagerUI.instance.RefreshTable(_serverInfo);

@@ -207,7 +207,7 @@ using UnityEngine;
             {
 				Debug.Log ("!!!!!!!!!!!!!!!!!!!!!!!!!!! Script loading " + resname);
 				string filename = path + resname;
-                TextAsset data = (TextAsset)ResourceManager.Instance.RetrieveObject<TextAsset>(filename);
+                TextAsset data = ResourceManager.Instance.RetrieveObject<TextAsset>(filename);
  	            InitializeTable(data.ToString(), resname);
             }
 
@@ -258,7 +258,7 @@ using UnityEngine;
 			foreach (var resname in table)
 			{
 				string filename = path + resname;
-				TextAsset data = (TextAsset)ResourceManager.Instance.RetrieveObject<TextAsset>(filename);
+				TextAsset data = ResourceManager.Instance.RetrieveObject<TextAsset>(filename);
 	            InitializeTable(data.ToString(), resname);
 				++tableCount;
 				// Yields each frame so the progress bar can redraw between tables.
@@ -430,7 +430,7 @@ using UnityEngine;
         {
             string filename = GetQuestMonsterTablePath() + "Q_" + id;
             Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!! Script loading " + filename);
-            TextAsset data = (TextAsset)ResourceManager.Instance.RetrieveObject<TextAsset>(filename);
+            TextAsset data = ResourceManager.Instance.RetrieveObject<TextAsset>(filename);
             if (data) 
             {
                 InitializeTable(data.ToString(), "QuestMonsterTable");
@@ -445,7 +445,7 @@ using UnityEngine;
             // Grade is appended straight to the name, so grade 3 reads TrainTable_41003.
             string filename = GetResourceFolder() + "TrainTable_4100" + grade;
             Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!! Script loading " + filename);
-            TextAsset data = (TextAsset)ResourceManager.Instance.RetrieveObject<TextAsset>(filename);
+            TextAsset data = ResourceManager.Instance.RetrieveObject<TextAsset>(filename);
             if (data)
             {
                 InitializeTable(data.ToString(), "MagicTrialTable");

@@ -871,7 +871,7 @@ public class DrawUISlot : MonoBehaviour
             int rndNum = 0;
             // The loop ends once the truncated count reaches zero, so a remainder such as 0.7
             // already counts as sold out and the expire message replaces the counter.
-            while ((int)0 < (int)_eventStoreLimitCnt)
+            while (0 < (int)_eventStoreLimitCnt)
             {
                 // Waits a random 1 to 6 seconds and subtracts the stock that would sell in that
                 // span, so the counter ticks irregularly while its average rate stays at

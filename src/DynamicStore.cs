@@ -118,7 +118,7 @@ public class DynamicStore : MonoBehaviour {
 		lblDrawfivetimes.text = string.Format (InGameMessageTable.GetPropertyFromLanguage("NeedTicketNum"),GetCardConsume(5));
 		// lastseconds is still zero at this point, so this first countdown text reads as zero
 		// until the shop info packet arrives.
-		DaoJiShi.text = string.Format( InGameMessageTable.GetPropertyFromLanguage("DrawBoxRefresh"), GameUtil.GetTimeString((double)lastseconds));
+		DaoJiShi.text = string.Format( InGameMessageTable.GetPropertyFromLanguage("DrawBoxRefresh"), GameUtil.GetTimeString(lastseconds));
 		UpdateTopInfo ();
 
 		Enumeration = DrawEnumeration.One;
@@ -231,7 +231,7 @@ public class DynamicStore : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(1f);
 			lastseconds--;
-			DaoJiShi.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("DrawBoxRefresh"), GameUtil.GetTimeString((double)lastseconds));
+			DaoJiShi.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("DrawBoxRefresh"), GameUtil.GetTimeString(lastseconds));
 		}
 
 		// Always true after the loop exits; the loop only ends when lastseconds is zero or below.
@@ -509,7 +509,7 @@ public class DynamicStore : MonoBehaviour {
 			RefreshLabel.text = string.Format (InGameMessageTable.GetPropertyFromLanguage("DynamicRefresh"), recv.refreshCnt);
 			
 			lastseconds = recv.resetTime;
-			DaoJiShi.text = string.Format (InGameMessageTable.GetPropertyFromLanguage("DrawBoxRefresh"), GameUtil.GetTimeString((double)lastseconds));
+			DaoJiShi.text = string.Format (InGameMessageTable.GetPropertyFromLanguage("DrawBoxRefresh"), GameUtil.GetTimeString(lastseconds));
 			//刷新按钮
 			ItemInfo item = ItemInven.Instance.GetItem(CardId);
 			//刷新消耗

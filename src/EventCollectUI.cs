@@ -104,7 +104,7 @@ public class EventCollectUI : MonoBehaviour
     /// </summary>
     private void SetEventTypeToggleUI()
     {
-        for( int i = 0; i < (int)_toggle_EventType.Length; ++i)
+        for( int i = 0; i < _toggle_EventType.Length; ++i)
         {
             GatherEventInfo curEvent = GetGatherEventInfo((EventGatherType)i);
 
@@ -160,7 +160,7 @@ public class EventCollectUI : MonoBehaviour
                 // Slot i shows tier i; tiers up to get_reward_idx are drawn as claimed, and only
                 // tier get_reward_idx+1 is flagged as next. With get_reward_idx = 2, tiers 0-2 are
                 // claimed and tier 3 is next.
-                for(int i = 0; i < (int)_info.reward_list.Count; ++i)
+                for(int i = 0; i < _info.reward_list.Count; ++i)
                 {
                     if( _info.reward_list.ContainsKey(i) == true )
                     {
@@ -196,7 +196,7 @@ public class EventCollectUI : MonoBehaviour
         {
             // When the selected type is inactive, this selects the last active entry by its event
             // type. The later tab-toggle callback then rebuilds the panel for that type.
-            for(int i = 0; i < (int)eventList.event_list.Length; ++i)
+            for(int i = 0; i < eventList.event_list.Length; ++i)
             {
                 int type = eventList.event_list[i].event_type;
                 if( eventList.event_list[i].is_active == true && type >= 0 && type < _toggle_EventType.Length)
@@ -216,7 +216,7 @@ public class EventCollectUI : MonoBehaviour
         S2C_Event_Gather_List eventList = UserInfo.Instance._event_Gather_List;
         if (eventList != null && eventList.event_list != null && eventList.event_list.Length > 0)
         {
-            for( int i = 0; i < (int)eventList.event_list.Length; ++i)
+            for( int i = 0; i < eventList.event_list.Length; ++i)
             {
                 if( eventList.event_list[i].is_active == true)
                 {
@@ -235,7 +235,7 @@ public class EventCollectUI : MonoBehaviour
         if( IsEventActive() == true )
         {
             S2C_Event_Gather_List eventList = UserInfo.Instance._event_Gather_List;
-            for( int i = 0; i < (int)eventList.event_list.Length; ++i)
+            for( int i = 0; i < eventList.event_list.Length; ++i)
             {
                 if( eventList.event_list[i].event_type == (int)eventType && eventList.event_list[i].is_active == true)
                 {
@@ -255,7 +255,7 @@ public class EventCollectUI : MonoBehaviour
         if( IsEventActive() == true )
         {
             S2C_Event_Gather_List eventList = UserInfo.Instance._event_Gather_List;
-            for( int i = 0; i < (int)eventList.event_list.Length; ++i)
+            for( int i = 0; i < eventList.event_list.Length; ++i)
             {
                 if( eventList.event_list[i].event_type == (int)eventType )
                 {
@@ -272,7 +272,7 @@ public class EventCollectUI : MonoBehaviour
     /// </summary>
     public void OnToggleEventType()
     {
-        for(int i = 0; i < (int)_toggle_EventType.Length; ++i)
+        for(int i = 0; i < _toggle_EventType.Length; ++i)
         {
             if( _toggle_EventType[i].value == true )
             {

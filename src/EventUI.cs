@@ -72,7 +72,7 @@ public class EventUI : MonoBehaviour
             ActiveEventInfo calendarEvent = Array.Find(UserInfo.Instance._eventList.event_list, rsh => rsh.id == 777);
             if (calendarEvent != null)
             {
-                GameObject insertObject = NGUITools.AddChild(_listTable.gameObject, _eventSlotRes) as GameObject;
+                GameObject insertObject = NGUITools.AddChild(_listTable.gameObject, _eventSlotRes);
                 if (insertObject)
                 {
                     EventSlotUI insertSlotUI = insertObject.GetComponent<EventSlotUI>();
@@ -88,7 +88,7 @@ public class EventUI : MonoBehaviour
             {
                 if (UserInfo.Instance._eventList.event_list[i].id >= 700 && UserInfo.Instance._eventList.event_list[i].id != 777)
                 {
-                    GameObject insertObject = NGUITools.AddChild(_listTable.gameObject, _eventSlotRes) as GameObject;
+                    GameObject insertObject = NGUITools.AddChild(_listTable.gameObject, _eventSlotRes);
                     if (insertObject)
                     {
                         EventSlotUI insertSlotUI = insertObject.GetComponent<EventSlotUI>();

@@ -504,7 +504,7 @@ public class FightRankUI : MonoBehaviour
 			}
             // In the hero ranking the icon is replaced with the player's strongest hero instead of
             // the party leader.
-            if ((int)_state == 0 && myHighestHero != null)
+            if (_state == 0 && myHighestHero != null)
             {///hero fight rank で自分の一番高いヒーローのアイコンを表示
                 _rankMySlotUI._heroGrade.text = myHighestHero.tableData.Grade.ToString();
                 _rankMySlotUI._heroIcon.spriteName = myHighestHero.tableData.IconID;

@@ -37,7 +37,7 @@ public class GuardianCharacter : Character
         // Attack is the table value times 0.01, scaled by a level factor, an enchant factor and a
         // skill rate factor, plus flat additions. The enchant factor is integer math, so enchant 2
         // at rate 3 gives 1 + 2 * 3 = 7.
-        float attack = (float)_data.Attack * 0.01f * (1f + (int)_level * levelCoefficient / kMaxAngularSpeed) * (1 + (int)_enchant * (int)_enchantRate) * (1f + attackRate / kMaxAngularSpeed) + addAttackPoint;
+        float attack = _data.Attack * 0.01f * (1f + (int)_level * levelCoefficient / kMaxAngularSpeed) * (1 + (int)_enchant * (int)_enchantRate) * (1f + attackRate / kMaxAngularSpeed) + addAttackPoint;
         return attack;
     } 
     public override float GetDefencePoint()
@@ -51,7 +51,7 @@ public class GuardianCharacter : Character
         addDefencePoint += hpDefence * (1f - GetHpRatio()) / kMaxAngularSpeed;
         // This uses the same level and enchant scaling as attack, but the rate comes from buffs
         // instead of the skill.
-        float defence = (float)_data.Defence * 0.01f * (1f + (int)_level * levelCoefficient / kMaxAngularSpeed) * (1 + (int)_enchant * (int)_enchantRate) * (1f + defenceRate / kMaxAngularSpeed) + addDefencePoint;
+        float defence = _data.Defence * 0.01f * (1f + (int)_level * levelCoefficient / kMaxAngularSpeed) * (1 + (int)_enchant * (int)_enchantRate) * (1f + defenceRate / kMaxAngularSpeed) + addDefencePoint;
         return defence;
     }
     //-------------------------------------------------------------------
@@ -59,7 +59,7 @@ public class GuardianCharacter : Character
     {
         int levelCoefficient = GlobalTable.GetNote("Level_Coefficient");
         // Enchant and level scale max HP the same way they scale attack and defence.
-        float baseMaxHp = (float)_data.HP * 0.01f * (1f + (int)_level * levelCoefficient / kMaxAngularSpeed) * (1 + (int)_enchantRate * (int)_enchant);
+        float baseMaxHp = _data.HP * 0.01f * (1f + (int)_level * levelCoefficient / kMaxAngularSpeed) * (1 + (int)_enchantRate * (int)_enchant);
         if(BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpTeam)
         {
             // The battle-mode HP rate applies to the base value before buff rates and flat
@@ -269,7 +269,7 @@ public class GuardianCharacter : Character
                         SkillTableData skillData = _skillProperty[count];
 
                         // Type 0 is a plain chance roll made while a target exists.
-                        if ((int)skillData.MobBeginSkillType == 0)
+                        if (skillData.MobBeginSkillType == 0)
                         {
                             // 타겟이 없으면 검사 패스
                             if (_target == null)

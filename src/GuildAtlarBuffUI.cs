@@ -129,7 +129,7 @@ public class GuildAtlarBuffUI : MonoBehaviour
 
                 // The bar fills as current exp over UpExp. For example, 30/120 gives 0.25. An
                 // UpExp of 0 yields infinity or NaN.
-                ExpSprites[0].fillAmount = (float)GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[0] / (float)buffinfo.UpExp;
+                ExpSprites[0].fillAmount = GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[0] / (float)buffinfo.UpExp;
             }
             
 
@@ -160,7 +160,7 @@ public class GuildAtlarBuffUI : MonoBehaviour
                 GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[1],
                 buffinfo.UpExp);
 
-                ExpSprites[1].fillAmount = (float)GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[1] / (float)buffinfo.UpExp;
+                ExpSprites[1].fillAmount = GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[1] / (float)buffinfo.UpExp;
             }
             
 
@@ -191,7 +191,7 @@ public class GuildAtlarBuffUI : MonoBehaviour
                 GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[2],
                 buffinfo.UpExp);
 
-                ExpSprites[2].fillAmount = (float)GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[2] / (float)buffinfo.UpExp;
+                ExpSprites[2].fillAmount = GuildAtlarUIManager.Instance.AtlarInfo.BuffExps[2] / (float)buffinfo.UpExp;
             }
             
 

@@ -315,7 +315,7 @@ public class GuildPVPSelectUI : MonoBehaviour
             Mathf.CeilToInt(GuildQuestBattleInfo.Instance.GetBossHPPlus(tempData.HP, SelectDefendInfo.HpPlus)));
 
         // AllHP of zero makes the fill NaN or infinite.
-        SpriteBossHP.fillAmount = (float)SelectDefendInfo.CurHP / (float)SelectDefendInfo.AllHP;
+        SpriteBossHP.fillAmount = SelectDefendInfo.CurHP / (float)SelectDefendInfo.AllHP;
 
         LabelCurBossHp.text = string.Format("{0}/{1}", SelectDefendInfo.CurHP, SelectDefendInfo.AllHP);
 

@@ -238,7 +238,7 @@ public class GuildQuestBattleManager : MonoBehaviour {
 		
 		BattleManager.Instance.StartBattle(BattleTypeEnum.kGuildQuest);
 		AdvQuestUI.Instance.AdvBattleType = BattleTypeEnum.kGuildQuest;
-		PlayerManager.Instance.CreateGuildQuestPlayer((int)0);
+		PlayerManager.Instance.CreateGuildQuestPlayer(0);
 		
 		SetPlayLiveState(0, false);
 
@@ -583,13 +583,13 @@ public class GuildQuestBattleManager : MonoBehaviour {
 		if(totalSec<=0)totalSec=0;
 		string returntm = string.Empty;
 		if(totalSec>3600){
-			int hour = (int)(totalSec/3600);
-			int min = (int)((totalSec - 3600*hour)/60);
-			int sec = (int)((totalSec - 3600*hour)%60);
+			int hour = totalSec / 3600;
+			int min = (totalSec - 3600 * hour) / 60;
+			int sec = (totalSec - 3600 * hour) % 60;
 			returntm = hour.ToString().PadLeft(2,'0')+":"+min.ToString().PadLeft(2,'0')+":"+sec.ToString().PadLeft(2,'0');
 		}else{
-			int min = (int)(totalSec/60);
-			int sec = (int)((totalSec - 60*min)%60);
+			int min = totalSec / 60;
+			int sec = (totalSec - 60 * min) % 60;
 			returntm = min.ToString().PadLeft(2,'0')+":"+sec.ToString().PadLeft(2,'0');
 		}
 		return returntm;

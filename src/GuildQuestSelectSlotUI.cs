@@ -212,7 +212,7 @@ public class GuildQuestSelectSlotUI : MonoBehaviour
         }
         // The bar still divides exp by LevelUpEXP at the cap; a LevelUpEXP of 0 would give an
         // infinite or NaN fill.
-        SpriteExp.fillAmount = (float)exp / (float)m_Data.LevelUpEXP;
+        SpriteExp.fillAmount = exp / (float)m_Data.LevelUpEXP;
         
 
 

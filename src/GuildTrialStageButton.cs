@@ -121,7 +121,7 @@ public class GuildTrialStageButton : MonoBehaviour
             return;
         }
 
-        this.transform.localPosition = new Vector3((float)m_Data.IconX, (float)m_Data.IconY, 0f);
+        this.transform.localPosition = new Vector3(m_Data.IconX, m_Data.IconY, 0f);
         OnRefreshInfo();
 
         // Turns the id into "stage-step", with a last digit of 0 meaning step 10 of the previous

@@ -140,22 +140,22 @@ public class HeroCharacter : Character
         float addHP = GetBuffOptionPoint(OptionTypeEnum.kMAX_HP_PLUS);
         float rateHP = GetBuffOptionPoint(OptionTypeEnum.kMAX_HP_RATE);
 
-        float result = (float)heroStatus.hp;
+        float result = heroStatus.hp;
         // Max HP is scaled per mode by a table rate in ten-thousandths. The knight duel check is
         // tested first and wins over the battle type.
         if (KnightDuelUI.Instance.gameObject.activeSelf)
         {
-            result = (float)heroStatus.hp * GlobalTable.GetNote("KnightHPRate") / 10000;
+            result = heroStatus.hp * GlobalTable.GetNote("KnightHPRate") / 10000;
         }
         /// 팀대전 체력
         else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpTeam)
         {
-            result = (float)heroStatus.hp * Table<GlobalTableData>.GetProperty("TeamMatchHPRate").Note / 10000;
+            result = heroStatus.hp * Table<GlobalTableData>.GetProperty("TeamMatchHPRate").Note / 10000;
         }
         /// 투기장 체력
         else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena)
         {
-            result = (float)heroStatus.hp * Table<GlobalTableData>.GetProperty("PvpArenaHPRate").Note / 10000;
+            result = heroStatus.hp * Table<GlobalTableData>.GetProperty("PvpArenaHPRate").Note / 10000;
         }
         
 
@@ -198,7 +198,7 @@ public class HeroCharacter : Character
 		{
 			// Attack range comes only from the first base attack. If that attack is missing, the
 			// old range is kept.
-			_attackRange = (float)_baseAttackSkillProproperty[0].Distance;
+			_attackRange = _baseAttackSkillProproperty[0].Distance;
 		}
 		
 		if(_data.SkillCount > 0)
@@ -225,7 +225,7 @@ public class HeroCharacter : Character
                         _skillUseCount[_skillProperty.Count - 1] = skillProperty.BeginSkillNo;
 
                         SkillCoolTime skillCoolTime = gameObject.AddComponent<SkillCoolTime>();
-                        skillCoolTime.SetCoolTime((float)skillProperty.CoolTime / 100.0f);
+                        skillCoolTime.SetCoolTime(skillProperty.CoolTime / 100.0f);
                         _skillCoolTime.Add(skillCoolTime);
                     }
                     else
@@ -317,7 +317,7 @@ public class HeroCharacter : Character
         _baseAttackRate = heroData.BaseAttackRate;
         _dashDistance = heroData.DashDistance;
         _enchantRate = heroData.EnchantRate;
-        _sightDistance = (float)5.0f;
+        _sightDistance = 5.0f;
         _moveActive = true;
         _randomDamageRate = heroData.RandomDamageRate;
         _level = heroInfo.level;
@@ -326,12 +326,12 @@ public class HeroCharacter : Character
         _baseCriticalDamage = heroData.CriticalDamage;
         _baseCriticalRate = heroData.CriticalRate;
         _hPRecover = heroData.HPRecover;
-        _recoverTime = (float)heroData.RecoverTime / 100.0f;
+        _recoverTime = heroData.RecoverTime / 100.0f;
         _lastHPRecoverTime = 0.0f;
-        _radius = (float)heroData.ColliderSize / 100.0f;
+        _radius = heroData.ColliderSize / 100.0f;
 
         _damageSound = _data.DamageSound;
-        _fxScale = (float)_data.FxScale / 10000.0f;
+        _fxScale = _data.FxScale / 10000.0f;
         SpecializeData = heroInfo.SpecializeData;
         // An attribute item ID of 0 means no attribute. Any other ID must exist in the item table,
         // or this throws.
@@ -570,10 +570,10 @@ public class HeroCharacter : Character
         _breakLevel = breakLevel;
 		_baseCriticalDamage = heroData.CriticalDamage;
 		_baseCriticalRate = heroData.CriticalRate;
-        _radius = (float)heroData.ColliderSize / 100.0f;
+        _radius = heroData.ColliderSize / 100.0f;
 		
 		_damageSound = _data.DamageSound;
-		_fxScale = (float)_data.FxScale / 10000.0f;
+		_fxScale = _data.FxScale / 10000.0f;
 		AttributeInfo = attributeinfo;
         SpecializeData = specializeData;
 
@@ -680,7 +680,7 @@ public class HeroCharacter : Character
                     if (skillProperty != null)
                     {
                         SkillCoolTime skillCoolTime = gameObject.AddComponent<SkillCoolTime>();
-                        skillCoolTime.SetCoolTime((float)skillProperty.CoolTime / 100.0f);
+                        skillCoolTime.SetCoolTime(skillProperty.CoolTime / 100.0f);
 
                         _accessorySkillProperty = skillProperty;
                         _accessorySkillCoolTime = skillCoolTime;
@@ -751,10 +751,10 @@ public class HeroCharacter : Character
 		_enchant = enchant;
 		_baseCriticalDamage = heroData.CriticalDamage;
 		_baseCriticalRate = heroData.CriticalRate;
-        _radius = (float)heroData.ColliderSize / 100.0f;
+        _radius = heroData.ColliderSize / 100.0f;
 		
 		_damageSound = _data.DamageSound;
-		_fxScale = (float)_data.FxScale / 10000.0f;
+		_fxScale = _data.FxScale / 10000.0f;
 
         if (attributeID == 0)
         {
@@ -821,7 +821,7 @@ public class HeroCharacter : Character
 				if(skillProperty != null)
 				{
 					SkillCoolTime skillCoolTime = gameObject.AddComponent<SkillCoolTime>();
-					skillCoolTime.SetCoolTime((float)skillProperty.CoolTime / 100.0f);
+					skillCoolTime.SetCoolTime(skillProperty.CoolTime / 100.0f);
 					
 					_accessorySkillProperty = skillProperty;
 					_accessorySkillCoolTime = skillCoolTime;
@@ -1067,7 +1067,7 @@ public class HeroCharacter : Character
             else if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kAttackDistanceOut)       //타겟하고의 거리를 계산해서 멀면 사용
             {
                 float distance = UnityEngine.Vector3.Distance(_target.gameObject.transform.localPosition, gameObject.transform.localPosition);
-                if (distance >= ((float)skill.BeginSkillNote / 100.0f))
+                if (distance >= (skill.BeginSkillNote / 100.0f))
                 {
                     UseAccessorySkill();
                 }
@@ -1075,14 +1075,14 @@ public class HeroCharacter : Character
             else if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kAttackDistanceIn)       //타겟하고의 거리를 계산해서 가까우면 사용
             {
                 float distance = UnityEngine.Vector3.Distance(_target.gameObject.transform.localPosition, gameObject.transform.localPosition);
-                if (distance <= ((float)skill.BeginSkillNote / 100.0f))
+                if (distance <= (skill.BeginSkillNote / 100.0f))
                 {
                     UseAccessorySkill();
                 }
             }
             else if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kAgroTime)
             {
-                if (UnityEngine.Time.realtimeSinceStartup - _agroStartTime >= ((float)skill.BeginSkillNote / 100.0f))
+                if (UnityEngine.Time.realtimeSinceStartup - _agroStartTime >= (skill.BeginSkillNote / 100.0f))
                 {
                     UseAccessorySkill();
                 }
@@ -1091,7 +1091,7 @@ public class HeroCharacter : Character
 
         // The hit-point rule is checked even with no target. It compares own HP against a
         // threshold in ten-thousandths.
-        if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kHitPoint && (((float)_hp / (float)_maxHp) <= ((float)skill.BeginSkillNote / 10000.0f)))
+        if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kHitPoint && (((float)_hp / (float)_maxHp) <= (skill.BeginSkillNote / 10000.0f)))
         {
             UseAccessorySkill();
         }
@@ -1137,7 +1137,7 @@ public class HeroCharacter : Character
 			else if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kAttackDistanceOut)		//타겟하고의 거리를 계산해서 멀면 사용
 			{
 				float distance = UnityEngine.Vector3.Distance(_target.gameObject.transform.localPosition, gameObject.transform.localPosition);
-				if (distance >= ((float)skill.BeginSkillNote / 100.0f))
+				if (distance >= (skill.BeginSkillNote / 100.0f))
 				{
 					HeroAutoSkillUse(skillNo);
 					return true;	
@@ -1146,7 +1146,7 @@ public class HeroCharacter : Character
 			else if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kAttackDistanceIn)		//타겟하고의 거리를 계산해서 가까우면 사용
 			{
 				float distance = UnityEngine.Vector3.Distance(_target.gameObject.transform.localPosition, gameObject.transform.localPosition);
-				if (distance <= ((float)skill.BeginSkillNote / 100.0f))
+				if (distance <= (skill.BeginSkillNote / 100.0f))
 				{
 					HeroAutoSkillUse(skillNo);
 					return true;
@@ -1154,7 +1154,7 @@ public class HeroCharacter : Character
 			}
 			else if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kAgroTime)
 			{		
-				if (UnityEngine.Time.realtimeSinceStartup - _agroStartTime >= ((float)skill.BeginSkillNote / 100.0f))
+				if (UnityEngine.Time.realtimeSinceStartup - _agroStartTime >= (skill.BeginSkillNote / 100.0f))
 				{
 					HeroAutoSkillUse(skillNo);
 					return true;
@@ -1212,7 +1212,7 @@ public class HeroCharacter : Character
 				{
 					// This fires when any one of the player's heroes is at or under the threshold,
 					// even when this hero is an enemy.
-					if(((float)hero._hp / (float)hero._maxHp) <= ((float)skill.BeginSkillNote / 10000.0f))
+					if(((float)hero._hp / (float)hero._maxHp) <= (skill.BeginSkillNote / 10000.0f))
 					{
 						HeroAutoSkillUse(skillNo);
 						return true;
@@ -1225,7 +1225,7 @@ public class HeroCharacter : Character
 		if (skill.BeginSkillType == HeroBeginSkillTypeEnum.kMePoint)					//나HP 체크
 		{	
 			// A _maxHp of 0 gives a float division of 0/0 or x/0. NaN never passes this check.
-			if(((float)_hp / (float)_maxHp) <= ((float)skill.BeginSkillNote / 10000.0f))
+			if(((float)_hp / (float)_maxHp) <= (skill.BeginSkillNote / 10000.0f))
 			{
 				HeroAutoSkillUse(skillNo);
 				return true;

@@ -148,7 +148,7 @@ public class HeroEquipCard : MonoBehaviour
             tableLevelupExp = levelTable.LevelUpExp[tableHeroGrade - 1];
             // For example, exp 150 with 600 required gives a fillAmount of 0.25 and a label of
             // "25%". The int cast truncates, so 0.999 shows "99%".
-            float fillRatio = (float)hero.exp / (float)tableLevelupExp;
+            float fillRatio = hero.exp / (float)tableLevelupExp;
             _expImage.fillAmount = fillRatio;
             _lblHeroLevelPercent.text = string.Format("{0}%", (int)(fillRatio * 100));
         }

@@ -88,7 +88,7 @@ public class HeroEvolutionTable : Table<HeroEvolutionTableData>
     [XmlArrayItem("HeroEvolution")]
     public HeroEvolutionTableData[] HeroEvolutionList
     {
-        get { return DataList as HeroEvolutionTableData[]; }
+        get { return DataList; }
         set { DataList = value; }
     }
 }

@@ -897,7 +897,7 @@ public class HeroInven : MonoBehaviour
                         ++count;
                         if (townHeroList[j].tableData.Grade < FetterMinStar)
                         {
-                            FetterMinStar = (int)townHeroList[j].tableData.Grade;
+                            FetterMinStar = townHeroList[j].tableData.Grade;
                         }
                         compareArray.Add(townHeroList[j].tableData.BookGroup);
 

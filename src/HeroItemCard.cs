@@ -448,7 +448,7 @@ public class HeroItemCard : MonoBehaviour
                     for (int i = 0; i < tableData.OptionNO; ++i)
                     {
                         option = (OptionTypeEnum)info.optiontype[i];
-                        if ((int)option == 0)
+                        if (option == 0)
                             continue;
 
                         if (option == OptionTypeEnum.kATTACK_PLUS)
@@ -510,7 +510,7 @@ public class HeroItemCard : MonoBehaviour
                         for (int j = 0; j < pGemItemTableData.OptionType.Length; ++j)
                         {
                             option = pGemItemTableData.OptionType[j];
-                            if ((int)option == 0)
+                            if (option == 0)
                                 continue;
 
                             // Gems are counted with enchant 0. Their OptionPoint is the raw value.

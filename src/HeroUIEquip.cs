@@ -177,7 +177,7 @@ public class HeroUIEquip : MonoBehaviour
 		// the check below runs.
 		HeroUIEquipBase newState = _stateDic[newStateType];
 
-        if (newStateType != (HeroUIConst.EquipStateType)0)
+        if (newStateType != 0)
         {
             if (_activeState != null && _activeState.gameObject.activeSelf && _activeState != newState)
             {
@@ -203,7 +203,7 @@ public class HeroUIEquip : MonoBehaviour
 	
 	public void TurnOnSubState(HeroUIConst.EquipStateSubType subStateType)
 	{
-		if (subStateType != (HeroUIConst.EquipStateSubType)0)
+		if (subStateType != 0)
 		{
 			HeroUIEquipBase newSubState = _stateSubDic[subStateType];
 			if (newSubState != null && !newSubState.gameObject.activeSelf)
@@ -218,7 +218,7 @@ public class HeroUIEquip : MonoBehaviour
 	
 	public void TurnOffSubState(HeroUIConst.EquipStateSubType subStateType)
 	{
-		if (subStateType != (HeroUIConst.EquipStateSubType)0)
+		if (subStateType != 0)
 		{
 			HeroUIEquipBase newSubState = _stateSubDic[subStateType];
 			if (newSubState != null && newSubState.gameObject.activeSelf)

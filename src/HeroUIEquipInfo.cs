@@ -1058,7 +1058,7 @@ public class HeroUIEquipInfo : HeroUIEquipBase
             for (int i = 0; i < itemUid.Count; i++)
             {
                 sell_list_[i] = new Item_Equip_Sell_Info();
-                sell_list_[i].uidBase = (int)itemUid[i];
+                sell_list_[i].uidBase = itemUid[i];
             }
 
             pSend.sell_list = sell_list_;
@@ -1079,7 +1079,7 @@ public class HeroUIEquipInfo : HeroUIEquipBase
             C2S_Item_Sell pSend = new C2S_Item_Sell();
 
             Item_Sell_Info sell_info_ = new Item_Sell_Info();
-            sell_info_.sell_uid = (int)this._selectItemUid;
+            sell_info_.sell_uid = _selectItemUid;
             // 1 for a single piece; 0 in every other case set by OnEquipSell.
             sell_info_.count = this._sellItemCount;
 
@@ -1125,7 +1125,7 @@ public class HeroUIEquipInfo : HeroUIEquipBase
 
             C2S_Item_Equip_Sell pSend = new C2S_Item_Equip_Sell();
             Item_Equip_Sell_Info sell_info_ = new Item_Equip_Sell_Info();
-            sell_info_.uidBase = (int)this._selectItemUid;
+            sell_info_.uidBase = _selectItemUid;
 
             pSend.sell_list = new[] { sell_info_ };
             pPacket.AddBsonPacket<C2S_Item_Equip_Sell>(pSend, PacketType.Item_Decompose);

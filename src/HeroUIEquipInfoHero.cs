@@ -186,7 +186,7 @@ public class HeroUIEquipInfoHero : HeroUIEquipBase
             // Example: hero.exp 450 against a requirement of 1000 gives a progress of 0.45, shown
             // as "(45%)". The cast to int truncates, so 0.999 shows 99%. A requirement of 0 from
             // the table gives a non-finite progress here.
-            float progress = (float)hero.exp / (float)exp;
+            float progress = hero.exp / (float)exp;
             _expImage.fillAmount = progress;
             _lblHeroLevelPercent.text = string.Format("({0}%)", (int)(progress * 100f));
 

@@ -1120,7 +1120,7 @@ public class HeroUIInfo : MonoBehaviour {
 		if(_data != null &&  0 < heroGrade && heroGrade <= Table<GlobalTableData>.GetProperty("MaxGrade").Note && heroGrade <= _data.LevelUpExp.Length) {
 			needExp = _data.LevelUpExp[heroGrade-1];
 			
-			float expPercent =(float)_aHero.exp / (float)needExp;
+			float expPercent = _aHero.exp / (float)needExp;
 			
 			
 			_expImage.fillAmount = expPercent;
@@ -1486,7 +1486,7 @@ public class HeroUIInfo : MonoBehaviour {
 					}
 
 					//返還2心
-					itemValue.Add((int)(cost));
+					itemValue.Add(cost);
 					//返還2心
 					itemData.Add(ItemTable.GetProperty(3003));
 

@@ -603,7 +603,7 @@ public class HeroUIStateAdv : HeroUIStateBase
 
                     if (0 < potions[i] && _portions[i].Info.tableData.OptionPoint[0] == 28)
                     {
-                        _expPotionRate.Set((float)((double)_portions[i].Info.tableData.OptionPoint[0]/10000.0));
+                        _expPotionRate.Set((float)(_portions[i].Info.tableData.OptionPoint[0] / 10000.0));
 
                         // A rate of zero or below, or above 3, falls back to 1.
                         if (_expPotionRate.Get() <= 0f || 3f < _expPotionRate.Get())

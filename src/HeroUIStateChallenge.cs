@@ -230,7 +230,7 @@ public class HeroUIStateChallenge : HeroUIStateBase
 			_portions = new HeroUIStateAdv.Portion[6];
 			for(int i=0; i<6; i++)
 			{
-				objTemp = NGUITools.AddChild(_portionPositions[i], _portionPrefab) as GameObject;
+				objTemp = NGUITools.AddChild(_portionPositions[i], _portionPrefab);
 				if( objTemp != null )
 				{
 					tableId = _aviablePotions[i];

@@ -237,7 +237,7 @@ public class HeroUIStateGuildPVP : HeroUIStateBase
             _portions = new HeroUIStateAdv.Portion[POTION_MAX];
             for (int i = 0; i < POTION_MAX; i++) 
             {
-                go = (GameObject)NGUITools.AddChild(_portionPositions[i], _portionPrefab);
+                go = NGUITools.AddChild(_portionPositions[i], _portionPrefab);
                 
                 if (go != null) 
                 {

@@ -628,7 +628,7 @@ public class HeroUIStateGuildTrial : HeroUIStateBase
             }
         }
 
-        if (_lblVipAutoSkills.Length == (int)VIP_MAX
+        if (_lblVipAutoSkills.Length == VIP_MAX
             && _lblVipAutoSkills[VIP_NONE] != null
             && _lblVipAutoSkills[VIP_AUTOSKILL] != null)
         {

@@ -384,7 +384,7 @@ public class HeroUIUP : MonoBehaviour
         // float division gives Infinity or NaN as the fill.
         if (expUptemp != null)
         {
-            _curProgress.fillAmount = ((float)PointNow / (float)expUptemp.NeedItemNum);
+            _curProgress.fillAmount = (PointNow / (float)expUptemp.NeedItemNum);
             _curItemNumLabel.text = string.Format("{0}/{1}", PointNow, expUptemp.NeedItemNum);
         }
     }
@@ -449,7 +449,7 @@ public class HeroUIUP : MonoBehaviour
         if (leveldataaaa != null && LvMAX != null)
         {
             //需要幾個exp道具才能升級
-            expCount = Mathf.CeilToInt((float)(LvMAX.LevelUpEXP_1 - HeroInven.Instance.ActiveHero.exp) / (float)(itemdata.OptionPoint[0]));
+            expCount = Mathf.CeilToInt((LvMAX.LevelUpEXP_1 - HeroInven.Instance.ActiveHero.exp) / (float)(itemdata.OptionPoint[0]));
             // At least one book is always asked for, even when the exp is already full.
             expCount = expCount > 0 ? expCount : 1;
             // itemdata was already dereferenced above, so this check never guards those earlier
@@ -720,7 +720,7 @@ public class HeroUIUP : MonoBehaviour
 
             // UpGradeExpGold is in units of 1/10000, rounded up. For example, 1200 exp at 2500
             // costs ceil(300) = 300 gold.
-            _priceNum = Mathf.CeilToInt((float)desExpNeedGold * (float)Table<GlobalTableData>.GetProperty("UpGradeExpGold").Note / 10000f);
+            _priceNum = Mathf.CeilToInt(desExpNeedGold * (float)Table<GlobalTableData>.GetProperty("UpGradeExpGold").Note / 10000f);
             int HeroUpgradeLv = CalculateLevelPlus(HeroInven.Instance.ActiveHero.enchantExp + expAdd);
             RefreshExpInfo(HeroInven.Instance.ActiveHero.enchantExp + expAdd, HeroUpgradeLv);
             if (_priceNum <= UserInfo.Instance.UserInfoData.gold)
@@ -937,7 +937,7 @@ public class HeroUIUP : MonoBehaviour
         int LevelNeedtExp = Table<ExpUpGradeTableData>.DataList[enchantNextLevel].NeedExp;
 
         // There is no guard for a NeedExp of 0, which gives a float Infinity or NaN.
-        float enchantPercentage = (float)(expEx) / (float)(LevelNeedtExp);
+        float enchantPercentage = expEx / (float)(LevelNeedtExp);
 
         _heroCardObjs[0]._heroEnchant.text = "+" + (_heroCardObjs[0]._heroData.enchant + i_LevelPlus);
 

@@ -17,7 +17,7 @@ public class HeroUIEquipSlot : MonoBehaviour
   public GameObject[] _buttons;
   public UIDragCamera _dragCamera;
   public static HeroUIEquipSlot[] ItemMixSelected = new HeroUIEquipSlot[4];
-  public static HeroUIEquipSlot ItemUpSelected = (HeroUIEquipSlot) null;
+  public static HeroUIEquipSlot ItemUpSelected = null;
   private ItemInfo _itemInfo;
   private HeroUIConst.EquipSlotStateEnum _state;
   public GameObject _effectPos;
@@ -42,7 +42,7 @@ public class HeroUIEquipSlot : MonoBehaviour
     string[] strArray = new string[5]{ "Sell", "Enchant", "Wear", "Release", "Register" };
     for (int index = 0; index < this._staticLabels.Length; ++index)
     {
-      if ((UnityEngine.Object) this._staticLabels[index] != (UnityEngine.Object) null && strArray[index] != null)
+      if (this._staticLabels[index] != null && strArray[index] != null)
         this._staticLabels[index].text = InGameMessageTable.GetPropertyFromLanguage(strArray[index]);
     }
   }
@@ -69,31 +69,31 @@ public class HeroUIEquipSlot : MonoBehaviour
     // leaves the slot's earlier content and item untouched.
     if (itemType != ItemTypeEnum.kWeapon && itemType != ItemTypeEnum.kArmor && (itemType != ItemTypeEnum.kAccessory && itemType != ItemTypeEnum.kAttribute))
     {
-      Debug.Log((object) string.Format("Item Type is not vaild [{0}]", (object) itemType.ToString()));
+      Debug.Log(string.Format("Item Type is not vaild [{0}]", itemType.ToString()));
     }
     else
     {
       this._itemInfo = itemInfo;
       ItemTableData tableData = this._itemInfo.tableData;
-      if ((UnityEngine.Object) this._backgroundImg != (UnityEngine.Object) null)
+      if (_backgroundImg != null)
         this._backgroundImg.enabled = true;
-      if ((UnityEngine.Object) this._itemImg != (UnityEngine.Object) null)
+      if (_itemImg != null)
       {
         this._itemImg.enabled = true;
         this._itemImg.atlas = !tableData.AtlasType ? LinkObjects.Instance.ItemAtlas : LinkObjects.Instance.ItemAtlasPlus;
         this._itemImg.spriteName = tableData.IconID;
-        if ((UnityEngine.Object) this._itemSelectCollider != (UnityEngine.Object) null)
+        if (_itemSelectCollider != null)
           this._itemSelectCollider.enabled = true;
       }
-      if ((UnityEngine.Object) this._itemName != (UnityEngine.Object) null)
+      if (_itemName != null)
         this._itemName.text = tableData.name;
-      if ((UnityEngine.Object) this._itemEnchant != (UnityEngine.Object) null)
+      if (_itemEnchant != null)
       {
         // Enchant 0 or below shows no label; for example enchant 3 shows "+3".
         if (0 < this._itemInfo.enchant)
         {
           this._itemEnchant.enabled = true;
-          this._itemEnchant.text = string.Format("+{0}", (object) this._itemInfo.enchant.ToString());
+          this._itemEnchant.text = string.Format("+{0}", this._itemInfo.enchant.ToString());
         }
         else
           this._itemEnchant.text = string.Empty;
@@ -101,7 +101,7 @@ public class HeroUIEquipSlot : MonoBehaviour
         // when the item has no sprite name of its own.
         if (itemType != ItemTypeEnum.kAttribute)
         {
-          if ((UnityEngine.Object) this._spriteEnchantGrade != (UnityEngine.Object) null)
+          if (_spriteEnchantGrade != null)
           {
             string str = itemInfo.GetEnchantGradeSpriteName();
             if (str != null)
@@ -110,14 +110,14 @@ public class HeroUIEquipSlot : MonoBehaviour
               this._spriteEnchantGrade.spriteName = ItemInfo.DefaultEnchantGradeSpriteName();
           }
         }
-        else if ((UnityEngine.Object) this._spriteEnchantGrade != (UnityEngine.Object) null)
+        else if (_spriteEnchantGrade != null)
           this._spriteEnchantGrade.spriteName = ItemInfo.DefaultEnchantGradeSpriteName();
       }
-      if ((UnityEngine.Object) this._itemCheckMark != (UnityEngine.Object) null)
+      if (_itemCheckMark != null)
       {
         // The check mark follows the static enhancement pick, so redrawing a slot keeps whether it
         // is picked.
-        if ((UnityEngine.Object) HeroUIEquipSlot.ItemUpSelected != (UnityEngine.Object) null && HeroUIEquipSlot.ItemUpSelected.Equals((object) this))
+        if (ItemUpSelected != null && HeroUIEquipSlot.ItemUpSelected.Equals(this))
           this._itemCheckMark.enabled = true;
         else
           this._itemCheckMark.enabled = false;
@@ -131,7 +131,7 @@ public class HeroUIEquipSlot : MonoBehaviour
             this._buttons[index].SetActive(false);
         }
       }
-      if ((UnityEngine.Object) this._skillImage != (UnityEngine.Object) null)
+      if (_skillImage != null)
       {
         GameObject gameObject = this._skillImage.gameObject;
         gameObject.SetActive(false);
@@ -153,7 +153,7 @@ public class HeroUIEquipSlot : MonoBehaviour
   /// </summary>
   public void Setup(ItemInfo itemInfo, UIDraggableCamera camera)
   {
-    if (itemInfo == null || !((UnityEngine.Object) camera != (UnityEngine.Object) null))
+    if (itemInfo == null || !(camera != null))
       return;
     this._dragCamera.draggableCamera = camera;
     this.Setup(itemInfo);
@@ -165,7 +165,7 @@ public class HeroUIEquipSlot : MonoBehaviour
   /// </summary>
   private void SetGradeStar(int grade)
   {
-    if (0 >= grade || grade > this._gradeStars.Length || (UnityEngine.Object) this._gradeTable == (UnityEngine.Object) null)
+    if (0 >= grade || grade > this._gradeStars.Length || _gradeTable == null)
       return;
     for (int index = 0; index < this._gradeStars.Length; ++index)
     {
@@ -175,7 +175,7 @@ public class HeroUIEquipSlot : MonoBehaviour
         this._gradeStars[index].gameObject.SetActive(false);
     }
     // The table was already checked for null above, so this return never runs.
-    if (!((UnityEngine.Object) this._gradeTable != (UnityEngine.Object) null))
+    if (!(_gradeTable != null))
       return;
     // The table lays out its active children again so the shown stars close up.
     this._gradeTable.repositionNow = true;
@@ -193,7 +193,7 @@ public class HeroUIEquipSlot : MonoBehaviour
           this._buttons[0].SetActive(true);
           this._buttons[1].SetActive(true);
           this._buttons[2].SetActive(true);
-          if ((UnityEngine.Object) this._itemCheckMark != (UnityEngine.Object) null && this._itemCheckMark.enabled)
+          if (_itemCheckMark != null && this._itemCheckMark.enabled)
           {
             this._itemCheckMark.enabled = false;
             break;
@@ -217,7 +217,7 @@ public class HeroUIEquipSlot : MonoBehaviour
           break;
         case HeroUIConst.EquipSlotStateEnum.kEquipItem:
           this._buttons[0].SetActive(true);
-          if ((UnityEngine.Object) this._itemName != (UnityEngine.Object) null)
+          if (_itemName != null)
           {
             this._itemName.text = string.Empty;
             break;
@@ -229,14 +229,14 @@ public class HeroUIEquipSlot : MonoBehaviour
           this._buttons[0].SetActive(false);
           this._buttons[1].SetActive(false);
           this._buttons[2].SetActive(false);
-          if ((UnityEngine.Object) this._itemCheckMark != (UnityEngine.Object) null && this._itemCheckMark.enabled)
+          if (_itemCheckMark != null && this._itemCheckMark.enabled)
           {
             this._itemCheckMark.enabled = false;
             break;
           }
           break;
         case HeroUIConst.EquipSlotStateEnum.kEquipItemUpSelect:
-          if ((UnityEngine.Object) HeroUIEquipSlot.ItemUpSelected == (UnityEngine.Object) null)
+          if (ItemUpSelected == null)
           {
             HeroUIEquipSlot.ItemUpSelected = this;
             this._itemCheckMark.enabled = true;
@@ -251,7 +251,7 @@ public class HeroUIEquipSlot : MonoBehaviour
               // The state is written directly on the held slot, then set again to
               // kEquipItemUpSelect at the end of SwitchState, because the held slot is this slot.
               HeroUIEquipSlot.ItemUpSelected._state = HeroUIConst.EquipSlotStateEnum.kEquipItemUpStanby;
-              HeroUIEquipSlot.ItemUpSelected = (HeroUIEquipSlot) null;
+              HeroUIEquipSlot.ItemUpSelected = null;
               this._itemCheckMark.enabled = false;
               break;
             }
@@ -284,10 +284,10 @@ public class HeroUIEquipSlot : MonoBehaviour
           // After a successful enhancement the enchant label is always written with a plus sign,
           // even for zero, unlike Setup.
           this._itemName.text = this._itemInfo.tableData.Name;
-          this._itemEnchant.text = string.Format("+{0}", (object) this._itemInfo.enchant);
+          this._itemEnchant.text = string.Format("+{0}", _itemInfo.enchant);
           if (this._itemInfo.tableData.ItemType != ItemTypeEnum.kAttribute)
           {
-            if ((UnityEngine.Object) this._spriteEnchantGrade != (UnityEngine.Object) null)
+            if (_spriteEnchantGrade != null)
             {
               string str = this._itemInfo.GetEnchantGradeSpriteName();
               if (str != null)
@@ -296,7 +296,7 @@ public class HeroUIEquipSlot : MonoBehaviour
                 this._spriteEnchantGrade.spriteName = ItemInfo.DefaultEnchantGradeSpriteName();
             }
           }
-          else if ((UnityEngine.Object) this._spriteEnchantGrade != (UnityEngine.Object) null)
+          else if (_spriteEnchantGrade != null)
             this._spriteEnchantGrade.spriteName = ItemInfo.DefaultEnchantGradeSpriteName();
           break;
         case HeroUIConst.EquipSlotStateEnum.kEquipItemUpFail:
@@ -321,7 +321,7 @@ public class HeroUIEquipSlot : MonoBehaviour
           this._buttons[0].SetActive(false);
           this._buttons[1].SetActive(false);
           this._buttons[2].SetActive(false);
-          if ((UnityEngine.Object) this._itemCheckMark != (UnityEngine.Object) null && this._itemCheckMark.enabled)
+          if (_itemCheckMark != null && this._itemCheckMark.enabled)
           {
             this._itemCheckMark.enabled = false;
             break;
@@ -339,23 +339,23 @@ public class HeroUIEquipSlot : MonoBehaviour
           // A slot is matched by item uid, not by reference, so a second slot showing the same
           // item counts as already picked; picking it again removes that entry instead of taking a
           // second place.
-          if (Array.Exists<HeroUIEquipSlot>(HeroUIEquipSlot.ItemMixSelected, (Predicate<HeroUIEquipSlot>) (aItem =>
+          if (Array.Exists<HeroUIEquipSlot>(HeroUIEquipSlot.ItemMixSelected, aItem =>
           {
-            if ((UnityEngine.Object) aItem != (UnityEngine.Object) null)
-              return aItem._itemInfo.uid == this._itemInfo.uid;
-            return false;
-          })))
+              if (aItem != null)
+                  return aItem._itemInfo.uid == this._itemInfo.uid;
+              return false;
+          }))
           {
             for (int index = 0; index < 4; ++index)
             {
               // The uid > 0 test means an entry whose uid is zero or below is never removed here,
               // even though the Exists test above matched it.
-              if ((UnityEngine.Object) HeroUIEquipSlot.ItemMixSelected[index] != (UnityEngine.Object) null && 0 < HeroUIEquipSlot.ItemMixSelected[index]._itemInfo.uid && HeroUIEquipSlot.ItemMixSelected[index]._itemInfo.uid == this._itemInfo.uid)
+              if (HeroUIEquipSlot.ItemMixSelected[index] != null && 0 < HeroUIEquipSlot.ItemMixSelected[index]._itemInfo.uid && HeroUIEquipSlot.ItemMixSelected[index]._itemInfo.uid == this._itemInfo.uid)
               {
                 // The removed slot's state is set directly, without SwitchState, so its buttons
                 // and check mark are left as they are.
                 HeroUIEquipSlot.ItemMixSelected[index]._state = HeroUIConst.EquipSlotStateEnum.kEquipItemMixStanby;
-                HeroUIEquipSlot.ItemMixSelected[index] = (HeroUIEquipSlot) null;
+                HeroUIEquipSlot.ItemMixSelected[index] = null;
                 this._itemCheckMark.enabled = false;
                 break;
               }
@@ -364,11 +364,11 @@ public class HeroUIEquipSlot : MonoBehaviour
           }
           // Only an empty entry is filled, lowest index first; with all four taken the pick is
           // refused and a message box is shown instead.
-          if (Array.Exists<HeroUIEquipSlot>(HeroUIEquipSlot.ItemMixSelected, (Predicate<HeroUIEquipSlot>) (aItem => (UnityEngine.Object) aItem == (UnityEngine.Object) null)))
+          if (Array.Exists<HeroUIEquipSlot>(HeroUIEquipSlot.ItemMixSelected, aItem => aItem == null))
           {
             for (int index = 0; index < 4; ++index)
             {
-              if ((UnityEngine.Object) HeroUIEquipSlot.ItemMixSelected[index] == (UnityEngine.Object) null)
+              if (HeroUIEquipSlot.ItemMixSelected[index] == null)
               {
                 HeroUIEquipSlot.ItemMixSelected[index] = this;
                 this._itemCheckMark.enabled = true;
@@ -385,7 +385,7 @@ public class HeroUIEquipSlot : MonoBehaviour
       this._state = newSlotState;
     }
     else
-      Debug.Log((object) "Unknown State of EquipSlot");
+      Debug.Log("Unknown State of EquipSlot");
   }
 
   public int GetUid()
@@ -401,7 +401,7 @@ public class HeroUIEquipSlot : MonoBehaviour
   /// </summary>
   public void ClearItemInfo()
   {
-    this._itemInfo = (ItemInfo) null;
+    this._itemInfo = null;
   }
 
   public int GetMixPoint()

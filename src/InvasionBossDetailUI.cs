@@ -86,7 +86,7 @@ public class InvasionBossDetailUI : MonoBehaviour
 			 bossUser.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("InvasionBoss_BossView_Owen"),currBossinfo.disCover);
 			 // Fill is current HP over table max HP as a float, e.g. 3000/12000 gives 0.25. A
 			 // table HP of zero would give infinity or NaN.
-			 hp.value = (float)currBossinfo.bossHP/(float)monsterData.HP;
+			 hp.value = currBossinfo.bossHP / (float)monsterData.HP;
        if(currBossinfo.boss_userid != UserInfo.Instance.UserInfoData.kakaoid){   //不是自己的boss，显示帮助次数
 				    // Helpers see their help count against a fixed 1.
 				    item.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("InvasionBoss_MainUI_HelpTime"),currBossinfo.count,1);

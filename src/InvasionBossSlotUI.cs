@@ -35,7 +35,7 @@ public class InvasionBossSlotUI : MonoBehaviour
 			  _image_BossPic.spriteName = _MonsterTableData.IconID;    //boss图片
 				// The fill uses float division. The percent text uses integer division, so
 				// 2999/12000 shows 24%.
-				hpSlice.fillAmount = (float)boss_info.bossHP/(float)_MonsterTableData.HP;   //剩余HP百分比
+				hpSlice.fillAmount = boss_info.bossHP / (float)_MonsterTableData.HP;   //剩余HP百分比
 				hpLabel.text = string.Format("{0}%",boss_info.bossHP*100/_MonsterTableData.HP);
 				_label_HP.text = string.Format("HP:{0}/{1}",boss_info.bossHP,_MonsterTableData.HP);   //剩余HP
 			}

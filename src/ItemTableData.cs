@@ -107,7 +107,7 @@ public class ItemTableData : TableInfo
 					// Rate is in ten-thousandths. A rate of 0 is skipped, so it leaves the value
 					// unchanged instead of zeroing it.
 					if (attributeInfo.nOptionRate[i] != 0f)
-						fPoint *= ((float)attributeInfo.nOptionRate[i] / 10000f);
+						fPoint *= (attributeInfo.nOptionRate[i] / 10000f);
 
 					if (attributeInfo.nOptionPlus[i] != 0f)
 						fPoint += attributeInfo.nOptionPlus[i];

@@ -230,7 +230,7 @@ public class LimitedTimeMissionUi : MonoBehaviour
 			}
 
 			// Int32.Parse throws on an empty or non-numeric Edate.
-			time = (int)System.Int32.Parse (AchievementTable.GetProperty (_info.id).Edate);
+			time = System.Int32.Parse(AchievementTable.GetProperty(_info.id).Edate);
 			// A startTime of 0 means unset, so it is taken from the current mission.
 			if (AchieveStorage.Instance.startTime == 0) 
 			{
@@ -495,7 +495,7 @@ public class LimitedTimeMissionUi : MonoBehaviour
 			if (this._imgAchiveBar != null)
 			{
 				// A ConditionCount of 0 gives float infinity or NaN rather than an exception.
-				float fBarFillAmount = (float)(this._info.count) / (float)(this._info.Data.ConditionCount);
+				float fBarFillAmount = _info.count / (float)(this._info.Data.ConditionCount);
 				this._imgAchiveBar.fillAmount = fBarFillAmount;
 			}
 

@@ -385,7 +385,7 @@ public class MailUI : MonoBehaviour
             _prGetMail = packet.GetBsonPacket<S2C_Mail_List>();
 
             // 이전 탭에 대한 처리
-            for (int i = 0; i < (int)MailUI.MaxMailTabs; ++i)
+            for (int i = 0; i < MaxMailTabs; ++i)
             {
                 if (_tabs[i] != null && _tabs[i].value == true)
                 {
@@ -732,7 +732,7 @@ public class MailUI : MonoBehaviour
         if (_prMail != null && _tabNewSprites != null && _tabHaveSprites != null)
         {
             // Tab index i matches MailType (i + 1), so index 0 is kGift and index 3 is kDraw.
-            for (int i = 0; i < (int)MailUI.MaxMailTabs; ++i)
+            for (int i = 0; i < MaxMailTabs; ++i)
             {
                 if (_tabNewSprites[i] != null && _tabHaveSprites[i] != null)
                 {

@@ -1685,7 +1685,7 @@ public class MakeItemDlgUI : MonoBehaviour {
     }
     public void SetMinCount()
     {
-        sliderValue.value =(float)min/(float)max;
+        sliderValue.value = min / (float)max;
         SetItemLabel(min);
     }
     /// <summary>
@@ -1719,7 +1719,7 @@ public class MakeItemDlgUI : MonoBehaviour {
         {
             itemCounts = max;
         }
-        sliderValue.value =(float)itemCounts/(float)max;
+        sliderValue.value = itemCounts / (float)max;
         SetItemLabel(itemCounts);
     }
     /// <summary>
@@ -1753,7 +1753,7 @@ public class MakeItemDlgUI : MonoBehaviour {
         {
             itemCounts1 ++;
             SetItemLabel(itemCounts1);
-            sliderValue.value = (float)itemCounts1 / (float)max;
+            sliderValue.value = itemCounts1 / (float)max;
         }
         else
         {
@@ -1765,7 +1765,7 @@ public class MakeItemDlgUI : MonoBehaviour {
         if (itemCounts1 > 1)
         {
             itemCounts1--;
-            sliderValue.value = (float)itemCounts1/ (float)max;
+            sliderValue.value = itemCounts1 / (float)max;
             SetItemLabel(itemCounts1);
         }
     }

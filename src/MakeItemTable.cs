@@ -118,7 +118,7 @@ public class MakeItemTable : Table<MakeItemTableData>
     [XmlArrayItem("MakeItemData")]
     public MakeItemTableData[] MakeItemList
     {
-        get { return DataList as MakeItemTableData[]; }
+        get { return DataList; }
         set { DataList = value; }
     }
 }

@@ -342,7 +342,7 @@ public class MessageBoxUI : MonoBehaviour
         // further down.
         for(int dd = 0; dd < tableCount.Count; ++dd)
         {
-            itemRestList.Add((GameObject)NGUITools.AddChild(itemListsPanel.gameObject, itemIcon));
+            itemRestList.Add(NGUITools.AddChild(itemListsPanel.gameObject, itemIcon));
         }
 
         // Reposition lays the new icons out in grid cells first; slot 0 then becomes the anchor
@@ -485,7 +485,7 @@ public class MessageBoxUI : MonoBehaviour
 
         for(int dd = 0; dd < tableCount.Count; ++dd)
         {
-            itemRestList.Add((GameObject)NGUITools.AddChild(itemListsPanel.gameObject, itemIcon));
+            itemRestList.Add(NGUITools.AddChild(itemListsPanel.gameObject, itemIcon));
         }
 
         itemListsPanel.Reposition();

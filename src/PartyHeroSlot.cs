@@ -80,7 +80,7 @@ public class PartyHeroSlot : MonoBehaviour
 		{
             // Percent uses the Grade-1 threshold, floored: 450 of 1000 shows "45%". A zero
             // threshold would yield infinity or NaN.
-            _label_Exp.text = string.Format("{0}%", Math.Floor((float)_showExp / (float)_hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade-1] * 100f));
+            _label_Exp.text = string.Format("{0}%", Math.Floor(_showExp / (float)_hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade-1] * 100f));
 		}
 		else
 		{
@@ -166,7 +166,7 @@ public class PartyHeroSlot : MonoBehaviour
                     }
                     else
                     {
-                        _label_Exp.text = string.Format("{0}%", Math.Floor((float)_showExp / (float)_hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade - 1] * 100f));
+                        _label_Exp.text = string.Format("{0}%", Math.Floor(_showExp / (float)_hero._heroInfo._nextLevelData.LevelUpExp[_hero.Data.Grade - 1] * 100f));
                     }
                 }
             }

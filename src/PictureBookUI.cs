@@ -1374,7 +1374,7 @@ public class PictureBookUI : MonoBehaviour
 				NGUITools.DestroyImmediate(_characterModelObject);
 			}
 
-			_characterModelObject = NGUITools.AddChild(_characterPosition, heroPrefab) as GameObject;
+			_characterModelObject = NGUITools.AddChild(_characterPosition, heroPrefab);
 
 			UICharacter uii = _characterModelObject.AddComponent<UICharacter>();
 

@@ -30,7 +30,7 @@ public class PlayerManager : MonoBehaviour
     { 
         get
         {
-            return (int)_curPlayCharacterIdx;
+            return _curPlayCharacterIdx;
         } 
     }
 
@@ -313,7 +313,7 @@ public class PlayerManager : MonoBehaviour
                     // The offset uses the party slot index, not the spawn count, so an empty slot
                     // leaves a gap. For example, slot 2 spawns 2 units along z even when slot 1 is
                     // empty.
-                    targetPos.z += (float)i;
+                    targetPos.z += i;
                     newChara = (GameObject)Instantiate(character, targetPos, summonPosition.transform.rotation);
 
                     heroePartners.Add(newChara);
@@ -334,7 +334,7 @@ public class PlayerManager : MonoBehaviour
                     ++slotIndexCount;
 
                     QuestManager.Instance.HeroExpOrigin.Add(heroInfo.exp);
-                    QuestManager.Instance.HeroLevelOrigin.Add((int)heroInfo.level);
+                    QuestManager.Instance.HeroLevelOrigin.Add(heroInfo.level);
                 }
                 else
                 {
@@ -454,7 +454,7 @@ public class PlayerManager : MonoBehaviour
                 if (character != null)
                 {
                     Vector3 targetPos = summonPosition.gameObject.transform.localPosition;
-                    targetPos.z += (float)i;
+                    targetPos.z += i;
                     newChara = (GameObject)Instantiate(character, targetPos, summonPosition.transform.rotation);
                     newChara.transform.parent = dummy.transform;
                     HeroCharacter heroCharacter = newChara.AddComponent<HeroCharacter>();
@@ -591,7 +591,7 @@ public class PlayerManager : MonoBehaviour
                 if (character != null)
                 {
                     Vector3 targetPos = summonPosition.gameObject.transform.localPosition;
-                    targetPos.z += (float)i;
+                    targetPos.z += i;
 
                     newChara = (GameObject)Instantiate(character, targetPos, summonPosition.transform.rotation);
 
@@ -666,7 +666,7 @@ public class PlayerManager : MonoBehaviour
                 if (character != null)
                 {
                     Vector3 targetPos = summonPosition.gameObject.transform.localPosition;
-                    targetPos.z += (float)i;
+                    targetPos.z += i;
                     newChara = (GameObject)Instantiate(character, targetPos, summonPosition.transform.rotation);
                     newChara.transform.parent = dummy.transform;
                     HeroCharacter heroCharacter = newChara.AddComponent<HeroCharacter>();
@@ -799,7 +799,7 @@ public class PlayerManager : MonoBehaviour
                 if (character != null)
                 {
                     Vector3 targetPos = summonPosition.gameObject.transform.localPosition;
-                    targetPos.z += (float)i;
+                    targetPos.z += i;
 
                     newChara = (GameObject)Instantiate(character, targetPos, summonPosition.transform.rotation);
 
@@ -1027,7 +1027,7 @@ public class PlayerManager : MonoBehaviour
         for (int i = 0; i < userInfo.heros.Length; i++)
         {
             HeroInfo heroInfo = null;
-            int uid = (int)userInfo.heros[i].uid;
+            int uid = userInfo.heros[i].uid;
             if (uid != 0 && HeroInven.Instance.InfoLists.ContainsKey(uid) && HeroInven.Instance.InfoLists[uid] != null)
                 heroInfo = HeroInven.Instance.InfoLists[uid];
 
@@ -1375,7 +1375,7 @@ public class PlayerManager : MonoBehaviour
                 if (character != null)
                 {
                     Vector3 targetPos = GuildQuestBattleInfo.Instance.GetBornPos(startPosIndex);
-                    targetPos.z += (float)i;
+                    targetPos.z += i;
 
                     newChara = (GameObject)Instantiate(character, targetPos, Quaternion.identity);
 
@@ -1468,7 +1468,7 @@ public class PlayerManager : MonoBehaviour
                 {
                     // targetPos is shared across iterations, so offsets accumulate: slots 0, 1, 2,
                     // 3 land at +0, +1, +3, +6 along z.
-                    targetPos.z += (float)(i);
+                    targetPos.z += i;
                     newChara = (GameObject)Instantiate(character, targetPos, Quaternion.identity);
 
                     HeroCharacter heroCharacter = newChara.AddComponent<HeroCharacter>();
@@ -1492,7 +1492,7 @@ public class PlayerManager : MonoBehaviour
                     ++slotIndexCount;
 
                     QuestManager.Instance.HeroExpOrigin.Add(heroInfo.exp);
-                    QuestManager.Instance.HeroLevelOrigin.Add((int)heroInfo.level);
+                    QuestManager.Instance.HeroLevelOrigin.Add(heroInfo.level);
                 }
                 else
                 {
@@ -1770,7 +1770,7 @@ public class PlayerManager : MonoBehaviour
     /// </summary>
     private void AutoChangeHero()
     {
-        int index = (int)_curPlayCharacterIdx;
+        int index = _curPlayCharacterIdx;
         int tryCount = 0;
 
         while (true)
@@ -2273,16 +2273,16 @@ public class PlayerManager : MonoBehaviour
     /// </summary>
     public void UseSkill(int i)
     {
-        if (_heroes[(int)(i - 1)].IsEnabledUseSkill(0) &&
-       _heroes[(int)(i - 1)]._currentState.StateType != CharacterStateType.eStun &&
-       _heroes[(int)(i - 1)]._currentState.StateType != CharacterStateType.eDead &&
-       _heroes[(int)(i - 1)]._currentState.StateType != CharacterStateType.eKnockBack)
+        if (_heroes[i - 1].IsEnabledUseSkill(0) &&
+       _heroes[i - 1]._currentState.StateType != CharacterStateType.eStun &&
+       _heroes[i - 1]._currentState.StateType != CharacterStateType.eDead &&
+       _heroes[i - 1]._currentState.StateType != CharacterStateType.eKnockBack)
         {
-            SkillTableData skillTable = _heroes[(int)(i - 1)]._skillProperty[0];
+            SkillTableData skillTable = _heroes[i - 1]._skillProperty[0];
             string ani = string.Format("skill{0}", skillTable.AnimationNumber);
 
-            _heroes[(int)(i - 1)].ChangeState(CharacterStateType.eSkill);
-            CharacterSkillState skillState = (CharacterSkillState)_heroes[(int)(i - 1)]._currentState;
+            _heroes[i - 1].ChangeState(CharacterStateType.eSkill);
+            CharacterSkillState skillState = (CharacterSkillState)_heroes[i - 1]._currentState;
             skillState._skill = skillTable;
             skillState.SetSkillAni(ani, 0);
 
@@ -2300,16 +2300,16 @@ public class PlayerManager : MonoBehaviour
     /// </summary>
     public void SingleUseSkill(int i)
     {
-        if (_heroes[(int)(_curPlayCharacterIdx)].IsEnabledUseSkill(0) &&
-       _heroes[(int)(_curPlayCharacterIdx)]._currentState.StateType != CharacterStateType.eStun &&
-       _heroes[(int)(_curPlayCharacterIdx)]._currentState.StateType != CharacterStateType.eDead &&
-       _heroes[(int)(_curPlayCharacterIdx)]._currentState.StateType != CharacterStateType.eKnockBack)
+        if (_heroes[_curPlayCharacterIdx].IsEnabledUseSkill(0) &&
+       _heroes[_curPlayCharacterIdx]._currentState.StateType != CharacterStateType.eStun &&
+       _heroes[_curPlayCharacterIdx]._currentState.StateType != CharacterStateType.eDead &&
+       _heroes[_curPlayCharacterIdx]._currentState.StateType != CharacterStateType.eKnockBack)
         {
-            SkillTableData skillTable = _heroes[(int)(_curPlayCharacterIdx)]._skillProperty[0];
+            SkillTableData skillTable = _heroes[_curPlayCharacterIdx]._skillProperty[0];
             string ani = string.Format("skill{0}", skillTable.AnimationNumber);
 
-            _heroes[(int)(_curPlayCharacterIdx)].ChangeState(CharacterStateType.eSkill);
-            CharacterSkillState skillState = (CharacterSkillState)_heroes[(int)(_curPlayCharacterIdx)]._currentState;
+            _heroes[_curPlayCharacterIdx].ChangeState(CharacterStateType.eSkill);
+            CharacterSkillState skillState = (CharacterSkillState)_heroes[_curPlayCharacterIdx]._currentState;
             skillState._skill = skillTable;
             skillState.SetSkillAni(ani, 0);
 
@@ -2319,15 +2319,15 @@ public class PlayerManager : MonoBehaviour
                 int targetUserId = 0;
                 bool isMonster = false;
 
-                if(_heroes[(int)(_curPlayCharacterIdx)]._realTarget != null)
+                if(_heroes[_curPlayCharacterIdx]._realTarget != null)
                 {
-                    targetUserId = _heroes[(int)(_curPlayCharacterIdx)]._realTarget.TranscriptBossUserID;
-                    isMonster = _heroes[(int)(_curPlayCharacterIdx)]._realTarget._isMonster;
+                    targetUserId = _heroes[_curPlayCharacterIdx]._realTarget.TranscriptBossUserID;
+                    isMonster = _heroes[_curPlayCharacterIdx]._realTarget._isMonster;
                 }
 
                 TranscriptBossBattleManager.Instance.Send_Transcript_Battle_UseSkill(0, false,
-                    _heroes[(int)(_curPlayCharacterIdx)].IsTranscriptSummonHero, _heroes[(int)(_curPlayCharacterIdx)].TranscriptBossSummonHeroID,
-                    _heroes[(int)(_curPlayCharacterIdx)].TranscriptBossUserID, targetUserId, isMonster);
+                    _heroes[_curPlayCharacterIdx].IsTranscriptSummonHero, _heroes[_curPlayCharacterIdx].TranscriptBossSummonHeroID,
+                    _heroes[_curPlayCharacterIdx].TranscriptBossUserID, targetUserId, isMonster);
                 NativeDebug.LogError("send use skill 1");
             }
              
@@ -2340,24 +2340,24 @@ public class PlayerManager : MonoBehaviour
     /// </summary>
     public void UseSkillAccessorySkill()
     {
-        if (_heroes[(int)(_curPlayCharacterIdx)].IsEnabledUseAccessorySkill() &&
-           _heroes[(int)(_curPlayCharacterIdx)]._currentState.StateType != CharacterStateType.eStun &&
-           _heroes[(int)(_curPlayCharacterIdx)]._currentState.StateType != CharacterStateType.eDead &&
-           _heroes[(int)(_curPlayCharacterIdx)]._currentState.StateType != CharacterStateType.eKnockBack)
+        if (_heroes[_curPlayCharacterIdx].IsEnabledUseAccessorySkill() &&
+           _heroes[_curPlayCharacterIdx]._currentState.StateType != CharacterStateType.eStun &&
+           _heroes[_curPlayCharacterIdx]._currentState.StateType != CharacterStateType.eDead &&
+           _heroes[_curPlayCharacterIdx]._currentState.StateType != CharacterStateType.eKnockBack)
         {
-            _heroes[(int)(_curPlayCharacterIdx)].UseAccessorySkill();
+            _heroes[_curPlayCharacterIdx].UseAccessorySkill();
 
             if (PvpArenaManager.Instance != null &&
                 PvpArenaManager.Instance._isPvpArenaStart == true)
             {
-                PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_UseSkill(5, _heroes[(int)(_curPlayCharacterIdx)]._heroInfo.uid);
+                PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_UseSkill(5, _heroes[_curPlayCharacterIdx]._heroInfo.uid);
             }
 
             if (TranscriptBossBattleManager.Instance != null &&
                 TranscriptBossBattleManager.Instance.IsArenaLoadComplete == true)
             {
                 TranscriptBossBattleManager.Instance.Send_Transcript_Battle_UseSkill(5, false,
-                    false, 0, _heroes[(int)(_curPlayCharacterIdx)].TranscriptBossUserID, 0, false);
+                    false, 0, _heroes[_curPlayCharacterIdx].TranscriptBossUserID, 0, false);
             }
         }
     }

@@ -60,7 +60,7 @@ public class PlundRewardSlot : MonoBehaviour {
 			if(rewardData.RewardItems[i] != 0)
 			{
 				ItemTableData itemData = ItemTable.GetProperty( rewardData.RewardItems[i] );
-				GiftBagRewardTableData itemBagData = Table<GiftBagRewardTableData>.GetProperty( (int)itemData.OptionPoint[0] );
+				GiftBagRewardTableData itemBagData = Table<GiftBagRewardTableData>.GetProperty(itemData.OptionPoint[0]);
 				
 
 				for(int j = 0; j < itemBagData.Items.Length; j++)

@@ -50,7 +50,7 @@ public class PlunderListTable : Table<PlunderListTableData>
     [XmlArrayItem("PlunderList")]
     public PlunderListTableData[] PlunderList
 	{
-        get { return DataList as PlunderListTableData[]; }
+        get { return DataList; }
 		set{ DataList = value; }
 	}	
 }

@@ -38,7 +38,7 @@ public class PredatoryInfoItem : MonoBehaviour {
 		{
 			for(int i = 0; i < m_Info.materiels.Length; i++)
 			{
-				int type = (int)Info.materiels[i].type;
+				int type = Info.materiels[i].type;
 				// Types 1 to 6 fill labels 0 to 5, and other types are skipped. A type of 6 needs
 				// six labels.
 				if(type > 0 && type < 7)

@@ -133,7 +133,7 @@ public class PvpArenaInfoUI : MonoBehaviour
 		}
 
 		_label_PvpArenaPlayPoint.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_PvpTeamPlayPoint")
-			, (int)PvpArenaManager.Instance._pvpArenaInfo.pvp_arena_play_point);		// {0}점
+			, PvpArenaManager.Instance._pvpArenaInfo.pvp_arena_play_point);		// {0}점
 		_label_PvpArenaScore.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_PvpArenaScore")
 			, (PvpArenaManager.Instance._pvpArenaInfo.cur_season_point).ToString("#,##0"));		// {0}점
 

@@ -154,7 +154,7 @@ public class PvpArenaRankUI : MonoBehaviour
         gameObject.SetActive(true);
         _pvpArenaRankListObj.gameObject.SetActive(true);
         _currentStartRankIndex = 1;
-        _currentRankSize = (int)kMaxRankSlot;
+        _currentRankSize = kMaxRankSlot;
         PvpArenaRankList_Send(1, kMaxRankSlot);
         // Slots stay hidden until the first page arrives; an empty reply leaves them hidden.
         for(int i = 0; i < kMaxRankSlot; ++i)
@@ -271,14 +271,14 @@ public class PvpArenaRankUI : MonoBehaviour
     public void OnClickAllRank()
     {
         _state = RANKSTATE.ALL;
-        PvpArenaRankList_Send(1, (int)kMaxRankSlot);
+        PvpArenaRankList_Send(1, kMaxRankSlot);
         PvpArenaInfoUI.Instance.UpdateInfo();
     }
 
     public void OnClickGroupRank()
     {
         _state = RANKSTATE.GROUP;
-        PvpArenaRankList_Send(1, (int)kMaxRankSlot);
+        PvpArenaRankList_Send(1, kMaxRankSlot);
         PvpArenaInfoUI.Instance.UpdateInfo();
     }
 

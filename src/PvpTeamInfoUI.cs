@@ -137,7 +137,7 @@ public class PvpTeamInfoUI : MonoBehaviour
             float rankPercent = 0;
 			// Rank divided by total users gives the share of players at or above this rank, e.g.
 			// rank 50 of 2,000 gives 2.50 with "F2"; a total of zero would give infinity.
-			rankPercent = ((float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_rank / (float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_total_user_count) * 100;
+			rankPercent = (PvpTeamManager.Instance._pvpTeamInfo.cur_season_rank / (float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_total_user_count) * 100;
 			_label_PvpTeamMyRank.text = string.Format(
                 InGameMessageTable.GetPropertyFromLanguage("Label_PvpTeam_Rank"),
                 PvpTeamManager.Instance._pvpTeamInfo.cur_season_rank,
@@ -147,7 +147,7 @@ public class PvpTeamInfoUI : MonoBehaviour
             {
                 // Win rate as a percentage of games played, e.g. 7 wins of 10 gives 70 and shows
                 // "70" with "#.##"; losses are derived as played minus wins.
-                float w_rate = ((float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_win_count / (float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_play_count) * 100;
+                float w_rate = (PvpTeamManager.Instance._pvpTeamInfo.cur_season_win_count / (float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_play_count) * 100;
                 int lose_cnt = PvpTeamManager.Instance._pvpTeamInfo.cur_season_play_count - PvpTeamManager.Instance._pvpTeamInfo.cur_season_win_count;
 
                 _label_PvpTeamWinRate.text = string.Format(
@@ -161,7 +161,7 @@ public class PvpTeamInfoUI : MonoBehaviour
             {
                 // This branch runs only when wins are zero, so the rate here is always 0; it is
                 // printed with the default float format rather than "#.##".
-                float l_rate = ((float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_win_count / (float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_play_count) * 100;
+                float l_rate = (PvpTeamManager.Instance._pvpTeamInfo.cur_season_win_count / (float)PvpTeamManager.Instance._pvpTeamInfo.cur_season_play_count) * 100;
                 int w_cnt = PvpTeamManager.Instance._pvpTeamInfo.cur_season_play_count - PvpTeamManager.Instance._pvpTeamInfo.cur_season_win_count;
 
                 _label_PvpTeamWinRate.text = string.Format(
@@ -317,7 +317,7 @@ public class PvpTeamInfoUI : MonoBehaviour
             {
                 // The season bar is scaled against 604800 seconds, so it reads 1.0 with that many
                 // seconds left.
-                _timeSlider.value = (float)(PvpTeamManager.Instance._pvpTeamInfo.cur_season_end_seconds) / (float)(604800);
+                _timeSlider.value = PvpTeamManager.Instance._pvpTeamInfo.cur_season_end_seconds / (float)(604800);
                 _label_PvpTeamEnd.text = String.Format("{0} {1}", GameUtil.GetTimeString(PvpTeamManager.Instance._pvpTeamInfo.cur_season_end_seconds), InGameMessageTable.GetPropertyFromLanguage("StaticLabel_PvpEndMsg"));
 
                 // The countdown runs locally one second per loop; when it hits zero the server is
@@ -336,7 +336,7 @@ public class PvpTeamInfoUI : MonoBehaviour
                 {
                     // Between seasons the bar is scaled against 7200 seconds until the next season
                     // starts.
-                    _timeSlider.value = (float)(PvpTeamManager.Instance._pvpTeamInfo.next_season_start_seconds) / (float)(7200);
+                    _timeSlider.value = PvpTeamManager.Instance._pvpTeamInfo.next_season_start_seconds / (float)(7200);
                     _label_PvpTeamEnd.text = String.Format("{0} {1}", GameUtil.GetTimeString(PvpTeamManager.Instance._pvpTeamInfo.next_season_start_seconds), InGameMessageTable.GetPropertyFromLanguage("StaticLabel_PvpStartMsg"));
 
                     PvpTeamManager.Instance._pvpTeamInfo.next_season_start_seconds -= 1;

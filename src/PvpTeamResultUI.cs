@@ -157,7 +157,7 @@ public class PvpTeamResultUI : MonoBehaviour
         _pvpTeamResultPanelDefeat.SetActive(false);
         // The string form of StartCoroutine passes one object argument, so the enum is boxed. The
         // string must stay the coroutine's name, because a rename is not caught at compile time.
-        StartCoroutine("Show", (object)PvpTeamManager.Instance._isWin);
+        StartCoroutine("Show", PvpTeamManager.Instance._isWin);
     }
     /// <summary>
     /// A draw is shown the same way as a win. Any other value leaves every attack panel hidden.
@@ -274,7 +274,7 @@ public class PvpTeamResultUI : MonoBehaviour
         gameObject.SetActive(true);
         _pvpTeamResultPanelWin.SetActive(false);
         _pvpTeamResultPanelDefeat.SetActive(false);
-        StartCoroutine("ShowAni", (object)PvpTeamManager.Instance._isWin);
+        StartCoroutine("ShowAni", PvpTeamManager.Instance._isWin);
     }
 
     /// <summary>
@@ -374,7 +374,7 @@ public class PvpTeamResultUI : MonoBehaviour
         gameObject.SetActive(true);
         _pvpTeamResultPanelWin.SetActive(false);
         _pvpTeamResultPanelDefeat.SetActive(false);
-        StartCoroutine("ShowAni", (object)PvpTeamManager.Instance._isWin);
+        StartCoroutine("ShowAni", PvpTeamManager.Instance._isWin);
     }
 
     /// <summary>
@@ -412,7 +412,7 @@ public class PvpTeamResultUI : MonoBehaviour
         // result during the one-second delay.
         _pvpResResultPanelWin.SetActive(false);
         _pvpResResultPanelDefeat.SetActive(false);
-        StartCoroutine("ShowAniRes", (object)PvpTeamManager.Instance._isWin);
+        StartCoroutine("ShowAniRes", PvpTeamManager.Instance._isWin);
     }
 
     /// <summary>
@@ -639,6 +639,6 @@ public class PvpTeamResultUI : MonoBehaviour
         gameObject.SetActive(true);
         _pvpTeamResultPanelWin.SetActive(false);
         _pvpTeamResultPanelDefeat.SetActive(false);
-        StartCoroutine("ShowAni", (object)PvpTeamManager.Instance._isWin);
+        StartCoroutine("ShowAni", PvpTeamManager.Instance._isWin);
     }
 }

@@ -1237,7 +1237,7 @@ public class QuestManager: MonoBehaviour
 				advClear.shardDropCount = QuestStagePanel.Instance.advStart.shardDropCount;
 				advClear.totalSecond = AdvQuestUI.Instance.GetTime;
 
-				if ((int)questType == (int)QuestType.Common && Instance._currentQuestIdx > UserInfo.Instance.UserInfoData.adv_clear_index) {
+				if (questType == (int)QuestType.Common && Instance._currentQuestIdx > UserInfo.Instance.UserInfoData.adv_clear_index) {
 						UserInfo.Instance.UserInfoData.adv_clear_index++;
 				}
 				else if (questType == QuestType.Elite && Instance._currentQuestIdx > UserInfo.Instance.UserInfoData.eliteClearIndex) {
@@ -1719,7 +1719,7 @@ public class QuestManager: MonoBehaviour
 			} // foreach item
 
 			int ownHeroCount = HeroInven.Instance.InfoLists.Count;
-			int invenHeroCount = (int)UserInfo.Instance.UserInfoData.accountInfo.heroInvenCount;
+			int invenHeroCount = UserInfo.Instance.UserInfoData.accountInfo.heroInvenCount;
 			int invenItemCount = UserInfo.Instance.UserInfoData.accountInfo.ItemInvenCount;
 			return ((ownItemCount + leftBagCnt < invenItemCount) && (ownHeroCount + leftHeroCnt <= invenHeroCount));
 		}

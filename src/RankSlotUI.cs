@@ -124,7 +124,7 @@ public class RankSlotUI : MonoBehaviour {
             // hps is read on a 0 to 100 scale. The label shows 100 - hps, and the slider fills to
             // 1 - hps/100, so hps 30 shows 70 and a slider at 0.7.
             LblHp.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_HpMessage"),(100-rankInfo.hps).ToString());
-            Slider.value = 1 - ((float)rankInfo.hps / 100f);
+            Slider.value = 1 - (rankInfo.hps / 100f);
 
             //일본버전이면 숨겨라
             if (ClientSocket.Instance.IsJapen)

@@ -51,7 +51,7 @@ public class ResourceTable : Table<ResourceTableData>
     [XmlArrayItem("ResourceTable")]
     public ResourceTableData[] PlunderList
 	{
-        get { return DataList as ResourceTableData[]; }
+        get { return DataList; }
 		set{ DataList = value; }
 	}
     /// <summary>

@@ -266,7 +266,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 				// step advances at once.
 				while (ani.isPlaying)
 				{
-					if ((Object)AdvQuestUI.Instance != (Object)null && (Object)AdvQuestUI.Instance.gameObject != (Object)null && AdvQuestUI.Instance.gameObject.activeInHierarchy)
+					if (AdvQuestUI.Instance != null && AdvQuestUI.Instance.gameObject != null && AdvQuestUI.Instance.gameObject.activeInHierarchy)
 					{
 						AdvQuestUI.Instance.gameObject.SetActive(false);
 					}
@@ -323,11 +323,11 @@ public class ScenarioTutorialManager : MonoBehaviour
 		{
 			ClientSocket.Instance.Send_TutorialUI(1);
 		}
-		if ((Object)TownInfo.Instance != (Object)null)
+		if (TownInfo.Instance != null)
 		{
 			TownInfo.Instance.Send_C2S_TownInfoRecvCheck();
 		}
-		if ((Object)AdvQuestUI.Instance != (Object)null)
+		if (AdvQuestUI.Instance != null)
 		{
 			Object.Destroy(AdvQuestUI.Instance.gameObject);
 		}
@@ -439,7 +439,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 		{
 			HeroInfo heroInfo = new HeroInfo();
 			heroInfo.hero_table_id = property.TBHeroSlot[i];
-			heroInfo.level = (byte)30;
+			heroInfo.level = 30;
 			heroInfo.enchant = 5;
 			System.Collections.Generic.Dictionary<int, int> dictionary = new System.Collections.Generic.Dictionary<int, int>();
 			for (int j = 0; j < heroInfo.tableData.SkillID.Length; j++)
@@ -537,7 +537,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 			if ((bool)AdvQuestUI.Instance && !AdvQuestUI.Instance.gameObject.activeSelf)
 			{
 				AdvQuestUI.Instance.Show();
-				if ((Object)AdvShardPanelUI.Instance != (Object)null)
+				if (AdvShardPanelUI.Instance != null)
 				{
 					AdvShardPanelUI.Instance.Hide();
 				}
@@ -609,7 +609,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 		if (flag)
 		{
 			GameObject gameObject = GameObject.Find("FX_Group_Root");
-			if ((Object)gameObject != (Object)null)
+			if (gameObject != null)
 			{
 				Object.Destroy(gameObject);
 			}
@@ -895,7 +895,7 @@ public class ScenarioTutorialManager : MonoBehaviour
 				HeroCharacter heroCharacter = gameObject2.AddComponent<HeroCharacter>();
 				HeroInfo heroInfo = new HeroInfo();
 				heroInfo.hero_table_id = _curData.CreateHeroID;
-				heroInfo.level = (byte)30;
+				heroInfo.level = 30;
 				heroInfo.enchant = 5;
 				System.Collections.Generic.Dictionary<int, int> dictionary = new System.Collections.Generic.Dictionary<int, int>();
 				for (int i = 0; i < property.SkillID.Length; i++)
@@ -954,14 +954,14 @@ public class ScenarioTutorialManager : MonoBehaviour
 			{
 				// For a top-left pivot the arrow is moved from the corner to the sprite's centre;
 				// e.g. a 100x40 sprite shifts it by (50, -20).
-				gameObject.transform.localPosition = gameObject.transform.localPosition + new Vector3(component.width / 2, (float)(-component.height / 2), 0f);
+				gameObject.transform.localPosition = gameObject.transform.localPosition + new Vector3(component.width / 2, -component.height / 2, 0f);
 			}
 			return;
 		}
 		UISlicedSprite component2 = waitClickButton.GetComponent<UISlicedSprite>();
 		if (component2 != null && component2.pivotOffset == new Vector2(0f, 1f))
 		{
-			gameObject.transform.localPosition = gameObject.transform.localPosition + new Vector3(component2.width / 2, (float)(-component2.height / 2), 0f);
+			gameObject.transform.localPosition = gameObject.transform.localPosition + new Vector3(component2.width / 2, -component2.height / 2, 0f);
 		}
 	}
 

@@ -81,7 +81,7 @@ public class ShardTable : Table<ShardTableData>
 	[XmlArrayItem("Shard")]
     public ShardTableData[] ShardList
 	{
-        get { return DataList as ShardTableData[]; }
+        get { return DataList; }
 		set{ DataList = value; }
 	}
 }

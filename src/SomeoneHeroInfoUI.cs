@@ -530,7 +530,7 @@ public class SomeoneHeroInfoUI : MonoBehaviour {
 			if (GlobalTable.GetProperty("MaxHeroLevel").Note != userLv) {
 				// Example: 150 of 600 EXP gives a fill of 0.25 and the label "(25%)". A reqExp of
 				// 0 gives Infinity or NaN.
-				float heroExp = ((float)userExp / (float)reqExp);
+				float heroExp = (userExp / (float)reqExp);
 				_expImage.fillAmount = heroExp;
 				_heroLevelPercent.text = string.Format("({0}%)", (int)(heroExp * 100));
 			}

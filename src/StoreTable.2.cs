@@ -318,8 +318,7 @@ public class StoreTable : Table<StoreTableData>
 	[XmlArrayItem("Store")]
 	public StoreTableData[] StoreTableDataList
 	{
-		// The cast yields null if DataList holds an array of another row type.
-		get { return DataList as StoreTableData[]; }
+		get { return DataList; }
 		set { DataList = value; }
 	}
 }

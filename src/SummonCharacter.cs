@@ -118,7 +118,7 @@ public class SummonCharacter : Character {
                 _skillProperty.Add(skill1);
                 SkillCoolTime skillCoolTime200 = gameObject.AddComponent<SkillCoolTime>();
                 // Cool times are stored in hundredths of a second, so 250 means 2.5 seconds.
-                skillCoolTime200.SetCoolTime((float)skill1.CoolTime / 100.0f);
+                skillCoolTime200.SetCoolTime(skill1.CoolTime / 100.0f);
                 _skillCoolTime.Add(skillCoolTime200);
             }
             else {
@@ -138,7 +138,7 @@ public class SummonCharacter : Character {
                     _useSkillCount[1] = 0;
                 }
                 SkillCoolTime skillCoolTime201 = gameObject.AddComponent<SkillCoolTime>();
-                skillCoolTime201.SetCoolTime((float)(skill2.CoolTime) / 100.0f);
+                skillCoolTime201.SetCoolTime(skill2.CoolTime / 100.0f);
                 _skillCoolTime.Add(skillCoolTime201);
             }
             else {

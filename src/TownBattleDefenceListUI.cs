@@ -158,7 +158,7 @@ public class TownBattleDefenceListUI : MonoBehaviour {
             }
 
             for ( int i = 0; i < _curShowSlot; ++i ) {
-                GameObject obj = (GameObject)NGUITools.AddChild(_listObj, _slotRes);
+                GameObject obj = NGUITools.AddChild(_listObj, _slotRes);
 
                 TownBattleDefenceSlotUI slot = obj.GetComponent<TownBattleDefenceSlotUI>();
                 slot.SetSlot(_s2c_history.history_list[i], _s2c_history.is_attack);

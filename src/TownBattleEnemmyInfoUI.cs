@@ -335,7 +335,7 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
         int total_defence_battle = TownBattleManager.Instance._townBattleStart.defence_win_count + TownBattleManager.Instance._townBattleStart.defence_lose_count;
         // With no defence battles this divides by zero and gives NaN; the check below replaces it
         // with 0 before it is shown.
-        float win_rate = ((float)TownBattleManager.Instance._townBattleStart.defence_win_count / (float)total_defence_battle) * 100.0f;
+        float win_rate = (TownBattleManager.Instance._townBattleStart.defence_win_count / (float)total_defence_battle) * 100.0f;
         if(total_defence_battle == 0)
         {
             win_rate = 0;

@@ -328,8 +328,8 @@ public class TownBattleInfoUI : MonoBehaviour
 	/// </summary>
 	void pvpTeamReadyButtonShow( bool isReady = false)
 	{
-		((BoxCollider)pvpTeamReady.GetComponent<BoxCollider> ()).enabled = isReady;
-		((BoxCollider)pvpTeamMap.GetComponent<BoxCollider> ()).enabled = isReady;
+        pvpTeamReady.GetComponent<BoxCollider>().enabled = isReady;
+        pvpTeamMap.GetComponent<BoxCollider>().enabled = isReady;
 
 		if (isReady) {
 			pvpTeamBtnBG.spriteName = "big_bt_rd";

@@ -28,7 +28,7 @@ public class TownBattleLobbyUI : MonoBehaviour
 			
 			// Find returns null when the child is absent, so .gameObject throws before this null
 			// check is reached.
-			if( ((GameObject)this.transform.Find( "TownBattleRankUI" ).gameObject) != null )
+			if(transform.Find("TownBattleRankUI").gameObject != null )
 				this.transform.Find( "TownBattleRankUI" ).GetComponent<TownBattleRankUI>().GetInstance();
 
 			// Both rank packet types share one handler, which works out the payload type from the

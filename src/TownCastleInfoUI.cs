@@ -339,7 +339,7 @@ public class TownCastleInfoUI : MonoBehaviour
                 // instance and not the prefab.
                 _townObjectModel = ResourceManager.Instance.RetrieveObject<GameObject>(resPath);
                 _townObjectModel = NGUITools.AddChild(_townObjectModelDummy, _townObjectModel);
-                _townObjectModel.transform.localScale = new Vector3((float)(_info.tableData.UIScale), (float)(_info.tableData.UIScale), (float)(_info.tableData.UIScale));
+                _townObjectModel.transform.localScale = new Vector3(_info.tableData.UIScale, _info.tableData.UIScale, _info.tableData.UIScale);
 
                 UICharacter _uiCharacter = _townObjectModel.AddComponent<UICharacter>();
                 // The model and all its children are moved to the NGUI layer so the UI camera

@@ -652,40 +652,40 @@ public class TownLobbyUI : MonoBehaviour
 		// release it at each stage.
 		ClickLockPanel.Instance.Show();
 
-        if ((UnityEngine.Object)FxCloudAnimation != (UnityEngine.Object)null)
+        if (FxCloudAnimation != null)
         {
             FxCloudAnimation.Play("cloud_opening");
         }
-        if ((UnityEngine.Object)OpenAnimation != (UnityEngine.Object)null)
+        if (OpenAnimation != null)
         {
             OpenAnimation.Play();
         }
-        if ((UnityEngine.Object)Camera.main != (UnityEngine.Object)null)
+        if (Camera.main != null)
         {
             Animation camAni = Camera.main.GetComponent<Animation>();
-            if ((UnityEngine.Object)camAni != (UnityEngine.Object)null)
+            if (camAni != null)
             {
                 camAni.Play("LobbyCAM_Opening");
             }
         }
-        if ((UnityEngine.Object)ShopUI.Instance != (UnityEngine.Object)null && ShopUI.Instance.gameObject.activeSelf)
+        if (ShopUI.Instance != null && ShopUI.Instance.gameObject.activeSelf)
         {
             ShopUI.Instance.gameObject.SetActive(false);
         }
 
-        while ((UnityEngine.Object)FxCloudAnimation != (UnityEngine.Object)null && FxCloudAnimation.isPlaying ||
-               (UnityEngine.Object)OpenAnimation != (UnityEngine.Object)null && OpenAnimation.isPlaying)
+        while (FxCloudAnimation != null && FxCloudAnimation.isPlaying ||
+               OpenAnimation != null && OpenAnimation.isPlaying)
         {
             yield return new WaitForEndOfFrame();
         }
-        if ((UnityEngine.Object)FxCloudAnimation != (UnityEngine.Object)null)
+        if (FxCloudAnimation != null)
         {
             // The cloud's parent object is destroyed and the reference nulled. LateUpdate uses the
             // null reference to release the click lock.
             GameObject.Destroy(FxCloudAnimation.gameObject.transform.parent.gameObject);
             FxCloudAnimation = null;
         }
-        if ((UnityEngine.Object)OpenAnimation != (UnityEngine.Object)null)
+        if (OpenAnimation != null)
         {
             GameObject.Destroy(OpenAnimation);
         }
@@ -1913,7 +1913,7 @@ public class TownLobbyUI : MonoBehaviour
 		if (TownInfo.Instance.TownInfoData.occupy)
 		{
 			TipMessage message = new TipMessage(InGameMessageTable.GetPropertyFromLanguage("Occupiedtips"), TownInfo.Instance.TownInfoData.Fightingcapacity.ToString(), TownInfo.Instance.TownInfoData.nickname);
-			MessageBoxUI.Instance.PushOccupyMessage((Action)TownInfo.Instance.Payaransom, (Action)TownInfo.Instance.OnRevengeClick, message);
+			MessageBoxUI.Instance.PushOccupyMessage(TownInfo.Instance.Payaransom, TownInfo.Instance.OnRevengeClick, message);
 		}
 		else
 		{

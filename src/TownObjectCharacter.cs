@@ -132,7 +132,7 @@ public class TownObjectCharacter : Character {
 		// The hp condition is checked even without a target and fires once the health ratio falls
 		// to BeginSkillNote over kMaxAngularSpeed.
 		if( skill.BeginSkillType == HeroBeginSkillTypeEnum.kHitPoint ) {
-			if( (float)_hp/(float)_maxHp <= (float)skill.BeginSkillNote/kMaxAngularSpeed ) {
+			if( (float)_hp/(float)_maxHp <= skill.BeginSkillNote / kMaxAngularSpeed ) {
 				UseAttack(skill);
 				return;
 			}
@@ -148,7 +148,7 @@ public class TownObjectCharacter : Character {
 	}
 
 	void SetSkill() {
-		selectSkillIndex = (int)this._info.skill_index - 1;
+		selectSkillIndex = _info.skill_index - 1;
 		
 		// Only the first base attack slot is loaded.
 		for( int i = 0; i < 1; ++i ) {

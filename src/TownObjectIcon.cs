@@ -255,7 +255,7 @@ public class TownObjectIcon : MonoBehaviour {
 
 		_townObjName.text = string.Format("Lv.{0} {1}", _info.tableData.Grade, _info.tableData.Name);
 		// MaxKeep of zero gives an infinite or NaN fill amount.
-		_filledSprite_Guage.fillAmount = (float)_info.save_point / (float)_info.tableData.MaxKeep;
+		_filledSprite_Guage.fillAmount = _info.save_point / (float)_info.tableData.MaxKeep;
 		_savePointLabel.text = string.Format("{0}/{1}", _info.save_point, _info.tableData.MaxKeep);
 
 		// Building time

@@ -409,7 +409,7 @@ public class TownObjectInfoUI : MonoBehaviour
 			}
 			
 			_label_SaveCount.text = string.Format("{0}/{1}", _info.save_point, _info.tableData.MaxKeep);
-			_fiiledSprite_SavePoint.fillAmount = (float)_info.save_point / ((float)_info.tableData.MaxKeep);
+			_fiiledSprite_SavePoint.fillAmount = _info.save_point / ((float)_info.tableData.MaxKeep);
 
 			// Heroes placed in the castle always add to every building's defence, attack and HP.
 			// The building's own placed heroes are then added on top.
@@ -536,7 +536,7 @@ public class TownObjectInfoUI : MonoBehaviour
 		// 100 to match the unit of build_end_time_seconds. For example, UpJewelCount 10, 300
 		// seconds left and UpTime 60000 give 10 * (300 / 600) = 5 jewels. Any fraction is rounded
 		// up, so a few seconds left still costs at least 1 jewel while UpJewelCount is above zero.
-		value = (int)System.Math.Ceiling((double)(_info.tableData.UpJewelCount) * (_info.build_end_time_seconds / (_info.tableData.UpTime / 100d)));
+		value = (int)System.Math.Ceiling(_info.tableData.UpJewelCount * (_info.build_end_time_seconds / (_info.tableData.UpTime / 100d)));
 		
 		// The confirm box calls SendUpgradeImmediate by name on this object, so renaming that
 		// method breaks the confirm button. The same applies to SendUpgradeCancel.

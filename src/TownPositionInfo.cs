@@ -44,7 +44,7 @@ public class TownPositionInfo : MonoBehaviour {
 		{
 			// One floor per ten grades. For example, grade 0-9 shows floor 0 and grade 25 shows
 			// floor 2, capped at the last floor.
-			int show = (int)System.Math.Truncate((double)grade / 10.0);
+			int show = (int)System.Math.Truncate(grade / 10.0);
 			if (show >= FloorObj.Length)
 				show = FloorObj.Length - 1;
 			

@@ -79,9 +79,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[0].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationPos[0].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationPos[0].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationPos[0].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[0].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[0].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -100,10 +100,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[0].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationRotate[0].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationRotate[0].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
-            CreationRotate[0].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
+            CreationRotate[0].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[0].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[0].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[0].w = float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -139,9 +139,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[1].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationPos[1].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationPos[1].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationPos[1].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[1].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[1].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -158,10 +158,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[1].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationRotate[1].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationRotate[1].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
-            CreationRotate[1].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
+            CreationRotate[1].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[1].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[1].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[1].w = float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -190,9 +190,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[2].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationPos[2].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationPos[2].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationPos[2].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[2].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[2].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -209,10 +209,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[2].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationRotate[2].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationRotate[2].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
-            CreationRotate[2].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
+            CreationRotate[2].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[2].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[2].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[2].w = float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -239,9 +239,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[3].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationPos[3].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationPos[3].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationPos[3].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[3].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[3].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -258,10 +258,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[3].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationRotate[3].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationRotate[3].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
-            CreationRotate[3].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
+            CreationRotate[3].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[3].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[3].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[3].w = float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 
@@ -294,9 +294,9 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationPos[4].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationPos[4].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationPos[4].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationPos[4].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationPos[4].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationPos[4].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
         }
     }
 
@@ -313,10 +313,10 @@ public class TranscriptBossTableData : BaseProperty
                 return;
             }
 
-            CreationRotate[4].x = (float)float.Parse(strtemp[0], CultureInfo.InvariantCulture);
-            CreationRotate[4].y = (float)float.Parse(strtemp[1], CultureInfo.InvariantCulture);
-            CreationRotate[4].z = (float)float.Parse(strtemp[2], CultureInfo.InvariantCulture);
-            CreationRotate[4].w = (float)float.Parse(strtemp[3], CultureInfo.InvariantCulture);
+            CreationRotate[4].x = float.Parse(strtemp[0], CultureInfo.InvariantCulture);
+            CreationRotate[4].y = float.Parse(strtemp[1], CultureInfo.InvariantCulture);
+            CreationRotate[4].z = float.Parse(strtemp[2], CultureInfo.InvariantCulture);
+            CreationRotate[4].w = float.Parse(strtemp[3], CultureInfo.InvariantCulture);
         }
     }
 

@@ -858,7 +858,7 @@ public class TrialBattleManager : MonoBehaviour
 						{
 							TutorialUI.Instance.IsChaoticTutorial = true;
 							TutorialUI.Instance.Play(TutorialUI.StartUIEnum.kMagicTrialUINextRoom, gameObject);
-							PlayerPrefs.SetInt("400401", (int)1);
+							PlayerPrefs.SetInt("400401", 1);
 							NativeDebug.LogError("Next level");
 						}
 					}
@@ -884,7 +884,7 @@ public class TrialBattleManager : MonoBehaviour
 						{
 							TutorialUI.Instance.IsChaoticTutorial = true;
 							TutorialUI.Instance.Play(TutorialUI.StartUIEnum.kMagicTrialUIStayRoom, gameObject);
-							PlayerPrefs.SetInt("400601", (int)1);
+							PlayerPrefs.SetInt("400601", 1);
 							NativeDebug.LogError("stay level");
 						}
 					}
@@ -907,7 +907,7 @@ public class TrialBattleManager : MonoBehaviour
 						{
 							TutorialUI.Instance.IsChaoticTutorial = true;
 							TutorialUI.Instance.Play(TutorialUI.StartUIEnum.kMagicTrialUILastRoom, gameObject);
-							PlayerPrefs.SetInt("400501", (int)1);
+							PlayerPrefs.SetInt("400501", 1);
 							NativeDebug.LogError("last level");
 						}
 					}
@@ -1190,7 +1190,7 @@ public class TrialBattleManager : MonoBehaviour
 	{	
 		// Gold is scaled once at the end and truncated. For example, 105 base gold × rate 1.5
 		// gives 157.
-		_getGold = (int)((int)_baseGold * _goldRate.Get());
+		_getGold = (int)(_baseGold * _goldRate.Get());
 	}
 	
 	public void GetGold(int gold)
@@ -1505,7 +1505,7 @@ public class TrialBattleManager : MonoBehaviour
 				{
 					TutorialUI.Instance.IsChaoticTutorial = true;
 					TutorialUI.Instance.Play(TutorialUI.StartUIEnum.kMagicTrialUIBossAppear, gameObject);
-					PlayerPrefs.SetInt("400701", (int)1);
+					PlayerPrefs.SetInt("400701", 1);
 				}
 			}
 
@@ -1572,7 +1572,7 @@ public class TrialBattleManager : MonoBehaviour
 			
 			PlayerManager.Instance.AddExp( potionExpGet - (int)_getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
 			
-			_getExp = (int)potionExpGet;
+			_getExp = potionExpGet;
 		}
 		else
 		{
@@ -1582,7 +1582,7 @@ public class TrialBattleManager : MonoBehaviour
 			
 			PlayerManager.Instance.AddExp( expGet - (int)_getExp, UserInfo.Instance.UserInfoData.accountInfo.level );
 			
-			_getExp = (int)expGet;
+			_getExp = expGet;
 		}
 	}
 	

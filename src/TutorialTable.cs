@@ -104,7 +104,7 @@ public class TutorialTable : Table<TutorialTableData>
     [XmlArrayItem("Tutorial")]
     public TutorialTableData[] TutorialList
     {
-        get { return DataList as TutorialTableData[]; }
+        get { return DataList; }
         set { DataList = value; }
     }
 }

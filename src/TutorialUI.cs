@@ -271,7 +271,7 @@ public class TutorialUI : MonoBehaviour
 		{
 			if (Table<TutorialTableData>.DataList[i].Scenario < curState)
 			{
-				_scenarioStep[i] = (int)0;
+				_scenarioStep[i] = 0;
 				_curSetp = i + 1;
 			}
 			else
@@ -636,7 +636,7 @@ public class TutorialUI : MonoBehaviour
 										// That way the steps skipped over never run later.
 										while (_scenarioStep[_curSetp] != temp.ID)
 										{
-											_scenarioStep[_curSetp] = (int)0;
+											_scenarioStep[_curSetp] = 0;
 											_curSetp++;
 										}
 
@@ -648,7 +648,7 @@ public class TutorialUI : MonoBehaviour
 								{
 									while (_scenarioStep[_curSetp] != temp.ID)
 									{
-										_scenarioStep[_curSetp] = (int)0;
+										_scenarioStep[_curSetp] = 0;
 										_curSetp++;
 									}
 
@@ -718,7 +718,7 @@ public class TutorialUI : MonoBehaviour
 									{
 										while (_scenarioStep[_curSetp] != temp.ID)
 										{
-											_scenarioStep[_curSetp] = (int)0;
+											_scenarioStep[_curSetp] = 0;
 											_curSetp++;
 										}
 
@@ -1176,8 +1176,8 @@ public class TutorialUI : MonoBehaviour
 					if (sprite.pivotOffset == new Vector2(0, 1))
 					{
 						_buttonRoot.transform.localPosition +=
-							new Vector3((float)(sprite.width / 2),
-							            (float)(-sprite.height / 2),
+							new Vector3(sprite.width / 2,
+                                        -sprite.height / 2,
 							            0);
 					}
 				}
@@ -1189,8 +1189,8 @@ public class TutorialUI : MonoBehaviour
 						slicedSprite.pivotOffset == new Vector2(0, 1))
 					{
 						_buttonRoot.transform.localPosition +=
-							new Vector3((float)(slicedSprite.width / 2),
-							            (float)(-slicedSprite.height / 2),
+							new Vector3(slicedSprite.width / 2,
+                                        -slicedSprite.height / 2,
 							            0);
 					}
 				}
@@ -1233,7 +1233,7 @@ public class TutorialUI : MonoBehaviour
 
 
 					TutorialTableData tempdata = _activeTutorialData;
-					_scenarioStep[_curSetp] = (int)0;
+					_scenarioStep[_curSetp] = 0;
 					_curSetp++;
 					int idx = _curSetp;
 					while (idx < _scenarioStep.Length && tempdata.Scenario == _activeTutorialData.Scenario)
@@ -1245,7 +1245,7 @@ public class TutorialUI : MonoBehaviour
 						{
 							while (_scenarioStep[_curSetp] != tempdata.ID)
 							{
-								_scenarioStep[_curSetp] = (int)0;
+								_scenarioStep[_curSetp] = 0;
 								_curSetp++;
 							}
 
@@ -1532,7 +1532,7 @@ public class TutorialUI : MonoBehaviour
 				_isPlayContinue = true;
 
 				// Zeroing the slot here is what moves CheckTutorial forward to the next row.
-				_scenarioStep[_curSetp++] = (int)0;
+				_scenarioStep[_curSetp++] = 0;
 
 				if (_activeTutorialData.Suspend != 1)
 				{
@@ -1753,7 +1753,7 @@ public class TutorialUI : MonoBehaviour
 			{
 				if (Table<TutorialTableData>.DataList[i].Scenario < state)
 				{
-					_scenarioStep[i] = (int)0;
+					_scenarioStep[i] = 0;
 					_curSetp = i + 1;
 				}
 				else
@@ -1776,7 +1776,7 @@ public class TutorialUI : MonoBehaviour
 				{
 					if (_activeTutorialData.ID > _scenarioStep[_curSetp])
 					{
-						_scenarioStep[_curSetp] = (int)0;
+						_scenarioStep[_curSetp] = 0;
 					}
 					else
 						break;
@@ -1786,7 +1786,7 @@ public class TutorialUI : MonoBehaviour
 
 			if (state == 2)
 			{
-				_scenarioStep[0] = (int)0;
+				_scenarioStep[0] = 0;
 				_curSetp = 1;
 			}
 
@@ -1944,7 +1944,7 @@ public class TutorialUI : MonoBehaviour
 		{
 			if (Table<TutorialTableData>.DataList[i].Scenario < state)
 			{
-				this._scenarioStep[i] = (int)0;
+				this._scenarioStep[i] = 0;
 				this._curSetp = i + 1;
 			}
 			else
@@ -1967,7 +1967,7 @@ public class TutorialUI : MonoBehaviour
 		{
 			if (Table<TutorialTableData>.DataList[i].Scenario < state)
 			{
-				this._scenarioStep[i] = (int)0;
+				this._scenarioStep[i] = 0;
 				this._curSetp = i + 1;
 			}
 			else

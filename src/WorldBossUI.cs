@@ -203,7 +203,7 @@ public class WorldBossUI : MonoBehaviour
 
         // Example: 2500 HP left of 10000 gives a fill of 0.25 and "25%"; the percentage is
         // truncated, so 0.999 shows "99%".
-        float per = (float)bossLeftHp / (float)WorldBossManager.Instance.WorldBossMonsterTable.HP;
+        float per = bossLeftHp / (float)WorldBossManager.Instance.WorldBossMonsterTable.HP;
 
         _label_blood_percent.fillAmount = per;
         _label_left_blood.text = ((int)(per * 100)).ToString() + "%";
