@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs of the account and the login (jobs.md D1); the login to the lobby (D1.4) is LoginChainTests.
+/// Jobs of the account and the login; the login to the lobby is LoginChainTests.
 /// </summary>
 public class AccountTests
 {
@@ -51,7 +51,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.1: the SDK's answers drive the platform login; a failed login leaves no account, and
+	/// The SDK's answers drive the platform login; a failed login leaves no account, and
 	/// the account, session and extra info of a successful one go to the game server with the
 	/// pre-login.
 	/// </summary>
@@ -77,7 +77,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.1: a platform login that succeeds again while in the game (the SDK re-authenticates)
+	/// A platform login that succeeds again while in the game (the SDK re-authenticates)
 	/// sends the pre-login with the new account at once.
 	/// </summary>
 	[Fact]
@@ -93,7 +93,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.2: the server list the login server sends shows as area tabs with the new server
+	/// The server list the login server sends shows as area tabs with the new server
 	/// recommended and chosen; confirming connects to it, logs in there and keeps it as the last
 	/// server.
 	/// </summary>
@@ -118,7 +118,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.2: servers group by area; with no new server the last one listed is recommended; the
+	/// Servers group by area; with no new server the last one listed is recommended; the
 	/// last server played is chosen even when it is down for maintenance, and then confirming is
 	/// refused; a server under maintenance can't be picked.
 	/// </summary>
@@ -216,7 +216,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.3: the email login checks the address and the password before it posts them to the
+	/// The email login checks the address and the password before it posts them to the
 	/// account server (users/login.php on clientLoginInfo.login_server); a wrong password and a
 	/// server error show a message, and a good one names the account, as which the chosen server's
 	/// pre-login and login then log in to the lobby. A forgotten password asks
@@ -282,7 +282,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D13.3: the lobby's binding button opens the account binding; an empty address or password
+	/// The lobby's binding button opens the account binding; an empty address or password
 	/// is refused before anything is sent; the bind posts them with the playing account to
 	/// users/bind_request.php, a refusal shows its code and a bind closes the screen.
 	/// </summary>
@@ -320,7 +320,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.3: the Japanese start asks for the terms first; refusing closes them, accepting starts
+	/// The Japanese start asks for the terms first; refusing closes them, accepting starts
 	/// the platform login with the progress shown.
 	/// </summary>
 	[Fact]
@@ -359,7 +359,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.5: a new account is offered a name from GiveNameTable; a name too long, with other
+	/// A new account is offered a name from GiveNameTable; a name too long, with other
 	/// characters than letters and digits, or empty is refused before it is sent; one the server
 	/// refuses keeps the screen; an accepted one goes on with the login.
 	/// </summary>
@@ -408,7 +408,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.5: a nickname holding a word of a filter table (ChatFilterTable, SlangFilter1Table) or
+	/// A nickname holding a word of a filter table (ChatFilterTable, SlangFilter1Table) or
 	/// one that is a word of SlangFilter2Table is refused before it is sent.
 	/// </summary>
 	[Fact]
@@ -443,7 +443,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.6: the SDK's answers to switching account and to quitting: a cancelled switch shows
+	/// The SDK's answers to switching account and to quitting: a cancelled switch shows
 	/// nothing, a switch asks first; a failed exit asks before it quits, a done one quits at once;
 	/// the game server's kick, pushed to a player in the lobby, tells the player and quits.
 	/// </summary>
@@ -481,7 +481,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.6: the SDK's log-out clears the saved login key and the story flags and quits; a failed
+	/// The SDK's log-out clears the saved login key and the story flags and quits; a failed
 	/// one keeps them.
 	/// </summary>
 	[Fact]
@@ -502,7 +502,7 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// D1.6: restarting from the game closes the connection, clears every object and loads the
+	/// Restarting from the game closes the connection, clears every object and loads the
 	/// first scene again.
 	/// </summary>
 	[Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs of the lobby, the profile and the rankings (jobs.md D2).
+/// Jobs of the lobby, the profile and the rankings.
 /// </summary>
 public class LobbyTests
 {
@@ -41,7 +41,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.1: entering the lobby asks for the town, its objects, the invasion bosses, the events and
+	/// Entering the lobby asks for the town, its objects, the invasion bosses, the events and
 	/// the new signs; sign bit 0 lights the new-mail and reward signs, bit 2 the mail notice, and
 	/// the server's time goes back with the next sign request.
 	/// </summary>
@@ -77,7 +77,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.1: a pushed user info change takes the fields it carries; the rest stay (absent reads
+	/// A pushed user info change takes the fields it carries; the rest stay (absent reads
 	/// as -1, "unchanged"), while a 0 it carries is a value.
 	/// </summary>
 	[Fact]
@@ -99,7 +99,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.2: the account panel and the lobby's top bar show the account from user_info, the key
+	/// The account panel and the lobby's top bar show the account from user_info, the key
 	/// count against the account level's key limit (AccountLevelTable); a user info refresh shows
 	/// what changed on the server.
 	/// </summary>
@@ -133,7 +133,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.3: the server's notices roll through the ticker one by one, a batch that comes while
+	/// The server's notices roll through the ticker one by one, a batch that comes while
 	/// titles still wait is dropped; the notice board lists the notices and shows the notice page,
 	/// whose exit button comes once the page has loaded.
 	/// </summary>
@@ -177,7 +177,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.4: after a login that gave the day's reward the lobby opens the attendance board once by
+	/// After a login that gave the day's reward the lobby opens the attendance board once by
 	/// itself, with the login count and that day's reward of the month (DailyRewardTable); the
 	/// lobby's attendance button opens it again whenever the player asks.
 	/// </summary>
@@ -216,7 +216,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.1: the lobby's first show asks for the town's event popups; for a player who has cleared
+	/// The lobby's first show asks for the town's event popups; for a player who has cleared
 	/// the quest that opens the shop, the server's town popup comes up with its package button, and
 	/// its exit closes it with no other popup after it.
 	/// </summary>
@@ -268,7 +268,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.5: the ranking screen opens on the hero tab, which asks for the first page with the
+	/// The ranking screen opens on the hero tab, which asks for the first page with the
 	/// player's strongest hero and shows its rows; a tab the player picks then asks for the first
 	/// page of its own list and shows its rows and the player's own place, and scrolling to the end
 	/// asks for the next page.
@@ -327,7 +327,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.5: scrolling past the end of the last page gets an empty next page, which keeps the shown
+	/// Scrolling past the end of the last page gets an empty next page, which keeps the shown
 	/// rows and is not asked for again.
 	/// </summary>
 	[Fact]
@@ -364,7 +364,7 @@ public class LobbyTests
 	}
 
 	/// <summary>
-	/// D2.6: a ranking row's visit asks the server for that player's heroes (never for the player's
+	/// A ranking row's visit asks the server for that player's heroes (never for the player's
 	/// own); an empty answer leaves the rankings as they are; heroes take the player to the hero
 	/// background with their list, and back goes to the town again.
 	/// </summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Area D13: the options screen (settings, push, country and language, codes), help and the
+/// The options screen (settings, push, country and language, codes), help and the
 /// tutorial.
 /// </summary>
 public class OptionsTests
@@ -52,7 +52,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.1: the options window opens from the lobby; quality (after its confirm box), frame rate,
+	/// The options window opens from the lobby; quality (after its confirm box), frame rate,
 	/// music, sleep, end-of-battle alert and joystick are set at once and kept in PlayerPrefs, a
 	/// cancelled quality change keeps the old one, and the window shows the kept settings when it
 	/// opens again.
@@ -110,7 +110,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.2: the game server's push switch starts from the login's ui_push and sends Change_Push
+	/// The game server's push switch starts from the login's ui_push and sends Change_Push
 	/// once per change; the country box lists the country table, and a picked country is kept and
 	/// sent; a picked language is kept and restarts the game.
 	/// </summary>
@@ -151,7 +151,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.3: a gift code goes out as Activity_PackageCode and its result is shown; an empty code
+	/// A gift code goes out as Activity_PackageCode and its result is shown; an empty code
 	/// sends nothing and says so.
 	/// </summary>
 	[Fact]
@@ -187,7 +187,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.4: the lobby's long help button opens the dragon help; a tab shows its three questions
+	/// The lobby's long help button opens the dragon help; a tab shows its three questions
 	/// and each answer's lines joined until the first missing line.
 	/// </summary>
 	[Fact]
@@ -216,7 +216,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.4: a help button opens the help on its page: the main categories list with the page's
+	/// A help button opens the help on its page: the main categories list with the page's
 	/// category picked, its group's pages list with the page picked, and the page's text shows; a
 	/// main category opens its first page.
 	/// </summary>
@@ -252,7 +252,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.5: with the tutorial on (the scene's setting) a new account has every step to play; the
+	/// With the tutorial on (the scene's setting) a new account has every step to play; the
 	/// second skip question's yes skips it: Tutorial_Skip goes out with scenario 100, every step
 	/// counts as done and the progress is kept.
 	/// </summary>
@@ -297,7 +297,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.5: the first scenario's step plays on the lobby; its end reports the scenario to the
+	/// The first scenario's step plays on the lobby; its end reports the scenario to the
 	/// server, whose answer moves the progress on to the next scenario (kept, and read by
 	/// IsClearTutorialStep); the next scenario's step then waits for its own screen (the mine's),
 	/// where it plays and reports in turn.
@@ -342,7 +342,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.6: with the tutorial on and its first step not cleared, the bridge to the town plays the
+	/// With the tutorial on and its first step not cleared, the bridge to the town plays the
 	/// story instead of asking for the town; with the story switched off (the shipped FirstStoryOpen
 	/// 1: the build holds none of the story battles) its first step ends it at
 	/// once: step 1 is reported done and the town info then brings the new player to the town.
@@ -373,7 +373,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.6: the prologue plays its rows from the first: a text row fades its line in on its
+	/// The prologue plays its rows from the first: a text row fades its line in on its
 	/// label, a clear row hides the lines after the text row's wait, and past the last row it
 	/// starts over, now marked as looping.
 	/// </summary>
@@ -396,7 +396,7 @@ public class OptionsTests
 	}
 
 	/// <summary>
-	/// D13.3: the options list's three law entries open the licence screen on their own text; the
+	/// The options list's three law entries open the licence screen on their own text; the
 	/// account entry, with the platform's account display off, opens the game's ID binding screen
 	/// and leaves the options.
 	/// </summary>
