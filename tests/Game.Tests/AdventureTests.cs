@@ -6,7 +6,7 @@ using Xunit;
 using static Screens;
 
 /// <summary>
-/// What the tests of D9, D10 and D12 share: a session, the screens the example's scenes don't hold
+/// What the adventure, boss, trial and event tests share: a session, the screens the example's scenes don't hold
 /// yet, added as a scene holds them, and the server's side of a request. The other areas' tests
 /// build their rows of children and their prefabs and press the message box's OK here too.
 /// </summary>
@@ -395,7 +395,7 @@ static class Screens
 }
 
 /// <summary>
-/// D9: adventure, quests and story, from the lobby's adventure button.
+/// Adventure, quests and story, from the lobby's adventure button.
 /// </summary>
 public class AdventureTests
 {
@@ -423,7 +423,7 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.1: the adventure button opens the quest lobby on the common chapter of the player's
+	/// The adventure button opens the quest lobby on the common chapter of the player's
 	/// progress: the stages up to the next one open, the later ones locked, the chapter's name and
 	/// stars; the chapter reward record is asked for. The elite tab stays shut below its open
 	/// level.
@@ -453,7 +453,7 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.4: the chapter button opens the chapter's star rewards and asks for what was claimed;
+	/// The chapter button opens the chapter's star rewards and asks for what was claimed;
 	/// the tiers the stars reach can be claimed, the others not. A claim sends the chapter and the
 	/// tier, and its reply asks for the record and the player's info again.
 	/// </summary>
@@ -499,7 +499,7 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.2: a stage button opens the stage's ready screen (its name, fights and reward cards);
+	/// A stage button opens the stage's ready screen (its name, fights and reward cards);
 	/// starting asks for the friend helpers, and the start with the chosen helper sends the stage,
 	/// the helper and the auto skill. The server's start takes the stage's keys and loads the
 	/// stage's scene.
@@ -543,7 +543,7 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.1, the elite tab: elite stage n asks for 10 * n stars earned in the elite chapter. With
+	/// The elite tab: elite stage n asks for 10 * n stars earned in the elite chapter. With
 	/// twelve there (and none in the common chapter) the first stage shows no lock, the second
 	/// still does.
 	/// </summary>
@@ -633,10 +633,10 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.3: the stage's scene sets itself up (its portals, monsters, boss and the party), the
+	/// The stage's scene sets itself up (its portals, monsters, boss and the party), the
 	/// account's knight fights on auto until the boss falls; the run is sent as cleared with its
 	/// team and kills, the common progress moves on, and the server's result with three stars
-	/// records the stage's stars, adds the gold and deals the reward cards. D2.2: the clear takes
+	/// records the stage's stars, adds the gold and deals the reward cards. The clear takes
 	/// the account from level 79 to the top, 80; back in the adventure lobby the level-up effect
 	/// shows the new level and its box the key reward of level 80's row. The knight is at the top
 	/// hero level, 80: its party slot and its result slot read the level table's next row, 81.
@@ -732,7 +732,7 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.3, a hero swapped in battle: the party slot of the hero swapped out shows its swap
+	/// A hero swapped in battle: the party slot of the hero swapped out shows its swap
 	/// cooldown, its shade and its count, while the cooldown runs.
 	/// </summary>
 	[Fact]
@@ -755,7 +755,7 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.3, a stage lost: the slime's blows fell the account's knight, and the fail box's OK ends
+	/// A stage lost: the slime's blows fell the account's knight, and the fail box's OK ends
 	/// the run and shows the lost stage's result with a tip from the failed-battle tips.
 	/// </summary>
 	[Fact]
@@ -792,7 +792,7 @@ public class AdventureTests
 	}
 
 	/// <summary>
-	/// D9.3, the sweep: on the ready screen of a stage won with three stars, the sweep button with
+	/// The sweep: on the ready screen of a stage won with three stars, the sweep button with
 	/// a sweep ticket and the keys sends the stage and one run; the server's reply sets the keys
 	/// left and the sweep's reward cards are dealt without a battle.
 	/// </summary>

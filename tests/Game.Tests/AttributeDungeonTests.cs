@@ -6,7 +6,7 @@ using Xunit;
 using static Screens;
 
 /// <summary>
-/// D9.5: the attribute dungeon of the day, from the PvP mode screen, and the story dialogue that
+/// The attribute dungeon of the day, from the PvP mode screen, and the story dialogue that
 /// plays around a stage.
 /// </summary>
 public class AttributeDungeonTests
@@ -43,7 +43,7 @@ public class AttributeDungeonTests
 		});
 		s.Frames(1);
 		// The mode screen's Show lays out the day's page before the dungeon's button opens it (its
-		// other modes are D8's and need their own rows).
+		// other modes are the PvP tests' and need their own rows).
 		ui.Setup((int)GameUtil.GetDayOfWeek());
 		PvpModeUI.Instance.OnClickAttributeBattle();
 		return ui;
@@ -55,7 +55,7 @@ public class AttributeDungeonTests
 	static int Today { get { return 82001 + 10 * (((int)GameUtil.GetDayOfWeek() + 6) % 7); } }
 
 	/// <summary>
-	/// D9.5: the dungeon button opens the day's page of four stages with the stars the player has;
+	/// The dungeon button opens the day's page of four stages with the stars the player has;
 	/// a stage's start opens its ready screen with the keys that stage takes (the second stage's
 	/// eight, which no other stage of the day or the common stages take), and the start sends the
 	/// stage and loads its scene, where the party fights the stage to its clear and the result
@@ -98,7 +98,7 @@ public class AttributeDungeonTests
 	}
 
 	/// <summary>
-	/// D9.5: the story after the forest's first stage: its dialogue plays line by line, speaker by
+	/// The story after the forest's first stage: its dialogue plays line by line, speaker by
 	/// speaker, and its skip ends it; it is shown once on a device.
 	/// </summary>
 	[Fact]

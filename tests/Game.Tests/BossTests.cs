@@ -6,7 +6,7 @@ using Xunit;
 using static Screens;
 
 /// <summary>
-/// D10: bosses, trials and special battles, from the battle mode screen.
+/// Bosses, trials and special battles, from the battle mode screen.
 /// </summary>
 public class BossTests
 {
@@ -100,7 +100,7 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// D10.1: the challenge button opens the challenges and asks for the player's record; with it
+	/// The challenge button opens the challenges and asks for the player's record; with it
 	/// the reached challenge opens and its ready screen shows the attempts left. A reset is
 	/// refused while attempts are left. Started, the challenge's camp is loaded with the party and
 	/// its goblin, the later steps hidden; the goblin falls and the steps move on to the chief's,
@@ -181,7 +181,7 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// D10.3: the world boss button asks for the boss; the reply opens its screen with the boss,
+	/// The world boss button asks for the boss; the reply opens its screen with the boss,
 	/// the hit points left and the tickets. Entering sends the start, and the server's start loads
 	/// the lair with the party and the boss. The hero's blow hurts the boss, the boss's fells the
 	/// hero, and the fail box's OK sends the damage done and brings the player back to the boss's
@@ -240,7 +240,7 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// D10.3: the world boss screen's ranking shows its first page; scrolled past its end, it asks
+	/// The world boss screen's ranking shows its first page; scrolled past its end, it asks
 	/// once for the next page while the reply is pending, and an empty next page keeps the rows.
 	/// </summary>
 	[Fact]
@@ -272,7 +272,7 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// D10.4: the town's invasion boss icon opens the bosses found and asks for the scrolls and
+	/// The town's invasion boss icon opens the bosses found and asks for the scrolls and
 	/// the boss list; each boss shows its hit points. A beaten boss is claimed from its row. The
 	/// player's own live boss opens its details, and entering it with a scroll sends the boss and
 	/// loads its camp with the party and the boss; the hero's blow fells the boss, the end sends

@@ -6,7 +6,7 @@ using Xunit;
 using static Screens;
 
 /// <summary>
-/// D12: events, activities and achievements, from the town lobby's buttons.
+/// Events, activities and achievements, from the town lobby's buttons.
 /// </summary>
 public class EventTests
 {
@@ -60,7 +60,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.1: the achievement button asks for the lotto list and the mission list; the reply opens
+	/// The achievement button asks for the lotto list and the mission list; the reply opens
 	/// the mission screen on the continue tab, and the slot's reward button claims the mission
 	/// and asks for the list again.
 	/// </summary>
@@ -91,7 +91,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.1 rules: below the achievement level the screen stays shut and says why. A claim the
+	/// Achievement rules: below the achievement level the screen stays shut and says why. A claim the
 	/// server finds not yet reached says so, and its OK drops the stored list so the next list
 	/// request asks for all of it; a claim it finds already made clears the claim and says so.
 	/// </summary>
@@ -135,7 +135,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.2, the main story quest: the continue tab of the mission screen fills the lobby's main
+	/// The main story quest: the continue tab of the mission screen fills the lobby's main
 	/// quest bar; once the screen is closed, the bar claims the finished story mission.
 	/// </summary>
 	[Fact]
@@ -163,7 +163,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.2, the limited-time missions: the lobby button asks for the timed list; the first
+	/// The limited-time missions: the lobby button asks for the timed list; the first
 	/// mission of the chain shows with its reward button, and claiming it moves the panel on to
 	/// the next mission of the chain.
 	/// </summary>
@@ -241,7 +241,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.3: the activity button asks for the activities; the reply opens the screen on the
+	/// The activity button asks for the activities; the reply opens the screen on the
 	/// first activity's page with a tab, a claimable row and a waiting one; claiming sends the
 	/// row's id and asks for the activities again, whose reply marks the row claimed.
 	/// </summary>
@@ -285,7 +285,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.3, the free keys: inside a key window with no claim for two hours the button is on;
+	/// The free keys: inside a key window with no claim for two hours the button is on;
 	/// a claim turns it off and keeps it off on the next look, and a claim the server refuses for
 	/// a full key stock says so.
 	/// </summary>
@@ -346,7 +346,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.4: the VIP button asks for the activities; the reply opens the VIP screen on the
+	/// The VIP button asks for the activities; the reply opens the VIP screen on the
 	/// player's grade, with tabs up to the grade shown to low VIPs, and its gift bag and sign-in
 	/// reward. A bag the gems can't pay for is not
 	/// bought; the sign-in reward is claimed and stays claimed after the screen refreshes.
@@ -393,7 +393,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.4, a full bag: the sign-in reward is not claimed while the bag holds as many items as
+	/// A full bag: the sign-in reward is not claimed while the bag holds as many items as
 	/// it has room for; the screen says the bag is full, sends no claim and leaves the button on.
 	/// </summary>
 	[Fact]
@@ -425,7 +425,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.5: the event button opens the event list and asks for the events; the reply lists the
+	/// The event button opens the event list and asks for the events; the reply lists the
 	/// calendar event first and then every event from 700 on, with its daily hours when boosted.
 	/// A jump checks the mode's level first; the town event only closes the list.
 	/// </summary>
@@ -490,7 +490,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.6: the collect event button asks for the gather events and shows the ones the client
+	/// The collect event button asks for the gather events and shows the ones the client
 	/// holds: the active event's tab, its gathered count and reward tiers, the claimed ones and the
 	/// next one marked. A tier is bought through the confirm box; the reply moves the claimed mark
 	/// and asks for the events again.
@@ -540,7 +540,7 @@ public class EventTests
 	}
 
 	/// <summary>
-	/// D12.7: the guess button opens the dragon guess and asks for the coins and the play count;
+	/// The guess button opens the dragon guess and asks for the coins and the play count;
 	/// only the stakes the count has unlocked can be chosen. Guessing big on the first stake
 	/// sends the guess after the count-down and shows the win, and the coins are asked for again;
 	/// with fewer coins than the stake the game does not start.

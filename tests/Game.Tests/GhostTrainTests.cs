@@ -5,7 +5,7 @@ using Xunit;
 using static Screens;
 
 /// <summary>
-/// D10.6: the ghost train (the hero tower), from the battle mode screen: its floors, a floor's
+/// The ghost train (the hero tower), from the battle mode screen: its floors, a floor's
 /// guards fought, the reset, the sweep, the ranking and the shop.
 /// </summary>
 public class GhostTrainTests
@@ -86,7 +86,7 @@ public class GhostTrainTests
 	}
 
 	/// <summary>
-	/// D10.6: the ghost train button asks for the player's train; the reply opens the ready screen
+	/// The ghost train button asks for the player's train; the reply opens the ready screen
 	/// on the current car with its guard, the top car reached, the stars and the car list (each
 	/// car's stars). Another car's button shows that car's guard and rewards. Attacking the
 	/// current car with a full team loads the arena, where the party and the guards stand and the
@@ -200,7 +200,7 @@ public class GhostTrainTests
 	}
 
 	/// <summary>
-	/// D10.6 on the ready screen: the reset, once confirmed, takes the player back to the first
+	/// On the ready screen: the reset, once confirmed, takes the player back to the first
 	/// car; the sweep, once confirmed, clears the cars up to the last tenth car reached and shows
 	/// its rewards; the ranking shows the player's own place; the shop sells a good for ghost
 	/// coins and counts the purchase.

@@ -6,7 +6,7 @@ using Xunit;
 using static Screens;
 
 /// <summary>
-/// D10.2: the magic trial, a dungeon walked room by room, from the lobby's trial button.
+/// The magic trial, a dungeon walked room by room, from the lobby's trial button.
 /// </summary>
 public class MagicTrialTests
 {
@@ -83,7 +83,7 @@ public class MagicTrialTests
 	}
 
 	/// <summary>
-	/// D10.2: the trial button opens the trial hub with the trial's fights and the player's tries;
+	/// The trial button opens the trial hub with the trial's fights and the player's tries;
 	/// entering opens the ready screen, and starting sends the trial of the chosen difficulty. The
 	/// server's start puts the player in its first room and loads the maze. The hall's goblin
 	/// falls and the player walks through its east door into the vault, whose keeper falls: the

@@ -5,7 +5,7 @@ using Xunit;
 using static Screens;
 
 /// <summary>
-/// D10.5: the co-op transcript boss, from the trial hub: the bosses' rooms, a join, and the
+/// The co-op transcript boss, from the trial hub: the bosses' rooms, a join, and the
 /// battle server the join names.
 /// </summary>
 public class TranscriptBossTests
@@ -71,7 +71,7 @@ public class TranscriptBossTests
 	}
 
 	/// <summary>
-	/// D10.5: the trial hub asks for the day's entries; the transcript boss button opens the boss
+	/// The trial hub asks for the day's entries; the transcript boss button opens the boss
 	/// cards and asks for the first boss's rooms, which list newest first. Joining a room sends it
 	/// and, the server naming the battle server, the client connects its second socket there,
 	/// loads the boss's scene and asks that server for the battle and its start. The start makes
