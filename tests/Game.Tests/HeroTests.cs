@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Area D3: the hero screens, opened from the lobby's hero button. The helpers build the hero and
+/// The hero screens, opened from the lobby's hero button. The helpers build the hero and
 /// equipment screens as the UI scene would hold them (the example's scenes don't hold them yet);
 /// ItemTests uses them too.
 /// </summary>
@@ -440,7 +440,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.1: the hero button lists the account's heroes, team 1 first and the rest by grade, or
+	/// The hero button lists the account's heroes, team 1 first and the rest by grade, or
 	/// by level once that tab is chosen, and a hero's card opens its details.
 	/// </summary>
 	[Fact]
@@ -479,7 +479,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.2: the level tab of a hero's details spends experience books for a level; the server's
+	/// The level tab of a hero's details spends experience books for a level; the server's
 	/// new level shows at once. Resetting the hero's enchant asks first, showing the stones and gold
 	/// it gives back, then refreshes the heroes, items and user info.
 	/// </summary>
@@ -516,7 +516,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.2 rules: no request at the account's hero level cap or without the books the next level
+	/// Level-up rules: no request at the account's hero level cap or without the books the next level
 	/// needs; a refused level up says why and may be tried again.
 	/// </summary>
 	[Fact]
@@ -559,7 +559,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.3: raising a hero's stars takes the evolution row's items and a hero of the same kind
+	/// Raising a hero's stars takes the evolution row's items and a hero of the same kind
 	/// picked on the material screen; the server's answer shows the result and the heroes, items
 	/// and user info are asked for again.
 	/// </summary>
@@ -591,7 +591,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.3 rules: with an evolution item short no request goes out; once the bag holds it the
+	/// Star-up rules: with an evolution item short no request goes out; once the bag holds it the
 	/// request goes, and the server's refusal says why without refreshing anything.
 	/// </summary>
 	[Fact]
@@ -628,7 +628,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.4: a hero whose enchant reached its break level's cap breaks through with a picked hero
+	/// A hero whose enchant reached its break level's cap breaks through with a picked hero
 	/// of its kind and the level's soul orbs; success shows the result and refreshes the heroes,
 	/// items and user info.
 	/// </summary>
@@ -659,7 +659,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.4 awakening: on an account of the awakening's level, a hero of its stars awakens with a hero
+	/// Awakening: on an account of the awakening's level, a hero of its stars awakens with a hero
 	/// of its kind and the grade's soul orbs; the server's refusal says why, and a second confirm
 	/// awakens it: the result shows the new awake level, and so do the hero's details after it.
 	/// </summary>
@@ -736,7 +736,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.5: a skill upgrade spends hearts after a confirmation and shows the server's new grade;
+	/// A skill upgrade spends hearts after a confirmation and shows the server's new grade;
 	/// the skill reset, confirmed, sets the hero's skills back to their first grade.
 	/// </summary>
 	[Fact]
@@ -769,7 +769,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.5 rules: a skill upgrade waits for the hero's level the skill's grade asks, then for the
+	/// Skill upgrade rules: a skill upgrade waits for the hero's level the skill's grade asks, then for the
 	/// hearts it costs; neither refusal asks the server.
 	/// </summary>
 	[Fact]
@@ -796,7 +796,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.6: a hero's attack specialization, raised with the scroll it costs, takes the server's
+	/// A hero's attack specialization, raised with the scroll it costs, takes the server's
 	/// new grade and refreshes the heroes and items; its reset, confirmed, returns the grade.
 	/// </summary>
 	[Fact]
@@ -831,7 +831,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.6: the sure potion's bonus adds to a focus potion's, in either order, and only its own
+	/// The sure potion's bonus adds to a focus potion's, in either order, and only its own
 	/// bonus goes when it is put back.
 	/// </summary>
 	[Fact]
@@ -875,7 +875,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.6 (the enchant tab): an enchant with a stone waits for the server's answer before
+	/// The enchant tab: an enchant with a stone waits for the server's answer before
 	/// another may be sent, and the answer redraws the tab.
 	/// </summary>
 	[Fact]
@@ -900,7 +900,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.6 (the enchant tab): an enchant that the server refuses may be tried again.
+	/// The enchant tab: an enchant that the server refuses may be tried again.
 	/// </summary>
 	[Fact]
 	public void AnEnchantTheServerRefusesMayBeTriedAgain()
@@ -919,7 +919,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.7 (team): a hero's Add button puts it on the team's left slot and the server's team is
+	/// Team: a hero's Add button puts it on the team's left slot and the server's team is
 	/// kept; Remove takes it off again, while team 1's front hero cannot be removed. A hero of a
 	/// kind already in the team may not join.
 	/// </summary>
@@ -958,7 +958,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.7 (buildings): from level 10 the mine's tab is open; a hero's Place button stations it
+	/// Buildings: from level 10 the mine's tab is open; a hero's Place button stations it
 	/// in the mine's free slot, and Leave takes it out again.
 	/// </summary>
 	[Fact]
@@ -987,7 +987,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.8 (sell): a team member cannot be sold; another hero's Sell, confirmed, sells it and the
+	/// Sell: a team member cannot be sold; another hero's Sell, confirmed, sells it and the
 	/// hero leaves the list.
 	/// </summary>
 	[Fact]
@@ -1017,7 +1017,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.8 (dismantle): the list's dismantle button offers the heroes outside teams and buildings;
+	/// Dismantle: the list's dismantle button offers the heroes outside teams and buildings;
 	/// the picked one, confirmed with what it gives back, is dismantled and the items, heroes and
 	/// user info are asked for again.
 	/// </summary>
@@ -1045,7 +1045,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.9: the picture book shows the heroes the account has had unveiled; a hero's card opens
+	/// The picture book shows the heroes the account has had unveiled; a hero's card opens
 	/// its page, and with its 20 fragments it is compounded: the new hero is among the heroes the
 	/// client asks for again, its fragments are spent and the book unveils it.
 	/// </summary>
@@ -1086,7 +1086,7 @@ public class HeroTests
 	}
 
 	/// <summary>
-	/// D3.9 (reviews): an owned hero's page asks for its reviews and shows them; four stars scored
+	/// Reviews: an owned hero's page asks for its reviews and shows them; four stars scored
 	/// send 80 points, and a review written is sent and shown first. A hero never owned may not be scored.
 	/// </summary>
 	[Fact]

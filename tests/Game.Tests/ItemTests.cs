@@ -6,7 +6,7 @@ using Xunit;
 using static HeroTests;
 
 /// <summary>
-/// Area D4: items and equipment, on the hero screens' equipment state (HeroTests builds the
+/// Items and equipment, on the hero screens' equipment state (HeroTests builds the
 /// screens as the UI scene holds them).
 /// </summary>
 public class ItemTests
@@ -48,7 +48,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.1: a sword tapped in the bag and equipped is worn by the hero once the server agrees;
+	/// A sword tapped in the bag and equipped is worn by the hero once the server agrees;
 	/// taken off from the hero, it is back in the bag.
 	/// </summary>
 	[Fact]
@@ -79,7 +79,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.1 (replace): a second sword equipped over the one worn takes its place once the server
+	/// Replace: a second sword equipped over the one worn takes its place once the server
 	/// agrees, and the first goes back to the bag.
 	/// </summary>
 	[Fact]
@@ -107,7 +107,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.2 (sell): a stack of potions sold from the bag asks first with its price, then sells the
+	/// Sell: a stack of potions sold from the bag asks first with its price, then sells the
 	/// whole stack; the potions leave the bag and the gold is asked for again.
 	/// </summary>
 	[Fact]
@@ -132,7 +132,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.2 (decompose): the iron sword is broken down after its materials are shown (half its
+	/// Decompose: the iron sword is broken down after its materials are shown (half its
 	/// recipe's 50 ore); the bulk sell picks swords on the weapon tab and breaks them all down,
 	/// then asks for the bag.
 	/// </summary>
@@ -167,7 +167,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.4: the star-up screen's missing relic opens its recipe (5 shards); with the shards at
+	/// The star-up screen's missing relic opens its recipe (5 shards); with the shards at
 	/// hand it is composed and the recipe shown again.
 	/// </summary>
 	[Fact]
@@ -191,7 +191,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.5: an experience potion used from the bag goes to the hero on the equipment screen; the
+	/// An experience potion used from the bag goes to the hero on the equipment screen; the
 	/// server's pushed hero update raises the hero and takes the potion from the stack. A hero
 	/// whose experience is full at the account's level gets the server's refusal, and the stack stays.
 	/// </summary>
@@ -229,7 +229,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.6 (enchant): a sword's popup opens its enchant; another sword tapped in the bag is its
+	/// Enchant: a sword's popup opens its enchant; another sword tapped in the bag is its
 	/// material, which raises it a level for the level's gold; enchanted, the sword takes the
 	/// server's level and the material leaves the bag.
 	/// </summary>
@@ -269,7 +269,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.6 (inlay): a sword's card shows the attack the server sent, raised by its enchant; its
+	/// Inlay: a sword's card shows the attack the server sent, raised by its enchant; its
 	/// popup opens its inlay on the gem bag; a ruby tapped goes into the first empty socket, and
 	/// once inlaid the sword's socket holds it and the stones are asked for again.
 	/// </summary>
@@ -308,7 +308,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.7: the bag's extend button shows the price (50 gems for 5 more slots); bought, the
+	/// The bag's extend button shows the price (50 gems for 5 more slots); bought, the
 	/// extension goes to the shop's request and, the hero list being on the screen, the user info
 	/// is asked for again.
 	/// </summary>
@@ -336,7 +336,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.6 (the gem bag): the jewel tab asks for the
+	/// The gem bag: the jewel tab asks for the
 	/// stones and shows them; a ruby's popup combines rubies, after which the stones are asked for
 	/// again, and a refused stone sale says why.
 	/// </summary>
@@ -370,7 +370,7 @@ public class ItemTests
 	}
 
 	/// <summary>
-	/// D4.3: the bag's mix button opens the mix; four swords chosen from their popups fill its
+	/// The bag's mix button opens the mix; four swords chosen from their popups fill its
 	/// slots and the mix goes ahead; the server's new sword replaces the four in the bag.
 	/// </summary>
 	[Fact]
