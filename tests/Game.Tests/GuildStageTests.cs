@@ -8,7 +8,7 @@ using Xunit;
 using static Screens;
 
 /// <summary>
-/// The guild's stage jobs (jobs.md D7.7 and D7.8) from the member's guild screen: the guild
+/// The guild's stage jobs from the member's guild screen: the guild
 /// trial up to its battle, and the guild boss raid's select screen and boss feeding.
 /// </summary>
 public class GuildStageTests
@@ -68,7 +68,7 @@ public class GuildStageTests
 	}
 
 	/// <summary>
-	/// D7.8: the trial button asks for the guild's trials and opens the trial screen; the first
+	/// The trial button asks for the guild's trials and opens the trial screen; the first
 	/// stage's button opens its ready screen with the tries left; starting asks for the friend
 	/// helpers and sends the trial's start, whose answer starts the trial's battle and loads its
 	/// scene.
@@ -181,7 +181,7 @@ public class GuildStageTests
 	}
 
 	/// <summary>
-	/// D7.7: the raid button (from GuildTranscriptLevelLimit) asks for the guild's bosses and opens
+	/// The raid button (from GuildTranscriptLevelLimit) asks for the guild's bosses and opens
 	/// the select screen: the first boss open with its experience, the second locked behind it.
 	/// Feeding the first boss one meat sends the boss's row, the count and the food; the answer
 	/// takes the meat from the bag, adds its points to the player's contribution and shows the
@@ -314,7 +314,7 @@ public class GuildStageTests
 	}
 
 	/// <summary>
-	/// D7.7: a guild mate's raid invitation, pushed by the server, shows the invitation box with
+	/// A guild mate's raid invitation, pushed by the server, shows the invitation box with
 	/// the inviter and the boss of the invitation's type; accepting it answers the inviter, and
 	/// the server's word that an invited mate accepted is told to the inviter.
 	/// </summary>
@@ -453,7 +453,7 @@ public class GuildStageTests
 	}
 
 	/// <summary>
-	/// D7.7: the raid's boss card opens the raid's ready screen; its start opens the room, whose
+	/// The raid's boss card opens the raid's ready screen; its start opens the room, whose
 	/// invite button lists the guild mates online; one invited joins the room and the room's
 	/// start (confirmed, with fewer than three mates) loads the boss's lair. The lair's set-up
 	/// makes the player's party, the mate's heroes and the boss; when the boss falls (its blows

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The guild jobs (jobs.md D7), from the lobby's guild button through the guild screens, against
+/// The guild jobs, from the lobby's guild button through the guild screens, against
 /// the server stand-in with each test's own answers.
 /// </summary>
 public class GuildTests
@@ -1047,7 +1047,7 @@ public class GuildTests
 	}
 
 	/// <summary>
-	/// D7.9: an officer picks a ranked guild as the target (the screen opens on the server's rank,
+	/// An officer picks a ranked guild as the target (the screen opens on the server's rank,
 	/// pushed: no button asks for its first page); when the target's GuildBattle_Singletiem seconds
 	/// have run out on the engine's clock, the target row is cleared and a box says so.
 	/// </summary>
@@ -1085,7 +1085,7 @@ public class GuildTests
 	}
 
 	/// <summary>
-	/// D7.4: with the chat's guild tab open, the server's guild log push of a member leaving (type
+	/// With the chat's guild tab open, the server's guild log push of a member leaving (type
 	/// 5, the member its target) adds that line to the guild log.
 	/// </summary>
 	[Fact]
@@ -1211,7 +1211,7 @@ public class GuildTests
 	}
 
 	/// <summary>
-	/// D7.5: the altar's shop tab asks for the shop and lists the goods that GuildGoodTable
+	/// The altar's shop tab asks for the shop and lists the goods that GuildGoodTable
 	/// ships, with the server's buy counts; a good above the guild's level is locked. Buying the
 	/// boss meat confirms its price in contribution, sends its row, and the answer takes one buy
 	/// and the price from the player and asks for the bag and the player's info again.

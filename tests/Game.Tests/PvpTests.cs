@@ -7,7 +7,7 @@ using Xunit;
 using static GuildTests;
 
 /// <summary>
-/// The PvP jobs (jobs.md D8) from the PvP mode screen and the lobby, against the server stand-in
+/// The PvP jobs from the PvP mode screen and the lobby, against the server stand-in
 /// with each test's own answers.
 /// </summary>
 public class PvpTests
@@ -453,7 +453,7 @@ public class PvpTests
 	}
 
 	/// <summary>
-	/// D8.1: from the PvP mode screen the player enters the arena (the server admits the account);
+	/// From the PvP mode screen the player enters the arena (the server admits the account);
 	/// its lobby shows the season. The start button opens the hero select, whose start joins the
 	/// arena: the join names the battle server, where the client connects its second socket,
 	/// applies for a match and, the room being ready, says it is ready and asks who is in the
@@ -685,7 +685,7 @@ public class PvpTests
 	}
 
 	/// <summary>
-	/// D8.5: the hero duel's ready screen enters the duel with the first team of three; the
+	/// The hero duel's ready screen enters the duel with the first team of three; the
 	/// server's start names the rival's three heroes and loads the duel ground, where both parties
 	/// stand and the clock runs. The exit button's box tells what leaving costs. The rival's heroes
 	/// fall one after another; the last one's fall sends the end with the kills and deaths of the
@@ -875,7 +875,7 @@ public class PvpTests
 	}
 
 	/// <summary>
-	/// D8.3: the lobby's battle button opens the PvP mode screen (the server admits the account),
+	/// The lobby's battle button opens the PvP mode screen (the server admits the account),
 	/// with the modes above the player's level locked; its team button asks again and this time
 	/// the reply opens the team lobby: the season info shows its info and rank panels, which ask
 	/// for the info again (the info panel twice, as it wakes and as it shows) and for the rank

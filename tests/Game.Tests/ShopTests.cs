@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Area D5: the shop, the draw screens and payment. The example's scenes don't hold these screens
+/// The shop, the draw screens and payment. The example's scenes don't hold these screens
 /// yet, so each test adds the ones its job uses the way UIScene would hold them.
 /// </summary>
 public class ShopTests
@@ -114,7 +114,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.1: the lobby's shop button asks for the shop info and opens the shop; the gold tab lists
+	/// The lobby's shop button asks for the shop info and opens the shop; the gold tab lists
 	/// the gold product of the store table; buying it for gems confirms, sends Shop_Purchase for that
 	/// product, shows the bought gold and asks for the new balance.
 	/// </summary>
@@ -145,7 +145,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.2: a real-money product asks the platform's billing, not the game server; while the
+	/// A real-money product asks the platform's billing, not the game server; while the
 	/// platform reports no payment, or a cancelled one, nothing is requested and no gem is added.
 	/// When a payment is reported (the test's own call), the client only polls Shop_buyGem and
 	/// takes the paid total and VIP grade from the server's answer, then asks for its balance.
@@ -239,7 +239,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.6: the lobby's mystery shop button opens the rotating shop, which lists the server's
+	/// The lobby's mystery shop button opens the rotating shop, which lists the server's
 	/// offers; buying one asks first, sends the offer's uid and, once the server agrees, takes the
 	/// price from the gems and adds the gold; a refresh for gems asks first and sends the refresh.
 	/// </summary>
@@ -293,7 +293,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.7: the lobby's honor button opens the honor shop on its honor tab with the table's
+	/// The lobby's honor button opens the honor shop on its honor tab with the table's
 	/// offers; an offer costing more honor than held is refused before anything is sent; one the
 	/// player can pay sends its id, and the server's grant takes the price, shows the item and asks
 	/// for the new balances; a refusal shows the server's reason.
@@ -351,7 +351,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.3: a giftable real-money product lists the player's friends to send it to; choosing one
+	/// A giftable real-money product lists the player's friends to send it to; choosing one
 	/// asks to confirm naming the friend and the product; the confirm goes to the platform store,
 	/// and once it reports the payment the present (the friend and the product's gems) is sent and
 	/// the server's answer shown. A friend found by nickname is
@@ -414,7 +414,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.3, a player without friends: the friend list the giftable product asks for comes back
+	/// A player without friends: the friend list the giftable product asks for comes back
 	/// with no list, and the shop says there is no one to send the gift to instead of opening the
 	/// friend panel.
 	/// </summary>
@@ -434,7 +434,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.1, the event shop: while the event shop event runs, the lobby's event shop button opens
+	/// The event shop: while the event shop event runs, the lobby's event shop button opens
 	/// the shop on its event tab, which lists the server's event products (not the table's); buying
 	/// one confirms in the event box and sends Event_Purchase, then asks for the new balance and
 	/// the shop's new stock.
@@ -475,7 +475,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.4: while the event shop runs, the shop shows its event tab; once the event has ended
+	/// While the event shop runs, the shop shows its event tab; once the event has ended
 	/// (the client's event list no longer holds it), that tab hands over to the draw screen, which
 	/// asks for the shop info itself and lists the store table's summons. A summon confirms its gem
 	/// price and sends Shop_Purchase for that product, and the summoned hero is shown on the common
@@ -565,7 +565,7 @@ public class ShopTests
 	}
 
 	/// <summary>
-	/// D5.5: the lobby's draw button loads the draw scene, which asks for the draw pools and
+	/// The lobby's draw button loads the draw scene, which asks for the draw pools and
 	/// selects the first; a draw the gems don't cover offers the gem shop and sends nothing; one
 	/// they cover asks first and sends the pool and count; the server's prizes are kept and the gate
 	/// opens to show them.
@@ -654,7 +654,7 @@ public class ShopTests
 }
 
 /// <summary>
-/// What the D5 and D6 tests share: the lobby scene's objects they need, the server's answers
+/// What the shop and social tests share: the lobby scene's objects they need, the server's answers
 /// beside the job's own, and the exceptions a job's code threw.
 /// </summary>
 static class LobbyParts

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Area D6: mail, friends, chat and the other social screens. The example's scenes don't hold
+/// Mail, friends, chat and the other social screens. The example's scenes don't hold
 /// these screens yet, so each test adds the ones its job uses the way UIScene would hold them.
 /// </summary>
 public class SocialTests
@@ -42,7 +42,7 @@ public class SocialTests
 	}
 
 	/// <summary>
-	/// D6.1: the lobby's reward button opens the mail box, which asks for the mail counts and lists
+	/// The lobby's reward button opens the mail box, which asks for the mail counts and lists
 	/// the first tab's mail; claiming one mail sends its uid, hides it and shows what it gave;
 	/// claiming all sends the tab and hides every mail the server names.
 	/// </summary>
@@ -127,7 +127,7 @@ public class SocialTests
 	}
 
 	/// <summary>
-	/// D6.2: the lobby's friend button opens the friend screen, whose first tab lists the friends;
+	/// The lobby's friend button opens the friend screen, whose first tab lists the friends;
 	/// a friendship point goes to one friend, whose button then stays off; removing a friend asks
 	/// first, sends the friend's uid and lists the friends again.
 	/// </summary>
@@ -178,7 +178,7 @@ public class SocialTests
 	}
 
 	/// <summary>
-	/// D6.3: the second tab lists recommended players and the requests to answer; searching sends
+	/// The second tab lists recommended players and the requests to answer; searching sends
 	/// the typed nickname and lists the one found; a request to a listed player sends its uid and
 	/// drops it from the list; accepting a request sends the answer and asks for the requests again,
 	/// declining one sends a refusal.
@@ -304,7 +304,7 @@ public class SocialTests
 	}
 
 	/// <summary>
-	/// D6.4: the chat joins its first channel on start; opening it asks for the blocked users and
+	/// The chat joins its first channel on start; opening it asks for the blocked users and
 	/// the notice; a channel typed in is asked for and named; a line typed in is sent as public
 	/// chat; lines the server pushes are listed, but not those of a blocked user.
 	/// </summary>
@@ -351,7 +351,7 @@ public class SocialTests
 	}
 
 	/// <summary>
-	/// D6.5: a private chat with a player opens a room of its own; a line typed there is sent to
+	/// A private chat with a player opens a room of its own; a line typed there is sent to
 	/// that player and, once the server has passed it on, listed in the room; the player's answer,
 	/// pushed by the server, joins the same room; a line to a player who is offline gets the
 	/// server's notice, and a blocked player's private lines are dropped.
@@ -401,7 +401,7 @@ public class SocialTests
 	}
 
 	/// <summary>
-	/// D6.6: blocking a player from the chat asks first and sends the player's uid, then lists the
+	/// Blocking a player from the chat asks first and sends the player's uid, then lists the
 	/// blocked users again, after which the same player shows as blocked; the friend screen's third
 	/// tab lists the blocked users, and unblocking one asks first, sends its uid and lists them
 	/// again without it.
@@ -469,7 +469,7 @@ public class SocialTests
 	}
 
 	/// <summary>
-	/// D6.7: the lobby's invite button opens the invited-friends screen once the account level
+	/// The lobby's invite button opens the invited-friends screen once the account level
 	/// allows; it asks for the invited friends and lists them; a friend's rewards open by tab, a
 	/// reached one is claimed for that friend and shows as claimed, one not reached yet is refused
 	/// before anything is sent.

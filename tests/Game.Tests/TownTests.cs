@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Area D11: the town's buildings (collect, upgrade, craft, skill, placement), the castle's
+/// The town's buildings (collect, upgrade, craft, skill, placement), the castle's
 /// guardians and the town battles.
 /// </summary>
 public class TownTests
@@ -119,7 +119,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.1: a tap on a building's full store icon collects what it made: the client sends the
+	/// A tap on a building's full store icon collects what it made: the client sends the
 	/// building's uid, and the reply moves the made points into the building's store.
 	/// </summary>
 	[Fact]
@@ -141,7 +141,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.1, D11.9: while the town is occupied, a tap on the icon offers the ransom and revenge
+	/// While the town is occupied, a tap on the icon offers the ransom and revenge
 	/// instead of collecting; paying the ransom sends the occupier's uid and, on the server's yes,
 	/// the town comes back free.
 	/// </summary>
@@ -172,7 +172,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.2: tapping a building opens its screen; Upgrade shows the cost screen, whose button sends
+	/// Tapping a building opens its screen; Upgrade shows the cost screen, whose button sends
 	/// the normal upgrade; on success the client asks again for the gold, the items and the town,
 	/// whose reply starts the build timer on the screen.
 	/// </summary>
@@ -215,7 +215,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.2: finishing a running upgrade now costs the share of UpJewelCount that the time left is
+	/// Finishing a running upgrade now costs the share of UpJewelCount that the time left is
 	/// of the upgrade time, rounded up (5 gems, 60 s, about 30 s left: 3); on the server's yes the
 	/// building takes its next grade and the timer stops.
 	/// </summary>
@@ -244,7 +244,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.2: refusals: an upgrade the server refuses for gold shows the reason and keeps the cost
+	/// Refusals: an upgrade the server refuses for gold shows the reason and keeps the cost
 	/// screen; a cancel the server finds already complete shows the reason and asks for the town
 	/// again.
 	/// </summary>
@@ -284,7 +284,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.5: in placement mode a tap on a building's place moves the picked building type (the
+	/// In placement mode a tap on a building's place moves the picked building type (the
 	/// mine's tab) there and the building there to the mine's old place; a tap on the castle moves
 	/// nothing; saving sends the whole layout and gives the lobby back.
 	/// </summary>
@@ -322,7 +322,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.6: the castle screen shows the town's guardian that the server gave at login; its upgrade
+	/// The castle screen shows the town's guardian that the server gave at login; its upgrade
 	/// screen sends the upgrade, whose timer the guardian screen then shows; finishing it now first
 	/// asks the server's gem price, and the yes sends the finish, after which the client asks for
 	/// the guardians again and gets the next grade.
@@ -423,7 +423,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.9: the defence tab of the raid log asks for the raids on the town and lists them; a
+	/// The defence tab of the raid log asks for the raids on the town and lists them; a
 	/// revenge without a town battle ticket offers to buy keys instead of opening the battle.
 	/// </summary>
 	[Fact]
@@ -458,7 +458,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.7: the lobby's town battle button opens nothing below the level limit (10) and says so;
+	/// The lobby's town battle button opens nothing below the level limit (10) and says so;
 	/// from it on it opens the mode screen, which asks for the town battle info; the raid lobby
 	/// opens from there, and its ranking asks for the group ranking and lists it (the player, unranked,
 	/// gets no row of their own).
@@ -505,7 +505,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.7: each tab of the ranking shows the player's own row where the player is ranked and
+	/// Each tab of the ranking shows the player's own row where the player is ranked and
 	/// the not-ranked line where not: third in the group, then not ranked in the whole ranking.
 	/// </summary>
 	[Fact]
@@ -539,7 +539,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.8: the daily town battles list the day's opponents; a refresh spends a free VIP ticket
+	/// The daily town battles list the day's opponents; a refresh spends a free VIP ticket
 	/// while there is one (the gold and gems are not asked again) and gems after it (they are); the
 	/// half reward is claimed once.
 	/// </summary>
@@ -628,7 +628,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.3: a recipe slot of the mine's screen opens the crafting dialog; with the materials in
+	/// A recipe slot of the mine's screen opens the crafting dialog; with the materials in
 	/// store the make button sends the recipe, and the server's success plays the result and asks
 	/// for the buildings again; with too few the dialog names the gem price of the shortfall
 	/// ((50 - 20) / 25 + 1 = 2) and sends nothing.
@@ -670,7 +670,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.4: the mine's skill screen opens on the building's skill and shows each tab's skill at
+	/// The mine's skill screen opens on the building's skill and shows each tab's skill at
 	/// the building's grade; OK sends the chosen skill (tabs count from 1), and the server's answer
 	/// becomes the building's skill on its screen.
 	/// </summary>
@@ -796,7 +796,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.7: the raid lobby's ready button opens the hero screen, whose start button asks for a
+	/// The raid lobby's ready button opens the hero screen, whose start button asks for a
 	/// target; the server's yes loads the target's town (the town table's BGSceneName) with its
 	/// buildings, the start on the enemy's info sends the play start, and with the enemy's guardians
 	/// and heroes in the fight begins. Each building falls to the party's blows; the last one's
@@ -846,7 +846,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.7: without a raid ticket the raid lobby's ready button opens no hero screen: its box says
+	/// Without a raid ticket the raid lobby's ready button opens no hero screen: its box says
 	/// no ticket is left and offers keys (UserInfo's BuyKey), and the server is asked for no target.
 	/// </summary>
 	[Fact]
@@ -872,7 +872,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.8: the mode screen's PvE button lists the bandit stages; the first stage's slot opens its
+	/// The mode screen's PvE button lists the bandit stages; the first stage's slot opens its
 	/// info (rewards and building levels from the stage rows), whose ready button opens the hero
 	/// screen; its start sends the stage, and the server's yes loads the PvE town (town 1001) with
 	/// the stage's ten buildings and gates. All ten fall to the party's blows; the code's end sends
@@ -944,7 +944,7 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// D11.9: the occupied-castle tab lists the towns the player holds by ascending time; a
+	/// The occupied-castle tab lists the towns the player holds by ascending time; a
 	/// collect sends the town's uid and, on the server's yes, asks for the list and the buildings
 	/// again; a give-up, once confirmed, sends the uid and the list comes back without that town.
 	/// </summary>
