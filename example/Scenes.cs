@@ -391,7 +391,7 @@ public static class Scenes
 				GameObject child = new GameObject(field.Name);
 				child.transform.parent = component.transform;
 				Component added = type == typeof(GameObject) ? null : child.AddComponent(type);
-				field.SetValue(component, added != null ? (object)added : child);
+				field.SetValue(component, added != null ? added : child);
 			}
 		}
 	}
