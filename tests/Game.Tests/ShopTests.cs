@@ -654,7 +654,7 @@ public class ShopTests
 }
 
 /// <summary>
-/// What the shop and social tests share: the lobby scene's objects they need, the server's answers
+/// What the lobby's tests share (shop, social, lobby and town): the lobby scene's objects they need, the server's answers
 /// beside the job's own, and the exceptions a job's code threw.
 /// </summary>
 static class LobbyParts
