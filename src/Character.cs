@@ -1449,10 +1449,10 @@ public class Character : MonoBehaviour
 		// When hiding, the direction effect is also turned off.
 		if (stateType == CharacterStateType.eHide && base.gameObject.activeSelf)
 		{
-			MonsterDirectionEffect component = base.gameObject.GetComponent<MonsterDirectionEffect>();
-			if (component != null)
+			MonsterDirectionEffect monsterDirectionEffect = base.gameObject.GetComponent<MonsterDirectionEffect>();
+			if (monsterDirectionEffect != null)
 			{
-				component.HideEffect();
+				monsterDirectionEffect.HideEffect();
 			}
 		}
 		if (stateType != CharacterStateType.eHide || stateType != CharacterStateType.eDead)
@@ -1561,30 +1561,30 @@ public class Character : MonoBehaviour
 			{
 				SoundManager.Instance.PlaySound(propertyFromEffectID.EffectSound);
 			}
-			GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
-			if (gameObject != null)
+			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
+			if (prefab != null)
 			{
-				GameObject gameObject2 = null;
-				GameObject gameObject3 = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
+				GameObject effect = null;
+				GameObject boneObj = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
 				Vector3 position = new Vector3(0f, 0f, 0f);
-				if (gameObject3 != null)
+				if (boneObj != null)
 				{
 					if (attach)
 					{
-						gameObject2 = NGUITools.AddChild(gameObject3, gameObject);
+						effect = NGUITools.AddChild(boneObj, prefab);
 					}
 					else
 					{
-						gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-						position = gameObject3.transform.position;
+						effect = UnityEngine.Object.Instantiate(prefab) as GameObject;
+						position = boneObj.transform.position;
 					}
 				}
 				else
 				{
-					gameObject2 = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
+					effect = (UnityEngine.Object.Instantiate(prefab) as GameObject);
 					if (attach)
 					{
-						gameObject2.transform.parent = base.transform.parent;
+						effect.transform.parent = base.transform.parent;
 						position = this.m_Transform.localPosition;
 					}
 					else
@@ -1596,13 +1596,13 @@ public class Character : MonoBehaviour
 				Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
 				// An attached effect keeps the pose it got from AddChild, so only detached effects
 				// are moved and rotated.
-				if (gameObject2 != null && !attach)
+				if (effect != null && !attach)
 				{
-					gameObject2.transform.position = position;
-					gameObject2.transform.eulerAngles = eulerAngles;
+					effect.transform.position = position;
+					effect.transform.eulerAngles = eulerAngles;
 				}
-				this.SetFxScale(gameObject2);
-				return gameObject2;
+				this.SetFxScale(effect);
+				return effect;
 			}
 			NativeDebug.LogError("Effect Prefab Not Found Path : " + propertyFromEffectID.PrefabPath);
 		}
@@ -1663,39 +1663,39 @@ public class Character : MonoBehaviour
 		EffectInfo propertyFromEffectID = EffectInfoTable.GetPropertyFromEffectID(effectID);
 		if (propertyFromEffectID != null)
 		{
-			GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
+			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
 			if (this._navAgent == null)
 			{
 				this._navAgent = base.gameObject.GetComponent<NavMeshAgent>();
 			}
-			if (gameObject != null && this._navAgent != null)
+			if (prefab != null && this._navAgent != null)
 			{
 				if (!string.IsNullOrEmpty(propertyFromEffectID.EffectSound))
 				{
 					SoundManager.Instance.PlaySound(propertyFromEffectID.EffectSound);
 				}
-				GameObject gameObject2 = null;
-				GameObject gameObject3 = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
+				GameObject effect = null;
+				GameObject boneObj = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
 				Vector3 position = new Vector3(this._navAgent.transform.position.x, this._navAgent.transform.position.y + this._navAgent.height / 2f, this._navAgent.transform.position.z);
-				if (gameObject3 != null)
+				if (boneObj != null)
 				{
 					if (attach)
 					{
-						gameObject2 = NGUITools.AddChild(gameObject3, gameObject);
+						effect = NGUITools.AddChild(boneObj, prefab);
 					}
 					else
 					{
-						gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-						position = gameObject3.transform.position;
+						effect = UnityEngine.Object.Instantiate(prefab) as GameObject;
+						position = boneObj.transform.position;
 					}
 				}
 				else
 				{
-					gameObject2 = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
+					effect = (UnityEngine.Object.Instantiate(prefab) as GameObject);
 					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + propertyFromEffectID.Bone);
 					if (attach)
 					{
-						gameObject2.transform.parent = base.transform.parent;
+						effect.transform.parent = base.transform.parent;
 						position = this.m_Transform.localPosition;
 					}
 					else
@@ -1707,13 +1707,13 @@ public class Character : MonoBehaviour
 				Vector3 normalized = (Camera.main.transform.position - this.m_Transform.position).normalized;
 				position += normalized * (this._navAgent.radius * 1.5f);
 				Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
-				if (gameObject2 != null && !attach)
+				if (effect != null && !attach)
 				{
-					gameObject2.transform.position = position;
-					gameObject2.transform.eulerAngles = eulerAngles;
+					effect.transform.position = position;
+					effect.transform.eulerAngles = eulerAngles;
 				}
-				this.SetFxScale(gameObject2);
-				return gameObject2;
+				this.SetFxScale(effect);
+				return effect;
 			}
 		}
 		return null;
@@ -1732,34 +1732,34 @@ public class Character : MonoBehaviour
 			{
 				SoundManager.Instance.PlaySound(propertyFromEffectID.EffectSound);
 			}
-			GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
-			if (gameObject != null)
+			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
+			if (prefab != null)
 			{
 				// This renames the loaded prefab asset, not the new copy.
-				gameObject.name = effectID.ToString();
-				GameObject gameObject2 = null;
-				GameObject gameObject3 = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
+				prefab.name = effectID.ToString();
+				GameObject effect = null;
+				GameObject boneObj = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
 				Vector3 position = new Vector3(0f, 0f, 0f);
-				if (gameObject3 != null)
+				if (boneObj != null)
 				{
 					if (attach)
 					{
-						gameObject2 = NGUITools.AddChild(gameObject3, gameObject);
+						effect = NGUITools.AddChild(boneObj, prefab);
 					}
 					else
 					{
-						gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-						position = gameObject3.transform.position;
+						effect = UnityEngine.Object.Instantiate(prefab) as GameObject;
+						position = boneObj.transform.position;
 					}
 				}
 				else
 				{
-					gameObject2 = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
+					effect = (UnityEngine.Object.Instantiate(prefab) as GameObject);
 					if (attach)
 					{
-						if (gameObject2 != null)
+						if (effect != null)
 						{
-							gameObject2.transform.parent = base.transform.parent;
+							effect.transform.parent = base.transform.parent;
 						}
 						position = this.m_Transform.localPosition;
 					}
@@ -1770,24 +1770,24 @@ public class Character : MonoBehaviour
 					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + propertyFromEffectID.Bone);
 				}
 				Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
-				if (gameObject2 != null && !attach)
+				if (effect != null && !attach)
 				{
-					gameObject2.transform.position = position;
-					gameObject2.transform.eulerAngles = eulerAngles;
+					effect.transform.position = position;
+					effect.transform.eulerAngles = eulerAngles;
 				}
-				this._buffEffectList.Add(gameObject2);
-				if (gameObject2 != null)
+				this._buffEffectList.Add(effect);
+				if (effect != null)
 				{
-					DestroyTimer destroyTimer = gameObject2.AddComponent<DestroyTimer>();
+					DestroyTimer destroyTimer = effect.AddComponent<DestroyTimer>();
 					if (destroyTimer != null)
 					{
 						destroyTimer.LengthFrame = frame;
 						destroyTimer.DestroyThisWithoutShow();
 					}
 				}
-				if (gameObject2 != null)
+				if (effect != null)
 				{
-					this.SetFxScale(gameObject2);
+					this.SetFxScale(effect);
 				}
 			}
 			else
@@ -1823,15 +1823,15 @@ public class Character : MonoBehaviour
 			if (skillTableData.MissileType != MissileTypeEnum.kNone)
 			{
 				string path = "Resources/Arts/Effect/fx_Projectile/" + skillTableData.MissileEffectCode;
-				GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(path);
-				if (gameObject != null)
+				GameObject missilePrefab = ResourceManager.Instance.RetrieveObject<GameObject>(path);
+				if (missilePrefab != null)
 				{
-					GameObject obj = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-					GameObject gameObject2 = SystemUtil.FindChild(base.transform, "Shot");
+					GameObject missileObj = UnityEngine.Object.Instantiate(missilePrefab) as GameObject;
+					GameObject shotBone = SystemUtil.FindChild(base.transform, "Shot");
 					Vector3 position = new Vector3(0f, 0f, 0f);
-					if (gameObject2 != null)
+					if (shotBone != null)
 					{
-						position = gameObject2.transform.position;
+						position = shotBone.transform.position;
 					}
 					else
 					{
@@ -1844,10 +1844,10 @@ public class Character : MonoBehaviour
 						position = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y + 4.5f, base.gameObject.transform.position.z);
 					}
 					Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
-					obj.transform.position = position;
-					obj.transform.eulerAngles = eulerAngles;
-					Missile component = obj.GetComponent<Missile>();
-					component.Fire(this, this._target, skillTableData);
+					missileObj.transform.position = position;
+					missileObj.transform.eulerAngles = eulerAngles;
+					Missile missile = missileObj.GetComponent<Missile>();
+					missile.Fire(this, this._target, skillTableData);
 				}
 				else
 				{
@@ -1907,19 +1907,19 @@ public class Character : MonoBehaviour
 		if (skill.SkillType == SkillType.kSummon)
 		{
 			this._target = null;
-			int num = 0;
+			int summonID = 0;
 			if (skill.OptionType_1 == OptionTypeEnum.kSUMMON)
 			{
-				num = skill.OptionPoint_1;
+				summonID = skill.OptionPoint_1;
 			}
-			SummonTableData property = Table<SummonTableData>.GetProperty(num);
+			SummonTableData property = Table<SummonTableData>.GetProperty(summonID);
 			if (property == null)
 			{
 				if (skill.OptionType_2 == OptionTypeEnum.kSUMMON)
 				{
-					num = skill.OptionPoint_2;
+					summonID = skill.OptionPoint_2;
 				}
-				property = Table<SummonTableData>.GetProperty(num);
+				property = Table<SummonTableData>.GetProperty(summonID);
 				if (property == null)
 				{
 					NativeDebug.LogError("Not Found SummonCharacter ID");
@@ -1928,37 +1928,37 @@ public class Character : MonoBehaviour
 			// Reached even when both lookups failed and only the error was logged, in which case
 			// property is null here.
 			string path = ResourceManager.CharacterPath() + property.DataCode;
-			GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(path);
-			if (gameObject != null)
+			GameObject summonObj = ResourceManager.Instance.RetrieveObject<GameObject>(path);
+			if (summonObj != null)
 			{
-				GameObject gameObject2 = SystemUtil.FindChild(base.transform, property.AttachBoneName);
-				if (gameObject2 != null)
+				GameObject boneObj = SystemUtil.FindChild(base.transform, property.AttachBoneName);
+				if (boneObj != null)
 				{
 					// AttachType true makes the summon a child of the bone, so it moves with the
 					// caster; false places a free copy at the bone's pose.
 					if (property.AttachType)
 					{
-						gameObject = NGUITools.AddChild(gameObject2, gameObject);
+						summonObj = NGUITools.AddChild(boneObj, summonObj);
 					}
 					else
 					{
-						gameObject = (UnityEngine.Object.Instantiate(gameObject, gameObject2.transform.position, gameObject2.transform.rotation) as GameObject);
+						summonObj = (UnityEngine.Object.Instantiate(summonObj, boneObj.transform.position, boneObj.transform.rotation) as GameObject);
 					}
 				}
 				else
 				{
 					if (property.AttachType)
 					{
-						gameObject = NGUITools.AddChild(base.gameObject, gameObject);
+						summonObj = NGUITools.AddChild(base.gameObject, summonObj);
 					}
 					else
 					{
-						gameObject = (UnityEngine.Object.Instantiate(gameObject, this.m_Transform.position, this.m_Transform.rotation) as GameObject);
+						summonObj = (UnityEngine.Object.Instantiate(summonObj, this.m_Transform.position, this.m_Transform.rotation) as GameObject);
 					}
 					Debug.Log("SummonCharacter Bone Not Found");
 				}
-				SummonCharacter summonCharacter = gameObject.AddComponent<SummonCharacter>();
-				summonCharacter.LoadSummon(this, num);
+				SummonCharacter summonCharacter = summonObj.AddComponent<SummonCharacter>();
+				summonCharacter.LoadSummon(this, summonID);
 				CharacterManager.Instance.AddCharacter(summonCharacter);
 			}
 			return;
@@ -1970,7 +1970,7 @@ public class Character : MonoBehaviour
 			if (skill.TargetType == SkillTargetType.kOwner)
 			{
 				List<Character> characters = CharacterManager.Instance.GetCharacters();
-				int num2 = 0;
+				int hitCount = 0;
 				Vector3 position = this.m_Transform.position;
 				for (int i = 0; i < characters.Count; i++)
 				{
@@ -1982,7 +1982,7 @@ public class Character : MonoBehaviour
 					{
 						continue;
 					}
-					if (num2 >= skill.TargetNo)
+					if (hitCount >= skill.TargetNo)
 					{
 						break;
 					}
@@ -1991,7 +1991,7 @@ public class Character : MonoBehaviour
 						if (characters[i] != this && characters[i]._isEnemy != this._isEnemy && Vector3.Distance(position, characters[i].transform.position) < skill.Range)
 						{
 							characters[i].Damage(this, 0, skill);
-							num2++;
+							hitCount++;
 						}
 					}
 				}
@@ -2035,65 +2035,65 @@ public class Character : MonoBehaviour
 				if (skill.MissileType == MissileTypeEnum.kMultiShot)
 				{
 					string path = "Resources/Arts/Effect/fx_Projectile/" + skill.MissileEffectCode;
-					GameObject gameObject3 = ResourceManager.Instance.RetrieveObject<GameObject>(path);
-					if (gameObject3 != null)
+					GameObject missilePrefab = ResourceManager.Instance.RetrieveObject<GameObject>(path);
+					if (missilePrefab != null)
 					{
-						GameObject obj = UnityEngine.Object.Instantiate(gameObject3) as GameObject;
-						GameObject gameObject4 = SystemUtil.FindChild(base.transform, "Shot");
-						Vector3 position2 = new Vector3(0f, 0f, 0f);
-						if (gameObject4 != null)
+						GameObject missileObj = UnityEngine.Object.Instantiate(missilePrefab) as GameObject;
+						GameObject shotBone = SystemUtil.FindChild(base.transform, "Shot");
+						Vector3 shotPosition = new Vector3(0f, 0f, 0f);
+						if (shotBone != null)
 						{
-							position2 = gameObject4.transform.position;
+							shotPosition = shotBone.transform.position;
 						}
 						else
 						{
-							position2 = this.m_Transform.position;
+							shotPosition = this.m_Transform.position;
 							NativeDebug.LogError("Add Effect Not Found Attach Bone : Hit");
 						}
 						if (this._isTownObject)
 						{
-							position2 = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y + 4.5f, base.gameObject.transform.position.z);
+							shotPosition = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y + 4.5f, base.gameObject.transform.position.z);
 						}
 						Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
-						obj.transform.position = position2;
-						obj.transform.eulerAngles = eulerAngles;
-						Missile component = obj.GetComponent<Missile>();
-						component.Fire(this, this._target, skill);
+						missileObj.transform.position = shotPosition;
+						missileObj.transform.eulerAngles = eulerAngles;
+						Missile missile = missileObj.GetComponent<Missile>();
+						missile.Fire(this, this._target, skill);
 					}
 					else
 					{
 						NativeDebug.LogError("Effect Prefab Not Found Path : " + path);
 					}
-					GameObject gameObject5 = SystemUtil.FindChild(base.transform, "Shot");
-					if (gameObject5)
+					GameObject multiShotBone = SystemUtil.FindChild(base.transform, "Shot");
+					if (multiShotBone)
 					{
-						for (int j = 0; j < gameObject5.transform.childCount; j++)
+						for (int j = 0; j < multiShotBone.transform.childCount; j++)
 						{
 							path = "Resources/Arts/Effect/fx_Projectile/" + skill.MissileEffectCode;
-							gameObject3 = ResourceManager.Instance.RetrieveObject<GameObject>(path);
-							if (gameObject3 != null)
+							missilePrefab = ResourceManager.Instance.RetrieveObject<GameObject>(path);
+							if (missilePrefab != null)
 							{
-								GameObject gameObject6 = UnityEngine.Object.Instantiate(gameObject3) as GameObject;
-								Transform child = gameObject5.transform.GetChild(j);
-								Vector3 position3 = new Vector3(0f, 0f, 0f);
+								GameObject missileObj = UnityEngine.Object.Instantiate(missilePrefab) as GameObject;
+								Transform child = multiShotBone.transform.GetChild(j);
+								Vector3 shotPosition = new Vector3(0f, 0f, 0f);
 								if (child != null)
 								{
-									position3 = child.position;
+									shotPosition = child.position;
 								}
 								else
 								{
-									position3 = this.m_Transform.position;
+									shotPosition = this.m_Transform.position;
 									NativeDebug.LogError("Add Effect Not Found Attach Bone : Hit");
 								}
 								if (this._isTownObject)
 								{
-									position3 = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y + 4.5f, base.gameObject.transform.position.z);
+									shotPosition = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y + 4.5f, base.gameObject.transform.position.z);
 								}
-								Vector3 eulerAngles2 = this._navAgent.transform.eulerAngles;
-								gameObject6.transform.position = position3;
-								gameObject6.transform.eulerAngles = eulerAngles2;
-								Missile component2 = gameObject6.GetComponent<Missile>();
-								component2.Fire(this, this._target, skill);
+								Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
+								missileObj.transform.position = shotPosition;
+								missileObj.transform.eulerAngles = eulerAngles;
+								Missile missile = missileObj.GetComponent<Missile>();
+								missile.Fire(this, this._target, skill);
 							}
 							else
 							{
@@ -2105,30 +2105,30 @@ public class Character : MonoBehaviour
 				else
 				{
 					string path = "Resources/Arts/Effect/fx_Projectile/" + skill.MissileEffectCode;
-					GameObject gameObject3 = ResourceManager.Instance.RetrieveObject<GameObject>(path);
-					if (gameObject3 != null)
+					GameObject missilePrefab = ResourceManager.Instance.RetrieveObject<GameObject>(path);
+					if (missilePrefab != null)
 					{
-						GameObject obj = UnityEngine.Object.Instantiate(gameObject3) as GameObject;
-						GameObject gameObject7 = SystemUtil.FindChild(base.transform, "Shot");
-						Vector3 position4 = new Vector3(0f, 0f, 0f);
-						if (gameObject7 != null)
+						GameObject missileObj = UnityEngine.Object.Instantiate(missilePrefab) as GameObject;
+						GameObject shotBone = SystemUtil.FindChild(base.transform, "Shot");
+						Vector3 shotPosition = new Vector3(0f, 0f, 0f);
+						if (shotBone != null)
 						{
-							position4 = gameObject7.transform.position;
+							shotPosition = shotBone.transform.position;
 						}
 						else
 						{
-							position4 = this.m_Transform.position;
+							shotPosition = this.m_Transform.position;
 							NativeDebug.LogError("Add Effect Not Found Attach Bone : Hit");
 						}
 						if (this._isTownObject)
 						{
-							position4 = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y + 4.5f, base.gameObject.transform.position.z);
+							shotPosition = new Vector3(base.gameObject.transform.position.x, base.gameObject.transform.position.y + 4.5f, base.gameObject.transform.position.z);
 						}
 						Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
-						obj.transform.position = position4;
-						obj.transform.eulerAngles = eulerAngles;
-						Missile component = obj.GetComponent<Missile>();
-						component.Fire(this, this._target, skill);
+						missileObj.transform.position = shotPosition;
+						missileObj.transform.eulerAngles = eulerAngles;
+						Missile missile = missileObj.GetComponent<Missile>();
+						missile.Fire(this, this._target, skill);
 					}
 					else
 					{
@@ -4119,37 +4119,37 @@ public class Character : MonoBehaviour
 	{
 		if (this._navAgent != null)
 		{
-			GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(effectPath);
-			if (gameObject != null)
+			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(effectPath);
+			if (prefab != null)
 			{
-				GameObject gameObject2 = null;
-				GameObject gameObject3 = SystemUtil.FindChild(base.transform, bone);
+				GameObject effect = null;
+				GameObject boneObj = SystemUtil.FindChild(base.transform, bone);
 				Vector3 position = new Vector3(0f, 0f, 0f);
-				if (gameObject3 != null)
+				if (boneObj != null)
 				{
 					if (attach)
 					{
-						gameObject2 = NGUITools.AddChild(gameObject3, gameObject);
+						effect = NGUITools.AddChild(boneObj, prefab);
 					}
 					else
 					{
-						gameObject2 = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
-						position = gameObject3.transform.position;
+						effect = (UnityEngine.Object.Instantiate(prefab) as GameObject);
+						position = boneObj.transform.position;
 					}
 				}
 				else
 				{
-					gameObject2 = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
+					effect = (UnityEngine.Object.Instantiate(prefab) as GameObject);
 					position = this.m_Transform.position;
 					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + bone);
 				}
 				Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
-				if (gameObject2 != null && !attach)
+				if (effect != null && !attach)
 				{
-					gameObject2.transform.position = position;
-					gameObject2.transform.eulerAngles = eulerAngles;
+					effect.transform.position = position;
+					effect.transform.eulerAngles = eulerAngles;
 				}
-				DestroyTimer destroyTimer = gameObject2.AddComponent<DestroyTimer>();
+				DestroyTimer destroyTimer = effect.AddComponent<DestroyTimer>();
 				destroyTimer.LengthFrame = frame;
 			}
 			else
@@ -4231,19 +4231,19 @@ public class Character : MonoBehaviour
 		}
 		if (parent != null)
 		{
-			GameObject gameObject;
+			GameObject criticalText;
 			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpTeam)
 			{
-				gameObject = NGUITools.AddChild(parent, LinkObjects.Instance.CriticalTextPvpTeam);
+				criticalText = NGUITools.AddChild(parent, LinkObjects.Instance.CriticalTextPvpTeam);
 				if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpTeam && this._topBoneObj != null)
 				{
-					CriticalTextUI criticalTextUI = gameObject.AddComponent<CriticalTextUI>();
+					CriticalTextUI criticalTextUI = criticalText.AddComponent<CriticalTextUI>();
 					criticalTextUI.SetCriticalText(this._topBoneObj.transform.position);
 				}
 			}
 			else
 			{
-				gameObject = NGUITools.AddChild(parent, LinkObjects.Instance.CriticalText);
+				criticalText = NGUITools.AddChild(parent, LinkObjects.Instance.CriticalText);
 			}
 		}
 	}
@@ -4256,13 +4256,13 @@ public class Character : MonoBehaviour
 		if (!this._bShowExclamationMark)
 		{
 			this._bShowExclamationMark = true;
-			GameObject gameObject = null;
+			GameObject exclamationMark = null;
 			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
 			{
-				gameObject = NGUITools.AddChild(AdvQuestUI.Instance.gameObject, LinkObjects.Instance.ExclamationMark);
+				exclamationMark = NGUITools.AddChild(AdvQuestUI.Instance.gameObject, LinkObjects.Instance.ExclamationMark);
 				if (this._topBoneObj != null)
 				{
-					AttachTextUI attachTextUI = gameObject.AddComponent<AttachTextUI>();
+					AttachTextUI attachTextUI = exclamationMark.AddComponent<AttachTextUI>();
 					if (attachTextUI != null)
 					{
 						attachTextUI.SetAttachObj(this._topBoneObj);
@@ -4298,11 +4298,11 @@ public class Character : MonoBehaviour
 		}
 		if (parent != null)
 		{
-			GameObject obj = NGUITools.AddChild(parent, LinkObjects.Instance.SkillText);
-			SkillTextUI component = obj.GetComponent<SkillTextUI>();
-			if (component != null)
+			GameObject skillText = NGUITools.AddChild(parent, LinkObjects.Instance.SkillText);
+			SkillTextUI skillTextUI = skillText.GetComponent<SkillTextUI>();
+			if (skillTextUI != null)
 			{
-				component.SetSkillName(skillName);
+				skillTextUI.SetSkillName(skillName);
 			}
 		}
 	}
@@ -4333,10 +4333,10 @@ public class Character : MonoBehaviour
 		}
 		if (parent != null)
 		{
-			GameObject obj = NGUITools.AddChild(parent, LinkObjects.Instance.EvasionText);
+			GameObject evasionText = NGUITools.AddChild(parent, LinkObjects.Instance.EvasionText);
 			if (this._topBoneObj != null)
 			{
-				CriticalTextUI criticalTextUI = obj.AddComponent<CriticalTextUI>();
+				CriticalTextUI criticalTextUI = evasionText.AddComponent<CriticalTextUI>();
 				criticalTextUI.SetCriticalText(this._topBoneObj.transform.position);
 			}
 		}
