@@ -2485,59 +2485,59 @@ public class Character : MonoBehaviour
 						}
 						for (int i = 0; i < PvpTeamManager.Instance._playerParty.Count; i++)
 						{
-							HeroCharacter heroCharacter = PvpTeamManager.Instance._playerParty[i];
-							HeroCharacter heroCharacter2 = null;
+							HeroCharacter partyHero = PvpTeamManager.Instance._playerParty[i];
+							HeroCharacter attackerHero = null;
 							if (attacker != null && attacker._isHero)
 							{
-								heroCharacter2 = (HeroCharacter)attacker;
+								attackerHero = (HeroCharacter)attacker;
 							}
-							if (heroCharacter && !heroCharacter.IsDead)
+							if (partyHero && !partyHero.IsDead)
 							{
 								if (skill.SkillType == SkillType.kHeal)
 								{
-									heroCharacter.Heal(skill, 0, false);
+									partyHero.Heal(skill, 0, false);
 								}
 								else if (skill.SkillType == SkillType.kLowHPRecoverHp)
 								{
-									float optionPointWithType = skill.GetOptionPointWithType(OptionTypeEnum.kLowHPRecoverHp);
-									float num = optionPointWithType / 10000f / 10000f;
-									float num2 = optionPointWithType % 10000f / 10000f;
-									if (heroCharacter.GetHpRatio() < num)
+									float lowHpOption = skill.GetOptionPointWithType(OptionTypeEnum.kLowHPRecoverHp);
+									float lowHpLimit = lowHpOption / 10000f / 10000f;
+									float lowHpRecover = lowHpOption % 10000f / 10000f;
+									if (partyHero.GetHpRatio() < lowHpLimit)
 									{
-										heroCharacter.Heal(skill, (int)(num2 * (float)heroCharacter._maxHp), true);
+										partyHero.Heal(skill, (int)(lowHpRecover * (float)partyHero._maxHp), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kHealAttack)
 								{
 									if (attacker._isHero)
 									{
-										HeroUIConst.HeroStatus heroStatus = HeroUIDataManager.Instance.HeroStatus(heroCharacter2);
-										heroCharacter.Heal(skill, (int)(heroStatus.attack * skill.HPRecovery), true);
+										HeroUIConst.HeroStatus ownerStatus = HeroUIDataManager.Instance.HeroStatus(attackerHero);
+										partyHero.Heal(skill, (int)(ownerStatus.attack * skill.HPRecovery), true);
 									}
 									else
 									{
-										heroCharacter.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
+										partyHero.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kAutotoPeople)
 								{
 									if (attacker._pvpMode)
 									{
-										HeroCharacter heroCharacter3 = null;
+										HeroCharacter ownerHero = null;
 										if (attacker._isHero)
 										{
-											heroCharacter3 = (HeroCharacter)attacker;
+											ownerHero = (HeroCharacter)attacker;
 										}
-										heroCharacter.AddBuff(skill, (!(heroCharacter3 != null)) ? string.Empty : (heroCharacter3.PvpArenaUID.ToString() + heroCharacter3._pvpUID.ToString()));
+										partyHero.AddBuff(skill, (!(ownerHero != null)) ? string.Empty : (ownerHero.PvpArenaUID.ToString() + ownerHero._pvpUID.ToString()));
 									}
 									else
 									{
-										MonsterCharacter monsterCharacter = null;
+										MonsterCharacter ownerMonster = null;
 										if (attacker._isMonster)
 										{
-											monsterCharacter = (MonsterCharacter)attacker;
+											ownerMonster = (MonsterCharacter)attacker;
 										}
-										heroCharacter.AddBuff(skill, (!(monsterCharacter != null)) ? string.Empty : monsterCharacter.UID.ToString());
+										partyHero.AddBuff(skill, (!(ownerMonster != null)) ? string.Empty : ownerMonster.UID.ToString());
 									}
 								}
 								else
@@ -2547,15 +2547,15 @@ public class Character : MonoBehaviour
 									{
 										uid = string.Empty;
 									}
-									else if (heroCharacter2 == null || heroCharacter2._heroInfo == null)
+									else if (attackerHero == null || attackerHero._heroInfo == null)
 									{
 										uid = string.Empty;
 									}
 									else
 									{
-										uid = heroCharacter2._heroInfo.uid.ToString();
+										uid = attackerHero._heroInfo.uid.ToString();
 									}
-									heroCharacter.AddBuff(skill, uid);
+									partyHero.AddBuff(skill, uid);
 								}
 							}
 						}
@@ -2569,10 +2569,10 @@ public class Character : MonoBehaviour
 						for (int j = 0; j < PlayerManager.Instance.GetHeroCount(); j++)
 						{
 							HeroCharacter hero = PlayerManager.Instance.GetHeorWithIdx(j);
-							HeroCharacter heroCharacter4 = null;
+							HeroCharacter attackerHero = null;
 							if (attacker != null && attacker._isHero)
 							{
-								heroCharacter4 = (HeroCharacter)attacker;
+								attackerHero = (HeroCharacter)attacker;
 							}
 							if (hero && !hero.IsDead)
 							{
@@ -2582,20 +2582,20 @@ public class Character : MonoBehaviour
 								}
 								else if (skill.SkillType == SkillType.kLowHPRecoverHp)
 								{
-									float optionPointWithType2 = skill.GetOptionPointWithType(OptionTypeEnum.kLowHPRecoverHp);
-									float num3 = optionPointWithType2 / 10000f / 10000f;
-									float num4 = optionPointWithType2 % 10000f / 10000f;
-									if (hero.GetHpRatio() < num3)
+									float lowHpOption = skill.GetOptionPointWithType(OptionTypeEnum.kLowHPRecoverHp);
+									float lowHpLimit = lowHpOption / 10000f / 10000f;
+									float lowHpRecover = lowHpOption % 10000f / 10000f;
+									if (hero.GetHpRatio() < lowHpLimit)
 									{
-										hero.Heal(skill, (int)(num4 * (float)hero._maxHp), true);
+										hero.Heal(skill, (int)(lowHpRecover * (float)hero._maxHp), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kHealAttack)
 								{
 									if (attacker._isHero)
 									{
-										HeroUIConst.HeroStatus heroStatus2 = HeroUIDataManager.Instance.HeroStatus(heroCharacter4);
-										hero.Heal(skill, (int)(heroStatus2.attack * skill.HPRecovery), true);
+										HeroUIConst.HeroStatus ownerStatus = HeroUIDataManager.Instance.HeroStatus(attackerHero);
+										hero.Heal(skill, (int)(ownerStatus.attack * skill.HPRecovery), true);
 									}
 									else
 									{
@@ -2606,39 +2606,39 @@ public class Character : MonoBehaviour
 								{
 									if (attacker._pvpMode)
 									{
-										HeroCharacter heroCharacter5 = null;
+										HeroCharacter ownerHero = null;
 										if (attacker._isHero)
 										{
-											heroCharacter5 = (HeroCharacter)attacker;
+											ownerHero = (HeroCharacter)attacker;
 										}
-										hero.AddBuff(skill, (!(heroCharacter5 != null)) ? string.Empty : (heroCharacter5.PvpArenaUID.ToString() + heroCharacter5._pvpUID.ToString()));
+										hero.AddBuff(skill, (!(ownerHero != null)) ? string.Empty : (ownerHero.PvpArenaUID.ToString() + ownerHero._pvpUID.ToString()));
 									}
 									else
 									{
-										MonsterCharacter monsterCharacter2 = null;
+										MonsterCharacter ownerMonster = null;
 										if (attacker._isMonster)
 										{
-											monsterCharacter2 = (MonsterCharacter)attacker;
+											ownerMonster = (MonsterCharacter)attacker;
 										}
-										hero.AddBuff(skill, (!(monsterCharacter2 != null)) ? string.Empty : monsterCharacter2.UID.ToString());
+										hero.AddBuff(skill, (!(ownerMonster != null)) ? string.Empty : ownerMonster.UID.ToString());
 									}
 								}
 								else
 								{
-									string uid2 = string.Empty;
+									string uid = string.Empty;
 									if (attacker == null)
 									{
-										uid2 = string.Empty;
+										uid = string.Empty;
 									}
-									else if (heroCharacter4 == null || heroCharacter4._heroInfo == null)
+									else if (attackerHero == null || attackerHero._heroInfo == null)
 									{
-										uid2 = string.Empty;
+										uid = string.Empty;
 									}
 									else
 									{
-										uid2 = heroCharacter4._heroInfo.uid.ToString();
+										uid = attackerHero._heroInfo.uid.ToString();
 									}
-									hero.AddBuff(skill, uid2);
+									hero.AddBuff(skill, uid);
 								}
 							}
 						}
@@ -2719,49 +2719,49 @@ public class Character : MonoBehaviour
 						}
 						for (int k = 0; k < PvpTeamManager.Instance._enemmyParty.Count; k++)
 						{
-							HeroCharacter heroCharacter6 = PvpTeamManager.Instance._enemmyParty[k];
-							if (heroCharacter6 && !heroCharacter6.IsDead)
+							HeroCharacter partyHero = PvpTeamManager.Instance._enemmyParty[k];
+							if (partyHero && !partyHero.IsDead)
 							{
 								if (skill.SkillType == SkillType.kHeal)
 								{
-									heroCharacter6.Heal(skill, 0, false);
+									partyHero.Heal(skill, 0, false);
 								}
 								else if (skill.SkillType == SkillType.kHealAttack)
 								{
 									if (attacker._isHero)
 									{
-										HeroUIConst.HeroStatus heroStatus3 = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
-										heroCharacter6.Heal(skill, (int)(heroStatus3.attack * skill.HPRecovery), true);
+										HeroUIConst.HeroStatus ownerStatus = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
+										partyHero.Heal(skill, (int)(ownerStatus.attack * skill.HPRecovery), true);
 									}
 									else
 									{
-										heroCharacter6.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
+										partyHero.Heal(skill, (int)(attacker._attack.Get() * skill.HPRecovery), true);
 									}
 								}
 								else if (skill.SkillType == SkillType.kAutotoPeople)
 								{
 									if (attacker._pvpMode)
 									{
-										HeroCharacter heroCharacter7 = null;
+										HeroCharacter ownerHero = null;
 										if (attacker._isHero)
 										{
-											heroCharacter7 = (HeroCharacter)attacker;
+											ownerHero = (HeroCharacter)attacker;
 										}
-										heroCharacter6.AddBuff(skill, (!(heroCharacter7 != null)) ? string.Empty : (heroCharacter7.PvpArenaUID.ToString() + heroCharacter7._pvpUID.ToString()));
+										partyHero.AddBuff(skill, (!(ownerHero != null)) ? string.Empty : (ownerHero.PvpArenaUID.ToString() + ownerHero._pvpUID.ToString()));
 									}
 									else
 									{
-										MonsterCharacter monsterCharacter3 = null;
+										MonsterCharacter ownerMonster = null;
 										if (attacker._isMonster)
 										{
-											monsterCharacter3 = (MonsterCharacter)attacker;
+											ownerMonster = (MonsterCharacter)attacker;
 										}
-										heroCharacter6.AddBuff(skill, (!(monsterCharacter3 != null)) ? string.Empty : monsterCharacter3.UID.ToString());
+										partyHero.AddBuff(skill, (!(ownerMonster != null)) ? string.Empty : ownerMonster.UID.ToString());
 									}
 								}
 								else
 								{
-									heroCharacter6.AddBuff(skill, string.Empty);
+									partyHero.AddBuff(skill, string.Empty);
 								}
 							}
 						}
@@ -2769,7 +2769,7 @@ public class Character : MonoBehaviour
 					else
 					{
 						List<Character> characters = CharacterManager.Instance.GetCharacters();
-						int num5 = 0;
+						int targetCount = 0;
 						Vector3 position = this.m_Transform.position;
 						if (skill.SkillType == SkillType.kAutotoPeople)
 						{
@@ -2785,7 +2785,7 @@ public class Character : MonoBehaviour
 							{
 								continue;
 							}
-							if (num5 >= skill.TargetNo)
+							if (targetCount >= skill.TargetNo)
 							{
 								break;
 							}
@@ -2805,8 +2805,8 @@ public class Character : MonoBehaviour
 										{
 											if (attacker._isHero)
 											{
-												HeroUIConst.HeroStatus heroStatus4 = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
-												characters[l].Heal(skill, (int)(heroStatus4.attack * skill.HPRecovery), true);
+												HeroUIConst.HeroStatus ownerStatus = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
+												characters[l].Heal(skill, (int)(ownerStatus.attack * skill.HPRecovery), true);
 											}
 											else
 											{
@@ -2817,21 +2817,21 @@ public class Character : MonoBehaviour
 										{
 											if (attacker._pvpMode)
 											{
-												HeroCharacter heroCharacter8 = null;
+												HeroCharacter ownerHero = null;
 												if (attacker._isHero)
 												{
-													heroCharacter8 = (HeroCharacter)attacker;
+													ownerHero = (HeroCharacter)attacker;
 												}
-												characters[l].AddBuff(skill, (!(heroCharacter8 != null)) ? string.Empty : (heroCharacter8.PvpArenaUID.ToString() + heroCharacter8._pvpUID.ToString()));
+												characters[l].AddBuff(skill, (!(ownerHero != null)) ? string.Empty : (ownerHero.PvpArenaUID.ToString() + ownerHero._pvpUID.ToString()));
 											}
 											else
 											{
-												MonsterCharacter monsterCharacter4 = null;
+												MonsterCharacter ownerMonster = null;
 												if (attacker._isMonster)
 												{
-													monsterCharacter4 = (MonsterCharacter)attacker;
+													ownerMonster = (MonsterCharacter)attacker;
 												}
-												characters[l].AddBuff(skill, (!(monsterCharacter4 != null)) ? string.Empty : monsterCharacter4.UID.ToString());
+												characters[l].AddBuff(skill, (!(ownerMonster != null)) ? string.Empty : ownerMonster.UID.ToString());
 											}
 										}
 										else if (skill.SkillType == SkillType.kBuff)
@@ -2848,8 +2848,8 @@ public class Character : MonoBehaviour
 								{
 									if (attacker._isHero)
 									{
-										HeroUIConst.HeroStatus heroStatus5 = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
-										characters[l].Heal(skill, (int)(heroStatus5.attack * skill.HPRecovery), true);
+										HeroUIConst.HeroStatus ownerStatus = HeroUIDataManager.Instance.HeroStatus((HeroCharacter)attacker);
+										characters[l].Heal(skill, (int)(ownerStatus.attack * skill.HPRecovery), true);
 									}
 									else
 									{
@@ -2860,21 +2860,21 @@ public class Character : MonoBehaviour
 								{
 									if (attacker._pvpMode)
 									{
-										HeroCharacter heroCharacter9 = null;
+										HeroCharacter ownerHero = null;
 										if (attacker._isHero)
 										{
-											heroCharacter9 = (HeroCharacter)attacker;
+											ownerHero = (HeroCharacter)attacker;
 										}
-										characters[l].AddBuff(skill, (!(heroCharacter9 != null)) ? string.Empty : (heroCharacter9.PvpArenaUID.ToString() + heroCharacter9._pvpUID.ToString()));
+										characters[l].AddBuff(skill, (!(ownerHero != null)) ? string.Empty : (ownerHero.PvpArenaUID.ToString() + ownerHero._pvpUID.ToString()));
 									}
 									else
 									{
-										MonsterCharacter monsterCharacter5 = null;
+										MonsterCharacter ownerMonster = null;
 										if (attacker._isMonster)
 										{
-											monsterCharacter5 = (MonsterCharacter)attacker;
+											ownerMonster = (MonsterCharacter)attacker;
 										}
-										characters[l].AddBuff(skill, (!(monsterCharacter5 != null)) ? string.Empty : monsterCharacter5.UID.ToString());
+										characters[l].AddBuff(skill, (!(ownerMonster != null)) ? string.Empty : ownerMonster.UID.ToString());
 									}
 								}
 								else if (skill.SkillType == SkillType.kBuff)
@@ -2883,7 +2883,7 @@ public class Character : MonoBehaviour
 								}
 								// Only allies that pass the side and range checks count toward
 								// TargetNo.
-								num5++;
+								targetCount++;
 							}
 						}
 					}
@@ -3112,25 +3112,25 @@ public class Character : MonoBehaviour
 		// neutral at 10000 (×1).
 		if (attacker._target != null)
 		{
-			AttributeTableData property = Table<AttributeTableData>.GetProperty((int)attacker._attributeID);
-			AttributeTableData property2 = Table<AttributeTableData>.GetProperty((int)attacker._target._attributeID);
-			this.addAttributeType(property);
-			OptionTypeEnum attackAttributeType = property2.AttackAttributeType;
-			int attackAttributeGrade = property2.AttackAttributeGrade;
+			AttributeTableData attackerAttribute = Table<AttributeTableData>.GetProperty((int)attacker._attributeID);
+			AttributeTableData targetAttribute = Table<AttributeTableData>.GetProperty((int)attacker._target._attributeID);
+			this.addAttributeType(attackerAttribute);
+			OptionTypeEnum attackAttributeType = targetAttribute.AttackAttributeType;
+			int attackAttributeGrade = targetAttribute.AttackAttributeGrade;
 			this.attrValue = 0;
 			if (attackAttributeType != OptionTypeEnum.kNONE_OPTION)
 			{
 				// The grade is 1-based: grade 1 reads index 0. A grade of 0 or less would give an
 				// index out of range.
-				int[] array = (int[])this.attrHash[attackAttributeType];
-				if (attackAttributeGrade - 1 < array.Length)
+				int[] attributeDefense = (int[])this.attrHash[attackAttributeType];
+				if (attackAttributeGrade - 1 < attributeDefense.Length)
 				{
-					this.attrValue = array[attackAttributeGrade - 1];
+					this.attrValue = attributeDefense[attackAttributeGrade - 1];
 				}
 			}
 			else
 			{
-				this.attrValue = property2.DefenseNothing;
+				this.attrValue = targetAttribute.DefenseNothing;
 			}
 		}
 		else
@@ -3142,13 +3142,13 @@ public class Character : MonoBehaviour
 		damage = (int)((attacker.GetAttackPoint(skill) / this.GetDefencePoint() * attacker.GetAttackPoint(skill) * (skill.DamageRate / 10000f) * (1f + (attacker.GetDamageRate(skill) - this.GetGetDamageRate()) / 10000f) + attacker.GetDamagePlus(skill) - this.GetGetDamagePlus()) * attrValue / 10000f);
 		// The int version of Random.Range never returns its upper bound. Example:
 		// _randomDamageRate 500 gives a factor between 0.95 and just under 1.05.
-		float num = 1f + UnityEngine.Random.Range(-(int)this._randomDamageRate, (int)this._randomDamageRate) * 0.0001f;
+		float randomRate = 1f + UnityEngine.Random.Range(-(int)this._randomDamageRate, (int)this._randomDamageRate) * 0.0001f;
 		float criticalRate = attacker.GetCriticalRate();
-		float num2 = 1f;
+		float criticalDamage = 1f;
 		// Random.Range(1, 100) gives 1 to 99, compared with the percent from GetCriticalRate.
 		if (criticalRate > 0f && UnityEngine.Random.Range(1, 100) <= criticalRate)
 		{
-			num2 = attacker.GetCriticalDamage();
+			criticalDamage = attacker.GetCriticalDamage();
 			// In these modes, the crit text and camera shake only show for the player's own hits;
 			// other modes always show the text.
 			if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kGuildQuest || BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kGuildPvp)
@@ -3156,10 +3156,10 @@ public class Character : MonoBehaviour
 				if (attacker == PlayerManager.Instance.GetPlayCharacter())
 				{
 					this.AddCriticalText();
-					Animation component = Camera.main.gameObject.GetComponent<Animation>();
-					if (component)
+					Animation cameraAnimation = Camera.main.gameObject.GetComponent<Animation>();
+					if (cameraAnimation)
 					{
-						component.Play("Shake_Shaking_20f");
+						cameraAnimation.Play("Shake_Shaking_20f");
 					}
 				}
 			}
@@ -3178,7 +3178,7 @@ public class Character : MonoBehaviour
 		}
 		// Every hit deals at least 1 after spread and crit, even when defence bonuses push the
 		// formula result negative.
-		damage = (int)(damage * num * num2);
+		damage = (int)(damage * randomRate * criticalDamage);
 		if (damage < 1)
 		{
 			damage = 1;
@@ -3196,21 +3196,21 @@ public class Character : MonoBehaviour
 			{
 				if (attacker._pvpMode)
 				{
-					HeroCharacter heroCharacter = null;
+					HeroCharacter ownerHero = null;
 					if (attacker._isHero)
 					{
-						heroCharacter = (HeroCharacter)attacker;
+						ownerHero = (HeroCharacter)attacker;
 					}
-					this.AddBuff(skill, (!(heroCharacter != null)) ? string.Empty : (heroCharacter.PvpArenaUID.ToString() + heroCharacter._pvpUID.ToString()));
+					this.AddBuff(skill, (!(ownerHero != null)) ? string.Empty : (ownerHero.PvpArenaUID.ToString() + ownerHero._pvpUID.ToString()));
 				}
 				else
 				{
-					MonsterCharacter monsterCharacter = null;
+					MonsterCharacter ownerMonster = null;
 					if (attacker._isMonster)
 					{
-						monsterCharacter = (MonsterCharacter)attacker;
+						ownerMonster = (MonsterCharacter)attacker;
 					}
-					this.AddBuff(skill, (!(monsterCharacter != null)) ? string.Empty : monsterCharacter.UID.ToString());
+					this.AddBuff(skill, (!(ownerMonster != null)) ? string.Empty : ownerMonster.UID.ToString());
 				}
 			}
 			break;
@@ -3257,21 +3257,21 @@ public class Character : MonoBehaviour
 			attacker._hp = (int)(attacker._hp.Get() * (1f - skill.DamageRate / 10000f));
 			if (attacker._pvpMode)
 			{
-				HeroCharacter heroCharacter2 = null;
+				HeroCharacter ownerHero = null;
 				if (attacker._isHero)
 				{
-					heroCharacter2 = (HeroCharacter)attacker;
+					ownerHero = (HeroCharacter)attacker;
 				}
-				this.AddBuff(skill, (!(heroCharacter2 != null)) ? string.Empty : (heroCharacter2.PvpArenaUID.ToString() + heroCharacter2._pvpUID.ToString()));
+				this.AddBuff(skill, (!(ownerHero != null)) ? string.Empty : (ownerHero.PvpArenaUID.ToString() + ownerHero._pvpUID.ToString()));
 			}
 			else
 			{
-				MonsterCharacter monsterCharacter2 = null;
+				MonsterCharacter ownerMonster = null;
 				if (attacker._isMonster)
 				{
-					monsterCharacter2 = (MonsterCharacter)attacker;
+					ownerMonster = (MonsterCharacter)attacker;
 				}
-				this.AddBuff(skill, (!(monsterCharacter2 != null)) ? string.Empty : monsterCharacter2.UID.ToString());
+				this.AddBuff(skill, (!(ownerMonster != null)) ? string.Empty : ownerMonster.UID.ToString());
 			}
 			break;
 		case SkillType.kHealAttack:
@@ -3285,10 +3285,10 @@ public class Character : MonoBehaviour
 			// OptionPoint_1 packs an HP threshold above the low five digits and a multiplier in
 			// them. Example: 300015000 gives a threshold of about 30% of max HP and a multiplier
 			// of 15000/10000 = 1.5, used when HP is at or below that threshold.
-			int num3 = skill.OptionPoint_1 % 100000;
-			float num4 = skill.OptionPoint_1 / 100000f / 10000f;
-			int num5 = (int)(this._maxHp.Get() * num4);
-			damage = ((this._hp.Get() <= num5) ? ((int)(damage * (num3 / 10000f))) : damage);
+			int damageMultiplier = skill.OptionPoint_1 % 100000;
+			float hpThresholdRate = skill.OptionPoint_1 / 100000f / 10000f;
+			int hpThreshold = (int)(this._maxHp.Get() * hpThresholdRate);
+			damage = ((this._hp.Get() <= hpThreshold) ? ((int)(damage * (damageMultiplier / 10000f))) : damage);
 			this.SetDamageHP(attacker, skill, damage, skill.UseHitAny, false);
 			break;
 		}
@@ -3451,8 +3451,8 @@ public class Character : MonoBehaviour
 			}
 			// Hit chance in percent; a roll from 1 to 99 above it misses. Example: accuracy 0 and
 			// evasion 20 give 80, so rolls 81 to 99 miss.
-			int num = (int)(100f + attacker.GetAccuracyRate() - this.GetEvasionRate());
-			if (UnityEngine.Random.Range(1, 100) > num)
+			int hitChance = (int)(100f + attacker.GetAccuracyRate() - this.GetEvasionRate());
+			if (UnityEngine.Random.Range(1, 100) > hitChance)
 			{
 				this.AddEvasionText();
 				return;
@@ -3504,22 +3504,22 @@ public class Character : MonoBehaviour
 						{
 							// Counter damage uses a null skill, and the isCounterAttack flag stops
 							// the counter from triggering another counter.
-							float num2 = this.GetAttackPoint(null) * this.GetBuffDamageRate(OptionTypeEnum.kCOUNTERATTACK) / 10000f + this.GetBuffDamagePlus(OptionTypeEnum.kCOUNTERATTACK);
-							attacker.SetDamageHP(this, null, (int)num2, false, true);
+							float counterDamage = this.GetAttackPoint(null) * this.GetBuffDamageRate(OptionTypeEnum.kCOUNTERATTACK) / 10000f + this.GetBuffDamagePlus(OptionTypeEnum.kCOUNTERATTACK);
+							attacker.SetDamageHP(this, null, (int)counterDamage, false, true);
 						}
 						if (attacker.IsBuffOption(OptionTypeEnum.kSUCK_BLOOD))
 						{
-							float num3 = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
-							attacker.Heal(null, (int)num3, false);
+							float suckBloodHeal = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
+							attacker.Heal(null, (int)suckBloodHeal, false);
 						}
 						PvpArenaBattleUI.Instance.UpdateBattleSlotUI();
 						return;
 					}
 					// Online arena: the hit is reported to the server. Both units are cast to
 					// HeroCharacter, so only heroes may reach this line.
-					int pvpArenaUID = (((HeroCharacter)attacker)._heroInfo == null) ? ((HeroCharacter)attacker).PvpArenaUID : ((HeroCharacter)attacker)._heroInfo.uid;
-					int pvpArenaUID2 = (((HeroCharacter)this)._heroInfo == null) ? ((HeroCharacter)this).PvpArenaUID : ((HeroCharacter)this)._heroInfo.uid;
-					PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage(this._pvpUID, damage, playHitAnimation, attacker._isSummon, attacker._isFriendHero, attacker.PvpSummonHeroID, this._isFriendHero, this.PvpSummonHeroID, pvpArenaUID, pvpArenaUID2);
+					int attackerHeroUID = (((HeroCharacter)attacker)._heroInfo == null) ? ((HeroCharacter)attacker).PvpArenaUID : ((HeroCharacter)attacker)._heroInfo.uid;
+					int targetHeroUID = (((HeroCharacter)this)._heroInfo == null) ? ((HeroCharacter)this).PvpArenaUID : ((HeroCharacter)this)._heroInfo.uid;
+					PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage(this._pvpUID, damage, playHitAnimation, attacker._isSummon, attacker._isFriendHero, attacker.PvpSummonHeroID, this._isFriendHero, this.PvpSummonHeroID, attackerHeroUID, targetHeroUID);
 				}
 			}
 			else if (this.IsGuildQuestMode)
@@ -3598,8 +3598,8 @@ public class Character : MonoBehaviour
 			{
 				if (attacker.IsBuffOption(OptionTypeEnum.kSUCK_BLOOD))
 				{
-					float num4 = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
-					attacker.Heal(null, (int)num4, true);
+					float suckBloodHeal = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
+					attacker.Heal(null, (int)suckBloodHeal, true);
 				}
 				// Clears the global selection if it pointed at this unit.
 				if (this == Main.Instance._targetCharacter)
@@ -3631,13 +3631,13 @@ public class Character : MonoBehaviour
 				}
 				if (this.IsBuffOption(OptionTypeEnum.kCOUNTERATTACK) && !isCounterAttack)
 				{
-					float num5 = this.GetAttackPoint(skill) * this.GetBuffDamageRate(OptionTypeEnum.kCOUNTERATTACK) / 10000f + this.GetBuffDamagePlus(OptionTypeEnum.kCOUNTERATTACK);
-					attacker.SetDamageHP(this, null, (int)num5, false, true);
+					float counterDamage = this.GetAttackPoint(skill) * this.GetBuffDamageRate(OptionTypeEnum.kCOUNTERATTACK) / 10000f + this.GetBuffDamagePlus(OptionTypeEnum.kCOUNTERATTACK);
+					attacker.SetDamageHP(this, null, (int)counterDamage, false, true);
 				}
 				if (attacker.IsBuffOption(OptionTypeEnum.kSUCK_BLOOD))
 				{
-					float num6 = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
-					attacker.Heal(null, (int)num6, true);
+					float suckBloodHeal = damage * attacker.GetBuffOptionPoint(OptionTypeEnum.kSUCK_BLOOD) / 10000f;
+					attacker.Heal(null, (int)suckBloodHeal, true);
 				}
 				if (this._target == null && !this._pvpMode && BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
 				{
@@ -3767,17 +3767,17 @@ public class Character : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
+		int healAmount = 0;
 		if (ishealattack)
 		{
-			num = hpcovery;
+			healAmount = hpcovery;
 		}
 		else
 		{
 			// Example: max HP 5000 and HPRecovery 0.2 heal 1000.
-			num = ((skill == null) ? hpcovery : ((int)((float)this._maxHp * skill.HPRecovery)));
+			healAmount = ((skill == null) ? hpcovery : ((int)((float)this._maxHp * skill.HPRecovery)));
 		}
-		this._hp += num;
+		this._hp += healAmount;
 		if (this._hp > this._maxHp)
 		{
 			this._hp = this._maxHp;
@@ -3795,7 +3795,7 @@ public class Character : MonoBehaviour
 				PvpArenaBattleUI.Instance.UpdateBattleSlotUI();
 				return;
 			}
-			PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage(this._pvpUID, -num, false, false, false, 0, false, 0, 0, ((HeroCharacter)this)._heroInfo.uid);
+			PvpArenaManager.Instance.Send_C2S_Pvp_Arena_Battle_SetDamage(this._pvpUID, -healAmount, false, false, false, 0, false, 0, 0, ((HeroCharacter)this)._heroInfo.uid);
 		}
 		// Heals in transcript boss battles are sent as negative damage, monsters with their table
 		// ID and heroes with their hero ID.
@@ -3803,11 +3803,11 @@ public class Character : MonoBehaviour
 		{
 			if (this._isMonster)
 			{
-				TranscriptBossBattleManager.Instance.Send_Transcript_Battle_SetDamage(-num, ((MonsterCharacter)this)._monsterTableID, this.TranscriptBossUserID, false, false, 0, true, true);
+				TranscriptBossBattleManager.Instance.Send_Transcript_Battle_SetDamage(-healAmount, ((MonsterCharacter)this)._monsterTableID, this.TranscriptBossUserID, false, false, 0, true, true);
 			}
 			else
 			{
-				TranscriptBossBattleManager.Instance.Send_Transcript_Battle_SetDamage(-num, this.TranscriptBossUserID, this.TranscriptBossUserID, false, this.IsTranscriptSummonHero, ((HeroCharacter)this).Data.ID, false, false);
+				TranscriptBossBattleManager.Instance.Send_Transcript_Battle_SetDamage(-healAmount, this.TranscriptBossUserID, this.TranscriptBossUserID, false, this.IsTranscriptSummonHero, ((HeroCharacter)this).Data.ID, false, false);
 			}
 		}
 	}
