@@ -481,15 +481,15 @@ public class Character : MonoBehaviour
 		// Instantiated prefabs get "(Clone)" added to their name; it is removed so the split below
 		// gets the bare data code.
 		base.gameObject.name = base.gameObject.name.Replace("(Clone)", string.Empty);
-		string[] array = base.gameObject.name.Split(new char[]
+		string[] nameParts = base.gameObject.name.Split(new char[]
 		{
 			'_'
 		});
 		// Split always returns an array, so this branch is always taken; a name with no underscore
 		// gives the whole name.
-		if (array != null)
+		if (nameParts != null)
 		{
-			this.DataCode = array[0];
+			this.DataCode = nameParts[0];
 		}
 		else
 		{
@@ -603,8 +603,8 @@ public class Character : MonoBehaviour
 		this.SetMoveSpeed(this._runSpeed);
 		// The prefab must carry CharacterAnimationEvent; without it this line throws and the rest
 		// of Start does not run.
-		CharacterAnimationEvent component = base.GetComponent<CharacterAnimationEvent>();
-		component.SetCharacter(this);
+		CharacterAnimationEvent animationEvent = base.GetComponent<CharacterAnimationEvent>();
+		animationEvent.SetCharacter(this);
 		this.PlayAnimation("appear");
 		this._hitBone = SystemUtil.FindChild(this.m_Transform, "Hit");
 		// Arena nicknames are set from outside; in other modes the name is cleared here.
@@ -708,7 +708,7 @@ public class Character : MonoBehaviour
 	/// Turns the collider used for touch picking on or off. Summons, and units during the scenario
 	/// tutorial, are left as they are.
 	/// </summary>
-	public void SetColliderEnable(bool flag)
+	public void SetColliderEnable(bool enable)
 	{
 		if (this._isSummon)
 		{
@@ -718,21 +718,21 @@ public class Character : MonoBehaviour
 		{
 			return;
 		}
-		CapsuleCollider component = base.gameObject.GetComponent<CapsuleCollider>();
-		if (component == null)
+		CapsuleCollider capsuleCollider = base.gameObject.GetComponent<CapsuleCollider>();
+		if (capsuleCollider == null)
 		{
-			BoxCollider component2 = base.gameObject.GetComponent<BoxCollider>();
-			if (component2 == null)
+			BoxCollider boxCollider = base.gameObject.GetComponent<BoxCollider>();
+			if (boxCollider == null)
 			{
 				NativeDebug.LogError("@@@@@@@@@@@@@Not Found Collider Prefab[" + base.gameObject.name + "]@@@@@@@@@@@");
 			}
 			else
 			{
-				component2.enabled = flag;
-				// A box collider on a non-enemy always ends up disabled, whatever flag is passed.
+				boxCollider.enabled = enable;
+				// A box collider on a non-enemy always ends up disabled, whatever value is passed.
 				if (!this._isEnemy)
 				{
-					component2.enabled = false;
+					boxCollider.enabled = false;
 				}
 			}
 		}
@@ -741,14 +741,14 @@ public class Character : MonoBehaviour
 			// The first radius seen is saved before it is shrunk below; 0 counts as not saved yet.
 			if (this._tempColliderRadius == 0f)
 			{
-				this._tempColliderRadius = component.radius;
+				this._tempColliderRadius = capsuleCollider.radius;
 			}
-			component.enabled = flag;
+			capsuleCollider.enabled = enable;
 			// Non-enemies other than invasion bosses keep only a 0.1 radius, so taps on crowded
 			// allies reach the enemies behind them.
 			if (!this._isEnemy && !this._isInvasionBoss)
 			{
-				component.radius = 0.1f;
+				capsuleCollider.radius = 0.1f;
 			}
 		}
 	}
@@ -766,7 +766,7 @@ public class Character : MonoBehaviour
 	{
 		if (this._barUI == null && !this._isPortal && !this._isSummon && !this._isTownPet && !this._isFriendHero && !this._isTownObject && !this._isQuestObject)
 		{
-			GameObject gameObject = null;
+			GameObject hpBarObj = null;
 			if (LinkObjects.Instance.HPBarPanel != null)
 			{
 				this._topBoneObj = SystemUtil.FindChild(base.transform, "Top");
@@ -780,7 +780,7 @@ public class Character : MonoBehaviour
 					// the arena the nickname is cleared.
 					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kAdvQuest)
 					{
-						gameObject = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
 					// This "if" is not joined to the adventure-quest check above, so each mode is
@@ -788,53 +788,53 @@ public class Character : MonoBehaviour
 					// matches none of the later branches.
 					if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kBattleChallenge)
 					{
-						gameObject = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
 					else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpTeam)
 					{
-						gameObject = NGUITools.AddChild(PvpTeamUI.Instance.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(PvpTeamUI.Instance.gameObject, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
 					else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTownBattle)
 					{
-						gameObject = NGUITools.AddChild(TownBattleUI.Instance._townBattleUIObj, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(TownBattleUI.Instance._townBattleUIObj, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
 					else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kPvpArena)
 					{
-						gameObject = NGUITools.AddChild(PvpArenaBattleUI.Instance.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(PvpArenaBattleUI.Instance.gameObject, LinkObjects.Instance.HPBarPanel);
 					}
 					else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kBatttleTrial)
 					{
-						gameObject = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
 					else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kGuildQuest)
 					{
-						gameObject = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
 					else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kGuildPvp)
 					{
-						gameObject = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
 					else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kWorldBoss)
 					{
-						gameObject = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(AdvQuestUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
 					else if (BattleManager.Instance.GetCurrentBattleType() == BattleTypeEnum.kTranscriptBoss)
 					{
-						gameObject = NGUITools.AddChild(TranscriptBossBattleUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
+						hpBarObj = NGUITools.AddChild(TranscriptBossBattleUI.Instance._questUIPanel.gameObject, LinkObjects.Instance.HPBarPanel);
 						this._nickName = string.Empty;
 					}
-					// Any mode not listed above leaves gameObject null, so no bar is made.
-					if (gameObject != null)
+					// Any mode not listed above leaves hpBarObj null, so no bar is made.
+					if (hpBarObj != null)
 					{
-						gameObject.SetActive(true);
-						this._barUI = gameObject.GetComponent<HpBarUI>();
+						hpBarObj.SetActive(true);
+						this._barUI = hpBarObj.GetComponent<HpBarUI>();
 						if (this._barUI != null)
 						{
 							this._barUI.SetPlayer(this);
@@ -855,9 +855,9 @@ public class Character : MonoBehaviour
 		}
 	}
 
-	public void SetDefaultState(CharacterStateType satetType)
+	public void SetDefaultState(CharacterStateType stateType)
 	{
-		this._defaultStateType = satetType;
+		this._defaultStateType = stateType;
 	}
 
 	public float _height
@@ -873,9 +873,9 @@ public class Character : MonoBehaviour
 		this._isEnemy = true;
 	}
 
-	public void SetUI(bool flag)
+	public void SetUI(bool isUI)
 	{
-		this._bIsUI = flag;
+		this._bIsUI = isUI;
 	}
 
 	/// <summary>
@@ -893,27 +893,27 @@ public class Character : MonoBehaviour
 			// This does not return, so the speed written at the end replaces this 0.
 			this._navAgent.speed = 0f;
 		}
-		float num = this.GetBuffOptionPoint(OptionTypeEnum.kRUN_SPEED_RATE) / 10000f;
-		num += this.GetItemOptionPoint(OptionTypeEnum.kRUN_SPEED_RATE) / 10000f;
+		float speedRate = this.GetBuffOptionPoint(OptionTypeEnum.kRUN_SPEED_RATE) / 10000f;
+		speedRate += this.GetItemOptionPoint(OptionTypeEnum.kRUN_SPEED_RATE) / 10000f;
 		// Example: a total of -9000 points gives -0.9, which is clamped to -0.8; the unit keeps at
 		// least 20% of its base speed.
-		if (num < -0.8f)
+		if (speedRate < -0.8f)
 		{
-			num = -0.8f;
+			speedRate = -0.8f;
 		}
 		// A no-move buff sets the rate to -1, so the final speed is 0, and this runs after the
 		// clamp above.
 		if (this.IsBuffOption(OptionTypeEnum.kNOTMOVE))
 		{
-			num = -1f;
+			speedRate = -1f;
 		}
 		if (this._isEnemy)
 		{
-			this._navAgent.speed = moveSpeed + moveSpeed * num;
+			this._navAgent.speed = moveSpeed + moveSpeed * speedRate;
 		}
 		else
 		{
-			this._navAgent.speed = moveSpeed + moveSpeed * num;
+			this._navAgent.speed = moveSpeed + moveSpeed * speedRate;
 		}
 	}
 
@@ -988,15 +988,15 @@ public class Character : MonoBehaviour
 				{
 					this._anmationResList.Add(animationClip);
 					this._animation.AddClip(animationClip, animationName);
-					string text = string.Format("{0}_{1}", this.DataCode, "attack1");
-					string text2 = string.Format("{0}_{1}", this.DataCode, "attack2");
-					if (animationName.CompareTo(text) == 0 || animationName.CompareTo(text2) == 0)
+					string attack1Name = string.Format("{0}_{1}", this.DataCode, "attack1");
+					string attack2Name = string.Format("{0}_{1}", this.DataCode, "attack2");
+					if (animationName.CompareTo(attack1Name) == 0 || animationName.CompareTo(attack2Name) == 0)
 					{
 						// Attack clips add the attack-speed rate on top of the global speed.
 						// Example: table note 100 and +2000 points give 1.0 + 0.2 = 1.2.
-						float num = this.GetBuffOptionPoint(OptionTypeEnum.kATTACK_SPEED_RATE) / 10000f;
-						num += this.GetItemOptionPoint(OptionTypeEnum.kATTACK_SPEED_RATE) / 10000f;
-						this._animation[animationName].speed = Table<GlobalTableData>.GetProperty("AnimationSpeed").Note / 100f + num;
+						float attackSpeedRate = this.GetBuffOptionPoint(OptionTypeEnum.kATTACK_SPEED_RATE) / 10000f;
+						attackSpeedRate += this.GetItemOptionPoint(OptionTypeEnum.kATTACK_SPEED_RATE) / 10000f;
+						this._animation[animationName].speed = Table<GlobalTableData>.GetProperty("AnimationSpeed").Note / 100f + attackSpeedRate;
 					}
 					else
 					{
@@ -1550,22 +1550,22 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public GameObject CharacterAddEffect(EffectID effectID, bool attach)
 	{
-		EffectInfo propertyFromEffectID = EffectInfoTable.GetPropertyFromEffectID(effectID);
+		EffectInfo effectInfo = EffectInfoTable.GetPropertyFromEffectID(effectID);
 		if (this._navAgent == null)
 		{
 			this._navAgent = base.gameObject.GetComponent<NavMeshAgent>();
 		}
-		if (propertyFromEffectID != null && this._navAgent != null)
+		if (effectInfo != null && this._navAgent != null)
 		{
-			if (!string.IsNullOrEmpty(propertyFromEffectID.EffectSound))
+			if (!string.IsNullOrEmpty(effectInfo.EffectSound))
 			{
-				SoundManager.Instance.PlaySound(propertyFromEffectID.EffectSound);
+				SoundManager.Instance.PlaySound(effectInfo.EffectSound);
 			}
-			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
+			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(effectInfo.PrefabPath);
 			if (prefab != null)
 			{
 				GameObject effect = null;
-				GameObject boneObj = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
+				GameObject boneObj = SystemUtil.FindChild(base.transform, effectInfo.Bone);
 				Vector3 position = new Vector3(0f, 0f, 0f);
 				if (boneObj != null)
 				{
@@ -1591,7 +1591,7 @@ public class Character : MonoBehaviour
 					{
 						position = this.m_Transform.position;
 					}
-					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + propertyFromEffectID.Bone);
+					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + effectInfo.Bone);
 				}
 				Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
 				// An attached effect keeps the pose it got from AddChild, so only detached effects
@@ -1604,7 +1604,7 @@ public class Character : MonoBehaviour
 				this.SetFxScale(effect);
 				return effect;
 			}
-			NativeDebug.LogError("Effect Prefab Not Found Path : " + propertyFromEffectID.PrefabPath);
+			NativeDebug.LogError("Effect Prefab Not Found Path : " + effectInfo.PrefabPath);
 		}
 		return null;
 	}
@@ -1620,8 +1620,8 @@ public class Character : MonoBehaviour
 			return;
 		}
 		float fxScale = this._fxScale;
-		ParticleEmitter[] componentsInChildren = effectObj.GetComponentsInChildren<ParticleEmitter>();
-		foreach (ParticleEmitter particleEmitter in componentsInChildren)
+		ParticleEmitter[] particleEmitters = effectObj.GetComponentsInChildren<ParticleEmitter>();
+		foreach (ParticleEmitter particleEmitter in particleEmitters)
 		{
 			particleEmitter.minSize *= fxScale;
 			particleEmitter.maxSize *= fxScale;
@@ -1630,15 +1630,15 @@ public class Character : MonoBehaviour
 			particleEmitter.rndVelocity *= fxScale;
 			particleEmitter.emitterVelocityScale *= fxScale;
 		}
-		ParticleAnimator[] componentsInChildren2 = effectObj.GetComponentsInChildren<ParticleAnimator>();
-		foreach (ParticleAnimator particleAnimator in componentsInChildren2)
+		ParticleAnimator[] particleAnimators = effectObj.GetComponentsInChildren<ParticleAnimator>();
+		foreach (ParticleAnimator particleAnimator in particleAnimators)
 		{
 			particleAnimator.sizeGrow *= fxScale;
 			particleAnimator.force *= fxScale;
 			particleAnimator.rndForce *= fxScale;
 		}
-		ParticleRenderer[] componentsInChildren3 = effectObj.GetComponentsInChildren<ParticleRenderer>();
-		foreach (ParticleRenderer particleRenderer in componentsInChildren3)
+		ParticleRenderer[] particleRenderers = effectObj.GetComponentsInChildren<ParticleRenderer>();
+		foreach (ParticleRenderer particleRenderer in particleRenderers)
 		{
 			particleRenderer.lengthScale *= fxScale;
 			particleRenderer.velocityScale *= fxScale;
@@ -1646,8 +1646,8 @@ public class Character : MonoBehaviour
 			particleRenderer.maxParticleSize *= fxScale;
 		}
 		// Shuriken systems only have their start size scaled.
-		ParticleSystem[] componentsInChildren4 = effectObj.GetComponentsInChildren<ParticleSystem>();
-		foreach (ParticleSystem particleSystem in componentsInChildren4)
+		ParticleSystem[] particleSystems = effectObj.GetComponentsInChildren<ParticleSystem>();
+		foreach (ParticleSystem particleSystem in particleSystems)
 		{
 			particleSystem.startSize *= fxScale;
 		}
@@ -1660,22 +1660,22 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public GameObject CharacterAddEffectOnTop(EffectID effectID, bool attach)
 	{
-		EffectInfo propertyFromEffectID = EffectInfoTable.GetPropertyFromEffectID(effectID);
-		if (propertyFromEffectID != null)
+		EffectInfo effectInfo = EffectInfoTable.GetPropertyFromEffectID(effectID);
+		if (effectInfo != null)
 		{
-			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
+			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(effectInfo.PrefabPath);
 			if (this._navAgent == null)
 			{
 				this._navAgent = base.gameObject.GetComponent<NavMeshAgent>();
 			}
 			if (prefab != null && this._navAgent != null)
 			{
-				if (!string.IsNullOrEmpty(propertyFromEffectID.EffectSound))
+				if (!string.IsNullOrEmpty(effectInfo.EffectSound))
 				{
-					SoundManager.Instance.PlaySound(propertyFromEffectID.EffectSound);
+					SoundManager.Instance.PlaySound(effectInfo.EffectSound);
 				}
 				GameObject effect = null;
-				GameObject boneObj = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
+				GameObject boneObj = SystemUtil.FindChild(base.transform, effectInfo.Bone);
 				Vector3 position = new Vector3(this._navAgent.transform.position.x, this._navAgent.transform.position.y + this._navAgent.height / 2f, this._navAgent.transform.position.z);
 				if (boneObj != null)
 				{
@@ -1692,7 +1692,7 @@ public class Character : MonoBehaviour
 				else
 				{
 					effect = (UnityEngine.Object.Instantiate(prefab) as GameObject);
-					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + propertyFromEffectID.Bone);
+					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + effectInfo.Bone);
 					if (attach)
 					{
 						effect.transform.parent = base.transform.parent;
@@ -1725,20 +1725,20 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public void CharacterAddEffectOnTime(EffectID effectID, bool attach, int frame)
 	{
-		EffectInfo propertyFromEffectID = EffectInfoTable.GetPropertyFromEffectID(effectID);
-		if (propertyFromEffectID != null && this._navAgent != null)
+		EffectInfo effectInfo = EffectInfoTable.GetPropertyFromEffectID(effectID);
+		if (effectInfo != null && this._navAgent != null)
 		{
-			if (!string.IsNullOrEmpty(propertyFromEffectID.EffectSound))
+			if (!string.IsNullOrEmpty(effectInfo.EffectSound))
 			{
-				SoundManager.Instance.PlaySound(propertyFromEffectID.EffectSound);
+				SoundManager.Instance.PlaySound(effectInfo.EffectSound);
 			}
-			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
+			GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(effectInfo.PrefabPath);
 			if (prefab != null)
 			{
 				// This renames the loaded prefab asset, not the new copy.
 				prefab.name = effectID.ToString();
 				GameObject effect = null;
-				GameObject boneObj = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
+				GameObject boneObj = SystemUtil.FindChild(base.transform, effectInfo.Bone);
 				Vector3 position = new Vector3(0f, 0f, 0f);
 				if (boneObj != null)
 				{
@@ -1767,7 +1767,7 @@ public class Character : MonoBehaviour
 					{
 						position = this.m_Transform.position;
 					}
-					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + propertyFromEffectID.Bone);
+					NativeDebug.LogError("Add Effect Not Found Attach Bone : " + effectInfo.Bone);
 				}
 				Vector3 eulerAngles = this._navAgent.transform.eulerAngles;
 				if (effect != null && !attach)
@@ -1792,7 +1792,7 @@ public class Character : MonoBehaviour
 			}
 			else
 			{
-				NativeDebug.LogError("Effect Prefab Not Found Path : " + propertyFromEffectID.PrefabPath);
+				NativeDebug.LogError("Effect Prefab Not Found Path : " + effectInfo.PrefabPath);
 			}
 		}
 	}
@@ -1912,31 +1912,31 @@ public class Character : MonoBehaviour
 			{
 				summonID = skill.OptionPoint_1;
 			}
-			SummonTableData property = Table<SummonTableData>.GetProperty(summonID);
-			if (property == null)
+			SummonTableData summonData = Table<SummonTableData>.GetProperty(summonID);
+			if (summonData == null)
 			{
 				if (skill.OptionType_2 == OptionTypeEnum.kSUMMON)
 				{
 					summonID = skill.OptionPoint_2;
 				}
-				property = Table<SummonTableData>.GetProperty(summonID);
-				if (property == null)
+				summonData = Table<SummonTableData>.GetProperty(summonID);
+				if (summonData == null)
 				{
 					NativeDebug.LogError("Not Found SummonCharacter ID");
 				}
 			}
 			// Reached even when both lookups failed and only the error was logged, in which case
-			// property is null here.
-			string path = ResourceManager.CharacterPath() + property.DataCode;
+			// summonData is null here.
+			string path = ResourceManager.CharacterPath() + summonData.DataCode;
 			GameObject summonObj = ResourceManager.Instance.RetrieveObject<GameObject>(path);
 			if (summonObj != null)
 			{
-				GameObject boneObj = SystemUtil.FindChild(base.transform, property.AttachBoneName);
+				GameObject boneObj = SystemUtil.FindChild(base.transform, summonData.AttachBoneName);
 				if (boneObj != null)
 				{
 					// AttachType true makes the summon a child of the bone, so it moves with the
 					// caster; false places a free copy at the bone's pose.
-					if (property.AttachType)
+					if (summonData.AttachType)
 					{
 						summonObj = NGUITools.AddChild(boneObj, summonObj);
 					}
@@ -1947,7 +1947,7 @@ public class Character : MonoBehaviour
 				}
 				else
 				{
-					if (property.AttachType)
+					if (summonData.AttachType)
 					{
 						summonObj = NGUITools.AddChild(base.gameObject, summonObj);
 					}
@@ -2162,32 +2162,32 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public float GetBuffOptionPoint(OptionTypeEnum optionType)
 	{
-		float num = 0f;
+		float optionPoint = 0f;
 		for (int i = 0; i < this._buffList.Count; i++)
 		{
-			num += this._buffList[i].GetOptionPointWithType(optionType);
+			optionPoint += this._buffList[i].GetOptionPointWithType(optionType);
 		}
-		return num;
+		return optionPoint;
 	}
 
 	public float GetBuffDamageRate(OptionTypeEnum optionType)
 	{
-		float num = 0f;
+		float damageRate = 0f;
 		for (int i = 0; i < this._buffList.Count; i++)
 		{
-			num += this._buffList[i].GetDamageRateWithType(optionType);
+			damageRate += this._buffList[i].GetDamageRateWithType(optionType);
 		}
-		return num;
+		return damageRate;
 	}
 
 	public float GetBuffDamagePlus(OptionTypeEnum optionType)
 	{
-		float num = 0f;
+		float damagePlus = 0f;
 		for (int i = 0; i < this._buffList.Count; i++)
 		{
-			num += this._buffList[i].GetDamagePlusWithType(optionType);
+			damagePlus += this._buffList[i].GetDamagePlusWithType(optionType);
 		}
-		return num;
+		return damagePlus;
 	}
 
 	/// <summary>
@@ -2196,32 +2196,32 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public float GetItemOptionPoint(OptionTypeEnum optionType)
 	{
-		float num = 0f;
+		float optionPoint = 0f;
 		for (int i = 0; i < this._itemList.Count; i++)
 		{
 			for (int j = 0; j < this._itemList[i].optiontype.Length; j++)
 			{
 				if ((int)optionType == this._itemList[i].optiontype[j])
 				{
-					num += this._itemList[i].tableData.GetOptionPointWithType(optionType, this._itemList[i].optionvalue[j], this._itemList[i].enchant);
+					optionPoint += this._itemList[i].tableData.GetOptionPointWithType(optionType, this._itemList[i].optionvalue[j], this._itemList[i].enchant);
 				}
 			}
 			for (int k = 0; k < this._itemList[i].Slot.Length; k++)
 			{
 				if (this._itemList[i].Slot[k] > 0)
 				{
-					ItemTableData property = ItemTable.GetProperty(this._itemList[i].Slot[k]);
-					for (int l = 0; l < property.OptionType.Length; l++)
+					ItemTableData slotItem = ItemTable.GetProperty(this._itemList[i].Slot[k]);
+					for (int l = 0; l < slotItem.OptionType.Length; l++)
 					{
-						if (property.OptionType[l] == optionType)
+						if (slotItem.OptionType[l] == optionType)
 						{
-							num += this._itemList[i].tableData.GetOptionPointWithType(optionType, property.OptionPoint[l], 0);
+							optionPoint += this._itemList[i].tableData.GetOptionPointWithType(optionType, slotItem.OptionPoint[l], 0);
 						}
 					}
 				}
 			}
 		}
-		return num;
+		return optionPoint;
 	}
 
 	/// <summary>
@@ -2281,8 +2281,8 @@ public class Character : MonoBehaviour
 		}
 		if (this._isHero)
 		{
-			BuffStructInHero buff2 = new BuffStructInHero(skill, uid);
-			this.AddBuffList(buff2);
+			BuffStructInHero heroBuff = new BuffStructInHero(skill, uid);
+			this.AddBuffList(heroBuff);
 		}
 	}
 
@@ -2326,8 +2326,8 @@ public class Character : MonoBehaviour
 			}
 			if (buff.SkillID != -1 && this.BuffListWithHero != null)
 			{
-				SkillTableData property = SkillTable.GetProperty(buff.SkillID);
-				if (property.TargetType == SkillTargetType.kParty)
+				SkillTableData buffSkill = SkillTable.GetProperty(buff.SkillID);
+				if (buffSkill.TargetType == SkillTargetType.kParty)
 				{
 					foreach (HeroCharacter heroCharacter in PlayerManager.Instance.Hero)
 					{
@@ -3026,23 +3026,23 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public float GetGetDamagePlus()
 	{
-		float num = 0f;
-		num += this.GetBuffOptionPoint(OptionTypeEnum.kDAMAGE_PLUS);
-		return num + this.GetItemOptionPoint(OptionTypeEnum.kDAMAGE_PLUS);
+		float damagePlus = 0f;
+		damagePlus += this.GetBuffOptionPoint(OptionTypeEnum.kDAMAGE_PLUS);
+		return damagePlus + this.GetItemOptionPoint(OptionTypeEnum.kDAMAGE_PLUS);
 	}
 
 	public float GetGetDamageRate()
 	{
-		float num = 0f;
-		num += this.GetBuffOptionPoint(OptionTypeEnum.kDAMAGE_RATE);
-		return num + this.GetItemOptionPoint(OptionTypeEnum.kDAMAGE_RATE);
+		float damageRate = 0f;
+		damageRate += this.GetBuffOptionPoint(OptionTypeEnum.kDAMAGE_RATE);
+		return damageRate + this.GetItemOptionPoint(OptionTypeEnum.kDAMAGE_RATE);
 	}
 
 	public float GetAccuracyRate()
 	{
-		float num = 0f;
-		num += this.GetBuffOptionPoint(OptionTypeEnum.kACCURACY_PLUS);
-		return num + this.GetItemOptionPoint(OptionTypeEnum.kACCURACY_PLUS);
+		float accuracyRate = 0f;
+		accuracyRate += this.GetBuffOptionPoint(OptionTypeEnum.kACCURACY_PLUS);
+		return accuracyRate + this.GetItemOptionPoint(OptionTypeEnum.kACCURACY_PLUS);
 	}
 
 	/// <summary>
@@ -3051,11 +3051,11 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public float GetEvasionRate()
 	{
-		float num = 0f;
-		num += this.GetBuffOptionPoint(OptionTypeEnum.kEVASION_PLUS);
-		num += this.GetItemOptionPoint(OptionTypeEnum.kEVASION_PLUS);
+		float evasionRate = 0f;
+		evasionRate += this.GetBuffOptionPoint(OptionTypeEnum.kEVASION_PLUS);
+		evasionRate += this.GetItemOptionPoint(OptionTypeEnum.kEVASION_PLUS);
 		float buffOptionPoint = this.GetBuffOptionPoint(OptionTypeEnum.kHP_RATE_EVASION);
-		return num + buffOptionPoint * (1f - this.GetHpRatio()) / 100f;
+		return evasionRate + buffOptionPoint * (1f - this.GetHpRatio()) / 100f;
 	}
 
 	public float GetAttackGrade()
@@ -3069,12 +3069,12 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public float GetCriticalRate()
 	{
-		float num = 0f;
+		float criticalRate = 0f;
 		float buffOptionPoint = this.GetBuffOptionPoint(OptionTypeEnum.kHP_RATE_CRITICAL);
-		num += buffOptionPoint * (1f - this.GetHpRatio()) / 10000f;
-		num += this.GetBuffOptionPoint(OptionTypeEnum.kCRITICAL_PLUS);
-		num += this.GetItemOptionPoint(OptionTypeEnum.kCRITICAL_PLUS);
-		return ((float)this._baseCriticalRate + num) / 100f;
+		criticalRate += buffOptionPoint * (1f - this.GetHpRatio()) / 10000f;
+		criticalRate += this.GetBuffOptionPoint(OptionTypeEnum.kCRITICAL_PLUS);
+		criticalRate += this.GetItemOptionPoint(OptionTypeEnum.kCRITICAL_PLUS);
+		return ((float)this._baseCriticalRate + criticalRate) / 100f;
 	}
 
 	/// <summary>
@@ -3576,8 +3576,8 @@ public class Character : MonoBehaviour
 			// Hit effects and the flash only show for non-monster attackers that hit with a skill.
 			if (skill != null && !attacker._isMonster)
 			{
-				EffectInfo propertyFromEffectID = EffectInfoTable.GetPropertyFromEffectID(skill.HitEffectID);
-				this.CharacterAddEffect(skill.HitEffectID, propertyFromEffectID.attach);
+				EffectInfo effectInfo = EffectInfoTable.GetPropertyFromEffectID(skill.HitEffectID);
+				this.CharacterAddEffect(skill.HitEffectID, effectInfo.attach);
 				this.StartHitShader();
 			}
 			if (this._isTownObject)
@@ -3828,12 +3828,12 @@ public class Character : MonoBehaviour
 		return this._currentState.StateType;
 	}
 
-	public void NavAgentEnable(bool flag)
+	public void NavAgentEnable(bool enable)
 	{
 		if (this._navAgent != null)
 		{
-			this._navAgent.enabled = flag;
-			if (flag)
+			this._navAgent.enabled = enable;
+			if (enable)
 			{
 				this._navAgent.angularSpeed = 10000f;
 				this._navAgent.updatePosition = true;
@@ -3842,11 +3842,11 @@ public class Character : MonoBehaviour
 		}
 	}
 
-	public void NavmeshObstacleEnable(bool flag)
+	public void NavmeshObstacleEnable(bool enable)
 	{
 		if (this._navmeshObstacle != null)
 		{
-			this._navmeshObstacle.enabled = flag;
+			this._navmeshObstacle.enabled = enable;
 		}
 	}
 
@@ -3898,10 +3898,10 @@ public class Character : MonoBehaviour
 			this._tempNavAgentRadius = this._navAgent.radius;
 			this._navAgent.radius = 1f;
 			this.SetAvoidance(ObstacleAvoidanceType.HighQualityObstacleAvoidance);
-			Vector3 normalized = (this._target.gameObject.transform.localPosition - this.m_Transform.localPosition).normalized;
-			Vector3 vector = this.m_Transform.localPosition + distance * normalized;
+			Vector3 direction = (this._target.gameObject.transform.localPosition - this.m_Transform.localPosition).normalized;
+			Vector3 destPos = this.m_Transform.localPosition + distance * direction;
 			base.StopCoroutine("MoveRush");
-			base.StartCoroutine("MoveRush", vector);
+			base.StartCoroutine("MoveRush", destPos);
 			this._navAgent.speed = speed;
 		}
 	}
@@ -3994,15 +3994,15 @@ public class Character : MonoBehaviour
 			}
 			if (skillTableData != null)
 			{
-				float num = skillTableData.OptionPoint_1 / 100f;
+				float distance = skillTableData.OptionPoint_1 / 100f;
 				this._navAgent.updatePosition = true;
 				this._navAgent.angularSpeed = 0f;
 				this._navAgent.speed = skillTableData.OptionPoint_2 / 100f;
 				this.SetAvoidance(ObstacleAvoidanceType.NoObstacleAvoidance);
-				Vector3 normalized = (this._target.gameObject.transform.localPosition - this.m_Transform.localPosition).normalized;
-				Vector3 vector = this.m_Transform.localPosition - num * normalized;
+				Vector3 direction = (this._target.gameObject.transform.localPosition - this.m_Transform.localPosition).normalized;
+				Vector3 destPos = this.m_Transform.localPosition - distance * direction;
 				base.StopCoroutine("MoveAssure");
-				base.StartCoroutine("MoveAssure", vector);
+				base.StartCoroutine("MoveAssure", destPos);
 			}
 		}
 	}
@@ -4044,15 +4044,15 @@ public class Character : MonoBehaviour
 		{
 			return;
 		}
-		float num = skill.OptionPoint_1 / 100f;
+		float distance = skill.OptionPoint_1 / 100f;
 		float speed = skill.OptionPoint_2 / 100f;
 		this._navAgent.updatePosition = true;
 		this._navAgent.angularSpeed = 0f;
 		this._navAgent.speed = speed;
 		this.SetAvoidance(ObstacleAvoidanceType.NoObstacleAvoidance);
-		Vector3 vector = this.m_Transform.localPosition + this.m_Transform.forward * -num;
+		Vector3 destPos = this.m_Transform.localPosition + this.m_Transform.forward * -distance;
 		base.StopCoroutine("MoveKnockBack");
-		base.StartCoroutine("MoveKnockBack", vector);
+		base.StartCoroutine("MoveKnockBack", destPos);
 	}
 
 	public void CriticalKnockBack()
@@ -4177,8 +4177,8 @@ public class Character : MonoBehaviour
 	{
 		if (this.IsBuffOption(OptionTypeEnum.kMEZ_IMMUNE))
 		{
-			int num = (int)this.GetBuffOptionPoint(OptionTypeEnum.kMEZ_IMMUNE);
-			if (UnityEngine.Random.Range(1, 100) <= (int)(num / 100f))
+			int immunePoint = (int)this.GetBuffOptionPoint(OptionTypeEnum.kMEZ_IMMUNE);
+			if (UnityEngine.Random.Range(1, 100) <= (int)(immunePoint / 100f))
 			{
 				return true;
 			}
@@ -4450,23 +4450,23 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public void SetAttackSpeed()
 	{
-		float num = this.GetBuffOptionPoint(OptionTypeEnum.kATTACK_SPEED_RATE) / 10000f;
-		num += this.GetItemOptionPoint(OptionTypeEnum.kATTACK_SPEED_RATE) / 10000f;
+		float attackSpeedRate = this.GetBuffOptionPoint(OptionTypeEnum.kATTACK_SPEED_RATE) / 10000f;
+		attackSpeedRate += this.GetItemOptionPoint(OptionTypeEnum.kATTACK_SPEED_RATE) / 10000f;
 		float buffOptionPoint = this.GetBuffOptionPoint(OptionTypeEnum.kHP_RATE_ATK_SPPED);
-		num += buffOptionPoint / 10000f * (1f - this.GetHpRatio());
-		if (num < -0.5f)
+		attackSpeedRate += buffOptionPoint / 10000f * (1f - this.GetHpRatio());
+		if (attackSpeedRate < -0.5f)
 		{
-			num = -0.5f;
+			attackSpeedRate = -0.5f;
 		}
-		string text = string.Format("{0}_{1}", this.DataCode, "attack1");
-		if (base.animation[text] != null)
+		string clipName = string.Format("{0}_{1}", this.DataCode, "attack1");
+		if (base.animation[clipName] != null)
 		{
-			base.animation[text].speed = Table<GlobalTableData>.GetProperty("AnimationSpeed").Note / 100f + num;
+			base.animation[clipName].speed = Table<GlobalTableData>.GetProperty("AnimationSpeed").Note / 100f + attackSpeedRate;
 		}
-		text = string.Format("{0}_{1}", this.DataCode, "attack2");
-		if (base.animation[text] != null)
+		clipName = string.Format("{0}_{1}", this.DataCode, "attack2");
+		if (base.animation[clipName] != null)
 		{
-			base.animation[text].speed = Table<GlobalTableData>.GetProperty("AnimationSpeed").Note / 100f + num;
+			base.animation[clipName].speed = Table<GlobalTableData>.GetProperty("AnimationSpeed").Note / 100f + attackSpeedRate;
 		}
 	}
 
