@@ -3004,20 +3004,17 @@ public class Character : MonoBehaviour
 	/// </summary>
 	public float GetDamagePlus(SkillTableData skill)
 	{
-		int damagePlus = skill.DamagePlus;
-		return damagePlus;
+		return skill.DamagePlus;
 	}
 
 	public float GetDamageRate(SkillTableData skill)
 	{
-		int optionPointWithType = skill.GetOptionPointWithType(OptionTypeEnum.kDAMAGE_RATE);
-		return optionPointWithType;
+		return skill.GetOptionPointWithType(OptionTypeEnum.kDAMAGE_RATE);
 	}
 
 	public float GetSkillDamageRate(SkillTableData skill)
 	{
-		int damageRate = skill.DamageRate;
-		return damageRate;
+		return skill.DamageRate;
 	}
 
 	/// <summary>
