@@ -572,7 +572,7 @@ public class Character : MonoBehaviour
 		{
 			this._navAgent.avoidancePriority = 50;
 		}
-		this._navAgent.angularSpeed = 10000f;
+		this._navAgent.angularSpeed = kMaxAngularSpeed;
 		this._navAgent.stoppingDistance = 0f;
 		// Example: _radius 0.5 gives agent radius 0.4 and height 1.0, then _radius becomes 0.6.
 		// The order matters: height must use the value before the increase.
@@ -580,7 +580,7 @@ public class Character : MonoBehaviour
 		this._navAgent.height = this._radius * 2f;
 		this._radius += 0.1f;
 		this._navAgent.acceleration = 10000f;
-		this._navAgent.angularSpeed = 10000f;
+		this._navAgent.angularSpeed = kMaxAngularSpeed;
 		// A standing quest object carves a hole in the nav mesh the size of its agent, so other
 		// units path around it.
 		if (this._isQuestObject && this._navmeshObstacle)
@@ -3832,7 +3832,7 @@ public class Character : MonoBehaviour
 			this._navAgent.enabled = enable;
 			if (enable)
 			{
-				this._navAgent.angularSpeed = 10000f;
+				this._navAgent.angularSpeed = kMaxAngularSpeed;
 				this._navAgent.updatePosition = true;
 				this._navAgent.updateRotation = true;
 			}
@@ -4026,7 +4026,7 @@ public class Character : MonoBehaviour
 			}
 			yield return new WaitForSeconds(0.01f);
 		}
-		this._navAgent.angularSpeed = 10000f;
+		this._navAgent.angularSpeed = kMaxAngularSpeed;
 		this._isMoveAssure = false;
 		yield break;
 	}
@@ -4087,7 +4087,7 @@ public class Character : MonoBehaviour
 				}
 			}
 		}
-		this._navAgent.angularSpeed = 10000f;
+		this._navAgent.angularSpeed = kMaxAngularSpeed;
 		if (!this.IsDead)
 		{
 			this.ChangeState(CharacterStateType.eIdle);
