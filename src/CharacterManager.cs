@@ -72,21 +72,21 @@ public class CharacterManager : MonoBehaviour
             {
                 if (character._groupID != -1)
                 {
-                    List<Character> list = GetMonsterGroup(character._groupID);
-                    if (list == null)
+                    List<Character> group = GetMonsterGroup(character._groupID);
+                    if (group == null)
                     {
-                        list = new List<Character>();
+                        group = new List<Character>();
                     }
 
-                    list.Add(character);
+                    group.Add(character);
 
                     if(_monsterGroup.ContainsKey(character._groupID))
                     {
-                        _monsterGroup[character._groupID] = list;
+                        _monsterGroup[character._groupID] = group;
                     }
                     else
                     {
-                        _monsterGroup.Add(character._groupID, list);
+                        _monsterGroup.Add(character._groupID, group);
                     }
                 }
             }
@@ -94,11 +94,11 @@ public class CharacterManager : MonoBehaviour
     }
     public List<Character> GetMonsterGroup(int groupID)
     {
-        List<Character> list = null;
+        List<Character> group = null;
 
-        _monsterGroup.TryGetValue(groupID, out list);
+        _monsterGroup.TryGetValue(groupID, out group);
 
-        return list;
+        return group;
     }
     /// <summary>
     /// Shares target with the other members of attackMonster's group. Dead, hidden, inactive, town
@@ -240,7 +240,7 @@ public class CharacterManager : MonoBehaviour
     /// Shows or hides the enemies of a stage. When showing, each shown monster and quest object
     /// raises the stage count. When hiding, the count is left as it is.
     /// </summary>
-    public void EnableStepMonster(int step, bool flag)
+    public void EnableStepMonster(int step, bool enable)
     {
         for (int i = 0; i < _characters.Count; ++i)
         {
@@ -251,15 +251,15 @@ public class CharacterManager : MonoBehaviour
 
                 if (_characters[i]._isQuestObject)
                 {
-                    _characters[i].gameObject.SetActive(flag);
-                    if (_characters[i]._step == step && flag)
+                    _characters[i].gameObject.SetActive(enable);
+                    if (_characters[i]._step == step && enable)
                     {
                         _currentStepMonster++;
                     }
                     continue;
                 }
 
-                if (flag)
+                if (enable)
                 {
                     MonsterCharacter mc = _characters[i].GetComponent<MonsterCharacter>();
                     if (mc != null)
