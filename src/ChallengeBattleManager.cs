@@ -483,8 +483,8 @@ public class ChallengeBattleManager : MonoBehaviour
 
 			
 		}
-		var pfb2 = ResourceManager.Instance.RetrieveObject  <GameObject>( "resources/camera/BattleMainCamera" );    //주의 : (기존)resources로 시작을 안해주면 리소스 로딩하기때문에 에러남.
-		_mainCameraObj = (GameObject)Instantiate(pfb2, new Vector3(0,12,-9), Quaternion.Euler(40, 0, 0));
+		var mainCameraPrefab = ResourceManager.Instance.RetrieveObject  <GameObject>( "resources/camera/BattleMainCamera" );    //주의 : (기존)resources로 시작을 안해주면 리소스 로딩하기때문에 에러남.
+		_mainCameraObj = (GameObject)Instantiate(mainCameraPrefab, new Vector3(0,12,-9), Quaternion.Euler(40, 0, 0));
 		
 		Camera.main.backgroundColor = bgColor;
 		
@@ -493,8 +493,8 @@ public class ChallengeBattleManager : MonoBehaviour
 		ChallengeBattleManager.Instance.AdvStart = true;
 
 
-		var pfb3 = ResourceManager.Instance.RetrieveObject  <GameObject>( "resources/camera/bosscam" );    //주의 : (기존)resources로 시작을 안해주면 리소스 로딩하기때문에 에러남.
-		_bossCam = (GameObject)Instantiate(pfb3, new Vector3(0,0,0),new Quaternion(0, 0, 0, 0));
+		var bossCamPrefab = ResourceManager.Instance.RetrieveObject  <GameObject>( "resources/camera/bosscam" );    //주의 : (기존)resources로 시작을 안해주면 리소스 로딩하기때문에 에러남.
+		_bossCam = (GameObject)Instantiate(bossCamPrefab, new Vector3(0,0,0),new Quaternion(0, 0, 0, 0));
 		_bossCam.SetActive(false);
 		BattleStartUI.Instance.Show();
 	}
@@ -536,15 +536,15 @@ public class ChallengeBattleManager : MonoBehaviour
 
 			PlayerManager.Instance.SetAdvAutoSkill(false);
 		}
-		var pfb2 = ResourceManager.Instance.RetrieveObject  <GameObject>( "resources/camera/BattleMainCamera" );    //주의 : (기존)resources로 시작을 안해주면 리소스 로딩하기때문에 에러남.
-		_mainCameraObj = (GameObject)Instantiate(pfb2, new Vector3(0,12,-9), Quaternion.Euler(40, 0, 0));
+		var mainCameraPrefab = ResourceManager.Instance.RetrieveObject  <GameObject>( "resources/camera/BattleMainCamera" );    //주의 : (기존)resources로 시작을 안해주면 리소스 로딩하기때문에 에러남.
+		_mainCameraObj = (GameObject)Instantiate(mainCameraPrefab, new Vector3(0,12,-9), Quaternion.Euler(40, 0, 0));
 		
 		Camera.main.backgroundColor = bgColor;
 		
 		_mainCameraAni = _mainCameraObj.GetComponentInChildren<Animation>();
 
-		var pfb3 = ResourceManager.Instance.RetrieveObject  <GameObject>( "resources/camera/bosscam" );    //주의 : (기존)resources로 시작을 안해주면 리소스 로딩하기때문에 에러남.
-		_bossCam = (GameObject)Instantiate(pfb3, new Vector3(0,0,0),new Quaternion(0, 0, 0, 0));
+		var bossCamPrefab = ResourceManager.Instance.RetrieveObject  <GameObject>( "resources/camera/bosscam" );    //주의 : (기존)resources로 시작을 안해주면 리소스 로딩하기때문에 에러남.
+		_bossCam = (GameObject)Instantiate(bossCamPrefab, new Vector3(0,0,0),new Quaternion(0, 0, 0, 0));
 		_bossCam.SetActive(false);
 	}
 
