@@ -1434,19 +1434,19 @@ public class WorldBossBattleManager : MonoBehaviour {
         string cutTime = null;
         string afterTime = null;
 
-        DateTime a = GameUtil.GetServerTime();//서버타임을 참조합니다.
+        DateTime serverTime = GameUtil.GetServerTime();//서버타임을 참조합니다.
 
-        string b = null;
+        string timeNote = null;
         int listCount = 2;
         for (int i = 0; i < listCount; i++)
         {
-            b = Table<GlobalTableData>.GetProperty("WorldBossTime" + (i + 1)).StringNote;
+            timeNote = Table<GlobalTableData>.GetProperty("WorldBossTime" + (i + 1)).StringNote;
             // The note string is split in half around one separator character. For a note of
             // length 2n+1 the first n characters are the start and the n characters after the
             // separator are the end. An even-length string gives a shifted end and Substring
             // throws.
-            cutTime = b.Substring(0, b.Length / 2);
-            afterTime = b.Substring((b.Length / 2) + 1, b.Length / 2);
+            cutTime = timeNote.Substring(0, timeNote.Length / 2);
+            afterTime = timeNote.Substring((timeNote.Length / 2) + 1, timeNote.Length / 2);
 
             DateTime BelowTime = DateTime.Now;
             DateTime UpperTime = DateTime.Now;
@@ -1456,7 +1456,7 @@ public class WorldBossBattleManager : MonoBehaviour {
             BelowTime = DateTime.Parse(cutTime);
             UpperTime = DateTime.Parse(afterTime);
 
-            if ((a >= BelowTime) && (a <= UpperTime))
+            if ((serverTime >= BelowTime) && (serverTime <= UpperTime))
             {
                 return true;
             }
