@@ -51,107 +51,107 @@ public class HeroCollectionTableData : BaseProperty
     /// <summary>
     /// Keeps the raw text so that writing the row back gives the same string that was read.
     /// </summary>
-    string _temp1;
+    string _characterIDText;
     [XmlAttribute("CharacterID")]
     public string CharacterID
     {
-        get { return _temp1; }
+        get { return _characterIDText; }
         set
         {
-            _temp1 = value;
+            _characterIDText = value;
             // Example: "101,102,103" gives _CharacterID = {101, 102, 103}. int.Parse accepts
             // spaces around a number, so "101, 102" also parses.
-            string[] str = value.Split(',');
-            int length = str.Length;
+            string[] ids = value.Split(',');
+            int length = ids.Length;
             _CharacterID = new int[length];
             for (int i = 0; i < length; ++i)
             {
-                _CharacterID[i] = int.Parse(str[i]);
+                _CharacterID[i] = int.Parse(ids[i]);
             }
         }
     }
 
     [XmlIgnore]
     public int[] _CharacterID2 = null;
-    string _temp2;
+    string _characterID2Text;
     [XmlAttribute("CharacterID2")]
     public string CharacterID2
     {
-        get { return _temp2; }
+        get { return _characterID2Text; }
         set
         {
             // Same parsing as CharacterID. This array is filled only when the attribute is present
             // in the XML.
-            _temp2 = value;
-            string[] str = value.Split(',');
-            int length = str.Length;
+            _characterID2Text = value;
+            string[] ids = value.Split(',');
+            int length = ids.Length;
             _CharacterID2 = new int[length];
             for (int i = 0; i < length; ++i)
             {
-                _CharacterID2[i] = int.Parse(str[i]);
+                _CharacterID2[i] = int.Parse(ids[i]);
             }
         }
     }
 
     [XmlIgnore]
     public int[] _CharacterID3 = null;
-    string _temp3;
+    string _characterID3Text;
     [XmlAttribute("CharacterID3")]
     public string CharacterID3
     {
-        get { return _temp3; }
+        get { return _characterID3Text; }
         set
         {
-            // Same parsing as CharacterID. The raw text is kept in _temp3.
-            _temp3 = value;
-            string[] str = value.Split(',');
-            int length = str.Length;
+            // Same parsing as CharacterID. The raw text is kept in _characterID3Text.
+            _characterID3Text = value;
+            string[] ids = value.Split(',');
+            int length = ids.Length;
             _CharacterID3 = new int[length];
             for (int i = 0; i < length; ++i)
             {
-                _CharacterID3[i] = int.Parse(str[i]);
+                _CharacterID3[i] = int.Parse(ids[i]);
             }
         }
     }
 
     [XmlIgnore]
     public int[] _CharacterID4 = null;
-    string _temp4;
+    string _characterID4Text;
     [XmlAttribute("CharacterID4")]
     public string CharacterID4
     {
-        get { return _temp4; }
+        get { return _characterID4Text; }
         set
         {
-            // Same parsing as CharacterID. The raw text is kept in _temp4.
-            _temp4 = value;
-            string[] str = value.Split(',');
-            int length = str.Length;
+            // Same parsing as CharacterID. The raw text is kept in _characterID4Text.
+            _characterID4Text = value;
+            string[] ids = value.Split(',');
+            int length = ids.Length;
             _CharacterID4 = new int[length];
             for (int i = 0; i < length; ++i)
             {
-                _CharacterID4[i] = int.Parse(str[i]);
+                _CharacterID4[i] = int.Parse(ids[i]);
             }
         }
     }
 
     [XmlIgnore]
     public int[] _CharacterID5 = null;
-    string _temp5;
+    string _characterID5Text;
     [XmlAttribute("CharacterID5")]
     public string CharacterID5
     {
-        get { return _temp5; }
+        get { return _characterID5Text; }
         set
         {
-            // Same parsing as CharacterID. The raw text is kept in _temp5.
-            _temp5 = value;
-            string[] str = value.Split(',');
-            int length = str.Length;
+            // Same parsing as CharacterID. The raw text is kept in _characterID5Text.
+            _characterID5Text = value;
+            string[] ids = value.Split(',');
+            int length = ids.Length;
             _CharacterID5 = new int[length];
             for (int i = 0; i < length; ++i)
             {
-                _CharacterID5[i] = int.Parse(str[i]);
+                _CharacterID5[i] = int.Parse(ids[i]);
             }
         }
     }
