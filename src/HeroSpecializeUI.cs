@@ -182,44 +182,43 @@ public class HeroSpecializeUI : MonoBehaviour
 	/// </summary>
 	private void setUp()
 	{
-		int num = 0;
+		int tableId = 0;
 		ItemInfo itemInfo = null;
 		if (_portions == null)
 		{
-			GameObject gameObject = null;
+			GameObject cardObject = null;
 			// The extra slot at index PORTION_MAX holds the special card. It uses the scene's
 			// SpecialCard instead of a spawned prefab.
 			_portions = new HeroSpecializeUI.Portion[PORTION_MAX + 1];
 			for (int i = 0; i < PORTION_MAX; i++)
 			{
-				gameObject = NGUITools.AddChild(_portionPositions[i], _portionPrefab);
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				if (gameObject != null)
+				cardObject = NGUITools.AddChild(_portionPositions[i], _portionPrefab);
+				cardObject.transform.localScale = new Vector3(1f, 1f, 1f);
+				if (cardObject != null)
 				{
-					num = SpeciaAttrs[i];
-					_portions[i].Card = gameObject.GetComponentInChildren<HeroPortionCard>();
-					_portions[i].Card.UpdateCard(num, i, 0);
+					tableId = SpeciaAttrs[i];
+					_portions[i].Card = cardObject.GetComponentInChildren<HeroPortionCard>();
+					_portions[i].Card.UpdateCard(tableId, i, 0);
 					_portions[i].SelectImg = _portions[i].Card._spriteSelected;
-					gameObject.name = string.Format("HeroPotionCardNormal{0}", i + 1);
+					cardObject.name = string.Format("HeroPotionCardNormal{0}", i + 1);
 				}
 			}
-			// Use PORTION_SPECIAL_ID here. The special potion's id is fixed in code and not read
-			// from the table.
-			num = 3071;
+			// The special potion's id is fixed in code and not read from the table.
+			tableId = PORTION_SPECIAL_ID;
 			_portions[PORTION_MAX].Card = SpecialCard;
-			_portions[PORTION_MAX].Card.UpdateCard(num, PORTION_MAX, 0);
+			_portions[PORTION_MAX].Card.UpdateCard(tableId, PORTION_MAX, 0);
 			_portions[PORTION_MAX].SelectImg = _portions[PORTION_MAX].Card._spriteSelected;
 		}
 		for (int j = 0; j <= PORTION_MAX; j++)
 		{
 			// At j == PORTION_MAX this reads the trailing 0 slot of SpeciaAttrs, and the next line
 			// overrides it.
-			num = SpeciaAttrs[j];
+			tableId = SpeciaAttrs[j];
 			if (j == PORTION_MAX)
 			{
-				num = 3071;
+				tableId = PORTION_SPECIAL_ID;
 			}
-			itemInfo = ItemInven.Instance.ItemInvenData.item.Find((ItemInfo aInfo) => aInfo.item_table_id == num);
+			itemInfo = ItemInven.Instance.ItemInvenData.item.Find((ItemInfo aInfo) => aInfo.item_table_id == tableId);
 			if (itemInfo != null)
 			{
 				// Slots at indexes up to the account's BuffItemSlotCount show the owned stack.
@@ -241,7 +240,7 @@ public class HeroSpecializeUI : MonoBehaviour
 				// stored. Its uid keeps the default value, and GetSelectPortion sends that uid if
 				// the slot is selected.
 				ItemInfo info = new ItemInfo();
-				info.item_table_id = num;
+				info.item_table_id = tableId;
 				_portions[j].Info = info;
 				_portions[j].Card.SetCount(0);
 			}
@@ -339,22 +338,22 @@ public class HeroSpecializeUI : MonoBehaviour
 	/// </summary>
 	public int[] GetSelectPortion()
 	{
-		int[] array = new int[PORTION_MAX + 1];
+		int[] selectedUids = new int[PORTION_MAX + 1];
 		if (_portions != null && PORTION_MAX == _portions.Length - 1)
 		{
 			for (int i = 0; i <= PORTION_MAX; i++)
 			{
 				if (_portions[i].Info != null)
 				{
-					array[i] = (_portions[i].IsSelect ? _portions[i].Info.uid : 0);
+					selectedUids[i] = (_portions[i].IsSelect ? _portions[i].Info.uid : 0);
 				}
 				else
 				{
-					array[i] = 0;
+					selectedUids[i] = 0;
 				}
 			}
 		}
-		return array;
+		return selectedUids;
 	}
 
 	public void UpdateUI()
@@ -418,15 +417,15 @@ public class HeroSpecializeUI : MonoBehaviour
 
 	public void ShowDetail()
 	{
-		int num = 0;
+		int materialCount = 0;
 		// Item 3061 is the upgrade material. Upgrade stays disabled unless the owned stack covers
 		// UseItemN.
 		ItemInfo itemInfo = ItemInven.Instance.ItemInvenData.item.Find((ItemInfo aInfo) => aInfo.item_table_id == 3061);
-		num = ((itemInfo != null) ? itemInfo.stack_count : 0);
-		_btnUpgrade.isEnabled = num >= curSpecializeTable.UseItemN;
+		materialCount = ((itemInfo != null) ? itemInfo.stack_count : 0);
+		_btnUpgrade.isEnabled = materialCount >= curSpecializeTable.UseItemN;
 		addRate = ((addRate <= 0) ? 0 : addRate);
 		_label_cost.text = curSpecializeTable.UseItemN.ToString();
-		_label_left.text = num.ToString();
+		_label_left.text = materialCount.ToString();
 		// SuccessRate is stored in hundredths of a percent and divided with integer division. For
 		// example, 7550 is shown as 75%.
 		_label_rate.text = (curSpecializeTable.SuccessRate / 100).ToString() + "%";
@@ -471,16 +470,16 @@ public class HeroSpecializeUI : MonoBehaviour
 
 	public void Send_C2S_Specialize_Upgrade()
 	{
-		int num = 0;
+		int totalGrade = 0;
 		int[] specializeLevel = _heroInfo.specializeLevel;
 		foreach (int val in specializeLevel)
 		{
-			num += val;
+			totalGrade += val;
 		}
-		Debug.Log(num);
+		Debug.Log(totalGrade);
 		// The client refuses an upgrade when the grades of all attributes together have reached
 		// the hero's level. For example, grades 3, 2 and 0 at level 5 are refused.
-		if (num >= _heroInfo.level)
+		if (totalGrade >= _heroInfo.level)
 		{
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("SpecializationLevelMax"));
 			return;
@@ -490,12 +489,12 @@ public class HeroSpecializeUI : MonoBehaviour
 			FightRatioUI.Instance.heroFightRatio = HeroUIDataManager.Instance.GetHeroFightRatio(HeroInven.Instance.ActiveHero);
 		}
 		// Only the uids of selected potions are sent, with the unselected 0 entries removed.
-		int[] array = System.Array.FindAll(GetSelectPortion(), (int portion) => !(portion == 0));
+		int[] selectedUids = System.Array.FindAll(GetSelectPortion(), (int portion) => !(portion == 0));
 		CPacket cPacket = new CPacket();
 		C2S_Hero_Specialize c2s_Hero_Specialize = new C2S_Hero_Specialize();
 		c2s_Hero_Specialize.hero_uid = _heroInfo.uid;
 		c2s_Hero_Specialize.type = (int)stype;
-		c2s_Hero_Specialize.portionId = array;
+		c2s_Hero_Specialize.portionId = selectedUids;
 		cPacket.AddBsonPacket(c2s_Hero_Specialize, PacketType.Hero_Specialize);
 		ClientSocket.Instance.SendPacketWaitRequest(cPacket);
 	}
