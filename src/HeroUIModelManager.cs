@@ -197,11 +197,11 @@ public class HeroUIModelManager : MonoBehaviour {
 	/// <summary>
 	/// Destroying a model also removes both effects, since they are placed relative to the models.
 	/// </summary>
-	public void DestroyModel(GameObject obj)
+	public void DestroyModel(GameObject model)
 	{
-		if(null != obj)
+		if(null != model)
 		{
-			NGUITools.DestroyImmediate(obj);
+			NGUITools.DestroyImmediate(model);
 
 			DestroyEffect();
 		}
@@ -249,10 +249,10 @@ public class HeroUIModelManager : MonoBehaviour {
 			Vector3 targetPos;
 			if(_heros[0] != null)
 			{
-				GameObject obj = SystemUtil.FindChild(_heros[0].transform, "Bip001");
-				if(obj != null)
+				GameObject bipBone = SystemUtil.FindChild(_heros[0].transform, "Bip001");
+				if(bipBone != null)
 				{
-					Vector3 tPos = obj.transform.position;
+					Vector3 tPos = bipBone.transform.position;
 					targetPos = new Vector3(tPos.x, 0, 0);
 				}
 				else
@@ -264,7 +264,7 @@ public class HeroUIModelManager : MonoBehaviour {
 				{
 					// The effect is added before its parent is moved, so it moves with the parent
 					// to the target position.
-					_effects[0] = NGUITools.AddChild(_leftEffectPos, _effectPrefabs[0]);
+					_effects[Left] = NGUITools.AddChild(_leftEffectPos, _effectPrefabs[Blue]);
 					
 					_leftEffectPos.transform.position = targetPos;
 				}
@@ -274,11 +274,11 @@ public class HeroUIModelManager : MonoBehaviour {
 		case 12:
 			if(_heros[0] != null)
 			{
-				GameObject obj = SystemUtil.FindChild(_heros[0].transform, "Bip001");
+				GameObject bipBone = SystemUtil.FindChild(_heros[0].transform, "Bip001");
 				Vector3 targetPos;
-				if(obj != null)
+				if(bipBone != null)
 				{
-					Vector3 tPos = obj.transform.position;
+					Vector3 tPos = bipBone.transform.position;
 					targetPos = new Vector3(tPos.x, 0, 0);
 				}
 				else
@@ -287,25 +287,25 @@ public class HeroUIModelManager : MonoBehaviour {
 				}
 				if(_leftEffectPos != null)
 				{
-					_effects[0] = NGUITools.AddChild(_leftEffectPos, _effectPrefabs[1]);
+					_effects[Left] = NGUITools.AddChild(_leftEffectPos, _effectPrefabs[Red]);
 					
 					_leftEffectPos.transform.position = targetPos;
 				}
 			}
 			break;
 		case 13:
-			if(_effects[0] != null)
+			if(_effects[Left] != null)
 			{
-				Object.Destroy(_effects[0]);
+				Object.Destroy(_effects[Left]);
 			}
 			
 			if(_heros[0] != null)
 			{
 				Vector3 targetPos;
-				GameObject obj = SystemUtil.FindChild(_heros[0].transform, "Bip001");
-				if(obj != null)
+				GameObject bipBone = SystemUtil.FindChild(_heros[0].transform, "Bip001");
+				if(bipBone != null)
 				{
-					Vector3 tPos = obj.transform.position;
+					Vector3 tPos = bipBone.transform.position;
 					targetPos = new Vector3(tPos.x, 0, 0);
 				}
 				else
@@ -314,27 +314,27 @@ public class HeroUIModelManager : MonoBehaviour {
 				}
 				if(_leftEffectPos != null)
 				{
-					_effects[0] = NGUITools.AddChild(_leftEffectPos, _effectPrefabs[2]);
+					_effects[Left] = NGUITools.AddChild(_leftEffectPos, _effectPrefabs[Yellow]);
 					
 					_leftEffectPos.transform.position = targetPos;
 				}
 			}
 			break;
 		case 14:
-			if(_effects[0] != null)
+			if(_effects[Left] != null)
 			{
-				Object.Destroy(_effects[0]);
+				Object.Destroy(_effects[Left]);
 			}
 			break;
 
 		case 21:
 			if(_heros[1] != null)
 			{
-				GameObject obj = SystemUtil.FindChild(_heros[1].transform, "Bip001");
+				GameObject bipBone = SystemUtil.FindChild(_heros[1].transform, "Bip001");
 				Vector3 targetPos;
-				if(obj != null)
+				if(bipBone != null)
 				{
-					Vector3 tPos = obj.transform.position;
+					Vector3 tPos = bipBone.transform.position;
 					targetPos = new Vector3(tPos.x, 0, 0);
 				}
 				else
@@ -343,7 +343,7 @@ public class HeroUIModelManager : MonoBehaviour {
 				}
 				if(null != _rightEffectPos)
 				{
-					_effects[1] = NGUITools.AddChild(_rightEffectPos, _effectPrefabs[0]);
+					_effects[Right] = NGUITools.AddChild(_rightEffectPos, _effectPrefabs[Blue]);
 					
 					_rightEffectPos.transform.position = targetPos;
 				}
@@ -352,11 +352,11 @@ public class HeroUIModelManager : MonoBehaviour {
 		case 22:
 			if(_heros[1] != null)
 			{
-				GameObject obj = SystemUtil.FindChild(_heros[1].transform, "Bip001");
+				GameObject bipBone = SystemUtil.FindChild(_heros[1].transform, "Bip001");
 				Vector3 targetPos;
-				if(obj != null)
+				if(bipBone != null)
 				{
-					Vector3 tPos = obj.transform.position;
+					Vector3 tPos = bipBone.transform.position;
 					targetPos = new Vector3(tPos.x, 0, 0);
 				}
 				else
@@ -365,25 +365,25 @@ public class HeroUIModelManager : MonoBehaviour {
 				}
 				if(null != _rightEffectPos)
 				{
-					_effects[1] = NGUITools.AddChild(_rightEffectPos, _effectPrefabs[1]);
+					_effects[Right] = NGUITools.AddChild(_rightEffectPos, _effectPrefabs[Red]);
 					
 					_rightEffectPos.transform.position = targetPos;
 				}
 			}
 			break;
 		case 23:
-			if(_effects[1] != null)
+			if(_effects[Right] != null)
 			{
-				Object.Destroy(_effects[1]);
+				Object.Destroy(_effects[Right]);
 			}
 			
 			if(_heros[1] != null)
 			{
-				GameObject obj = SystemUtil.FindChild(_heros[1].transform, "Bip001");
+				GameObject bipBone = SystemUtil.FindChild(_heros[1].transform, "Bip001");
 				Vector3 targetPos;
-				if(obj != null)
+				if(bipBone != null)
 				{
-					Vector3 tPos = obj.transform.position;
+					Vector3 tPos = bipBone.transform.position;
 					targetPos = new Vector3(tPos.x, 0, 0);
 				}
 				else
@@ -392,7 +392,7 @@ public class HeroUIModelManager : MonoBehaviour {
 				}
 				if(null != _rightEffectPos)
 				{
-					_effects[1] = NGUITools.AddChild(_rightEffectPos, _effectPrefabs[2]);
+					_effects[Right] = NGUITools.AddChild(_rightEffectPos, _effectPrefabs[Yellow]);
 					
 					_rightEffectPos.transform.position = targetPos;
 				}
