@@ -741,13 +741,13 @@ public class HeroUIEquipList : HeroUIEquipBase
         {
             HeroTableData heroInfo1 = HeroTable.GetProperty(info1.tableData.OptionPoint[0]);
             HeroTableData heroInfo2 = HeroTable.GetProperty(info2.tableData.OptionPoint[0]);
-            var flag = sortByHeroGrade(heroInfo1, heroInfo2);
-            return sortByGradeDetail(flag, info1, info2, false);
+            var gradeOrder = sortByHeroGrade(heroInfo1, heroInfo2);
+            return sortByGradeDetail(gradeOrder, info1, info2, false);
         }
         else
         {
-            var flag = sortByGrade(info1.tableData, info2.tableData);
-            return sortByGradeDetail(flag, info1, info2, false);
+            var gradeOrder = sortByGrade(info1.tableData, info2.tableData);
+            return sortByGradeDetail(gradeOrder, info1, info2, false);
         }
     }
     private int sortByGradeDecrease(ItemInfo info1, ItemInfo info2)
@@ -756,15 +756,15 @@ public class HeroUIEquipList : HeroUIEquipBase
         {
             HeroTableData heroInfo1 = HeroTable.GetProperty(info1.tableData.OptionPoint[0]);
             HeroTableData heroInfo2 = HeroTable.GetProperty(info2.tableData.OptionPoint[0]);
-            var flag = sortByHeroGradeDecrease(heroInfo1, heroInfo2);
-            return sortByGradeDetail(flag, info1, info2, false);
+            var gradeOrder = sortByHeroGradeDecrease(heroInfo1, heroInfo2);
+            return sortByGradeDetail(gradeOrder, info1, info2, false);
         }
         else
         {
-            var flag = sortByGradeDecrease(info1.tableData, info2.tableData);
+            var gradeOrder = sortByGradeDecrease(info1.tableData, info2.tableData);
             // Only this branch passes isDesc true. On the fragment tab a tie stays in its default
             // direction.
-            return sortByGradeDetail(flag, info1, info2, true);
+            return sortByGradeDetail(gradeOrder, info1, info2, true);
         }
     }
     private int sortByGrade(StoneInfo info1, StoneInfo info2)
@@ -787,10 +787,10 @@ public class HeroUIEquipList : HeroUIEquipBase
     /// that tab's main option, found by its slot in the first item, with the higher value first.
     /// isDesc flips the result.
     /// </summary>
-    private int sortByGradeDetail(int flag, ItemInfo info1, ItemInfo info2, bool isDesc)
+    private int sortByGradeDetail(int order, ItemInfo info1, ItemInfo info2, bool isDesc)
     {
-        if (flag != 0)
-            return flag;
+        if (order != 0)
+            return order;
 
         int getOptionPoint1 = -1;
         int getOptionPoint2 = -1;
@@ -818,23 +818,23 @@ public class HeroUIEquipList : HeroUIEquipBase
 
             if (getOptionPoint1 > getOptionPoint2)
             {
-                flag = -1;
+                order = -1;
             }
             else if (getOptionPoint1 == getOptionPoint2)
             {
-                flag = 0;
+                order = 0;
             }
             else
             {
-                flag = 1;
+                order = 1;
             }
         }
 
-        // Negating the result of the first compare is not needed here, because a nonzero flag
+        // Negating the result of the first compare is not needed here, because a nonzero order
         // already returned above.
         if (isDesc)
-            flag = -flag;
-        return flag;
+            order = -order;
+        return order;
     }
 
     /// <summary>
