@@ -1222,7 +1222,7 @@ public class HeroUIInfo : MonoBehaviour {
 			
 			if(!string.IsNullOrEmpty(objName))
 			{
-				HeroUIManager tempState = HeroUIManager.Instance;
+				HeroUIManager uiManager = HeroUIManager.Instance;
 				//중첩 레이어 들의 자식중 토글이 열려 있는 경우 닫아 준뒤 상태 변환을 해준다.
 				if (HeroUIStateUP.Instance.gameObject.activeInHierarchy)
 				{
@@ -1243,7 +1243,7 @@ public class HeroUIInfo : MonoBehaviour {
 					_backToInvenNum = 2;
 					HeroListUI.Instance._isRecovery = false;
 					Instance.ChangeToggleState(HeroUIConst.StateType.kStateEquip);
-					tempState.SwitchState(HeroUIConst.StateType.kStateEquip);
+					uiManager.SwitchState(HeroUIConst.StateType.kStateEquip);
 					HeroSkillUpgradeUI.Instance.Hide();
 					break;
 				case "Button_HeroUI_Info_UP":
@@ -1293,7 +1293,7 @@ public class HeroUIInfo : MonoBehaviour {
 					{
 						HeroTeamUI.Instance.IsRecoveryShow = true;
 						HeroListUI.Instance._isRecovery = false;
-						tempState.SwitchState(HeroUIConst.StateType.kTeam);
+						uiManager.SwitchState(HeroUIConst.StateType.kTeam);
 						HeroTeamUI.Instance.MemberRemove(_aHero);
 						HeroSkillUpgradeUI.Instance.Hide();
 					}
@@ -1303,7 +1303,7 @@ public class HeroUIInfo : MonoBehaviour {
 					{
 						HeroSkillUpgradeUI.Instance.Hide();
 						HeroTeamUI.Instance.IsRecoveryShow = true;
-						tempState.SwitchState(HeroUIConst.StateType.kTeam);
+						uiManager.SwitchState(HeroUIConst.StateType.kTeam);
 						HeroTeamUI.Instance.MemberChange(_aHero);
 						if(HeroTeamUI.Instance.PlacementStatus != HeroInven.PlacementEnum.kCastle)
 						{
@@ -1312,20 +1312,20 @@ public class HeroUIInfo : MonoBehaviour {
 					}
 					break;
 				case "Button_HeroUI_Info_Sell":
-					HeroInfo HeroTemp=HeroInven.Instance.ActiveHero;
+					HeroInfo activeHero=HeroInven.Instance.ActiveHero;
 					// Party members and placed heroes cannot be sold; the confirm dialog calls
 					// OnClickSellConfirm.
-					if (HeroTemp.IsPartyMember())
+					if (activeHero.IsPartyMember())
 					{
 						MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("Label_MsgBox_HeroUI_Sell_NoParty"));
 						return;
 					}
-					else if (0<HeroTemp.town_object_seq)
+					else if (0<activeHero.town_object_seq)
 					{
 						MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("_valueHeroInfoWarnSellPlaceHero"));
 						return;
 					}
-					MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_MsgBox_HeroUI_Sell_Ask"),HeroTemp.tableData.SellItemCount), gameObject,"OnClickSellConfirm",InGameMessageTable.GetPropertyFromLanguage("Label_MsgBox_HeroUI_Sell_Purchase"));
+					MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("Label_MsgBox_HeroUI_Sell_Ask"),activeHero.tableData.SellItemCount), gameObject,"OnClickSellConfirm",InGameMessageTable.GetPropertyFromLanguage("Label_MsgBox_HeroUI_Sell_Purchase"));
 					
 					break;
 				case "Button_HeroUI_Info_Exit":
@@ -1335,7 +1335,7 @@ public class HeroUIInfo : MonoBehaviour {
 					}
 					HeroTeamUI.Instance.IsRecoveryShow = true;
 					_backToInvenNum = 0;
-					tempState.SwitchState(HeroUIConst.StateType.kTeam);
+					uiManager.SwitchState(HeroUIConst.StateType.kTeam);
 					//topinfo
 					if(HeroTeamUI.Instance != null && HeroTeamUI.Instance.gameObject.activeSelf)
 					{
@@ -1344,7 +1344,7 @@ public class HeroUIInfo : MonoBehaviour {
 					}
 					break;
 				case "Button_HeroUI_Info_Herit":
-					tempState.SwitchState(HeroUIConst.StateType.kStateHerit);
+					uiManager.SwitchState(HeroUIConst.StateType.kStateHerit);
 					break;
 				case "Button_HeroUI_Info_Evolution":
 					if(Table<HeroEvolutionTableData>.DataList == null)
@@ -1388,7 +1388,7 @@ public class HeroUIInfo : MonoBehaviour {
 					}
 
 					HeroListUI.Instance._isRecovery = false;
-					tempState.SwitchState(HeroUIConst.StateType.kStateAwake);
+					uiManager.SwitchState(HeroUIConst.StateType.kStateAwake);
 					break;
 				case "Button_HeroUI_Info_SkillUP":
 					break;
@@ -1419,7 +1419,7 @@ public class HeroUIInfo : MonoBehaviour {
 						MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("MaterialNotCollocate"));
 					}else {
 						HeroTeamUI.Instance.IsRecoveryShow = true;
-						tempState.SwitchState(HeroUIConst.StateType.kTeam);
+						uiManager.SwitchState(HeroUIConst.StateType.kTeam);
 						HeroTeamUI.Instance.OnPlaceHero(_aHero);
 						IsShowFetter = true;
 						HeroSkillUpgradeUI.Instance.Hide();
@@ -1429,7 +1429,7 @@ public class HeroUIInfo : MonoBehaviour {
 				case "Button_HeroUI_Info_PlaceLeave":
 					HeroTeamUI.Instance.IsRecoveryShow = true;
 					HeroListUI.Instance._isRecovery = false;
-					tempState.SwitchState(HeroUIConst.StateType.kTeam);
+					uiManager.SwitchState(HeroUIConst.StateType.kTeam);
 					HeroTeamUI.Instance.OnPlaceLeaveHero(_aHero);
 					HeroSkillUpgradeUI.Instance.Hide();
 					break;
@@ -2117,9 +2117,9 @@ public void OnClickEquipAttribute()
 	/// destroyed.
 	/// </summary>
 	public void OnInfoEquip() {
-		GameObject objTemp = new GameObject();
-		objTemp.name = "Button_HeroUI_Info_Equip";
-		OnClickInfo(objTemp);
+		GameObject equipButton = new GameObject();
+		equipButton.name = "Button_HeroUI_Info_Equip";
+		OnClickInfo(equipButton);
 	}
 
 	public void ShowHeroFriendSystem()
