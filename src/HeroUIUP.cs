@@ -259,10 +259,10 @@ public class HeroUIUP : MonoBehaviour
         i_LevelPlus = 1;
         HeroSkillUpgradeUI.Instance.Hide();
         #region NEW
-        ExpUpGradeTableData expUptemp = ExpUpGradeTable.GetPropertyFromLevel(_beforeEnchant);
-        if (expUptemp != null)
+        ExpUpGradeTableData expUpGrade = ExpUpGradeTable.GetPropertyFromLevel(_beforeEnchant);
+        if (expUpGrade != null)
         {
-            int NeedItemID = expUptemp.NeedItemID;
+            int NeedItemID = expUpGrade.NeedItemID;
             itemdata = ItemTable.GetProperty(NeedItemID);
             int EnchantItemCount = ItemInven.Instance.GetItemCountByTableID(NeedItemID);
             if (itemdata != null)
@@ -284,7 +284,7 @@ public class HeroUIUP : MonoBehaviour
 
             // The gold cost is per item times the item count. For example, NeedGold 500 and
             // NeedItemNum 4 need 2000 gold.
-            b_IsLackGold = UserInfo.Instance.UserInfoData.gold < expUptemp.NeedGold * expUptemp.NeedItemNum;
+            b_IsLackGold = UserInfo.Instance.UserInfoData.gold < expUpGrade.NeedGold * expUpGrade.NeedItemNum;
             // One material is enough to allow a send; only the progress label uses NeedItemNum.
             b_IsLackMaterial = EnchantItemCount < 1;
             LabelEnchantMaterialCount.text = string.Format("{0}", EnchantItemCount);
@@ -293,7 +293,7 @@ public class HeroUIUP : MonoBehaviour
             // "/", is tinted red. For example, gold 800 of 2000 shows "2000/[FF0000]800".
             LabelGoldCount.text = string.Format("{1}/{2}{0}"
                     ,UserInfo.Instance.UserInfoData.gold
-                    ,expUptemp.NeedGold * expUptemp.NeedItemNum
+                    ,expUpGrade.NeedGold * expUpGrade.NeedItemNum
                     ,b_IsLackGold? "[FF0000]" : string.Empty);
         }
         #endregion
@@ -331,49 +331,49 @@ public class HeroUIUP : MonoBehaviour
             }
             // i_LevelPlus is read into the gap row before it is cleared. Later calls to
             // RefreshExpInfo and CalculateLevelPlus start from zero again.
-            int[] temp = new int[] { i_LevelPlus, (int)(status_after.attack - status_before.attack), (int)(status_after.defense - status_before.defense), (int)(status_after.hp - status_before.hp) };
+            int[] gaps = new int[] { i_LevelPlus, (int)(status_after.attack - status_before.attack), (int)(status_after.defense - status_before.defense), (int)(status_after.hp - status_before.hp) };
             // Reset here so a later RefreshUpInfo does not add this preview's +1 into the enchant
             // shown on the card.
             i_LevelPlus = 0;
             // The width of the largest gap sets the padding for every gap in the row, so the
             // "(+n)" labels line up. For example, gaps {1, 45, 30, 120} give a max of 120, and
             // each value is padded to 3 characters.
-            int gapmax = temp.Max();
+            int gapmax = gaps.Max();
             // If every gap is 0 or below, the chain falls through to the last branch, which uses
             // the 4-wide format.
             if (0 < gapmax && gapmax < 10)
             {
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < gaps.Length; i++)
                 {
-                    _statusGap[i].text = string.Format("(+{0})", temp[i]);
+                    _statusGap[i].text = string.Format("(+{0})", gaps[i]);
                 }
             }
             else if (10 <= gapmax && gapmax < 100)
             {
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < gaps.Length; i++)
                 {
-                    _statusGap[i].text = string.Format("(+{0,2:N0})", temp[i]);
+                    _statusGap[i].text = string.Format("(+{0,2:N0})", gaps[i]);
                 }
             }
             else if (100 <= gapmax && gapmax < 1000)
             {
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < gaps.Length; i++)
                 {
-                    _statusGap[i].text = string.Format("(+{0,3:N0})", temp[i]);
+                    _statusGap[i].text = string.Format("(+{0,3:N0})", gaps[i]);
                 }
             }
             else if (1000 <= gapmax && gapmax < 10000)
             {
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < gaps.Length; i++)
                 {
-                    _statusGap[i].text = string.Format("(+{0,4:N0})", temp[i]);
+                    _statusGap[i].text = string.Format("(+{0,4:N0})", gaps[i]);
                 }
             }
             else
             {
-                for (int i = 0; i < temp.Length; i++)
+                for (int i = 0; i < gaps.Length; i++)
                 {
-                    _statusGap[i].text = string.Format("(+{0,4:N0})", temp[i]);
+                    _statusGap[i].text = string.Format("(+{0,4:N0})", gaps[i]);
                 }
             }
         }
@@ -382,17 +382,17 @@ public class HeroUIUP : MonoBehaviour
         int PointNow = HeroInven.Instance.ActiveHero.enchantPoint;
         // The progress is set only when the level has an ExpUpGrade row. If NeedItemNum is 0, the
         // float division gives Infinity or NaN as the fill.
-        if (expUptemp != null)
+        if (expUpGrade != null)
         {
-            _curProgress.fillAmount = (PointNow / (float)expUptemp.NeedItemNum);
-            _curItemNumLabel.text = string.Format("{0}/{1}", PointNow, expUptemp.NeedItemNum);
+            _curProgress.fillAmount = (PointNow / (float)expUpGrade.NeedItemNum);
+            _curItemNumLabel.text = string.Format("{0}/{1}", PointNow, expUpGrade.NeedItemNum);
         }
     }
 
     #region levelup 
-    public void SetupHeroUpgrade(int temp = 0)
+    public void SetupHeroUpgrade(int levelsGained = 0)
     {
-        _stageNum = temp;
+        _stageNum = levelsGained;
 
         gameObject.SetActive(true);
         HeroSkillUpgradeUI.Instance.Hide();
@@ -427,11 +427,11 @@ public class HeroUIUP : MonoBehaviour
 
 
         _beforeEnchant = HeroInven.Instance.ActiveHero.enchant;
-        // temp is the number of levels just gained, passed in from Recv_S2C_HeroLevelup. It lets
+        // levelsGained is passed in from Recv_S2C_HeroLevelup. It lets
         // the screen show the new level before HeroInven holds the refreshed hero.
-        int heroLevel = HeroInven.Instance.ActiveHero.level +temp;
+        int heroLevel = HeroInven.Instance.ActiveHero.level +levelsGained;
         i_LevelPlus = 1;
-        LevelTableData leveldataaaa = LevelTable.GetPropertyFromLevel(heroLevel);
+        LevelTableData levelData = LevelTable.GetPropertyFromLevel(heroLevel);
         //exppotion   itemtableID 站存
         _materialID = GlobalTable.GetNote("HeroLevel_ExpBook");
         itemdata= ItemTable.GetProperty(_materialID);
@@ -445,11 +445,11 @@ public class HeroUIUP : MonoBehaviour
         Sprite_Material.spriteName = itemdata.IconID;
         //item exppotion
 
-        LevelTableData LvMAX = LevelTable.GetPropertyFromLevel(heroLevel + 1);
-        if (leveldataaaa != null && LvMAX != null)
+        LevelTableData nextLevelData = LevelTable.GetPropertyFromLevel(heroLevel + 1);
+        if (levelData != null && nextLevelData != null)
         {
             //需要幾個exp道具才能升級
-            expCount = Mathf.CeilToInt((LvMAX.LevelUpEXP_1 - HeroInven.Instance.ActiveHero.exp) / (float)(itemdata.OptionPoint[0]));
+            expCount = Mathf.CeilToInt((nextLevelData.LevelUpEXP_1 - HeroInven.Instance.ActiveHero.exp) / (float)(itemdata.OptionPoint[0]));
             // At least one book is always asked for, even when the exp is already full.
             expCount = expCount > 0 ? expCount : 1;
             // itemdata was already dereferenced above, so this check never guards those earlier
@@ -468,17 +468,17 @@ public class HeroUIUP : MonoBehaviour
         {
 			HeroInfo hero = HeroInven.Instance.ActiveHero;
 			int MaxLevel=0;
-			int tempLevel=0;
+			int heroMaxLevel=0;
 			MaxLevel= AccountLevelTable.GetMaxHeroLevelFromLevel(UserInfo.Instance.UserInfoData.accountInfo.level);
 			// The level cap rises with enchant by HeroLevel_IntensifyRatio percent, using integer
 			// division. For example, MaxLevel 60, enchant 5 and a ratio of 200 give 60 + 10 = 70.
-			tempLevel=hero.tableData.MaxLevel+(hero.enchant * GlobalTable.GetNote ("HeroLevel_IntensifyRatio") / 100);
+			heroMaxLevel=hero.tableData.MaxLevel+(hero.enchant * GlobalTable.GetNote ("HeroLevel_IntensifyRatio") / 100);
 			Max=MaxLevel;
-			Lv=HeroInven.Instance.ActiveHero.level + temp;
-			MaxLv=tempLevel;
+			Lv=HeroInven.Instance.ActiveHero.level + levelsGained;
+			MaxLv=heroMaxLevel;
 		    // The lower of the hero's own cap and the account cap is shown as the limit.
-		    if(MaxLevel>=tempLevel){
-				Lbl_BeforeUpgrade[0].text = Lv + "/" + tempLevel;
+		    if(MaxLevel>=heroMaxLevel){
+				Lbl_BeforeUpgrade[0].text = Lv + "/" + heroMaxLevel;
 		    }else{
 				Lbl_BeforeUpgrade[0].text = Lv + "/" + MaxLevel;
 			}
@@ -487,7 +487,7 @@ public class HeroUIUP : MonoBehaviour
 			Lbl_BeforeUpgrade[3].text = ((int)status_before.hp).ToString();
 			// Both checks may fire. The account-cap message is set second, so it wins when both
 			// caps equal Lv.
-			if(Lv==tempLevel){
+			if(Lv==heroMaxLevel){
 				maxinfo.text=InGameMessageTable.GetPropertyFromLanguage("limitLevel");
 				afterup.SetActive(false);
 				maxinfo.gameObject.SetActive(true);
@@ -501,15 +501,15 @@ public class HeroUIUP : MonoBehaviour
 			
 			// The after-preview is shown only when neither cap is reached. Its "/max" value is the
 			// lower cap.
-			if(Lv!=MaxLevel&&Lv!=tempLevel&&MaxLevel>=tempLevel){
+			if(Lv!=MaxLevel&&Lv!=heroMaxLevel&&MaxLevel>=heroMaxLevel){
 				afterup.SetActive(true);
 				maxinfo.gameObject.SetActive(false);
-				StaticLbl_AfterUpgrade[0].text = Lv+1 + "/" + tempLevel;
+				StaticLbl_AfterUpgrade[0].text = Lv+1 + "/" + heroMaxLevel;
 				StaticLbl_AfterUpgrade[1].text = ((int)status_after.attack).ToString();
 				StaticLbl_AfterUpgrade[2].text = ((int)status_after.defense).ToString();
 				StaticLbl_AfterUpgrade[3].text = ((int)status_after.hp).ToString();
 			}
-			else if(Lv!=MaxLevel&&Lv!=tempLevel){
+			else if(Lv!=MaxLevel&&Lv!=heroMaxLevel){
 				afterup.SetActive(true);
 				maxinfo.gameObject.SetActive(false);
 				StaticLbl_AfterUpgrade[0].text = Lv+1 + "/" + MaxLevel;
@@ -589,16 +589,16 @@ public class HeroUIUP : MonoBehaviour
             {
                 if (_heroSlotTitlePrefab != null && _heroSlotTitlePositions != null)
                 {
-                    GameObject tempobj = null;
+                    GameObject titleObject = null;
                     _heroSlotTitles = new HeroBG_Slot[MaxHeroSlot];
                     for (int i = 0; i < MaxHeroSlot; i++)
                     {
                         if (_heroSlotTitlePositions[i] != null)
                         {
-                            tempobj = NGUITools.AddChild(_heroSlotTitlePositions[i], _heroSlotTitlePrefab);
-                            if (tempobj != null)
+                            titleObject = NGUITools.AddChild(_heroSlotTitlePositions[i], _heroSlotTitlePrefab);
+                            if (titleObject != null)
                             {
-                                _heroSlotTitles[i] = tempobj.GetComponent<HeroBG_Slot>();
+                                _heroSlotTitles[i] = titleObject.GetComponent<HeroBG_Slot>();
                             }
                         }
                     }
@@ -1529,12 +1529,12 @@ public class HeroUIUP : MonoBehaviour
                 case 0:
                     ItemInfo item = ItemInven.Instance.GetItem(_materialID);
 
-                    HeroInfo tmpheroinfo = HeroInven.Instance.GetHeroInfo(_s2cHeroLevelup.hero_uid);
+                    HeroInfo heroInfo = HeroInven.Instance.GetHeroInfo(_s2cHeroLevelup.hero_uid);
                     // The level difference lets the screen preview the new level before the hero
                     // inventory is refreshed.
-                    SetupHeroUpgrade(_s2cHeroLevelup.level - tmpheroinfo.level);
-                    FightRatioUI.Instance.SetHeroEnchantFightRatio(tmpheroinfo);
-                    HeroUIInfo.Instance.SetupFightRatio(tmpheroinfo);
+                    SetupHeroUpgrade(_s2cHeroLevelup.level - heroInfo.level);
+                    FightRatioUI.Instance.SetHeroEnchantFightRatio(heroInfo);
+                    HeroUIInfo.Instance.SetupFightRatio(heroInfo);
 
                     if (TutorialUI.Instance && TutorialUI.Instance.IsTutorial())
                     {
