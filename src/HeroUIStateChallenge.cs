@@ -37,8 +37,8 @@ public class HeroUIStateChallenge : HeroUIStateBase
 	private int _priceAutoSkill;
 	private bool _isAutoSkill;
 	
-	public bool[] _selectPortions = new bool[6];
-	private int[] _aviablePotions = new int[6];
+	public bool[] _selectPortions = new bool[POTION_MAX];
+	private int[] _aviablePotions = new int[POTION_MAX];
 	
 	private HeroUIStateAdv.Portion[] _portions = null;
 	public GameObject _portionPrefab;
@@ -226,16 +226,16 @@ public class HeroUIStateChallenge : HeroUIStateBase
 		// The cards are created only once; later calls reuse them and only refresh the counts.
 		if( _portions == null )
 		{
-			GameObject objTemp = null;
-			_portions = new HeroUIStateAdv.Portion[6];
-			for(int i=0; i<6; i++)
+			GameObject cardObject = null;
+			_portions = new HeroUIStateAdv.Portion[POTION_MAX];
+			for(int i=0; i<POTION_MAX; i++)
 			{
-				objTemp = NGUITools.AddChild(_portionPositions[i], _portionPrefab);
-				if( objTemp != null )
+				cardObject = NGUITools.AddChild(_portionPositions[i], _portionPrefab);
+				if( cardObject != null )
 				{
 					tableId = _aviablePotions[i];
 					
-					_portions[i].Card = objTemp.GetComponentInChildren<HeroPortionCard>();
+					_portions[i].Card = cardObject.GetComponentInChildren<HeroPortionCard>();
 					_portions[i].Card.UpdateCard(tableId, i, 0);
 
 					_portions[i].SelectImg = _selectArrows[i];
@@ -247,7 +247,7 @@ public class HeroUIStateChallenge : HeroUIStateBase
 			}
 		}
 		
-		for(int i=0; i < 6; i++)
+		for(int i=0; i < POTION_MAX; i++)
 		{
 			tableId = _aviablePotions[i];
 			
@@ -450,7 +450,7 @@ public class HeroUIStateChallenge : HeroUIStateBase
 			// default explanation text.
 			_portions[position].IsSelect = !_portions[position].IsSelect;
 			
-			for(int i=0; i<6; i++)
+			for(int i=0; i<POTION_MAX; i++)
 			{
 				_selectArrows[i].gameObject.SetActive(false);
 			}
@@ -462,7 +462,7 @@ public class HeroUIStateChallenge : HeroUIStateBase
 			else
 			{
 				position = -1;
-				for(int i=0; i<6; i++)
+				for(int i=0; i<POTION_MAX; i++)
 				{
 					if( _portions[i].IsSelect )
 					{
@@ -492,11 +492,11 @@ public class HeroUIStateChallenge : HeroUIStateBase
 	{
 		// Always returns six entries in slot order, with the item uid for a selected potion and 0
 		// otherwise. It is all zeros when the cards were never built.
-		int[] returnValue = new int[6];
+		int[] returnValue = new int[POTION_MAX];
 		
-		if( _portions != null && _portions.Length == 6 )
+		if( _portions != null && _portions.Length == POTION_MAX )
 		{
-			for(int i=0; i<6; i++)
+			for(int i=0; i<POTION_MAX; i++)
 			{
 				if( _portions[i].Info != null )
 				{
