@@ -116,11 +116,11 @@ public class HonorShopUI : MonoBehaviour {
 	{
 		// The tab object's name must be the integer value of a HonorShopConsume; any other name
 		// makes int.Parse throw.
-		HonorShopConsume temp = (HonorShopConsume)int.Parse(go.name);
+		HonorShopConsume consumeState = (HonorShopConsume)int.Parse(go.name);
 		
-		if(HonorShopManager.Instance.CurrentConsumeState != temp)
+		if(HonorShopManager.Instance.CurrentConsumeState != consumeState)
 		{			
-			HonorShopManager.Instance.CurrentConsumeState = temp;
+			HonorShopManager.Instance.CurrentConsumeState = consumeState;
 		}
 		else
 		{
@@ -136,11 +136,11 @@ public class HonorShopUI : MonoBehaviour {
 	#region tabconsume
 	public void OnClickTabConsume(GameObject go)
 	{
-		HonorShopConsume temp = (HonorShopConsume)int.Parse(go.name);
+		HonorShopConsume consumeState = (HonorShopConsume)int.Parse(go.name);
 		
-		if(HonorShopManager.Instance.CurrentConsumeState != temp)
+		if(HonorShopManager.Instance.CurrentConsumeState != consumeState)
 		{			
-			HonorShopManager.Instance.CurrentConsumeState = temp;
+			HonorShopManager.Instance.CurrentConsumeState = consumeState;
 		}
 		else
 		{
@@ -210,9 +210,9 @@ public class HonorShopUI : MonoBehaviour {
 			// existing ones are reused.
 			if(tableList.Count <= i)
 			{
-				GameObject temp = NGUITools.AddChild(modelParent, prefabModel);
+				GameObject slotObject = NGUITools.AddChild(modelParent, prefabModel);
 				
-				tableList.Add(temp.GetComponent<HonorShopUISlot>());
+				tableList.Add(slotObject.GetComponent<HonorShopUISlot>());
 			}
 			
 			tableList[i].gameObject.SetActive(true);
