@@ -230,7 +230,7 @@ public class HeroUIDataManager : MonoBehaviour
                         basicHpRate += itemtableData.GetOptionPointWithType(OptionTypeEnum.kMAX_HP_RATE, item.optionvalue[k], itemenchant);
                     }
                 }
-                // Set효과 계산 #13029
+                // Set효과 계산
                 int setID = 0;
                 if (0 < setID && itemtableData.SetID == setID)
                 {
@@ -264,7 +264,7 @@ public class HeroUIDataManager : MonoBehaviour
                     }
                 }
 
-                // 슬롯 젬 효과 계산 #14491
+                // 슬롯 젬 효과 계산
                 for (int k = 0; k < item.Slot.Length; k++)
                 {
                     if (item.Slot[k] > 0)
@@ -361,7 +361,6 @@ public class HeroUIDataManager : MonoBehaviour
 
             
             HeroUIConst.HeroStatus status = new HeroUIConst.HeroStatus();
-            // #26199 #26200 #26936 #27372 #49165
             if (heroCharacter._isFriendHero == false && heroCharacter._isEnemy == false)
             {
                 // Stats for the player's own heroes add the account-wide points from UserInfo.
@@ -373,7 +372,6 @@ public class HeroUIDataManager : MonoBehaviour
             }
             else
             {
-                // #47953
                 status.attack = (float)System.Math.Floor((float)((baseAttack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicAttackRate / 10000.0f) + basicAttackAdd + heroCharacter.attackPoint + specializeAttackAdd + guildAttackPlus + levelAttack + enchantAttack + tempheroAtk;
                 status.defense = (float)System.Math.Floor((float)((baseDepense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicDefenseRate / 10000.0f) + basicDefenseAdd + heroCharacter.defencePoint + specializeDefenseAdd + guildDefencePlus + levelDefense + enchantDefense + tempheroDef;
                 status.hp = (float)System.Math.Floor((float)((baseHp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicHpRate / 10000.0f) + basicHpAdd + heroCharacter.hpPoint + specializeHpAdd + guildHpPlus + levelHp + enchantHp + tempheroHp;
@@ -649,7 +647,7 @@ public class HeroUIDataManager : MonoBehaviour
                 AwakeAttackRate = awakeTableData2.AttAmount;
             }
 
-            // Set효과 계산 #13029
+            // Set효과 계산
             int setItemID = HeroInven.Instance.InfoLists[hero.uid].SetItemID;
             if (ItemInven.Instance != null)
             {
@@ -724,7 +722,7 @@ public class HeroUIDataManager : MonoBehaviour
                                 }
                             }
 
-                            // 슬롯 젬 효과 계산 #14491
+                            // 슬롯 젬 효과 계산
                             for (int k = 0; k < item.Slot.Length; k++)
                             {
                                 if (item.Slot[k] > 0)
@@ -1054,7 +1052,7 @@ public class HeroUIDataManager : MonoBehaviour
                 }
             }
 
-            // Set효과 계산 #13029
+            // Set효과 계산
             int setItemID = ItemInven.Instance.GetSomeOneHeroSetItemID(hero);
             if (ItemInven.Instance != null)
             {
@@ -1130,7 +1128,7 @@ public class HeroUIDataManager : MonoBehaviour
                             }
                         }
 
-                        // 슬롯 젬 효과 계산 #14491
+                        // 슬롯 젬 효과 계산
                         for (int k = 0; k < itemInfo[i].Slot.Length; k++)
                         {
                             if (itemInfo[i].Slot[k] > 0)
