@@ -343,9 +343,9 @@ public class HeroUIDataManager : MonoBehaviour
             // Level_Coefficient is in 1/10000 per level. The product level × Level_Coefficient is
             // computed as int before the float division.
             int Level_Coefficient = GlobalTable.GetNote("Level_Coefficient");
-            float tempheroAtk = 0;
-            float tempheroDef = 0;
-            float tempheroHp = 0;
+            float starAttack = 0;
+            float starDefense = 0;
+            float starHp = 0;
             // The star bonus is a flat StarXPlus plus StarXRate (1/10000) of the floored level and
             // enchant base, itself floored.
             if (tableData != null)
@@ -354,9 +354,9 @@ public class HeroUIDataManager : MonoBehaviour
                 // 영입 능력으로 올라가는 스텟이다. 그래서 특성이 있는 영웅에게는 추가된다.
                 // 아래것은 특성 순서가 외부에서 임의의 값을 입력하여 특정 색 특성이 추가되어 있을 경우
                 // 해당 영웅의 모양으로 바꾸어 넣는다. 화신용
-                tempheroAtk = tableData.StarAtkPlus + (float)System.Math.Floor((float)((baseAttack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * tableData.StarAtkRate / 10000.0f));
-                tempheroDef = tableData.StarDefencePlus + (float)System.Math.Floor((float)((baseDepense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * tableData.StarDefenceRate / 10000.0f));
-                tempheroHp = tableData.StarHPPlus + (float)System.Math.Floor((float)((baseHp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * tableData.StarHPRate / 10000.0f));
+                starAttack = tableData.StarAtkPlus + (float)System.Math.Floor((float)((baseAttack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * tableData.StarAtkRate / 10000.0f));
+                starDefense = tableData.StarDefencePlus + (float)System.Math.Floor((float)((baseDepense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * tableData.StarDefenceRate / 10000.0f));
+                starHp = tableData.StarHPPlus + (float)System.Math.Floor((float)((baseHp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * tableData.StarHPRate / 10000.0f));
             }
 
             
@@ -366,15 +366,15 @@ public class HeroUIDataManager : MonoBehaviour
                 // Stats for the player's own heroes add the account-wide points from UserInfo.
                 // Friend and enemy heroes take the equivalent points carried on the HeroCharacter
                 // itself, in the else branch below.
-                status.attack = (float)System.Math.Floor((float)((baseAttack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicAttackRate / 10000.0f) + basicAttackAdd + UserInfo.Instance.UserInfoData.attackPoint + specializeAttackAdd + guildAttackPlus + levelAttack + enchantAttack + tempheroAtk;
-                status.defense = (float)System.Math.Floor((float)((baseDepense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicDefenseRate / 10000.0f) + basicDefenseAdd + UserInfo.Instance.UserInfoData.defencePoint + specializeDefenseAdd + guildDefencePlus + levelDefense + enchantDefense + tempheroDef;
-                status.hp = (float)System.Math.Floor((float)((baseHp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicHpRate / 10000.0f) + basicHpAdd + UserInfo.Instance.UserInfoData.hp + specializeHpAdd + guildHpPlus + levelHp + enchantHp + tempheroHp;
+                status.attack = (float)System.Math.Floor((float)((baseAttack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicAttackRate / 10000.0f) + basicAttackAdd + UserInfo.Instance.UserInfoData.attackPoint + specializeAttackAdd + guildAttackPlus + levelAttack + enchantAttack + starAttack;
+                status.defense = (float)System.Math.Floor((float)((baseDepense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicDefenseRate / 10000.0f) + basicDefenseAdd + UserInfo.Instance.UserInfoData.defencePoint + specializeDefenseAdd + guildDefencePlus + levelDefense + enchantDefense + starDefense;
+                status.hp = (float)System.Math.Floor((float)((baseHp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicHpRate / 10000.0f) + basicHpAdd + UserInfo.Instance.UserInfoData.hp + specializeHpAdd + guildHpPlus + levelHp + enchantHp + starHp;
             }
             else
             {
-                status.attack = (float)System.Math.Floor((float)((baseAttack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicAttackRate / 10000.0f) + basicAttackAdd + heroCharacter.attackPoint + specializeAttackAdd + guildAttackPlus + levelAttack + enchantAttack + tempheroAtk;
-                status.defense = (float)System.Math.Floor((float)((baseDepense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicDefenseRate / 10000.0f) + basicDefenseAdd + heroCharacter.defencePoint + specializeDefenseAdd + guildDefencePlus + levelDefense + enchantDefense + tempheroDef;
-                status.hp = (float)System.Math.Floor((float)((baseHp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicHpRate / 10000.0f) + basicHpAdd + heroCharacter.hpPoint + specializeHpAdd + guildHpPlus + levelHp + enchantHp + tempheroHp;
+                status.attack = (float)System.Math.Floor((float)((baseAttack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicAttackRate / 10000.0f) + basicAttackAdd + heroCharacter.attackPoint + specializeAttackAdd + guildAttackPlus + levelAttack + enchantAttack + starAttack;
+                status.defense = (float)System.Math.Floor((float)((baseDepense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicDefenseRate / 10000.0f) + basicDefenseAdd + heroCharacter.defencePoint + specializeDefenseAdd + guildDefencePlus + levelDefense + enchantDefense + starDefense;
+                status.hp = (float)System.Math.Floor((float)((baseHp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + basicHpRate / 10000.0f) + basicHpAdd + heroCharacter.hpPoint + specializeHpAdd + guildHpPlus + levelHp + enchantHp + starHp;
             }
             return status;
         }
@@ -815,9 +815,9 @@ public class HeroUIDataManager : MonoBehaviour
 
             int Level_Coefficient = GlobalTable.GetNote("Level_Coefficient");
 
-            float tempheroAtk = 0;
-            float tempheroDef = 0;
-            float tempheroHp = 0;
+            float starAttack = 0;
+            float starDefense = 0;
+            float starHp = 0;
 
             if (hero.tableData != null)
             {
@@ -825,18 +825,18 @@ public class HeroUIDataManager : MonoBehaviour
                 // 영입 능력으로 올라가는 스텟이다. 그래서 특성이 있는 영웅에게는 추가된다.
                 // 아래것은 특성 순서가 외부에서 임의의 값을 입력하여 특정 색 특성이 추가되어 있을 경우
                 // 해당 영웅의 모양으로 바꾸어 넣는다. 화신용
-                tempheroAtk = hero.tableData.StarAtkPlus + (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.tableData.StarAtkRate / 10000.0f));
-                tempheroDef = hero.tableData.StarDefencePlus + (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.tableData.StarDefenceRate / 10000.0f));
-                tempheroHp = hero.tableData.StarHPPlus + (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.tableData.StarHPRate / 10000.0f));
+                starAttack = hero.tableData.StarAtkPlus + (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.tableData.StarAtkRate / 10000.0f));
+                starDefense = hero.tableData.StarDefencePlus + (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.tableData.StarDefenceRate / 10000.0f));
+                starHp = hero.tableData.StarHPPlus + (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.tableData.StarHPRate / 10000.0f));
             }
 
             // Worked example with Attack 12000, level 10, Level_Coefficient 500, enchant 2 and
             // EnchantRate 1000: the base is 120 × 1.5 × 1.2 = 216, floored to 216. With
             // equipmentAttackRate 1500 that becomes 216 × 1.15 = 248.4, and the flat bonuses are
             // then added unrounded.
-            status.attack = (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + equipmentAttackRate / 10000.0f) + itemAtkPlus + UserInfo.Instance.UserInfoData.attackPoint + basicattackAdd + guildattackPlus + AwakeAttackAdd + levelAttack + enchantAttack + tempheroAtk;
-            status.defense = (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + equipmentDefenseRate / 10000.0f) + itemDefencePlus + UserInfo.Instance.UserInfoData.defencePoint + basicdepenseAdd + guilddefencePlus + AwakeDefenseAdd + levelDefense + enchantDefense + tempheroDef;
-            status.hp = (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + equipmentHpRate / 10000.0f) + itemMaxHpPlus + UserInfo.Instance.UserInfoData.hp + basichpAdd + guildmaxHpPlus + AwakeDefenseHPAdd + levelHp + enchantHp + tempheroHp;
+            status.attack = (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + equipmentAttackRate / 10000.0f) + itemAtkPlus + UserInfo.Instance.UserInfoData.attackPoint + basicattackAdd + guildattackPlus + AwakeAttackAdd + levelAttack + enchantAttack + starAttack;
+            status.defense = (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + equipmentDefenseRate / 10000.0f) + itemDefencePlus + UserInfo.Instance.UserInfoData.defencePoint + basicdepenseAdd + guilddefencePlus + AwakeDefenseAdd + levelDefense + enchantDefense + starDefense;
+            status.hp = (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + equipmentHpRate / 10000.0f) + itemMaxHpPlus + UserInfo.Instance.UserInfoData.hp + basichpAdd + guildmaxHpPlus + AwakeDefenseHPAdd + levelHp + enchantHp + starHp;
 
             return status;
         }
@@ -892,20 +892,20 @@ public class HeroUIDataManager : MonoBehaviour
                 enchantHp = enchantData.EnhanceHPPlus;
             }
 
-            float tempheroAtk = 0;
-            float tempheroDef = 0;
-            float tempheroHp = 0;
+            float starAttack = 0;
+            float starDefense = 0;
+            float starHp = 0;
 
             if (hero != null)
             {
-                tempheroAtk = hero.StarAtkPlus + (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarAtkRate / 10000.0f));
-                tempheroDef = hero.StarDefencePlus + (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarDefenceRate / 10000.0f));
-                tempheroHp = hero.StarHPPlus + (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarHPRate / 10000.0f));
+                starAttack = hero.StarAtkPlus + (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarAtkRate / 10000.0f));
+                starDefense = hero.StarDefencePlus + (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarDefenceRate / 10000.0f));
+                starHp = hero.StarHPPlus + (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarHPRate / 10000.0f));
             }
 
-            status.attack = (float)System.Math.Floor(((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelAttack + enchantAttack + tempheroAtk));
-            status.defense = (float)System.Math.Floor(((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelDefense + enchantDefense + tempheroDef));
-            status.hp = (float)System.Math.Floor(((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelHp + enchantHp + tempheroHp));
+            status.attack = (float)System.Math.Floor(((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelAttack + enchantAttack + starAttack));
+            status.defense = (float)System.Math.Floor(((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelDefense + enchantDefense + starDefense));
+            status.hp = (float)System.Math.Floor(((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelHp + enchantHp + starHp));
             Debug.Log(" status.attack = " + status.attack);
             Debug.Log(" status.defense = " + status.defense);
             Debug.Log(" status.hp = " + status.hp);
@@ -958,20 +958,20 @@ public class HeroUIDataManager : MonoBehaviour
                 enchantHp = enchantData.EnhanceHPPlus;
             }
 
-            float tempheroAtk = 0;
-            float tempheroDef = 0;
-            float tempheroHp = 0;
+            float starAttack = 0;
+            float starDefense = 0;
+            float starHp = 0;
 
             if (hero != null)
             {
-                tempheroAtk = hero.StarAtkPlus + (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarAtkRate / 10000.0f));
-                tempheroDef = hero.StarDefencePlus + (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarDefenceRate / 10000.0f));
-                tempheroHp = hero.StarHPPlus + (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarHPRate / 10000.0f));
+                starAttack = hero.StarAtkPlus + (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarAtkRate / 10000.0f));
+                starDefense = hero.StarDefencePlus + (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarDefenceRate / 10000.0f));
+                starHp = hero.StarHPPlus + (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * hero.StarHPRate / 10000.0f));
             }
 
-            status.attack = (float)System.Math.Floor(((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelAttack + tempheroAtk));
-            status.defense = (float)System.Math.Floor(((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelDefense + tempheroDef));
-            status.hp = (float)System.Math.Floor(((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelHp + tempheroHp));
+            status.attack = (float)System.Math.Floor(((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelAttack + starAttack));
+            status.defense = (float)System.Math.Floor(((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelDefense + starDefense));
+            status.hp = (float)System.Math.Floor(((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (awake * awakePercent) / 10000.0f) + levelHp + starHp));
             return status;
         }
         else
@@ -1246,20 +1246,20 @@ public class HeroUIDataManager : MonoBehaviour
                 enchantHp = enchantData.EnhanceHPPlus;
             }
 
-            float tempheroAtk = 0;
-            float tempheroDef = 0;
-            float tempheroHp = 0;
+            float starAttack = 0;
+            float starDefense = 0;
+            float starHp = 0;
 
             if (heroData != null)
             {
-                tempheroAtk = heroData.StarAtkPlus + (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * heroData.StarAtkRate / 10000.0f));
-                tempheroDef = heroData.StarDefencePlus + (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * heroData.StarDefenceRate / 10000.0f));
-                tempheroHp = heroData.StarHPPlus + (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * heroData.StarHPRate / 10000.0f));
+                starAttack = heroData.StarAtkPlus + (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * heroData.StarAtkRate / 10000.0f));
+                starDefense = heroData.StarDefencePlus + (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * heroData.StarDefenceRate / 10000.0f));
+                starHp = heroData.StarHPPlus + (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f) * heroData.StarHPRate / 10000.0f));
             }
 
-            status.attack = (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + itemAttackRate / 10000.0f) + itemAtkPlus + SomeoneUI.Instance._prSomeoneHero.attackPoint + basicattackAdd + AwakeAttackAdd + guildattackPlus + levelAttack + enchantAttack + tempheroAtk;
-            status.defense = (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + itemDefenceRate / 10000.0f) + itemDefencePlus + SomeoneUI.Instance._prSomeoneHero.defencePoint + basicdepenseAdd + AwakeDefenseAdd + guilddefencePlus + levelDefense + enchantDefense + tempheroDef;
-            status.hp = (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + itemHpRate / 10000.0f) + itemHpPlus + SomeoneUI.Instance._prSomeoneHero.hp + basichpAdd + AwakeDefenseHPAdd + guildmaxHpPlus + levelHp + enchantHp + tempheroHp;
+            status.attack = (float)System.Math.Floor((float)((attack / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + itemAttackRate / 10000.0f) + itemAtkPlus + SomeoneUI.Instance._prSomeoneHero.attackPoint + basicattackAdd + AwakeAttackAdd + guildattackPlus + levelAttack + enchantAttack + starAttack;
+            status.defense = (float)System.Math.Floor((float)((depense / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + itemDefenceRate / 10000.0f) + itemDefencePlus + SomeoneUI.Instance._prSomeoneHero.defencePoint + basicdepenseAdd + AwakeDefenseAdd + guilddefencePlus + levelDefense + enchantDefense + starDefense;
+            status.hp = (float)System.Math.Floor((float)((hp / 100.0f) * (1.0f + (level * Level_Coefficient) / 10000.0f) * (1.0f + (enchant * enchantRate) / 10000.0f))) * (1.0f + itemHpRate / 10000.0f) + itemHpPlus + SomeoneUI.Instance._prSomeoneHero.hp + basichpAdd + AwakeDefenseHPAdd + guildmaxHpPlus + levelHp + enchantHp + starHp;
 
             return status;
         }
