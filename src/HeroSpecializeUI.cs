@@ -519,10 +519,10 @@ public class HeroSpecializeUI : MonoBehaviour
 				ShowSkillUpgradeEffect();
 				// When no table row exists for the new level, the attribute is treated as maxed
 				// and upgrading is disabled.
-				SpecializationTableData propertyFromLevel = SpecializationTable.GetPropertyFromLevel(bsonPacket.specialize_level, (int)(stype + 1));
-				if (propertyFromLevel != null)
+				SpecializationTableData newSpecializeTable = SpecializationTable.GetPropertyFromLevel(bsonPacket.specialize_level, (int)(stype + 1));
+				if (newSpecializeTable != null)
 				{
-					curSpecializeTable = propertyFromLevel;
+					curSpecializeTable = newSpecializeTable;
 					ItemInven.Instance.Send_C2S_Item_Inven(true);
 					HeroInven.Instance.Send_C2S_Hero_Inven(true);
 				}
@@ -541,10 +541,10 @@ public class HeroSpecializeUI : MonoBehaviour
 				break;
 			case HeroSpecializeResult.kFailRate:
 			{
-				SpecializationTableData propertyFromLevel2 = SpecializationTable.GetPropertyFromLevel(bsonPacket.specialize_level, (int)(stype + 1));
-				if (propertyFromLevel2 != null)
+				SpecializationTableData afterFailSpecializeTable = SpecializationTable.GetPropertyFromLevel(bsonPacket.specialize_level, (int)(stype + 1));
+				if (afterFailSpecializeTable != null)
 				{
-					curSpecializeTable = propertyFromLevel2;
+					curSpecializeTable = afterFailSpecializeTable;
 					ItemInven.Instance.Send_C2S_Item_Inven(true);
 					HeroInven.Instance.Send_C2S_Hero_Inven(true);
 				}
@@ -594,10 +594,10 @@ public class HeroSpecializeUI : MonoBehaviour
 			HeroSpecializeResult heroSpecializeResult = (HeroSpecializeResult)bsonPacket.result;
 			if (heroSpecializeResult == HeroSpecializeResult.kSuccess)
 			{
-				SpecializationTableData propertyFromLevel = SpecializationTable.GetPropertyFromLevel(bsonPacket.specialize_level, (int)(stype + 1));
-				if (propertyFromLevel != null)
+				SpecializationTableData newSpecializeTable = SpecializationTable.GetPropertyFromLevel(bsonPacket.specialize_level, (int)(stype + 1));
+				if (newSpecializeTable != null)
 				{
-					curSpecializeTable = propertyFromLevel;
+					curSpecializeTable = newSpecializeTable;
 					ItemInven.Instance.Send_C2S_Item_Inven(true);
 					HeroInven.Instance.Send_C2S_Hero_Inven(true);
 				}
