@@ -133,15 +133,15 @@ public class HeroInven : MonoBehaviour
 		{
 			for(int i=0;i<rs.modifyHeros.Length;i++)
 			{
-				HeroInfo tmp = null;
-				InfoLists.TryGetValue(rs.modifyHeros[i].uid,out tmp);
+				HeroInfo oldHero = null;
+				InfoLists.TryGetValue(rs.modifyHeros[i].uid,out oldHero);
 				// A modified hero that is not held locally is ignored rather than added.
-				if(tmp != null)
+				if(oldHero != null)
 				{
 					// The old object is swapped for the new one in both the dictionary and the
 					// list, so the two collections stay in step.
-					InfoLists.Remove(tmp.uid);
-					_heroInven.hero.Remove(tmp);
+					InfoLists.Remove(oldHero.uid);
+					_heroInven.hero.Remove(oldHero);
 
 					InfoLists.Add(rs.modifyHeros[i].uid,rs.modifyHeros[i]);
 					_heroInven.hero.Add(rs.modifyHeros[i]);
@@ -153,12 +153,12 @@ public class HeroInven : MonoBehaviour
 		{
 			for(int i=0;i<rs.delHeros.Length;i++)
 			{
-				HeroInfo tmp = null;
-				InfoLists.TryGetValue(rs.delHeros[i], out tmp);
-				if(tmp != null)
+				HeroInfo deletedHero = null;
+				InfoLists.TryGetValue(rs.delHeros[i], out deletedHero);
+				if(deletedHero != null)
 				{
-					InfoLists.Remove(tmp.uid);
-					_heroInven.hero.Remove(tmp);
+					InfoLists.Remove(deletedHero.uid);
+					_heroInven.hero.Remove(deletedHero);
 				}
 			}
 		}
