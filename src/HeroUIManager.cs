@@ -79,23 +79,23 @@ public class HeroUIManager : MonoBehaviour
 			_stateDic.Add(type, state);
 		}
 
-		GameObject temp;
-		temp = System.Array.Find(_initStates, delegate(GameObject data)
+		GameObject stateObject;
+		stateObject = System.Array.Find(_initStates, delegate(GameObject data)
 		{
 			return data.name == "List(OFF)";
 		});
-		if (temp != null)
+		if (stateObject != null)
 		{
-			_stateDic.Add(HeroUIConst.StateType.kList, temp.GetComponent<HeroListUI>());
+			_stateDic.Add(HeroUIConst.StateType.kList, stateObject.GetComponent<HeroListUI>());
 		}
 
-		temp = System.Array.Find(_initStates, delegate(GameObject data)
+		stateObject = System.Array.Find(_initStates, delegate(GameObject data)
 		{
 			return data.name == "Team";
 		});
-		if (temp != null)
+		if (stateObject != null)
 		{
-			_stateDic.Add(HeroUIConst.StateType.kTeam, temp.GetComponent<HeroTeamUI>());
+			_stateDic.Add(HeroUIConst.StateType.kTeam, stateObject.GetComponent<HeroTeamUI>());
 		}
 		// kStateAwake shares the HeroUIStateEvolution component with kStateEvolution, so both keys
 		// resolve to the same object.
