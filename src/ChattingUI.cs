@@ -76,7 +76,7 @@ public class ChattingUI : MonoBehaviour
 		this._GuildChatLabel.text = InGameMessageTable.GetPropertyFromLanguage("Chat_Guild");
 		this._ChatChooseLabel.text = InGameMessageTable.GetPropertyFromLanguage("PrivateChat_Tips");
 		this.privateFriendLabel.text = InGameMessageTable.GetPropertyFromLanguage("PrivateChat_Firend");
-		string[] array = new string[]
+		string[] guildLabelKeys = new string[]
 		{
 			"GuildNote",
 			"GuildLog",
@@ -84,9 +84,9 @@ public class ChattingUI : MonoBehaviour
 			"GuildCommonChat",
 			"GuildChat"
 		};
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < guildLabelKeys.Length; i++)
 		{
-			this.StaticsGuildLabels[i].text = InGameMessageTable.GetPropertyFromLanguage(array[i]);
+			this.StaticsGuildLabels[i].text = InGameMessageTable.GetPropertyFromLanguage(guildLabelKeys[i]);
 		}
 		this.GuildChatInput.defaultText = InGameMessageTable.GetPropertyFromLanguage("_txtChatInput");
 		this.bFirstValueChange = true;
@@ -218,13 +218,13 @@ public class ChattingUI : MonoBehaviour
 		{
 			for (int i = 0; i < 30; i++)
 			{
-				GameObject gameObject = NGUITools.AddChild(this._chatMsgRoot.gameObject, this._chatMsgPrefab);
-				if (gameObject != null)
+				GameObject chatSlotObject = NGUITools.AddChild(this._chatMsgRoot.gameObject, this._chatMsgPrefab);
+				if (chatSlotObject != null)
 				{
-					ChattingUISlot component = gameObject.GetComponent<ChattingUISlot>();
-					if (component != null)
+					ChattingUISlot chatSlot = chatSlotObject.GetComponent<ChattingUISlot>();
+					if (chatSlot != null)
 					{
-						this._chatMsgSlotList.Add(component);
+						this._chatMsgSlotList.Add(chatSlot);
 					}
 					else
 					{
@@ -242,13 +242,13 @@ public class ChattingUI : MonoBehaviour
 			{
 				if (this.GuildChatTable != null)
 				{
-					GameObject gameObject2 = NGUITools.AddChild(this.GuildChatTable.gameObject, this._chatMsgPrefab);
-					if (gameObject2 != null)
+					GameObject guildSlotObject = NGUITools.AddChild(this.GuildChatTable.gameObject, this._chatMsgPrefab);
+					if (guildSlotObject != null)
 					{
-						ChattingUISlot component2 = gameObject2.GetComponent<ChattingUISlot>();
-						if (component2 != null)
+						ChattingUISlot guildChatSlot = guildSlotObject.GetComponent<ChattingUISlot>();
+						if (guildChatSlot != null)
 						{
-							this.m_GuildChatMsgSlotList.Add(component2);
+							this.m_GuildChatMsgSlotList.Add(guildChatSlot);
 						}
 						else
 						{
@@ -274,11 +274,11 @@ public class ChattingUI : MonoBehaviour
 	{
 		if (this.GuildChatInput != null)
 		{
-			string text = this.GuildChatInput.value;
+			string chatMsg = this.GuildChatInput.value;
 			this._currentGuildMsgTime = Time.realtimeSinceStartup;
 			this._chatSendMsg = string.Empty;
-			text = Regex.Replace(text, "^\\s+", string.Empty);
-			if (text.Length <= 0)
+			chatMsg = Regex.Replace(chatMsg, "^\\s+", string.Empty);
+			if (chatMsg.Length <= 0)
 			{
 				this.GuildChatInput.value = string.Empty;
 				this.GuildChatInput.isSelected = false;
@@ -304,7 +304,7 @@ public class ChattingUI : MonoBehaviour
 					// same text in a row is refused for 300 seconds.
 					if (this._restrictGuildSameCount < this._chatRestrictionSameCount - 1)
 					{
-						if (this.m_GuildChatSendMsgBefore == text)
+						if (this.m_GuildChatSendMsgBefore == chatMsg)
 						{
 							this._restrictGuildSameCount++;
 						}
@@ -315,10 +315,10 @@ public class ChattingUI : MonoBehaviour
 					}
 					else
 					{
-						float num = this._currentGuildMsgTime - this._restrictGuildLastChatTime;
-						if (num < _chatRestrictionTime)
+						float sameTextElapsed = this._currentGuildMsgTime - this._restrictGuildLastChatTime;
+						if (sameTextElapsed < _chatRestrictionTime)
 						{
-							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - num))), true, null);
+							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - sameTextElapsed))), true, null);
 							this.GuildChatInput.value = string.Empty;
 							this.GuildChatInput.isSelected = false;
 							return;
@@ -327,7 +327,7 @@ public class ChattingUI : MonoBehaviour
 					}
 					// Rate limit for guild chat. Each send within _chatRestrictionInputTimeRange
 					// seconds of the window start adds one to the count. A send after the window
-					// resets the count to zero, and line 383 then restarts the window. When the
+					// resets the count to zero, and the send below then restarts the window. When the
 					// count reaches _chatRestrictionInputCount, sending is blocked for
 					// _chatRestrictionTime seconds after the window start. Defaults: 5 sends in 10
 					// seconds give a 300-second block.
@@ -344,10 +344,10 @@ public class ChattingUI : MonoBehaviour
 					}
 					else
 					{
-						float num2 = this._currentGuildMsgTime - this._restrictGuildLastChatTime;
-						if (num2 < _chatRestrictionTime)
+						float rateElapsed = this._currentGuildMsgTime - this._restrictGuildLastChatTime;
+						if (rateElapsed < _chatRestrictionTime)
 						{
-							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - num2))), true, null);
+							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - rateElapsed))), true, null);
 							this.GuildChatInput.value = string.Empty;
 							this.GuildChatInput.isSelected = false;
 							return;
@@ -357,27 +357,27 @@ public class ChattingUI : MonoBehaviour
 					// NGUI reads square brackets as colour and symbol markup, so user text has
 					// that markup removed before sending. The escaped two-character "\n" sequence
 					// is also dropped, so a sender cannot break lines.
-					if (text.Contains("["))
+					if (chatMsg.Contains("["))
 					{
-						text = NGUIText.StripSymbols(text);
+						chatMsg = NGUIText.StripSymbols(chatMsg);
 					}
-					if (text.Contains("\\n"))
+					if (chatMsg.Contains("\\n"))
 					{
-						text = text.Replace("\\n", string.Empty);
+						chatMsg = chatMsg.Replace("\\n", string.Empty);
 					}
 					if (ChatFilterTable.Instance.Table != null)
 					{
-						string text2 = string.Empty;
+						string filterPattern = string.Empty;
 						for (int i = 0; i < ChatFilterTable.Instance.Table.Length; i++)
 						{
 							// Each filter entry is used as a regular expression, matched
 							// case-insensitively and replaced with "***". A match also sets
 							// _isWarningChat, so the warning lines are shown once the sender's own
 							// message comes back.
-							text2 = ChatFilterTable.Instance.Table[i].FilterStr.ToLower();
-							if (Regex.IsMatch(text, text2, RegexOptions.IgnoreCase))
+							filterPattern = ChatFilterTable.Instance.Table[i].FilterStr.ToLower();
+							if (Regex.IsMatch(chatMsg, filterPattern, RegexOptions.IgnoreCase))
 							{
-								text = Regex.Replace(text, text2, "***", RegexOptions.IgnoreCase);
+								chatMsg = Regex.Replace(chatMsg, filterPattern, "***", RegexOptions.IgnoreCase);
 								if (!this._isWarningChat)
 								{
 									this._isWarningChat = true;
@@ -386,21 +386,21 @@ public class ChattingUI : MonoBehaviour
 						}
 					}
 					GlobalTableData property = Table<GlobalTableData>.GetProperty("MaxChatSize");
-					int num3 = 35;
+					int maxChatSize = 35;
 					if (property != null)
 					{
-						num3 = property.Note;
+						maxChatSize = property.Note;
 					}
 					// Text longer than MaxChatSize (35 when the table row is missing) is cut to
 					// that length and gets "..." added. For example, 40 characters with a limit of
 					// 35 becomes 35 characters plus "...".
-					if (num3 < text.Length)
+					if (maxChatSize < chatMsg.Length)
 					{
-						text = string.Format("{0}...", text.Remove(num3));
+						chatMsg = string.Format("{0}...", chatMsg.Remove(maxChatSize));
 					}
-					if (!string.IsNullOrEmpty(text))
+					if (!string.IsNullOrEmpty(chatMsg))
 					{
-						this._chatSendMsg = text;
+						this._chatSendMsg = chatMsg;
 						this.GuildChatInput.value = string.Empty;
 						this.GuildChatInput.isSelected = false;
 						this._lastGuildChatTime = this._currentGuildMsgTime;
@@ -409,7 +409,7 @@ public class ChattingUI : MonoBehaviour
 							this._restrictGuildLastChatTime = this._currentGuildMsgTime;
 						}
 						this.Send_C2S_Guild_Chat_Send(this._chatSendMsg);
-						this.m_GuildChatSendMsgBefore = text;
+						this.m_GuildChatSendMsgBefore = chatMsg;
 					}
 				}
 			}
@@ -420,11 +420,11 @@ public class ChattingUI : MonoBehaviour
 	{
 		if (this._uiInput != null)
 		{
-			string text = this._uiInput.value;
+			string chatMsg = this._uiInput.value;
 			this._currentMsgTime = Time.realtimeSinceStartup;
 			this._chatSendMsg = string.Empty;
-			text = Regex.Replace(text, "^\\s+", string.Empty);
-			if (text.Length <= 0)
+			chatMsg = Regex.Replace(chatMsg, "^\\s+", string.Empty);
+			if (chatMsg.Length <= 0)
 			{
 				this._uiInput.value = string.Empty;
 				this._uiInput.isSelected = false;
@@ -448,7 +448,7 @@ public class ChattingUI : MonoBehaviour
 					// back to zero and the message is let through.
 					if (this._restrictSameCount < this._chatRestrictionSameCount - 1)
 					{
-						if (this._chatSendMsgBefore == text)
+						if (this._chatSendMsgBefore == chatMsg)
 						{
 							this._restrictSameCount++;
 						}
@@ -459,10 +459,10 @@ public class ChattingUI : MonoBehaviour
 					}
 					else
 					{
-						float num = this._currentMsgTime - this._restrictLastChatTime;
-						if (num < _chatRestrictionTime)
+						float sameTextElapsed = this._currentMsgTime - this._restrictLastChatTime;
+						if (sameTextElapsed < _chatRestrictionTime)
 						{
-							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - num))), false, null);
+							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - sameTextElapsed))), false, null);
 							this._uiInput.value = string.Empty;
 							this._uiInput.isSelected = false;
 							return;
@@ -484,33 +484,33 @@ public class ChattingUI : MonoBehaviour
 					}
 					else
 					{
-						float num2 = this._currentMsgTime - this._restrictLastChatTime;
-						if (num2 < _chatRestrictionTime)
+						float rateElapsed = this._currentMsgTime - this._restrictLastChatTime;
+						if (rateElapsed < _chatRestrictionTime)
 						{
-							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - num2))), false, null);
+							this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Input"), GameUtil.GetTimeString((int)(_chatRestrictionTime - rateElapsed))), false, null);
 							this._uiInput.value = string.Empty;
 							this._uiInput.isSelected = false;
 							return;
 						}
 						this._restrictInputCount = 0;
 					}
-					if (text.Contains("["))
+					if (chatMsg.Contains("["))
 					{
-						text = NGUIText.StripSymbols(text);
+						chatMsg = NGUIText.StripSymbols(chatMsg);
 					}
-					if (text.Contains("\\n"))
+					if (chatMsg.Contains("\\n"))
 					{
-						text = text.Replace("\\n", string.Empty);
+						chatMsg = chatMsg.Replace("\\n", string.Empty);
 					}
 					if (ChatFilterTable.Instance.Table != null)
 					{
-						string text2 = string.Empty;
+						string filterPattern = string.Empty;
 						for (int i = 0; i < ChatFilterTable.Instance.Table.Length; i++)
 						{
-							text2 = ChatFilterTable.Instance.Table[i].FilterStr.ToLower();
-							if (Regex.IsMatch(text, text2, RegexOptions.IgnoreCase))
+							filterPattern = ChatFilterTable.Instance.Table[i].FilterStr.ToLower();
+							if (Regex.IsMatch(chatMsg, filterPattern, RegexOptions.IgnoreCase))
 							{
-								text = Regex.Replace(text, text2, "***", RegexOptions.IgnoreCase);
+								chatMsg = Regex.Replace(chatMsg, filterPattern, "***", RegexOptions.IgnoreCase);
 								if (!this._isWarningChat)
 								{
 									this._isWarningChat = true;
@@ -519,16 +519,16 @@ public class ChattingUI : MonoBehaviour
 						}
 					}
 					GlobalTableData property = Table<GlobalTableData>.GetProperty("MaxChatSize");
-					int num3 = 35;
+					int maxChatSize = 35;
 					if (property != null)
 					{
-						num3 = property.Note;
+						maxChatSize = property.Note;
 					}
-					if (num3 < text.Length)
+					if (maxChatSize < chatMsg.Length)
 					{
-						text = string.Format("{0}...", text.Remove(num3));
+						chatMsg = string.Format("{0}...", chatMsg.Remove(maxChatSize));
 					}
-					if (!string.IsNullOrEmpty(text))
+					if (!string.IsNullOrEmpty(chatMsg))
 					{
 						// Accounts below the ChatLimit level get a message box instead of sending.
 						// The input text is kept in this case, and no send time is recorded.
@@ -538,7 +538,7 @@ public class ChattingUI : MonoBehaviour
 						}
 						else
 						{
-							this._chatSendMsg = text;
+							this._chatSendMsg = chatMsg;
 							this._uiInput.value = string.Empty;
 							this._uiInput.isSelected = false;
 							this._lastChatTime = this._currentMsgTime;
@@ -549,7 +549,7 @@ public class ChattingUI : MonoBehaviour
 								this._restrictLastChatTime = this._currentMsgTime;
 							}
 							this.Send_C2S_Chat_Send(this._chatSendMsg);
-							this._chatSendMsgBefore = text;
+							this._chatSendMsgBefore = chatMsg;
 						}
 					}
 				}
@@ -565,10 +565,10 @@ public class ChattingUI : MonoBehaviour
 			{
 				return;
 			}
-			string text = this.PrivateChatInput.value;
+			string chatMsg = this.PrivateChatInput.value;
 			this._chatSendMsg = string.Empty;
-			text = Regex.Replace(text, "^\\s+", string.Empty);
-			if (text.Length <= 0)
+			chatMsg = Regex.Replace(chatMsg, "^\\s+", string.Empty);
+			if (chatMsg.Length <= 0)
 			{
 				this.PrivateChatInput.value = string.Empty;
 				this.PrivateChatInput.isSelected = false;
@@ -589,7 +589,7 @@ public class ChattingUI : MonoBehaviour
 						privateChattingUI = this._privateChatRoot[i];
 					}
 				}
-				privateChattingUI.CheckMsg(text, this._chatInterval, this._chatRestrictionInputTimeRange, this._chatRestrictionInputCount, this._chatRestrictionSameCount, this._chatRestrictionTime);
+				privateChattingUI.CheckMsg(chatMsg, this._chatInterval, this._chatRestrictionInputTimeRange, this._chatRestrictionInputCount, this._chatRestrictionSameCount, this._chatRestrictionTime);
 			}
 		}
 	}
@@ -608,10 +608,10 @@ public class ChattingUI : MonoBehaviour
 		if (packet != null)
 		{
 			this._prChattingChannel = packet.GetBsonPacket<S2C_Chat_Channel>();
-			int num = -1;
+			int prevChannel = -1;
 			if (0 < this._chatChannel)
 			{
-				num = this._chatChannel;
+				prevChannel = this._chatChannel;
 			}
 			// A failed reply is still accepted before the first join, so the initial -1 request
 			// can set the channel. The join notice appears only when the channel number is
@@ -626,7 +626,7 @@ public class ChattingUI : MonoBehaviour
 				{
 					Debug.Log("[Error/Chat] S2C_Chat_Channel channel is null or empty");
 				}
-				if (0 < this._chatChannel && this._chatChannel != num)
+				if (0 < this._chatChannel && this._chatChannel != prevChannel)
 				{
 					this._channelLabel.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatChannel"), this._chatChannel);
 					this.AddChatMessage(ChattingUI.ChatType.kNotify, string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_JoinChatChannel"), this._chatChannel), false, null);
@@ -723,8 +723,8 @@ public class ChattingUI : MonoBehaviour
 				this._lblNotice.text = this._prChattingNoticeChat.notice;
 				// Number of lines shown: label height divided by the line height (font size plus
 				// spacing). Dragging is enabled only when there are more than 3 lines.
-				int num = this._lblNotice.height / (this._lblNotice.fontSize + this._lblNotice.spacingY);
-				if (3 < num)
+				int lineCount = this._lblNotice.height / (this._lblNotice.fontSize + this._lblNotice.spacingY);
+				if (3 < lineCount)
 				{
 					this._dragCameraNotice.scale.y = 1f;
 				}
@@ -763,7 +763,7 @@ public class ChattingUI : MonoBehaviour
 		}
 		this._simpleWindowLabels[2].transform.localScale = new Vector3(0f, 0f, 0f);
 		this._thisType = type;
-		bool flag = false;
+		bool skipPopupStrip = false;
 		ChattingUISlot chattingUISlot = null;
 		UIDraggableCamera uidraggableCamera = null;
 		if (isguild)
@@ -829,36 +829,36 @@ public class ChattingUI : MonoBehaviour
 				this._chatMsgSlotList[l].name = string.Format("ChattingUISlot{0}", l.ToString("00"));
 			}
 		}
-		int num = 0;
+		int labelIndex = 0;
 		if (!string.IsNullOrEmpty(msg))
 		{
-			num = 0;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
-			num = 3;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
-			num = 5;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
-			num = 6;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
-			num = 7;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
-			num = 8;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
-			num = 9;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
-			num = 4;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
-			num = 1;
-			this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-			this._simpleWindowLabels[num].text = string.Empty;
+			labelIndex = 0;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
+			labelIndex = 3;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
+			labelIndex = 5;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
+			labelIndex = 6;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
+			labelIndex = 7;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
+			labelIndex = 8;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
+			labelIndex = 9;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
+			labelIndex = 4;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
+			labelIndex = 1;
+			this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+			this._simpleWindowLabels[labelIndex].text = string.Empty;
 			this._simpleWindowSprite.gameObject.SetActive(false);
 			if (type == ChattingUI.ChatType.kNotify)
 			{
@@ -866,63 +866,63 @@ public class ChattingUI : MonoBehaviour
 				{
 					chattingUISlot.Setup(msg);
 				}
-				num = 0;
-				this._simpleWindowLabels[num].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgNotify"), msg);
+				labelIndex = 0;
+				this._simpleWindowLabels[labelIndex].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgNotify"), msg);
 			}
 			else if (type == ChattingUI.ChatType.kTip)
 			{
 				chattingUISlot.Setup(msg);
-				num = 0;
-				this._simpleWindowLabels[num].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgTip"), msg);
+				labelIndex = 0;
+				this._simpleWindowLabels[labelIndex].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgTip"), msg);
 			}
 			else if (type == ChattingUI.ChatType.kAchievement)
 			{
 				chattingUISlot.Setup(msg);
-				num = 0;
-				this._simpleWindowLabels[num].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgAchievement"), msg);
+				labelIndex = 0;
+				this._simpleWindowLabels[labelIndex].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_ChatMsgAchievement"), msg);
 			}
 			else if (type == ChattingUI.ChatType.kWorldBossKiller)
 			{
 				chattingUISlot.Setup(msg);
-				num = 0;
-				this._simpleWindowLabels[num].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("WorldBossDefeat2"), msg);
+				labelIndex = 0;
+				this._simpleWindowLabels[labelIndex].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("WorldBossDefeat2"), msg);
 				// The world-boss line is set up twice; this second Setup uses the sender data from
 				// the last public packet together with the formatted pop-up text.
-				chattingUISlot.Setup(this._prChattingRecvChat.userName, this._simpleWindowLabels[num].text, this._prChattingRecvChat.vip, uidraggableCamera);
+				chattingUISlot.Setup(this._prChattingRecvChat.userName, this._simpleWindowLabels[labelIndex].text, this._prChattingRecvChat.vip, uidraggableCamera);
 			}
 			else if (type == ChattingUI.ChatType.kChat || type == ChattingUI.ChatType.kGuild || type == ChattingUI.ChatType.kChatPrivateSend || type == ChattingUI.ChatType.kChatPrivateRecv)
 			{
-				bool flag2 = false;
+				bool isOwnMsg = false;
 				if (isguild)
 				{
 					chattingUISlot.Setup(this.m_GuildChatRecv.userID, this.m_GuildChatRecv.userName, this.m_GuildChatRecv.vip, this.m_GuildChatRecv.pvpGrade, msg, uidraggableCamera, false);
-					num = 0;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 3;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format("{0}", this.m_GuildChatRecv.userName);
-					num = 5;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 6;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 7;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 8;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format(" ", new object[0]);
-					num = 9;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 4;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format(" : " + msg, new object[0]);
+					labelIndex = 0;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 3;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format("{0}", this.m_GuildChatRecv.userName);
+					labelIndex = 5;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 6;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 7;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 8;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format(" ", new object[0]);
+					labelIndex = 9;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 4;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format(" : " + msg, new object[0]);
 					this._simpleWindowSprite.gameObject.SetActive(true);
 					this._simpleWindowSprite.spriteName = this.pvpGradeData.PlunderIcon;
-					flag2 = this.m_GuildChatRecv.userID.Equals(ClientSocket.Instance._loginResult.userID);
+					isOwnMsg = this.m_GuildChatRecv.userID.Equals(ClientSocket.Instance._loginResult.userID);
 				}
 				else if (privateChat != null)
 				{
@@ -934,78 +934,78 @@ public class ChattingUI : MonoBehaviour
 					{
 						chattingUISlot.Setup(privateChat.userInfo.user_uid, privateChat.userInfo.user_name, false, msg, uidraggableCamera, privateChat);
 					}
-					num = 0;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 3;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format("{0}", privateChat.userInfo.user_name);
-					num = 5;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 6;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 7;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 8;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format(" ", new object[0]);
-					num = 9;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 4;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format(" : " + msg, new object[0]);
+					labelIndex = 0;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 3;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format("{0}", privateChat.userInfo.user_name);
+					labelIndex = 5;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 6;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 7;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 8;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format(" ", new object[0]);
+					labelIndex = 9;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 4;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format(" : " + msg, new object[0]);
 					this._simpleWindowSprite.gameObject.SetActive(true);
 					// A private line carries no grade: the last public line's grade, if any, is shown.
 					this._simpleWindowSprite.spriteName = this.pvpGradeData != null ? this.pvpGradeData.PlunderIcon : string.Empty;
 					if (type == ChattingUI.ChatType.kChatPrivateSend)
 					{
-						flag2 = true;
+						isOwnMsg = true;
 					}
 					else if (type == ChattingUI.ChatType.kChatPrivateRecv)
 					{
-						flag2 = false;
+						isOwnMsg = false;
 					}
 				}
 				else
 				{
 					chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, msg, uidraggableCamera, true);
-					num = 0;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 3;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format("{0}", this._prChattingRecvChat.userName);
-					num = 5;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 6;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 7;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 8;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format(" ", new object[0]);
-					num = 9;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 4;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format(" : " + msg, new object[0]);
+					labelIndex = 0;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 3;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format("{0}", this._prChattingRecvChat.userName);
+					labelIndex = 5;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 6;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 7;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 8;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format(" ", new object[0]);
+					labelIndex = 9;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 4;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format(" : " + msg, new object[0]);
 					this._simpleWindowSprite.gameObject.SetActive(true);
 					this._simpleWindowSprite.spriteName = this.pvpGradeData.PlunderIcon;
-					flag2 = this._prChattingRecvChat.userID.Equals(ClientSocket.Instance._loginResult.userID);
+					isOwnMsg = this._prChattingRecvChat.userID.Equals(ClientSocket.Instance._loginResult.userID);
 				}
-				num = 0;
+				labelIndex = 0;
 				// The warning lines are shown only when the filtered message is the player's own.
 				// They are added through a recursive call as kWarningChat, which returns before
 				// reaching this branch. The warning text is split on '|' once and then cached.
-				if (this._isWarningChat && flag2)
+				if (this._isWarningChat && isOwnMsg)
 				{
 					if (this._warningMsg == null)
 					{
@@ -1039,54 +1039,54 @@ public class ChattingUI : MonoBehaviour
 			{
 				// For kRestrictChat, msg holds a number of seconds and is turned into a time
 				// string. A non-numeric msg throws an exception here.
-				int num2 = int.Parse(msg);
-				msg = GameUtil.GetTimeString(num2);
+				int restrictSeconds = int.Parse(msg);
+				msg = GameUtil.GetTimeString(restrictSeconds);
 				chattingUISlot.Setup(string.Format(InGameMessageTable.GetPropertyFromLanguage("ChatRestriction_Tool"), msg));
-				num = 0;
-				this._simpleWindowLabels[num].text = string.Empty;
+				labelIndex = 0;
+				this._simpleWindowLabels[labelIndex].text = string.Empty;
 			}
 			else if (type == ChattingUI.ChatType.kWarningChat)
 			{
 				chattingUISlot.Setup(msg);
-				num = 0;
-				this._simpleWindowLabels[num].text = string.Empty;
-				flag = true;
+				labelIndex = 0;
+				this._simpleWindowLabels[labelIndex].text = string.Empty;
+				skipPopupStrip = true;
 			}
 		}
 		else if (this._prChattingRecvChat != null || this.m_GuildChatRecv != null || this.cur_privateChat != null)
 		{
 			if (0 < this._prChattingRecvChat.tableID)
 			{
-				int num3 = 0;
-				string text = string.Empty;
-				string text2 = string.Empty;
-				bool flag3 = false;
+				int rewardGrade = 0;
+				string rewardName = string.Empty;
+				string placeText = string.Empty;
+				bool isHeroColour6 = false;
 				if (ClientSocket.Instance != null && this._prChattingRecvChat.userID == ClientSocket.Instance._loginResult.userID)
 				{
-					flag = true;
+					skipPopupStrip = true;
 				}
 				if (type == ChattingUI.ChatType.kGetDrawHero || type == ChattingUI.ChatType.kMakeSpecialize || type == ChattingUI.ChatType.kMakeAwake)
 				{
 					HeroTableData property = HeroTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property != null)
 					{
-						num3 = property.Grade;
-						text = property.name;
+						rewardGrade = property.Grade;
+						rewardName = property.name;
 						if (type == ChattingUI.ChatType.kMakeSpecialize)
 						{
-							text2 = InGameMessageTable.GetPropertyFromLanguage("Text_Button_HeroUI_Info_Level");
+							placeText = InGameMessageTable.GetPropertyFromLanguage("Text_Button_HeroUI_Info_Level");
 						}
 						else if (type == ChattingUI.ChatType.kMakeAwake)
 						{
-							text2 = string.Empty;
+							placeText = string.Empty;
 						}
 						else if (type == ChattingUI.ChatType.kGetDrawHero)
 						{
-							text2 = this._prChattingRecvChat.drawName;
+							placeText = this._prChattingRecvChat.drawName;
 						}
-						// Heroes with HeroColour 6 set flag3.
-						flag3 = (property.HeroColour == 6);
-						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property, text2, uidraggableCamera, this._prChattingRecvChat.quality, this._prChattingRecvChat.specializeID);
+						// Heroes with HeroColour 6 set isHeroColour6.
+						isHeroColour6 = (property.HeroColour == 6);
+						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property, placeText, uidraggableCamera, this._prChattingRecvChat.quality, this._prChattingRecvChat.specializeID);
 					}
 					else
 					{
@@ -1096,32 +1096,32 @@ public class ChattingUI : MonoBehaviour
 				}
 				else if (type == ChattingUI.ChatType.kNightDuel)
 				{
-					chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, null, text2, uidraggableCamera, this._prChattingRecvChat.quality, 0);
+					chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, null, placeText, uidraggableCamera, this._prChattingRecvChat.quality, 0);
 				}
 				else if (type == ChattingUI.ChatType.kGetDrawItem || type == ChattingUI.ChatType.kGetMakeItem || type == ChattingUI.ChatType.kMakeDiamond || type == ChattingUI.ChatType.kDragonBoxDiamond || type == ChattingUI.ChatType.kDragonBoxItem)
 				{
 					ItemTableData property2 = ItemTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property2 != null)
 					{
-						num3 = property2.Grade;
-						text = property2.name;
+						rewardGrade = property2.Grade;
+						rewardName = property2.name;
 						if (type == ChattingUI.ChatType.kGetMakeItem)
 						{
-							text2 = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_Make");
+							placeText = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_Make");
 						}
 						else if (type == ChattingUI.ChatType.kMakeDiamond)
 						{
-							text2 = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationMixItem");
+							placeText = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationMixItem");
 						}
 						else if (type == ChattingUI.ChatType.kDragonBoxDiamond || type == ChattingUI.ChatType.kDragonBoxItem)
 						{
-							text2 = InGameMessageTable.GetPropertyFromLanguage("DragonBox");
+							placeText = InGameMessageTable.GetPropertyFromLanguage("DragonBox");
 						}
 						else if (type == ChattingUI.ChatType.kGetDrawItem)
 						{
-							text2 = this._prChattingRecvChat.drawName;
+							placeText = this._prChattingRecvChat.drawName;
 						}
-						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property2, text2, uidraggableCamera, this._prChattingRecvChat.quality, 0);
+						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property2, placeText, uidraggableCamera, this._prChattingRecvChat.quality, 0);
 					}
 					else
 					{
@@ -1133,11 +1133,11 @@ public class ChattingUI : MonoBehaviour
 					HeroTableData property3 = HeroTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property3 != null)
 					{
-						num3 = property3.Grade;
-						text = property3.name;
-						text2 = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationAdv");
-						flag3 = (property3.HeroColour == 6);
-						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property3, text2, uidraggableCamera, 0, 0);
+						rewardGrade = property3.Grade;
+						rewardName = property3.name;
+						placeText = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationAdv");
+						isHeroColour6 = (property3.HeroColour == 6);
+						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property3, placeText, uidraggableCamera, 0, 0);
 					}
 					else
 					{
@@ -1150,10 +1150,10 @@ public class ChattingUI : MonoBehaviour
 					ItemTableData property4 = ItemTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property4 != null)
 					{
-						num3 = property4.Grade;
-						text = property4.name;
-						text2 = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationAdv");
-						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property4, text2, uidraggableCamera, 0, 0);
+						rewardGrade = property4.Grade;
+						rewardName = property4.name;
+						placeText = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationAdv");
+						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property4, placeText, uidraggableCamera, 0, 0);
 					}
 					else
 					{
@@ -1166,11 +1166,11 @@ public class ChattingUI : MonoBehaviour
 					HeroTableData property5 = HeroTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property5 != null)
 					{
-						num3 = property5.Grade;
-						text = property5.name;
-						text2 = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationMixHero");
-						flag3 = (property5.HeroColour == 6);
-						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property5, text2, uidraggableCamera, 0, 0);
+						rewardGrade = property5.Grade;
+						rewardName = property5.name;
+						placeText = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationMixHero");
+						isHeroColour6 = (property5.HeroColour == 6);
+						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property5, placeText, uidraggableCamera, 0, 0);
 					}
 					else
 					{
@@ -1183,11 +1183,11 @@ public class ChattingUI : MonoBehaviour
 					HeroTableData property6 = HeroTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property6 != null)
 					{
-						num3 = property6.Grade;
-						text = property6.name;
-						text2 = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationEvolHero");
-						flag3 = (property6.HeroColour == 6);
-						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property6, text2, this._draggableCamera, 0, 0);
+						rewardGrade = property6.Grade;
+						rewardName = property6.name;
+						placeText = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationEvolHero");
+						isHeroColour6 = (property6.HeroColour == 6);
+						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property6, placeText, this._draggableCamera, 0, 0);
 					}
 					else
 					{
@@ -1200,10 +1200,10 @@ public class ChattingUI : MonoBehaviour
 					ItemTableData property7 = ItemTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property7 != null)
 					{
-						num3 = property7.Grade;
-						text = property7.name;
-						text2 = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationMixItem");
-						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property7, text2, uidraggableCamera, 0, 0);
+						rewardGrade = property7.Grade;
+						rewardName = property7.name;
+						placeText = InGameMessageTable.GetPropertyFromLanguage("ChattingUI_Main_GetLocationMixItem");
+						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property7, placeText, uidraggableCamera, 0, 0);
 					}
 					else
 					{
@@ -1216,11 +1216,11 @@ public class ChattingUI : MonoBehaviour
 					HeroTableData property8 = HeroTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property8 != null)
 					{
-						num3 = property8.Grade;
-						text = property8.name;
-						text2 = InGameMessageTable.GetPropertyFromLanguage("HeroGetByBuy");
-						flag3 = (property8.HeroColour == 6);
-						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property8, text2, this._draggableCamera, 0, 0);
+						rewardGrade = property8.Grade;
+						rewardName = property8.name;
+						placeText = InGameMessageTable.GetPropertyFromLanguage("HeroGetByBuy");
+						isHeroColour6 = (property8.HeroColour == 6);
+						chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, this._prChattingRecvChat.pvpGrade, type, property8, placeText, this._draggableCamera, 0, 0);
 					}
 					else
 					{
@@ -1238,38 +1238,38 @@ public class ChattingUI : MonoBehaviour
 					switch (GameOptionsUI.Instance.GetLanguage())
 					{
 					case CountryTypeEnum.kKorea:
-						num = 0;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Empty;
-						num = 3;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Format("{0}", this._prChattingRecvChat.userName);
-						num = 5;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = InGameMessageTable.GetPropertyFromLanguage("KoreanJosa_user");
-						num = 6;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
+						labelIndex = 0;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Empty;
+						labelIndex = 3;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Format("{0}", this._prChattingRecvChat.userName);
+						labelIndex = 5;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = InGameMessageTable.GetPropertyFromLanguage("KoreanJosa_user");
+						labelIndex = 6;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
 						HeroTableData property9 = HeroTable.GetProperty(this._prChattingRecvChat.tableID);
 						if (property9 == null)
 						{
-							this._simpleWindowLabels[num].text = string.Format(" {0}", this.GetColorNameItem(num3, text, 0));
+							this._simpleWindowLabels[labelIndex].text = string.Format(" {0}", this.GetColorNameItem(rewardGrade, rewardName, 0));
 						}
 						else
 						{
-							this._simpleWindowLabels[num].text = string.Format(" {0}", this.GetColorName(num3, property9.HeroColour, text, 0));
+							this._simpleWindowLabels[labelIndex].text = string.Format(" {0}", this.GetColorName(rewardGrade, property9.HeroColour, rewardName, 0));
 						}
-						num = 7;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = this.GetJosa(text, ChattingUI.JosaType.kItem);
-						num = 8;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Format(" ", new object[0]);
-						num = 9;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = this.GetJosa(text2, ChattingUI.JosaType.kPlace);
-						num = 4;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = " " + string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueChattingSlotNormalColor"), text2);
+						labelIndex = 7;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = this.GetJosa(rewardName, ChattingUI.JosaType.kItem);
+						labelIndex = 8;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Format(" ", new object[0]);
+						labelIndex = 9;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = this.GetJosa(placeText, ChattingUI.JosaType.kPlace);
+						labelIndex = 4;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = " " + string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueChattingSlotNormalColor"), placeText);
 						this._simpleWindowSprite.gameObject.SetActive(true);
 						this._simpleWindowSprite.spriteName = this.pvpGradeData.PlunderIcon;
 						break;
@@ -1277,30 +1277,30 @@ public class ChattingUI : MonoBehaviour
 					case CountryTypeEnum.kUSA:
 					case CountryTypeEnum.kChina:
 					default:
-						num = 0;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Empty;
-						num = 3;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Format("{0}", this._prChattingRecvChat.userName);
-						num = 5;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Empty;
-						num = 6;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
+						labelIndex = 0;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Empty;
+						labelIndex = 3;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Format("{0}", this._prChattingRecvChat.userName);
+						labelIndex = 5;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Empty;
+						labelIndex = 6;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
 						if (type == ChattingUI.ChatType.kMakeSpecialize)
 						{
-							this._simpleWindowLabels[num].text = this.StringSpecialization;
+							this._simpleWindowLabels[labelIndex].text = this.StringSpecialization;
 							this.StringSpecialization = string.Empty;
 						}
 						else if (type == ChattingUI.ChatType.kMakeAwake)
 						{
-							this._simpleWindowLabels[num].text = this.StringSpecialization;
+							this._simpleWindowLabels[labelIndex].text = this.StringSpecialization;
 							this.StringSpecialization = string.Empty;
 						}
 						else if (type == ChattingUI.ChatType.kNightDuel)
 						{
-							this._simpleWindowLabels[num].text = this.StringSpecialization;
+							this._simpleWindowLabels[labelIndex].text = this.StringSpecialization;
 							this.StringSpecialization = string.Empty;
 						}
 						else
@@ -1308,39 +1308,39 @@ public class ChattingUI : MonoBehaviour
 							HeroTableData property10 = HeroTable.GetProperty(this._prChattingRecvChat.tableID);
 							if (property10 == null)
 							{
-								this._simpleWindowLabels[num].text = string.Format(" {0}", this.GetColorNameItem(num3, text, 0));
+								this._simpleWindowLabels[labelIndex].text = string.Format(" {0}", this.GetColorNameItem(rewardGrade, rewardName, 0));
 							}
 							else
 							{
-								this._simpleWindowLabels[num].text = string.Format(" {0}", this.GetColorName(num3, property10.HeroColour, text, 0));
+								this._simpleWindowLabels[labelIndex].text = string.Format(" {0}", this.GetColorName(rewardGrade, property10.HeroColour, rewardName, 0));
 							}
 						}
-						num = 7;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Empty;
-						num = 8;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Format(" ", new object[0]);
-						num = 9;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-						this._simpleWindowLabels[num].text = string.Empty;
-						num = 4;
-						this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
+						labelIndex = 7;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Empty;
+						labelIndex = 8;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Format(" ", new object[0]);
+						labelIndex = 9;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+						this._simpleWindowLabels[labelIndex].text = string.Empty;
+						labelIndex = 4;
+						this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
 						if (type == ChattingUI.ChatType.kMakeSpecialize)
 						{
-							this._simpleWindowLabels[num].text = " " + string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueChattingSlotNormalColor3"), text2);
+							this._simpleWindowLabels[labelIndex].text = " " + string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueChattingSlotNormalColor3"), placeText);
 						}
 						else if (type == ChattingUI.ChatType.kMakeAwake)
 						{
-							this._simpleWindowLabels[num].text = " ";
+							this._simpleWindowLabels[labelIndex].text = " ";
 						}
 						else if (type == ChattingUI.ChatType.kNightDuel)
 						{
-							this._simpleWindowLabels[num].text = " ";
+							this._simpleWindowLabels[labelIndex].text = " ";
 						}
 						else
 						{
-							this._simpleWindowLabels[num].text = " " + string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueChattingSlotNormalColor"), text2);
+							this._simpleWindowLabels[labelIndex].text = " " + string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueChattingSlotNormalColor"), placeText);
 						}
 						this._simpleWindowSprite.gameObject.SetActive(true);
 						this._simpleWindowSprite.spriteName = this.pvpGradeData.PlunderIcon;
@@ -1349,38 +1349,38 @@ public class ChattingUI : MonoBehaviour
 				}
 				else
 				{
-					num = 0;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 3;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format("{0}", this._prChattingRecvChat.userName);
-					num = 5;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 6;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
+					labelIndex = 0;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 3;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format("{0}", this._prChattingRecvChat.userName);
+					labelIndex = 5;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 6;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
 					HeroTableData property11 = HeroTable.GetProperty(this._prChattingRecvChat.tableID);
 					if (property11 == null)
 					{
-						this._simpleWindowLabels[num].text = string.Format(" {0}", this.GetColorNameItem(num3, text, 0));
+						this._simpleWindowLabels[labelIndex].text = string.Format(" {0}", this.GetColorNameItem(rewardGrade, rewardName, 0));
 					}
 					else
 					{
-						this._simpleWindowLabels[num].text = string.Format(" {0}", this.GetColorName(num3, property11.HeroColour, text, 0));
+						this._simpleWindowLabels[labelIndex].text = string.Format(" {0}", this.GetColorName(rewardGrade, property11.HeroColour, rewardName, 0));
 					}
-					num = 7;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 8;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Format(" ", new object[0]);
-					num = 9;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = string.Empty;
-					num = 4;
-					this._simpleWindowLabels[num].name = num + ((ChattingUISlot.MsgType)num).ToString();
-					this._simpleWindowLabels[num].text = " " + string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueChattingSlotNormalColor"), text2);
+					labelIndex = 7;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 8;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Format(" ", new object[0]);
+					labelIndex = 9;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = string.Empty;
+					labelIndex = 4;
+					this._simpleWindowLabels[labelIndex].name = labelIndex + ((ChattingUISlot.MsgType)labelIndex).ToString();
+					this._simpleWindowLabels[labelIndex].text = " " + string.Format(InGameMessageTable.GetPropertyFromLanguage("_valueChattingSlotNormalColor"), placeText);
 					this._simpleWindowSprite.gameObject.SetActive(true);
 					this._simpleWindowSprite.spriteName = this.pvpGradeData.PlunderIcon;
 				}
@@ -1394,17 +1394,17 @@ public class ChattingUI : MonoBehaviour
 						this._simpleWindowLabels[j].text = string.Empty;
 					}
 					chattingUISlot.Setup(msg);
-					num = 0;
-					string text3 = string.Format(InGameMessageTable.GetPropertyFromLanguage("VipTip1"), this._prChattingRecvChat.userName);
+					labelIndex = 0;
+					string vipTipText = string.Format(InGameMessageTable.GetPropertyFromLanguage("VipTip1"), this._prChattingRecvChat.userName);
 					this._simpleWindowLabels[1].text = string.Format(InGameMessageTable.GetPropertyFromLanguage("VipTip3"), this._prChattingRecvChat.userName);
 					this._simpleWindowLabels[2].transform.localScale = new Vector3(1f, 1f, 1f);
-					this._simpleWindowLabels[2].text = text3;
+					this._simpleWindowLabels[2].text = vipTipText;
 					VipTableData propertyFromGrade = VipTable.GetPropertyFromGrade(this._prChattingRecvChat.vip);
 					this._simpleWindowLabels[4].text = propertyFromGrade.Name;
 					this._simpleWindowLabels[4].applyGradient = true;
 					this.SetVIPColor(this._prChattingRecvChat.vip, ref this._simpleWindowLabels[4]);
 					this._simpleWindowLabels[5].text = InGameMessageTable.GetPropertyFromLanguage("VipTip2");
-					chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, text3, uidraggableCamera);
+					chattingUISlot.Setup(this._prChattingRecvChat.userID, this._prChattingRecvChat.userName, this._prChattingRecvChat.vip, vipTipText, uidraggableCamera);
 				}
 				Debug.Log(string.Format("Not correct tableID : [{0}]", this._prChattingRecvChat.tableID));
 			}
@@ -1422,18 +1422,18 @@ public class ChattingUI : MonoBehaviour
 		{
 			this.SlotReposition();
 		}
-		else if (!flag && this._isJoinChannel && ((TopInfoUI.Instance != null && TopInfoUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._chatGameObject != null && TopInfoUI.Instance._chatGameObject.activeSelf) || (battleTypeEnum == BattleTypeEnum.kAdvQuest && AdvQuestUI.Instance != null && AdvQuestUI.Instance.IsShowUI && ScenarioTutorialManager.Instance != null && !ScenarioTutorialManager.Instance._isScenarioTutorialPlay) || (battleTypeEnum == BattleTypeEnum.kPvpTeam && PvpTeamBattleUI.Instance != null && PvpTeamBattleUI.Instance.IsShowUI) || (battleTypeEnum == BattleTypeEnum.kTownBattle && TownBattleUI.Instance != null && TownBattleUI.Instance.IsShowUI && ScenarioTutorialManager.Instance != null && !ScenarioTutorialManager.Instance._isScenarioTutorialPlay) || (battleTypeEnum == BattleTypeEnum.kPvpArena && PvpArenaBattleUI.Instance != null && PvpArenaBattleUI.Instance.IsShowUI)))
+		else if (!skipPopupStrip && this._isJoinChannel && ((TopInfoUI.Instance != null && TopInfoUI.Instance.gameObject.activeSelf && TopInfoUI.Instance._chatGameObject != null && TopInfoUI.Instance._chatGameObject.activeSelf) || (battleTypeEnum == BattleTypeEnum.kAdvQuest && AdvQuestUI.Instance != null && AdvQuestUI.Instance.IsShowUI && ScenarioTutorialManager.Instance != null && !ScenarioTutorialManager.Instance._isScenarioTutorialPlay) || (battleTypeEnum == BattleTypeEnum.kPvpTeam && PvpTeamBattleUI.Instance != null && PvpTeamBattleUI.Instance.IsShowUI) || (battleTypeEnum == BattleTypeEnum.kTownBattle && TownBattleUI.Instance != null && TownBattleUI.Instance.IsShowUI && ScenarioTutorialManager.Instance != null && !ScenarioTutorialManager.Instance._isScenarioTutorialPlay) || (battleTypeEnum == BattleTypeEnum.kPvpArena && PvpArenaBattleUI.Instance != null && PvpArenaBattleUI.Instance.IsShowUI)))
 		{
 			Debug.Log(string.Format("[Info/Chat] battleType : {0}", battleTypeEnum));
 			this._chatWindows[1].SetActive(true);
-			bool flag4 = false;
+			bool trimAgain = false;
 			// Shrinks the pop-up strip until the ten label widths add up to 660 or less. It trims
 			// the rightmost non-empty label first (9, 8, 7, 5, 4, then 0), cutting four characters
-			// and adding "..." each pass. flag4 forces another pass after a short label pair is
+			// and adding "..." each pass. trimAgain forces another pass after a short label pair is
 			// cleared, because widths have not been remeasured yet.
-			while (this._simpleWindowLabels[0].width + this._simpleWindowLabels[1].width + this._simpleWindowLabels[2].width + this._simpleWindowLabels[3].width + this._simpleWindowLabels[4].width + this._simpleWindowLabels[5].width + this._simpleWindowLabels[6].width + this._simpleWindowLabels[7].width + this._simpleWindowLabels[8].width + this._simpleWindowLabels[9].width > 660 || flag4)
+			while (this._simpleWindowLabels[0].width + this._simpleWindowLabels[1].width + this._simpleWindowLabels[2].width + this._simpleWindowLabels[3].width + this._simpleWindowLabels[4].width + this._simpleWindowLabels[5].width + this._simpleWindowLabels[6].width + this._simpleWindowLabels[7].width + this._simpleWindowLabels[8].width + this._simpleWindowLabels[9].width > 660 || trimAgain)
 			{
-				flag4 = false;
+				trimAgain = false;
 				if (0 < this._simpleWindowLabels[9].text.Length)
 				{
 					if (4 < this._simpleWindowLabels[9].text.Length)
@@ -1446,7 +1446,7 @@ public class ChattingUI : MonoBehaviour
 					{
 						this._simpleWindowLabels[8].text = string.Empty;
 						this._simpleWindowLabels[9].text = string.Empty;
-						flag4 = true;
+						trimAgain = true;
 					}
 				}
 				else if (0 < this._simpleWindowLabels[8].text.Length)
@@ -1461,7 +1461,7 @@ public class ChattingUI : MonoBehaviour
 					{
 						this._simpleWindowLabels[7].text = string.Empty;
 						this._simpleWindowLabels[8].text = string.Empty;
-						flag4 = true;
+						trimAgain = true;
 					}
 				}
 				else if (0 < this._simpleWindowLabels[7].text.Length)
@@ -1476,7 +1476,7 @@ public class ChattingUI : MonoBehaviour
 					{
 						this._simpleWindowLabels[6].text = string.Empty;
 						this._simpleWindowLabels[7].text = string.Empty;
-						flag4 = true;
+						trimAgain = true;
 					}
 				}
 				else if (0 < this._simpleWindowLabels[5].text.Length)
@@ -1491,7 +1491,7 @@ public class ChattingUI : MonoBehaviour
 					{
 						this._simpleWindowLabels[4].text = string.Empty;
 						this._simpleWindowLabels[5].text = string.Empty;
-						flag4 = true;
+						trimAgain = true;
 					}
 				}
 				else if (0 < this._simpleWindowLabels[4].text.Length && !this._simpleWindowLabels[4].text.Contains("[E7D1BC]"))
@@ -1506,7 +1506,7 @@ public class ChattingUI : MonoBehaviour
 					{
 						this._simpleWindowLabels[3].text = string.Empty;
 						this._simpleWindowLabels[4].text = string.Empty;
-						flag4 = true;
+						trimAgain = true;
 					}
 				}
 				else if (0 < this._simpleWindowLabels[0].text.Length)
@@ -1528,49 +1528,49 @@ public class ChattingUI : MonoBehaviour
 					break;
 				}
 			}
-			int num4 = 0;
-			int num5 = 0;
+			int totalWidth = 0;
+			int lastLabelIndex = 0;
 			for (int k = 0; k < this._simpleWindowLabels.Length; k++)
 			{
 				if (!string.IsNullOrEmpty(this._simpleWindowLabels[k].text))
 				{
 					this._simpleWindowLabels[k].gameObject.SetActive(true);
-					num4 += this._simpleWindowLabels[k].width;
-					num5 = k;
+					totalWidth += this._simpleWindowLabels[k].width;
+					lastLabelIndex = k;
 				}
 				else
 				{
 					this._simpleWindowLabels[k].gameObject.SetActive(false);
 				}
 			}
-			int num6 = 0;
+			int widthLimit = 0;
 			if (this._simpleWindowSprite.gameObject.activeSelf)
 			{
-				num6 = 468;
+				widthLimit = 468;
 			}
 			else
 			{
-				num6 = 518;
+				widthLimit = 518;
 			}
 			// Second fit pass on the last visible label. The limit is 468 when the grade sprite is
 			// shown and 518 without it. Only labels that end in the "[-]" colour terminator are
 			// trimmed here: the terminator is removed, characters are cut one at a time until the
 			// total fits, then "...[-]" is put back so the colour span stays closed.
-			if (num4 > num6)
+			if (totalWidth > widthLimit)
 			{
-				int num7 = 0;
-				if (this._simpleWindowLabels[num5].text.Contains("[-]"))
+				int trimmedWidth = 0;
+				if (this._simpleWindowLabels[lastLabelIndex].text.Contains("[-]"))
 				{
-					int num8 = num4 - this._simpleWindowLabels[num5].width;
-					this._simpleWindowLabels[num5].text = this._simpleWindowLabels[num5].text.Remove(this._simpleWindowLabels[num5].text.Length - 3);
-					// num8 is the width of every label except the one being cut, so each pass
-					// tests the new total. For example, with num8 = 400 and a limit of 468, the
+					int otherLabelsWidth = totalWidth - this._simpleWindowLabels[lastLabelIndex].width;
+					this._simpleWindowLabels[lastLabelIndex].text = this._simpleWindowLabels[lastLabelIndex].text.Remove(this._simpleWindowLabels[lastLabelIndex].text.Length - 3);
+					// otherLabelsWidth is the width of every label except the one being cut, so each pass
+					// tests the new total. For example, with otherLabelsWidth = 400 and a limit of 468, the
 					// loop stops once this label is 68 wide or less.
-					for (num7 = num8 + this._simpleWindowLabels[num5].width; num7 > num6; num7 = num8 + this._simpleWindowLabels[num5].width)
+					for (trimmedWidth = otherLabelsWidth + this._simpleWindowLabels[lastLabelIndex].width; trimmedWidth > widthLimit; trimmedWidth = otherLabelsWidth + this._simpleWindowLabels[lastLabelIndex].width)
 					{
-						this._simpleWindowLabels[num5].text = this._simpleWindowLabels[num5].text.Remove(this._simpleWindowLabels[num5].text.Length - 1);
+						this._simpleWindowLabels[lastLabelIndex].text = this._simpleWindowLabels[lastLabelIndex].text.Remove(this._simpleWindowLabels[lastLabelIndex].text.Length - 1);
 					}
-					this._simpleWindowLabels[num5].text = string.Format("{0}...[-]", this._simpleWindowLabels[num5].text);
+					this._simpleWindowLabels[lastLabelIndex].text = string.Format("{0}...[-]", this._simpleWindowLabels[lastLabelIndex].text);
 				}
 			}
 			// Restarting the coroutine resets the 3-second hide timer, so each new message keeps
@@ -1590,44 +1590,44 @@ public class ChattingUI : MonoBehaviour
 		{
 			return;
 		}
-		string text = "[00ff00]";
-		string text2 = null;
+		string subtitle = "[00ff00]";
+		string labelText = null;
 		for (int i = 0; i < this._simpleWindowLabels.Length; i++)
 		{
-			text2 = this._simpleWindowLabels[i].text;
-			if (!string.IsNullOrEmpty(text2))
+			labelText = this._simpleWindowLabels[i].text;
+			if (!string.IsNullOrEmpty(labelText))
 			{
 				if (i == 3)
 				{
-					text = text + "[ffffff]" + text2;
+					subtitle = subtitle + "[ffffff]" + labelText;
 				}
 				else
 				{
-					text += text2;
+					subtitle += labelText;
 				}
 			}
 		}
 		// "[00ff00]" is 8 characters long, so the subtitle is queued only if at least one label
 		// added text.
-		if (text.Length > 8)
+		if (subtitle.Length > 8)
 		{
-			RollSubtitlesManager.Instance.EnqueueTitles(text);
+			RollSubtitlesManager.Instance.EnqueueTitles(subtitle);
 		}
 	}
 
 	public void OnChatChannelChange()
 	{
-		string text = this._channelChangeInput.value;
-		if (!string.IsNullOrEmpty(text))
+		string channelText = this._channelChangeInput.value;
+		if (!string.IsNullOrEmpty(channelText))
 		{
 			// int.Parse throws on input that is not a number. A negative number is turned positive
 			// before the request is sent.
-			int num = int.Parse(text);
-			if (num < 0)
+			int channel = int.Parse(channelText);
+			if (channel < 0)
 			{
-				num *= -1;
+				channel *= -1;
 			}
-			this.Send_C2S_Chat_Channel(num);
+			this.Send_C2S_Chat_Channel(channel);
 		}
 		this._channelChangeInput.value = string.Empty;
 	}
@@ -1639,7 +1639,7 @@ public class ChattingUI : MonoBehaviour
 	public void FirstChannelJoin()
 	{
 		// _isJoinChannel is cleared here, so the check below always passes. The -1 request is the
-		// first join, and line 581 accepts its reply even when it reports failure.
+		// first join, and Recv_S2C_Chat_Channel accepts its reply even when it reports failure.
 		this._isJoinChannel = false;
 		if (!this._isJoinChannel)
 		{
@@ -1676,22 +1676,22 @@ public class ChattingUI : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(koreanWord) && josaType != ChattingUI.JosaType.kUnknown)
 		{
-			bool flag = false;
-			char c = koreanWord[koreanWord.Length - 1];
+			bool hasFinalConsonant = false;
+			char lastChar = koreanWord[koreanWord.Length - 1];
 			// Hangul syllables run from '가' to '힣' and each block of 28 shares one vowel; a
-			// nonzero remainder of (c - '가') % 28 means the last syllable ends in a final
+			// nonzero remainder of (lastChar - '가') % 28 means the last syllable ends in a final
 			// consonant, which selects the "eul" particle instead of "reul". Example: '책' is
 			// 0xCC45, offset 0x4A05 = 18949, 18949 % 28 = 21, so it takes "eul". Characters
 			// outside the Hangul range fall through to "reul".
-			if (c >= '가' && c <= '힣' && (c - '가') % '\u001c' != '\0')
+			if (lastChar >= '가' && lastChar <= '힣' && (lastChar - '가') % '\u001c' != '\0')
 			{
-				flag = true;
+				hasFinalConsonant = true;
 			}
 			switch (josaType)
 			{
 			case ChattingUI.JosaType.kItem:
 			case ChattingUI.JosaType.kPlace:
-				if (flag)
+				if (hasFinalConsonant)
 				{
 					koreanWord = InGameMessageTable.GetPropertyFromLanguage("KoreanJosa_eul");
 				}
@@ -1712,7 +1712,7 @@ public class ChattingUI : MonoBehaviour
 	/// </summary>
 	public string GetColorName(int grade, int gradeColors, string name, int quality = 0)
 	{
-		string text = string.Empty;
+		string colorName = string.Empty;
 		if (0 < grade && !string.IsNullOrEmpty(name))
 		{
 			string key = "HeroGradeColor_" + gradeColors;
@@ -1729,11 +1729,11 @@ public class ChattingUI : MonoBehaviour
 			{
 				if (this._thisType == ChattingUI.ChatType.kMakeDiamond || this._thisType == ChattingUI.ChatType.kDragonBoxDiamond)
 				{
-					text = string.Format("{0}{1}[-]", key, name);
+					colorName = string.Format("{0}{1}[-]", key, name);
 				}
 				else
 				{
-					text = string.Format("{0}{1}★{3}({2})[-]", new object[]
+					colorName = string.Format("{0}{1}★{3}({2})[-]", new object[]
 					{
 						key,
 						grade,
@@ -1744,14 +1744,14 @@ public class ChattingUI : MonoBehaviour
 			}
 			else
 			{
-				text = name;
+				colorName = name;
 			}
 		}
 		else
 		{
-			text = name;
+			colorName = name;
 		}
-		return text;
+		return colorName;
 	}
 
 	/// <summary>
@@ -1759,7 +1759,7 @@ public class ChattingUI : MonoBehaviour
 	/// </summary>
 	public string GetColorNameItem(int grade, string name, int quality = 0)
 	{
-		string text = string.Empty;
+		string colorName = string.Empty;
 		if (0 < grade && !string.IsNullOrEmpty(name))
 		{
 			string key = "HeroGradeColor_" + grade;
@@ -1776,11 +1776,11 @@ public class ChattingUI : MonoBehaviour
 			{
 				if (this._thisType == ChattingUI.ChatType.kMakeDiamond || this._thisType == ChattingUI.ChatType.kDragonBoxDiamond)
 				{
-					text = string.Format("{0}{1}[-]", key, name);
+					colorName = string.Format("{0}{1}[-]", key, name);
 				}
 				else
 				{
-					text = string.Format("{0}{1}★{3}({2})[-]", new object[]
+					colorName = string.Format("{0}{1}★{3}({2})[-]", new object[]
 					{
 						key,
 						grade,
@@ -1791,14 +1791,14 @@ public class ChattingUI : MonoBehaviour
 			}
 			else
 			{
-				text = name;
+				colorName = name;
 			}
 		}
 		else
 		{
-			text = name;
+			colorName = name;
 		}
-		return text;
+		return colorName;
 	}
 
 	/// <summary>
@@ -2312,18 +2312,18 @@ public class ChattingUI : MonoBehaviour
 				}
 				else if (this.m_GuildChatRecv.type == 56)
 				{
-					string text = string.Format(Table<GuildMessageTableData>.GetProperty(15).Tip, this.m_GuildChatRecv.userName, this.m_GuildChatRecv.target);
-					MessageBoxUI.Instance.PushMessageBox(text, GuildPVPInfo.Instance.gameObject, "GuildPVPStartCountTime");
+					string pvpStartMsg = string.Format(Table<GuildMessageTableData>.GetProperty(15).Tip, this.m_GuildChatRecv.userName, this.m_GuildChatRecv.target);
+					MessageBoxUI.Instance.PushMessageBox(pvpStartMsg, GuildPVPInfo.Instance.gameObject, "GuildPVPStartCountTime");
 				}
 				else if (this.m_GuildChatRecv.type == 57)
 				{
-					string text2 = string.Format(Table<GuildMessageTableData>.GetProperty(17).Tip, this.m_GuildChatRecv.target);
-					MessageBoxUI.Instance.PushMessageBox(text2, GuildPVPInfo.Instance.gameObject, "GuildPVPWin");
+					string pvpWinMsg = string.Format(Table<GuildMessageTableData>.GetProperty(17).Tip, this.m_GuildChatRecv.target);
+					MessageBoxUI.Instance.PushMessageBox(pvpWinMsg, GuildPVPInfo.Instance.gameObject, "GuildPVPWin");
 				}
 				else if (this.m_GuildChatRecv.type == 58)
 				{
-					string text3 = string.Format(Table<GuildMessageTableData>.GetProperty(13).Tip, this.m_GuildChatRecv.userName, TranScriptTable.GetPropertyFromBossType(int.Parse(this.m_GuildChatRecv.recvChatMsg)).Name);
-					RollSubtitlesManager.Instance.EnqueueTitles(text3);
+					string bossSubtitle = string.Format(Table<GuildMessageTableData>.GetProperty(13).Tip, this.m_GuildChatRecv.userName, TranScriptTable.GetPropertyFromBossType(int.Parse(this.m_GuildChatRecv.recvChatMsg)).Name);
+					RollSubtitlesManager.Instance.EnqueueTitles(bossSubtitle);
 				}
 				else
 				{
@@ -2331,22 +2331,22 @@ public class ChattingUI : MonoBehaviour
 					{
 						this.m_GuildChatRecv.recvChatMsg = string.Empty;
 					}
-					string text4 = string.Empty;
+					string logLine = string.Empty;
 					if (Table<GuildMessageTableData>.GetProperty(this.m_GuildChatRecv.type) != null)
 					{
-						text4 = string.Format(Table<GuildMessageTableData>.GetProperty(this.m_GuildChatRecv.type).Tip, this.m_GuildChatRecv.userName, this.m_GuildChatRecv.target);
+						logLine = string.Format(Table<GuildMessageTableData>.GetProperty(this.m_GuildChatRecv.type).Tip, this.m_GuildChatRecv.userName, this.m_GuildChatRecv.target);
 						if (this.m_GuildChatRecv.type == 1)
 						{
-							this.AddChatMessage((ChattingUI.ChatType)this.m_GuildChatRecv.type, text4, true, null);
+							this.AddChatMessage((ChattingUI.ChatType)this.m_GuildChatRecv.type, logLine, true, null);
 						}
-						text4 = "\n" + text4;
+						logLine = "\n" + logLine;
 					}
 					if (this._lblNotice != null && this.GuildMessageDragCamera != null)
 					{
-						this.GuildMessageLabel.text += text4;
+						this.GuildMessageLabel.text += logLine;
 						// The guild log becomes draggable once it holds 2 or more lines.
-						int num = this.GuildMessageLabel.height / (this.GuildMessageLabel.fontSize + this.GuildMessageLabel.spacingY);
-						if (2 <= num)
+						int lineCount = this.GuildMessageLabel.height / (this.GuildMessageLabel.fontSize + this.GuildMessageLabel.spacingY);
+						if (2 <= lineCount)
 						{
 							this.GuildMessageDragCamera.scale.y = 1f;
 						}
