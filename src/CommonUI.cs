@@ -439,8 +439,8 @@ public class CommonUI : MonoBehaviour
             // If the prefab cannot be loaded, the old model and effect stay in place and the new
             // name and stars are shown over them.
             string fullPath = ResourceManager.CharacterPath() + dataCode;
-            GameObject obj = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
-            if (null != obj)
+            GameObject modelPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
+            if (null != modelPrefab)
             {
                 if (null != _modelObject)
                 {
@@ -454,7 +454,7 @@ public class CommonUI : MonoBehaviour
                     DestroyImmediate(_effect);
                 }
 
-                _modelObject = NGUITools.AddChild(_modelPosition.gameObject, obj);
+                _modelObject = NGUITools.AddChild(_modelPosition.gameObject, modelPrefab);
                 // uiChr always points at the most recent main model, and TurnOnEffect plays its
                 // animations. Model loading must therefore come before SwitchState below.
                 uiChr = _modelObject.AddComponent<UICharacter>();
@@ -761,10 +761,10 @@ public class CommonUI : MonoBehaviour
         if(LocalEnum.kResultNomalEffect == effectType || LocalEnum.kResultDrawEffect == effectType)
         {
             Vector3 position;
-            GameObject obj = SystemUtil.FindChild(_modelObject.transform, "Bip001");
-            if (null != obj)
+            GameObject bipObject = SystemUtil.FindChild(_modelObject.transform, "Bip001");
+            if (null != bipObject)
             {
-                position = new Vector3(obj.transform.position.x, obj.transform.position.y, 0.0f);
+                position = new Vector3(bipObject.transform.position.x, bipObject.transform.position.y, 0.0f);
             }
             else
             {
@@ -969,22 +969,22 @@ public class CommonUI : MonoBehaviour
             _purchaseAgainItem.gameObject.SetActive(false);
             _closeButtonItem.gameObject.SetActive(false);
             _closeButtonItemCenter.gameObject.SetActive(true);
-            ItemInfo tmp = new ItemInfo();
-            tmp.item_table_id = tableId;
-            tmp.quality = quality;
+            ItemInfo itemInfo = new ItemInfo();
+            itemInfo.item_table_id = tableId;
+            itemInfo.quality = quality;
             // The quality grade label is shown only for accessories, weapons and armour with a
             // non-zero quality. When shown, the material count label is moved down to y = -97 to
             // make room.
-            if(tmp.tableData.ItemType == ItemTypeEnum.kAccessory || 
-               tmp.tableData.ItemType == ItemTypeEnum.kWeapon ||
-               tmp.tableData.ItemType == ItemTypeEnum.kArmor)
+            if(itemInfo.tableData.ItemType == ItemTypeEnum.kAccessory || 
+               itemInfo.tableData.ItemType == ItemTypeEnum.kWeapon ||
+               itemInfo.tableData.ItemType == ItemTypeEnum.kArmor)
             {
                 if(0 != quality)
                 {
                     _grade3.gameObject.SetActive(true);
                     _itemGrade3.SetActive(true);
                     _materialItemCount.transform.localPosition = new Vector3(0.0f, -97.0f, 0.0f);
-                    _itemGrade3.GetComponent<UILabel>().text = tmp.GetItemGradeToString();
+                    _itemGrade3.GetComponent<UILabel>().text = itemInfo.GetItemGradeToString();
                 }
                 else
                 {
@@ -1122,8 +1122,8 @@ public class CommonUI : MonoBehaviour
                 }
             }
 
-            ItemInfo tmp = new ItemInfo();
-            tmp.quality = quality;
+            ItemInfo itemInfo = new ItemInfo();
+            itemInfo.quality = quality;
             if (ItemTypeEnum.kAccessory == type ||
                 ItemTypeEnum.kWeapon == type ||
                 ItemTypeEnum.kArmor == type)
@@ -1131,8 +1131,8 @@ public class CommonUI : MonoBehaviour
                 _grade3.gameObject.SetActive(true);
                 _itemGrade3.SetActive(true);
                 _materialItemCount.transform.localPosition = new Vector3(0.0f, -97.0f, 0.0f);
-                // tmp has only quality set, so the grade text depends on quality alone.
-                _itemGrade3.GetComponent<UILabel>().text = tmp.GetItemGradeToString();
+                // itemInfo has only quality set, so the grade text depends on quality alone.
+                _itemGrade3.GetComponent<UILabel>().text = itemInfo.GetItemGradeToString();
             }
             else
             {
@@ -1239,8 +1239,8 @@ public class CommonUI : MonoBehaviour
             }
 
             string fullPath = ResourceManager.CharacterPath() + dataCode;
-            GameObject obj = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
-            if (null != obj)
+            GameObject modelPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
+            if (null != modelPrefab)
             {
                 if (null != _modelObject)
                 {
@@ -1252,7 +1252,7 @@ public class CommonUI : MonoBehaviour
                     DestroyImmediate(_effect);
                 }
 
-                _modelObject = NGUITools.AddChild(_modelPosition.gameObject, obj);
+                _modelObject = NGUITools.AddChild(_modelPosition.gameObject, modelPrefab);
                 uiChr = _modelObject.AddComponent<UICharacter>();
                 uiChr.SetParticleScale(200);
             }
@@ -1452,17 +1452,17 @@ public class CommonUI : MonoBehaviour
             _itemCards[i].GetComponent<UISprite>().spriteName = data.IconID;
             _itemCards[i].GetComponentInChildren<UILabel>().text = string.Format("{0}{1}[-]", HeroGradeColor.GetHeroGradeColor(data.Grade), data.name);
 
-            ItemInfo tmp = new ItemInfo();
-            tmp.item_table_id = items[i].table_id;
-            tmp.quality = items[i].quality;
-            if(ItemTypeEnum.kAccessory == tmp.tableData.ItemType ||
-               ItemTypeEnum.kWeapon == tmp.tableData.ItemType ||
-               ItemTypeEnum.kArmor == tmp.tableData.ItemType)
+            ItemInfo itemInfo = new ItemInfo();
+            itemInfo.item_table_id = items[i].table_id;
+            itemInfo.quality = items[i].quality;
+            if(ItemTypeEnum.kAccessory == itemInfo.tableData.ItemType ||
+               ItemTypeEnum.kWeapon == itemInfo.tableData.ItemType ||
+               ItemTypeEnum.kArmor == itemInfo.tableData.ItemType)
             {
                 _grade3.gameObject.SetActive(true);
                 _itemGrade3.SetActive(true);
                 _materialItemCount.transform.localPosition = new Vector3(0.0f, -97.0f, 0.0f);
-                _itemCards[i].transform.Find("ItemGrade").GetComponent<UILabel>().text = tmp.GetItemGradeToString();
+                _itemCards[i].transform.Find("ItemGrade").GetComponent<UILabel>().text = itemInfo.GetItemGradeToString();
             }
             else
             {
@@ -1615,30 +1615,30 @@ public class CommonUI : MonoBehaviour
             _s8RepositionTitleRoot.repositionNow = true;
 
             string fullPath = ResourceManager.CharacterPath() + beforeDataCode;
-            GameObject obj = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
+            GameObject modelPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
             UICharacter uiChr = null;
-            if (null != obj)
+            if (null != modelPrefab)
             {
                 if (null != _s8BeforeModelObject)
                 {
                     DestroyImmediate(_s8BeforeModelObject);
                 }
 
-                _s8BeforeModelObject = NGUITools.AddChild(_s8BeforeModelPosition, obj);
+                _s8BeforeModelObject = NGUITools.AddChild(_s8BeforeModelPosition, modelPrefab);
                 uiChr = _s8BeforeModelObject.AddComponent<UICharacter>();
                 uiChr.SetParticleScale(200);
             }
 
             fullPath = ResourceManager.CharacterPath() + afterDataCode;
-            obj = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
-            if (null != obj)
+            modelPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
+            if (null != modelPrefab)
             {
                 if (null != _s8AfterModelObject)
                 {
                     DestroyImmediate(_s8AfterModelObject);
                 }
 
-                _s8AfterModelObject = NGUITools.AddChild(_s8AfterModelPosition, obj);
+                _s8AfterModelObject = NGUITools.AddChild(_s8AfterModelPosition, modelPrefab);
                 uiChr = _s8AfterModelObject.AddComponent<UICharacter>();
                 uiChr.SetParticleScale(200);
             }
@@ -1734,30 +1734,30 @@ public class CommonUI : MonoBehaviour
             _s9RepositionTitleRoot.repositionNow = true;
 
             string fullPath = ResourceManager.CharacterPath() + beforeDataCode;
-            GameObject obj = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
+            GameObject modelPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
             UICharacter uiChr = null;
-            if (null != obj)
+            if (null != modelPrefab)
             {
                 if (null != _s9BeforeModelObject)
                 {
                     DestroyImmediate(_s9BeforeModelObject);
                 }
 
-                _s9BeforeModelObject = NGUITools.AddChild(_s9BeforeModelPosition, obj);
+                _s9BeforeModelObject = NGUITools.AddChild(_s9BeforeModelPosition, modelPrefab);
                 uiChr = _s9BeforeModelObject.AddComponent<UICharacter>();
                 uiChr.SetParticleScale(200);
             }
 
             fullPath = ResourceManager.CharacterPath() + afterDataCode;
-            obj = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
-            if (null != obj)
+            modelPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(fullPath);
+            if (null != modelPrefab)
             {
                 if (null != _s9AfterModelObject)
                 {
                     DestroyImmediate(_s9AfterModelObject);
                 }
 
-                _s9AfterModelObject = NGUITools.AddChild(_s9AfterModelPosition, obj);
+                _s9AfterModelObject = NGUITools.AddChild(_s9AfterModelPosition, modelPrefab);
                 uiChr = _s9AfterModelObject.AddComponent<UICharacter>();
                 uiChr.SetParticleScale(200);
             }
