@@ -112,10 +112,10 @@ public class AdvFriendListUI : MonoBehaviour
 				_friendList.RemoveAt(0);
 				_friendCurStartSlot++;
 							
-				GameObject tempHeroSlot = NGUITools.AddChild(_friendListObj, _advFriendSlotUIRes);
-        		AdvFriendSlotUI tempHeroItem = tempHeroSlot.GetComponent<AdvFriendSlotUI>();
-				tempHeroItem.SetInfo(_s2c_advfriendList.friends[_friendCurLastSlot]);
-				_friendList.Add(tempHeroItem);
+				GameObject friendSlotObject = NGUITools.AddChild(_friendListObj, _advFriendSlotUIRes);
+        		AdvFriendSlotUI friendSlot = friendSlotObject.GetComponent<AdvFriendSlotUI>();
+				friendSlot.SetInfo(_s2c_advfriendList.friends[_friendCurLastSlot]);
+				_friendList.Add(friendSlot);
 							
 				_friendCurLastSlot++;
 					
@@ -140,11 +140,11 @@ public class AdvFriendListUI : MonoBehaviour
 				_friendCurStartSlot--;
 					
 					
-				GameObject goArtifactSlot = NGUITools.AddChild(_friendListObj, _advFriendSlotUIRes);
-        		AdvFriendSlotUI goArtifactSlotUI = goArtifactSlot.GetComponent<AdvFriendSlotUI>();
-				goArtifactSlotUI.SetInfo(_s2c_advfriendList.friends[_friendCurStartSlot]);
+				GameObject friendSlotObject = NGUITools.AddChild(_friendListObj, _advFriendSlotUIRes);
+        		AdvFriendSlotUI friendSlot = friendSlotObject.GetComponent<AdvFriendSlotUI>();
+				friendSlot.SetInfo(_s2c_advfriendList.friends[_friendCurStartSlot]);
 				
-				_friendList.Insert(0, goArtifactSlotUI);
+				_friendList.Insert(0, friendSlot);
 					
 				for(int num= 0; num < _friendList.Count; num++)
 					_friendList[num].transform.localPosition = new Vector3(0, _friendStartY + (num * (0 - slotHeight)), 0);
@@ -183,18 +183,18 @@ public class AdvFriendListUI : MonoBehaviour
 		ConnectUI.Instance.Show();
 	
 		CPacket packet = new CPacket();
-		C2S_AdvFriendList packaData = new C2S_AdvFriendList();
+		C2S_AdvFriendList packetData = new C2S_AdvFriendList();
 
 		// 2014.02.27 召喚教學
 		if (TutorialUI.Instance != null && TutorialUI.Instance.IsPlayContinue && TutorialUI.Instance.IsTutorial())
 		{
 			// The tutorial flag is sent only while a tutorial is running and continuing, and only
 			// when its current scenario matches the configured step.
-			packaData.IsTutorial = (TutorialUI.Instance._activeTutorialData.Scenario == Table<GlobalTableData>.GetProperty("AdvFriendTutorialStep").Note);
+			packetData.IsTutorial = (TutorialUI.Instance._activeTutorialData.Scenario == Table<GlobalTableData>.GetProperty("AdvFriendTutorialStep").Note);
 		}
 
 		
-		packet.AddBsonPacket(packaData, PacketType.Adv_FriendList);
+		packet.AddBsonPacket(packetData, PacketType.Adv_FriendList);
 		ClientSocket.Instance.SendPacketWaitRequest(packet);
 	}
 	
@@ -239,10 +239,10 @@ public class AdvFriendListUI : MonoBehaviour
 		
 		for(int num=0; num < showsize; num++)
 		{
-			GameObject tempHeroSlot = NGUITools.AddChild(_friendListObj, _advFriendSlotUIRes);
-       		AdvFriendSlotUI tempHeroItem = tempHeroSlot.GetComponent<AdvFriendSlotUI>();			
-			tempHeroItem.SetInfo(_s2c_advfriendList.friends[num]);
-			_friendList.Add(tempHeroItem);
+			GameObject friendSlotObject = NGUITools.AddChild(_friendListObj, _advFriendSlotUIRes);
+       		AdvFriendSlotUI friendSlot = friendSlotObject.GetComponent<AdvFriendSlotUI>();			
+			friendSlot.SetInfo(_s2c_advfriendList.friends[num]);
+			_friendList.Add(friendSlot);
 			
 			_friendCurLastSlot++;
 		}

@@ -231,10 +231,10 @@ public class AdvQuestResultUI : MonoBehaviour
                 tempbtn = transform.FindChild("Panel_Success/Buttons/Button_StageResult_Replay").GetComponent<UIButton>();
                 tempbtn.gameObject.SetActive(!AdvQuestUI.Instance._bWipeOut);
 
-                Transform temp = transform.FindChild("Panel_Success/AdvResult/StarLevel").GetComponent<Transform>();
-                temp.gameObject.SetActive(true);
-                temp = transform.FindChild("Panel_Success/AdvResult/CostTime").GetComponent<Transform>();
-                temp.gameObject.SetActive(true);
+                Transform advResultChild = transform.FindChild("Panel_Success/AdvResult/StarLevel").GetComponent<Transform>();
+                advResultChild.gameObject.SetActive(true);
+                advResultChild = transform.FindChild("Panel_Success/AdvResult/CostTime").GetComponent<Transform>();
+                advResultChild.gameObject.SetActive(true);
 
                 _staticLabel_AdvResult.text = InGameMessageTable.GetPropertyFromLanguage("_staticLabel_AdvResult");
                 dny_label_AdvResult_fail.text = _staticLabel_AdvResult.text;
@@ -303,10 +303,10 @@ public class AdvQuestResultUI : MonoBehaviour
             else
             {
                 _result_Tip_UI.Show();
-                UIButton temp = transform.FindChild("Panel_Fail/Panel_Result/Buttons/Button_StageResult_NextArea").GetComponent<UIButton>();
-                temp.gameObject.SetActive(!AdvQuestUI.Instance._bWipeOut);
-                temp = transform.FindChild("Panel_Fail/Panel_Result/Buttons/Button_StageResult_Replay").GetComponent<UIButton>();
-                temp.gameObject.SetActive(!AdvQuestUI.Instance._bWipeOut);
+                UIButton failButton = transform.FindChild("Panel_Fail/Panel_Result/Buttons/Button_StageResult_NextArea").GetComponent<UIButton>();
+                failButton.gameObject.SetActive(!AdvQuestUI.Instance._bWipeOut);
+                failButton = transform.FindChild("Panel_Fail/Panel_Result/Buttons/Button_StageResult_Replay").GetComponent<UIButton>();
+                failButton.gameObject.SetActive(!AdvQuestUI.Instance._bWipeOut);
 
                 _staticLabel_AdvResult.text = InGameMessageTable.GetPropertyFromLanguage("_staticLabel_AdvResult");
                 dny_label_AdvResult_fail.text = _staticLabel_AdvResult.text;
@@ -439,10 +439,10 @@ public class AdvQuestResultUI : MonoBehaviour
             tempbtn = transform.FindChild("Panel_Success/Buttons/Button_StageResult_Challenge_Ok").GetComponent<UIButton>();
             tempbtn.gameObject.SetActive(true);
 
-            Transform temp = transform.FindChild("Panel_Success/AdvResult/StarLevel").GetComponent<Transform>();
-            temp.gameObject.SetActive(false);
-            temp = transform.FindChild("Panel_Success/AdvResult/CostTime").GetComponent<Transform>();
-            temp.gameObject.SetActive(true);
+            Transform advResultChild = transform.FindChild("Panel_Success/AdvResult/StarLevel").GetComponent<Transform>();
+            advResultChild.gameObject.SetActive(false);
+            advResultChild = transform.FindChild("Panel_Success/AdvResult/CostTime").GetComponent<Transform>();
+            advResultChild.gameObject.SetActive(true);
             
             _staticLabel_Exp.text = InGameMessageTable.GetPropertyFromLanguage("_staticLabel_Exp");
             _staticLabel_Gold.text = InGameMessageTable.GetPropertyFromLanguage("Challenge_Integral_Get");
@@ -523,10 +523,10 @@ public class AdvQuestResultUI : MonoBehaviour
             tempbtn = transform.FindChild("Panel_Success/Buttons/Button_StageResult_Challenge_Ok").GetComponent<UIButton>();
             tempbtn.gameObject.SetActive(true);
             
-            Transform temp = transform.FindChild("Panel_Success/AdvResult/StarLevel").GetComponent<Transform>();
-            temp.gameObject.SetActive(false);
-            temp = transform.FindChild("Panel_Success/AdvResult/CostTime").GetComponent<Transform>();
-            temp.gameObject.SetActive(true);
+            Transform advResultChild = transform.FindChild("Panel_Success/AdvResult/StarLevel").GetComponent<Transform>();
+            advResultChild.gameObject.SetActive(false);
+            advResultChild = transform.FindChild("Panel_Success/AdvResult/CostTime").GetComponent<Transform>();
+            advResultChild.gameObject.SetActive(true);
 
             _staticLabel_Exp.text = InGameMessageTable.GetPropertyFromLanguage("_staticLabel_Exp");
             _staticLabel_Gold.text = InGameMessageTable.GetPropertyFromLanguage("Challenge_Integral_Get");
@@ -640,10 +640,10 @@ public class AdvQuestResultUI : MonoBehaviour
             tempbtn = transform.FindChild("Panel_Success/Buttons/Button_StageResult_Challenge_Ok").GetComponent<UIButton>();
             tempbtn.gameObject.SetActive(true);
 
-            Transform temp = transform.FindChild("Panel_Success/AdvResult/StarLevel").GetComponent<Transform>();
-            temp.gameObject.SetActive(false);
-            temp = transform.FindChild("Panel_Success/AdvResult/CostTime").GetComponent<Transform>();
-            temp.gameObject.SetActive(true);
+            Transform advResultChild = transform.FindChild("Panel_Success/AdvResult/StarLevel").GetComponent<Transform>();
+            advResultChild.gameObject.SetActive(false);
+            advResultChild = transform.FindChild("Panel_Success/AdvResult/CostTime").GetComponent<Transform>();
+            advResultChild.gameObject.SetActive(true);
 
 
 
