@@ -887,8 +887,8 @@ public class AchieveStorage : MonoBehaviour
         {
           if (0 < _updateTime)
           {
-            int num = PlayerPrefs.GetInt(KEY_NUM);
-            if (0 < num)
+            int savedCount = PlayerPrefs.GetInt(KEY_NUM);
+            if (0 < savedCount)
             {
               string id = string.Empty;
               string strdata = string.Empty;;
@@ -897,8 +897,8 @@ public class AchieveStorage : MonoBehaviour
               int reward = 0;
               long updatetime = 0;
 
-              _infoDatas = new AchieveInfo[num];
-              for (int i = 0; i < num; i++)
+              _infoDatas = new AchieveInfo[savedCount];
+              for (int i = 0; i < savedCount; i++)
               {
                 id = KEY_ID + i.ToString();
                 strdata = PlayerPrefs.GetString(id);
@@ -1545,10 +1545,10 @@ public class AchieveStorage : MonoBehaviour
   {
     if (0 < id && _infoList != null)
     {
-      AchieveInfo temp = _infoList.Find(data => data.id == id);
-      if (temp != null)
+      AchieveInfo achieveInfo = _infoList.Find(data => data.id == id);
+      if (achieveInfo != null)
       {
-        return temp;}
+        return achieveInfo;}
     }
     return null;
   }

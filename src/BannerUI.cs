@@ -377,8 +377,8 @@ public class BannerUI : MonoBehaviour
         }
 
 
-        string str = www.text;
-        JsonData UrlJson = JsonMapper.ToObject(str);
+        string jsonText = www.text;
+        JsonData UrlJson = JsonMapper.ToObject(jsonText);
         currentTime = GameUtil.GetServerTimeToSeconds();
 
         CancelInvoke("TimeTick");

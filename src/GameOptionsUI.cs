@@ -332,7 +332,7 @@ public class GameOptionsUI : UIWindow
             _txtPhone.text=strTemp;
         }
         //
-        string[] str=new string[15] 
+        string[] optionKeys=new string[15] 
         { 
             "SystemType_1",
             "SystemType_2",
@@ -352,9 +352,9 @@ public class GameOptionsUI : UIWindow
         };
         // Lbl_options must hold at least 15 labels, one for each key. The three empty keys mark
         // options whose label text is not set from the table.
-        for(int i=0;i<str.Length;i++)
+        for(int i=0;i<optionKeys.Length;i++)
         {
-            Lbl_options[i].text=InGameMessageTable.GetPropertyFromLanguage(str[i]);
+            Lbl_options[i].text=InGameMessageTable.GetPropertyFromLanguage(optionKeys[i]);
         }
         //是不是日本包
         if(ClientSocket.Instance.IsJapen==false)
@@ -1218,15 +1218,15 @@ public class GameOptionsUI : UIWindow
 
             // Only countries flagged with SupportLanguage == 1 are offered as languages, so the
             // number of visible slots can be smaller than the country list.
-            CountryTableData[] temp = 
+            CountryTableData[] languageCountries = 
                 Array.FindAll<CountryTableData>(Table<CountryTableData>.DataList, (CountryTableData data) =>
                 { return data.SupportLanguage == 1; });
             for (int i = 0; i < GameOptionSlotRegion.SlotList.Count; i++)
             {
-                if (i < temp.Length)
+                if (i < languageCountries.Length)
                 {
-                    GameOptionSlotRegion.SlotList[i].Setup(false, temp[i].id);
-                    if (temp[i].id == _playerLanguage)
+                    GameOptionSlotRegion.SlotList[i].Setup(false, languageCountries[i].id);
+                    if (languageCountries[i].id == _playerLanguage)
                     {
                         GameOptionSlotRegion.SlotList[i].OnClick();
                     }
@@ -1354,8 +1354,8 @@ public class GameOptionsUI : UIWindow
     private bool IsMatchNumber(string text)
     {
         string pattern = @"^-?\d+\.?\d*$";
-        bool c = System.Text.RegularExpressions.Regex.IsMatch(text, pattern);
-        return !c;
+        bool isNumber = System.Text.RegularExpressions.Regex.IsMatch(text, pattern);
+        return !isNumber;
     }
 
     public void OnClickOption0()

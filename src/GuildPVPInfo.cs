@@ -166,37 +166,37 @@ public class GuildPVPInfo : MonoBehaviour
     /// </summary>
     private void Recv_Guild_PVP_Set_DefendHero(CPacket packet)
     {
-        S2C_Guild_PVP_Set_DefendHero temp = packet.GetBsonPacket<S2C_Guild_PVP_Set_DefendHero>();
-        if (0 == temp.result)
+        S2C_Guild_PVP_Set_DefendHero data = packet.GetBsonPacket<S2C_Guild_PVP_Set_DefendHero>();
+        if (0 == data.result)
         {
             GuildQuestBattleInfo.Instance.Send_Guild_Quest_Battle_Info();
             GuildQuestSelectUI.Instance.Send_Guild_PVP_DefendHeroInfo();
 
             NativeDebug.LogError("success ");
         }
-        else if (1 == temp.result)
+        else if (1 == data.result)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GuildBattle_Error7"));
             NativeDebug.LogError("guild error");
         }
-        else if (2 == temp.result)
+        else if (2 == data.result)
         {
             GuildQuestBattleInfo.Instance.Send_Guild_Quest_Battle_Info();
             GuildQuestSelectUI.Instance.Send_Guild_PVP_DefendHeroInfo();
             NativeDebug.LogError("defend hero count limit");
         }
-        else if (3 == temp.result)
+        else if (3 == data.result)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GuildBattle_Error4"));
         }
-        else if (4 == temp.result)
+        else if (4 == data.result)
         {
             MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildBattle_Error5"), 
                 (GlobalTable.GetNote("GuildBattle_ReadyTime") / 60)));
         }
         else
         {
-            MessageBoxUI.Instance.PushMessageBox("Error Code : " + temp.result);
+            MessageBoxUI.Instance.PushMessageBox("Error Code : " + data.result);
         }
     }
 
@@ -213,8 +213,8 @@ public class GuildPVPInfo : MonoBehaviour
 
     private void Recv_S2C_Guild_PVP_SelectTarget(CPacket packet)
     {
-        S2C_Guild_PVP_SelectTarget temp = packet.GetBsonPacket<S2C_Guild_PVP_SelectTarget>();
-        switch (temp.result)
+        S2C_Guild_PVP_SelectTarget data = packet.GetBsonPacket<S2C_Guild_PVP_SelectTarget>();
+        switch (data.result)
         {
             // On success the chosen slot becomes the target, and its LastTime is reset to the full
             // single-battle duration. Nothing happens if no slot was chosen before the request.
@@ -251,7 +251,7 @@ public class GuildPVPInfo : MonoBehaviour
                 break;
             default:
                 {
-                    MessageBoxUI.Instance.PushMessageBox("Error Code : " + temp.result);
+                    MessageBoxUI.Instance.PushMessageBox("Error Code : " + data.result);
                 }
                 break;
         }
@@ -348,8 +348,8 @@ public class GuildPVPInfo : MonoBehaviour
     /// </summary>
     private void Recv_GuildNewWar_Reward(CPacket packet)
     {
-        S2C_GuildNewWar_Reward temp = packet.GetBsonPacket<S2C_GuildNewWar_Reward>();
-        if (0 == temp.result)
+        S2C_GuildNewWar_Reward data = packet.GetBsonPacket<S2C_GuildNewWar_Reward>();
+        if (0 == data.result)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("AllActivityButton_GetSucceed"));
             GuildUIRank.Instance.SetDisableRewardBtn();
@@ -367,23 +367,23 @@ public class GuildPVPInfo : MonoBehaviour
 
     private void Recv_Guild_PVP_Reward(CPacket packet)
     {
-        S2C_Guild_PVP_Reward temp = packet.GetBsonPacket<S2C_Guild_PVP_Reward>();
-        if (0 == temp.result)
+        S2C_Guild_PVP_Reward data = packet.GetBsonPacket<S2C_Guild_PVP_Reward>();
+        if (0 == data.result)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("AllActivityButton_GetSucceed"));
             GuildUIRank.Instance.SetDisableRewardBtn();
         }
-        else if (1 == temp.result)
+        else if (1 == data.result)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GetPvpTeamAlreadGetRewrad"));
         }
-        else if (2 == temp.result)
+        else if (2 == data.result)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GuildBattle_Error11"));
         }
         else
         {
-            MessageBoxUI.Instance.PushMessageBox("Error Code : " + temp.result);
+            MessageBoxUI.Instance.PushMessageBox("Error Code : " + data.result);
         }
     }
 
