@@ -257,14 +257,14 @@ public class ActivityInfo : MonoBehaviour
         // The output has one entry per ItemLists entry. A zero in ItemLists takes the next unused
         // nonzero hero from HeroLists, with a count of 1. For example, with items [501, 0] and
         // heroes [0, 12], the output is item 501 and hero 12.
-        int a = 0;
+        int itemCount = 0;
         System.Collections.Generic.List<int> heroLists = new System.Collections.Generic.List<int>(setStartData.HeroLists);
         if (setStartData.ItemLists.Length != 0)
         {
-            a += setStartData.ItemLists.Length;
+            itemCount += setStartData.ItemLists.Length;
         }
-        string[] itemNames = new string[a];
-        int[] itemCounts = new int[a];
+        string[] itemNames = new string[itemCount];
+        int[] itemCounts = new int[itemCount];
 
         for (int i = 0; i < itemNames.Length; i++)
         {

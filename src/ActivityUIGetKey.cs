@@ -54,9 +54,9 @@ public class ActivityUIGetKey : MonoBehaviour {
     private void Recv_S2C_Get_Key(CPacket packet)
     {
         NativeDebug.LogError("yeah");
-        S2C_Activity_Get_Key temp = packet.GetBsonPacket<S2C_Activity_Get_Key>();
+        S2C_Activity_Get_Key data = packet.GetBsonPacket<S2C_Activity_Get_Key>();
 
-        if (temp.result == (int)CSByteEnum.ActivityGetKeyResult.Success)
+        if (data.result == (int)CSByteEnum.ActivityGetKeyResult.Success)
         {            
             FightRatioUI.Instance.SetItemInfo(InGameMessageTable.GetPropertyFromLanguage("GetKey_Success"));
             GetBtnLabel.text = InGameMessageTable.GetPropertyFromLanguage("Activity_HaveReceived");
@@ -67,7 +67,7 @@ public class ActivityUIGetKey : MonoBehaviour {
             ActivityInfo.Instance.getKeyTime = (int)GameUtil.GetServerTimeToSeconds();
             
         }
-        else if(temp.result == (int)CSByteEnum.ActivityGetKeyResult.FullKey)
+        else if(data.result == (int)CSByteEnum.ActivityGetKeyResult.FullKey)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("GetKey_Done"));
         }
@@ -78,7 +78,7 @@ public class ActivityUIGetKey : MonoBehaviour {
 
         // Hidden for every result, including failures.
         NewSign.gameObject.SetActive(false);
-        NativeDebug.LogError("temp " + temp.result);
+        NativeDebug.LogError("temp " + data.result);
     }
 
     public void Show()

@@ -70,21 +70,21 @@ public class ActivityUIItem : MonoBehaviour {
                     }
                     // A fragment is drawn with the icon and grade frame of the hero whose id is
                     // OptionPoint[0].
-                    HeroTableData temp = HeroTable.GetProperty(itemData.OptionPoint[0]);
-                    Foreground.spriteName = temp.IconID;
+                    HeroTableData fragmentHero = HeroTable.GetProperty(itemData.OptionPoint[0]);
+                    Foreground.spriteName = fragmentHero.IconID;
                     heroEdge.spriteName =
                             HeroTable.GetProperty(itemData.OptionPoint[0]).GetGradeSpriteName();
                     string name = itemData.Name;
                     // Both branches build the same grade-coloured name; the trailing [-] closes
                     // the NGUI colour tag.
-                    if (temp.HeroType != 4 && temp.HeroType != 3)
+                    if (fragmentHero.HeroType != 4 && fragmentHero.HeroType != 3)
                     {
                         name =
-                            string.Format("{0}{1}[-]", HeroGradeColor.GetHeroGradeColor(temp.Colour), name);
+                            string.Format("{0}{1}[-]", HeroGradeColor.GetHeroGradeColor(fragmentHero.Colour), name);
                     }else
                     {
                         name =
-                          string.Format("{0}{1}[-]", HeroGradeColor.GetHeroGradeColor(temp.Colour), name);
+                          string.Format("{0}{1}[-]", HeroGradeColor.GetHeroGradeColor(fragmentHero.Colour), name);
                     }
                     ItemName.color = new Color32( 255, 223, 164, 255 );
                     ItemName.text = name;

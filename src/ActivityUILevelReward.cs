@@ -34,10 +34,10 @@ public class ActivityUILevelReward : ActivityUIBase {
     {
         string level = UserInfo.Instance.UserInfoData.accountInfo.level.ToString();
 
-        foreach (ActivityUIRewardSlot temp in RewardList)
+        foreach (ActivityUIRewardSlot rewardSlot in RewardList)
         {
             // The description is a format string whose {0} receives the level.
-            temp.SetNoticeText(string.Format(Table<ActivityRewardTableData>.GetProperty(temp.ActivityID).ActivityDescription, level));
+            rewardSlot.SetNoticeText(string.Format(Table<ActivityRewardTableData>.GetProperty(rewardSlot.ActivityID).ActivityDescription, level));
         }
     }
 	

@@ -179,13 +179,13 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
         if (tempshowExp >= 1)
         {
             
-            float temp = 0;
+            float levelUpExp = 0;
             float exp;
             LevelTableData levelupData = LevelTable.GetPropertyFromLevel(tempLevel + 1);
-            temp = levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
+            levelUpExp = levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
             // Leftover exp is what remains after paying this level's requirement. For example,
             // 1200 exp against a cost of 1000 leaves 200.
-            exp = _heroInfo.exp - temp;
+            exp = _heroInfo.exp - levelUpExp;
             
             tempLevel += 1;
             if (tempLevel >= GlobalConst.kMaxCharacterLevel)
@@ -197,10 +197,10 @@ public class AdvQuestResultHeroSlot : MonoBehaviour
 
 
             levelupData = LevelTable.GetPropertyFromLevel(tempLevel + 1);
-            temp = levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
+            levelUpExp = levelupData.LevelUpExp[_heroInfo.tableData.Grade - 1];
             // Progress into the following level. For example, 200 / 1500 is about 0.13, shown as
             // "(13%)".
-            float _culcalExp = exp / temp;
+            float _culcalExp = exp / levelUpExp;
             _heroInfo.exp = (int)exp;
 
             if (_culcalExp >= 1)

@@ -2042,13 +2042,13 @@ public class AdvQuestUI : MonoBehaviour
                         firstStalk.wipeOutTimes = Table<GlobalTableData>.GetProperty("EliteTime_UpperLimit").Note - 1;
                     }
 
-                    QuestInfo[] temp = new QuestInfo[UserInfo.Instance.UserInfoData.questInfos.Length + 1];
-                    for (int i = 0; i < temp.Length - 1; i++)
+                    QuestInfo[] newQuestInfos = new QuestInfo[UserInfo.Instance.UserInfoData.questInfos.Length + 1];
+                    for (int i = 0; i < newQuestInfos.Length - 1; i++)
                     {
-                        temp[i] = UserInfo.Instance.UserInfoData.questInfos[i];
+                        newQuestInfos[i] = UserInfo.Instance.UserInfoData.questInfos[i];
                     }
-                    temp[temp.Length - 1] = firstStalk;
-                    UserInfo.Instance.UserInfoData.questInfos = temp;
+                    newQuestInfos[newQuestInfos.Length - 1] = firstStalk;
+                    UserInfo.Instance.UserInfoData.questInfos = newQuestInfos;
                 }
                 else
                 {

@@ -67,12 +67,12 @@ public class GuildAtlarLevelUI : MonoBehaviour {
     }
     private void Init() {
         GuildLevelLabel.text = string.Format("Lv.{0}", SociatyInfo.Instance.GuildInfo.Guild.Level);
-        GuildLevelTableData temp = GuildLevelTable.GetPropertyFromLevel(SociatyInfo.Instance.GuildInfo.Guild.Level);
+        GuildLevelTableData levelData = GuildLevelTable.GetPropertyFromLevel(SociatyInfo.Instance.GuildInfo.Guild.Level);
         // If the level has no table row, the exp, button and sign fields keep their old values.
-        if (temp == null) { return; }
-        GuildExpLabel.text = string.Format("{0}/{1}", SociatyInfo.Instance.GuildInfo.Guild.Exp, temp.LevelUpEXP);
+        if (levelData == null) { return; }
+        GuildExpLabel.text = string.Format("{0}/{1}", SociatyInfo.Instance.GuildInfo.Guild.Exp, levelData.LevelUpEXP);
         OwnAttributeLabel.text = GuildUIWithJoin.Instance.OwnMember.Message.AppointPoint.ToString();
-        GuildLevelSprite.spriteName = temp.Icon;
+        GuildLevelSprite.spriteName = levelData.Icon;
         // Donate buttons stay as they were until the altar info has arrived.
         if (GuildAtlarUIManager.Instance.AtlarInfo == null) { return; }
 
@@ -92,7 +92,7 @@ public class GuildAtlarLevelUI : MonoBehaviour {
             GuildAttributeLabel.text = SociatyInfo.Instance.GuildInfo.Guild.AppointCounts.ToString();
         }
         
-        // This looks up the same row as temp above, so it cannot be null here.
+        // This looks up the same row as levelData above, so it cannot be null here.
         SignNum.text = string.Format("{0}", GuildLevelTable.GetPropertyFromLevel(SociatyInfo.Instance.GuildInfo.Guild.Level).KeyNum);
         if (SociatyInfo.Instance.bCanSign)
         {

@@ -245,9 +245,9 @@ public class GuildQuestSelectUI : MonoBehaviour {
 	//公会挑战主动请求更新防守英雄信息
 	public void Send_Guild_PVP_DefendHeroInfo(){
 		CPacket packet = new CPacket();
-		var temp = new C2S_Guild_PVP_DefendHeroInfo();
+		var packetData = new C2S_Guild_PVP_DefendHeroInfo();
 		
-		packet.AddBsonPacket(temp,PacketType.Guild_PVP_DefendHeroInfo);
+		packet.AddBsonPacket(packetData,PacketType.Guild_PVP_DefendHeroInfo);
 		ClientSocket.Instance.SendPacket(packet);
 		NativeDebug.LogError("send get defend hero info");
 	}

@@ -193,10 +193,10 @@ public class GuildQuestBattleInfo : MonoBehaviour
     /// </summary>
     private void Recv_Guild_Quest_End(CPacket packet)
     {
-        S2C_Guild_Quest_End temp = packet.GetBsonPacket<S2C_Guild_Quest_End>();
+        S2C_Guild_Quest_End data = packet.GetBsonPacket<S2C_Guild_Quest_End>();
         GuildQuestBattleResponUI.Instance.Hide();
         GuildQuestBattleManager.Instance.IsBattleEnd = true;
-        if (temp.isWin)
+        if (data.isWin)
         {
             if (GuildQuestBattleManager.Instance.GuildBoss != null)
             {

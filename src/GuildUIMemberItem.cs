@@ -383,10 +383,10 @@ public class GuildUIMemberItem : MonoBehaviour
 
     public void OnRefuseMemberBtnClick()
     {
-        string temp = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildInviteRefuse"), m_Member.Name);
+        string confirmMsg = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildInviteRefuse"), m_Member.Name);
         // The message box calls ConfirmRefuseMember on this GameObject by name, so renaming that
         // method breaks the confirm step.
-        MessageBoxUI.Instance.PushMessageBox(temp, gameObject, "ConfirmRefuseMember", null);
+        MessageBoxUI.Instance.PushMessageBox(confirmMsg, gameObject, "ConfirmRefuseMember", null);
     }
     private void ConfirmRefuseMember()
     {
@@ -407,8 +407,8 @@ public class GuildUIMemberItem : MonoBehaviour
     }
     public void OnCancelInvitePlayerBtnClick()
     {
-        string temp = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildInviteDefeat"), m_Member.Name);
-        MessageBoxUI.Instance.PushMessageBox(temp, gameObject, "ConfirmCancelInvitePlayer", null);
+        string confirmMsg = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildInviteDefeat"), m_Member.Name);
+        MessageBoxUI.Instance.PushMessageBox(confirmMsg, gameObject, "ConfirmCancelInvitePlayer", null);
 
     }
 

@@ -64,23 +64,23 @@ public class GuildUIRank : MonoBehaviour {
 
     public void Send_Guild_Rank() {
         CPacket packet = new CPacket();
-        C2S_Guild_Rank temp = new C2S_Guild_Rank();
+        C2S_Guild_Rank packetData = new C2S_Guild_Rank();
 
-        temp.Type = m_Type;
+        packetData.Type = m_Type;
         // The server positions are one-based, so the first page is requested as 1..50.
-        temp.startPos = m_StartPos + 1;
-        temp.endPos = m_EndPos + 1;
+        packetData.startPos = m_StartPos + 1;
+        packetData.endPos = m_EndPos + 1;
         MemberScrollView.currentMomentum = Vector3.zero;
-        packet.AddBsonPacket(temp, PacketType.Guild_Rank);
+        packet.AddBsonPacket(packetData, PacketType.Guild_Rank);
         ClientSocket.Instance.SendPacket(packet);
     }
     bool b_IsRunIn = false;
     private void Recv_Guild_Rank(CPacket packet) {
-        S2C_Guild_Rank temp = packet.GetBsonPacket<S2C_Guild_Rank>();
+        S2C_Guild_Rank data = packet.GetBsonPacket<S2C_Guild_Rank>();
 
-        if (temp.result == 0) {
+        if (data.result == 0) {
             IsRecvRank = true;
-            m_GuildRank = temp;
+            m_GuildRank = data;
             if (!gameObject.activeInHierarchy) {
                 Show();
             }
@@ -88,10 +88,10 @@ public class GuildUIRank : MonoBehaviour {
             // Battle results write the guild's battle rank and scores into the shared guild info.
             // The ranking tab restores the saved rank instead.
             if (m_Type == 1) {
-                SociatyInfo.Instance.GuildInfo.Guild.RankNum = temp.OwnPVPRankGrade;
-                SociatyInfo.Instance.GuildInfo.Guild.AttackScore = temp.AttackScore;
-                SociatyInfo.Instance.GuildInfo.Guild.DefendScore = temp.DefendScore;
-                SociatyInfo.Instance.GuildInfo.Guild.PvpScore = temp.PvpScore;
+                SociatyInfo.Instance.GuildInfo.Guild.RankNum = data.OwnPVPRankGrade;
+                SociatyInfo.Instance.GuildInfo.Guild.AttackScore = data.AttackScore;
+                SociatyInfo.Instance.GuildInfo.Guild.DefendScore = data.DefendScore;
+                SociatyInfo.Instance.GuildInfo.Guild.PvpScore = data.PvpScore;
                 GuildPeople.gameObject.SetActive(false);
             } else {
                 GuildPeople.gameObject.SetActive(true);
@@ -108,7 +108,7 @@ public class GuildUIRank : MonoBehaviour {
                 SetOwnGuild();
             }
         } else {
-            NativeDebug.LogError("guild rank error log :" + temp.result);
+            NativeDebug.LogError("guild rank error log :" + data.result);
             IsRecvRank = true;
         }
     }

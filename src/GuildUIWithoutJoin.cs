@@ -384,26 +384,26 @@ public class GuildUIWithoutJoin : MonoBehaviour {
 
         CreateGuildObj.SetActive(false);
         CPacket packet = new CPacket();
-        C2S_Create_Guild temp = new C2S_Create_Guild();
-        temp.guildName = InputGuildName.value;
-        temp.isAuto = b_IsAuto;
+        C2S_Create_Guild packetData = new C2S_Create_Guild();
+        packetData.guildName = InputGuildName.value;
+        packetData.isAuto = b_IsAuto;
 
         // The name field is cleared as soon as the request is built, whatever the server answers.
         InputGuildName.value = string.Empty;
 
-        NativeDebug.LogError("guild name is : " + temp.guildName);
-        packet.AddBsonPacket(temp, PacketType.Guild_Create);
+        NativeDebug.LogError("guild name is : " + packetData.guildName);
+        packet.AddBsonPacket(packetData, PacketType.Guild_Create);
         ClientSocket.Instance.SendPacketWaitRequest(packet);
     }
 
     private void Recv_Create_Guild(CPacket packet) {
-        S2C_Create_Guild temp = packet.GetBsonPacket<S2C_Create_Guild>();
-        if (temp != null) {//0成功 1名称重复 2账号等级不足 3硬币不足 4已有工会
-            switch (temp.result) {
+        S2C_Create_Guild data = packet.GetBsonPacket<S2C_Create_Guild>();
+        if (data != null) {//0成功 1名称重复 2账号等级不足 3硬币不足 4已有工会
+            switch (data.result) {
                 case 0:
                     // The new guild's UID is stored before the guild info is requested, so that
                     // request sees the player as a member.
-                    ClientSocket.Instance._loginResult.guildID = temp.guildUID;
+                    ClientSocket.Instance._loginResult.guildID = data.guildUID;
                     Hide();
                     SociatyInfo.Instance.Send_Guild_Info();
                     NativeDebug.LogError("success");
