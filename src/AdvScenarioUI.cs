@@ -339,12 +339,12 @@ public class AdvScenarioUI : MonoBehaviour
 		}
 			
 		Animation ani = null;
-		GameObject obj = TutorialSceneManager.Instance.GetSceneFromName( playSceneName );
-		if( obj != null )
+		GameObject sceneObject = TutorialSceneManager.Instance.GetSceneFromName( playSceneName );
+		if( sceneObject != null )
 		{
-			obj.SetActive( true );
+			sceneObject.SetActive( true );
 			
-			GameObject aniRoot = SystemUtil.FindChild( obj.transform, "Root" );
+			GameObject aniRoot = SystemUtil.FindChild( sceneObject.transform, "Root" );
 			if( aniRoot != null )
 			{
 				ani = aniRoot.GetComponent<Animation>() ;
@@ -371,10 +371,10 @@ public class AdvScenarioUI : MonoBehaviour
 	{
 		if( _curData != null )
 		{
-			GameObject obj = TutorialSceneManager.Instance.GetSceneFromName( _curData.ScenePlayName );
-			if( obj != null )
+			GameObject sceneObject = TutorialSceneManager.Instance.GetSceneFromName( _curData.ScenePlayName );
+			if( sceneObject != null )
 			{
-				obj.SetActive( false );	
+				sceneObject.SetActive( false );	
 			}
 		}
 	}

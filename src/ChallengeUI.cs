@@ -74,11 +74,11 @@ public class ChallengeUI : MonoBehaviour
 				continue;
 			}
 
-			GameObject obj = NGUITools.AddChild(_Object_ChallengeMonsters, _Object_ChallengePanel);
-			challengePanel panel = obj.GetComponent<challengePanel>();
+			GameObject panelObject = NGUITools.AddChild(_Object_ChallengeMonsters, _Object_ChallengePanel);
+			challengePanel panel = panelObject.GetComponent<challengePanel>();
 			panel.CurMonsterIndex = i;
 			panel.UpdateInfo(quest.Name, quest.QuestIcon, i, dragCamera);
-			obj.transform.localPosition = new Vector3(i * kPanelDistance, 0, 0);
+			panelObject.transform.localPosition = new Vector3(i * kPanelDistance, 0, 0);
 			_disableObj.Add(panel);
 		}
 	}

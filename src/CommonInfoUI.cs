@@ -224,13 +224,13 @@ public class CommonInfoUI : MonoBehaviour {
     {
         if (_stageObjs != null)
         {
-            GameObject obj = null;
+            GameObject stageObj = null;
             for (int i = 0; i < _stageObjs.Length; ++i)
             {
-                obj = _stageObjs[i];
-                if (obj != null && obj.activeSelf)
+                stageObj = _stageObjs[i];
+                if (stageObj != null && stageObj.activeSelf)
                 {
-                    obj.SetActive(false);
+                    stageObj.SetActive(false);
                 }
             }
         }

@@ -190,13 +190,13 @@ public class FightRankSlotUI : MonoBehaviour
                 break;
         }
         // The team tier is matched by rank; the other modes are matched by points.
-        int temp = FightRankUI.Instance._state == FightRankUI.FIGHTRANKSTATE.TEAM ? rank : point;
+        int rankOrPoint = FightRankUI.Instance._state == FightRankUI.FIGHTRANKSTATE.TEAM ? rank : point;
 	    PvPGradeTableData pvpGradeTableData = null;
         switch (FightRankUI.Instance._state)
         {
             case FightRankUI.FIGHTRANKSTATE.TEAM:
                 pvpGradeTableData = System.Array.Find(Table<PvPGradeTableData>.DataList,
-                    info => temp >= info.TeamBattleMinPoint && temp <= info.TeamBattleMaxPoint);
+                    info => rankOrPoint >= info.TeamBattleMinPoint && rankOrPoint <= info.TeamBattleMaxPoint);
                 if (pvpGradeTableData != null)
                 {
                     _awardIcon.spriteName = pvpGradeTableData.TeamBattleIcon;
@@ -205,7 +205,7 @@ public class FightRankSlotUI : MonoBehaviour
                 break;
             case FightRankUI.FIGHTRANKSTATE.SCUFFLE:
                 pvpGradeTableData = System.Array.Find(Table<PvPGradeTableData>.DataList,
-                    info => temp >= info.ScuffleMinPoint && temp <= info.ScuffleMaxPoint);
+                    info => rankOrPoint >= info.ScuffleMinPoint && rankOrPoint <= info.ScuffleMaxPoint);
                 if (pvpGradeTableData != null)
                 {
                     _awardIcon.spriteName = pvpGradeTableData.ScuffleIcon;
@@ -214,7 +214,7 @@ public class FightRankSlotUI : MonoBehaviour
                 break;
             case FightRankUI.FIGHTRANKSTATE.PLUNDER:
                 pvpGradeTableData = System.Array.Find(Table<PvPGradeTableData>.DataList,
-                    info => temp >= info.PlunderMinPoint && temp <= info.PlunderMaxPoint);
+                    info => rankOrPoint >= info.PlunderMinPoint && rankOrPoint <= info.PlunderMaxPoint);
                 if (pvpGradeTableData != null)
                 {
                     _awardIcon.spriteName = pvpGradeTableData.PlunderIcon;

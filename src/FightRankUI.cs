@@ -179,10 +179,10 @@ public class FightRankUI : MonoBehaviour
             {
                 for (int i = 0; i < kMaxRankSlot; i++)
                 {
-                    GameObject obj = NGUITools.AddChild(_rankGrid.gameObject, _rankMySlotUI.gameObject);
-                    if (obj)
+                    GameObject slotObject = NGUITools.AddChild(_rankGrid.gameObject, _rankMySlotUI.gameObject);
+                    if (slotObject)
                     {
-                        FightRankSlotUI rankslot = obj.GetComponent<FightRankSlotUI>();
+                        FightRankSlotUI rankslot = slotObject.GetComponent<FightRankSlotUI>();
                         if (rankslot)
                         {
                             rankslot.SetDraggableCamera(_fightRankDraggableCamera);

@@ -74,12 +74,12 @@ public class FollowFriendUI : MonoBehaviour
 			}
 			else
 			{
-				GameObject obj = NGUITools.AddChild(_searchFriendListPanel.gameObject, _serchFriendSlotUIRes);
+				GameObject slotObject = NGUITools.AddChild(_searchFriendListPanel.gameObject, _serchFriendSlotUIRes);
 				// If the prefab lacks the component no slot is added, and the indexing below goes
 				// out of range.
-				if(obj)
+				if(slotObject)
 				{
-					SearchFriendSlotUI ui = obj.GetComponent<SearchFriendSlotUI>();
+					SearchFriendSlotUI ui = slotObject.GetComponent<SearchFriendSlotUI>();
 					if(ui)
 					{
 						ui.SetInfo( UserInfo.Instance.RecommandFriendList.find_friend_list[ idx ] );
@@ -131,10 +131,10 @@ public class FollowFriendUI : MonoBehaviour
 				}
 				else
 				{
-					GameObject obj = NGUITools.AddChild(_answerWaitFriendListPanel.gameObject, _answerWaitSlotUIRes);
-					if(obj)
+					GameObject slotObject = NGUITools.AddChild(_answerWaitFriendListPanel.gameObject, _answerWaitSlotUIRes);
+					if(slotObject)
 					{
-						AnswerWaitFriendSlotUI ui = obj.GetComponent<AnswerWaitFriendSlotUI>();
+						AnswerWaitFriendSlotUI ui = slotObject.GetComponent<AnswerWaitFriendSlotUI>();
 						if(ui)
 						{
 							ui.SetInfo(UserInfo.Instance.FriendRequestList.friend_request_list[idx]);
