@@ -455,15 +455,15 @@ public class AdvQuestClear : MonoBehaviour
         else if (_state == AdvQuestClearState.moneySelectWait)
         {
             // The chosen card gets the next reward; the others get the ones after it in order.
-            int j = _getItemCount;
-            _itemBox[boxIndex].ShowRandomBoxItem(_itemID[j], _itemCount[j], _itemType[j]);
-            ++j;
+            int rewardIndex = _getItemCount;
+            _itemBox[boxIndex].ShowRandomBoxItem(_itemID[rewardIndex], _itemCount[rewardIndex], _itemType[rewardIndex]);
+            ++rewardIndex;
             for (int l = 0; l < this.RemainPickTimes; l++)
             {
                 if (l != boxIndex)
                 {
-                    _itemBox[l].ShowRandomBoxItem(_itemID[j], _itemCount[j], _itemType[j]);
-                    ++j;
+                    _itemBox[l].ShowRandomBoxItem(_itemID[rewardIndex], _itemCount[rewardIndex], _itemType[rewardIndex]);
+                    ++rewardIndex;
                 }
             }
             getItemIDList.Add(_itemID[_getItemCount]);

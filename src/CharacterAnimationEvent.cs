@@ -160,9 +160,9 @@ public class CharacterAnimationEvent : MonoBehaviour
 					{
 						effectObj.transform.position = pos;
 						effectObj.transform.eulerAngles = gameObject.transform.eulerAngles;
-						int l = gameObject.layer;
-						effectObj.gameObject.layer = l;
-						NGUITools.SetChildLayer(effectObj.transform, l);
+						int layer = gameObject.layer;
+						effectObj.gameObject.layer = layer;
+						NGUITools.SetChildLayer(effectObj.transform, layer);
 					}
 
                     // Only menu characters carrying UICharacter get their particle sizes and

@@ -108,8 +108,7 @@ public class ExpUpGradeTable : Table<ExpUpGradeTableData>
     public static ExpUpGradeTableData GetPropertyFromLevel(int level)
     {
         ExpUpGradeTableData expUpGradeTableData = m_table.Find((ExpUpGradeTableData rhs) => rhs.Level == level);
-        bool flag = expUpGradeTableData == null;
-        if (flag)
+        if (expUpGradeTableData == null)
         {
             // The format string has no placeholders, so string.Format only returns the
             // concatenated text.

@@ -31,10 +31,10 @@ public class ExternalHelpUI : MonoBehaviour {
     void ReplaceTextWithTranslation(UILabel widget, string content)
     {
         // A key with no translation leaves the label's text as set in the editor.
-        string str = string.Empty;
-        str = InGameMessageTable.GetPropertyFromLanguage(content);
-        if(!string.IsNullOrEmpty(str))
-            widget.text = str;
+        string translated = string.Empty;
+        translated = InGameMessageTable.GetPropertyFromLanguage(content);
+        if(!string.IsNullOrEmpty(translated))
+            widget.text = translated;
     }
 
     void Localization()

@@ -67,7 +67,7 @@ public class GuildPVPUI : MonoBehaviour {
 
 	#region 添加排名列表
 	private void AddMemberItem(GuildPVPSlotInfo[] infos){
-		int num = 0;
+		int slotIndex = 0;
 		if(infos != null)
 		{
 			if(infos.Length == 0){
@@ -77,9 +77,9 @@ public class GuildPVPUI : MonoBehaviour {
 			
 			MemberScrollView.gameObject.SetActive(true);
 			WrapContent.enabled = true;
-			for(; num < c_MaxGuildPVPSlotItem && num < infos.Length; num++){
-				MemberArray[num].SetSlot(infos[num]);
-				MemberArray[num].gameObject.SetActive(true);
+			for(; slotIndex < c_MaxGuildPVPSlotItem && slotIndex < infos.Length; slotIndex++){
+				MemberArray[slotIndex].SetSlot(infos[slotIndex]);
+				MemberArray[slotIndex].gameObject.SetActive(true);
 			}
 			
 			// Five or fewer entries fit with no scrolling, so wrapping is turned off.
@@ -104,8 +104,8 @@ public class GuildPVPUI : MonoBehaviour {
 			WrapContent.enabled = false;
 		}
 		
-		for(;num < c_MaxGuildPVPSlotItem;num++){
-			MemberArray[num].gameObject.SetActive(false);
+		for(;slotIndex < c_MaxGuildPVPSlotItem;slotIndex++){
+			MemberArray[slotIndex].gameObject.SetActive(false);
 		}
 		
 		// The first clip offset is saved so ResetView can put the panel back at the top later.

@@ -284,19 +284,19 @@ public class GuildQuestSelectSlotUI : MonoBehaviour
 
         // The StringNote must contain a '|' and a parseable date after it; otherwise indexing or
         // parsing throws.
-        string[] str = Table<GlobalTableData>.GetProperty("NewGuildBattle_Begin").StringNote.Split('|');
-        System.DateTime end_time = System.DateTime.Parse(str[1]);
+        string[] battleTimeParts = Table<GlobalTableData>.GetProperty("NewGuildBattle_Begin").StringNote.Split('|');
+        System.DateTime end_time = System.DateTime.Parse(battleTimeParts[1]);
         
-        C2S_Guild_PVP_Set_DefendHero recv = new C2S_Guild_PVP_Set_DefendHero();
-        CPacket send = new CPacket();
+        C2S_Guild_PVP_Set_DefendHero packetData = new C2S_Guild_PVP_Set_DefendHero();
+        CPacket packet = new CPacket();
 
         // The end time is sent as a Windows file time, counted in 100-nanosecond ticks since 1601
         // UTC.
-        recv.end_time = end_time.ToFileTime();
-        recv.BossType = Table<TranScriptTableData>.GetProperty(QuestID).Type;
-        send.AddBsonPacket(recv, PacketType.Guild_PVP_Set_DefendHero);
+        packetData.end_time = end_time.ToFileTime();
+        packetData.BossType = Table<TranScriptTableData>.GetProperty(QuestID).Type;
+        packet.AddBsonPacket(packetData, PacketType.Guild_PVP_Set_DefendHero);
 
-        ClientSocket.Instance.SendPacketWaitRequest(send);
+        ClientSocket.Instance.SendPacketWaitRequest(packet);
     }
 
     public void OnClickFeedBoss()
