@@ -410,10 +410,10 @@ public class ArenaSocket : MonoBehaviour
                 
                 while (_recvPos >= offset + packSize && packSize > 0 && receiveBytes > 0)
                 {
-                    CPacket temp = new CPacket();
-                    temp.SetBuffer(recvBuffer, offset, packSize);
+                    CPacket packet = new CPacket();
+                    packet.SetBuffer(recvBuffer, offset, packSize);
 
-                    PacketManager.Instance.PushPacket(temp);
+                    PacketManager.Instance.PushPacket(packet);
                     offset += packSize;
 
                     count++;

@@ -707,7 +707,7 @@ public class ClientSocket : MonoBehaviour {
 	IEnumerator SendPing() {
 		while (_clientState == ClientState.InGame) {
 			if (!this._bPause) {
-                int n = 0;
+                int pingHeroCount = 0;
                 CPacket pingPacket = new CPacket();
                 C2S_Ping ping = new C2S_Ping();
                 ping.heroID = new int[13];
@@ -716,17 +716,17 @@ public class ClientSocket : MonoBehaviour {
                 {
                     for (TownObjectTypeEnum i = TownObjectTypeEnum.kTree; i <= TownObjectTypeEnum.kSmall; i++)
                     { 
-                        int[] temp = HeroInven.Instance.GetPlaceHerosFromTownObjectType(i);
+                        int[] placeHeroIds = HeroInven.Instance.GetPlaceHerosFromTownObjectType(i);
                         for (int j = 0; j < 2; j++)
                         {
-                            if (temp != null && temp[j] != 0)
+                            if (placeHeroIds != null && placeHeroIds[j] != 0)
                             {
-                                HeroInfo tempInfo = HeroInven.Instance.GetHeroInfo(temp[j]);
+                                HeroInfo tempInfo = HeroInven.Instance.GetHeroInfo(placeHeroIds[j]);
                                 if (tempInfo != null)
                                 {
-                                    ping.heroID[n] = temp[j];
-                                    ping.heroPower[n] = HeroUIDataManager.Instance.GetHeroFightRatio(tempInfo);
-                                    n++;
+                                    ping.heroID[pingHeroCount] = placeHeroIds[j];
+                                    ping.heroPower[pingHeroCount] = HeroUIDataManager.Instance.GetHeroFightRatio(tempInfo);
+                                    pingHeroCount++;
                                 }
                             }                          
                            
