@@ -18,13 +18,13 @@ public class AlphaTimer : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		Renderer[] ms = GetComponentsInChildren<Renderer>();
+		Renderer[] renderers = GetComponentsInChildren<Renderer>();
 		_materials = new List<Material>();
-		for(int i=0; i<ms.Length; ++i)
+		for(int i=0; i<renderers.Length; ++i)
 		{
-			if(ms[i].material.HasProperty("_Color"))
+			if(renderers[i].material.HasProperty("_Color"))
 			{
-				_materials.Add(ms[i].material);
+				_materials.Add(renderers[i].material);
 			}
 		}
 

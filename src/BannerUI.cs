@@ -475,9 +475,9 @@ public class BannerUI : MonoBehaviour
                 // for the new head when the head's ID changes.
                 if (isFirst)
                 {                 
-                    BannerSlot ss1 = NGUITools.AddChild(_slotRoot.gameObject, headBanner.gameObject).GetComponent<BannerSlot>();
-                    ss1.gameObject.name = "BannerSlot"+_slotObjList.Count;
-                    _slotObjList.Add(ss1);
+                    BannerSlot headSlot = NGUITools.AddChild(_slotRoot.gameObject, headBanner.gameObject).GetComponent<BannerSlot>();
+                    headSlot.gameObject.name = "BannerSlot"+_slotObjList.Count;
+                    _slotObjList.Add(headSlot);
                     isFirst = false;
                 }
                 else
@@ -485,9 +485,9 @@ public class BannerUI : MonoBehaviour
                     if (headBanner.id != _slotObjList[_slotObjList.Count - 1].id)
                     {
                         NGUITools.Destroy(_slotObjList[_slotObjList.Count - 1].gameObject);
-                        BannerSlot ss1 = NGUITools.AddChild(_slotRoot.gameObject, headBanner.gameObject).GetComponent<BannerSlot>();
-                        ss1.gameObject.name = "BannerSlot" + (_slotObjList.Count - 1);
-                        _slotObjList[_slotObjList.Count - 1] = ss1;
+                        BannerSlot headSlot = NGUITools.AddChild(_slotRoot.gameObject, headBanner.gameObject).GetComponent<BannerSlot>();
+                        headSlot.gameObject.name = "BannerSlot" + (_slotObjList.Count - 1);
+                        _slotObjList[_slotObjList.Count - 1] = headSlot;
                     }                   
                 }
             }

@@ -93,11 +93,11 @@ public class BigSizeEventPopupUI : MonoBehaviour
 			return;
 
 		//tutorial
-        QuestInfo ql = UserInfo.Instance.UserInfoData.GetQuestInfo(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
+        QuestInfo questInfo = UserInfo.Instance.UserInfoData.GetQuestInfo(Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
         
         // The player must have the quest named by the "MallButton_Disable" global entry; without
         // it nothing is shown.
-        if (ql == null)
+        if (questInfo == null)
 		{
 			return;
 		}

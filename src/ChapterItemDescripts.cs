@@ -18,8 +18,8 @@ public class ChapterItemDescripts : MonoBehaviour {
 	public void OnClick(){
 		// The tooltip is placed 0.45 world units above this icon, converted to screen space with
 		// the named UI camera.
-		Camera cm = GameObject.Find("UI Camera1").GetComponent<Camera>();
-		Vector3 messagePoi = cm.WorldToScreenPoint(  this.transform.position+ new Vector3(0,0.45f,0));
+		Camera uiCamera = GameObject.Find("UI Camera1").GetComponent<Camera>();
+		Vector3 messagePoi = uiCamera.WorldToScreenPoint(  this.transform.position+ new Vector3(0,0.45f,0));
 		CommonUI.Instance.ToolTip(itemName,itemDescripts,"UI Camera1",messagePoi);
 	}
 	

@@ -390,19 +390,19 @@ using System.IO;
 			_infoes = CreateInfoContainer(dataTable.Length);
 			Debug.Log("Load InfoTable Length " + _infoes.Length);
 
-            int index2 = 0;
+            int readingIndex = 0;
             try
             {
                 for (int index = 0; index < _infoes.Length; ++index)
                 {
                     TableInfo info = _infoes[index] = CreateInfoInstance();
-                    index2 = index;
+                    readingIndex = index;
 					info.ReadInfo(dataTable, index);
                 }
             }
             catch (Exception e)
             {
-                NativeDebug.LogError(String.Format("[{0}/{1}] Sheet Error\n{2}",InfoFileName, index2, e.Message));
+                NativeDebug.LogError(String.Format("[{0}/{1}] Sheet Error\n{2}",InfoFileName, readingIndex, e.Message));
             }
 
             Debug.Log(InfoFileName + "loadedtime" + (Time.realtimeSinceStartup - time));

@@ -47,7 +47,7 @@ public class DataTables : MonoBehaviour {
 
 		if (AchievementTable.Instance == null)
 		{
-			AchievementTable qq = gameObject.AddComponent<AchievementTable> ();
+			AchievementTable achievementTable = gameObject.AddComponent<AchievementTable> ();
 		}
 
 		if (ChatFilterTable.Instance == null)
