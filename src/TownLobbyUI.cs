@@ -1137,11 +1137,11 @@ public class TownLobbyUI : MonoBehaviour
 		{
 			return 0;
 		}
-		int num = GameUtil.ConvertDateTimeInt(DateTime.Now);
+		int timestamp = GameUtil.ConvertDateTimeInt(DateTime.Now);
 		// Result = current converted time minus the given seconds. For example, with now = 1000
 		// and seconds = 300, the result is 700.
-		num -= seconds;
-		return num;
+		timestamp -= seconds;
+		return timestamp;
 	}
 
 	private void On_DaoJiShi()
@@ -1160,7 +1160,7 @@ public class TownLobbyUI : MonoBehaviour
 
 	private float CalCulUpTownCount()
 	{
-		int num = 0;
+		int buildingCount = 0;
 		TownObjectInfo[] town_objects = TownInfo.Instance._info.town_objects;
 		foreach (TownObjectInfo townObjectInfo in town_objects)
 		{
@@ -1168,11 +1168,11 @@ public class TownLobbyUI : MonoBehaviour
 			// each one bumps upTownCount.
 			if (townObjectInfo.build_end_time_seconds > 0)
 			{
-				num++;
-				Instance.upTownCount = num;
+				buildingCount++;
+				Instance.upTownCount = buildingCount;
 			}
 		}
-		return num;
+		return buildingCount;
 	}
 
 	public void ShowUpSlider()
@@ -1349,10 +1349,10 @@ public class TownLobbyUI : MonoBehaviour
 		// The file name, including its leading '/', is taken from the URL and the id is inserted
 		// after that slash. For example, ".../img/a.png" with id 7 becomes "/7a.png". This
 		// requires a '/' in the URL.
-		string text = url.Substring(url.LastIndexOf('/'), url.Length - url.LastIndexOf('/'));
-		text = text.Insert(1, id + string.Empty);
+		string fileName = url.Substring(url.LastIndexOf('/'), url.Length - url.LastIndexOf('/'));
+		fileName = fileName.Insert(1, id + string.Empty);
 		string result = string.Empty;
-		result = string.Format(Application.persistentDataPath + "/JapanDraw/{0}", text);
+		result = string.Format(Application.persistentDataPath + "/JapanDraw/{0}", fileName);
 		return result;
 	}
 
@@ -1443,7 +1443,7 @@ public class TownLobbyUI : MonoBehaviour
 	public void UpdateTownObjectInfo()
 	{
 		TownObjectInfo[] town_objects = TownInfo.Instance.TownInfoData.town_objects;
-		bool flag = false;
+		bool listChanged = false;
 		// _townObjectList is expected to line up index for index with town_objects. Any ID
 		// mismatch forces a full rebuild below.
 		if (_townObjectList.Count > 0)
@@ -1452,18 +1452,18 @@ public class TownLobbyUI : MonoBehaviour
 			{
 				if (town_objects[i] != null && _townObjectList[i]._info.tableData.ID != town_objects[i].tableData.ID)
 				{
-					flag = true;
+					listChanged = true;
 					break;
 				}
 			}
 		}
 		// The scene objects are rebuilt when none exist yet, the first slot was destroyed, or the
 		// server's list changed order or content.
-		if (_townObjectList.Count == 0 || _townObjectList[0] == null || flag)
+		if (_townObjectList.Count == 0 || _townObjectList[0] == null || listChanged)
 		{
 			TownSceneLoadComplete();
             int note = Table<GlobalTableData>.GetProperty("ActivityPopup_Step").Note;
-			if (flag && TutorialUI.Instance != null && TutorialUI.Instance.IsTutorial() && !TutorialUI.Instance.IsPlaying && !MessageBoxUI.Instance._isLockAniPlayTown && isCastleLevelUp && ClientSocket.Instance._loginResult.tutorial > note)
+			if (listChanged && TutorialUI.Instance != null && TutorialUI.Instance.IsTutorial() && !TutorialUI.Instance.IsPlaying && !MessageBoxUI.Instance._isLockAniPlayTown && isCastleLevelUp && ClientSocket.Instance._loginResult.tutorial > note)
 			{
 				isCastleLevelUp = false;
 				TownObject @object = GetTownObject(TownObjectTypeEnum.kCastle);
@@ -1496,22 +1496,22 @@ public class TownLobbyUI : MonoBehaviour
 
 	private TownObject CreateTownObject(TownObjectTableData tableData, TownObjectInfo info)
 	{
-		GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(string.Format("{0}{1}", "Resources/Arts/Town/Objects/", tableData.DataCode));
+		GameObject prefab = ResourceManager.Instance.RetrieveObject<GameObject>(string.Format("{0}{1}", "Resources/Arts/Town/Objects/", tableData.DataCode));
 		TownObject result = null;
-		if (gameObject != null && TownPositionInfo.Instance != null && TownPositionInfo.Instance.TownObjectPositionObj != null)
+		if (prefab != null && TownPositionInfo.Instance != null && TownPositionInfo.Instance.TownObjectPositionObj != null)
 		{
 			Debug.Log("town place index : " + info.town_place_index);
 			// town_place_index must be a valid index into the position anchors.
-			GameObject gameObject2 = TownPositionInfo.Instance.TownObjectPositionObj[info.town_place_index];
-			if (gameObject2 != null)
+			GameObject anchor = TownPositionInfo.Instance.TownObjectPositionObj[info.town_place_index];
+			if (anchor != null)
 			{
-				GameObject gameObject3 = UnityEngine.Object.Instantiate(gameObject, gameObject2.transform.position, gameObject2.transform.rotation) as GameObject;
-				if (gameObject3 != null)
+				GameObject townObj = UnityEngine.Object.Instantiate(prefab, anchor.transform.position, anchor.transform.rotation) as GameObject;
+				if (townObj != null)
 				{
 					// LobbyScale is a percentage. For example, 150 gives a uniform scale of 1.5.
 					float t = tableData.LobbyScale / 100f;
-					gameObject3.transform.localScale = new Vector3(t, t, t);
-					result = gameObject3.AddComponent<TownObject>();
+					townObj.transform.localScale = new Vector3(t, t, t);
+					result = townObj.AddComponent<TownObject>();
 					if (result != null)
 					{
 						result.SetTownObjectInfo(info);
@@ -1747,18 +1747,18 @@ public class TownLobbyUI : MonoBehaviour
         //如果不存在，创建关卡地图
 		if (AdvQuestUI.Instance == null)
 		{
-			GameObject gameObject;
+			GameObject advQuestObj;
 			// Both branches load the same prefab, so the joystick option does not change which
 			// quest UI is created.
 			if (GameOptionsUI.Instance.IsJoystick)
 			{
-				gameObject = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
+				advQuestObj = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
 			}
 			else
 			{
-				gameObject = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
+				advQuestObj = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
 			}
-			gameObject.GetComponent<AdvQuestUI>().AddPacket();
+			advQuestObj.GetComponent<AdvQuestUI>().AddPacket();
 		}
         QuestLobbyUI.Instance.Show();
 		TopInfoUI.Instance.ChangeState(TopInfoUI.TopInfoUIState.kQuestLobby);
@@ -1804,17 +1804,17 @@ public class TownLobbyUI : MonoBehaviour
 
     public void OnTrialButtonClick()
 	{
-		int note = UserInfo.Instance.UserInfoData.accountInfo.level;
-		int note2 = Table<GlobalTableData>.GetProperty("TranscriptOpenLevel").Note;
-		if (note < note2)
+		int accountLevel = UserInfo.Instance.UserInfoData.accountInfo.level;
+		int openLevel = Table<GlobalTableData>.GetProperty("TranscriptOpenLevel").Note;
+		if (accountLevel < openLevel)
 		{
-			MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptLimitAccountLevel"), note2));
+			MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptLimitAccountLevel"), openLevel));
 			return;
 		}
 		if (AdvQuestUI.Instance == null)
 		{
-			GameObject gameObject = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
-			gameObject.GetComponent<AdvQuestUI>().AddPacket();
+			GameObject advQuestObj = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
+			advQuestObj.GetComponent<AdvQuestUI>().AddPacket();
 		}
 		MagicTrialUI.Instance.Show();
 		MagicTrialUI.Instance.SendChallengeData();
@@ -1946,13 +1946,13 @@ public class TownLobbyUI : MonoBehaviour
 		{
 			return;
 		}
-		int num = UserInfo.Instance.UserInfoData.adv_play_point;
+		int playPoint = UserInfo.Instance.UserInfoData.adv_play_point;
 		// At or above the cap, the countdown stops and "Max" is shown. Below the cap, the
 		// countdown restarts by name so only one copy runs.
-		if (num >= UserInfo.Instance.GetAutoChargeMaxKey())
+		if (playPoint >= UserInfo.Instance.GetAutoChargeMaxKey())
 		{
 			StopCoroutine("UpdatePPLabel");
-			_ppLabel.text = $"{num}/{UserInfo.Instance.GetAutoChargeMaxKey()} Max";
+			_ppLabel.text = $"{playPoint}/{UserInfo.Instance.GetAutoChargeMaxKey()} Max";
 		}
 		else
 		{
@@ -1965,18 +1965,18 @@ public class TownLobbyUI : MonoBehaviour
 	{
 		do
 		{
-			int num = UserInfo.Instance.UserInfoData.adv_play_point;
+			int playPoint = UserInfo.Instance.UserInfoData.adv_play_point;
 			// The recharge countdown shows as minutes:seconds. For example, 125 remaining seconds
 			// with 3 of 10 points gives "3/10 2:05".
-			_ppLabel.text = string.Concat(num, "/", UserInfo.Instance.GetAutoChargeMaxKey(), " ", UserInfo.Instance.UserInfoData.adv_play_point_next_charge_seconds / 60, ":", (UserInfo.Instance.UserInfoData.adv_play_point_next_charge_seconds % 60).ToString("00"));
+			_ppLabel.text = string.Concat(playPoint, "/", UserInfo.Instance.GetAutoChargeMaxKey(), " ", UserInfo.Instance.UserInfoData.adv_play_point_next_charge_seconds / 60, ":", (UserInfo.Instance.UserInfoData.adv_play_point_next_charge_seconds % 60).ToString("00"));
 			yield return new WaitForSeconds(1f);
 		}
 		while (UserInfo.Instance.UserInfoData.adv_play_point_next_charge_seconds > 0);
 		if (UserInfo.Instance.UserInfoData.adv_play_point >= UserInfo.Instance.GetAutoChargeMaxKey())
 		{
 			StopCoroutine("UpdatePPLabel");
-			int num = UserInfo.Instance.UserInfoData.adv_play_point;
-			_ppLabel.text = $"{num}/{UserInfo.Instance.GetAutoChargeMaxKey()} Max";
+			int playPoint = UserInfo.Instance.UserInfoData.adv_play_point;
+			_ppLabel.text = $"{playPoint}/{UserInfo.Instance.GetAutoChargeMaxKey()} Max";
 		}
 	}
 
@@ -2133,38 +2133,38 @@ public class TownLobbyUI : MonoBehaviour
 
 	public void ChangeTownObjectPlacement(int src, int dest)
 	{
-		int num = 0;
-		int num2 = 0;
+		int srcIndex = 0;
+		int destIndex = 0;
 		for (int i = 0; i < _townObjectList.Count; i++)
 		{
 			// src is a building type and dest is a place index. If either is not found, its index
 			// stays 0, and when both resolve to the same object nothing moves.
 			if ((int)_townObjectList[i]._info.tableData.TownObjectType == src)
 			{
-				num = i;
+				srcIndex = i;
 			}
 			if (_townObjectList[i]._info.town_place_index == dest)
 			{
-				num2 = i;
+				destIndex = i;
 			}
 		}
-		if (num == num2)
+		if (srcIndex == destIndex)
 		{
 			return;
 		}
 		// The source object's pose and place index are saved first, because the next lines
 		// overwrite them with the destination's values.
-		Vector3 position = _townObjectList[num].transform.position;
-		Quaternion rotation = _townObjectList[num].transform.rotation;
-		int town_place_index = _townObjectList[num]._info.town_place_index;
-		_townObjectList[num].gameObject.transform.position = _townObjectList[num2].gameObject.transform.position;
-		_townObjectList[num].gameObject.transform.rotation = _townObjectList[num2].gameObject.transform.rotation;
-		_townObjectList[num]._info.town_place_index = dest;
-		_townObjectList[num].PlayAnimation("drop");
-		_townObjectList[num2].gameObject.transform.position = position;
-		_townObjectList[num2].gameObject.transform.rotation = rotation;
-		_townObjectList[num2]._info.town_place_index = town_place_index;
-		_townObjectList[num2].PlayAnimation("drop");
+		Vector3 position = _townObjectList[srcIndex].transform.position;
+		Quaternion rotation = _townObjectList[srcIndex].transform.rotation;
+		int town_place_index = _townObjectList[srcIndex]._info.town_place_index;
+		_townObjectList[srcIndex].gameObject.transform.position = _townObjectList[destIndex].gameObject.transform.position;
+		_townObjectList[srcIndex].gameObject.transform.rotation = _townObjectList[destIndex].gameObject.transform.rotation;
+		_townObjectList[srcIndex]._info.town_place_index = dest;
+		_townObjectList[srcIndex].PlayAnimation("drop");
+		_townObjectList[destIndex].gameObject.transform.position = position;
+		_townObjectList[destIndex].gameObject.transform.rotation = rotation;
+		_townObjectList[destIndex]._info.town_place_index = town_place_index;
+		_townObjectList[destIndex].PlayAnimation("drop");
 	}
 
 	public void SendSaveTownPlacement()
@@ -2224,19 +2224,19 @@ public class TownLobbyUI : MonoBehaviour
 		// can report signs relative to it.
 		_signUpdateTime = _prLobbyNewSign.update_time;
 		int newSign = _prLobbyNewSign.newSign;
-		bool flag = false;
+		bool isSignOn = false;
 		for (int i = 0; i < _newSigns.Length; i++)
 		{
 			// Bit i of newSign drives sign i. For example, newSign = 5 (binary 101) sets mail-new
 			// (bit 0) and mail-exist (bit 2) and clears all the others.
-			flag = ((newSign >> i) & 1) == 1;
+			isSignOn = ((newSign >> i) & 1) == 1;
 			// The loop runs i from 0 upward, so case 3 is handled before case 5 whatever the
 			// textual order. When case 3 reads the kFriendNew sign, it still holds the previous
 			// packet's value.
 			switch (i)
 			{
 			case 0:
-				if (flag)
+				if (isSignOn)
 				{
 					TopInfoUI.Instance.LobbyMailNew(value: true);
                     LobbyRewardNew(true);
@@ -2254,8 +2254,8 @@ public class TownLobbyUI : MonoBehaviour
 				{
 					// This is cached so that CheckAccountLevelup and the IsAchieveReward property
 					// can open the achievement notify later.
-					_isAchieveReward = flag;
-					if (flag)
+					_isAchieveReward = isSignOn;
+					if (isSignOn)
 					{
 						_spriteNewAchievements[0].gameObject.SetActive(value: true);
 						_spriteNewAchievements[1].gameObject.SetActive(value: false);
@@ -2264,20 +2264,20 @@ public class TownLobbyUI : MonoBehaviour
 					else
 					{
 						// CheckNewSign returns 0 for no sign, or a 1-based index into the two
-						// achievement sprites. For example, num = 2 lights
+						// achievement sprites. For example, achieveSign = 2 lights
 						// _spriteNewAchievements[1]. Values outside 1..Length light nothing.
-						int num = AchieveStorage.Instance.CheckNewSign();
+						int achieveSign = AchieveStorage.Instance.CheckNewSign();
 						_spriteNewAchievements[0].gameObject.SetActive(value: false);
 						_spriteNewAchievements[1].gameObject.SetActive(value: false);
-						if (0 < num && num - 1 < _spriteNewAchievements.Length)
+						if (0 < achieveSign && achieveSign - 1 < _spriteNewAchievements.Length)
 						{
-							_spriteNewAchievements[num - 1].gameObject.SetActive(value: true);
+							_spriteNewAchievements[achieveSign - 1].gameObject.SetActive(value: true);
 						}
 					}
 				}
 				break;
 			case 2:
-				if (flag)
+				if (isSignOn)
 				{
 					TopInfoUI.Instance.LobbyMailNotice(value: true);
 				}
@@ -2289,8 +2289,8 @@ public class TownLobbyUI : MonoBehaviour
 			case 5:
 				if (FriendUI.Instance != null && _spriteNewFriends[0] != null)
 				{
-					FriendUI.Instance.SetNewSign(FriendUI.NewSignType.kFriendNew, flag, _signUpdateTime);
-					if (flag)
+					FriendUI.Instance.SetNewSign(FriendUI.NewSignType.kFriendNew, isSignOn, _signUpdateTime);
+					if (isSignOn)
 					{
 						// Friend-new and friend-request-new share _spriteNewFriends[0]. Each
 						// branch hides the sprite only when the other sign is also off, so
@@ -2306,8 +2306,8 @@ public class TownLobbyUI : MonoBehaviour
 			case 3:
 				if (FriendUI.Instance != null)
 				{
-					FriendUI.Instance.SetNewSign(FriendUI.NewSignType.kFriendRequestNew, flag, _signUpdateTime);
-					if (flag)
+					FriendUI.Instance.SetNewSign(FriendUI.NewSignType.kFriendRequestNew, isSignOn, _signUpdateTime);
+					if (isSignOn)
 					{
 						_spriteNewFriends[0].gameObject.SetActive(value: true);
 					}
@@ -2320,7 +2320,7 @@ public class TownLobbyUI : MonoBehaviour
 			case 4:
 				if (FriendUI.Instance != null && _spriteNewFriends[1] != null)
 				{
-					if (flag)
+					if (isSignOn)
 					{
 						_spriteNewFriends[1].gameObject.SetActive(value: true);
 					}
@@ -2328,7 +2328,7 @@ public class TownLobbyUI : MonoBehaviour
 					{
 						_spriteNewFriends[1].gameObject.SetActive(value: false);
 					}
-					FriendUI.Instance.SetNewSign(FriendUI.NewSignType.kFriendRequestExist, flag, _signUpdateTime);
+					FriendUI.Instance.SetNewSign(FriendUI.NewSignType.kFriendRequestExist, isSignOn, _signUpdateTime);
 				}
 				break;
 			}
@@ -2461,8 +2461,8 @@ public class TownLobbyUI : MonoBehaviour
 		// through DontDestroyOnLoad. Later calls only reactivate it.
 		if (_protectiveShildEffectObj == null)
 		{
-			GameObject gameObject = GameObject.Find("01_town");
-			_protectiveShildEffectObj = NGUITools.AddChild(gameObject, ResourceManager.Instance.RetrieveObject<GameObject>("Resources/Arts/Effect/fx_Town/fx_Town_Shield"));
+			GameObject townRoot = GameObject.Find("01_town");
+			_protectiveShildEffectObj = NGUITools.AddChild(townRoot, ResourceManager.Instance.RetrieveObject<GameObject>("Resources/Arts/Effect/fx_Town/fx_Town_Shield"));
 			UnityEngine.Object.DontDestroyOnLoad(_protectiveShildEffectObj);
 		}
 		_protectiveShildEffectObj.gameObject.SetActive(value: true);
@@ -2651,10 +2651,10 @@ public class TownLobbyUI : MonoBehaviour
 		{
 			_shopLockActive.SetActive(value: false);
 		}
-		int note2 = UserInfo.Instance.UserInfoData.accountInfo.level;
-		int note3 = Table<GlobalTableData>.GetProperty("TranscriptOpenLevel").Note;
+		int accountLevel = UserInfo.Instance.UserInfoData.accountInfo.level;
+		int trialOpenLevel = Table<GlobalTableData>.GetProperty("TranscriptOpenLevel").Note;
 		_trialOpenLock.SetActive(value: false);
-		if (note2 == note3)
+		if (accountLevel == trialOpenLevel)
 		{
 			// The trial unlock effect is armed only at exactly the trial open level, again gated
 			// by the stored once-only flag.
@@ -2952,11 +2952,11 @@ public class TownLobbyUI : MonoBehaviour
     /// <returns></returns>
     public bool CheckLevel()
     {
-        int note = UserInfo.Instance.UserInfoData.accountInfo.level;
-        int note2 = Table<GlobalTableData>.GetProperty("TranscriptOpenLevel").Note;
-        if (note < note2)
+        int accountLevel = UserInfo.Instance.UserInfoData.accountInfo.level;
+        int openLevel = Table<GlobalTableData>.GetProperty("TranscriptOpenLevel").Note;
+        if (accountLevel < openLevel)
         {
-            MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptLimitAccountLevel"), note2));
+            MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptLimitAccountLevel"), openLevel));
             return false;
         }
         return true;
@@ -3036,8 +3036,8 @@ public class TownLobbyUI : MonoBehaviour
 	{
 		if (AdvQuestUI.Instance == null)
 		{
-			GameObject gameObject = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
-			gameObject.GetComponent<AdvQuestUI>().AddPacket();
+			GameObject advQuestObj = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
+			advQuestObj.GetComponent<AdvQuestUI>().AddPacket();
 		}
 		MagicTrialUI.Instance.Show();
 		MagicTrialUI.Instance.SendChallengeData();
