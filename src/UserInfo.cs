@@ -547,24 +547,24 @@ public class UserInfo : MonoBehaviour
 	{
 		ConnectUI.Instance.Hide();
 		S2C_FriendRequest bsonPacket = packet.GetBsonPacket<S2C_FriendRequest>();
-		bool flag = false;
-		string text = string.Empty;
+		bool isAskRequest = false;
+		string userName = string.Empty;
 		switch ((FriendRequestResult)bsonPacket.result)
 		{
 		case FriendRequestResult.kSuccess:
-			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(flag, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kSuccess"), text);
+			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(isAskRequest, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kSuccess"), userName);
 			break;
 		case FriendRequestResult.kGameFriendFull:
-			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(flag, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kGameFriendFull"), text);
+			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(isAskRequest, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kGameFriendFull"), userName);
 			break;
 		case FriendRequestResult.kAlreadyRequest:
-			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(flag, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kAlreadyRequest"), text);
+			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(isAskRequest, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kAlreadyRequest"), userName);
 			break;
 		case FriendRequestResult.kWaitRequestLock:
-			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(flag, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kWaitRequestLock"), text);
+			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(isAskRequest, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kWaitRequestLock"), userName);
 			break;
 		case FriendRequestResult.kAlreadyRequestListUser:
-			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(flag, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kAlreadyRequestListUser"), text);
+			MessageBoxUI.Instance.PushMessageBoxForRequestFriend(isAskRequest, InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kAlreadyRequestListUser"), userName);
 			break;
 		case FriendRequestResult.kAlreadyFriend:
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("FriendRequestResult.kAlreadyFriend"));
@@ -677,36 +677,36 @@ public class UserInfo : MonoBehaviour
 	{
 		if (this._recommandFriendList != null && this._recommandFriendList.find_friend_list != null)
 		{
-			bool flag = false;
-			int num = -1;
+			bool found = false;
+			int removedIndex = -1;
 			for (int i = 0; i < this._recommandFriendList.find_friend_list.Length; i++)
 			{
 				if (this._recommandFriendList.find_friend_list[i].user_uid != null && this._recommandFriendList.find_friend_list[i].user_uid.Equals(uid))
 				{
-					// The match is cleared before copying. The copies below skip index num, so the
+					// The match is cleared before copying. The copies below skip index removedIndex, so the
 					// cleared slot never reaches the new array.
 					Array.Clear(this._recommandFriendList.find_friend_list, i, 1);
-					num = i;
-					flag = true;
+					removedIndex = i;
+					found = true;
 					break;
 				}
 			}
-			if (flag && num > -1)
+			if (found && removedIndex > -1)
 			{
-				FriendInfo[] array = new FriendInfo[this._recommandFriendList.find_friend_list.Length - 1];
+				FriendInfo[] remaining = new FriendInfo[this._recommandFriendList.find_friend_list.Length - 1];
 				if (this._recommandFriendList.find_friend_list.Length > 1)
 				{
-					Array.Copy(this._recommandFriendList.find_friend_list, 0, array, 0, num);
-					Array.Copy(this._recommandFriendList.find_friend_list, num + 1, array, num, this._recommandFriendList.find_friend_list.Length - num - 1);
+					Array.Copy(this._recommandFriendList.find_friend_list, 0, remaining, 0, removedIndex);
+					Array.Copy(this._recommandFriendList.find_friend_list, removedIndex + 1, remaining, removedIndex, this._recommandFriendList.find_friend_list.Length - removedIndex - 1);
 				}
 				else
 				{
 					this._recommandFriendList.find_friend_list = new FriendInfo[0];
 				}
 				this._recommandFriendList.find_friend_list = null;
-				if (array.Length > 0)
+				if (remaining.Length > 0)
 				{
-					this._recommandFriendList.find_friend_list = array;
+					this._recommandFriendList.find_friend_list = remaining;
 				}
 			}
 			if (FollowFriendUI.Instance && FollowFriendUI.Instance.gameObject.activeSelf)
@@ -724,34 +724,34 @@ public class UserInfo : MonoBehaviour
 	{
 		if (this._friendRequestList != null && this._friendRequestList.friend_request_list != null)
 		{
-			bool flag = false;
-			int num = -1;
+			bool found = false;
+			int removedIndex = -1;
 			for (int i = 0; i < this._friendRequestList.friend_request_list.Length; i++)
 			{
 				if (this._friendRequestList.friend_request_list[i].user_uid.Equals(uid))
 				{
 					Array.Clear(this._friendRequestList.friend_request_list, i, 1);
-					num = i;
-					flag = true;
+					removedIndex = i;
+					found = true;
 					break;
 				}
 			}
-			if (flag && num > -1)
+			if (found && removedIndex > -1)
 			{
-				FriendInfo[] array = new FriendInfo[this._friendRequestList.friend_request_list.Length - 1];
+				FriendInfo[] remaining = new FriendInfo[this._friendRequestList.friend_request_list.Length - 1];
 				if (this._friendRequestList.friend_request_list.Length > 1)
 				{
-					Array.Copy(this._friendRequestList.friend_request_list, 0, array, 0, num);
-					Array.Copy(this._friendRequestList.friend_request_list, num + 1, array, num, this._friendRequestList.friend_request_list.Length - num - 1);
+					Array.Copy(this._friendRequestList.friend_request_list, 0, remaining, 0, removedIndex);
+					Array.Copy(this._friendRequestList.friend_request_list, removedIndex + 1, remaining, removedIndex, this._friendRequestList.friend_request_list.Length - removedIndex - 1);
 				}
 				else
 				{
 					this._friendRequestList.friend_request_list = new FriendInfo[0];
 				}
 				this._friendRequestList.friend_request_list = null;
-				if (array.Length > 0)
+				if (remaining.Length > 0)
 				{
-					this._friendRequestList.friend_request_list = array;
+					this._friendRequestList.friend_request_list = remaining;
 				}
 			}
 			if (FollowFriendUI.Instance && FollowFriendUI.Instance.gameObject.activeSelf)
@@ -766,8 +766,8 @@ public class UserInfo : MonoBehaviour
 	/// </summary>
 	public string getAccountLevelIconName()
 	{
-		int num = UserInfo.Instance.UserInfoData.accountInfo.level - 1;
-		return Table<AccountLevelTableData>.DataList[num].LevelIcon;
+		int rowIndex = UserInfo.Instance.UserInfoData.accountInfo.level - 1;
+		return Table<AccountLevelTableData>.DataList[rowIndex].LevelIcon;
 	}
 
 	public int GetVipGrade()
@@ -791,28 +791,28 @@ public class UserInfo : MonoBehaviour
 		int result = 0;
 		if (UserInfo.Instance.UserInfoData != null)
 		{
-			AccountLevelTableData[] array = Array.FindAll<AccountLevelTableData>(Table<AccountLevelTableData>.DataList, (AccountLevelTableData info) => info.Level == UserInfo.Instance.UserInfoData.accountInfo.level);
-			result = array[0].KeyInventory + UserInfo.Instance.GetVipTableData().AddKeyCount;
+			AccountLevelTableData[] levelRows = Array.FindAll<AccountLevelTableData>(Table<AccountLevelTableData>.DataList, (AccountLevelTableData info) => info.Level == UserInfo.Instance.UserInfoData.accountInfo.level);
+			result = levelRows[0].KeyInventory + UserInfo.Instance.GetVipTableData().AddKeyCount;
 		}
 		return result;
 	}
 
 	public int GetAutoChargeMaxTownBattleTicket()
 	{
-		int num = Table<GlobalTableData>.GetProperty("PlunderTicketGiveMax").Note + UserInfo.Instance.GetVipTableData().AddPlunderTicketCount;
-		return num;
+		int maxTickets = Table<GlobalTableData>.GetProperty("PlunderTicketGiveMax").Note + UserInfo.Instance.GetVipTableData().AddPlunderTicketCount;
+		return maxTickets;
 	}
 
 	public int GetAutoChargeMaxPvpTeamTicket()
 	{
-		int num = Table<GlobalTableData>.GetProperty("TeamMatchTicketGiveMax").Note + UserInfo.Instance.GetVipTableData().AddTeamMatchTicketCount;
-		return num;
+		int maxTickets = Table<GlobalTableData>.GetProperty("TeamMatchTicketGiveMax").Note + UserInfo.Instance.GetVipTableData().AddTeamMatchTicketCount;
+		return maxTickets;
 	}
 
 	public int GetAutoChargeMaxPvpArenTicket()
 	{
-		int num = Table<GlobalTableData>.GetProperty("PvpArenaTicketMax").Note + UserInfo.Instance.GetVipTableData().AddArenaTicketCount;
-		return num;
+		int maxTickets = Table<GlobalTableData>.GetProperty("PvpArenaTicketMax").Note + UserInfo.Instance.GetVipTableData().AddArenaTicketCount;
+		return maxTickets;
 	}
 
 	/// <summary>
