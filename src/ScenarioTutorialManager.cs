@@ -149,10 +149,10 @@ public class ScenarioTutorialManager : MonoBehaviour
 		ShowUI();
 		if (_curData.RequestMessageID != 0)
 		{
-			RequestMessageTableData property2 = RequestMessageTable.GetProperty(_curData.RequestMessageID);
-			if (property2 != null)
+			RequestMessageTableData requestMessage = RequestMessageTable.GetProperty(_curData.RequestMessageID);
+			if (requestMessage != null)
 			{
-				RequestMessageUI.Instance.Show(property2);
+				RequestMessageUI.Instance.Show(requestMessage);
 			}
 		}
 		// When the global "FirstStoryOpen" note is 1 the whole tutorial is ended on the first step
@@ -252,11 +252,11 @@ public class ScenarioTutorialManager : MonoBehaviour
 			Time.timeScale = 1f;
 		}
 		Animation ani = null;
-		GameObject obj = TutorialSceneManager.Instance.GetSceneFromName(playSceneName);
-		if (obj != null)
+		GameObject sceneObj = TutorialSceneManager.Instance.GetSceneFromName(playSceneName);
+		if (sceneObj != null)
 		{
-			obj.SetActive(true);
-			GameObject aniRoot = SystemUtil.FindChild(obj.transform, "Root");
+			sceneObj.SetActive(true);
+			GameObject aniRoot = SystemUtil.FindChild(sceneObj.transform, "Root");
 			if (aniRoot != null)
 			{
 				ani = aniRoot.GetComponent<Animation>();
@@ -411,8 +411,8 @@ public class ScenarioTutorialManager : MonoBehaviour
 			// it.
 			if (AdvQuestUI.Instance == null)
 			{
-				GameObject gameObject = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
-				gameObject.SetActive(false);
+				GameObject advQuestObj = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
+				advQuestObj.SetActive(false);
 			}
 		}
 	}
@@ -608,10 +608,10 @@ public class ScenarioTutorialManager : MonoBehaviour
 		}
 		if (flag)
 		{
-			GameObject gameObject = GameObject.Find("FX_Group_Root");
-			if (gameObject != null)
+			GameObject fxGroupRoot = GameObject.Find("FX_Group_Root");
+			if (fxGroupRoot != null)
 			{
-				Object.Destroy(gameObject);
+				Object.Destroy(fxGroupRoot);
 			}
 			if (QuestManager.Instance.GetQuestState() == QuestState.kWaitLoading)
 			{
@@ -822,34 +822,34 @@ public class ScenarioTutorialManager : MonoBehaviour
 					GameObject original = ResourceManager.Instance.RetrieveObject<GameObject>(path);
 					if (original != null)
 					{
-						GameObject gameObject = (GameObject)Object.Instantiate(original, questMonsterTableData.creationPos, questMonsterTableData.creationRotate);
-						gameObject.transform.parent = chrDummy.transform;
-						WallObject wallObject = gameObject.AddComponent<WallObject>();
+						GameObject wallObj = (GameObject)Object.Instantiate(original, questMonsterTableData.creationPos, questMonsterTableData.creationRotate);
+						wallObj.transform.parent = chrDummy.transform;
+						WallObject wallObject = wallObj.AddComponent<WallObject>();
 						wallObject.SetMonsterTableID(questMonsterTableData.MonsterTableDataCode);
 					}
 				}
 				else if (mONSTER_TYPE == MONSTER_TYPE.kTutorialObject)
 				{
-					string path2 = ResourceManager.CharacterPath() + property.DataCode;
-					GameObject original2 = ResourceManager.Instance.RetrieveObject<GameObject>(path2);
-					if (original2 != null)
+					string path = ResourceManager.CharacterPath() + property.DataCode;
+					GameObject original = ResourceManager.Instance.RetrieveObject<GameObject>(path);
+					if (original != null)
 					{
-						GameObject gameObject2 = (GameObject)Object.Instantiate(original2, questMonsterTableData.creationPos, questMonsterTableData.creationRotate);
-						gameObject2.transform.parent = chrDummy.transform;
-						gameObject2.name = gameObject2.name.Replace("(Clone)", string.Empty);
-						TutorialObject tutorialObject = gameObject2.AddComponent<TutorialObject>();
+						GameObject tutorialObj = (GameObject)Object.Instantiate(original, questMonsterTableData.creationPos, questMonsterTableData.creationRotate);
+						tutorialObj.transform.parent = chrDummy.transform;
+						tutorialObj.name = tutorialObj.name.Replace("(Clone)", string.Empty);
+						TutorialObject tutorialObject = tutorialObj.AddComponent<TutorialObject>();
 						tutorialObject.SetMonsterTableID(questMonsterTableData.MonsterTableDataCode);
 					}
 				}
 				else
 				{
-					string path3 = ResourceManager.CharacterPath() + property.DataCode;
-					GameObject original3 = ResourceManager.Instance.RetrieveObject<GameObject>(path3);
-					if (original3 != null)
+					string path = ResourceManager.CharacterPath() + property.DataCode;
+					GameObject original = ResourceManager.Instance.RetrieveObject<GameObject>(path);
+					if (original != null)
 					{
-						GameObject gameObject3 = (GameObject)Object.Instantiate(original3, questMonsterTableData.creationPos, questMonsterTableData.creationRotate);
-						gameObject3.transform.parent = chrDummy.transform;
-						MonsterCharacter monsterCharacter = gameObject3.AddComponent<MonsterCharacter>();
+						GameObject monsterObj = (GameObject)Object.Instantiate(original, questMonsterTableData.creationPos, questMonsterTableData.creationRotate);
+						monsterObj.transform.parent = chrDummy.transform;
+						MonsterCharacter monsterCharacter = monsterObj.AddComponent<MonsterCharacter>();
 						monsterCharacter._groupID = questMonsterTableData.GroupID;
 						monsterCharacter._step = questMonsterTableData.Step;
 						monsterCharacter.LoadMonster(questMonsterTableData.MonsterTableDataCode);
@@ -889,10 +889,10 @@ public class ScenarioTutorialManager : MonoBehaviour
 			{
 				// Assumes an object named by SpawnPositionID exists; its local position and
 				// rotation are used as the spawn pose.
-				GameObject gameObject = GameObject.Find(_curData.SpawnPositionID);
-				GameObject gameObject2 = (GameObject)Object.Instantiate(original, gameObject.transform.localPosition, gameObject.transform.localRotation);
-				gameObject2.transform.parent = chrDummy.transform;
-				HeroCharacter heroCharacter = gameObject2.AddComponent<HeroCharacter>();
+				GameObject spawnPoint = GameObject.Find(_curData.SpawnPositionID);
+				GameObject heroObj = (GameObject)Object.Instantiate(original, spawnPoint.transform.localPosition, spawnPoint.transform.localRotation);
+				heroObj.transform.parent = chrDummy.transform;
+				HeroCharacter heroCharacter = heroObj.AddComponent<HeroCharacter>();
 				HeroInfo heroInfo = new HeroInfo();
 				heroInfo.hero_table_id = _curData.CreateHeroID;
 				heroInfo.level = 30;
@@ -928,12 +928,12 @@ public class ScenarioTutorialManager : MonoBehaviour
 		_saveBattleActive = _currentBattleActive;
 		BattleActive(false);
 		_sprite_BlindPanel.gameObject.SetActive(true);
-		GameObject gameObject = GameObject.Find(_curData.TargetUIName);
-		if ((bool)gameObject)
+		GameObject targetUI = GameObject.Find(_curData.TargetUIName);
+		if ((bool)targetUI)
 		{
-			waitClickButton = NGUITools.AddChild(_buttonPanel.gameObject, gameObject);
-			SystemUtil.GameObjectDeepCopyExclusionUISprite(gameObject, waitClickButton);
-			waitClickButton.gameObject.transform.position = gameObject.transform.position;
+			waitClickButton = NGUITools.AddChild(_buttonPanel.gameObject, targetUI);
+			SystemUtil.GameObjectDeepCopyExclusionUISprite(targetUI, waitClickButton);
+			waitClickButton.gameObject.transform.position = targetUI.transform.position;
 			waitClickButton.gameObject.transform.parent = _buttonPanel.gameObject.transform;
 			UIButtonMessage uIButtonMessage = waitClickButton.AddComponent<UIButtonMessage>();
 			uIButtonMessage.target = base.gameObject;
@@ -945,23 +945,23 @@ public class ScenarioTutorialManager : MonoBehaviour
 
 	private void CreateButtonArrow()
 	{
-		GameObject gameObject = NGUITools.AddChild(waitClickButton, Fx_Tutorial_PointerRes);
-		m_ArrowObj = gameObject;
-		UISprite component = waitClickButton.GetComponent<UISprite>();
-		if (component != null)
+		GameObject arrow = NGUITools.AddChild(waitClickButton, Fx_Tutorial_PointerRes);
+		m_ArrowObj = arrow;
+		UISprite sprite = waitClickButton.GetComponent<UISprite>();
+		if (sprite != null)
 		{
-			if (component.pivotOffset == new Vector2(0f, 1f))
+			if (sprite.pivotOffset == new Vector2(0f, 1f))
 			{
 				// For a top-left pivot the arrow is moved from the corner to the sprite's centre;
 				// e.g. a 100x40 sprite shifts it by (50, -20).
-				gameObject.transform.localPosition = gameObject.transform.localPosition + new Vector3(component.width / 2, -component.height / 2, 0f);
+				arrow.transform.localPosition = arrow.transform.localPosition + new Vector3(sprite.width / 2, -sprite.height / 2, 0f);
 			}
 			return;
 		}
-		UISlicedSprite component2 = waitClickButton.GetComponent<UISlicedSprite>();
-		if (component2 != null && component2.pivotOffset == new Vector2(0f, 1f))
+		UISlicedSprite slicedSprite = waitClickButton.GetComponent<UISlicedSprite>();
+		if (slicedSprite != null && slicedSprite.pivotOffset == new Vector2(0f, 1f))
 		{
-			gameObject.transform.localPosition = gameObject.transform.localPosition + new Vector3(component2.width / 2, -component2.height / 2, 0f);
+			arrow.transform.localPosition = arrow.transform.localPosition + new Vector3(slicedSprite.width / 2, -slicedSprite.height / 2, 0f);
 		}
 	}
 
@@ -994,17 +994,17 @@ public class ScenarioTutorialManager : MonoBehaviour
 		BattleActive(false);
 		_sprite_BlindPanel.gameObject.SetActive(true);
 		_sprite_BlindPanel.alpha = 0.01f;
-		GameObject gameObject = GameObject.Find(_curData.TargetUIName);
-		if ((bool)gameObject)
+		GameObject targetUI = GameObject.Find(_curData.TargetUIName);
+		if ((bool)targetUI)
 		{
 			_touchObjEffect = NGUITools.AddChild(_buttonPanel.gameObject, Fx_Tutorial_PointerRes);
 			Camera main = Camera.main;
 			Camera camera = NGUITools.FindCameraForLayer(_touchObjEffect.layer);
-			Vector3 position = camera.ViewportToWorldPoint(main.WorldToViewportPoint(gameObject.transform.position));
+			Vector3 position = camera.ViewportToWorldPoint(main.WorldToViewportPoint(targetUI.transform.position));
 			// z set to 0 keeps the pointer on the UI plane.
 			position.z = 0f;
 			_touchObjEffect.transform.position = position;
-			gameObject.AddComponent<TutorialTouchObject>();
+			targetUI.AddComponent<TutorialTouchObject>();
 		}
 	}
 
@@ -1037,25 +1037,25 @@ public class ScenarioTutorialManager : MonoBehaviour
 		{
 			return;
 		}
-		int num = 0;
-		while (num < _hideObjList.Count)
+		int index = 0;
+		while (index < _hideObjList.Count)
 		{
-			if (_hideObjList[num] != null)
+			if (_hideObjList[index] != null)
 			{
-				string text = System.Array.Find(_curData.DisableUI, (string rsh) => rsh.Equals(_hideObjList[num].name));
-				if (text == null)
+				string disabledName = System.Array.Find(_curData.DisableUI, (string rsh) => rsh.Equals(_hideObjList[index].name));
+				if (disabledName == null)
 				{
-					_hideObjList[num].SetActive(true);
-					_hideObjList.Remove(_hideObjList[num]);
+					_hideObjList[index].SetActive(true);
+					_hideObjList.Remove(_hideObjList[index]);
 				}
 				else
 				{
-					num++;
+					index++;
 				}
 			}
 			else
 			{
-				num++;
+				index++;
 			}
 		}
 	}
@@ -1073,22 +1073,22 @@ public class ScenarioTutorialManager : MonoBehaviour
 		}
 		for (int i = 0; i < _curData.DisableUI.Length; i++)
 		{
-			GameObject gameObject = null;
+			GameObject hideObj = null;
 			if (ScenarioIdx == 0)
 			{
 				if ((bool)TownBattleUI.Instance)
 				{
-					gameObject = SystemUtil.FindChild(TownBattleUI.Instance.gameObject.transform, _curData.DisableUI[i]);
+					hideObj = SystemUtil.FindChild(TownBattleUI.Instance.gameObject.transform, _curData.DisableUI[i]);
 				}
 			}
 			else if ((bool)AdvQuestUI.Instance)
 			{
-				gameObject = SystemUtil.FindChild(AdvQuestUI.Instance.gameObject.transform, _curData.DisableUI[i]);
+				hideObj = SystemUtil.FindChild(AdvQuestUI.Instance.gameObject.transform, _curData.DisableUI[i]);
 			}
-			if ((bool)gameObject)
+			if ((bool)hideObj)
 			{
-				gameObject.SetActive(false);
-				_hideObjList.Add(gameObject);
+				hideObj.SetActive(false);
+				_hideObjList.Add(hideObj);
 			}
 		}
 	}
