@@ -58,21 +58,21 @@ public class TownTableData : BaseProperty
         // Each vector is written with two decimals, e.g. (1.5, 0, -2) gives "1.50,0.00,-2.00".
         get 
         {
-            string[] str;
+            string[] posTexts;
             if (placePos != null && placePos.Length > 0)
             {
-                str = new string[placePos.Length];
+                posTexts = new string[placePos.Length];
                 for (int i = 0; i < placePos.Length; ++i)
-                    str[i] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", placePos[i].x, placePos[i].y, placePos[i].z);
+                    posTexts[i] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", placePos[i].x, placePos[i].y, placePos[i].z);
             }
             else
             {
                 // With no positions, a single origin entry is written, so the attribute always
                 // holds at least one item.
-                str = new string[1];
-                str[0] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", (float)0, (float)0, (float)0);
+                posTexts = new string[1];
+                posTexts[0] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2}", (float)0, (float)0, (float)0);
             }
-            return str;
+            return posTexts;
         }
 
         set 
@@ -86,10 +86,10 @@ public class TownTableData : BaseProperty
             {
                 // Each item needs at least three comma-separated numbers in x,y,z order. Anything
                 // after the third is ignored.
-                string[] str = value[i].Split(',');
-                placePos[i].x = float.Parse(str[0], CultureInfo.InvariantCulture);
-                placePos[i].y = float.Parse(str[1], CultureInfo.InvariantCulture);
-                placePos[i].z = float.Parse(str[2], CultureInfo.InvariantCulture);
+                string[] parts = value[i].Split(',');
+                placePos[i].x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+                placePos[i].y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+                placePos[i].z = float.Parse(parts[2], CultureInfo.InvariantCulture);
             }
         }
     }
@@ -98,20 +98,20 @@ public class TownTableData : BaseProperty
     {
         get
         {
-            string[] str;
+            string[] rotTexts;
             if (placeRot != null && placeRot.Length > 0)
             {
-                str = new string[placeRot.Length];
+                rotTexts = new string[placeRot.Length];
                 for (int i = 0; i < placeRot.Length; ++i)
-                    str[i] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", placeRot[i].x, placeRot[i].y, placeRot[i].z, placeRot[i].w);
+                    rotTexts[i] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", placeRot[i].x, placeRot[i].y, placeRot[i].z, placeRot[i].w);
             }
             else
             {
-                str = new string[1];
+                rotTexts = new string[1];
                 // The zeros here are ints, and F2 still formats them as "0.00".
-                str[0] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", 0, 0, 0, 0);
+                rotTexts[0] = string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2},{2:F2},{3:F2}", 0, 0, 0, 0);
             }
-            return str;
+            return rotTexts;
         }
 
         set
@@ -123,11 +123,11 @@ public class TownTableData : BaseProperty
             {
                 // The order is x,y,z,w, matching the getter. The value is copied as written and is
                 // not normalised.
-                string[] str = value[i].Split(',');
-                placeRot[i].x = float.Parse(str[0], CultureInfo.InvariantCulture);
-                placeRot[i].y = float.Parse(str[1], CultureInfo.InvariantCulture);
-                placeRot[i].z = float.Parse(str[2], CultureInfo.InvariantCulture);
-                placeRot[i].w = float.Parse(str[3], CultureInfo.InvariantCulture);
+                string[] parts = value[i].Split(',');
+                placeRot[i].x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+                placeRot[i].y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+                placeRot[i].z = float.Parse(parts[2], CultureInfo.InvariantCulture);
+                placeRot[i].w = float.Parse(parts[3], CultureInfo.InvariantCulture);
             }
         }
     }
