@@ -99,9 +99,9 @@ public class SomeoneHeroListUI : MonoBehaviour
 	{
 		for (int i = 0; i < MaxSlot; ++i)
 		{
-			GameObject obj = NGUITools.AddChild(_slotRoot, _slotPrefab);
-			obj.name = string.Format("{0}SomeoneCard", i);
-			SomeoneCard card = obj.GetComponent<SomeoneCard>();
+			GameObject slotObj = NGUITools.AddChild(_slotRoot, _slotPrefab);
+			slotObj.name = string.Format("{0}SomeoneCard", i);
+			SomeoneCard card = slotObj.GetComponent<SomeoneCard>();
 			_slotList.Add(card);
 			card.gameObject.SetActive(false);
 		}
@@ -310,8 +310,8 @@ public class SomeoneHeroListUI : MonoBehaviour
 				_curStartSlot++;
 				_curLastSlot++;
 				
-				GameObject obj = NGUITools.AddChild(_slotRoot, _slotPrefab);
-				SomeoneCard card = obj.GetComponent<SomeoneCard>();
+				GameObject slotObj = NGUITools.AddChild(_slotRoot, _slotPrefab);
+				SomeoneCard card = slotObj.GetComponent<SomeoneCard>();
 				card.UpdateCard(_someoneHeroList[_curLastSlot]);
 				card.SetTeamMember(this.IsTeamMember(_someoneHeroList[_curLastSlot].uid));
 				_slotList.Add(card);
@@ -337,8 +337,8 @@ public class SomeoneHeroListUI : MonoBehaviour
 				_curStartSlot--;
 				_curLastSlot--;
 				
-				GameObject obj = NGUITools.AddChild(_slotRoot, _slotPrefab);
-				SomeoneCard card = obj.GetComponent<SomeoneCard>();
+				GameObject slotObj = NGUITools.AddChild(_slotRoot, _slotPrefab);
+				SomeoneCard card = slotObj.GetComponent<SomeoneCard>();
 				card.UpdateCard(_someoneHeroList[_curStartSlot]);
 				card.SetTeamMember(this.IsTeamMember(_someoneHeroList[_curStartSlot].uid));
 				_slotList.Insert(0, card);
@@ -635,16 +635,16 @@ public class SomeoneHeroListUI : MonoBehaviour
 		{
 			if (_heroSlotTitlePrefab != null && _heroSlotTitlePositions != null)
 			{
-				GameObject obj = null;
+				GameObject titleObj = null;
 				_heroSlotTitles = new HeroBG_Slot[MAX_HERO_SLOT];
 				for (int i = 0; i < MAX_HERO_SLOT; ++i)
 				{
 					if (_heroSlotTitlePositions[i] != null)
 					{
-						obj = NGUITools.AddChild(_heroSlotTitlePositions[i], _heroSlotTitlePrefab);
-						if (obj != null)
+						titleObj = NGUITools.AddChild(_heroSlotTitlePositions[i], _heroSlotTitlePrefab);
+						if (titleObj != null)
 						{
-							_heroSlotTitles[i] = obj.GetComponent<HeroBG_Slot>();
+							_heroSlotTitles[i] = titleObj.GetComponent<HeroBG_Slot>();
 						}
 					}
 				}	
