@@ -41,10 +41,10 @@ public class SoundManager : MonoBehaviour
             // Creates its own persistent object on first use, so no scene setup is needed.
             if (null == s_soundManager)
             {
-                GameObject obj = new GameObject("SoundManager");
-                DontDestroyOnLoad(obj);
+                GameObject managerObj = new GameObject("SoundManager");
+                DontDestroyOnLoad(managerObj);
 
-                s_soundManager = obj.AddComponent<SoundManager>();
+                s_soundManager = managerObj.AddComponent<SoundManager>();
             }
 
             return s_soundManager;
@@ -77,20 +77,20 @@ public class SoundManager : MonoBehaviour
             return sound;
         }
 
-        string tempName = name.Insert(0, "Resources/Sounds/");
+        string resourceName = name.Insert(0, "Resources/Sounds/");
 
-        GameObject originalAudio = ResourceManager.Instance.RetrieveObject<GameObject>(tempName);
+        GameObject originalAudio = ResourceManager.Instance.RetrieveObject<GameObject>(resourceName);
         if (originalAudio == null)
         {
             return null;
         }
        
-        GameObject obj = Object.Instantiate(originalAudio) as GameObject;
-        obj.name = name;
-        obj.transform.parent = transform;
+        GameObject soundObj = Object.Instantiate(originalAudio) as GameObject;
+        soundObj.name = name;
+        soundObj.transform.parent = transform;
 
 
-        sound = obj.GetComponent<AudioSource>();
+        sound = soundObj.GetComponent<AudioSource>();
         m_soundList.Add(sound);
 
         return sound;
@@ -141,25 +141,25 @@ public class SoundManager : MonoBehaviour
             {
                 for( int i = 0 ; i < 5; i++ )
                 {
-                    string tempSoundName;
+                    string variantName;
                     if( soundName.ToCharArray()[4].Equals('_') && soundName.ToCharArray()[2].Equals('0'))
                     {
-                        tempSoundName = string.Format(soundName.Substring(0,3) + i.ToString()+"_01");
+                        variantName = string.Format(soundName.Substring(0,3) + i.ToString()+"_01");
                     }
                     else if( soundName.ToCharArray()[4].Equals('_') )
                     {
-                        tempSoundName = string.Format(soundName.Substring(0,3)+ i.ToString()+"_01");
+                        variantName = string.Format(soundName.Substring(0,3)+ i.ToString()+"_01");
                     }
                     else
                     {
-                        tempSoundName = string.Format(soundName.Substring(0,4) + i.ToString());
+                        variantName = string.Format(soundName.Substring(0,4) + i.ToString());
                     }
-                    string tempName = string.Format( "Resources/Sounds/" + tempSoundName );
-                    GameObject originalAudio = ResourceManager.Instance.RetrieveObject<GameObject>(tempName);
+                    string resourceName = string.Format( "Resources/Sounds/" + variantName );
+                    GameObject originalAudio = ResourceManager.Instance.RetrieveObject<GameObject>(resourceName);
                     if (originalAudio)
                     {
-                        PlaySound(tempSoundName);
-                        NativeDebug.LogError(tempSoundName);
+                        PlaySound(variantName);
+                        NativeDebug.LogError(variantName);
                         break;
                     }
                 }
@@ -168,25 +168,25 @@ public class SoundManager : MonoBehaviour
             {
                 for( int i = 5 ; i >= 0; i-- )
                 {
-                    string tempSoundName;
+                    string variantName;
                     if( soundName.ToCharArray()[4].Equals('_') && soundName.ToCharArray()[2].Equals('0'))
                     {
-                        tempSoundName = string.Format(soundName.Substring(0,3) + i.ToString()+"_02");
+                        variantName = string.Format(soundName.Substring(0,3) + i.ToString()+"_02");
                     }
                     else if( soundName.ToCharArray()[4].Equals('_') )
                     {
-                        tempSoundName = string.Format(soundName.Substring(0,3)+ i.ToString()+"_03");
+                        variantName = string.Format(soundName.Substring(0,3)+ i.ToString()+"_03");
                     }
                     else
                     {
-                        tempSoundName = string.Format(soundName.Substring(0,4) + i.ToString());
+                        variantName = string.Format(soundName.Substring(0,4) + i.ToString());
                     }
-                    string tempName = string.Format( "Resources/Sounds/" + tempSoundName );
-                    GameObject originalAudio = ResourceManager.Instance.RetrieveObject<GameObject>(tempName);
+                    string resourceName = string.Format( "Resources/Sounds/" + variantName );
+                    GameObject originalAudio = ResourceManager.Instance.RetrieveObject<GameObject>(resourceName);
                     if (originalAudio)
                     {
-                        PlaySound(tempSoundName);
-                        NativeDebug.LogError(tempSoundName);
+                        PlaySound(variantName);
+                        NativeDebug.LogError(variantName);
                         break;
                     }
                 }
@@ -196,17 +196,17 @@ public class SoundManager : MonoBehaviour
         {
             int rand = Random.Range(0, 5);
             GameObject originalAudio = null;
-            string tempSoundName = string.Empty;            
+            string variantName = string.Empty;            
             // 만약 rand로 뽑은 숫자에 해당하는 사운드가 없으면 
             // -1씩 차감해가면서 사운드를 찾을 때 까지 반복
             do
             {
-                tempSoundName = string.Format(soundName.Substring(0, 4) + rand.ToString());
-                string tempName = string.Format("Resources/Sounds/" + tempSoundName);
-                originalAudio = ResourceManager.Instance.RetrieveObject<GameObject>(tempName);
+                variantName = string.Format(soundName.Substring(0, 4) + rand.ToString());
+                string resourceName = string.Format("Resources/Sounds/" + variantName);
+                originalAudio = ResourceManager.Instance.RetrieveObject<GameObject>(resourceName);
                 // Plays the same name that was just looked up, so a missing variant is tried as a
                 // silent null play before rand drops.
-                PlaySound(tempSoundName);
+                PlaySound(variantName);
 
                 if (rand > 0)
                     rand--;
@@ -305,11 +305,11 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        GameObject obj = Object.Instantiate(originalAudio)as GameObject;
-        obj.name = name;
-        obj.transform.parent = transform;
+        GameObject musicObj = Object.Instantiate(originalAudio)as GameObject;
+        musicObj.name = name;
+        musicObj.transform.parent = transform;
         
-        m_music = obj.GetComponent<AudioSource>();
+        m_music = musicObj.GetComponent<AudioSource>();
         m_music.loop = true;
         m_musicVolume = m_music.volume;
         // Starts silent; Update raises the volume up to the prefab's volume saved just above.
