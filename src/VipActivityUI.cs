@@ -104,25 +104,25 @@ public class VipActivityUI : MonoBehaviour {
 		if (itemPrefeb == null)
 			return;
 		ActivityRewardTableData ardata = Table<ActivityRewardTableData>.GetProperty (curVipSignInfo.activity_id);
-		int temp = 0;
+		int rewardCount = 0;
 		for (int i = 0; i < ardata.HeroLists.Length + ardata.ItemLists.Length; i++) 
 		{
 			if(i < ardata.HeroLists.Length)
 			{
 				if(ardata.HeroLists[i] != 0)
 				{
-					// True when temp reaches VipSignList.Count, so a new slot is needed.
-					if(temp > VipSignList.Count - 1)
+					// True when rewardCount reaches VipSignList.Count, so a new slot is needed.
+					if(rewardCount > VipSignList.Count - 1)
 					{
-						ActivityUIItem temphi = NGUITools.AddChild(vipSign_slot.gameObject, itemPrefeb).GetComponent<ActivityUIItem>();
-						temphi.SetItem(ardata.HeroLists[i],string.Empty,true);
-						VipSignList.Add(temphi);
+						ActivityUIItem heroSlot = NGUITools.AddChild(vipSign_slot.gameObject, itemPrefeb).GetComponent<ActivityUIItem>();
+						heroSlot.SetItem(ardata.HeroLists[i],string.Empty,true);
+						VipSignList.Add(heroSlot);
 					}
 					else
 					{
-						VipSignList[temp].SetItem(ardata.HeroLists[i],string.Empty,true);
+						VipSignList[rewardCount].SetItem(ardata.HeroLists[i],string.Empty,true);
 					}
-					temp++;
+					rewardCount++;
 				}			
 			}
 			else
@@ -131,19 +131,19 @@ public class VipActivityUI : MonoBehaviour {
 				int index = i - ardata.HeroLists.Length;
 				if(ardata.ItemLists[index] != 0)
 				{
-					if(temp > VipSignList.Count - 1)
+					if(rewardCount > VipSignList.Count - 1)
 					{
-						ActivityUIItem tempitem = NGUITools.AddChild(vipSign_slot.gameObject, itemPrefeb).GetComponent<ActivityUIItem>();
+						ActivityUIItem itemSlot = NGUITools.AddChild(vipSign_slot.gameObject, itemPrefeb).GetComponent<ActivityUIItem>();
 						// ItemCounts is read by the same index as ItemLists, so it must be at
 						// least as long.
-						tempitem.SetItem(ardata.ItemLists[index],ardata.ItemCounts[index].ToString(), false);
-						VipSignList.Add(tempitem);
+						itemSlot.SetItem(ardata.ItemLists[index],ardata.ItemCounts[index].ToString(), false);
+						VipSignList.Add(itemSlot);
 					}
 					else
 					{
-						VipSignList[temp].SetItem(ardata.ItemLists[index],ardata.ItemCounts[index].ToString(), false);
+						VipSignList[rewardCount].SetItem(ardata.ItemLists[index],ardata.ItemCounts[index].ToString(), false);
 					}
-					temp++;
+					rewardCount++;
 				}
 			}
 		}
@@ -151,7 +151,7 @@ public class VipActivityUI : MonoBehaviour {
 		// them.
 		for (int i = 0; i < VipSignList.Count; i++) 
 		{
-			VipSignList[i].gameObject.SetActive(i < temp);
+			VipSignList[i].gameObject.SetActive(i < rewardCount);
 		}
 
 		if (vipSign_lbl_title != null) 
@@ -188,24 +188,24 @@ public class VipActivityUI : MonoBehaviour {
 			return;
 		ActivityRewardTableData ardata = Table<ActivityRewardTableData>.GetProperty (curVipBagInfo.activity_id);
 
-		int temp = 0;
+		int rewardCount = 0;
 		for (int i = 0; i < ardata.HeroLists.Length + ardata.ItemLists.Length; i++) 
 		{
 			if(i < ardata.HeroLists.Length)
 			{
 				if(ardata.HeroLists[i] != 0)
 				{
-					if(temp > VipBagList.Count - 1)
+					if(rewardCount > VipBagList.Count - 1)
 					{
-						ActivityUIItem temphi = NGUITools.AddChild(vipBag_slot.gameObject, itemPrefeb).GetComponent<ActivityUIItem>();
-						temphi.SetItem(ardata.HeroLists[i],string.Empty,true);
-						VipBagList.Add(temphi);
+						ActivityUIItem heroSlot = NGUITools.AddChild(vipBag_slot.gameObject, itemPrefeb).GetComponent<ActivityUIItem>();
+						heroSlot.SetItem(ardata.HeroLists[i],string.Empty,true);
+						VipBagList.Add(heroSlot);
 					}
 					else
 					{
-						VipBagList[temp].SetItem(ardata.HeroLists[i],string.Empty,true);
+						VipBagList[rewardCount].SetItem(ardata.HeroLists[i],string.Empty,true);
 					}
-					temp++;
+					rewardCount++;
 				}			
 			}
 			else
@@ -214,23 +214,23 @@ public class VipActivityUI : MonoBehaviour {
 				int index = i - ardata.HeroLists.Length;
 				if(ardata.ItemLists[index] != 0)
 				{
-					if(temp > VipBagList.Count - 1)
+					if(rewardCount > VipBagList.Count - 1)
 					{
-						ActivityUIItem tempitem = NGUITools.AddChild(vipBag_slot.gameObject, itemPrefeb).GetComponent<ActivityUIItem>();
-						tempitem.SetItem(ardata.ItemLists[index],ardata.ItemCounts[index].ToString(), false);
-						VipBagList.Add(tempitem);
+						ActivityUIItem itemSlot = NGUITools.AddChild(vipBag_slot.gameObject, itemPrefeb).GetComponent<ActivityUIItem>();
+						itemSlot.SetItem(ardata.ItemLists[index],ardata.ItemCounts[index].ToString(), false);
+						VipBagList.Add(itemSlot);
 					}
 					else
 					{
-						VipBagList[temp].SetItem(ardata.ItemLists[index],ardata.ItemCounts[index].ToString(), false);
+						VipBagList[rewardCount].SetItem(ardata.ItemLists[index],ardata.ItemCounts[index].ToString(), false);
 					}
-					temp++;
+					rewardCount++;
 				}
 			}
 		}
 		for (int i = 0; i < VipBagList.Count; i++) 
 		{
-			VipBagList[i].gameObject.SetActive(i < temp);
+			VipBagList[i].gameObject.SetActive(i < rewardCount);
 		}
 
 		if (vipBag_lbl_title != null) 
