@@ -98,7 +98,7 @@ public class TownObjectInfoUI : MonoBehaviour
 		
 		gameObject.SetActive(false);
 		
-		GameObject obj = null;
+		GameObject slotObj = null;
 		for(int i = 0; i < MAX_SHOW_LEVEL_COUNT; ++i)
 		{
 			for(int j = 0; j < MAX_MAKE_ITEM_COUNT; ++j)
@@ -108,8 +108,8 @@ public class TownObjectInfoUI : MonoBehaviour
 				// index.
 				if(_makeItemSlotRes != null && _makeItemTables[i] != null)	
 				{
-					obj = NGUITools.AddChild(_makeItemTables[i].gameObject, _makeItemSlotRes);
-					_makeItemSlotList[i, j] = obj.GetComponent<MakeItemSlotUI>();
+					slotObj = NGUITools.AddChild(_makeItemTables[i].gameObject, _makeItemSlotRes);
+					_makeItemSlotList[i, j] = slotObj.GetComponent<MakeItemSlotUI>();
 					_makeItemSlotList[i, j].SetDraggableCamera(_draggableCamera);
 					_makeItemSlotList[i, j].gameObject.SetActive(false);
 					_makeItemSlotList[i, j].name = _makeItemSlotList[i, j].name.Replace("(Clone)", string.Empty);
@@ -796,15 +796,15 @@ public class TownObjectInfoUI : MonoBehaviour
 	
 	public void OnNextButtonClick()
 	{
-		TownObjectTypeEnum obj = _info.tableData.TownObjectType;
+		TownObjectTypeEnum nextType = _info.tableData.TownObjectType;
 		// Next and previous rely on the enum order. Values between kTree and kForge are buildings,
 		// kCastle comes just after them and 0 comes just before kTree, so stepping past either end
 		// wraps around. Reordering TownObjectTypeEnum changes this cycle.
-		obj++;
-		if(obj == TownObjectTypeEnum.kCastle)
-			obj = TownObjectTypeEnum.kTree;
+		nextType++;
+		if(nextType == TownObjectTypeEnum.kCastle)
+			nextType = TownObjectTypeEnum.kTree;
 		
-		TownObjectInfo nextObj = TownInfo.Instance.GetTownObjectFromType(obj);
+		TownObjectInfo nextObj = TownInfo.Instance.GetTownObjectFromType(nextType);
 		
 		if(nextObj != null)
 		{
@@ -825,25 +825,25 @@ public class TownObjectInfoUI : MonoBehaviour
 	
 	public void OnPrevButtonClick()
 	{
-		TownObjectTypeEnum obj = _info.tableData.TownObjectType;
-		obj--;
+		TownObjectTypeEnum prevType = _info.tableData.TownObjectType;
+		prevType--;
 		
 		// Stepping down from the first building reaches 0 and wraps to kForge.
-		if(obj == 0)
-			obj = TownObjectTypeEnum.kForge;
+		if(prevType == 0)
+			prevType = TownObjectTypeEnum.kForge;
 		
-		TownObjectInfo nextObj = TownInfo.Instance.GetTownObjectFromType(obj);
+		TownObjectInfo prevObj = TownInfo.Instance.GetTownObjectFromType(prevType);
 		
-		if(nextObj != null)
+		if(prevObj != null)
 		{
-			if(nextObj.tableData.AccountLevel <= UserInfo.Instance.UserInfoData.accountInfo.level)
+			if(prevObj.tableData.AccountLevel <= UserInfo.Instance.UserInfoData.accountInfo.level)
 			{
-				this.Show(nextObj);
+				this.Show(prevObj);
 			}
 			else
 			{
 				MessageBoxUI.Instance.PushMessageBox(
-				string.Format(InGameMessageTable.GetPropertyFromLanguage("GateOpenMessage"), nextObj.tableData.AccountLevel));
+				string.Format(InGameMessageTable.GetPropertyFromLanguage("GateOpenMessage"), prevObj.tableData.AccountLevel));
 			}
 		}
 		
