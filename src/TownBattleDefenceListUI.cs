@@ -149,18 +149,18 @@ public class TownBattleDefenceListUI : MonoBehaviour {
 
 
             // At most six history entries are shown; with fewer, only that many slots are made.
-            int _curShowSlot = 6;
+            int showSlotCount = 6;
 
             _listSize = _s2c_history.history_list.Length;
 
-            if ( _curShowSlot > _listSize) {
-                _curShowSlot = _listSize;
+            if ( showSlotCount > _listSize) {
+                showSlotCount = _listSize;
             }
 
-            for ( int i = 0; i < _curShowSlot; ++i ) {
-                GameObject obj = NGUITools.AddChild(_listObj, _slotRes);
+            for ( int i = 0; i < showSlotCount; ++i ) {
+                GameObject slotObj = NGUITools.AddChild(_listObj, _slotRes);
 
-                TownBattleDefenceSlotUI slot = obj.GetComponent<TownBattleDefenceSlotUI>();
+                TownBattleDefenceSlotUI slot = slotObj.GetComponent<TownBattleDefenceSlotUI>();
                 slot.SetSlot(_s2c_history.history_list[i], _s2c_history.is_attack);
                 _list.Add(slot);
 
