@@ -536,18 +536,18 @@ public class TutorialUI : MonoBehaviour
 						// DisableUI is a comma-separated list of names. Each name is looked up
 						// under the active window first and then across the whole scene. Names
 						// that are not found are ignored.
-						string[] t = _activeTutorialData.DisableUI.Split(',');
-						GameObject obj;
+						string[] names = _activeTutorialData.DisableUI.Split(',');
+						GameObject uiObj;
 
-						foreach (string coll in t)
+						foreach (string coll in names)
 						{
-							obj = SystemUtil.FindChild(_activeUIObj.transform, coll);
-							if (null == obj)
-								obj = GameObject.Find(coll);
-							if (null != obj)
+							uiObj = SystemUtil.FindChild(_activeUIObj.transform, coll);
+							if (null == uiObj)
+								uiObj = GameObject.Find(coll);
+							if (null != uiObj)
 							{
-								obj.SetActive(false);
-								_disableObj.Add(obj);
+								uiObj.SetActive(false);
+								_disableObj.Add(uiObj);
 							}
 						}
 					}
@@ -612,47 +612,47 @@ public class TutorialUI : MonoBehaviour
 					// 현재 튜토리얼이 UI가 맞지 않을 경우
 					if (_activeTutorialData.StartConditionUI != _activeUI)
 					{
-						TutorialTableData temp = _activeTutorialData;
+						TutorialTableData scanData = _activeTutorialData;
 						int idx = _curSetp;
 						for (; ; )
 						{
 							// This scan has no upper bound on idx. It stops on a missing row or
 							// when the scenario changes.
-							temp = Table<TutorialTableData>.GetProperty(_scenarioStep[idx]);
-							if (temp == null)
+							scanData = Table<TutorialTableData>.GetProperty(_scenarioStep[idx]);
+							if (scanData == null)
 								break;
-							if (temp.Scenario != _activeTutorialData.Scenario)
+							if (scanData.Scenario != _activeTutorialData.Scenario)
 								break;
-							if (temp.SpecialType == Scenario_SpecialType_TutorialStart &&
-								temp.StartConditionUI == _activeUI &&
-								temp.StartConditionLevel <= UserInfo.Instance.UserInfoData.accountInfo.level)
+							if (scanData.SpecialType == Scenario_SpecialType_TutorialStart &&
+								scanData.StartConditionUI == _activeUI &&
+								scanData.StartConditionLevel <= UserInfo.Instance.UserInfoData.accountInfo.level)
 							{
-								if (0 < temp.StartConditionQuest)
+								if (0 < scanData.StartConditionQuest)
 								{
-									QuestInfo questinfo = UserInfo.Instance.UserInfoData.GetQuestInfo(temp.StartConditionQuest);
+									QuestInfo questinfo = UserInfo.Instance.UserInfoData.GetQuestInfo(scanData.StartConditionQuest);
 									if (null != questinfo)
 									{
 										// Every slot from _curSetp up to the chosen row is zeroed.
 										// That way the steps skipped over never run later.
-										while (_scenarioStep[_curSetp] != temp.ID)
+										while (_scenarioStep[_curSetp] != scanData.ID)
 										{
 											_scenarioStep[_curSetp] = 0;
 											_curSetp++;
 										}
 
-										_activeTutorialData = temp;
+										_activeTutorialData = scanData;
 										break;
 									}
 								}
 								else
 								{
-									while (_scenarioStep[_curSetp] != temp.ID)
+									while (_scenarioStep[_curSetp] != scanData.ID)
 									{
 										_scenarioStep[_curSetp] = 0;
 										_curSetp++;
 									}
 
-									_activeTutorialData = temp;
+									_activeTutorialData = scanData;
 									break;
 								}
 							}
@@ -665,19 +665,19 @@ public class TutorialUI : MonoBehaviour
 					return true;
 				}
 
-				TutorialTableData temepData = Table<TutorialTableData>.GetProperty(_scenarioStep[i]);
+				TutorialTableData stepData = Table<TutorialTableData>.GetProperty(_scenarioStep[i]);
 				// 마지막 튜토리얼
-				if (temepData != null && temepData.SpecialType == Scenario_SpecialType_SkipScenario)
+				if (stepData != null && stepData.SpecialType == Scenario_SpecialType_SkipScenario)
 					return false;
 
-				if (temepData != null)
+				if (stepData != null)
 				{
-					if (Scenario_SpecialType_TutorialStart == temepData.SpecialType)
+					if (Scenario_SpecialType_TutorialStart == stepData.SpecialType)
 					{
 						// A second start row of a scenario that just ran is discarded. Plain rows
 						// after it are then dropped too, while b_IsSkipAnotherStartTutorial stays
 						// set.
-						if (_beforeTutorialData != null && temepData.Scenario == _beforeTutorialData.Scenario)
+						if (_beforeTutorialData != null && stepData.Scenario == _beforeTutorialData.Scenario)
 						{
 							b_IsSkipAnotherStartTutorial = true;
 							_scenarioStep[_curSetp++] = 0;
@@ -688,50 +688,50 @@ public class TutorialUI : MonoBehaviour
 							b_IsSkipAnotherStartTutorial = false;
 							// 시나리오 튜토리얼 시작 조건 체크
 							// 레벨
-							if (temepData.StartConditionLevel > UserInfo.Instance.UserInfoData.accountInfo.level)
+							if (stepData.StartConditionLevel > UserInfo.Instance.UserInfoData.accountInfo.level)
 							{
 								// _activeTutorialData is kept on an unmet level, so the row can be
 								// retried once the level is reached.
-								_activeTutorialData = temepData;
+								_activeTutorialData = stepData;
 								_state = _activeTutorialData.Scenario;
 								return false;
 							}
 
 							// 퀘스트
-							if (0 < temepData.StartConditionQuest)
+							if (0 < stepData.StartConditionQuest)
 							{
-								QuestInfo questinfo = UserInfo.Instance.UserInfoData.GetQuestInfo(temepData.StartConditionQuest);
+								QuestInfo questinfo = UserInfo.Instance.UserInfoData.GetQuestInfo(stepData.StartConditionQuest);
 								if (null == questinfo)
 									return false;
 							}
 
 							// UI Check
-							if (_activeUI != StartUIEnum.kUnknown && temepData.StartConditionUI != _activeUI)
+							if (_activeUI != StartUIEnum.kUnknown && stepData.StartConditionUI != _activeUI)
 							{
-								TutorialTableData temp = temepData;
+								TutorialTableData scanData = stepData;
 								int idx = _curSetp;
 
-								while (temp.Scenario == temepData.Scenario)
+								while (scanData.Scenario == stepData.Scenario)
 								{
-									if (temp.SpecialType == Scenario_SpecialType_TutorialStart &&
-										temp.StartConditionUI == _activeUI)
+									if (scanData.SpecialType == Scenario_SpecialType_TutorialStart &&
+										scanData.StartConditionUI == _activeUI)
 									{
-										while (_scenarioStep[_curSetp] != temp.ID)
+										while (_scenarioStep[_curSetp] != scanData.ID)
 										{
 											_scenarioStep[_curSetp] = 0;
 											_curSetp++;
 										}
 
-										temepData = temp;
+										stepData = scanData;
 										break;
 									}
-									temp = Table<TutorialTableData>.GetProperty(_scenarioStep[idx++]);
+									scanData = Table<TutorialTableData>.GetProperty(_scenarioStep[idx++]);
 								}
 							}
 						}
 					}
 
-					if (b_IsSkipAnotherStartTutorial && Scenario_SpecialType_None == temepData.SpecialType)
+					if (b_IsSkipAnotherStartTutorial && Scenario_SpecialType_None == stepData.SpecialType)
 					{
 						_scenarioStep[_curSetp++] = 0;
 						continue;
@@ -759,7 +759,7 @@ public class TutorialUI : MonoBehaviour
 					}
 
 					// 타입 활성화
-					_activeTutorialData = temepData;
+					_activeTutorialData = stepData;
 
 					return true;
 				}
@@ -1232,24 +1232,24 @@ public class TutorialUI : MonoBehaviour
 					Hide();
 
 
-					TutorialTableData tempdata = _activeTutorialData;
+					TutorialTableData scanData = _activeTutorialData;
 					_scenarioStep[_curSetp] = 0;
 					_curSetp++;
 					int idx = _curSetp;
-					while (idx < _scenarioStep.Length && tempdata.Scenario == _activeTutorialData.Scenario)
+					while (idx < _scenarioStep.Length && scanData.Scenario == _activeTutorialData.Scenario)
 					{
-						tempdata = Table<TutorialTableData>.GetProperty(_scenarioStep[idx]);
-						if (tempdata == null)
+						scanData = Table<TutorialTableData>.GetProperty(_scenarioStep[idx]);
+						if (scanData == null)
 							break;
-						if (tempdata.SpecialType == Scenario_SpecialType_TutorialStart)
+						if (scanData.SpecialType == Scenario_SpecialType_TutorialStart)
 						{
-							while (_scenarioStep[_curSetp] != tempdata.ID)
+							while (_scenarioStep[_curSetp] != scanData.ID)
 							{
 								_scenarioStep[_curSetp] = 0;
 								_curSetp++;
 							}
 
-							_activeTutorialData = tempdata;
+							_activeTutorialData = scanData;
 
 							break;
 						}
@@ -1281,8 +1281,8 @@ public class TutorialUI : MonoBehaviour
 					_layerObject.GetComponent<UISprite>().color = Color.white;
 				if (_layerObject.GetComponent<UIButton>() != null)
 					_layerObject.GetComponent<UIButton>().disabledColor = Color.white;
-				Bounds temp = NGUIMath.CalculateRelativeWidgetBounds(_layerObject.transform);
-				OutLineSprite.SetDimensions((int)temp.size.x, (int)temp.size.y);
+				Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(_layerObject.transform);
+				OutLineSprite.SetDimensions((int)bounds.size.x, (int)bounds.size.y);
 			}
 		}
 		else
