@@ -51,51 +51,51 @@ public class Town_Battle_HeroInfo
 	/// </summary>
 	public int attackLevel
 	{
-		get { return (int)_specializeLevel[0]; }
+		get { return _specializeLevel[0]; }
 		set
 		{
 			if (value <= 0)
 			{
-				_specializeLevel[0] = (SecureInt)0;
+				_specializeLevel[0] = 0;
 			}
 			else
 			{
-				_specializeLevel[0] = (SecureInt)value;
+				_specializeLevel[0] = value;
 			}
             // Category 1 is attack; defence uses 2 and hp 3, so keep index and category in step.
-            SpecializeData[0] = SpecializationTable.GetPropertyFromLevel((int)_specializeLevel[0], 1);
+            SpecializeData[0] = SpecializationTable.GetPropertyFromLevel(_specializeLevel[0], 1);
 		}
 	}
 	public int defenseLevel
 	{
-		get { return (int)_specializeLevel[1]; }
+		get { return _specializeLevel[1]; }
 		set
 		{
 			if (value <= 0)
 			{
-				_specializeLevel[1] = (SecureInt)0;
+				_specializeLevel[1] = 0;
 			}
 			else
 			{
-				_specializeLevel[1] = (SecureInt)value;
+				_specializeLevel[1] = value;
 			}
-            SpecializeData[1] = SpecializationTable.GetPropertyFromLevel((int)_specializeLevel[1], 2);
+            SpecializeData[1] = SpecializationTable.GetPropertyFromLevel(_specializeLevel[1], 2);
 		}
 	}
 	public int hpLevel
 	{
-		get { return (int)_specializeLevel[2]; }
+		get { return _specializeLevel[2]; }
 		set
 		{
 			if (value <= 0)
 			{
-				_specializeLevel[2] = (SecureInt)0;
+				_specializeLevel[2] = 0;
 			}
 			else
 			{
-				_specializeLevel[2] = (SecureInt)value;
+				_specializeLevel[2] = value;
 			}
-			SpecializeData[2] = SpecializationTable.GetPropertyFromLevel((int)_specializeLevel[2], 3);
+			SpecializeData[2] = SpecializationTable.GetPropertyFromLevel(_specializeLevel[2], 3);
 		}
 	}
 	/// <summary>
