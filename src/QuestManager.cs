@@ -207,8 +207,8 @@ public class QuestManager: MonoBehaviour
 						LoadingUI.Instance.SetMonserSlider (true);
 						ClearAppearMonsterList ();
 
-						_expRate = (SecureFloat)(0f);
-						_goldRate = (SecureFloat)(0f);
+						_expRate = 0f;
+						_goldRate = 0f;
 						this.SetExpRate (1f);
 						this.SetGoldRate (1f);
 
@@ -249,8 +249,8 @@ public class QuestManager: MonoBehaviour
 			LoadingUI.Instance.SetMonserSlider (true);
 			ClearAppearMonsterList ();
 			
-			_expRate = (SecureFloat)(0f);
-			_goldRate = (SecureFloat)(0f);
+			_expRate = 0f;
+			_goldRate = 0f;
 			this.SetExpRate (1f);
 			this.SetGoldRate (1f);
 			
@@ -289,8 +289,8 @@ public class QuestManager: MonoBehaviour
 			_coinList.Clear ();
 			ClearAppearMonsterList ();
 			
-			_expRate = (SecureFloat)(0f);
-			_goldRate = (SecureFloat)(0f);
+			_expRate = 0f;
+			_goldRate = 0f;
 			this.SetExpRate (1f);
 			this.SetGoldRate (1f);
 
@@ -336,8 +336,8 @@ public class QuestManager: MonoBehaviour
 			_coinList.Clear ();
 			_state = QuestState.kPlaying;
 			
-			_expRate = (SecureFloat)(0f);
-			_goldRate = (SecureFloat)(0f);
+			_expRate = 0f;
+			_goldRate = 0f;
 			this.SetExpRate (1f);
 			this.SetGoldRate (1f);
 			
@@ -665,8 +665,8 @@ public class QuestManager: MonoBehaviour
 			_playStartCameraAniName = string.Format("Battle_start_{0}", _curQuestTableData.StartCam);
 			this.PlayCameraAni(_playStartCameraAniName);
 				Instance.AdvStart = true;
-			GameObject camObjRes2 = ResourceManager.Instance.RetrieveObject<GameObject>("resources/camera/bosscam");
-			_bossCam = (GameObject)Instantiate(camObjRes2, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+			GameObject bossCamRes = ResourceManager.Instance.RetrieveObject<GameObject>("resources/camera/bosscam");
+			_bossCam = (GameObject)Instantiate(bossCamRes, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
 			_bossCam.SetActive(false);
 			if (!IsGuildTrialMode) {
 				AdvScenarioUI.Instance.PlayStart (AdvScenarioConditionType.kAdventureStart);
@@ -722,8 +722,8 @@ public class QuestManager: MonoBehaviour
 			Camera.main.backgroundColor	= saveBGColor;
 			_mainCameraAni = _mainCameraObj.GetComponentInChildren<Animation>();
 			
-			GameObject camObjRes2 = ResourceManager.Instance.RetrieveObject<GameObject>("resources/camera/bosscam");
-			_bossCam = (GameObject)Instantiate(camObjRes2, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+			GameObject bossCamRes = ResourceManager.Instance.RetrieveObject<GameObject>("resources/camera/bosscam");
+			_bossCam = (GameObject)Instantiate(bossCamRes, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
 			_bossCam.SetActive(false);
         }
 
@@ -1186,21 +1186,21 @@ public class QuestManager: MonoBehaviour
 			
 			_state = QuestState.kEnd;
 
-			C2S_Guild_Trial_Clear temp = new C2S_Guild_Trial_Clear();
+			C2S_Guild_Trial_Clear trialClear = new C2S_Guild_Trial_Clear();
 
-			temp.baseExp = _baseExp;
-			temp.is_clear = true;
-			temp.getExp = _getExp;
-			temp.getGold = _getGold;
-			temp.killBoss = _killBoss;
-			temp.killMonster = _killMonster;
-			temp.teamNumber = HeroInven.Instance.HeroInvenData.selectPartyNumber + 1;
-			temp.baseExp = _baseExp;
-			temp.baseGold = _baseGold;
-			temp.nDeadHeroCount = PlayerManager.Instance.GetDeadHeroCount();
-			temp.totalSecond = AdvQuestUI.Instance.GetTime;
+			trialClear.baseExp = _baseExp;
+			trialClear.is_clear = true;
+			trialClear.getExp = _getExp;
+			trialClear.getGold = _getGold;
+			trialClear.killBoss = _killBoss;
+			trialClear.killMonster = _killMonster;
+			trialClear.teamNumber = HeroInven.Instance.HeroInvenData.selectPartyNumber + 1;
+			trialClear.baseExp = _baseExp;
+			trialClear.baseGold = _baseGold;
+			trialClear.nDeadHeroCount = PlayerManager.Instance.GetDeadHeroCount();
+			trialClear.totalSecond = AdvQuestUI.Instance.GetTime;
 
-			packet.AddBsonPacket(temp, PacketType.Guild_Trial_Clear);
+			packet.AddBsonPacket(trialClear, PacketType.Guild_Trial_Clear);
 
 			ClientSocket.Instance.SendPacketWaitRequest(packet);
 			
@@ -1572,15 +1572,15 @@ public class QuestManager: MonoBehaviour
         // Whatever the control scheme, the rate and an active exp potion apply once, on the total.
         if (HeroUIStateAdv.Instance != null && 0f < HeroUIStateAdv.Instance.ExpPotionRate.Get())
         {
-            int a = (int)(_getExp * (float)_expRate * HeroUIStateAdv.Instance.ExpPotionRate.Get());
-            PlayerManager.Instance.AddExp(a - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
-            _getExp = a;
+            int totalExp = (int)(_getExp * (float)_expRate * HeroUIStateAdv.Instance.ExpPotionRate.Get());
+            PlayerManager.Instance.AddExp(totalExp - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
+            _getExp = totalExp;
         }
         else
         {
-            int a = (int)(_getExp * (float)_expRate);
-            PlayerManager.Instance.AddExp(a - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
-            _getExp = a;
+            int totalExp = (int)(_getExp * (float)_expRate);
+            PlayerManager.Instance.AddExp(totalExp - _getExp, UserInfo.Instance.UserInfoData.accountInfo.level);
+            _getExp = totalExp;
 
         }
     }
