@@ -1619,11 +1619,11 @@ public class TownLobbyUI : MonoBehaviour
 		{
 			TutorialUI.Instance.Play(TutorialUI.StartUIEnum.kTownLobbyUI, base.gameObject);
 		}
-		TownObject obj = GetTownObject(TownObjectTypeEnum.kCastle);
+		TownObject castle = GetTownObject(TownObjectTypeEnum.kCastle);
 		if (isCastleLevelUp)
 		{
 			isCastleLevelUp = false;
-			if (obj != null && TopInfoUI.Instance != null && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kTownLobby && TutorialUI.Instance != null && !TutorialUI.Instance.IsPlaying)
+			if (castle != null && TopInfoUI.Instance != null && TopInfoUI.Instance._state == TopInfoUI.TopInfoUIState.kTownLobby && TutorialUI.Instance != null && !TutorialUI.Instance.IsPlaying)
 			{
 			}
 		}
@@ -1633,13 +1633,13 @@ public class TownLobbyUI : MonoBehaviour
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
-			while (obj != null && obj.IsPlayingAni("knight_levelup"))
+			while (castle != null && castle.IsPlayingAni("knight_levelup"))
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
-			if (obj != null)
+			if (castle != null)
 			{
-				obj.SetTownObjectInfo(obj._info);
+				castle.SetTownObjectInfo(castle._info);
 			}
 		}
 		else
@@ -1648,7 +1648,7 @@ public class TownLobbyUI : MonoBehaviour
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
-			while (obj != null && obj.IsPlayingAni("knight_levelup"))
+			while (castle != null && castle.IsPlayingAni("knight_levelup"))
 			{
 				yield return new WaitForSeconds(0.1f);
 			}
@@ -3117,30 +3117,30 @@ public class TownLobbyUI : MonoBehaviour
 		{
 			return;
 		}
-		BattleResEnter.S2C_BattleUserQuery packet2 = packet.GetBsonPacket<BattleResEnter.S2C_BattleUserQuery>();
-		switch (packet2.result)
+		BattleResEnter.S2C_BattleUserQuery userQuery = packet.GetBsonPacket<BattleResEnter.S2C_BattleUserQuery>();
+		switch (userQuery.result)
 		{
 		case 0:
 			// An empty mine list clears the resource sign directly, because the loop below would
 			// not run.
-			if (packet2.myMines.Length <= 0)
+			if (userQuery.myMines.Length <= 0)
 			{
 				isResourceNewSign = false;
 				PvpModeUI.Instance.PvpResources_NewSign.SetActive(value: false);
 				Instance.CheckTeamBattleNewSign(isShow: false);
 			}
-			for (int i = 0; i < packet2.myMines.Length; i++)
+			for (int i = 0; i < userQuery.myMines.Length; i++)
 			{
 				// Any mine with GainTime over 3600 raises the resource sign. If none qualifies,
 				// the last iteration clears it.
-				if (packet2.myMines[i].GainTime > 3600)
+				if (userQuery.myMines[i].GainTime > 3600)
 				{
 					Instance.CheckTeamBattleNewSign(isShow: true);
 					PvpModeUI.Instance.PvpResources_NewSign.SetActive(value: true);
 					isResourceNewSign = true;
 					break;
 				}
-				if (i == packet2.myMines.Length - 1)
+				if (i == userQuery.myMines.Length - 1)
 				{
 					isResourceNewSign = false;
 					PvpModeUI.Instance.PvpResources_NewSign.SetActive(value: false);
