@@ -181,7 +181,7 @@ public class QuestLobbyUI : MonoBehaviour {
     public int CulcateTitalStar()
     {
         int questId;
-        int temp = 0;
+        int totalStar = 0;
         int questType = SwitchStageLevel(QuestManager.Instance.questType);
         // Chapter id is the mode digit times 10000 plus the stage panel index plus one, e.g. elite
         // mode on panel index 2 gives 20003. It reads QuestStagePanel.Instance directly, so the
@@ -195,10 +195,10 @@ public class QuestLobbyUI : MonoBehaviour {
             QuestInfo info = UserInfo.Instance.UserInfoData.GetQuestInfo(i);
             if (info != null)
             {
-                temp = temp + info.starLevels;
+                totalStar = totalStar + info.starLevels;
             }
         }
-        return temp;
+        return totalStar;
     }
     //根据QuestType转换传到后边  CharpID的前5位
     private int SwitchStageLevel(QuestType type)

@@ -68,10 +68,10 @@ public class ResultCard : MonoBehaviour
 		// non-empty for fragment items.
 		if(data.ItemType == ItemTypeEnum.kFragment||data.ItemType == ItemTypeEnum.kHeroFragment)
 		{
-			HeroTableData data1 = HeroTable.GetProperty(data.OptionPoint[0]);
+			HeroTableData heroData = HeroTable.GetProperty(data.OptionPoint[0]);
 			_itemImage_Hero.atlas = LinkObjects.Instance.HeroAtlas;
-			_itemImage_Hero.spriteName = data1.IconID;
-			kuang.spriteName = data1.GetGradeSpriteName();
+			_itemImage_Hero.spriteName = heroData.IconID;
+			kuang.spriteName = heroData.GetGradeSpriteName();
 		}
 		else
 		{
