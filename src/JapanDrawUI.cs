@@ -275,13 +275,13 @@ public class JapanDrawUI : MonoBehaviour
 		// minLocation 1 and that pool at 5, it takes 1 and the former first pool takes 5.
 		if (UserInfo.Instance.UserInfoData.accountInfo.level <= Table<GlobalTableData>.GetProperty("First_PluckLevel").Note)
 		{
-			int num = 0;
+			int minLocationIndex = 0;
 			int location = 0;
 			for (int k = 0; k < drawInfoList.Count; k++)
 			{
 				if (drawInfoList[k].location == minLocation)
 				{
-					num = k;
+					minLocationIndex = k;
 				}
 				if (drawInfoList[k].id == Table<GlobalTableData>.GetProperty("First_PluckID").Note)
 				{
@@ -290,7 +290,7 @@ public class JapanDrawUI : MonoBehaviour
 					CurDrawInfo = drawInfoList[k];
 				}
 			}
-			drawInfoList[num].location = location;
+			drawInfoList[minLocationIndex].location = location;
 		}
 		if (drawInfoList.Count > 0)
 		{
@@ -331,24 +331,24 @@ public class JapanDrawUI : MonoBehaviour
 		}
 		for (int i = 0; i < slotDataCnt - count; i++)
 		{
-			JapanDrawSlot component = NGUITools.AddChild(_slotRoot.gameObject, _slotPrefab).GetComponent<JapanDrawSlot>();
-			component.gameObject.name = "JapanDrawSlot" + drawInfoList[i].location;
-			drawObjList.Add(component);
+			JapanDrawSlot slot = NGUITools.AddChild(_slotRoot.gameObject, _slotPrefab).GetComponent<JapanDrawSlot>();
+			slot.gameObject.name = "JapanDrawSlot" + drawInfoList[i].location;
+			drawObjList.Add(slot);
 		}
 	}
 	private void SetupSlotObject()
 	{
 		if (drawInfoList != null && drawObjList != null)
 		{
-			int num = drawInfoList.Count;
+			int drawInfoCount = drawInfoList.Count;
 			int count = drawObjList.Count;
 			// Slots are filled only when there are at least as many slot objects as pools.
 			// Otherwise the existing slots are left as they were.
-			if (0 < num && 0 < count && num <= count)
+			if (0 < drawInfoCount && 0 < count && drawInfoCount <= count)
 			{
 				for (int i = 0; i < count; i++)
 				{
-					if (i < num)
+					if (i < drawInfoCount)
 					{
 						drawObjList[i].gameObject.SetActive(true);
 						drawObjList[i].Setup(drawInfoList[i].name, drawInfoList[i].btnIcon, drawInfoList[i], _draggableCamera);
@@ -526,9 +526,9 @@ public class JapanDrawUI : MonoBehaviour
 		JapanDrawItemCardUI.Instance.gameObject.transform.localPosition = new Vector3(0f, 0f, 1f);
 		if (boxInfo[CurDrawIdx].type == 0)
 		{
-			HeroTableData property = HeroTable.GetProperty(boxInfo[CurDrawIdx].itemId);
-			DisplayCharacterModel(property.DataCode, property.Grade);
-			if (CheckIsShowStar(ItemType.kHero, property))
+			HeroTableData heroData = HeroTable.GetProperty(boxInfo[CurDrawIdx].itemId);
+			DisplayCharacterModel(heroData.DataCode, heroData.Grade);
+			if (CheckIsShowStar(ItemType.kHero, heroData))
 			{
 				SoundManager.Instance.PlaySound("chouren_star");
 			}
@@ -539,8 +539,8 @@ public class JapanDrawUI : MonoBehaviour
 		}
 		else if (boxInfo[CurDrawIdx].type == 1)
 		{
-			ItemTableData property2 = ItemTable.GetProperty(boxInfo[CurDrawIdx].itemId);
-			DisplayItemCardModel(property2.AtlasType, property2.IconID, property2.name, property2.Grade);
+			ItemTableData itemData = ItemTable.GetProperty(boxInfo[CurDrawIdx].itemId);
+			DisplayItemCardModel(itemData.AtlasType, itemData.IconID, itemData.name, itemData.Grade);
 			if (CheckIsShowStar(ItemType.kItem))
 			{
 				SoundManager.Instance.PlaySound("chouren_star");
@@ -624,14 +624,14 @@ public class JapanDrawUI : MonoBehaviour
 	public void DisplayCharacterModel(string dataCode, int grade)
 	{
 		string path = ResourceManager.CharacterPath() + dataCode;
-		GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(path);
-		if (gameObject != null)
+		GameObject modelPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(path);
+		if (modelPrefab != null)
 		{
 			if (_modelObject != null)
 			{
 				Object.Destroy(_modelObject);
 			}
-			_modelObject = NGUITools.AddChild(_modelPosition.gameObject, gameObject);
+			_modelObject = NGUITools.AddChild(_modelPosition.gameObject, modelPrefab);
 			// The hero model stays hidden until AddItemShowEffects reveals it with its skill
 			// animation.
 			_modelObject.gameObject.SetActive(false);
@@ -911,60 +911,60 @@ public class JapanDrawUI : MonoBehaviour
 			{
 				SoundManager.Instance.PlaySound(propertyFromEffectID.EffectSound);
 			}
-			GameObject gameObject = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
-			if (gameObject != null)
+			GameObject effectPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(propertyFromEffectID.PrefabPath);
+			if (effectPrefab != null)
 			{
-				GameObject gameObject2 = null;
-				GameObject gameObject3 = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
-				Vector3 vector = new Vector3(0f, 0f, 0f);
+				GameObject effectObj = null;
+				GameObject boneObj = SystemUtil.FindChild(base.transform, propertyFromEffectID.Bone);
+				Vector3 effectPosition = new Vector3(0f, 0f, 0f);
 				// With a bone found, an attached effect becomes the bone's child. A detached one
 				// is placed at the bone's world position. Without a bone, posObj supplies the
 				// position.
-				if (gameObject3 != null)
+				if (boneObj != null)
 				{
 					if (attach)
 					{
-						gameObject2 = NGUITools.AddChild(gameObject3, gameObject);
+						effectObj = NGUITools.AddChild(boneObj, effectPrefab);
 					}
 					else
 					{
-						gameObject2 = (GameObject)Object.Instantiate(gameObject);
-						vector = gameObject3.transform.position;
+						effectObj = (GameObject)Object.Instantiate(effectPrefab);
+						effectPosition = boneObj.transform.position;
 					}
 				}
 				else
 				{
-					gameObject2 = (GameObject)Object.Instantiate(gameObject);
+					effectObj = (GameObject)Object.Instantiate(effectPrefab);
 					if (attach)
 					{
-						gameObject2.transform.parent = base.transform.parent;
-						vector = posObj.gameObject.transform.localPosition;
+						effectObj.transform.parent = base.transform.parent;
+						effectPosition = posObj.gameObject.transform.localPosition;
 					}
 					else
 					{
-						vector = posObj.gameObject.transform.position;
+						effectPosition = posObj.gameObject.transform.position;
 					}
 				}
 				Vector3 eulerAngles = navMeshAgent.transform.eulerAngles;
-				if (gameObject2 != null && !attach)
+				if (effectObj != null && !attach)
 				{
-					gameObject2.transform.position = vector;
-					gameObject2.transform.eulerAngles = eulerAngles;
+					effectObj.transform.position = effectPosition;
+					effectObj.transform.eulerAngles = eulerAngles;
 				}
 				// A positive LifeTime gives the effect a DestroyTimer. A zero or negative LifeTime
 				// leaves it alive until something else removes it.
 				if (propertyFromEffectID.LifeTime > 0f)
 				{
-					gameObject2.AddComponent<DestroyTimer>().LengthFrame = propertyFromEffectID.LifeTime;
+					effectObj.AddComponent<DestroyTimer>().LengthFrame = propertyFromEffectID.LifeTime;
 				}
 				// Only normal effects are recorded, so GotoShowGate hides only these before a new
 				// gate.
 				if (type == JpEffectType.kNormal)
 				{
 					allEffectsIdList.Add(effectID);
-					allEffectsObjList.Add(gameObject2);
+					allEffectsObjList.Add(effectObj);
 				}
-				return gameObject2;
+				return effectObj;
 			}
 			NativeDebug.LogError("Effect Prefab Not Found Path : " + propertyFromEffectID.PrefabPath);
 		}
@@ -983,35 +983,35 @@ public class JapanDrawUI : MonoBehaviour
 		}
 		for (int i = 0; i < slotDataCnt - count; i++)
 		{
-			JapanDrawBoxSlot component = NGUITools.AddChild(_box_slotRoot.gameObject, _box_slotPrefab).GetComponent<JapanDrawBoxSlot>();
-			component.gameObject.name = "JapanDrawBoxSlot" + i;
-			boxObjList.Add(component);
+			JapanDrawBoxSlot boxSlot = NGUITools.AddChild(_box_slotRoot.gameObject, _box_slotPrefab).GetComponent<JapanDrawBoxSlot>();
+			boxSlot.gameObject.name = "JapanDrawBoxSlot" + i;
+			boxObjList.Add(boxSlot);
 		}
 	}
 	private void SetupBoxSlotObject()
 	{
 		if (boxInfoList != null && boxObjList != null)
 		{
-			int num = boxInfoList.Count;
+			int boxInfoCount = boxInfoList.Count;
 			int count = boxObjList.Count;
-			if (0 < num && 0 < count && num <= count)
+			if (0 < boxInfoCount && 0 < count && boxInfoCount <= count)
 			{
 				for (int i = 0; i < count; i++)
 				{
-					if (i < num)
+					if (i < boxInfoCount)
 					{
 						boxObjList[i].gameObject.SetActive(true);
 						if (boxInfoList[i].type == 0)
 						{
 							boxObjList[i].SetupHero(boxInfoList[i].itemId, boxInfoList[i].itemNum, boxInfoList[i].itemCount);
-							int num2 = 0;
+							int remainingCount = 0;
 							// The remaining count is the sum of itemCount over every box entry.
 							// This same sum drives the reset cost.
 							for (int j = 0; j < boxInfoList.Count; j++)
 							{
-								num2 += boxInfoList[j].itemCount;
+								remainingCount += boxInfoList[j].itemCount;
 							}
-							Number2 = num2;
+							Number2 = remainingCount;
 							Label_info.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Pluck_ResidueTime"), Number2);
 							// The last-reward line names an item when only an item is set, and a
 							// hero with a count of 1 when only a hero is set. It is cleared when
@@ -1019,18 +1019,18 @@ public class JapanDrawUI : MonoBehaviour
 							// text.
 							if (drawcontent.LastRewardItem != 0)
 							{
-								string name = ItemTable.GetProperty(drawcontent.LastRewardItem).name;
-								if (name != null && drawcontent.LastRewardHero == 0)
+								string itemName = ItemTable.GetProperty(drawcontent.LastRewardItem).name;
+								if (itemName != null && drawcontent.LastRewardHero == 0)
 								{
-									Label_Reward.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PersonalPluck_Reward"), name, drawcontent.LastRewardCount);
+									Label_Reward.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PersonalPluck_Reward"), itemName, drawcontent.LastRewardCount);
 								}
 							}
 							if (drawcontent.LastRewardHero != 0)
 							{
-								string name2 = HeroTable.GetProperty(drawcontent.LastRewardHero).name;
-								if (name2 != null && drawcontent.LastRewardItem == 0)
+								string heroName = HeroTable.GetProperty(drawcontent.LastRewardHero).name;
+								if (heroName != null && drawcontent.LastRewardItem == 0)
 								{
-									Label_Reward.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PersonalPluck_Reward"), name2, 1);
+									Label_Reward.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PersonalPluck_Reward"), heroName, 1);
 								}
 							}
 							if (drawcontent.LastRewardHero == 0 && drawcontent.LastRewardItem == 0)
@@ -1041,27 +1041,27 @@ public class JapanDrawUI : MonoBehaviour
 						else if (boxInfoList[i].type == 1)
 						{
 							boxObjList[i].SetupItem(boxInfoList[i].itemId, boxInfoList[i].itemNum, boxInfoList[i].itemCount);
-							int num3 = 0;
+							int remainingCount = 0;
 							for (int k = 0; k < boxInfoList.Count; k++)
 							{
-								num3 += boxInfoList[k].itemCount;
+								remainingCount += boxInfoList[k].itemCount;
 							}
-							Number = num3;
+							Number = remainingCount;
 							Label_info.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Pluck_ResidueTime"), Number);
 							if (drawcontent.LastRewardItem != 0)
 							{
-								string name3 = ItemTable.GetProperty(drawcontent.LastRewardItem).name;
-								if (name3 != null && drawcontent.LastRewardHero == 0)
+								string itemName = ItemTable.GetProperty(drawcontent.LastRewardItem).name;
+								if (itemName != null && drawcontent.LastRewardHero == 0)
 								{
-									Label_Reward.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PersonalPluck_Reward"), name3, drawcontent.LastRewardCount);
+									Label_Reward.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PersonalPluck_Reward"), itemName, drawcontent.LastRewardCount);
 								}
 							}
 							if (drawcontent.LastRewardHero != 0)
 							{
-								string name4 = HeroTable.GetProperty(drawcontent.LastRewardHero).name;
-								if (name4 != null && drawcontent.LastRewardItem == 0)
+								string heroName = HeroTable.GetProperty(drawcontent.LastRewardHero).name;
+								if (heroName != null && drawcontent.LastRewardItem == 0)
 								{
-									Label_Reward.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PersonalPluck_Reward"), name4, 1);
+									Label_Reward.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("PersonalPluck_Reward"), heroName, 1);
 								}
 							}
 							if (drawcontent.LastRewardHero == 0 && drawcontent.LastRewardItem == 0)
