@@ -301,13 +301,13 @@ public class MessageBoxUI : MonoBehaviour
         // The null check only guards the loop; Clear below still runs and needs the list to exist.
         if(itemRestList != null)
         {
-            for(int mm = 0; mm < itemRestList.Count; ++mm)
+            for(int i = 0; i < itemRestList.Count; ++i)
             {
                 // The icon is taken out of the grid before Destroy, because Destroy only takes
                 // effect at the end of the frame and the grid would still count it when
                 // repositioning.
-                itemListsPanel.RemoveChild(itemRestList[mm].transform);
-                Destroy(itemRestList[mm]);
+                itemListsPanel.RemoveChild(itemRestList[i].transform);
+                Destroy(itemRestList[i]);
             }
         }
         itemRestList.Clear();
@@ -340,7 +340,7 @@ public class MessageBoxUI : MonoBehaviour
 
         // One icon is made per count entry, including zero counts; zero-count icons are hidden
         // further down.
-        for(int dd = 0; dd < tableCount.Count; ++dd)
+        for(int i = 0; i < tableCount.Count; ++i)
         {
             itemRestList.Add(NGUITools.AddChild(itemListsPanel.gameObject, itemIcon));
         }
@@ -348,7 +348,7 @@ public class MessageBoxUI : MonoBehaviour
         // Reposition lays the new icons out in grid cells first; slot 0 then becomes the anchor
         // for the manual x offsets.
         itemListsPanel.Reposition();
-        for(int abc = 0; abc < tableCount.Count; ++abc)
+        for(int i = 0; i < tableCount.Count; ++i)
         {
             // Icons are spaced cellWidth apart from slot 0. Example: cellWidth 100 and slot 0 at x
             // = -200 put slot 2 at x = 0.
@@ -356,53 +356,53 @@ public class MessageBoxUI : MonoBehaviour
 
             // When slot 0's count is zero the grid layout is kept here, and the icons are lined up
             // from slot 1 further down.
-            if(abc != 0 && tableCount[0] != 0)
-                itemRestList[abc].transform.localPosition = new Vector3(pos.x + itemListsPanel.cellWidth * abc, pos.y, pos.z);
+            if(i != 0 && tableCount[0] != 0)
+                itemRestList[i].transform.localPosition = new Vector3(pos.x + itemListsPanel.cellWidth * i, pos.y, pos.z);
 
             // A null data slot keeps its fresh prefab icon with no sprite, count or name filled
             // in.
-            if(tableData[abc] == null) continue; // check item list have null slot
+            if(tableData[i] == null) continue; // check item list have null slot
 
-            itemRestList[abc].transform.FindChild("Edge").gameObject.SetActive(false);
+            itemRestList[i].transform.FindChild("Edge").gameObject.SetActive(false);
 
             // table data mismatch exception process.
-            if(tableData[abc].OptionType[0] == OptionTypeEnum.kHERO_FRAGMENT)
+            if(tableData[i].OptionType[0] == OptionTypeEnum.kHERO_FRAGMENT)
             {
                 // Hero-fragment rewards draw a fixed item icon with a fixed hero icon on top, not
                 // the icon of the entry itself.
-                GameObject icon_item = itemRestList[abc].transform.FindChild("IconTexture").gameObject;
+                GameObject icon_item = itemRestList[i].transform.FindChild("IconTexture").gameObject;
                 icon_item.GetComponent<UISprite>().atlas = LinkObjects.Instance.ItemAtlas;
                 icon_item.GetComponent<UISprite>().spriteName = ItemTable.GetProperty(81991).IconID;
 
-                GameObject icon_hero = itemRestList[abc].transform.FindChild("IconTexture2").gameObject;
+                GameObject icon_hero = itemRestList[i].transform.FindChild("IconTexture2").gameObject;
                 icon_hero.GetComponent<UISprite>().atlas = LinkObjects.Instance.HeroAtlas;
                 icon_hero.GetComponent<UISprite>().spriteName = HeroTable.GetProperty(11991).IconID;
             }
             else
             {
                 // AtlasType chooses the atlas: true uses ItemAtlasPlus, false uses ItemAtlas.
-                itemRestList[abc].transform.FindChild("IconTexture").GetComponent<UISprite>().atlas = (tableData[abc].AtlasType)? LinkObjects.Instance.ItemAtlasPlus : LinkObjects.Instance.ItemAtlas;
-                itemRestList[abc].transform.FindChild("IconTexture").GetComponent<UISprite>().spriteName = tableData[abc].IconID;
+                itemRestList[i].transform.FindChild("IconTexture").GetComponent<UISprite>().atlas = (tableData[i].AtlasType)? LinkObjects.Instance.ItemAtlasPlus : LinkObjects.Instance.ItemAtlas;
+                itemRestList[i].transform.FindChild("IconTexture").GetComponent<UISprite>().spriteName = tableData[i].IconID;
             }
-            itemRestList[abc].transform.FindChild("count").GetComponent<UILabel>().text = string.Format("x{0}", tableCount[abc]);
+            itemRestList[i].transform.FindChild("count").GetComponent<UILabel>().text = string.Format("x{0}", tableCount[i]);
 
-            itemRestList[abc].transform.FindChild("IconName").GetComponent<UILabel>().text = tableData[abc].name;
+            itemRestList[i].transform.FindChild("IconName").GetComponent<UILabel>().text = tableData[i].name;
 // this process use only kill material gets
-            if(tableCount[abc] == 0)
+            if(tableCount[i] == 0)
             {
-                itemRestList[abc].gameObject.SetActive(false);
+                itemRestList[i].gameObject.SetActive(false);
             }
             else
             {
-                itemRestList[abc].gameObject.SetActive(true);
+                itemRestList[i].gameObject.SetActive(true);
 
                 // 아이템 획득이 0 인데 재료가 있을경우 두 번째 슬롯 기준으로 정렬
                 Vector3 posCheck = itemRestList[itemRestList.Count > 1 ? 1 : 0].transform.localPosition;
                 // When slot 0 is empty every other visible slot is pulled one cell left, starting
                 // from slot 1. Example: slot 3 lands at slot 1's x + 2 × cellWidth.
-                if(tableCount[0] == 0 && abc != 1)
+                if(tableCount[0] == 0 && i != 1)
                 {
-                    itemRestList[abc].transform.localPosition = new Vector3(posCheck.x + itemListsPanel.cellWidth * (abc - 1), posCheck.y, posCheck.z);
+                    itemRestList[i].transform.localPosition = new Vector3(posCheck.x + itemListsPanel.cellWidth * (i - 1), posCheck.y, posCheck.z);
                     itemListsPanel.Reposition();
                 }
 
@@ -483,44 +483,44 @@ public class MessageBoxUI : MonoBehaviour
         if(itemRestList == null)
             itemRestList = new List<GameObject>();
 
-        for(int dd = 0; dd < tableCount.Count; ++dd)
+        for(int i = 0; i < tableCount.Count; ++i)
         {
             itemRestList.Add(NGUITools.AddChild(itemListsPanel.gameObject, itemIcon));
         }
 
         itemListsPanel.Reposition();
-        for(int abc = 0; abc < tableCount.Count; ++abc)
+        for(int i = 0; i < tableCount.Count; ++i)
         {
             Vector3 pos = itemRestList[0].transform.localPosition;
 
             // Unlike the general item list, every slot is offset from slot 0 and zero counts are
             // not hidden.
-            if(abc != 0)
-                itemRestList[abc].transform.localPosition = new Vector3(pos.x + itemListsPanel.cellWidth * abc, pos.y, pos.z);
+            if(i != 0)
+                itemRestList[i].transform.localPosition = new Vector3(pos.x + itemListsPanel.cellWidth * i, pos.y, pos.z);
 
-            if(tableData[abc] == null) continue; // check item list have null slot
+            if(tableData[i] == null) continue; // check item list have null slot
 
             // The edge frame is shown here and coloured by grade below; the general item list
             // hides it.
-            itemRestList[abc].transform.FindChild("Edge").gameObject.SetActive(true);
+            itemRestList[i].transform.FindChild("Edge").gameObject.SetActive(true);
 
             // table data mismatch exception process.
-            if(tableData[abc].OptionType[0] == OptionTypeEnum.kHERO_FRAGMENT)
+            if(tableData[i].OptionType[0] == OptionTypeEnum.kHERO_FRAGMENT)
             {
-                GameObject icon_item = itemRestList[abc].transform.FindChild("IconTexture").gameObject;
+                GameObject icon_item = itemRestList[i].transform.FindChild("IconTexture").gameObject;
                 icon_item.GetComponent<UISprite>().atlas = LinkObjects.Instance.HeroAtlas;
-                icon_item.GetComponent<UISprite>().spriteName = HeroTable.GetProperty(tableData[abc].OptionPoint[0]).IconID;
-                itemRestList[abc].transform.FindChild("Edge").GetComponent<UISprite>().spriteName = HeroTable.GetProperty(tableData[abc].OptionPoint[0]).GetGradeSpriteName();
+                icon_item.GetComponent<UISprite>().spriteName = HeroTable.GetProperty(tableData[i].OptionPoint[0]).IconID;
+                itemRestList[i].transform.FindChild("Edge").GetComponent<UISprite>().spriteName = HeroTable.GetProperty(tableData[i].OptionPoint[0]).GetGradeSpriteName();
             }
             else
             {
-                itemRestList[abc].transform.FindChild("IconTexture").GetComponent<UISprite>().atlas = (tableData[abc].AtlasType)? LinkObjects.Instance.ItemAtlasPlus : LinkObjects.Instance.ItemAtlas;
-                itemRestList[abc].transform.FindChild("IconTexture").GetComponent<UISprite>().spriteName = tableData[abc].IconID;
-                itemRestList[abc].transform.FindChild("Edge").GetComponent<UISprite>().spriteName = tableData[abc].GetGradeSpriteName(false);
+                itemRestList[i].transform.FindChild("IconTexture").GetComponent<UISprite>().atlas = (tableData[i].AtlasType)? LinkObjects.Instance.ItemAtlasPlus : LinkObjects.Instance.ItemAtlas;
+                itemRestList[i].transform.FindChild("IconTexture").GetComponent<UISprite>().spriteName = tableData[i].IconID;
+                itemRestList[i].transform.FindChild("Edge").GetComponent<UISprite>().spriteName = tableData[i].GetGradeSpriteName(false);
             }
-            itemRestList[abc].transform.FindChild("count").GetComponent<UILabel>().text = string.Format("x{0}", tableCount[abc]);
+            itemRestList[i].transform.FindChild("count").GetComponent<UILabel>().text = string.Format("x{0}", tableCount[i]);
 
-            itemRestList[abc].transform.FindChild("IconName").GetComponent<UILabel>().text = tableData[abc].name;
+            itemRestList[i].transform.FindChild("IconName").GetComponent<UILabel>().text = tableData[i].name;
         }
 
         dragPanel.ResetPosition();
@@ -686,10 +686,10 @@ public class MessageBoxUI : MonoBehaviour
         if(_shopMessageBox !=null)
         {
             UISprite[] childSprites = _shopMessageBox.GetComponentsInChildren<UISprite>();
-            for(int tt = 0; tt < childSprites.Length; ++tt)
+            for(int i = 0; i < childSprites.Length; ++i)
             {
-                if(childSprites[tt].name == "Sprite_Item")
-                    childSprites[tt].spriteName = productImage;
+                if(childSprites[i].name == "Sprite_Item")
+                    childSprites[i].spriteName = productImage;
             }
         }
         else
@@ -781,10 +781,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[aaa] !=null && _basicMessageObjs[aaa].activeSelf)
-                    _basicMessageObjs[aaa].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
 
@@ -819,10 +819,10 @@ public class MessageBoxUI : MonoBehaviour
             
             if(_basicMessageObjs !=null)
             {
-                for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+                for(int i = 0; i < _basicMessageObjs.Length; ++i)
                 {
-                    if(_basicMessageObjs[aaa] !=null && _basicMessageObjs[aaa].activeSelf)
-                        _basicMessageObjs[aaa].gameObject.SetActive(false);
+                    if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                        _basicMessageObjs[i].gameObject.SetActive(false);
                 }
             }
             
@@ -906,10 +906,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int uuu = 0; uuu < _basicMessageObjs.Length; ++uuu)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[uuu] !=null && _basicMessageObjs[uuu].activeSelf)
-                    _basicMessageObjs[uuu].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
         
@@ -933,10 +933,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int uuu = 0; uuu < _basicMessageObjs.Length; ++uuu)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[uuu] !=null && _basicMessageObjs[uuu].activeSelf)
-                    _basicMessageObjs[uuu].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
         count = 0;
@@ -959,10 +959,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int uuu = 0; uuu < _basicMessageObjs.Length; ++uuu)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[uuu] !=null && _basicMessageObjs[uuu].activeSelf)
-                    _basicMessageObjs[uuu].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
         
@@ -981,10 +981,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int uuu = 0; uuu < _basicMessageObjs.Length; ++uuu)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[uuu] !=null && _basicMessageObjs[uuu].activeSelf)
-                    _basicMessageObjs[uuu].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
         
@@ -1007,10 +1007,10 @@ public class MessageBoxUI : MonoBehaviour
 
         if(_basicMessageObjs !=null)
         {
-            for(int uuu = 0; uuu < _basicMessageObjs.Length; ++uuu)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[uuu] !=null && _basicMessageObjs[uuu].activeSelf)
-                    _basicMessageObjs[uuu].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
         
@@ -1079,10 +1079,10 @@ public class MessageBoxUI : MonoBehaviour
             
             if(_basicMessageObjs !=null)
             {
-                for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+                for(int i = 0; i < _basicMessageObjs.Length; ++i)
                 {
-                    if(_basicMessageObjs[aaa] !=null && _basicMessageObjs[aaa].activeSelf)
-                        _basicMessageObjs[aaa].gameObject.SetActive(false);
+                    if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                        _basicMessageObjs[i].gameObject.SetActive(false);
                 }
             }
 
@@ -1133,10 +1133,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[aaa] !=null && _basicMessageObjs[aaa].activeSelf)
-                    _basicMessageObjs[aaa].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
         
@@ -1288,10 +1288,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[aaa] !=null && _basicMessageObjs[aaa].activeSelf)
-                    _basicMessageObjs[aaa].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
         
@@ -1316,10 +1316,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[aaa] !=null && _basicMessageObjs[aaa].activeSelf)
-                    _basicMessageObjs[aaa].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }
 
@@ -1414,10 +1414,10 @@ public class MessageBoxUI : MonoBehaviour
         // Turns the basic frame back on; the custom pushes hide it again after this call.
         if(_basicMessageObjs !=null)
         {
-            for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[aaa] != null && !_basicMessageObjs[aaa].activeSelf)
-                    _basicMessageObjs[aaa].gameObject.SetActive(true);
+                if(_basicMessageObjs[i] != null && !_basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(true);
             }
         }
 
@@ -1716,10 +1716,10 @@ public class MessageBoxUI : MonoBehaviour
 		        
 		if(_basicMessageObjs !=null)
 		{
-			for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+			for(int i = 0; i < _basicMessageObjs.Length; ++i)
 			{
-				if(_basicMessageObjs[aaa] !=null && _basicMessageObjs[aaa].activeSelf)
-					_basicMessageObjs[aaa].gameObject.SetActive(false);
+				if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+					_basicMessageObjs[i].gameObject.SetActive(false);
 			}
 		}
         
@@ -1735,10 +1735,10 @@ public class MessageBoxUI : MonoBehaviour
         
         if(_basicMessageObjs !=null)
         {
-            for(int aaa = 0; aaa < _basicMessageObjs.Length; ++aaa)
+            for(int i = 0; i < _basicMessageObjs.Length; ++i)
             {
-                if(_basicMessageObjs[aaa] !=null && _basicMessageObjs[aaa].activeSelf)
-                    _basicMessageObjs[aaa].gameObject.SetActive(false);
+                if(_basicMessageObjs[i] !=null && _basicMessageObjs[i].activeSelf)
+                    _basicMessageObjs[i].gameObject.SetActive(false);
             }
         }        
         // The new-war box gets its two handlers and the close handler; the labels and text are
