@@ -71,15 +71,15 @@ public class KnightDuelRankUI : MonoBehaviour
 		{
 			for(int i = 0; i < _maxLine; i++)
 			{
-				GameObject obj = NGUITools.AddChild(ObjRankList, ObjRankSlot);
-				if (obj)
+				GameObject slotObj = NGUITools.AddChild(ObjRankList, ObjRankSlot);
+				if (slotObj)
 				{
-					obj.name = "RankSlotUI_"+i;
-					RankSlotUI ss = obj.GetComponent<RankSlotUI>();
-					if (ss)
+					slotObj.name = "RankSlotUI_"+i;
+					RankSlotUI rankSlot = slotObj.GetComponent<RankSlotUI>();
+					if (rankSlot)
 					{
-						ss.SetDraggableCamera(CameraRank);
-						_listRank.Add(ss);
+						rankSlot.SetDraggableCamera(CameraRank);
+						_listRank.Add(rankSlot);
 					}
 				}
 			}
@@ -213,16 +213,16 @@ public class KnightDuelRankUI : MonoBehaviour
 						// Each BOT entry is swapped into index 0.
 						if(rankData.mines_list[i].user_id.Contains("BOT"))
 						{
-							KnighDuel_RankInfo t= rankData.mines_list[i];
+							KnighDuel_RankInfo botRank= rankData.mines_list[i];
 							rankData.mines_list[i] = rankData.mines_list[0];
-							rankData.mines_list[0] = t;
+							rankData.mines_list[0] = botRank;
 						}
 					}
 					if (rankData.mines_list.Length > 0)
 					{
 						// Old start kept to decide scroll direction: a later or top page jumps to
 						// the top, an earlier page to the bottom.
-						int temp = _curRankStart;
+						int prevRankStart = _curRankStart;
 						_curRankStart = _sendRankStart;
 						_curRankSize = rankData.mines_list.Length;
 						
@@ -241,7 +241,7 @@ public class KnightDuelRankUI : MonoBehaviour
 						
 						// Example: loading ranks 51-100 after 1-50 gives 51 >= 1, so the view goes
 						// to the top of the new page.
-						if (_curRankStart >= temp || _curRankStart <= 8)
+						if (_curRankStart >= prevRankStart || _curRankStart <= 8)
 						{
 							ResetTopCamera();	
 						}
@@ -264,20 +264,20 @@ public class KnightDuelRankUI : MonoBehaviour
 
 	private void ResetTopCamera()
 	{
-		SpringPosition sp = CameraRank.GetComponent<SpringPosition>();
-		if (sp != null)
+		SpringPosition springPosition = CameraRank.GetComponent<SpringPosition>();
+		if (springPosition != null)
 		{
-			sp.enabled = false;
+			springPosition.enabled = false;
 		}
 		CameraRank.gameObject.transform.localPosition = new Vector3(CameraRank.transform.localPosition.x, -67, CameraRank.transform.localPosition.z);
 	}
 
 	private void ResetBottomCamera()
 	{
-		SpringPosition sp = CameraRank.GetComponent<SpringPosition>();
-		if (sp != null)
+		SpringPosition springPosition = CameraRank.GetComponent<SpringPosition>();
+		if (springPosition != null)
 		{
-			sp.enabled = false;
+			springPosition.enabled = false;
 		}
 		CameraRank.gameObject.transform.localPosition = new Vector3(CameraRank.transform.localPosition.x, -4955, CameraRank.transform.localPosition.z);
 	}
