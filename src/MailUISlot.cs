@@ -47,7 +47,7 @@ public class MailUISlot : MonoBehaviour
 		// stopped before the new one starts.
 		StopCoroutine("ExpireTime");
 
-		bool flag = false;
+		bool isFilled = false;
 
 		if (mail != null && camera != null && 0 < mail.table_id)
 		{
@@ -87,12 +87,12 @@ public class MailUISlot : MonoBehaviour
 					AtlasType = ((ItemTableData)_itemData).AtlasType == true ? 0 : 1;
 					IconId = ((ItemTableData)_itemData).IconID;
 					itemname = ((ItemTableData)_itemData).Name;
-					ItemTableData itd = (ItemTableData)_itemData;
-					if (itd.ItemType == ItemTypeEnum.kHeroFragment)
+					ItemTableData itemData = (ItemTableData)_itemData;
+					if (itemData.ItemType == ItemTypeEnum.kHeroFragment)
 					{
 						// For a hero fragment, OptionPoint[0] holds the hero id whose icon is
 						// drawn on the inner sprite over the item icon.
-						var heroInfo = HeroTable.GetProperty(itd.OptionPoint[0]);
+						var heroInfo = HeroTable.GetProperty(itemData.OptionPoint[0]);
 						_itemImageInner.spriteName = heroInfo.IconID;
 					}
 					else
@@ -218,10 +218,10 @@ public class MailUISlot : MonoBehaviour
 			_dragCamera.draggableCamera = camera;
 			SwitchState(State.kNormal);
 
-			flag = true;
+			isFilled = true;
 		}
 
-		return flag;
+		return isFilled;
 	}
 
 	/// <summary>
