@@ -31,12 +31,12 @@ public class ObjectPool : MonoBehaviour {
     {
         // Reuse always looks up the coin clone name, whatever prefabName is passed. The name given
         // is only used when a new object has to be instantiated.
-        string tempString = "Instant_Coin(Clone)";
+        string poolKey = "Instant_Coin(Clone)";
         Object obj;
-        if (pool.ContainsKey(tempString) && pool[tempString].Count > 0)
+        if (pool.ContainsKey(poolKey) && pool[poolKey].Count > 0)
         {
-            Stack sc = pool[tempString];
-            obj = sc.Pop() as Object;
+            Stack stack = pool[poolKey];
+            obj = stack.Pop() as Object;
             ResetStartState(obj, position, rotation);
         }
         else
@@ -44,10 +44,10 @@ public class ObjectPool : MonoBehaviour {
             //Load to need Prefab
             obj = GameObject.Instantiate(ResourceManager.Instance.RetrieveObject<Object>(prefabName), position, rotation);
         }
-        // Every pooled object must carry a DelayDestroy component. Otherwise dl is null and Init
+        // Every pooled object must carry a DelayDestroy component. Otherwise delayDestroy is null and Init
         // throws.
-        DelayDestroy dl = ((GameObject)obj).GetComponent<DelayDestroy>();
-        dl.Init();
+        DelayDestroy delayDestroy = ((GameObject)obj).GetComponent<DelayDestroy>();
+        delayDestroy.Init();
 
         return obj;
     }
@@ -83,17 +83,17 @@ public class ObjectPool : MonoBehaviour {
     /// </summary>
     public Object ReturnPool(GameObject o)
     {
-        string str = o.name;
-        if (pool.ContainsKey(str))
+        string poolKey = o.name;
+        if (pool.ContainsKey(poolKey))
         {
-            Stack sc = pool[str];
-            sc.Push(o);
+            Stack stack = pool[poolKey];
+            stack.Push(o);
         }
         else
         {
-            Stack sc = new Stack();
-            sc.Push(o);
-            pool[str] = sc;
+            Stack stack = new Stack();
+            stack.Push(o);
+            pool[poolKey] = stack;
         }
         ResetEndState(o);
         return o;
