@@ -129,17 +129,17 @@ public class MakeGodItemSelectUI : MonoBehaviour
     {
         for (int j = 0; j < MaxSlot; ++j)
         {
-            GameObject obj = NGUITools.AddChild(_slotRoot, _slotPrefab);
-            NGUITools.SetChildLayer(obj.transform, gameObject.layer);
+            GameObject cardObj = NGUITools.AddChild(_slotRoot, _slotPrefab);
+            NGUITools.SetChildLayer(cardObj.transform, gameObject.layer);
 
-            obj.name = string.Format("{0}HeroItemCard", j);
+            cardObj.name = string.Format("{0}HeroItemCard", j);
 
-            HeroItemCard Card = obj.GetComponent<HeroItemCard>();
+            HeroItemCard card = cardObj.GetComponent<HeroItemCard>();
 
-            Card._dragCamera.draggableCamera = _scrollCamera;
+            card._dragCamera.draggableCamera = _scrollCamera;
 
-            _slotList.Add(Card);
-            Card.gameObject.SetActive(false);
+            _slotList.Add(card);
+            card.gameObject.SetActive(false);
         }
 
         // The 4 units added to each card size give the gap between neighbouring cards.
@@ -314,8 +314,8 @@ public class MakeGodItemSelectUI : MonoBehaviour
                     
                     if (_curLastSlot < _itemList.Count)
                     {
-                        GameObject obj = NGUITools.AddChild(_slotRoot, _slotPrefab);
-                        HeroItemCard card = obj.GetComponent<HeroItemCard>();
+                        GameObject cardObj = NGUITools.AddChild(_slotRoot, _slotPrefab);
+                        HeroItemCard card = cardObj.GetComponent<HeroItemCard>();
                         card._dragCamera.draggableCamera = _scrollCamera;
                         card.gameObject.SetActive(true);
 
@@ -354,9 +354,9 @@ public class MakeGodItemSelectUI : MonoBehaviour
                     if (0 < _curStartSlot)
                     {
                         --_curStartSlot;
-                        GameObject obj = NGUITools.AddChild(_slotRoot, _slotPrefab);
+                        GameObject cardObj = NGUITools.AddChild(_slotRoot, _slotPrefab);
 
-                        HeroItemCard card = obj.GetComponent<HeroItemCard>();
+                        HeroItemCard card = cardObj.GetComponent<HeroItemCard>();
                         card._dragCamera.draggableCamera = _scrollCamera;
                         card.gameObject.SetActive(true);
 
