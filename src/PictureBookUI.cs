@@ -644,13 +644,13 @@ public class PictureBookUI : MonoBehaviour
 		{
 			if (m_TutorialSelectIndex == (int)state)
 			{
-				PictureBookUISlotCharacter bc = _slotObjectChars[(int)state].Find(slot => slot._heroData.ID == m_TutorialSelectHeroID);
-				if (bc) bc.name = m_TutorialSelectHeroID.ToString();
+				PictureBookUISlotCharacter tutorialSlot = _slotObjectChars[(int)state].Find(slot => slot._heroData.ID == m_TutorialSelectHeroID);
+				if (tutorialSlot) tutorialSlot.name = m_TutorialSelectHeroID.ToString();
 			}
 			else if (m_TutorialSelectIndex1 == (int)state)
 			{
-				PictureBookUISlotCharacter bc1 = _slotObjectChars[(int)state].Find(slot => slot._heroData.ID == m_TutorialSelectHeroID1);
-				if (bc1) bc1.name = m_TutorialSelectHeroID1.ToString();
+				PictureBookUISlotCharacter tutorialSlot = _slotObjectChars[(int)state].Find(slot => slot._heroData.ID == m_TutorialSelectHeroID1);
+				if (tutorialSlot) tutorialSlot.name = m_TutorialSelectHeroID1.ToString();
 			}
 		}
 	}
@@ -658,7 +658,7 @@ public class PictureBookUI : MonoBehaviour
 	void ShowGetHistory()
 	{
 		Debug.Log("show get history call!!");
-		PictureBookUISlotCharacter obj = null;
+		PictureBookUISlotCharacter matchedSlot = null;
 
 		if (_getHeroData != null && _getHeroData[(int)_state].Count != 0)
 		{
@@ -673,16 +673,16 @@ public class PictureBookUI : MonoBehaviour
 					{
 						Debug.Log("_slotObjectChars Count : " + _slotObjectChars[(int)_state].Count);
 						Debug.Log("hero ID : " + _slotObjectChars[(int)_state][i]._heroData.ID);
-						obj = _slotObjectChars[(int)_state][i];
+						matchedSlot = _slotObjectChars[(int)_state][i];
 					}
 				}
 
-				// obj is not reset between owned ids, so when an owned id matches no slot the veil
+				// matchedSlot is not reset between owned ids, so when an owned id matches no slot the veil
 				// of the previously matched slot is turned off again; the result is the same, only
 				// repeated.
-				if (obj != null)
+				if (matchedSlot != null)
 				{
-					obj._veil.enabled = false;
+					matchedSlot._veil.enabled = false;
 				}
 			}
 		}
@@ -1376,11 +1376,11 @@ public class PictureBookUI : MonoBehaviour
 
 			_characterModelObject = NGUITools.AddChild(_characterPosition, heroPrefab);
 
-			UICharacter uii = _characterModelObject.AddComponent<UICharacter>();
+			UICharacter uiCharacter = _characterModelObject.AddComponent<UICharacter>();
 
 			////그림자 보이기 문제 설정 란 
-			uii._showShadow = false;
-			uii.SetParticleScale(200);
+			uiCharacter._showShadow = false;
+			uiCharacter.SetParticleScale(200);
 
 		}
 		else
@@ -1719,15 +1719,15 @@ public class PictureBookUI : MonoBehaviour
 	{
 		_isUpdate = true;
 
-		bool isTrue = setMergeItemMaterial();
+		bool canMerge = setMergeItemMaterial();
 
-		if (!isTrue)
+		if (!canMerge)
 		{
 			MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("NotEnoughHeroMaterial"));
 			return;
 		}
 
-		if (isTrue)
+		if (canMerge)
 		{
 			CPacket kPacket = new CPacket();
 			C2S_Hero_Compound kPacketInfo = new C2S_Hero_Compound();
@@ -1827,22 +1827,22 @@ public class PictureBookUI : MonoBehaviour
 							HeroInven.Instance.InfoLists.Add(_compoundHero.uid, _compoundHero);
 						}
 
-						HeroCompoundUse[] cu = _prHeroCompound.item_info;
-						for (int i = 0; i < cu.Length; ++i)
+						HeroCompoundUse[] usedItems = _prHeroCompound.item_info;
+						for (int i = 0; i < usedItems.Length; ++i)
 						{
-							if (ItemInven.Instance.InfoLilsts.ContainsKey(cu[i].uid))
+							if (ItemInven.Instance.InfoLilsts.ContainsKey(usedItems[i].uid))
 							{
-								ItemInfo useItem = ItemInven.Instance.InfoLilsts[cu[i].uid];
+								ItemInfo useItem = ItemInven.Instance.InfoLilsts[usedItems[i].uid];
 								// A count of zero or less from the server means the stack was used
 								// up and is removed; otherwise the server's count replaces the
 								// local one.
-								if (useItem != null && cu[i].count <= 0)
+								if (useItem != null && usedItems[i].count <= 0)
 								{
 									ItemInven.Instance.RemoveItem(useItem.uid);
 								}
 								else if (useItem != null)
 								{
-									useItem.stack_count = cu[i].count;
+									useItem.stack_count = usedItems[i].count;
 								}
 							}
 
@@ -2097,8 +2097,7 @@ public class PictureBookUI : MonoBehaviour
 		HeroUIManager.Instance.Show(HeroUIConst.ContentType.kTownEquip);
 		// Index 5 is the equip list tab that holds fragments; it must be selected before the
 		// fragment list is opened.
-		int num = 5;
-		HeroUIEquipList.Instance._toggles[num].value = true;
+		HeroUIEquipList.Instance._toggles[HeroUIEquipList.FragmentList].value = true;
 		HeroUIEquipList.Instance.OnClickFragmentList();
 	}
 
