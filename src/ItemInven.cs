@@ -833,56 +833,56 @@ public class ItemInven : MonoBehaviour
 		// false, but the flag set by the load lets later calls check items.
 		if (_isUpdateTimeNewSign || LoadNewSignUpdateTime() > 1)
 		{
-			ItemInfo tmp = null;
+			ItemInfo itemInfo = null;
 
 			for (int i = 0; i < _itemInven.item.Count; ++i)
 			{
-				tmp = _itemInven.item[i];
+				itemInfo = _itemInven.item[i];
 
 				// Only unequipped items can raise the sign. A create_time of 0 never counts.
-				if (tmp != null && tmp.equipCharacter == 0)
+				if (itemInfo != null && itemInfo.equipCharacter == 0)
 				{
 					// Branch order decides the tab. UseItem 4 and 5 are tested before or between
 					// the type checks, so an item matching several conditions counts only for the
 					// first one.
-					if (tmp.tableData.UseItem == 4)		// 소모 버튼
+					if (itemInfo.tableData.UseItem == 4)		// 소모 버튼
 					{
-						if (tmp.create_time > 0 && _newSignUpdateTimes[0] < tmp.create_time)
+						if (itemInfo.create_time > 0 && _newSignUpdateTimes[0] < itemInfo.create_time)
 							return true;
 					}
-					else if (tmp.tableData.ItemType == ItemTypeEnum.kWeapon)	// 무기 버튼
+					else if (itemInfo.tableData.ItemType == ItemTypeEnum.kWeapon)	// 무기 버튼
 					{
-						if (tmp.create_time > 0 && _newSignUpdateTimes[1] < tmp.create_time)
+						if (itemInfo.create_time > 0 && _newSignUpdateTimes[1] < itemInfo.create_time)
 							return true;
 					}
-					else if (tmp.tableData.ItemType == ItemTypeEnum.kArmor)		// 방어구 버튼
+					else if (itemInfo.tableData.ItemType == ItemTypeEnum.kArmor)		// 방어구 버튼
 					{
-						if (tmp.create_time > 0 && _newSignUpdateTimes[2] < tmp.create_time)
+						if (itemInfo.create_time > 0 && _newSignUpdateTimes[2] < itemInfo.create_time)
 							return true;
 					}
-					else if (tmp.tableData.ItemType == ItemTypeEnum.kAccessory)		// 장신구 버튼
+					else if (itemInfo.tableData.ItemType == ItemTypeEnum.kAccessory)		// 장신구 버튼
 					{
-						if (tmp.create_time > 0 && _newSignUpdateTimes[3] < tmp.create_time)
+						if (itemInfo.create_time > 0 && _newSignUpdateTimes[3] < itemInfo.create_time)
 							return true;
 					}
-					else if (tmp.tableData.ItemType == ItemTypeEnum.kAttribute)		// 부적 버튼
+					else if (itemInfo.tableData.ItemType == ItemTypeEnum.kAttribute)		// 부적 버튼
 					{
-						if (tmp.create_time > 0 && _newSignUpdateTimes[4] < tmp.create_time)
+						if (itemInfo.create_time > 0 && _newSignUpdateTimes[4] < itemInfo.create_time)
 							return true;
 					}
-					else if (tmp.tableData.UseItem == 5)	// 영약 버튼
+					else if (itemInfo.tableData.UseItem == 5)	// 영약 버튼
 					{
-						if (tmp.create_time > 0 && _newSignUpdateTimes[5] < tmp.create_time)
+						if (itemInfo.create_time > 0 && _newSignUpdateTimes[5] < itemInfo.create_time)
 							return true;
 					}
-					else if (tmp.tableData.ItemType == ItemTypeEnum.kDiamond)	// 보석 버튼
+					else if (itemInfo.tableData.ItemType == ItemTypeEnum.kDiamond)	// 보석 버튼
 					{
-						if (tmp.create_time > 0 && _newSignUpdateTimes[6] < tmp.create_time)
+						if (itemInfo.create_time > 0 && _newSignUpdateTimes[6] < itemInfo.create_time)
 							return true;
 					}
-					else if (tmp.tableData.ItemType == ItemTypeEnum.kEvolutionItem)
+					else if (itemInfo.tableData.ItemType == ItemTypeEnum.kEvolutionItem)
 					{
-						if (tmp.create_time > 0 && _newSignUpdateTimes[7] < tmp.create_time)
+						if (itemInfo.create_time > 0 && _newSignUpdateTimes[7] < itemInfo.create_time)
                             return true;
 						}
 					}
