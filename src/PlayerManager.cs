@@ -198,12 +198,12 @@ public class PlayerManager : MonoBehaviour
         int[] partyMembers = HeroInven.Instance.HeroInvenData.party[presetNum];
 
         int i = 0;
-        int d = 0;
+        int emptySlotCount = 0;
         for (; i < partyMembers.Length; ++i)
         {
             if (partyMembers[i] == 0)
             {
-                ++d;
+                ++emptySlotCount;
 
                 if (_heroes.Count > i)
                     _heroes.RemoveAt(i);
@@ -223,8 +223,8 @@ public class PlayerManager : MonoBehaviour
 
             // Existing entries that carry a _heroInfo are replaced in place. Anything past the
             // current list length is appended.
-            if (_heroes.Count > i - d && _heroes[i-d]._heroInfo != null)
-                _heroes[i-d] = hero;
+            if (_heroes.Count > i - emptySlotCount && _heroes[i-emptySlotCount]._heroInfo != null)
+                _heroes[i-emptySlotCount] = hero;
             else
                 _heroes.Add(hero);
         }
@@ -1004,20 +1004,20 @@ public class PlayerManager : MonoBehaviour
 
         int randIndex = -1;
 
-        int ix = 0;
+        int heroIndex = 0;
         while (sortIndexing.Count > 0)
         {
 
             randIndex = UnityEngine.Random.Range(0, sortIndexing.Count);
-            userInfo.heros[ix].sortIndex = sortIndexing[randIndex];
+            userInfo.heros[heroIndex].sortIndex = sortIndexing[randIndex];
 
             if (sortIndexing[randIndex] == 1)
             {
-                CharacterManager.Instance.AddCharacter(userInfo.heroCharacter[ix]);
-                userInfo.heroCharacter[ix].SetDefaultState(CharacterStateType.eIdle);
+                CharacterManager.Instance.AddCharacter(userInfo.heroCharacter[heroIndex]);
+                userInfo.heroCharacter[heroIndex].SetDefaultState(CharacterStateType.eIdle);
             }
 
-            ix++;
+            heroIndex++;
             sortIndexing.RemoveAt(randIndex);
         }
 
@@ -2425,10 +2425,10 @@ public class PlayerManager : MonoBehaviour
         {
             int maxLevel = 0;
 
-            int hG = _heroes[i].Data.Grade;
+            int heroGrade = _heroes[i].Data.Grade;
 
             if (_heroes[i]._heroInfo.tableData.MaxLevel < 0)
-                maxLevel = Table<GlobalTableData>.GetProperty("HeroLevel_Star" + hG + "Ratio").Note;
+                maxLevel = Table<GlobalTableData>.GetProperty("HeroLevel_Star" + heroGrade + "Ratio").Note;
             else
                 maxLevel = _heroes[i]._heroInfo.tableData.MaxLevel;
             
