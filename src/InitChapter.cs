@@ -231,11 +231,11 @@ public partial class InitChapter : MonoBehaviour {
 			achievebut.name = (i+1).ToString();//this is for the sign of 5 butons.
 			achievebuts.Add(achievebut);
 			go.name = string.Format("slot{0}",i+1);
-			Vector3 a = new Vector3(
+			Vector3 slotPosition = new Vector3(
 				spretePanel.transform.localPosition.x,
 				spretePanel.transform.localPosition.y - spreteWidth*i,
 				spretePanel.transform.localPosition.z);
-			go.transform.localPosition = a;
+			go.transform.localPosition = slotPosition;
 			//Icons..
 			CopyIcon(go.transform,iconDic[dicIconKeys[i]],i);
 			iconArry.Add(go);
@@ -353,9 +353,9 @@ public partial class InitChapter : MonoBehaviour {
 					
 				}
 				//alters the position of sprite.(if position is "0",alters nothing expect y,y is alters by take args...
-				Vector3 a = new Vector3( go.transform.localPosition.x + 135*i,
+				Vector3 iconPosition = new Vector3( go.transform.localPosition.x + 135*i,
 					go.transform.localPosition.y - y*spreteWidth,go.transform.localPosition.z);
-				go.transform.localPosition = a;
+				go.transform.localPosition = iconPosition;
 		}
 		itemDic.Clear();
 	}
