@@ -101,8 +101,8 @@ public class InvasionInviteFriend : MonoBehaviour {
 		for(int i = 0;i < FriendInfoList.Count;i ++)
 		{
 			if(i > slots.Count - 1){
-				GameObject g = NGUITools.AddChild(grid.gameObject,slot);
-				slots.Add(g.GetComponent<InvasionFriendSlot>());
+				GameObject slotObj = NGUITools.AddChild(grid.gameObject,slot);
+				slots.Add(slotObj.GetComponent<InvasionFriendSlot>());
 			}
 			slots[i].gameObject.SetActive(true);
 			slots[i].Init(FriendInfoList[i]);

@@ -479,9 +479,9 @@ public class CPacket
 
             encrypt = null;
 
-            string s = packetID.ToString();
-            s = s.ToLower();
-            write(s);
+            string packetName = packetID.ToString();
+            packetName = packetName.ToLower();
+            write(packetName);
 
             SetType(packetID);
             SetSize();
@@ -575,9 +575,9 @@ public class CPacket
         byte flg = 1;
         write(flg);
 
-        string s = packetID.ToString();
-        s = s.ToLower();
-        write(s);
+        string packetName = packetID.ToString();
+        packetName = packetName.ToLower();
+        write(packetName);
 
         SetType(packetID);
         SetSize();        
