@@ -158,10 +158,10 @@ public class InvasionBossDetailUI : MonoBehaviour
 			// Moves the model onto the NGUI layer so the UI camera draws it.
 			NGUITools.SetLayer(monster,LayerMask.NameToLayer("NGUI"));
                                           
-			NavMeshAgent nma = monster.GetComponent<NavMeshAgent>();
+			NavMeshAgent navMeshAgent = monster.GetComponent<NavMeshAgent>();
 			// The navigation agent is removed so the preview model is not handled as a scene
 			// agent.
-			if (nma != null) DestroyImmediate(nma);
+			if (navMeshAgent != null) DestroyImmediate(navMeshAgent);
         }
 
 	 }

@@ -666,10 +666,10 @@ public class LimitedTimeMissionUi : MonoBehaviour
 					int BigMain = (conditionDetail % 20000 - 1) / 10;
 					int SmallMain = (conditionDetail % 20000 - 1) / 10;
 					int QID = (BigMain * 10) + 10000 + 1;
-					int n = QuestListTable.GetQuestCountFromQuestId (QID);
+					int questCount = QuestListTable.GetQuestCountFromQuestId (QID);
 					int starLevels = 0;
 
-					for (int i = 0; i < n; i++)
+					for (int i = 0; i < questCount; i++)
 					{
 						if (UserInfo.Instance.UserInfoData.GetQuestInfo (QID + i) != null)
 						{

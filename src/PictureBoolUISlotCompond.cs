@@ -58,11 +58,11 @@ public class PictureBoolUISlotCompond : MonoBehaviour {
 				return;
 			}
 
-			QuestTableData qtd = Table<QuestTableData>.GetProperty(QuestId);
+			QuestTableData questData = Table<QuestTableData>.GetProperty(QuestId);
 
-			if(qtd != null && qtd.LevelLimit > UserInfo.Instance.UserInfoData.accountInfo.level)
+			if(questData != null && questData.LevelLimit > UserInfo.Instance.UserInfoData.accountInfo.level)
 			{
-				MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("ValueAccountLevelLimit"), qtd.LevelLimit));
+				MessageBoxUI.Instance.PushMessageBox(string.Format(InGameMessageTable.GetPropertyFromLanguage("ValueAccountLevelLimit"), questData.LevelLimit));
 				return;
 			}
 
@@ -70,8 +70,8 @@ public class PictureBoolUISlotCompond : MonoBehaviour {
 			{
 				// Creates the adventure quest UI if it does not exist yet, so later steps can use
 				// QuestLobbyUI.
-				GameObject obj = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
-				obj.GetComponent<AdvQuestUI>().AddPacket();
+				GameObject advQuestObj = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
+				advQuestObj.GetComponent<AdvQuestUI>().AddPacket();
 			}
 			int eliteIdx = 0;
 			int chapter = 0;

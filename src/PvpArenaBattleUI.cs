@@ -765,8 +765,8 @@ public class PvpArenaBattleUI : MonoBehaviour
 		// Only one buff effect exists at a time; the earlier one is destroyed first.
 		RemoveBuffObject();
 		
-		string pn = "REsources/Arts/Effect/fx_Share/" + Table<GlobalTableData>.GetProperty("PvpArena_BuffEffect").StringNote;
-        GameObject effect = ResourceManager.Instance.RetrieveObject<GameObject>(pn);
+		string effectPath = "REsources/Arts/Effect/fx_Share/" + Table<GlobalTableData>.GetProperty("PvpArena_BuffEffect").StringNote;
+        GameObject effect = ResourceManager.Instance.RetrieveObject<GameObject>(effectPath);
 		
 		_buffObject = NGUITools.AddChild(PvpArenaPositionInfo.Instance.BuffPosition.gameObject, effect);
 		if (_buffObject != null)
