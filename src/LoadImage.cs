@@ -72,43 +72,43 @@ public class LoadImage : MonoBehaviour
 				JapanDrawUI.Instance.loadingCount--;
 				yield break;
 			}
-			UITexture	ut;
+			UITexture	uiTexture;
 			if(_dlTexture.UITexture == null)
 			{
-				ut = _dlTexture.gameObject.GetComponent<UITexture>();
+				uiTexture = _dlTexture.gameObject.GetComponent<UITexture>();
 			}
 			else
 			{
-				ut = _dlTexture.UITexture;
+				uiTexture = _dlTexture.UITexture;
 
 			}
 
 			Material	        mMat        = null;
-			if(ut.material == null) {
+			if(uiTexture.material == null) {
 				Shader	shader = Shader.Find("Unlit/Transparent Colored");
 				mMat = new Material(shader);
-				ut.material = mMat;
+				uiTexture.material = mMat;
 			} else {
-				mMat = ut.material;
+				mMat = uiTexture.material;
 			}
 			
 			// The previous texture is destroyed before replacing it, so each reload does not leak
 			// the old one.
-			if(ut.material.mainTexture != null) {
-				Destroy(ut.material.mainTexture);
-				ut.material.mainTexture = null;
+			if(uiTexture.material.mainTexture != null) {
+				Destroy(uiTexture.material.mainTexture);
+				uiTexture.material.mainTexture = null;
 			}
 
-			ut.material.mainTexture = mTex;
-			ut.MakePixelPerfect();
+			uiTexture.material.mainTexture = mTex;
+			uiTexture.MakePixelPerfect();
 			_dlTexture.transform.localScale = new Vector3(1,1,1);
 			_dlTexture.mMat = mMat;
 			_dlTexture.mTex = mTex;
-			ut.mainTexture = mTex;
+			uiTexture.mainTexture = mTex;
 			// Size is applied after MakePixelPerfect, so the given size wins over the texture's
 			// own pixel size.
-			ut.width = (int)size.x;
-			ut.height = (int)size.y;
+			uiTexture.width = (int)size.x;
+			uiTexture.height = (int)size.y;
 		}
 		
 		www.Dispose ();

@@ -95,9 +95,9 @@ public class PvpTeamRewardListItem : MonoBehaviour {
 			{
 				// Times of 3600 seconds or more are shown in whole hours: 7200 gives 2, and 5400
 				// gives 1 because the division is whole-number.
-				int s = 0;
-				s = Mathf.FloorToInt(data.RewardItemTime_1/3600);
-				LblKnightRewardCount1.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeHour"), s,data.RewardNum1.ToString(),ItemTable.GetProperty(data.RewardItem1).name);
+				int hours = 0;
+				hours = Mathf.FloorToInt(data.RewardItemTime_1/3600);
+				LblKnightRewardCount1.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("Knight_TimeHour"), hours,data.RewardNum1.ToString(),ItemTable.GetProperty(data.RewardItem1).name);
 			}
 			else if(data.RewardItemTime_1 >= 60)//UI大于60为分显示,例如30分
 			{
