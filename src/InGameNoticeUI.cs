@@ -129,12 +129,12 @@ public class InGameNoticeUI : MonoBehaviour
 			return;
 		}
 		
-		string str = null;
+		string title = null;
 		// A new title starts only when the previous tween has finished; otherwise the last title
 		// stays on screen.
 		if(  _rollPosition.enabled == false && RollSubtitlesManager.Instance.QueueCount > 0)
 		{
-			str = RollSubtitlesManager.Instance.GetTitles();
+			title = RollSubtitlesManager.Instance.GetTitles();
 			_rollPosition.ResetToBeginning();
 			_rollPosition.PlayForward();
 			RollSubtitlesManager.Instance.lastTime = Time.realtimeSinceStartup;
@@ -142,19 +142,19 @@ public class InGameNoticeUI : MonoBehaviour
 				RollSubtitlesManager.Instance.lastQueueTime = Time.realtimeSinceStartup;
 		}
 		else
-			str = RollSubtitlesManager.Instance.LastTitles;
+			title = RollSubtitlesManager.Instance.LastTitles;
 		
 		
-		_rollLabels.text = str;
+		_rollLabels.text = title;
 		
 		// Text holding brackets, likely colour markup, is drawn white so the markup colours show;
 		// plain text is green.
-		if( str != null && str.Contains("[") && str.Contains("]"))
+		if( title != null && title.Contains("[") && title.Contains("]"))
 			_rollLabels.color = Color.white;
 		else
 			_rollLabels.color = Color.green;
 		
-		if( string.IsNullOrEmpty(str) == true)
+		if( string.IsNullOrEmpty(title) == true)
 		{
 			_rollPosition.enabled = false;
             _rollSubtitles.SetActive( false);

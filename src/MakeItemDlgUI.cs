@@ -1211,17 +1211,17 @@ public class MakeItemDlgUI : MonoBehaviour {
                 item.item_table_id = itemTableIDs;
                 item.quality = qualitys[i];	
 
-                GameObject temp = item_icons[i].transform.FindChild("Label_HeroEquipList_Popup_ItemGrade").gameObject;
+                GameObject gradeLabelObj = item_icons[i].transform.FindChild("Label_HeroEquipList_Popup_ItemGrade").gameObject;
                 if (item.tableData.ItemType == ItemTypeEnum.kAccessory
                         || item.tableData.ItemType == ItemTypeEnum.kWeapon
                         || item.tableData.ItemType == ItemTypeEnum.kArmor)
                 {
-                    temp.SetActive(true);
-                    temp.GetComponent<UILabel>().text = item.GetItemGradeToString();
+                    gradeLabelObj.SetActive(true);
+                    gradeLabelObj.GetComponent<UILabel>().text = item.GetItemGradeToString();
                 }
                 else
                 {
-                    temp.SetActive(false);
+                    gradeLabelObj.SetActive(false);
                 }
 
                 ItemTableData itemData = ItemTable.GetProperty(itemTableIDs);

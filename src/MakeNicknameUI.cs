@@ -132,7 +132,7 @@ public 	GameObject obj_random;
 		{
 			// Lower-cased once so the first filter table can match case-insensitively; the two
 			// slang tables compare their strings as stored.
-			string str = _nicknameInput.value.ToLower();
+			string lowerNickname = _nicknameInput.value.ToLower();
 			string filter = string.Empty;
 			// Length counts UTF-16 chars of the raw input, so a limit of 8 allows 8 letters or 8
 			// Chinese characters alike.
@@ -145,7 +145,7 @@ public 	GameObject obj_random;
 			for (int i = 0; i < ChatFilterTable.Instance.Table.Length; i++)
 			{
 				filter = ChatFilterTable.Instance.Table[i].FilterStr.ToLower();
-				if (str.Contains(filter) == true)
+				if (lowerNickname.Contains(filter) == true)
 				{
 					MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("SlangNickname"));
 					return;
@@ -156,7 +156,7 @@ public 	GameObject obj_random;
 			for (int i = 0; i < SlangFilter1Table.Instance.Table.Length; i++)
 			{
 				filter = SlangFilter1Table.Instance.Table[i].FilterStr;
-				if (str.Contains(filter) == true)
+				if (lowerNickname.Contains(filter) == true)
 				{
 					MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("SlangNickname"));
 					return;
@@ -167,7 +167,7 @@ public 	GameObject obj_random;
 			for (int i = 0; i < SlangFilter2Table.Instance.Table.Length; i++)
 			{
 				filter = SlangFilter2Table.Instance.Table[i].FilterStr;
-				if (str.Equals(filter))
+				if (lowerNickname.Equals(filter))
 				{
 					MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("SlangNickname"));
 					return;
