@@ -365,9 +365,9 @@ public partial class InitChapter : MonoBehaviour {
 	private ChapterDekaronTableData GetChapterDekaronTableData()
 	{
 		int stageValue =  CalculateStageValue();
-		ChapterDekaronTableData _chapterDekaronTableData01 = ChapterDekaronTable.GetPropertyFromChapterID(stageValue);
-		InitIconDic(_chapterDekaronTableData01);
-		return _chapterDekaronTableData01;
+		ChapterDekaronTableData dekaronData = ChapterDekaronTable.GetPropertyFromChapterID(stageValue);
+		InitIconDic(dekaronData);
+		return dekaronData;
 	}
 	
 	/// <summary>
@@ -486,9 +486,9 @@ public partial class InitChapter : MonoBehaviour {
 		// iconDic values are read in insertion order, which matches the slot order built in
 		// CopySprite.
 		int targetReward = iconValueDic[currentRatioReward-1];
-		ChapterDekaronRewardTableData _ChapterDekaronRewardTableData01 = ChapterDekaronRewardTable.GetPropertyFromChapterID(targetReward);
+		ChapterDekaronRewardTableData dekaronRewardData = ChapterDekaronRewardTable.GetPropertyFromChapterID(targetReward);
 		//读目标项，把他们添加到容器中去。
-		InitItemDic(_ChapterDekaronRewardTableData01);
+		InitItemDic(dekaronRewardData);
 		keys = new List<int>(itemDic.Keys); 
 		for(int i=0;i<keys.Count;i++){
 			if(ItemTable.GetProperty(keys[i])!=null){

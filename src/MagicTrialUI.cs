@@ -72,9 +72,9 @@ public class MagicTrialUI : MonoBehaviour {
             _bossDescriptionLbl[i].text = InGameMessageTable.GetPropertyFromLanguage(bossDesc[i]);
         }
         // LabelTransHelpLabel may have at most four entries, one per key here.
-        String[] desc4 = { "TranscriptBoss_Tip1", "TranscriptBoss_Tip2", "TranscriptBoss_Tip3", "TranscriptBoss_Tip4" };
+        String[] tipKeys = { "TranscriptBoss_Tip1", "TranscriptBoss_Tip2", "TranscriptBoss_Tip3", "TranscriptBoss_Tip4" };
         for (int i = 0; i < LabelTransHelpLabel.Length; i++) {
-            LabelTransHelpLabel[i].text = InGameMessageTable.GetPropertyFromLanguage(desc4[i]);
+            LabelTransHelpLabel[i].text = InGameMessageTable.GetPropertyFromLanguage(tipKeys[i]);
         }
 
         _worldBossTitleLbl.text = InGameMessageTable.GetPropertyFromLanguage("Challenge_WorldBoss");
