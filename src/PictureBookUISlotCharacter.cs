@@ -47,7 +47,7 @@ public class PictureBookUISlotCharacter : MonoBehaviour
         }
 
         int totalCount = 0;
-		bool soulID1 = false;
+		bool hasEnoughSoul1 = false;
 
         foreach (KeyValuePair<int, ItemInfo> pair in ItemInven.Instance.InfoLilsts)
 		{
@@ -56,7 +56,7 @@ public class PictureBookUISlotCharacter : MonoBehaviour
             // first fragment.
             if (_heroData.soulid1 != 0 && itemInfo.item_table_id == herotableDate.soulid1 && itemInfo.stack_count >= herotableDate.soulnum1)
             {
-				soulID1 = true;
+				hasEnoughSoul1 = true;
 				break;
 			}
         }
@@ -64,7 +64,7 @@ public class PictureBookUISlotCharacter : MonoBehaviour
         foreach (KeyValuePair<int, ItemInfo> pair in ItemInven.Instance.InfoLilsts)
 		{
 			ItemInfo itemInfo = pair.Value;
-            if (herotableDate.soulid2 != 0 && itemInfo.item_table_id == herotableDate.soulid2 && itemInfo.stack_count >= herotableDate.soulnum2 && soulID1)
+            if (herotableDate.soulid2 != 0 && itemInfo.item_table_id == herotableDate.soulid2 && itemInfo.stack_count >= herotableDate.soulnum2 && hasEnoughSoul1)
 			{
 				countLable.gameObject.SetActive(true);
 			}

@@ -1012,21 +1012,21 @@ public class PvpArenaManager : MonoBehaviour {
 		// while now is the server time.
 		string starttime = times.Substring( 0, times.Length / 2 );
 		string endtime = times.Substring( times.Length / 2 + 1, times.Length / 2 );
-		DateTime starttime2 = DateTime.Parse( starttime );
-		DateTime endtime3 = DateTime.Parse( endtime );
+		DateTime firstStart = DateTime.Parse( starttime );
+		DateTime firstEnd = DateTime.Parse( endtime );
 
 		string times2 = Table<GlobalTableData>.GetProperty("PlunderProceed_Time2").StringNote;
 		string startendtime = times2.Substring( 0, times2.Length / 2 );
 		string EndTime = times2.Substring( times2.Length / 2 + 1, times2.Length / 2 );
-		DateTime startendtime2 = DateTime.Parse( startendtime );
-		DateTime EndTime3 = DateTime.Parse( EndTime );
+		DateTime secondStart = DateTime.Parse( startendtime );
+		DateTime secondEnd = DateTime.Parse( EndTime );
 
 		DateTime serverTime = GameUtil.GetServerTime();
 
 		now = serverTime;
 		
 
-		return 	(now >= starttime2 && now <= endtime3) || (now >= startendtime2 && now <= EndTime3);
+		return 	(now >= firstStart && now <= firstEnd) || (now >= secondStart && now <= secondEnd);
 	}
 
 	void PlayPointNotEnoughPlayPointGoBack()
