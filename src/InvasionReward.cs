@@ -35,8 +35,8 @@ public class InvasionReward : MonoBehaviour
 		{
 			if (i > items.Count - 1)
 			{
-				GameObject obj = NGUITools.AddChild(grid.gameObject, rewardItem.gameObject);
-				items.Add(obj.GetComponent<InvasionRewardItem>());
+				GameObject itemObj = NGUITools.AddChild(grid.gameObject, rewardItem.gameObject);
+				items.Add(itemObj.GetComponent<InvasionRewardItem>());
 			}
 			items[i].gameObject.SetActive(true);
 			items[i].Init(data.RewardItems[i], data.RewardNums[i]);

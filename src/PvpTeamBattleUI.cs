@@ -598,11 +598,11 @@ public class PvpTeamBattleUI : MonoBehaviour {
 	{
 		if (_battleBuffToolTipUI == null && _positionBuffToolTip != null && _prefabBuffToolTip != null)
 		{
-			GameObject obj = NGUITools.AddChild(_positionBuffToolTip, _prefabBuffToolTip);
+			GameObject toolTipObj = NGUITools.AddChild(_positionBuffToolTip, _prefabBuffToolTip);
 			
-			if (obj != null)
+			if (toolTipObj != null)
 			{
-				_battleBuffToolTipUI = obj.GetComponent<BattleBuffToolTip>();
+				_battleBuffToolTipUI = toolTipObj.GetComponent<BattleBuffToolTip>();
 			}
 		}
 		

@@ -493,8 +493,8 @@ public class PvpTeamManager : MonoBehaviour
 		Vector3 position = start == null ? Vector3.zero : start.position;
 		Quaternion rotation = start == null ? defaultRotation : start.rotation;
 
-		GameObject obj = (GameObject)Instantiate(prefab, position, rotation);
-		return obj.AddComponent<HeroCharacter>();
+		GameObject heroObj = (GameObject)Instantiate(prefab, position, rotation);
+		return heroObj.AddComponent<HeroCharacter>();
 	}
 
 	/// <summary>

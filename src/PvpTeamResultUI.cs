@@ -385,23 +385,23 @@ public class PvpTeamResultUI : MonoBehaviour
     {
         // The row is looked up before the result is known, and its Name and ResourseIcon are used
         // directly in both branches.
-        ResourceTableData obj = ResourceTable.GetPropertyFromId(BattleResourcesMannger.Instance.currentOreId);
+        ResourceTableData oreData = ResourceTable.GetPropertyFromId(BattleResourcesMannger.Instance.currentOreId);
         if (PvpTeamManager.Instance._isWin == PvpTeamIsWin.kWin)
         {
             _pvpTeamResultAniPanel_Defeat.SetActive(false);
             _attackDefatPanel.SetActive(false);
             _attackWinPanel.SetActive(false);
 
-            Static_Label_PvpResVictory.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ResOreVictory"), obj.Name);
-            Static_sprite_PvpResVictory.spriteName = obj.ResourseIcon;
+            Static_Label_PvpResVictory.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ResOreVictory"), oreData.Name);
+            Static_sprite_PvpResVictory.spriteName = oreData.ResourseIcon;
         }
         else if (PvpTeamManager.Instance._isWin == PvpTeamIsWin.kLose)
         {
             _pvpTeamResultAniPanel_Win.SetActive(false);
             _attackDefatPanel.SetActive(false);
             _attackWinPanel.SetActive(false);
-            Static_Label_PvpResDefeat.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ResOreDefeat"), obj.Name);
-            Static_sprite_PvpResDefeat.spriteName = obj.ResourseIcon;
+            Static_Label_PvpResDefeat.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("ResOreDefeat"), oreData.Name);
+            Static_sprite_PvpResDefeat.spriteName = oreData.ResourseIcon;
         }
 
         gameObject.SetActive(true);
