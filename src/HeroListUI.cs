@@ -302,32 +302,32 @@ public class HeroListUI : HeroUIStateBase
 		
 	private void Localization()
 	{
-		string	s	= string.Empty;
+		string	message	= string.Empty;
 		
-		s	= InGameMessageTable.GetPropertyFromLanguage("HeroInven");
-		if (_txtHeroInven != null && _txtHeroInven2 != null && !string.IsNullOrEmpty(s))
+		message	= InGameMessageTable.GetPropertyFromLanguage("HeroInven");
+		if (_txtHeroInven != null && _txtHeroInven2 != null && !string.IsNullOrEmpty(message))
 		{
 			_txtHeroInven.gameObject.SetActive(true);
 			_txtHeroInven2.gameObject.SetActive(false);
-			_txtHeroInven.text	= s;
+			_txtHeroInven.text	= message;
 		}
 		
-		s	= InGameMessageTable.GetPropertyFromLanguage("OrderByGrade");
-		if (_txtSortGrade != null && !string.IsNullOrEmpty(s))
+		message	= InGameMessageTable.GetPropertyFromLanguage("OrderByGrade");
+		if (_txtSortGrade != null && !string.IsNullOrEmpty(message))
 		{
-			_txtSortGrade.text	= s;
+			_txtSortGrade.text	= message;
 		}
 		
-		s	= InGameMessageTable.GetPropertyFromLanguage("OrderByLevel");
-		if (_txtSortLevel != null && !string.IsNullOrEmpty(s))
+		message	= InGameMessageTable.GetPropertyFromLanguage("OrderByLevel");
+		if (_txtSortLevel != null && !string.IsNullOrEmpty(message))
 		{
-			_txtSortLevel.text	= s;
+			_txtSortLevel.text	= message;
 		}
 		
-		s	= InGameMessageTable.GetPropertyFromLanguage("HeroListUI_txtSortAll");
-		if (_txtSortAll != null && !string.IsNullOrEmpty(s))
+		message	= InGameMessageTable.GetPropertyFromLanguage("HeroListUI_txtSortAll");
+		if (_txtSortAll != null && !string.IsNullOrEmpty(message))
 		{
-			_txtSortAll.text	= s;
+			_txtSortAll.text	= message;
 		}
 		
 		_sellHeroChooseBtn.transform.Find("label").GetComponent<UILabel>().text = InGameMessageTable.GetPropertyFromLanguage("SellAllStar");

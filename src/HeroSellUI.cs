@@ -189,12 +189,12 @@ public class HeroSellUI : MonoBehaviour
 
 		foreach (var hero in herolist)
 		{
-			GameObject obj = NGUITools.AddChild(Obj_Root, Obj_Slot);
+			GameObject cardObj = NGUITools.AddChild(Obj_Root, Obj_Slot);
 			// Each card object is named after its hero's uid.
-			obj.name = hero.uid.ToString();
-			if (obj != null)
+			cardObj.name = hero.uid.ToString();
+			if (cardObj != null)
 			{
-				_listCard.Add(obj.GetComponent<HeroCard>());
+				_listCard.Add(cardObj.GetComponent<HeroCard>());
 			}
 		}
 		

@@ -1288,13 +1288,13 @@ public class HeroTeamUI : HeroUIStateBase
             // back to the multi-select list, and nothing is sent when that list is empty.
             if (!isMulti && HeroInven.Instance.InfoLists.ContainsKey(uid) && HeroInven.Instance.ActiveHero.uid == uid)
             {
-                Sell_Hero_Info heroInfo1 = new Sell_Hero_Info();
+                Sell_Hero_Info sellInfo = new Sell_Hero_Info();
 
-                heroInfo1.sell_uid = uid;
+                sellInfo.sell_uid = uid;
 
-                Sell_Hero_Info[] sellheroinfos1 = { heroInfo1 };
+                Sell_Hero_Info[] singleSellList = { sellInfo };
 
-                protocol.sell_list = sellheroinfos1;
+                protocol.sell_list = singleSellList;
             }
             else
             {
@@ -2176,8 +2176,8 @@ public class HeroTeamUI : HeroUIStateBase
     {
         if (GlobalTable.GetNote("StarArrayLevel")> UserInfo.Instance.UserInfoData.accountInfo.level)
 		{
-			string temp= string.Format(InGameMessageTable.GetPropertyFromLanguage("StarArrayLevelTip"), GlobalTable.GetNote("StarArrayLevel"));
-	        MessageBoxUI.Instance.PushMessageBox(temp);
+			string tipMessage= string.Format(InGameMessageTable.GetPropertyFromLanguage("StarArrayLevelTip"), GlobalTable.GetNote("StarArrayLevel"));
+	        MessageBoxUI.Instance.PushMessageBox(tipMessage);
 		}
 		else
 		{
