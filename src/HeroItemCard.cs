@@ -561,11 +561,11 @@ public class HeroItemCard : MonoBehaviour
                     _labelOption2Value.text = totalOption2.ToString("N0");
                 }
 
-                // tmp1 and tmp2 keep the card's totals. gap1 and gap2 become the difference from
+                // cardTotal1 and cardTotal2 keep the card's totals. gap1 and gap2 become the difference from
                 // the comparison item. With no comparison item the gap equals the full total, so
                 // it shows as a gain.
-                int tmp1 = totalOption1;
-                int tmp2 = totalOption2;
+                int cardTotal1 = totalOption1;
+                int cardTotal2 = totalOption2;
                 int gap1 = 0;
                 int gap2 = 0;
                 // 정보창, 강화창, 보석창, 융합창. 에 따라서 비교 아이템을 가질 수 있다.
@@ -586,8 +586,8 @@ public class HeroItemCard : MonoBehaviour
                         {
                             case ItemTypeEnum.kWeapon:
                                 {
-                                    gap1 = tmp1;
-                                    gap2 = tmp2;
+                                    gap1 = cardTotal1;
+                                    gap2 = cardTotal2;
 
                                     if (equipStateType == HeroUIConst.EquipStateType.kStateInfo && 0 < heroInfo.weapon_id)
                                     {
@@ -636,11 +636,11 @@ public class HeroItemCard : MonoBehaviour
                                         {
                                             if (baseItemInfo.optiontype[i] == 1)
                                             {
-                                                gap1 = tmp1 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
+                                                gap1 = cardTotal1 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
                                             }
                                             else if (baseItemInfo.optiontype[i] == 3)
                                             {
-                                                gap2 = tmp2 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
+                                                gap2 = cardTotal2 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
                                             }
                                         }
                                     }
@@ -648,8 +648,8 @@ public class HeroItemCard : MonoBehaviour
                                 break;
                             case ItemTypeEnum.kArmor:
                                 {
-                                    gap1 = tmp1;
-                                    gap2 = tmp2;
+                                    gap1 = cardTotal1;
+                                    gap2 = cardTotal2;
 
                                     int itemUid = 0;
 
@@ -707,11 +707,11 @@ public class HeroItemCard : MonoBehaviour
                                         {
                                             if (baseItemInfo.optiontype[i] == 3)
                                             {
-                                                gap1 = tmp1 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
+                                                gap1 = cardTotal1 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kDEFENCE_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
                                             }
                                             else if (baseItemInfo.optiontype[i] == 1)
                                             {
-                                                gap2 = tmp2 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
+                                                gap2 = cardTotal2 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
                                             }
                                         }
                                     }
@@ -719,8 +719,8 @@ public class HeroItemCard : MonoBehaviour
                                 break;
                             case ItemTypeEnum.kAccessory:
                                 {
-                                    gap1 = tmp1;
-                                    gap2 = tmp2;
+                                    gap1 = cardTotal1;
+                                    gap2 = cardTotal2;
 
                                     int itemUid = 0;
 
@@ -776,11 +776,11 @@ public class HeroItemCard : MonoBehaviour
                                         {
                                             if (baseItemInfo.optiontype[i] == 9)
                                             {
-                                                gap1 = tmp1 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kMAX_HP_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
+                                                gap1 = cardTotal1 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kMAX_HP_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
                                             }
                                             else if (baseItemInfo.optiontype[i] == 1)
                                             {
-                                                gap2 = tmp2 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
+                                                gap2 = cardTotal2 - baseItemInfo.tableData.GetOptionPointWithType(OptionTypeEnum.kATTACK_PLUS, baseItemInfo.optionvalue[i], baseItemInfo.enchant);
                                             }
                                         }
                                     }
@@ -790,8 +790,8 @@ public class HeroItemCard : MonoBehaviour
                             // changes, so both gaps stay at the card's own totals.
                             case ItemTypeEnum.kDiamond:
                                 {
-                                    gap1 = tmp1;
-                                    gap2 = tmp2;
+                                    gap1 = cardTotal1;
+                                    gap2 = cardTotal2;
 
                                     if (equipStateType == HeroUIConst.EquipStateType.kStateInfo && 0 < heroInfo.jewel_id)
                                     {

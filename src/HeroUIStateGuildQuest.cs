@@ -363,9 +363,9 @@ public class HeroUIStateGuildQuest : HeroUIStateBase
         // Makes sure the quest UI exists and has registered its packet handlers before the fight
         // starts.
         if (AdvQuestUI.Instance == null) {
-            GameObject temp = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
+            GameObject questUiObj = NGUITools.AddChild(UIManager.Instance.gameObject, LinkObjects.Instance.advQuestWithNoJoyStick);
 
-            AdvQuestUI ui = temp.GetComponent<AdvQuestUI>();
+            AdvQuestUI ui = questUiObj.GetComponent<AdvQuestUI>();
             ui.AddPacket();
         }
         if (ArenaSocket.Instance.IsConnect() && PvpArenaManager.Instance != null && PvpArenaManager.Instance.PvpCheckRoomState == PvpCheckInfoState.CheckingRoom) {

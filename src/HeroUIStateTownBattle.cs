@@ -789,9 +789,9 @@ public class HeroUIStateTownBattle : HeroUIStateBase
 
             {
 
-                ItemInfo temp = new ItemInfo();
-                temp.item_table_id = tableId;
-                _portions[i].Info = temp;
+                ItemInfo emptyInfo = new ItemInfo();
+                emptyInfo.item_table_id = tableId;
+                _portions[i].Info = emptyInfo;
 
                 _portions[i].Card.SetCount(0);
             }

@@ -103,9 +103,9 @@ public class HeroUIEquipSlot : MonoBehaviour
         {
           if (_spriteEnchantGrade != null)
           {
-            string str = itemInfo.GetEnchantGradeSpriteName();
-            if (str != null)
-              this._spriteEnchantGrade.spriteName = str;
+            string enchantSprite = itemInfo.GetEnchantGradeSpriteName();
+            if (enchantSprite != null)
+              this._spriteEnchantGrade.spriteName = enchantSprite;
             else
               this._spriteEnchantGrade.spriteName = ItemInfo.DefaultEnchantGradeSpriteName();
           }
@@ -211,8 +211,8 @@ public class HeroUIEquipSlot : MonoBehaviour
           this._itemImg.spriteName = "window_slot_acce";
           // Accessory slots can show a skill image, so it is hidden here along with the empty-slot
           // placeholder.
-          GameObject gameObject1 = this._skillImage.gameObject;
-          gameObject1.SetActive(false);
+          GameObject skillImageObj = this._skillImage.gameObject;
+          skillImageObj.SetActive(false);
           this.SetupEmptyEquipSlot();
           break;
         case HeroUIConst.EquipSlotStateEnum.kEquipItem:
@@ -289,9 +289,9 @@ public class HeroUIEquipSlot : MonoBehaviour
           {
             if (_spriteEnchantGrade != null)
             {
-              string str = this._itemInfo.GetEnchantGradeSpriteName();
-              if (str != null)
-                this._spriteEnchantGrade.spriteName = str;
+              string enchantSprite = this._itemInfo.GetEnchantGradeSpriteName();
+              if (enchantSprite != null)
+                this._spriteEnchantGrade.spriteName = enchantSprite;
               else
                 this._spriteEnchantGrade.spriteName = ItemInfo.DefaultEnchantGradeSpriteName();
             }
