@@ -124,38 +124,38 @@ public class HeroTableData : TableInfo
 	{
 		get
 		{
-			string str = string.Empty;
+			string typeText = string.Empty;
 
             if (AttackType == 1)
-                str = InGameMessageTable.GetPropertyFromLanguage("AttackDistance_1");
+                typeText = InGameMessageTable.GetPropertyFromLanguage("AttackDistance_1");
             else
-                str = InGameMessageTable.GetPropertyFromLanguage("AttackDistance_2");
+                typeText = InGameMessageTable.GetPropertyFromLanguage("AttackDistance_2");
 
 			switch(HeroType) 
 			{
 			case 0: // attack
-				str += InGameMessageTable.GetPropertyFromLanguage("AttackType");
+				typeText += InGameMessageTable.GetPropertyFromLanguage("AttackType");
 				break;
 			case 1: // defense
-				str += InGameMessageTable.GetPropertyFromLanguage("DefenseType");
+				typeText += InGameMessageTable.GetPropertyFromLanguage("DefenseType");
 				break;
 			case 2: // Suppoer
-				str += InGameMessageTable.GetPropertyFromLanguage("SupportType");
+				typeText += InGameMessageTable.GetPropertyFromLanguage("SupportType");
 				break;
 			case 3:
-				str += InGameMessageTable.GetPropertyFromLanguage("MaterialType");
+				typeText += InGameMessageTable.GetPropertyFromLanguage("MaterialType");
 				break;
 			case 4:
-				str += InGameMessageTable.GetPropertyFromLanguage("IntensityType");
+				typeText += InGameMessageTable.GetPropertyFromLanguage("IntensityType");
 				break;
 			// An unknown HeroType also drops the distance prefix, so the result is an empty
 			// string, not a partial label.
 			default:
-				str = string.Empty;
+				typeText = string.Empty;
 				Debug.Log(string.Format("There is No Herotype of [{0}]", HeroType));
 				break;
 			}
-			return str;
+			return typeText;
 		}
 	}
 	

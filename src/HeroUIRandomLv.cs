@@ -67,7 +67,7 @@ public class HeroUIRandomLv : MonoBehaviour {
 	
 	public void Localization () { 
 		// change language
-		string[] str = { "Text_HeroUI_RandomLv_BackTitle",    "Text_Button_HeroUI_RandomLv1_Do",
+		string[] labelKeys = { "Text_HeroUI_RandomLv_BackTitle",    "Text_Button_HeroUI_RandomLv1_Do",
 						 "Text_HeroUI_RandomLv_BackTitle",    "Text_HeroUI_RandomLv2_BackSubTitle1_BeforeLV", 
 			             "Text_HeroUI_RandomLv2_BackSubTitle2_AfterLV", "Attack",
 						 "Defense",                           "HP",
@@ -77,12 +77,12 @@ public class HeroUIRandomLv : MonoBehaviour {
 						"HP"
 		};
 		
-		// The loop runs over _staticLabels, so it must hold no more than the 15 keys in str or the
+		// The loop runs over _staticLabels, so it must hold no more than the 15 keys in labelKeys or the
 		// index overflows.
 		for(int i = 0; i < _staticLabels.Length; ++i)
 		{
-			if(_staticLabels[i] != null && str[i] != null )
-				_staticLabels[i].text = InGameMessageTable.GetPropertyFromLanguage(str[i]);
+			if(_staticLabels[i] != null && labelKeys[i] != null )
+				_staticLabels[i].text = InGameMessageTable.GetPropertyFromLanguage(labelKeys[i]);
 			else
 				Debug.Log(string.Format("※ Localization Failed : Index [{0}]", i));
 		}

@@ -489,18 +489,18 @@ public class HeroUIStateUpStar : HeroUIStateBase
 		itemStage_compoundTitleLabel.text = data.Name;
 		itemStage_PrincipalCompoundItem.Setup(data.ID, 0, true);
 
-		int num = 0;
+		int optionCount = 0;
 		// Only non-zero OptionType entries are counted. SetupCompoundItems then reads indices
 		// 0..count-1, so the table must keep the used parts at the front.
 		for (int i = 0; i < data.OptionType.Length; i++)
 		{
 			if (data.OptionType[i] != 0)
 			{
-				num++;
+				optionCount++;
 			}
 		}
 
-		SetupCompoundItems(num, data);
+		SetupCompoundItems(optionCount, data);
 	}
 
 	private void SetupGetObj(ItemTableData data)
@@ -1172,7 +1172,7 @@ public class HeroUIStateUpStar : HeroUIStateBase
 
 			int heroCategory = HeroTable.GetProperty(HeroInven.Instance.ActiveHero.hero_table_id).Category;
 
-			int num = 0;
+			int sameCategoryCount = 0;
 			for (int i = 0; i < HeroInven.Instance.HeroInvenData.hero.Count; i++)
 			{
 				if (HeroInven.Instance.HeroInvenData.hero[i].uid == HeroInven.Instance.ActiveHero.uid)
@@ -1182,10 +1182,10 @@ public class HeroUIStateUpStar : HeroUIStateBase
 
 				if (HeroTable.GetProperty(HeroInven.Instance.HeroInvenData.hero[i].hero_table_id).Category == heroCategory)
 				{
-					num++;
+					sameCategoryCount++;
 				}
 			}
-			if (num < evoTable.HeroFragmentCount)
+			if (sameCategoryCount < evoTable.HeroFragmentCount)
 			{
 				return false;
 			}

@@ -89,30 +89,30 @@ public class HpBarUI : MonoBehaviour
         // with the absolute difference. For example, 120 to 90 shows 30.
         if ((int)_owner._hp != _lastHP)
         {
-            GameObject obj = null;
+            GameObject fontObj = null;
             if (_lastHP != -1)
             {
                 if ((int)_owner._hp > _lastHP)
                 {
-                    obj = LinkObjects.Instance.DamageFont_Green;
+                    fontObj = LinkObjects.Instance.DamageFont_Green;
                 }
                 else if (_owner._isEnemy)
                 {
-                    obj = LinkObjects.Instance.DamageFont_Blue;
+                    fontObj = LinkObjects.Instance.DamageFont_Blue;
                 }
                 else
                 {
-                    obj = LinkObjects.Instance.DamageFont_Red;
+                    fontObj = LinkObjects.Instance.DamageFont_Red;
                 }
             }
             
-            if (obj != null)
+            if (fontObj != null)
             {
                 int damage = _lastHP - (int)_owner._hp;
                 if (damage < 0) damage *= -1;
 
-                obj = NGUITools.AddChild(_progressBar.gameObject, obj);
-                DamageFont df = obj.GetComponent<DamageFont>();
+                fontObj = NGUITools.AddChild(_progressBar.gameObject, fontObj);
+                DamageFont df = fontObj.GetComponent<DamageFont>();
                 if (df != null) df.SetDamage(damage);
             }
             if (_lastHP != -1) _lastHP = (int)_owner._hp;
@@ -265,11 +265,11 @@ public class HpBarUI : MonoBehaviour
 
 	public void SetBuffText(string text)
 	{
-		GameObject obj = LinkObjects.Instance.DamageFont_Blue;
-		if (obj != null)
+		GameObject fontObj = LinkObjects.Instance.DamageFont_Blue;
+		if (fontObj != null)
 		{
-			obj = NGUITools.AddChild(_progressBar.gameObject, obj);
-			DamageFont df = obj.GetComponent<DamageFont>();
+			fontObj = NGUITools.AddChild(_progressBar.gameObject, fontObj);
+			DamageFont df = fontObj.GetComponent<DamageFont>();
 			if (df != null)
 			{
 				df.SetBuffText(text);
