@@ -174,34 +174,34 @@ public class ActivityUIManager : MonoBehaviour
     /// <summary>
     /// 切换 页面
     /// </summary>
-    /// <param name="temp">ui的类型</param>
-    public void SwitchState( ActivityUIConst.ActivityType temp)
+    /// <param name="activityType">ui的类型</param>
+    public void SwitchState( ActivityUIConst.ActivityType activityType)
     {
         //如果 无任务活动
-        if (temp == ActivityUIConst.ActivityType.None)
+        if (activityType == ActivityUIConst.ActivityType.None)
         {
             NativeDebug.LogError("No Activity");
             return;
         }
 
         //如果无该类型的活动 retrun
-        if (!m_ActivityDic.ContainsKey(temp))
+        if (!m_ActivityDic.ContainsKey(activityType))
         {
             return;
         }
 
 
         //切换相应的ui
-        if (m_CurActiveUI != null && (m_CurActiveUI != m_ActivityDic[temp]))
+        if (m_CurActiveUI != null && (m_CurActiveUI != m_ActivityDic[activityType]))
         {
             //关闭 原页面
             m_CurActiveUI.Hide();
         }
         
-        m_CurActiveUI = m_ActivityDic[temp];
+        m_CurActiveUI = m_ActivityDic[activityType];
 
         // 更新现在类型
-        m_CurActivityType = temp;
+        m_CurActivityType = activityType;
 
         //显示 ui
         if (m_CurActiveUI != null)
@@ -213,7 +213,7 @@ public class ActivityUIManager : MonoBehaviour
     }
 
 
-    public void Show(ActivityUIConst.ActivityType temp)
+    public void Show(ActivityUIConst.ActivityType activityType)
     {
         // Show() is skipped when already visible to avoid re-running the lobby effect and top bar
         // changes.
@@ -221,7 +221,7 @@ public class ActivityUIManager : MonoBehaviour
         {
             Show();
         }
-        SwitchState(temp);
+        SwitchState(activityType);
     }
 
     /// <summary>
@@ -391,14 +391,14 @@ public class ActivityUIManager : MonoBehaviour
         }
     }
 
-    public void InitNewSign(S2C_Activity_Info temp)
+    public void InitNewSign(S2C_Activity_Info activityInfo)
     {
         ActivityRewardTableData curActive = null;
         bool IsGrayNewSign = false;
-        for (int i = 0; i < temp.info.Length; i++ )
+        for (int i = 0; i < activityInfo.info.Length; i++ )
         {
-            curActive = Table<ActivityRewardTableData>.GetProperty(temp.info[i].activity_id);
-            if(temp.info[i].state == 1)
+            curActive = Table<ActivityRewardTableData>.GetProperty(activityInfo.info[i].activity_id);
+            if(activityInfo.info[i].state == 1)
             {
                 // These types never set the lobby badge or a tab's new icon.
                 if(    curActive.ActivityType != ActivityUIConst.ActivityType.FirstAward
@@ -432,17 +432,17 @@ public class ActivityUIManager : MonoBehaviour
         TownLobbyUI.Instance.ShowActivityNewSign(IsGrayNewSign);
     }
 
-    public void RefreshNewSign(S2C_Activity_Info temp)
+    public void RefreshNewSign(S2C_Activity_Info newInfo)
     {
         ActivityRewardTableData curActive = null;
         bool IsGrayNewSign = false;
         // The new and cached lists are matched by index, so a differing count means they cannot be
         // compared.
-        if (temp.info.Length != ActivityInfo.Instance.CurActivityInfo.info.Length)
+        if (newInfo.info.Length != ActivityInfo.Instance.CurActivityInfo.info.Length)
             return;
         for (int i = 0; i < ActivityInfo.Instance.CurActivityInfo.info.Length; i++)
         {            
-            curActive = Table<ActivityRewardTableData>.GetProperty(temp.info[i].activity_id);
+            curActive = Table<ActivityRewardTableData>.GetProperty(newInfo.info[i].activity_id);
             if (ActivityInfo.Instance.CurActivityInfo.info[i].state == 0 || ActivityInfo.Instance.CurActivityInfo.info[i].state == 1)
             {
                 if (curActive == null)
@@ -452,7 +452,7 @@ public class ActivityUIManager : MonoBehaviour
                 }
                 if (!m_TabDic.ContainsKey(curActive.ActivityType))
                     continue;
-                if (temp.info[i].state == 1 && curActive != null)
+                if (newInfo.info[i].state == 1 && curActive != null)
                 {
                     m_TabDic[curActive.ActivityType].SetNewIcon(true);
                     IsGrayNewSign = true;

@@ -52,20 +52,20 @@ public class BossAppearUI : MonoBehaviour
     /// An empty string hides the whole boss-string object rather than showing an empty label. A
     /// null string throws on the Length check.
     /// </summary>
-    public void SetBossString(string str)
+    public void SetBossString(string bossString)
     {
-        _label_BossString.text = str;
-        _bossStringObj.SetActive(str.Length > 0);
+        _label_BossString.text = bossString;
+        _bossStringObj.SetActive(bossString.Length > 0);
     }
 
-    public void SetBossName(string str)
+    public void SetBossName(string bossName)
     {
 
-        _label_BossName.text = str;
+        _label_BossName.text = bossName;
     }
 
-    public void SetBossIcon(string str)
+    public void SetBossIcon(string iconName)
     {
-        _sprite_Icon.spriteName = str;
+        _sprite_Icon.spriteName = iconName;
     }
 }

@@ -307,9 +307,9 @@ public class CumulativeOnlineUi : MonoBehaviour {
 	/// Tab n shows only the nth reward slot and hides the rest. RefreshReward reuses the last reply
 	/// stored in temp.
 	/// </summary>
-	private void OnClickTab(int num)
+	private void OnClickTab(int tabIndex)
 	{
-		CurIndex = num;
+		CurIndex = tabIndex;
 		AddActivityWindows(_CumOnline_Info[CurIndex]);
 		nameLabel.text=Table<ActivityRewardTableData>.GetProperty(_CumOnline_Info[CurIndex].activity_id).Name;
 		desLabel.gameObject.SetActive(true);

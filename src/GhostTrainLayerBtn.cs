@@ -32,19 +32,19 @@ public class GhostTrainLayerBtn : MonoBehaviour
 	
 	}
 
-    public void Setup(int num)
+    public void Setup(int floor)
     {
-        lbl_layerName.text = string.Format("{0}", Table<HeroPagodaTableData>.GetProperty(num).Name);
-        layerNum = num;
-        isCurLayer = (num == GhostTrainUIManager.Instance.CurLayerNum);
+        lbl_layerName.text = string.Format("{0}", Table<HeroPagodaTableData>.GetProperty(floor).Name);
+        layerNum = floor;
+        isCurLayer = (floor == GhostTrainUIManager.Instance.CurLayerNum);
         obj_curLayer.SetActive(isCurLayer);
         Obj_select.SetActive(isCurLayer);
 
         if (GhostTrainUIManager.Instance.CurInfo != null)
         {
-            // Floors past the length of the layer record have no stars. Floor num uses layer[num -
+            // Floors past the length of the layer record have no stars. A floor uses layer[floor -
             // 1], because floors start at 1.
-            if (GhostTrainUIManager.Instance.CurInfo.layer.Length < num)
+            if (GhostTrainUIManager.Instance.CurInfo.layer.Length < floor)
             {
                 stars.SetActive(false);
             }
@@ -55,7 +55,7 @@ public class GhostTrainLayerBtn : MonoBehaviour
                 {
                     // Stars at or above the earned count are shown dark, e.g. 2 earned darkens
                     // indexes 2 and up.
-                    darkStars[i].SetActive(i >= GhostTrainUIManager.Instance.CurInfo.layer[num - 1].star);
+                    darkStars[i].SetActive(i >= GhostTrainUIManager.Instance.CurInfo.layer[floor - 1].star);
                 }
             }
         }

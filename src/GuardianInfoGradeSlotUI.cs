@@ -36,9 +36,9 @@ public class GuardianInfoGradeSlotUI : MonoBehaviour {
         }
     }
 
-    public void SetSelected(bool flag)
+    public void SetSelected(bool isSelected)
     {
-        _selectedBorder.gameObject.SetActive(flag);
+        _selectedBorder.gameObject.SetActive(isSelected);
     }
 
     public void SetBlackPanel(bool flag)

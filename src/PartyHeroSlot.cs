@@ -256,10 +256,10 @@ public class PartyHeroSlot : MonoBehaviour
 			_changeCoolTime = 1.0f;
 	}
 
-	void SetCoolTimeEnable(bool flag)
+	void SetCoolTimeEnable(bool enable)
 	{
-		_coolTimeSprite.gameObject.SetActive(flag);
-		_coolTimeLabel.gameObject.SetActive(flag);
+		_coolTimeSprite.gameObject.SetActive(enable);
+		_coolTimeLabel.gameObject.SetActive(enable);
 	}
 
 	void SetButtonDisableColor(Color disableColor)
@@ -269,11 +269,11 @@ public class PartyHeroSlot : MonoBehaviour
 			button.disabledColor = disableColor;
 	}
 
-	void SetButtonEnable(bool flag)
+	void SetButtonEnable(bool enable)
 	{
 		UIButton button = this.gameObject.GetComponent<UIButton>();
 		if(button != null)
-			button.isEnabled = flag;
+			button.isEnabled = enable;
 	}
 	
 	/// <summary>
