@@ -88,32 +88,32 @@ public class TranscriptBossInfo : MonoBehaviour
     /// <param name="packet"></param>
     public void Recv_Transcript_Room_Create(CPacket packet)
     {
-        S2C_Transcript_Room_Create t = packet.GetBsonPacket<S2C_Transcript_Room_Create>();
-        if (t.result == 0)
+        S2C_Transcript_Room_Create data = packet.GetBsonPacket<S2C_Transcript_Room_Create>();
+        if (data.result == 0)
         {
             //副本ID
-            Instance.CurRoomID = t.RoomId;
+            Instance.CurRoomID = data.RoomId;
             // 副本ROOMIDX
-            Instance.CurRoomIdx = t.RoomIdx;
+            Instance.CurRoomIdx = data.RoomIdx;
             // 连接竞技场
-            ArenaSocket.Instance.ConnectTranscriptBossServer(t.ip, t.port);
+            ArenaSocket.Instance.ConnectTranscriptBossServer(data.ip, data.port);
             TranscriptBossBattleManager.Instance.StartTranscriptBoss();
         }
-        else if (t.result == 1)//创建的房间数量不足
+        else if (data.result == 1)//创建的房间数量不足
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("TranscriptBossCountFlase"));
         }
-        else if (t.result == 2)
+        else if (data.result == 2)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("TranscriptBoss_CreateRome"));
         }
-        else if (t.result == 3)
+        else if (data.result == 3)
         {
             MessageBoxUI.Instance.PushMessageBox(InGameMessageTable.GetPropertyFromLanguage("TranscriptBossTimeFalse"));
         }
         else
         {
-            NativeDebug.LogError("S2C_Transcript_Room_Create error code :" + t.result);
+            NativeDebug.LogError("S2C_Transcript_Room_Create error code :" + data.result);
         }
     }
     /// <summary> 购买萌卡</summary>
@@ -157,11 +157,11 @@ public class TranscriptBossInfo : MonoBehaviour
 
     public void Recv_Transcript_Battle_End(CPacket packet)
     {
-        S2C_Transcript_Battle_End t = packet.GetBsonPacket<S2C_Transcript_Battle_End>();
-        if (t.result == 0)
+        S2C_Transcript_Battle_End data = packet.GetBsonPacket<S2C_Transcript_Battle_End>();
+        if (data.result == 0)
         {
             // 在M1上结束
-            TranscriptBossBattleUI.Instance.ShowTranscriptBattleFinish(t.RoomScore);
+            TranscriptBossBattleUI.Instance.ShowTranscriptBattleFinish(data.RoomScore);
 
             // The score is shown before the reset, because CloseArenaSocket clears the room and
             // quest IDs.
@@ -169,7 +169,7 @@ public class TranscriptBossInfo : MonoBehaviour
         }
         else
         {
-            NativeDebug.LogError("end error : " + t.result);
+            NativeDebug.LogError("end error : " + data.result);
         }
     }
 
@@ -220,21 +220,21 @@ public class TranscriptBossInfo : MonoBehaviour
     public void Send_Transcript_Battle_Info()
     {
         CPacket packet = new CPacket();
-        C2S_Transcript_Battle_Info c = new C2S_Transcript_Battle_Info();
+        C2S_Transcript_Battle_Info data = new C2S_Transcript_Battle_Info();
         // Both send methods go over ArenaSocket, so they only reach the server after the boss
         // server connection is open.
-        c.LoginUID = ClientSocket.Instance._loginResult.userID;
-        c.QuestID = CurQuestID;
-        c.RoomID = CurRoomID;
-        packet.AddBsonPacket<C2S_Transcript_Battle_Info>(c, PacketType.Transcript_Battle_Info);
+        data.LoginUID = ClientSocket.Instance._loginResult.userID;
+        data.QuestID = CurQuestID;
+        data.RoomID = CurRoomID;
+        packet.AddBsonPacket<C2S_Transcript_Battle_Info>(data, PacketType.Transcript_Battle_Info);
         ArenaSocket.Instance.SendPacket(packet);
     }
     public void Send_Transcript_Battle_Start()
     {
         CPacket packet = new CPacket();
-        C2S_Transcript_Battle_Start c = new C2S_Transcript_Battle_Start();
-        c.RoomID = CurRoomID;
-        packet.AddBsonPacket<C2S_Transcript_Battle_Start>(c, PacketType.Transcript_Battle_Start);
+        C2S_Transcript_Battle_Start data = new C2S_Transcript_Battle_Start();
+        data.RoomID = CurRoomID;
+        packet.AddBsonPacket<C2S_Transcript_Battle_Start>(data, PacketType.Transcript_Battle_Start);
         ArenaSocket.Instance.SendPacket(packet);
     }
 
@@ -259,8 +259,8 @@ public class TranscriptBossInfo : MonoBehaviour
 
     public void Recv_S2C_Transcript_Battle_Cancel(CPacket packet)
     {
-        S2C_Transcript_Battle_Cancel t = packet.GetBsonPacket<S2C_Transcript_Battle_Cancel>();
-        if(t.result == 0)
+        S2C_Transcript_Battle_Cancel data = packet.GetBsonPacket<S2C_Transcript_Battle_Cancel>();
+        if(data.result == 0)
         {
             NativeDebug.LogError("cancel success");
             // The socket is closed and the state reset before the finish screen opens with a score
@@ -270,7 +270,7 @@ public class TranscriptBossInfo : MonoBehaviour
         }
         else
         {
-            NativeDebug.LogError("cancel error result : " + t.result);
+            NativeDebug.LogError("cancel error result : " + data.result);
         }
     }
 

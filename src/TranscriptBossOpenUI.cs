@@ -15,9 +15,9 @@ public class TranscriptBossInfoSlotUI : MonoBehaviour
 
     private QuestTableData m_Data;
 
-    public void SetSlot(QuestTableData temp)
+    public void SetSlot(QuestTableData questData)
     {
-        m_Data = temp;
+        m_Data = questData;
         if (m_Data == null)
             return;
 
@@ -119,26 +119,26 @@ public class TranscriptBossRoomSlotUI : MonoBehaviour
         this.gameObject.SetActive(true);
     }
 
-    public void SetSlot(TranscriptBossRoomSlotInfo temp) // 대천사 레이드.
+    public void SetSlot(TranscriptBossRoomSlotInfo slotInfo) // 대천사 레이드.
     {
-        m_Info = temp;
+        m_Info = slotInfo;
         if (m_Info == null)
         {
             Hide();
             return;
         }
-        LabelCurPeoNum.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptBoss_PeopleNow"), temp.CurPeoNum);
+        LabelCurPeoNum.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptBoss_PeopleNow"), slotInfo.CurPeoNum);
         // Below 8 entrants, shows the entered count. At 8 or more, shows the remaining bosses
         // against the quest's total.
-        if (temp.CurPeoJoinNum < 8)
+        if (slotInfo.CurPeoJoinNum < 8)
         {
-            LabelCurBossNum.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptBoss_PeopleEnter"), temp.CurPeoJoinNum);
+            LabelCurBossNum.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptBoss_PeopleEnter"), slotInfo.CurPeoJoinNum);
         }
         else
         {
-            LabelCurBossNum.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptBoss_Boss Surplus"), temp.CurBossNum, TranscriptBossUI.Instance.CurSelectQuestData.BossNum);
+            LabelCurBossNum.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("TranscriptBoss_Boss Surplus"), slotInfo.CurBossNum, TranscriptBossUI.Instance.CurSelectQuestData.BossNum);
         }
-        LabelRoomNum.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildRome"), temp.RoomIdx);
+        LabelRoomNum.text = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildRome"), slotInfo.RoomIdx);
         SpriteHero.spriteName = TranscriptBossUI.Instance.CurSelectQuestData.QuestIcon;
         Show();
     }
