@@ -161,7 +161,7 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
         // packet is sent, which carries no history uid.
         if (string.IsNullOrEmpty(TownBattleLobbyUI.Instance._town_battle_daily_target_uid))
         {
-            CPacket packet1 = new CPacket();
+            CPacket packet = new CPacket();
             C2S_Town_Battle_PlayStart PlayStart = new C2S_Town_Battle_PlayStart();
 
             if (TownBattleLobbyUI.Instance._historyInfo != null)
@@ -173,18 +173,18 @@ public class TownBattleEnemmyInfoUI : MonoBehaviour
             // HeroUIStateTownBattle.Instance is read here without the null check used above, so it
             // must exist when a start is sent.
             PlayStart.is_auto_skill = HeroUIStateTownBattle.Instance.IsAutoSkill;
-            packet1.AddBsonPacket(PlayStart, PacketType.Town_Battle_PlayStart);
-            ClientSocket.Instance.SendPacketWaitRequest(packet1);
+            packet.AddBsonPacket(PlayStart, PacketType.Town_Battle_PlayStart);
+            ClientSocket.Instance.SendPacketWaitRequest(packet);
         }
         else
         {
-            CPacket packet1 = new CPacket();
+            CPacket packet = new CPacket();
 
             C2S_Town_Daily_Battle_PlayStart start = new C2S_Town_Daily_Battle_PlayStart();
             start.portion_uids = portion_uids;
             start.is_auto_skill = HeroUIStateTownBattle.Instance.IsAutoSkill;
-            packet1.AddBsonPacket(start, PacketType.Town_Daily_Battle_PlayStart);
-            ClientSocket.Instance.SendPacketWaitRequest(packet1);
+            packet.AddBsonPacket(start, PacketType.Town_Daily_Battle_PlayStart);
+            ClientSocket.Instance.SendPacketWaitRequest(packet);
         }
 
         if (TopInfoUI.Instance != null)

@@ -150,8 +150,8 @@ public class TownBattleModeUI : MonoBehaviour {
 			int questOpenLevel = Table<GlobalTableData>.GetProperty("PlunderCustomsOpenLevel").Note;
 			if(UserInfo.Instance.UserInfoData.accountInfo.level < questOpenLevel )
 			{
-				string str = InGameMessageTable.GetPropertyFromLanguage("ValueAccountLevelLimit");
-				MessageBoxUI.Instance.PushMessageBox(string.Format(str, Table<GlobalTableData>.GetProperty("PlunderCustomsOpenLevel").Note));
+				string levelLimitFormat = InGameMessageTable.GetPropertyFromLanguage("ValueAccountLevelLimit");
+				MessageBoxUI.Instance.PushMessageBox(string.Format(levelLimitFormat, Table<GlobalTableData>.GetProperty("PlunderCustomsOpenLevel").Note));
 			}
 			else
 			{
@@ -170,8 +170,8 @@ public class TownBattleModeUI : MonoBehaviour {
 			// 未达到包厢开放等级
 			if(UserInfo.Instance.UserInfoData.accountInfo.level <  Table<GlobalTableData>.GetProperty("PlunderAccountLevel").Note)
 			{
-				string str = InGameMessageTable.GetPropertyFromLanguage("ValueAccountLevelLimit");
-				MessageBoxUI.Instance.PushMessageBox(string.Format(str, Table<GlobalTableData>.GetProperty("PlunderAccountLevel").Note));
+				string levelLimitFormat = InGameMessageTable.GetPropertyFromLanguage("ValueAccountLevelLimit");
+				MessageBoxUI.Instance.PushMessageBox(string.Format(levelLimitFormat, Table<GlobalTableData>.GetProperty("PlunderAccountLevel").Note));
 			}
 			// 达到包厢开放等级
 			else
@@ -190,8 +190,8 @@ public class TownBattleModeUI : MonoBehaviour {
 			// 未达到包厢开放等级
 			if(UserInfo.Instance.UserInfoData.accountInfo.level <  Table<GlobalTableData>.GetProperty("PlunderMapOpenLevel").Note)
 			{
-				string str = InGameMessageTable.GetPropertyFromLanguage("ValueAccountLevelLimit");
-				MessageBoxUI.Instance.PushMessageBox(string.Format(str, Table<GlobalTableData>.GetProperty("PlunderMapOpenLevel").Note));
+				string levelLimitFormat = InGameMessageTable.GetPropertyFromLanguage("ValueAccountLevelLimit");
+				MessageBoxUI.Instance.PushMessageBox(string.Format(levelLimitFormat, Table<GlobalTableData>.GetProperty("PlunderMapOpenLevel").Note));
 			}
 			// 达到包厢开放等级
 			else

@@ -89,7 +89,7 @@ public class TownObjectIcon : MonoBehaviour {
             }
         }
     }
-	public void SetTownObject(TownObject obj)
+	public void SetTownObject(TownObject townObject)
 	{
         if (m_Suo != null)
         {
@@ -120,7 +120,7 @@ public class TownObjectIcon : MonoBehaviour {
             }
         }
 
-        if (obj == null || obj._info == null)
+        if (townObject == null || townObject._info == null)
         {
             return;
         }
@@ -129,8 +129,8 @@ public class TownObjectIcon : MonoBehaviour {
         // so the per-frame Update does nothing until the next SetTownObject.
         _isUpdate = true;
 
-		_info = obj._info;
-		_ownerObject = obj;
+		_info = townObject._info;
+		_ownerObject = townObject;
 		_guiCam = NGUITools.FindCameraForLayer(gameObject.layer);
 		if(_guiCam == null){
 			return;
@@ -161,7 +161,7 @@ public class TownObjectIcon : MonoBehaviour {
 		{
 			// Maps the building's world position through the main camera's viewport into the NGUI
 			// camera's space so the click target sits over the building.
-			Vector3 worldPos = guiCamera.ViewportToWorldPoint(uiCamera.WorldToViewportPoint(obj.gameObject.transform.position));
+			Vector3 worldPos = guiCamera.ViewportToWorldPoint(uiCamera.WorldToViewportPoint(townObject.gameObject.transform.position));
 			
 			if(_clickObject != null)
 				_clickObject.transform.position = new Vector3(worldPos.x,worldPos.y,0);
