@@ -728,8 +728,8 @@ public class SociatyInfo : MonoBehaviour
             {
                 MessageBoxUI.Instance.OnCloseButtonClick();
             }
-            string str = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildTranscriptInviteBox1"), protocol.Name, TranScriptTable.GetPropertyFromBossType(protocol.BossType).Name);
-            MessageBoxUI.Instance.PushMessageBox(str, gameObject, "ReceiveGuildQuestInvite", null, gameObject, "NoReceiveGuildQuestInvite", null);
+            string inviteText = string.Format(InGameMessageTable.GetPropertyFromLanguage("GuildTranscriptInviteBox1"), protocol.Name, TranScriptTable.GetPropertyFromBossType(protocol.BossType).Name);
+            MessageBoxUI.Instance.PushMessageBox(inviteText, gameObject, "ReceiveGuildQuestInvite", null, gameObject, "NoReceiveGuildQuestInvite", null);
         }
     }
     bool b_IsReceive ;  // 是否接受邀请

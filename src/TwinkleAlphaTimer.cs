@@ -36,13 +36,13 @@ public class TwinkleAlphaTimer : MonoBehaviour {
   /// 另外會將色彩讀取過來。
   /// </summary>
   void Start() {
-    Renderer[] temp = GetComponentsInChildren<Renderer>();
+    Renderer[] renderers = GetComponentsInChildren<Renderer>();
     _materials = new List<Material>();
-    for (int i = 0; i < temp.Length; i++) {
+    for (int i = 0; i < renderers.Length; i++) {
       // Reading .material gives each renderer its own instance, so alpha changes affect only this
       // object.
-      if (temp[i].material.HasProperty("_Color")) {
-        _materials.Add(temp[i].material);
+      if (renderers[i].material.HasProperty("_Color")) {
+        _materials.Add(renderers[i].material);
       }
     }
 

@@ -168,8 +168,8 @@ public class WorldBossUI : MonoBehaviour
         MonsterTable.Instance.ReadFile("MonsterTable_" + WorldBossManager.Instance.CurQuestId);
         MonsterTableData monsterData = MonsterTable.GetProperty(WorldBossManager.Instance.BossID);
         var code = ResourceManager.CharacterPath() + monsterData.DataCode;
-        var obj = ResourceManager.Instance.RetrieveObject<GameObject>(code);
-        monster = (GameObject)Instantiate(obj);
+        var monsterPrefab = ResourceManager.Instance.RetrieveObject<GameObject>(code);
+        monster = (GameObject)Instantiate(monsterPrefab);
         monster.transform.parent = monsterContainer.transform;
         monster.transform.localPosition = Vector3.zero;
         monster.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
@@ -563,10 +563,10 @@ public class WorldBossUI : MonoBehaviour
         for (int i = 0; i < Table<GlobalTableData>.GetProperty("MaxTeamMember").Note; i++)
         {
             HeroInfo hero = null;
-            int n = HeroInven.Instance.HeroInvenData.selectPartyNumber;
+            int partyNumber = HeroInven.Instance.HeroInvenData.selectPartyNumber;
             // Walks the slots of the selected party; empty slots (uid 0) and unknown heroes are
             // skipped.
-            int heroUid = HeroInven.Instance.HeroInvenData.party[n][i];
+            int heroUid = HeroInven.Instance.HeroInvenData.party[partyNumber][i];
             if (heroUid != 0 && HeroInven.Instance.InfoLists.ContainsKey(heroUid) && HeroInven.Instance.InfoLists[heroUid] != null)
             {
                 hero = HeroInven.Instance.InfoLists[heroUid];
