@@ -262,12 +262,12 @@ public class GuildPVPUI : MonoBehaviour {
 	}
 	
 	//设置攻击格子
-	public void SetAttackSlot(GuildPVPSlotInfo temp){
+	public void SetAttackSlot(GuildPVPSlotInfo slotInfo){
 		
-		AttackSlot.SetSlot(temp);
-		if(temp != null)
+		AttackSlot.SetSlot(slotInfo);
+		if(slotInfo != null)
 		{
-			GuildPVPInfo.Instance.GuildPVPStartCountLastTime(temp.LastTime);
+			GuildPVPInfo.Instance.GuildPVPStartCountLastTime(slotInfo.LastTime);
 			StaticLabelNoSelect.gameObject.SetActive(false);
 			AttackSlot.HeroSprite.transform.gameObject.SetActive(true);
 		}
@@ -280,9 +280,9 @@ public class GuildPVPUI : MonoBehaviour {
 	}
 	
 	//设置参战格子
-	public void SetOwnSlot(GuildPVPSlotInfo temp){
+	public void SetOwnSlot(GuildPVPSlotInfo slotInfo){
 		
-		OurSlot.SetSlot(temp);
+		OurSlot.SetSlot(slotInfo);
 		NativeDebug.LogError("设置自己的 slot");
 	}
 }

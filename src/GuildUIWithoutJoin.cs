@@ -102,12 +102,12 @@ public class GuildUIWithoutJoin : MonoBehaviour {
     /// is sized by the entries that are not 2, so any entry with another value leaves a null slot
     /// at the end.
     /// </summary>
-    public void InitData(GuildMessage[] temp) {
-        int length = temp.Length;
-        for (int i = 0; i < temp.Length; i++) {
-            if (temp[i].IsApply == 2)//是申请工会
+    public void InitData(GuildMessage[] guildMessages) {
+        int length = guildMessages.Length;
+        for (int i = 0; i < guildMessages.Length; i++) {
+            if (guildMessages[i].IsApply == 2)//是申请工会
             {
-                AddApplySociatyItem(temp[i]);
+                AddApplySociatyItem(guildMessages[i]);
                 length--;
             } else {
                 
@@ -116,9 +116,9 @@ public class GuildUIWithoutJoin : MonoBehaviour {
         InviteGuild = new GuildMessage[length];
         int j = 0;
         int k = 0;
-        for (; j < temp.Length; j++) {
-            if (temp[j].IsApply == 1) {
-                InviteGuild[k] = temp[j];
+        for (; j < guildMessages.Length; j++) {
+            if (guildMessages[j].IsApply == 1) {
+                InviteGuild[k] = guildMessages[j];
                 k++;
             }
 
@@ -239,8 +239,8 @@ public class GuildUIWithoutJoin : MonoBehaviour {
         return null;
 	}
 
-	public void RemoveApplyGuildItem(GuildMessage temp) {
-		ApplyGuildMessageList.Remove(temp);
+	public void RemoveApplyGuildItem(GuildMessage guildMessage) {
+		ApplyGuildMessageList.Remove(guildMessage);
 		RefreshApplyItem();
 	}
 

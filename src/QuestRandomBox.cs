@@ -105,14 +105,14 @@ public class QuestRandomBox : MonoBehaviour {
         button.isEnabled = false;
     }
 
-    public void SetVisibleSelectEffect(bool flag) {
-        _selectEffect.gameObject.SetActive(flag);
-        SetVisibleSelectWithoutEffect(flag);
+    public void SetVisibleSelectEffect(bool visible) {
+        _selectEffect.gameObject.SetActive(visible);
+        SetVisibleSelectWithoutEffect(visible);
     }
 
-    public void SetVisibleSelectWithoutEffect(bool flag) {
+    public void SetVisibleSelectWithoutEffect(bool visible) {
         // The picked box is raised to y 50 and enlarged; z is always reset to 0.
-        if(flag) {
+        if(visible) {
             this.gameObject.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
             this.gameObject.transform.localPosition = new Vector3(this.gameObject.transform.localPosition.x, 50, 0f);
         } else {
@@ -139,9 +139,9 @@ public class QuestRandomBox : MonoBehaviour {
         tweener.to = 1;
     }
 
-    public void ButtonEnable(bool flag) {
+    public void ButtonEnable(bool enable) {
         UIButton button = this.gameObject.GetComponent<UIButton>();
-        button.isEnabled = flag;
+        button.isEnabled = enable;
     }
     /// <summary>
     /// Same face-down reset and fade as ShowRandomBox.

@@ -375,12 +375,12 @@ public class SomeoneHeroInfoUI : MonoBehaviour {
 					// For a larger grade the table and label stay active but the stars are left
 					// unchanged.
 					if (newSprite[0] != null && grade <= newSprite.Length) {
-						UISprite ss = newSprite[0];
+						UISprite firstStar = newSprite[0];
 						float posY = newTable.gameObject.transform.localPosition.y;
 						// This centers the star row. With each star counted as width minus 2, the
 						// table shifts left by half the total. Example: width 24 and grade 3 gives
 						// -(22*3)/2 = -33.
-						float posX = ((ss.width - 2) * grade) * 0.5f * -1f;
+						float posX = ((firstStar.width - 2) * grade) * 0.5f * -1f;
 						newTable.transform.localPosition = new Vector3(posX, posY, 0f);
 
 						for (int i = 0; i < newSprite.Length; i++) {
@@ -638,11 +638,11 @@ public class SomeoneHeroInfoUI : MonoBehaviour {
 		}
 	}
 
-	public void DestroyModel(GameObject obj) {
-		if (obj != null) {
+	public void DestroyModel(GameObject model) {
+		if (model != null) {
 			// DestroyImmediate is used so the old model is gone before a new one is added in the
 			// same frame.
-			NGUITools.DestroyImmediate(obj);
+			NGUITools.DestroyImmediate(model);
 		}
 	}
 

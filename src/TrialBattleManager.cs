@@ -1301,7 +1301,7 @@ public class TrialBattleManager : MonoBehaviour
 					
 					if(hit.collider != null)
 					{
-						Character c = hit.collider.GetComponent<Character>();
+						Character hitCharacter = hit.collider.GetComponent<Character>();
 						if(hit.point != Vector3.zero)
 						{
 							if(GameOptionsUI.Instance.IsJoystick)
@@ -1310,17 +1310,17 @@ public class TrialBattleManager : MonoBehaviour
 								// mode a tap only retargets an enemy and never moves the player.
 								if(hit.point != Vector3.zero
 								   && Vector3.Distance(PlayerManager.Instance.GetPlayCharacter().transform.localPosition,  hit.point) > 0.3
-								   && c != null && c._isEnemy
-								   && PlayerManager.Instance.GetPlayCharacter()._target != c)
+								   && hitCharacter != null && hitCharacter._isEnemy
+								   && PlayerManager.Instance.GetPlayCharacter()._target != hitCharacter)
 								{
-									PlayerManager.Instance.GetPlayCharacter()._target = c;
+									PlayerManager.Instance.GetPlayCharacter()._target = hitCharacter;
 								}
 							}
 							else
 							{
 								if(Vector3.Distance(PlayerManager.Instance.GetPlayCharacter().transform.localPosition,  hit.point) > 0.3)
 								{
-									if(c == null)
+									if(hitCharacter == null)
 									{
 										PlayerManager.Instance.GetPlayCharacter().MoveToPoint(hit.point);
 										PlayerManager.Instance.GetPlayCharacter().ChangeState(CharacterStateType.eMove);
@@ -1334,9 +1334,9 @@ public class TrialBattleManager : MonoBehaviour
 									}
 									else
 									{
-										if(c != null && c._isEnemy)
+										if(hitCharacter != null && hitCharacter._isEnemy)
 										{
-											PlayerManager.Instance.GetPlayCharacter()._target = c;
+											PlayerManager.Instance.GetPlayCharacter()._target = hitCharacter;
 											PlayerManager.Instance.GetPlayCharacter().ChangeState(CharacterStateType.eAttack);
 										}
 									}
