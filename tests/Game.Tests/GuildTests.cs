@@ -1057,6 +1057,8 @@ public class GuildTests
 		using (GameSession s = Session())
 		{
 			OpenWithJoin(s, 2);
+			// Below WorldBossLevel, so the boss's call in its daily hours takes no message box.
+			Level(s, 14);
 			AddGuildPvp(s);
 			Answer(s, "guild_pvp_selecttarget", new S2C_Guild_PVP_SelectTarget { result = 0 });
 			GuildPVPSlotInfo own = new GuildPVPSlotInfo { GuildID = "g1", GuildName = "Guild g1", PVPRank = 1 };
