@@ -275,7 +275,16 @@ public class LuaBSON
 
         while (LuaDLL.lua_next(L, -2) != 0)
         {
-            string MemberName = LuaDLL.lua_tostring(L, -2);
+            // A copy of the key is read, as lua_tostring turns a number key into a string in place
+            // and lua_next could not go on from it. A key that is no string or number is skipped.
+            LuaDLL.lua_pushvalue(L, -2);
+            string MemberName = LuaDLL.lua_tostring(L, -1);
+            LuaDLL.lua_pop(L, 1);
+            if (MemberName == null)
+            {
+                LuaDLL.lua_pop(L, 1);
+                continue;
+            }
 
             if (MemberName.Length > 2 && MemberName[MemberName.Length - 2] == '@')
             {

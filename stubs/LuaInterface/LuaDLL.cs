@@ -46,6 +46,12 @@ namespace LuaInterface
 				State(L).PushBuffer(Encoding.UTF8.GetBytes(str));
 		}
 
+		// Pushes a copy of the value at index.
+		public static void lua_pushvalue(IntPtr L, int index)
+		{
+			State(L).PushCopy(index);
+		}
+
 		// Moves the top value into the given position, shifting the values above it up.
 		public static void lua_insert(IntPtr L, int index)
 		{

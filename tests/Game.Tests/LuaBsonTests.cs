@@ -61,6 +61,19 @@ public class LuaBsonTests
 		}
 	}
 
+	[Fact]
+	public void ATableWithListKeysIsWrittenByItsKeys()
+	{
+		using (Lua lua = new Lua())
+		{
+			// A plain list's number keys are written as their text; a key of another type is skipped.
+			Assert.False(lua.DoString("return { name = 'knight', 'a1', 'b2', [true] = 'yes' }"));
+			byte[] bson = LuaBSON.PopBSON(lua.Handle);
+			Assert.Equal(1, lua.GetTop());
+			Assert.True(JToken.DeepEquals(JObject.Parse("{ 'name': 'knight', '1': 'a1', '2': 'b2' }"), Read(bson)), Read(bson).ToString());
+		}
+	}
+
 	static JObject Read(byte[] bson)
 	{
 		using (BsonReader reader = new BsonReader(new MemoryStream(bson)))
