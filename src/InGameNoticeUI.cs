@@ -40,6 +40,14 @@ public class InGameNoticeUI : MonoBehaviour
 		PacketManager.Instance.AddPacket(PacketType.InGameNotice, Recv_S2C_InGameNotice);
 	}	
 	
+	void OnDestroy()
+	{
+		if (PacketManager.Instance != null)
+		{
+			PacketManager.Instance.RemovePacket(PacketType.InGameNotice);
+		}
+	}
+	
 	private void Recv_S2C_InGameNotice(CPacket packet)
 	{
 		ingameNotice = packet.GetBsonPacket<S2C_InGameNotice>();

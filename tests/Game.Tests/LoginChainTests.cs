@@ -21,4 +21,33 @@ public class LoginChainTests
 			Assert.Equal(account.level, UserInfo.Instance.UserInfoData.accountInfo.level);
 		}
 	}
+
+	/// <summary>
+	/// The lobby's notice ticker and board go as their scene goes; a notice that comes after
+	/// that is left alone, not handled by the gone ticker.
+	/// </summary>
+	[Fact]
+	public void ANoticeAfterTheTickerIsGoneIsLeftAlone()
+	{
+		using (GameSession s = new GameSession())
+		{
+			GameObject ngui = GameObject.Find("UIRoot");
+			AnnouncementUI board = Scenes.Add<AnnouncementUI>(ngui, "AnnouncementUI");
+			InGameNoticeUI ticker = Scenes.Add<InGameNoticeUI>(ngui, "InGameNoticeUI", n =>
+			{
+				GameObject roll = new GameObject("_rollLabels");
+				roll.transform.parent = n.transform;
+				n._rollLabels = roll.AddComponent<UILabel>();
+				roll.AddComponent<TweenPosition>().enabled = false;
+			});
+			Assert.True(s.RunUntil(() => s.Count("activity_info") == 2));
+			Object.Destroy(ticker.gameObject);
+			Object.Destroy(board.gameObject);
+			s.Frames(1);
+			Assert.True(s.Server.Push("ingamenotice", new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Maintenance at 03:00" } } }));
+			Assert.True(s.Server.Push("user_infochange", new { gold = 77 }));
+			Assert.True(s.RunUntil(() => UserInfo.Instance.UserInfoData.gold == 77));
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
 }
