@@ -227,12 +227,12 @@ public class FightRankUI : MonoBehaviour
         {
             case FIGHTRANKSTATE.HERO:
                 // Only the hero ranking sends the id of the player's strongest hero;
-                // getMyHighestHero returns null when no hero has power above zero.
+                // getMyHighestHero returns null when no hero has power above zero, and 0 is sent.
                 HeroInfo myHighestHero = getMyHighestHero();
                 C2S_FightHeroRankList C2S_FightHeroRankList = new C2S_FightHeroRankList();
                 C2S_FightHeroRankList.start_rank = startIdx;
                 C2S_FightHeroRankList.end_rank = endIndex;
-                C2S_FightHeroRankList.hero_id = myHighestHero.uid;
+                C2S_FightHeroRankList.hero_id = myHighestHero != null ? myHighestHero.uid : 0;
                 packet.AddBsonPacket(C2S_FightHeroRankList, PacketType.Hero_Rank_Fight);
                 break;
             case FIGHTRANKSTATE.GROUP:

@@ -327,6 +327,27 @@ public class LobbyTests
 	}
 
 	/// <summary>
+	/// An account with no hero opens the rankings on the hero tab too: the first page is asked for
+	/// with no hero's id and its rows show.
+	/// </summary>
+	[Fact]
+	public void TheHeroRankingOpensForAnAccountWithNoHero()
+	{
+		using (GameSession s = Lobby((name, body) => name == "hero_inven"
+			? new { hero_inven_count = 50, hero = new object[0], party = new int[][] { new int[5], new int[5], new int[5] }, hero_master_ids = new int[0] }
+			: name == "hero_rank_fight" ? new S2C_FightHeroRankList { fight_hero_rank_list = new Rank_Info[] { Rank(1, "Top", 900) } } : null))
+		{
+			FightRankUI ranks = AddRankings();
+			TownLobbyUI.Instance.OnRankButtonClick();
+			Assert.Equal(0, (int)s.Request("hero_rank_fight")["hero_id"]);
+			FightRankSlotUI[] rows = null;
+			Assert.True(s.RunUntil(() => (rows = ranks._rankGrid.GetComponentsInChildren<FightRankSlotUI>(true)).Length > 0 && rows[0].gameObject.activeSelf));
+			Assert.Equal("Top", rows[0]._label_NickName.text);
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
+
+	/// <summary>
 	/// Scrolling past the end of the last page gets an empty next page, which keeps the shown
 	/// rows and is not asked for again.
 	/// </summary>
