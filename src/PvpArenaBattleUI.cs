@@ -634,11 +634,11 @@ public class PvpArenaBattleUI : MonoBehaviour
 		
 		PAUserHeroInfo info = new PAUserHeroInfo();
 		
-		// EnemySlots and otherUserList are read with the same index when pvp_uid is 0, so the slot
-		// count must not exceed the user list length.
+		// EnemySlots and otherUserList are read with the same index when pvp_uid is 0, so the slots
+		// past the user list length are left as they are.
 		for(int i = 0; i < EnemySlots.Length; i++)
 		{
-			if(otherUserList.Count <= 0)	break;
+			if(otherUserList.Count <= i)	break;
 			// A slot with no uid yet takes the user at the same position; once bound it is found
 			// by uid so a reordered list still maps correctly.
 			if(EnemySlots[i].pvp_uid == 0)

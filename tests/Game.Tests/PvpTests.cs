@@ -365,9 +365,9 @@ public class PvpTests
 	/// <summary>
 	/// The arena's screens as the UI scene would hold them (lobby, info, ranks, battle, rewards,
 	/// result), the arena hero-select state as the hero screen keeps it (woken, hidden), and the
-	/// second socket that real-time battles use.
+	/// second socket that real-time battles use; the battle screen holds enemySlots enemy slots.
 	/// </summary>
-	static void AddArenaScreens(GameSession s)
+	static void AddArenaScreens(GameSession s, int enemySlots = 2)
 	{
 		GameObject root = GameObject.Find("UIRoot");
 		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
@@ -391,7 +391,7 @@ public class PvpTests
 			b._arenaBattleRankList = Screens.Children<PvpArenaPlayerSlot>(b.gameObject, "RankList", PvpArenaBattleUI.kPvpArenaMaxUser);
 			b._arenaBattleRankListPlayer = Scenes.Add<PvpArenaPlayerSlot>(b.gameObject, "RankListPlayer");
 			b.root = Scenes.Add<CustomTable>(b.gameObject, "root");
-			b.EnemySlots = Enumerable.Range(0, 2).Select(i => Scenes.Add<PvpArenaBattleSlotUI>(b.root.gameObject, "Slot" + i, u => u.gameObject.AddComponent<UIButton>())).ToArray();
+			b.EnemySlots = Enumerable.Range(0, enemySlots).Select(i => Scenes.Add<PvpArenaBattleSlotUI>(b.root.gameObject, "Slot" + i, u => u.gameObject.AddComponent<UIButton>())).ToArray();
 		});
 		Scenes.Add<PvpArenaMyReward>(root, "PvpArenaMyReward");
 		Scenes.Add<PvpArenaResponUI>(root, "PvpArenaResponUI");
@@ -459,15 +459,18 @@ public class PvpTests
 	/// applies for a match and, the room being ready, says it is ready and asks who is in the
 	/// room; the roster loads "Scuffle", where the party stands at its start zone and the match is
 	/// started on the battle socket. The battle server's end, pushed on that socket, shows the
-	/// result with the ranks it holds.
+	/// result with the ranks it holds. A battle screen with more enemy slots than the room has users
+	/// leaves the spare slots empty.
 	/// </summary>
-	[Fact]
-	public void PlayerFightsAnArenaMatchOnTheBattleServer()
+	[Theory]
+	[InlineData(2)]
+	[InlineData(3)]
+	public void PlayerFightsAnArenaMatchOnTheBattleServer(int enemySlots)
 	{
 		using (GameSession s = Session())
 		{
 			AddPvpScreens(s);
-			AddArenaScreens(s);
+			AddArenaScreens(s, enemySlots);
 			GiveTeam(s);
 			// The arena's battle camera prefab and its move marker (art: a blank placeholder).
 			Engine.CreatePrefab("camera/BattleMainCamera").AddComponent<Camera>().gameObject.tag = "MainCamera";
