@@ -111,10 +111,9 @@ public class PvpArenaUI : MonoBehaviour
 	private void getMyReward()
 	{
 		PvpArenaInfoUI.Instance.DisableRewardState();
-		Debug.Log("preseason reward : " + PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward);
-		// This null check comes after the log line above has already read _pvpArenaInfo.
 		if (PvpArenaManager.Instance._pvpArenaInfo != null)
 		{
+			Debug.Log("preseason reward : " + PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward);
 			// The server codes are 0 for not yet claimed, which sends the claim, 1 for already
 			// claimed, and 2 for no data. Any other value shows as an error code.
 			switch (PvpArenaManager.Instance._pvpArenaInfo.pre_season_reward)
