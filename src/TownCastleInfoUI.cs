@@ -197,8 +197,8 @@ public class TownCastleInfoUI : MonoBehaviour
 
         // UpdateTopInfo reads _info.tableData without a null check, so info must have table data.
         UpdateTopInfo();
-        UpdateUI();
         UpdatePlaceHero();
+        UpdateUI();
     }
     
     public void UpdateTopInfo()
@@ -319,8 +319,7 @@ public class TownCastleInfoUI : MonoBehaviour
 
 
             // Must run after the fight point total is set, because it reads
-            // m_CurrentObjectFightPoint. Show runs UpdatePlaceHero after UpdateUI, so on that path
-            // this call still sees the previous total.
+            // m_CurrentObjectFightPoint. Show runs UpdatePlaceHero before UpdateUI for that.
             CalculateCurrentObjectInfo();
 
             // The 3D model is rebuilt only when the table row changes, for example after an

@@ -90,6 +90,7 @@ public class TownTests
 			ui._staticLabel_CastleObjectInfo_Tip = Widgets(ui.gameObject, 3);
 			ui._guardianSlots = Screens.Children<GuardianSlotUI>(ui.gameObject, "GuardianSlot", 4);
 			ui._spritePlaceHeros = Screens.Children<UISprite>(ui.gameObject, "PlaceHero", 5);
+			ui._spritePlaceHeroSlot1Grades = Screens.Children<UISprite>(ui.gameObject, "PlaceHeroGrade", 5);
 		});
 		Scenes.Add<TownGateInfoUI>(ngui, "TownGateInfoUI");
 		Scenes.Add<TownObjectUpgradeUI>(ngui, "TownObjectUpgradeUI");
@@ -370,6 +371,31 @@ public class TownTests
 			Assert.Equal(2, TownInfo.Instance.GuardianList.guardian_list[0]._tableData.Grade);
 			Assert.True(s.RunUntil(() => GuardianInfoUI.Instance._lblGrade.text == "2"), "the open guardian screen kept the old grade");
 			Assert.False(GuardianInfoUI.Instance._label_UpgradeTime.gameObject.activeSelf);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
+	/// The castle screen, opened from the castle, counts the fight point of the party's heroes
+	/// (the knight leading it) and the make bonus that point gives.
+	/// </summary>
+	[Fact]
+	public void TheCastleScreenCountsThePartysFightPoint()
+	{
+		using (GameSession s = new GameSession())
+		{
+			GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+			BuildTown(s, () => TownReply(false, Buildings()))["hero_inven"] = body =>
+				new { hero_inven_count = 50, hero = account.heroes, party = new[] { new[] { 901, 0, 0, 0, 0 }, new int[5], new int[5] }, hero_master_ids = new int[0] };
+			HeroInven.Instance.Send_C2S_Hero_Inven();
+			Assert.True(s.RunUntil(() => HeroInven.Instance.HeroInvenData.party[0][0] == 901));
+
+			TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle).ClickTownObject();
+			Assert.True(s.RunUntil(() => TownCastleInfoUI.Instance.gameObject.activeSelf, 2), string.Join("\n", s.Exceptions));
+			int power = HeroUIDataManager.Instance.GetHeroFightRatio(HeroInven.Instance.GetHeroInfo(901));
+			Assert.True(power > 0);
+			Assert.Equal(power.ToString(), TownCastleInfoUI.Instance.FightPointLabel.text);
+			Assert.Equal(HeroUIDataManager.Instance.GetHeroFightRatioPlus(power) + "%", TownCastleInfoUI.Instance.PlusPercentageLabel.text);
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
