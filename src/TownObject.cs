@@ -470,8 +470,9 @@ public class TownObject : MonoBehaviour {
 			}
 			else if (_townCharacterList[i]._guardianInfo != null)
 			{
-				// A guardian is kept only if its table_id appears in the hero uid array.
-				if (Array.Find(heroUID, rsh => rsh == _townCharacterList[i]._guardianInfo.table_id) == 0)
+				// A guardian is kept only while the guardian list holds its table_id.
+				if (TownInfo.Instance.GuardianList == null || TownInfo.Instance.GuardianList.guardian_list == null || 
+				    Array.Find(TownInfo.Instance.GuardianList.guardian_list, rsh => rsh.table_id == _townCharacterList[i]._guardianInfo.table_id) == null)
 				{
 					Destroy(_townCharacterList[i].gameObject);
 					_townCharacterList.Remove(_townCharacterList[i]);

@@ -401,6 +401,38 @@ public class TownTests
 	}
 
 	/// <summary>
+	/// A rare guardian among the town's guardians walks at the castle once the town info puts
+	/// the castle up again, and stays there.
+	/// </summary>
+	[Fact]
+	public void TheCastleKeepsItsRareGuardian()
+	{
+		using (GameSession s = new GameSession())
+		{
+			BuildTown(s, () => TownReply(false, Buildings()), () => new object[]
+			{
+				new { table_id = 1001, level = 1, is_upgrade = false, upgrade_end_seconds = 0 },
+				new { table_id = 6001, level = 1, is_upgrade = false, upgrade_end_seconds = 0 }
+			});
+			// The options screen, whose joystick mode a town character's state reads.
+			Scenes.Add<GameOptionsUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "GameOptionsUI", g =>
+			{
+				g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
+				g.Lbl_options = Widgets(g.gameObject, 15);
+			});
+			TownInfo.Instance.Send_C2S_Guardian_List(ClientSocket.Instance._loginResult.userID);
+			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list.Length == 2));
+			TownInfo.Instance.Send_C2S_TownInfo(false);
+
+			TownObject castle = TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kCastle);
+			Assert.True(s.RunUntil(() => castle._townCharacterList.Any(c => c._guardianInfo != null && c._guardianInfo.table_id == 6001), 2), "the rare guardian is not at the castle");
+			s.Frames(2);
+			Assert.True(castle._townCharacterList.Single(c => c._guardianInfo != null) != null);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
 	/// The town battle screens as the UI scene holds them: the mode screen, the battle lobby with
 	/// its ranking, the raid log (its tabs wired to OnTabChanged) and the looted history.
 	/// </summary>
