@@ -437,7 +437,7 @@ public class JapanDrawUI : MonoBehaviour
 	}
 	private void ShowCurDrawInfoFrame()
 	{
-		for (int i = 0; i < drawObjList.Count; i++)
+		for (int i = 0; i < drawInfoList.Count; i++)
 		{
 			if (drawInfoList[i].location == CurDrawInfo.location)
 			{
