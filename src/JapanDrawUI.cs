@@ -486,7 +486,10 @@ public class JapanDrawUI : MonoBehaviour
 		{
 			for (int i = 0; i < allEffectsObjList.Count; i++)
 			{
-				allEffectsObjList[i].SetActive(false);
+				if (allEffectsObjList[i] != null)
+				{
+					allEffectsObjList[i].SetActive(false);
+				}
 			}
 		}
 		JapanDrawStars.Instance.ShowSkipBtn();
@@ -883,13 +886,14 @@ public class JapanDrawUI : MonoBehaviour
 	public GameObject AddEffect(GameObject posObj, EffectID effectID, bool attach, JpEffectType type = JpEffectType.kNormal)
 	{
 		// Normal effects are cached by id. A second request restarts the existing object by
-		// toggling it off and on, so each id has at most one normal instance. Background and fire
+		// toggling it off and on, so each id has at most one live normal instance; one that its
+		// DestroyTimer has destroyed is passed over and a new one created. Background and fire
 		// effects skip the cache, so every call creates a new one.
 		if (type == JpEffectType.kNormal && allEffectsIdList.Count > 0)
 		{
 			for (int i = 0; i < allEffectsIdList.Count; i++)
 			{
-				if (allEffectsIdList[i] == effectID)
+				if (allEffectsIdList[i] == effectID && allEffectsObjList[i] != null)
 				{
 					allEffectsObjList[i].SetActive(false);
 					allEffectsObjList[i].SetActive(true);
