@@ -28,11 +28,10 @@ public class GetCollectItemUI : MonoBehaviour
         _label_Count.text = string.Format("X {0}", count.ToString("#,##0"));
 
         _appearAnimation.Play("appear");
-        // Hide is started by name so the pop-up closes one second after showing. Calling Show
-        // again before then starts a second timer.
-        StartCoroutine("Hide");
-
         gameObject.SetActive(true);
+        // Hide is started by name, once the pop-up is active, so it closes one second after
+        // showing. Calling Show again before then starts a second timer.
+        StartCoroutine("Hide");
     }
 
     private IEnumerator Hide()

@@ -400,4 +400,39 @@ public class ItemTests
 			Assert.Empty(s.Exceptions);
 		}
 	}
+
+	/// <summary>
+	/// An event item gathered in the arena: the server's count shows on the gathered-item pop-up,
+	/// which hides again a second later.
+	/// </summary>
+	[Fact]
+	public void AGatheredEventItemPopsUpAndHidesAfterASecond()
+	{
+		using (GameSession s = Screens.Session())
+		{
+			Scenes.Add<EventCollectUI>(Screens.Ngui, "EventCollectUI", e =>
+			{
+				int types = Enum.GetValues(typeof(EventGatherType)).Length;
+				e._toggle_EventType = Screens.Children<UIToggle>(e.gameObject, "Type", types);
+				e._sprite_Lock = Screens.Children<UISprite>(e.gameObject, "Lock", types);
+				e._label_EventName = Screens.Children<UILabel>(e.gameObject, "Name", types);
+				e._rewardSlot = Screens.Children<EventCollectRewardSlotUI>(e.gameObject, "Reward", 3);
+			});
+			GetCollectItemUI popup = Scenes.Add<GetCollectItemUI>(Screens.Ngui, "GetCollectItemUI");
+			s.Server.Reply = (name, body) => name == "event_gather_list" ? new S2C_Event_Gather_List { event_list = new[] { new GatherEventInfo {
+				event_id = 42, event_type = (int)EventGatherType.kPvpArena, gather_item_table_id = 9001, is_active = true, event_name = "Arena hunt", end_time_seconds = 7200,
+				reward_list = new System.Collections.Generic.Dictionary<int, GatherRewardItemInfo>() } } } : null;
+			TownLobbyUI.Instance.OnEventCollectButtonClick();
+			s.Request("event_gather_list");
+			Assert.True(s.RunUntil(() => UserInfo.Instance._event_Gather_List != null));
+
+			Assert.True(s.Server.Push("pvp_arena_geteventgatheritem", new S2C_Pvp_Arena_GetEventGatherItem { eventGartherItemCount = 3 }));
+			Assert.True(s.RunUntil(() => popup.gameObject.activeSelf), "the pop-up did not show");
+			Assert.Equal("X 3", popup._label_Count.text);
+			float shown = Time.time;
+			Assert.True(s.RunUntil(() => !popup.gameObject.activeSelf), "the pop-up did not hide");
+			Assert.True(Time.time - shown >= 0.9f);
+			Assert.Empty(s.Exceptions);
+		}
+	}
 }
