@@ -1152,12 +1152,12 @@ public class AchievementUI : MonoBehaviour {
 				}
 				break;
 			case MissionTypeEnum.kAchievement:
-				// Achievements use status index 6, so this needs at least seven tabs and signs.
-				if ( 0L < finish_time && _updateTimeNewSigns[6] < finish_time ) {
-					_newSignStatus[6] = 1;
+				// Achievements use the achievement tab's sign, index 4 (the fifth tab).
+				if ( 0L < finish_time && _updateTimeNewSigns[TAB_ACHIEVEMET] < finish_time ) {
+					_newSignStatus[TAB_ACHIEVEMET] = 1;
 				}
-				else if (_newSignStatus[6] == 0){
-					_newSignStatus[6] = 2;
+				else if (_newSignStatus[TAB_ACHIEVEMET] == 0){
+					_newSignStatus[TAB_ACHIEVEMET] = 2;
 				}
 				break;
 			// Event mission types never set a sign.

@@ -91,6 +91,28 @@ public class EventTests
 	}
 
 	/// <summary>
+	/// An achievement with its reward pending marks the achievement tab, the fifth, with a sign
+	/// when the mission list is built.
+	/// </summary>
+	[Fact]
+	public void PendingAchievementMarksTheAchievementTab()
+	{
+		using (GameSession s = Session())
+		{
+			AchievementUI ui = AddAchievementUI();
+			s.Server.Reply = (name, body) => name == "achieve_list"
+				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now }, new AchieveInfo { id = 6, count = 1, reward = true, update_time = Now } }, update_time = Now }
+				: null;
+			Level(s, 2);
+
+			TownLobbyUI.Instance.OnAchievementButtonClick();
+			Assert.True(s.RunUntil(() => ui._slotContinue._info != null && ui._slotContinue._info.id == 2));
+			Assert.True(ui._spriteNewSigns[4].gameObject.activeSelf || ui._spriteHaveSigns[4].gameObject.activeSelf);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
 	/// Achievement rules: below the achievement level the screen stays shut and says why. A claim the
 	/// server finds not yet reached says so, and its OK drops the stored list so the next list
 	/// request asks for all of it; a claim it finds already made clears the claim and says so.
