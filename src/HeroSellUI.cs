@@ -82,9 +82,9 @@ public class HeroSellUI : MonoBehaviour
 		}
 
 		_slotCount = herolist.Count;
-		// With no heroes, no cards are rebuilt, and Setup still sets the total count to 0.
-		if (_slotCount > 0)
-			CreateSlot();
+		// The cards are rebuilt even with no heroes, so the old cards go and Setup sets the total
+		// count to 0.
+		CreateSlot();
 
 		Setup();
 	}

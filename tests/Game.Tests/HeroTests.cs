@@ -1045,6 +1045,37 @@ public class HeroTests
 	}
 
 	/// <summary>
+	/// Dismantle again once the only free hero is gone: the list offers no hero and no card.
+	/// </summary>
+	[Fact]
+	public void DismantleAgainOffersNoCardOnceNoHeroIsFree()
+	{
+		using (GameSession s = new GameSession())
+		{
+			List<object> heroes = new List<object> { Hero(11, 1001, 5), Hero(12, 1002, 3) };
+			HeroScreens(s, heroes, new[] { 11, 0, 0 });
+			s.Server.Reply = Also(s.Server.Reply, "hero_resolve", body =>
+			{
+				heroes.RemoveAt(1);
+				return null;
+			});
+			OpenHeroes(s);
+			HeroListUI.Instance.OnClickSellHeroChoose();
+			HeroSellUI.Instance.Obj_Root.GetComponentsInChildren<HeroCard>()[0].OnClickCard();
+			HeroSellUI.Instance.OnClickOk();
+			Screens.Ok();
+			s.Request("hero_inven", 2);
+			Assert.True(s.RunUntil(() => HeroInven.Instance.GetHeroInfo(12) == null));
+
+			HeroListUI.Instance.OnClickSellHeroChoose();
+			s.Frames(1);
+			Assert.Equal("0", HeroSellUI.Instance.Lbl_AllCount.text);
+			Assert.Empty(HeroSellUI.Instance.Obj_Root.GetComponentsInChildren<HeroCard>());
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// The picture book shows the heroes the account has had unveiled; a hero's card opens
 	/// its page, and with its 20 fragments it is compounded: the new hero is among the heroes the
 	/// client asks for again, its fragments are spent and the book unveils it.
