@@ -131,6 +131,7 @@ public class HeroStarArray : MonoBehaviour
     public void UpdateUI()
     {
         switchState(SpecializeState.Main);
+        starArrayId = HeroStarArrayManager.Instance.GetStarArrayList();
         for (int i = 0; i < _starSlotUI.Length; i++)
         {
             if (i < ATTRIBUTE_MAX)
