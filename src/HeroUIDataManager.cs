@@ -196,6 +196,9 @@ public class HeroUIDataManager : MonoBehaviour
             // 장비
             ItemInfo item;
             ItemTableData itemtableData;
+            // The set the hero's items complete (SetSetItem); cleared after the first matching item
+            // so the set bonus is counted once.
+            int setID = heroCharacter._setItem != null ? heroCharacter._setItem.SetID : 0;
             // Option type codes: 1/2 are attack flat/rate, 3/4 defence flat/rate, 9/10 max HP
             // flat/rate. Any other code is ignored here.
             for (int i = 0; i < heroCharacter._itemList.Count; i++)
@@ -231,7 +234,6 @@ public class HeroUIDataManager : MonoBehaviour
                     }
                 }
                 // Set효과 계산
-                int setID = 0;
                 if (0 < setID && itemtableData.SetID == setID)
                 {
                     setID = 0;

@@ -732,6 +732,26 @@ public class AdventureTests
 	}
 
 	/// <summary>
+	/// The knight wearing both pieces of the guard set fights with the set's 5000 attack.
+	/// </summary>
+	[Fact]
+	public void AFullSetAddsItsBonusInBattle()
+	{
+		using (GameSession s = Session())
+		{
+			GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+			account.heroes[0] = new { uid = 901, hero_table_id = 1001, level = 1, weapon_id = 701, armor_id = 702, skill_list = new System.Collections.Generic.Dictionary<int, int> { { 1101, 1 } } };
+			Answer(s, (name, body) => name == "item_inven"
+				? new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 701, item_table_id = 5101, stack_count = 1 }, new ItemInfo { uid = 702, item_table_id = 5102, stack_count = 1 } } } : null);
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			StartKnightStage(s, (name, body) => null);
+			HeroCharacter knight = (HeroCharacter)PlayerManager.Instance.GetPlayCharacter();
+			Assert.True(knight.GetAttackPoint(null) > 5000);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// A hero swapped in battle: the party slot of the hero swapped out shows its swap
 	/// cooldown, its shade and its count, while the cooldown runs.
 	/// </summary>
