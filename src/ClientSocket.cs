@@ -789,18 +789,18 @@ public class ClientSocket : MonoBehaviour {
 	
 	
 	public string GetBindURL(){
-		return string.Format("http://{0}/users/bind_request.php", clientLoginInfo.login_server);
+		return string.Format("https://{0}/users/bind_request.php", clientLoginInfo.login_server);
 	}
 	
 	
 	public string GetChangePasswordURL(){
-		return string.Format("http://{0}/users/reset_request.php", clientLoginInfo.login_server);
+		return string.Format("https://{0}/users/reset_request.php", clientLoginInfo.login_server);
 	}
 	
 	
 	public string GetLoginURL(){
 		
-		return string.Format("http://{0}/users/login.php", clientLoginInfo.login_server);
+		return string.Format("https://{0}/users/login.php", clientLoginInfo.login_server);
 		
 	}
 	

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -164,54 +167,76 @@ public class AccountTests
 	}
 
 	/// <summary>
-	/// The account web server (users/*.php) on a free loopback port: answer(path, form body)
-	/// gives the JSON reply, or null for a server error.
+	/// The account web server (users/*.php) over https on a free loopback port, with a certificate
+	/// of its own that the current user trusts while it runs: answer(path, form body) gives the JSON
+	/// reply, or null for a server error.
 	/// </summary>
 	sealed class AccountWeb : IDisposable
 	{
-		readonly HttpListener _http = new HttpListener();
+		readonly TcpListener _tcp = new TcpListener(IPAddress.Loopback, 0);
+		readonly X509Store _root = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
+		readonly X509Certificate2 _certificate;
 		public readonly List<string> Requests = new List<string>();
 		public readonly string Host;
 
 		public AccountWeb(Func<string, string, string> answer)
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			Host = "127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			_http.Prefixes.Add("http://" + Host + "/");
-			_http.Start();
+			using (RSA rsa = RSA.Create(2048))
+			{
+				CertificateRequest request = new CertificateRequest("CN=127.0.0.1", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+				SubjectAlternativeNameBuilder names = new SubjectAlternativeNameBuilder();
+				names.AddIpAddress(IPAddress.Loopback);
+				names.AddDnsName("localhost");
+				request.CertificateExtensions.Add(names.Build());
+				using (X509Certificate2 made = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1)))
+					_certificate = X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pfx), null);
+			}
+			_root.Open(OpenFlags.ReadWrite);
+			_root.Add(X509CertificateLoader.LoadCertificate(_certificate.RawData));
+			_tcp.Start();
+			Host = "127.0.0.1:" + ((IPEndPoint)_tcp.LocalEndpoint).Port;
 			new Thread(() =>
 			{
 				try
 				{
 					while (true)
 					{
-						HttpListenerContext context = _http.GetContext();
-						string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-						lock (Requests)
+						using (TcpClient client = _tcp.AcceptTcpClient())
+						using (SslStream ssl = new SslStream(client.GetStream()))
 						{
-							Requests.Add(context.Request.Url.AbsolutePath + "?" + body);
+							ssl.AuthenticateAsServer(_certificate);
+							StreamReader reader = new StreamReader(ssl, Encoding.ASCII);
+							string path = reader.ReadLine().Split(' ')[1];
+							int length = 0;
+							for (string line = reader.ReadLine(); line != string.Empty; line = reader.ReadLine())
+								if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+									length = int.Parse(line.Substring(15));
+							char[] body = new char[length];
+							reader.ReadBlock(body, 0, length);
+							lock (Requests)
+							{
+								Requests.Add(path + "?" + new string(body));
+							}
+							string reply = answer(path, new string(body));
+							byte[] bytes = Encoding.UTF8.GetBytes(reply ?? string.Empty);
+							ssl.Write(Encoding.ASCII.GetBytes((reply == null ? "HTTP/1.1 500 Internal Server Error" : "HTTP/1.1 200 OK")
+								+ "\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n"));
+							ssl.Write(bytes);
 						}
-						string reply = answer(context.Request.Url.AbsolutePath, body);
-						context.Response.StatusCode = reply == null ? 500 : 200;
-						byte[] bytes = Encoding.UTF8.GetBytes(reply ?? string.Empty);
-						context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-						context.Response.Close();
 					}
 				}
-				catch (HttpListenerException)
+				catch (Exception)
 				{
-				}
-				catch (ObjectDisposedException)
-				{
+					// Stopped, or a client that dropped the connection; the test fails on what it then shows.
 				}
 			}) { IsBackground = true }.Start();
 		}
 
 		public void Dispose()
 		{
-			_http.Close();
+			_tcp.Stop();
+			_root.Remove(_certificate);
+			_root.Dispose();
 		}
 	}
 
