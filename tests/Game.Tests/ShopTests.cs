@@ -695,7 +695,7 @@ public class ShopTests
 				JapanDrawResult.Instance.OnClickOk();
 				Assert.True(s.RunUntil(() => draw.drawInfoList.Count == 1 && draw.gameObject.activeSelf), "the pools were not shown again");
 				s.Frames(2);
-				Assert.Single(draw.GetComponentsInChildren<JapanDrawSlot>().Where(slot => slot.gameObject.activeSelf));
+				Assert.Single(draw.GetComponentsInChildren<JapanDrawSlot>(), slot => slot.gameObject.activeSelf);
 				LobbyParts.NoJobExceptions(s);
 			}
 			finally
