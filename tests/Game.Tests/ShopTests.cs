@@ -581,8 +581,9 @@ public class ShopTests
 				manyDropTimes = 10, manyDropItemId = 3002, manyDropItemCount = 270, endTime = int.MaxValue, btnIcon = art + "heroes_btn.png", bgIcon = art + "heroes_bg.png" };
 			DrawInfo other = new DrawInfo { id = 12, name = "Items", dropType = 1, getType = 1, location = 2, oneDropItemId = 3001, oneDropItemCount = 100, endTime = int.MaxValue, btnIcon = art + "items_btn.png", bgIcon = art + "items_bg.png" };
 			BoxInfo prize = new BoxInfo { type = 1, itemId = 3001, itemNum = 500, itemCount = 1 };
+			DrawInfo[] pools = { other, pool };
 			LobbyParts.Serve(s, (name, body) =>
-				name == "draw_list" ? new S2C_DrawList { serverTime = 1000, info = new[] { other, pool } }
+				name == "draw_list" ? new S2C_DrawList { serverTime = 1000, info = pools }
 				: name == "draw_draw" ? (object)new S2C_Draw_draw { result = 0, boxInfo = new[] { prize } } : null);
 			LobbyParts.EmptyBag(s);
 			LobbyParts.Need<BannerUI>("BannerUI");
@@ -631,71 +632,22 @@ public class ShopTests
 				Assert.Equal(1, s.Count("draw_draw"));
 
 				// The reveal is skipped to the results, one card a prize; their OK goes back to the
-				// pools, asked for again, and to the new balances.
+				// pools, asked for again (the items pool has ended, so one slot stays hidden), and to
+				// the new balances.
 				Assert.True(JapanDrawStars.Instance._skipBtn.activeSelf);
 				JapanDrawStars.Instance.OnClickSkip();
 				ResultCard card = Assert.Single(JapanDrawResult.Instance._grid.GetComponentsInChildren<ResultCard>());
 				Assert.Equal("x500", card.lbl_num.text);
 				Assert.False(JapanDrawStars.Instance._skipBtn.activeSelf);
 				int userInfos = s.Count("user_info");
+				pools = new[] { pool };
 				JapanDrawResult.Instance.OnClickOk();
 				Assert.False(JapanDrawResult.Instance.gameObject.activeSelf);
 				s.Request("draw_list", lists + 1);
 				s.Request("user_info", userInfos);
-				Assert.True(s.RunUntil(() => draw.gameObject.activeSelf), "the pools were not shown again");
-				LobbyParts.NoJobExceptions(s);
-			}
-			finally
-			{
-				Engine.LevelLoaded -= scene;
-			}
-		}
-	}
-
-	/// <summary>
-	/// After a draw, the pools are asked for again; when one has ended and the reply lists fewer
-	/// pools than the screen has slots, the pools are shown again with the spare slot hidden.
-	/// </summary>
-	[Fact]
-	public void FewerPoolsAfterADrawAreShownAgain()
-	{
-		using (GameSession s = new GameSession())
-		{
-			// The pools' art is not on this machine: its downloads fail.
-			string art = "file://" + Application.persistentDataPath + "/cdn/png/english/";
-			DrawInfo pool = new DrawInfo { id = 11, name = "Heroes", dropType = 1, getType = 1, location = 1, oneDropItemId = 3002, oneDropItemCount = 30, endTime = int.MaxValue, btnIcon = art + "heroes_btn.png", bgIcon = art + "heroes_bg.png" };
-			DrawInfo other = new DrawInfo { id = 12, name = "Items", dropType = 1, getType = 1, location = 2, oneDropItemId = 3001, oneDropItemCount = 100, endTime = int.MaxValue, btnIcon = art + "items_btn.png", bgIcon = art + "items_bg.png" };
-			DrawInfo[] pools = { other, pool };
-			LobbyParts.Serve(s, (name, body) =>
-				name == "draw_list" ? new S2C_DrawList { serverTime = 1000, info = pools }
-				: name == "draw_draw" ? (object)new S2C_Draw_draw { result = 0, boxInfo = new[] { new BoxInfo { type = 1, itemId = 3001, itemNum = 500, itemCount = 1 } } } : null);
-			LobbyParts.EmptyBag(s);
-			LobbyParts.Need<BannerUI>("BannerUI");
-			Engine.LevelNames.Add("Draw");
-			Action<string> scene = level => { if (level == "Draw") AddLuckyBoxScene(); };
-			Engine.LevelLoaded += scene;
-			try
-			{
-				// The lobby asks for the pools for its banners and so takes their replies.
-				int lists = s.Count("draw_list");
-				TownLobbyUI.Instance.Send_DrawList();
-				s.Request("draw_list", lists);
-				s.Frames(2);
-				Cleared(s, Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
-				TownLobbyUI.Instance.OnClickDrawButton();
-				Assert.True(s.RunUntil(() => JapanDrawUI.Instance != null && JapanDrawUI.Instance.drawInfoList.Count == 2), "the pools were not listed");
-				JapanDrawUI draw = JapanDrawUI.Instance;
-				draw.drawBtn_One_One.OnClickDrawBtn();
-				Screens.Ok();
-				Assert.True(s.RunUntil(() => draw.boxInfo != null && draw.boxInfo.Length == 1), "the prizes were not kept");
-				JapanDrawStars.Instance.OnClickSkip();
-
-				// The items pool has ended: the list asked for on OK holds the heroes pool alone.
-				pools = new[] { pool };
-				JapanDrawResult.Instance.OnClickOk();
 				Assert.True(s.RunUntil(() => draw.drawInfoList.Count == 1 && draw.gameObject.activeSelf), "the pools were not shown again");
 				s.Frames(2);
-				Assert.Single(draw.GetComponentsInChildren<JapanDrawSlot>(), slot => slot.gameObject.activeSelf);
+				Assert.Single(slots, slot => slot.gameObject.activeSelf);
 				LobbyParts.NoJobExceptions(s);
 			}
 			finally
