@@ -535,7 +535,7 @@ public class TownInfo : MonoBehaviour
 		}
 	}
 
-	GuardianInfo GetGuardian(int tableId)
+	public GuardianInfo GetGuardian(int tableId)
 	{
 		if (GuardianList == null || GuardianList.guardian_list == null)
 		{

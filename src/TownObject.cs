@@ -471,8 +471,7 @@ public class TownObject : MonoBehaviour {
 			else if (_townCharacterList[i]._guardianInfo != null)
 			{
 				// A guardian is kept only while the guardian list holds its table_id.
-				if (TownInfo.Instance.GuardianList == null || TownInfo.Instance.GuardianList.guardian_list == null || 
-				    Array.Find(TownInfo.Instance.GuardianList.guardian_list, rsh => rsh.table_id == _townCharacterList[i]._guardianInfo.table_id) == null)
+				if (TownInfo.Instance.GetGuardian(_townCharacterList[i]._guardianInfo.table_id) == null)
 				{
 					Destroy(_townCharacterList[i].gameObject);
 					_townCharacterList.Remove(_townCharacterList[i]);
