@@ -223,17 +223,25 @@ static class Screens
 	}
 
 	/// <summary>
+	/// The options screen under this root, whose joystick mode a character's state reads.
+	/// </summary>
+	public static void AddOptions(GameObject root)
+	{
+		Scenes.Add<GameOptionsUI>(root, "GameOptionsUI", g =>
+		{
+			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
+			g.Lbl_options = Children<UILabel>(g.gameObject, "Option", 15);
+		});
+	}
+
+	/// <summary>
 	/// The screens the scenes hold for every battle mode, and the battle overlay prefab on the UI
 	/// scene's links.
 	/// </summary>
 	public static void AddBattleBase()
 	{
 		LinkObjects.Instance.advQuestWithNoJoyStick = AdvQuestPrefab();
-		Scenes.Add<GameOptionsUI>(Ngui, "GameOptionsUI", g =>
-		{
-			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
-			g.Lbl_options = Children<UILabel>(g.gameObject, "Option", 15);
-		});
+		AddOptions(Ngui);
 		// The account's level-up effect, hidden until a level-up plays it; its clip's events show the
 		// levels and open the level-up box.
 		Scenes.Add<AccountLevelUpEffect>(Ngui, "AccountLevelUpEffect", e => Scenes.With<AnimationEvent2>(e._effectObj = Scenes.Inactive(e.gameObject, "Effect")));

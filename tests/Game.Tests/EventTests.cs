@@ -493,6 +493,22 @@ public class EventTests
 		}
 	}
 
+	/// <summary>
+	/// The collect event screen as the UI scene holds it: a tab, lock and name per gather type,
+	/// and three reward tiers.
+	/// </summary>
+	internal static EventCollectUI AddCollectUI()
+	{
+		return Scenes.Add<EventCollectUI>(Ngui, "EventCollectUI", e =>
+		{
+			int types = Enum.GetValues(typeof(EventGatherType)).Length;
+			e._toggle_EventType = Children<UIToggle>(e.gameObject, "Type", types);
+			e._sprite_Lock = Children<UISprite>(e.gameObject, "Lock", types);
+			e._label_EventName = Children<UILabel>(e.gameObject, "Name", types);
+			e._rewardSlot = Children<EventCollectRewardSlotUI>(e.gameObject, "Reward", 3);
+		});
+	}
+
 	static GatherEventInfo Gathering(int claimed)
 	{
 		return new GatherEventInfo
@@ -522,14 +538,7 @@ public class EventTests
 	{
 		using (GameSession s = Session())
 		{
-			EventCollectUI ui = Scenes.Add<EventCollectUI>(Ngui, "EventCollectUI", e =>
-			{
-				int types = Enum.GetValues(typeof(EventGatherType)).Length;
-				e._toggle_EventType = Children<UIToggle>(e.gameObject, "Type", types);
-				e._sprite_Lock = Children<UISprite>(e.gameObject, "Lock", types);
-				e._label_EventName = Children<UILabel>(e.gameObject, "Name", types);
-				e._rewardSlot = Children<EventCollectRewardSlotUI>(e.gameObject, "Reward", 3);
-			});
+			EventCollectUI ui = AddCollectUI();
 			Array.ForEach(ui._rewardSlot, r => r.gameObject.AddComponent<UIButton>());
 			int claimed = 0;
 			s.Server.Reply = (name, body) =>

@@ -410,14 +410,7 @@ public class ItemTests
 	{
 		using (GameSession s = Screens.Session())
 		{
-			Scenes.Add<EventCollectUI>(Screens.Ngui, "EventCollectUI", e =>
-			{
-				int types = Enum.GetValues(typeof(EventGatherType)).Length;
-				e._toggle_EventType = Screens.Children<UIToggle>(e.gameObject, "Type", types);
-				e._sprite_Lock = Screens.Children<UISprite>(e.gameObject, "Lock", types);
-				e._label_EventName = Screens.Children<UILabel>(e.gameObject, "Name", types);
-				e._rewardSlot = Screens.Children<EventCollectRewardSlotUI>(e.gameObject, "Reward", 3);
-			});
+			EventTests.AddCollectUI();
 			GetCollectItemUI popup = Scenes.Add<GetCollectItemUI>(Screens.Ngui, "GetCollectItemUI");
 			s.Server.Reply = (name, body) => name == "event_gather_list" ? new S2C_Event_Gather_List { event_list = new[] { new GatherEventInfo {
 				event_id = 42, event_type = (int)EventGatherType.kPvpArena, gather_item_table_id = 9001, is_active = true, event_name = "Arena hunt", end_time_seconds = 7200,

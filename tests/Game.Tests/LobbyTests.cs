@@ -133,6 +133,20 @@ public class LobbyTests
 	}
 
 	/// <summary>
+	/// The notice ticker under the NGUI root, with its rolling label.
+	/// </summary>
+	internal static InGameNoticeUI AddTicker(GameObject ngui)
+	{
+		return Scenes.Add<InGameNoticeUI>(ngui, "InGameNoticeUI", n =>
+		{
+			GameObject roll = new GameObject("_rollLabels");
+			roll.transform.parent = n.transform;
+			n._rollLabels = roll.AddComponent<UILabel>();
+			roll.AddComponent<TweenPosition>().enabled = false;
+		});
+	}
+
+	/// <summary>
 	/// The server's notices roll through the ticker one by one, a batch that comes while
 	/// titles still wait is dropped; the notice board lists the notices and shows the notice page,
 	/// whose exit button comes once the page has loaded.
@@ -148,13 +162,7 @@ public class LobbyTests
 			GameObject ngui = GameObject.Find("UIRoot");
 			AnnouncementUI board = Scenes.Add<AnnouncementUI>(ngui, "AnnouncementUI");
 			Scenes.Add<HTMLView>(ngui, "HTMLView");
-			InGameNoticeUI ticker = Scenes.Add<InGameNoticeUI>(ngui, "InGameNoticeUI", n =>
-			{
-				GameObject roll = new GameObject("_rollLabels");
-				roll.transform.parent = n.transform;
-				n._rollLabels = roll.AddComponent<UILabel>();
-				roll.AddComponent<TweenPosition>().enabled = false;
-			});
+			InGameNoticeUI ticker = AddTicker(ngui);
 			Settled(s);
 			Push(s, PacketType.InGameNotice, new S2C_InGameNotice { msgNotice = new GameNoticeMsg[] { new GameNoticeMsg { msg = "Maintenance at 03:00" }, new GameNoticeMsg { msg = "Double gold today" } } });
 			Assert.True(s.RunUntil(() => ticker._rollSubtitles.activeSelf));

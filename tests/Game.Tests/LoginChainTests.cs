@@ -33,13 +33,7 @@ public class LoginChainTests
 		{
 			GameObject ngui = GameObject.Find("UIRoot");
 			AnnouncementUI board = Scenes.Add<AnnouncementUI>(ngui, "AnnouncementUI");
-			InGameNoticeUI ticker = Scenes.Add<InGameNoticeUI>(ngui, "InGameNoticeUI", n =>
-			{
-				GameObject roll = new GameObject("_rollLabels");
-				roll.transform.parent = n.transform;
-				n._rollLabels = roll.AddComponent<UILabel>();
-				roll.AddComponent<TweenPosition>().enabled = false;
-			});
+			InGameNoticeUI ticker = LobbyTests.AddTicker(ngui);
 			Assert.True(s.RunUntil(() => s.Count("activity_info") == 2));
 			Object.Destroy(ticker.gameObject);
 			Object.Destroy(board.gameObject);

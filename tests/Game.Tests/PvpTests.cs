@@ -373,11 +373,7 @@ public class PvpTests
 		Scenes.Add<AccountLevelUpEffect>(root, "AccountLevelUpEffect");
 		Scenes.Add<ArenaSocket>(null, "ArenaSocket");
 		Scenes.Add<GuildAtlarUIManager>(root, "GuildAtlarUIManager", g => g.StaticLabels = Screens.Children<UILabel>(g.gameObject, "Label", 3));
-		Scenes.Add<GameOptionsUI>(root, "GameOptionsUI", g =>
-		{
-			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
-			g.Lbl_options = Screens.Children<UILabel>(g.gameObject, "Option", 15);
-		});
+		Screens.AddOptions(root);
 		// The arena's info panel sits in the arena screen, which hides itself as it wakes: the panel
 		// wakes, and asks for the arena info, as the screen first shows.
 		GameObject arenaScreen = Scenes.Add<PvpArenaUI>(root, "PvpArenaUI").gameObject;

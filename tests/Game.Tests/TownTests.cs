@@ -414,12 +414,7 @@ public class TownTests
 				new { table_id = 1001, level = 1, is_upgrade = false, upgrade_end_seconds = 0 },
 				new { table_id = 6001, level = 1, is_upgrade = false, upgrade_end_seconds = 0 }
 			});
-			// The options screen, whose joystick mode a town character's state reads.
-			Scenes.Add<GameOptionsUI>(UIManager.Instance._nguiLayerUIRoot.gameObject, "GameOptionsUI", g =>
-			{
-				g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
-				g.Lbl_options = Widgets(g.gameObject, 15);
-			});
+			Screens.AddOptions(Screens.Ngui);
 			TownInfo.Instance.Send_C2S_Guardian_List(ClientSocket.Instance._loginResult.userID);
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GuardianList.guardian_list.Length == 2));
 			TownInfo.Instance.Send_C2S_TownInfo(false);
@@ -800,11 +795,7 @@ public class TownTests
 		});
 		Scenes.Add<KnightDuelUI>(ngui, "KnightDuelUI");
 		LobbyParts.Need<ShopUI>("ShopUI");
-		Scenes.Add<GameOptionsUI>(ngui, "GameOptionsUI", g =>
-		{
-			g.accountPanel = Scenes.Add<mycardWebUI>(g.gameObject, "accountPanel");
-			g.Lbl_options = Widgets(g.gameObject, 15);
-		});
+		Screens.AddOptions(ngui);
 		Scenes.Add<TownBattleUI>(ngui, "TownBattleUI", ui =>
 		{
 			ui._label_Material = Widgets(ui.gameObject, 6);
