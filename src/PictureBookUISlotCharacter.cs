@@ -176,8 +176,8 @@ public class PictureBookUISlotCharacter : MonoBehaviour
 	
 	public void SetGradeStar(int grade)														
 	{
-		// Grades at or above the star count, or zero or below, leave the stars unchanged.
-		if(0 < grade && grade < _gradeStars.Length && _gradePosition != null)
+		// Grades above the star count, or zero or below, leave the stars unchanged.
+		if(0 < grade && grade <= _gradeStars.Length && _gradePosition != null)
 		{
 			UISprite gradeSprite = _gradeStars[0].GetComponent<UISprite>();
 			// Shifts the star row left by half its width to centre it; e.g. 40-pixel stars at
@@ -200,7 +200,7 @@ public class PictureBookUISlotCharacter : MonoBehaviour
 
 	public void SetEvolutionGradeStar(int grade)														
 	{
-		if(0 < grade && grade < _gradeStars.Length && _gradePosition != null)
+		if(0 < grade && grade <= _gradeStars.Length && _gradePosition != null)
 		{
 			UISprite gradeSprite = _gradeStars[0].GetComponent<UISprite>();
 			// Same as SetGradeStar with a 0.35 factor, for the tighter evolution layout.

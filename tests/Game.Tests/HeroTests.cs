@@ -284,6 +284,9 @@ public class HeroTests
 				Array.ForEach(c._gradeStars, star => star.AddComponent<UISprite>());
 				c._gradePosition = Child<UITable>(c, "Grade").gameObject;
 			}).gameObject).ToArray();
+			// The tabs, one a group of collections, each calling its handler.
+			u._tabs = new UIToggle[7];
+			Toggles(u, u._tabs, "OnClickTab1", "OnClickTab2", "OnClickTab3", "OnClickTab4", "OnClickTab5", "OnClickTab6", "OnClickTab7");
 			Arrays(u, 5);
 			u._slotPrefab = Engine.CreatePrefab("Prefabs/PictureBookSlot");
 			Scenes.With<PictureBookUISlotCharacter>(u._slotPrefab, c =>
@@ -1112,6 +1115,36 @@ public class HeroTests
 			Assert.Equal(0, ItemInven.Instance.GetItemCountByTableID(2002));
 			s.Request("book_hero_info", 1);
 			Assert.True(s.RunUntil(() => !slots[1]._veil.enabled));
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// A hero of the top grade shows all its stars: on its collection's tab its slot's star row is
+	/// centred for seven stars, and its line, opened after the Archer's first line, shows its seven
+	/// stars beside the Archer's two.
+	/// </summary>
+	[Fact]
+	public void PictureBookShowsEveryStarOfATopGradeHero()
+	{
+		using (GameSession s = new GameSession())
+		{
+			HeroScreens(s, new[] { Hero(11, 1001, 5) }, new[] { 11, 0, 0 });
+			s.Server.Reply = Also(s.Server.Reply, "book_hero_info", body => new S2C_Book_Hero_Info { take_hero_ids = new[] { new[] { 1, 1001 } } });
+			TownLobbyUI.Instance.OnClickPictureButton();
+			Assert.True(s.RunUntil(() => PictureBookUI.Instance.gameObject.activeSelf && !PictureBookUI.Instance._isUpdate));
+			Func<int[]> lineStars = () => PictureBookUI.Instance._evolutionCharStep2.Select(slot => slot.GetComponent<PictureBookUISlotCharacter>()._gradeStars.Count(star => star.activeSelf)).ToArray();
+			PictureBookUI.Instance._slotTable[0].GetComponentsInChildren<PictureBookUISlotCharacter>()[1].OnClickInfo();
+			Assert.Equal(new[] { 1, 2 }, lineStars());
+
+			PictureBookUI.Instance._tabs[1].value = true;
+			PictureBookUISlotCharacter marksman = PictureBookUI.Instance._slotTable[1].GetComponentsInChildren<PictureBookUISlotCharacter>()[1];
+			Assert.Equal(1003, marksman._heroData.ID);
+			Assert.Equal(7, marksman._gradeStars.Count(star => star.activeSelf));
+			// Seven stars 100 wide: the row moves left by half their width.
+			Assert.Equal(-350f, marksman._gradePosition.transform.localPosition.x);
+			marksman.OnClickInfo();
+			Assert.Equal(new[] { 2, 7 }, lineStars());
 			Assert.Empty(s.Exceptions);
 		}
 	}
