@@ -1689,9 +1689,8 @@ public class HeroUIStateEvolution : HeroUIStateBase
 
 
     /// <summary>
-    /// The awake fragment icon comes from the table's SpecialMaterialID, but the count is read from
-    /// item 81991. The button is turned on only when that count meets SpecialMaterialCount and a
-    /// material hero was picked.
+    /// The awake fragment icon and count come from the table's SpecialMaterialID. The button is
+    /// turned on only when that count meets SpecialMaterialCount and a material hero was picked.
     /// </summary>
     public void SetNewLableAwake()
     {
@@ -1713,7 +1712,7 @@ public class HeroUIStateEvolution : HeroUIStateBase
         }
 
         int materWareHeroId = itemData.OptionPoint[0];
-        MaterialId = 81991;
+        MaterialId = m_AwakenTableData.SpecialMaterialID;
 
         heroData = HeroTable.GetProperty(materWareHeroId);
         if (heroData == null)

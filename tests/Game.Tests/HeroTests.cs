@@ -717,6 +717,32 @@ public class HeroTests
 	}
 
 	/// <summary>
+	/// The fourth awakening takes Archer fragments, not the soul orbs a break takes: the material
+	/// card counts the fragments in the bag, the button is on once they reach the level's count,
+	/// and the request names them.
+	/// </summary>
+	[Fact]
+	public void AwakenCountsTheMaterialOfItsLevel()
+	{
+		using (GameSession s = new GameSession())
+		{
+			object awakened = new { uid = 11, hero_table_id = 1002, level = 5, AwakeLevel = 3, skill_list = new Dictionary<int, int>() };
+			HeroScreens(s, new[] { awakened, Hero(12, 1002, 1) }, new[] { 11, 0, 0 }, Item(701, 81991, 5), Item(702, 2002, 30));
+			Account(s, 20);
+			OpenHeroes(s);
+			ShowHero(s, 11);
+			HeroUIInfo.Instance.OnClickInfo(Button("Button_HeroUI_Info_Awake"));
+			HeroListUI.Instance.SlotList[0].OnClickCard();
+			// Level 4 takes 30 Archer fragments, which the bag holds.
+			Assert.Equal("30/30", HeroUIStateEvolution.Instance.newMaterial[0].transform.FindChild("count").GetComponent<UILabel>().text);
+			Assert.True(HeroUIStateEvolution.Instance._s1ButtonEvolution.enabled);
+			HeroUIStateEvolution.Instance.OnClickEvolution();
+			Assert.Equal(new[] { 12, 2002 }, s.Request("hero_awake")["material_ids"].ToObject<int[]>());
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// The account's user info as the server stand-in sends it, at this level and with this many
 	/// friendship hearts; the client asks for it again.
 	/// </summary>
