@@ -211,12 +211,10 @@ public class TownObject : MonoBehaviour {
 	
 	public void ClickTownObject()
 	{
-		// The lock is set before the state checks. A tap rejected by any check below still stays
-		// locked until OnEnable clears it.
+		// The lock is set only once the checks below let the tap through, so a rejected tap
+		// leaves later taps free.
 		if (_isClicked)
 			return;
-
-		_isClicked = true;
 
 		// The placement screen takes taps too: ClickEvent moves the picked building here.
 		if (TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kTownLobby && TopInfoUI.Instance._state != TopInfoUI.TopInfoUIState.kTownPlaceUI)
@@ -251,6 +249,8 @@ public class TownObject : MonoBehaviour {
 				return;
 			PlayAnimation("touch");
 		}
+
+		_isClicked = true;
 
 		if (ConnectUI.Instance != null)
 			ConnectUI.Instance.Show();
@@ -459,8 +459,8 @@ public class TownObject : MonoBehaviour {
 			if (_townCharacterList[i]._heroInfo != null)
 			{
 				// Array.Find returns 0 when no uid matches. This relies on uid 0 never being a
-				// real hero.
-				if (Array.Find(heroUID, rsh => rsh == _townCharacterList[i]._heroInfo.uid) == 0)
+				// real hero. With no hero list at all, every hero here goes.
+				if (heroUID == null || Array.Find(heroUID, rsh => rsh == _townCharacterList[i]._heroInfo.uid) == 0)
 				{
 					Destroy(_townCharacterList[i].gameObject);
 					_townCharacterList.Remove(_townCharacterList[i]);
@@ -527,17 +527,17 @@ public class TownObject : MonoBehaviour {
 
 	public void CreateInvasionBoss()
 	{
-		// Only slot 0's HP and remaining time are checked. While slot 0 is dead, the loop skips
-		// ahead to the last entry.
+		// The first living boss with time left is shown. Dead bosses are skipped, but the last
+		// entry is still taken when no earlier boss lives.
 		if (TownInfo.Instance._InvasionBossInfo.bossinfo != null && TownInfo.Instance._InvasionBossInfo.bossinfo.Length > 0)
 		{
 			for (int i = 0; i < TownInfo.Instance._InvasionBossInfo.bossinfo.Length; i++)
 			{
-				if (TownInfo.Instance._InvasionBossInfo.bossinfo[0].bossHP <= 0 && 
+				if (TownInfo.Instance._InvasionBossInfo.bossinfo[i].bossHP <= 0 && 
 				    i < TownInfo.Instance._InvasionBossInfo.bossinfo.Length - 1)
 					continue;
 
-				if (TownInfo.Instance._InvasionBossInfo.bossinfo[0].remainingTime > 0)
+				if (TownInfo.Instance._InvasionBossInfo.bossinfo[i].remainingTime > 0)
 				{
 					InvasionBossTableData bossTableData = InvasionBossTable.GetProperty(TownInfo.Instance._InvasionBossInfo.bossinfo[i].bossid);
 

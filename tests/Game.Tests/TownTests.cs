@@ -121,7 +121,8 @@ public class TownTests
 
 	/// <summary>
 	/// A tap on a building's full store icon collects what it made: the client sends the
-	/// building's uid, and the reply moves the made points into the building's store.
+	/// building's uid, and the reply moves the made points into the building's store. A tap on
+	/// the building while its collect clip plays is ignored; once the clip is over, a tap opens it.
 	/// </summary>
 	[Fact]
 	public void TappingABuildingsIconCollectsWhatItMade()
@@ -131,12 +132,18 @@ public class TownTests
 			BuildTown(s, () => TownReply(false, Buildings()))["town_object_savepoint"] = body => new S2C_Town_Object_SavePoint { uid = (int)body["uid"], save_point = 140 };
 
 			TownObject mine = TownLobbyUI.Instance.GetTownObject(TownObjectTypeEnum.kMine);
+			// The building's collect clip, which the icon's tap plays.
+			mine.GetComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, "damage");
 			mine._objectUI.OnClickTownObjectIcon();
+			mine._objectUI.OnObjectClick();
 
 			Assert.Equal(kMineUid, (int)s.Request("town_object_savepoint")["uid"]);
 			Assert.True(s.RunUntil(() => TownInfo.Instance.GetTownObjectInfo(kMineUid).save_point == 140));
 			Assert.Equal(0, TownInfo.Instance.GetTownObjectInfo(kMineUid).current_make_point);
 			Assert.Equal("40", mine._objectUI._label_SavePoint.text);
+			Assert.False(TownObjectInfoUI.Instance.gameObject.activeSelf);
+			Assert.True(s.RunUntil(() => !mine.IsPlayingAni("damage")));
+			OpenBuilding(s, TownObjectTypeEnum.kMine);
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
@@ -423,6 +430,37 @@ public class TownTests
 			Assert.True(s.RunUntil(() => castle._townCharacterList.Any(c => c._guardianInfo != null && c._guardianInfo.table_id == 6001), 2), "the rare guardian is not at the castle");
 			s.Frames(2);
 			Assert.True(castle._townCharacterList.Single(c => c._guardianInfo != null) != null);
+			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
+		}
+	}
+
+	/// <summary>
+	/// Back in the lobby, the first invasion boss still up stands in town with its icon, though
+	/// the boss before it in the list is beaten and its time is over.
+	/// </summary>
+	[Fact]
+	public void TheFirstLiveInvasionBossStandsInTown()
+	{
+		using (GameSession s = new GameSession())
+		{
+			string me = UserInfo.Instance.UserInfoData.kakaoid;
+			Dictionary<string, Func<JObject, object>> replies = BuildTown(s, () => TownReply(false, Buildings()));
+			replies["invasionboss_info"] = body => new S2C_InvasionBossInfo
+			{
+				remainTime = 3600, killAllCount = 1, bossinfo = new[]
+				{
+					new InvasionBossInfo { boss_userid = me, seq = 1, disCover = "Me", bossid = 1, bossHP = 0, remainingTime = 0 },
+					new InvasionBossInfo { boss_userid = me, seq = 2, disCover = "Me", bossid = 1, bossHP = 6000, remainingTime = 3600 }
+				}
+			};
+			Model("Arts/Character/Prefab/Raider");
+			Screens.AddOptions(Screens.Ngui);
+			LinkObjects.Instance.TownObjectIcon_InvasionBoss = Screens.Prefab<InvasionBossTownIcon>("TownObjectIcon_InvasionBoss");
+
+			TownLobbyUI.Instance.Hide();
+			TownLobbyUI.Instance.Show();
+			Assert.True(s.RunUntil(() => TownObject.Instance._townBoss != null, 2), "no invasion boss stands in town");
+			Assert.Single(TownLobbyUI.Instance._townLobbyUI.GetComponentsInChildren<InvasionBossTownIcon>(true));
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
