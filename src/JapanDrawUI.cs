@@ -239,9 +239,8 @@ public class JapanDrawUI : MonoBehaviour
 		InvokeRepeating("TimeTick", 1f, 1f);
 		DrawInfo[] info = packet.GetBsonPacket<S2C_DrawList>().info;
 		drawInfoList.Clear();
-		// The reply must contain at least one pool, because info[0] is read before any length
-		// check. minLocation ends up as the smallest location in the reply.
-		minLocation = info[0].location;
+		// minLocation ends up as the smallest location in the reply (0 when it lists no pool).
+		minLocation = info.Length > 0 ? info[0].location : 0;
 		if (info.Length >= 2)
 		{
 			for (int i = 1; i < info.Length; i++)
@@ -273,7 +272,7 @@ public class JapanDrawUI : MonoBehaviour
 		// Accounts at or below First_PluckLevel have the First_PluckID pool moved to the front. It
 		// swaps location with the pool at minLocation and becomes the selection. For example, with
 		// minLocation 1 and that pool at 5, it takes 1 and the former first pool takes 5.
-		if (UserInfo.Instance.UserInfoData.accountInfo.level <= Table<GlobalTableData>.GetProperty("First_PluckLevel").Note)
+		if (drawInfoList.Count > 0 && UserInfo.Instance.UserInfoData.accountInfo.level <= Table<GlobalTableData>.GetProperty("First_PluckLevel").Note)
 		{
 			int minLocationIndex = 0;
 			int location = 0;
@@ -303,8 +302,8 @@ public class JapanDrawUI : MonoBehaviour
 	private IEnumerator WaitForLoading()
 	{
 		// Polled every fixed update. The loading overlay stays until isLoading has been set and
-		// loadingCount has dropped to zero.
-		while (!isLoading || loadingCount > 0)
+		// loadingCount has dropped to zero; with no pool listed nothing loads, so it goes at once.
+		while ((!isLoading && drawInfoList.Count > 0) || loadingCount > 0)
 		{
 			yield return new WaitForFixedUpdate();
 		}

@@ -565,6 +565,38 @@ public class ShopTests
 	}
 
 	/// <summary>
+	/// The lobby, with the server answering the job's requests through reply, and the draw scene's
+	/// screen at hand. The lobby, as it shows, asks for the draw pools for its banners and so takes
+	/// their replies (the stand-in's town has no castle, so its lobby skips that step); its draw
+	/// button then loads the draw scene, which asks for them again. Returns how many lists were asked
+	/// for before the draw scene's.
+	/// </summary>
+	static int OpenLuckyBox(GameSession s, Func<string, JObject, object> reply)
+	{
+		LobbyParts.Serve(s, reply);
+		LobbyParts.EmptyBag(s);
+		LobbyParts.Need<BannerUI>("BannerUI");
+		Engine.LevelNames.Add("Draw");
+		Action<string> scene = level => { if (level == "Draw") AddLuckyBoxScene(); };
+		Engine.LevelLoaded += scene;
+		try
+		{
+			int lists = s.Count("draw_list");
+			TownLobbyUI.Instance.Send_DrawList();
+			s.Request("draw_list", lists++);
+			s.Frames(2);
+			Cleared(s, Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
+			TownLobbyUI.Instance.OnClickDrawButton();
+			s.Request("draw_list", lists);
+			return lists;
+		}
+		finally
+		{
+			Engine.LevelLoaded -= scene;
+		}
+	}
+
+	/// <summary>
 	/// The lobby's draw button loads the draw scene, which asks for the draw pools and
 	/// selects the first; a draw the gems don't cover offers the gem shop and sends nothing; one
 	/// they cover asks first and sends the pool and count; the server's prizes are kept and the gate
@@ -582,78 +614,74 @@ public class ShopTests
 			DrawInfo other = new DrawInfo { id = 12, name = "Items", dropType = 1, getType = 1, location = 2, oneDropItemId = 3001, oneDropItemCount = 100, endTime = int.MaxValue, btnIcon = art + "items_btn.png", bgIcon = art + "items_bg.png" };
 			BoxInfo prize = new BoxInfo { type = 1, itemId = 3001, itemNum = 500, itemCount = 1 };
 			DrawInfo[] pools = { other, pool };
-			LobbyParts.Serve(s, (name, body) =>
+			int lists = OpenLuckyBox(s, (name, body) =>
 				name == "draw_list" ? new S2C_DrawList { serverTime = 1000, info = pools }
 				: name == "draw_draw" ? (object)new S2C_Draw_draw { result = 0, boxInfo = new[] { prize } } : null);
-			LobbyParts.EmptyBag(s);
-			LobbyParts.Need<BannerUI>("BannerUI");
-			Engine.LevelNames.Add("Draw");
-			Action<string> scene = level => { if (level == "Draw") AddLuckyBoxScene(); };
-			Engine.LevelLoaded += scene;
-			try
-			{
-				// The lobby, as it shows, asks for the draw pools for its banners and so takes their
-				// replies (the stand-in's town has no castle, so its lobby skips that step).
-				int lists = s.Count("draw_list");
-				TownLobbyUI.Instance.Send_DrawList();
-				s.Request("draw_list", lists++);
-				s.Frames(2);
-				Cleared(s, Table<GlobalTableData>.GetProperty("MallButton_Disable").Note);
-				TownLobbyUI.Instance.OnClickDrawButton();
-				s.Request("draw_list", lists);
-				Assert.True(s.RunUntil(() => JapanDrawUI.Instance != null && JapanDrawUI.Instance.drawInfoList.Count == 2), "the pools were not listed");
-				JapanDrawUI draw = JapanDrawUI.Instance;
-				Assert.Equal("Draw", Application.loadedLevelName);
-				Assert.Equal(11, draw.CurDrawInfo.id);
-				// The list's other pool is picked from its button, then the first again.
-				JapanDrawSlot[] slots = draw.GetComponentsInChildren<JapanDrawSlot>();
-				slots.Single(slot => slot.name == "JapanDrawSlot2").OnClickSlot();
-				Assert.Equal(12, draw.CurDrawInfo.id);
-				Assert.False(draw.drawBtn_Many_Many.gameObject.activeSelf);
-				slots.Single(slot => slot.name == "JapanDrawSlot1").OnClickSlot();
-				Assert.Equal(11, draw.CurDrawInfo.id);
-				Assert.True(draw.drawBtn_Many_Many.gameObject.activeSelf);
-				Assert.Equal("x270", draw.drawBtn_Many_Many.item_label.text);
+			Assert.True(s.RunUntil(() => JapanDrawUI.Instance != null && JapanDrawUI.Instance.drawInfoList.Count == 2), "the pools were not listed");
+			JapanDrawUI draw = JapanDrawUI.Instance;
+			Assert.Equal("Draw", Application.loadedLevelName);
+			Assert.Equal(11, draw.CurDrawInfo.id);
+			// The list's other pool is picked from its button, then the first again.
+			JapanDrawSlot[] slots = draw.GetComponentsInChildren<JapanDrawSlot>();
+			slots.Single(slot => slot.name == "JapanDrawSlot2").OnClickSlot();
+			Assert.Equal(12, draw.CurDrawInfo.id);
+			Assert.False(draw.drawBtn_Many_Many.gameObject.activeSelf);
+			slots.Single(slot => slot.name == "JapanDrawSlot1").OnClickSlot();
+			Assert.Equal(11, draw.CurDrawInfo.id);
+			Assert.True(draw.drawBtn_Many_Many.gameObject.activeSelf);
+			Assert.Equal("x270", draw.drawBtn_Many_Many.item_label.text);
 
-				draw.drawBtn_Many_Many.OnClickDrawBtn();
-				Assert.Equal("BuyGem", MessageBoxUI.Instance._okButtonMessage.functionName);
-				MessageBoxUI.Instance.OnCloseButtonClick();
+			draw.drawBtn_Many_Many.OnClickDrawBtn();
+			Assert.Equal("BuyGem", MessageBoxUI.Instance._okButtonMessage.functionName);
+			MessageBoxUI.Instance.OnCloseButtonClick();
 
-				draw.drawBtn_Many_One.OnClickDrawBtn();
-				Assert.Equal("Draw for 30 Gem?", MessageBoxUI.Instance._message.text);
-				Screens.Ok();
-				JObject request = s.Request("draw_draw");
-				Assert.Equal(11, (int)request["uid"]);
-				Assert.False((bool)request["isMany"]);
-				Assert.True(s.RunUntil(() => draw.boxInfo.Length == 1), "the prizes were not kept");
-				Assert.Equal(3001, draw.boxInfo[0].itemId);
-				Assert.False(draw.gameObject.activeSelf);
-				Assert.True(draw.GateCamera.enabled);
-				Assert.Equal(1, s.Count("draw_draw"));
+			draw.drawBtn_Many_One.OnClickDrawBtn();
+			Assert.Equal("Draw for 30 Gem?", MessageBoxUI.Instance._message.text);
+			Screens.Ok();
+			JObject request = s.Request("draw_draw");
+			Assert.Equal(11, (int)request["uid"]);
+			Assert.False((bool)request["isMany"]);
+			Assert.True(s.RunUntil(() => draw.boxInfo.Length == 1), "the prizes were not kept");
+			Assert.Equal(3001, draw.boxInfo[0].itemId);
+			Assert.False(draw.gameObject.activeSelf);
+			Assert.True(draw.GateCamera.enabled);
+			Assert.Equal(1, s.Count("draw_draw"));
 
-				// The reveal is skipped to the results, one card a prize; their OK goes back to the
-				// pools, asked for again (the items pool has ended, so one slot stays hidden), and to
-				// the new balances.
-				Assert.True(JapanDrawStars.Instance._skipBtn.activeSelf);
-				JapanDrawStars.Instance.OnClickSkip();
-				ResultCard card = Assert.Single(JapanDrawResult.Instance._grid.GetComponentsInChildren<ResultCard>());
-				Assert.Equal("x500", card.lbl_num.text);
-				Assert.False(JapanDrawStars.Instance._skipBtn.activeSelf);
-				int userInfos = s.Count("user_info");
-				pools = new[] { pool };
-				JapanDrawResult.Instance.OnClickOk();
-				Assert.False(JapanDrawResult.Instance.gameObject.activeSelf);
-				s.Request("draw_list", lists + 1);
-				s.Request("user_info", userInfos);
-				Assert.True(s.RunUntil(() => draw.drawInfoList.Count == 1 && draw.gameObject.activeSelf), "the pools were not shown again");
-				s.Frames(2);
-				Assert.Single(slots, slot => slot.gameObject.activeSelf);
-				LobbyParts.NoJobExceptions(s);
-			}
-			finally
-			{
-				Engine.LevelLoaded -= scene;
-			}
+			// The reveal is skipped to the results, one card a prize; their OK goes back to the
+			// pools, asked for again (the items pool has ended, so one slot stays hidden), and to
+			// the new balances.
+			Assert.True(JapanDrawStars.Instance._skipBtn.activeSelf);
+			JapanDrawStars.Instance.OnClickSkip();
+			ResultCard card = Assert.Single(JapanDrawResult.Instance._grid.GetComponentsInChildren<ResultCard>());
+			Assert.Equal("x500", card.lbl_num.text);
+			Assert.False(JapanDrawStars.Instance._skipBtn.activeSelf);
+			int userInfos = s.Count("user_info");
+			pools = new[] { pool };
+			JapanDrawResult.Instance.OnClickOk();
+			Assert.False(JapanDrawResult.Instance.gameObject.activeSelf);
+			s.Request("draw_list", lists + 1);
+			s.Request("user_info", userInfos);
+			Assert.True(s.RunUntil(() => draw.drawInfoList.Count == 1 && draw.gameObject.activeSelf), "the pools were not shown again");
+			s.Frames(2);
+			Assert.Single(slots, slot => slot.gameObject.activeSelf);
+			LobbyParts.NoJobExceptions(s);
+		}
+	}
+
+	/// <summary>
+	/// With no draw pool running the server lists none: the draw scene shows no pool, and its
+	/// loading overlay, which waits for the pools' art, clears.
+	/// </summary>
+	[Fact]
+	public void TheLuckyBoxWithNoPoolsRunningShowsNone()
+	{
+		using (GameSession s = new GameSession())
+		{
+			OpenLuckyBox(s, (name, body) => name == "draw_list" ? new S2C_DrawList { serverTime = 1000, info = new DrawInfo[0] } : null);
+			Assert.True(s.RunUntil(() => JapanDrawUI.Instance != null && !JapanDrawUI.Instance.loading.activeSelf), "the loading overlay stayed");
+			Assert.Equal("Draw", Application.loadedLevelName);
+			Assert.Empty(JapanDrawUI.Instance.drawInfoList);
+			LobbyParts.NoJobExceptions(s);
 		}
 	}
 }
