@@ -186,6 +186,7 @@ public class AchieveStorage : MonoBehaviour
     // packet process
     PacketManager.Instance.AddPacket(PacketType.Achieve_List, new EventHandler(Recv_S2C_Achieve_List));
     PacketManager.Instance.AddPacket(PacketType.Achieve_Reward, new EventHandler(Recv_S2C_Achieve_Reward));
+    PacketManager.Instance.AddPacket(PacketType.Achieve_List_Extend, new EventHandler(Recv_S2C_Achieve_List_Extend));
   }
 
   public void Achieve_list()
@@ -542,6 +543,7 @@ public class AchieveStorage : MonoBehaviour
   {
     if (packet != null)
     {
+      achievementList = new List<AchievementTableData>(packet.GetBsonPacket<S2C_Achieve_List_Extend>().datas);
       Execute_Achieve_List_Extend();
     }
     else
@@ -1231,8 +1233,8 @@ public class AchieveStorage : MonoBehaviour
 
   /// <summary>
   /// Merges a partial reply. Known entries are updated only when status is 1 or 3, and those whose
-  /// count reaches ConditionCount are recorded as complete. Unknown ids are appended without table
-  /// data.
+  /// count reaches ConditionCount are recorded as complete. Unknown ids are appended and queued for
+  /// their table rows, whose apply saves the list.
   /// </summary>
   public bool UpdateList(S2C_Achieve_List recv_AchieveList)
   {
@@ -1286,6 +1288,7 @@ public class AchieveStorage : MonoBehaviour
           else
           {
             _infoList.Add(recvInfo);
+            _reqTableDataList.Add(recvInfo.id);
           }
         }
       }

@@ -62,7 +62,8 @@ public class EventTests
 	/// <summary>
 	/// The achievement button asks for the lotto list and the mission list; the reply opens
 	/// the mission screen on the continue tab, and the slot's reward button claims the mission
-	/// and asks for the list again.
+	/// and asks for the list again, whose new mission (the next of the chain) is stored with the
+	/// rest for the next login.
 	/// </summary>
 	[Fact]
 	public void AchievementButtonOpensMissionsAndClaimsAReward()
@@ -70,9 +71,22 @@ public class EventTests
 		using (GameSession s = Session())
 		{
 			AchievementUI ui = AddAchievementUI();
-			s.Server.Reply = (name, body) => name == "achieve_list"
-				? new S2C_Achieve_List { infos = new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } }, update_time = Now }
-				: name == "achieve_reward" ? new S2C_Achieve_Reward { result = 0, id = (int)body["id"] } : null;
+			bool claimed = false;
+			s.Server.Reply = (name, body) =>
+			{
+				if (name == "achieve_reward")
+				{
+					claimed = true;
+					return new S2C_Achieve_Reward { result = 0, id = (int)body["id"] };
+				}
+				return name == "achieve_list" ? new S2C_Achieve_List
+				{
+					infos = claimed
+						? new[] { new AchieveInfo { id = 2, count = 1, update_time = Now }, new AchieveInfo { id = 3, count = 0, update_time = Now } }
+						: new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } },
+					update_time = Now
+				} : null;
+			};
 			Level(s, 2);
 			int lists = s.Count("achieve_list");
 
@@ -86,6 +100,7 @@ public class EventTests
 			ui._slotContinue.OnClickGetReward();
 			Assert.Equal(2, (int)s.Request("achieve_reward")["id"]);
 			s.Request("achieve_list", lists + 1);
+			Assert.True(s.RunUntil(() => PlayerPrefs.GetInt(ClientSocket.Instance._loginResult.userID + "_AchieveNum") == 2), "the new mission was not stored");
 			Assert.True(s.Exceptions.Count == 0, string.Join("\n", s.Exceptions));
 		}
 	}
