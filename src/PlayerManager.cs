@@ -231,8 +231,9 @@ public class PlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes back the exp and level recorded when the party was created, matched by position in
-    /// the recorded lists. Slots without inventory data are left untouched.
+    /// Writes back the exp and level recorded when the party was created. The lists hold one entry
+    /// per spawned hero, in _heroes order, so each hero reads the entry at its place in _heroes, not
+    /// at its party slot. Slots without inventory data or a spawned hero are left untouched.
     /// </summary>
     public void SetPlayerPartyOrigin()
     {
@@ -249,14 +250,16 @@ public class PlayerManager : MonoBehaviour
             if (heroInfo == null)
                 continue;
 
-            if (i < QuestManager.Instance.HeroExpOrigin.Count)
+            int spawned = _heroes.FindIndex(hero => hero._heroInfo == heroInfo);
+
+            if (0 <= spawned && spawned < QuestManager.Instance.HeroExpOrigin.Count)
             {
-                heroInfo.exp = QuestManager.Instance.HeroExpOrigin[i];
+                heroInfo.exp = QuestManager.Instance.HeroExpOrigin[spawned];
             }
 
-            if (i < QuestManager.Instance.HeroLevelOrigin.Count)
+            if (0 <= spawned && spawned < QuestManager.Instance.HeroLevelOrigin.Count)
             {
-                heroInfo.level = QuestManager.Instance.HeroLevelOrigin[i];
+                heroInfo.level = QuestManager.Instance.HeroLevelOrigin[spawned];
             }
         }
     }
@@ -773,8 +776,9 @@ public class PlayerManager : MonoBehaviour
         userInfo.nick_name = UserInfo.Instance.UserInfoData.nickname;
         userInfo.play_hero_index = partyMembers[0];
         userInfo.start_zone_index = PvpArenaManager.Instance._pvpArenaReady.start_zone_index;
-        // Indexed by party slot, so empty or failed slots stay null in this array.
-        userInfo.heroCharacter = new HeroCharacter[partyMembers.Length];
+        // One entry per party hero, in _heroes order (empty slots left out), as the battle screen and
+        // the respawn read it.
+        userInfo.heroCharacter = new HeroCharacter[Array.FindAll(partyMembers, uid => uid != 0).Length];
 
         // Dictionary.Add throws if this uid is already registered, so the arena user table must be
         // cleared before a new party is created.
@@ -811,7 +815,7 @@ public class PlayerManager : MonoBehaviour
                     heroCharacter.CharacterAddEffect(EffectID.kPlayer_mark, true);
                     heroCharacter.CharacterNickname(UserInfo.Instance.UserInfoData.nickname);
 
-                    userInfo.heroCharacter[i] = heroCharacter;
+                    userInfo.heroCharacter[slotIndexCount] = heroCharacter;
 
                     _heroes.Add(heroCharacter);
 
@@ -1041,7 +1045,7 @@ public class PlayerManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Ghost train party. Each slot spawns at its own playerPos entry, offset 1 along z. All heroes
+    /// Ghost train party. Each hero spawns at its own playerPos entry, offset 1 along z. All heroes
     /// are registered, idle and fully auto at once, rather than one active hero at a time.
     /// </summary>
     public void CreateGhostTrainPlayerParty()
@@ -1061,8 +1065,11 @@ public class PlayerManager : MonoBehaviour
         int presetNum = HeroInven.Instance.HeroInvenData.selectPartyNumber;
 
         List<int> characterID = new List<int>();
+        // The party's empty slots (0) are left out, as in the hero duel, so the lists below (which
+        // the top bar's slots and the hp check read) hold no gap.
         for (int i = 0; i < HeroInven.Instance.HeroInvenData.party[presetNum].Length; i++)
-            characterID.Add(HeroInven.Instance.HeroInvenData.party[presetNum][i]);
+            if (HeroInven.Instance.HeroInvenData.party[presetNum][i] != 0)
+                characterID.Add(HeroInven.Instance.HeroInvenData.party[presetNum][i]);
 
         int slotIndexCount = 0;
         GhostTrainUserInfo userInfo = new GhostTrainUserInfo();
@@ -1352,7 +1359,7 @@ public class PlayerManager : MonoBehaviour
         userInfo.nick_name = UserInfo.Instance.UserInfoData.nickname;
         userInfo.play_hero_index = partyMembers[0];
         userInfo.start_zone_index = startPosIndex;
-        userInfo.heroCharacter = new HeroCharacter[partyMembers.Length];
+        userInfo.heroCharacter = new HeroCharacter[Array.FindAll(partyMembers, uid => uid != 0).Length];
 
         GuildQuestBattleManager.Instance.DicGuildQuestUserInfo.Add(userInfo.QuestUserID, userInfo);
 
@@ -1388,7 +1395,7 @@ public class PlayerManager : MonoBehaviour
                     heroCharacter.CharacterAddEffect(EffectID.kPlayer_mark, true);
                     heroCharacter.CharacterNickname(UserInfo.Instance.UserInfoData.nickname);
 
-                    userInfo.heroCharacter[i] = heroCharacter;
+                    userInfo.heroCharacter[slotIndexCount] = heroCharacter;
 
                     _heroes.Add(heroCharacter);
 
@@ -1567,7 +1574,7 @@ public class PlayerManager : MonoBehaviour
         userInfo.nick_name = UserInfo.Instance.UserInfoData.nickname;
         userInfo.play_hero_index = partyMembers[0];
         userInfo.start_zone_index = startPosIndex;
-        userInfo.heroCharacter = new HeroCharacter[partyMembers.Length];
+        userInfo.heroCharacter = new HeroCharacter[Array.FindAll(partyMembers, uid => uid != 0).Length];
 
         TranscriptBossBattleManager.Instance.m_TranscriptUserDic.Add(userInfo.UserID, userInfo);
 
@@ -1600,7 +1607,7 @@ public class PlayerManager : MonoBehaviour
                     heroCharacter.CharacterAddEffect(EffectID.kPlayer_mark, true);
                     heroCharacter.CharacterNickname(UserInfo.Instance.UserInfoData.nickname);
 
-                    userInfo.heroCharacter[i] = heroCharacter;
+                    userInfo.heroCharacter[slotIndexCount] = heroCharacter;
 
                     _heroes.Add(heroCharacter);
 

@@ -320,7 +320,8 @@ static class Screens
 
 	/// <summary>
 	/// The screens a stage's battle and its result show: the start banner, the fight-ratio overlay
-	/// (its serialized list holds a power a party slot), the boss banner, the clear and fail panels.
+	/// (its serialized list holds a power a party slot), the boss banner, the clear and fail panels,
+	/// and the box the back button asks in (among the message boxes).
 	/// </summary>
 	public static void AddStageScreens()
 	{
@@ -334,6 +335,7 @@ static class Screens
 		Scenes.Add<BossAppearUI>(Ngui, "BossAppearUI");
 		Scenes.Add<AdvQuestClearPanel>(Ngui, "AdvQuestClearPanel");
 		Scenes.Add<AdvQuestFail>(Ngui, "AdvQuestFail");
+		Scenes.Add<ExitMessageBoxUI>(UIManager.Instance._messageBoxLayerUIRoot.gameObject, "ExitMessageBoxUI");
 	}
 
 	/// <summary>
@@ -609,23 +611,25 @@ public class AdventureTests
 
 	/// <summary>
 	/// The account's own heroes as the server holds them (the knight and the archer), the knight
-	/// leading the first party, with second (the archer's uid 902, or 0 for none) after it.
+	/// leading the first party, with the uids of after in the slots after it (the archer's 902, 0
+	/// for an empty slot; none given, the rest is empty).
 	/// </summary>
-	static void AccountKnight(GameSession s, int second)
+	static void AccountKnight(GameSession s, int[] after)
 	{
 		GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+		int[] party = new[] { 901 }.Concat(after).Concat(new int[4]).Take(5).ToArray();
 		Answer(s, (name, body) => name == "hero_inven"
-			? new { hero_inven_count = 50, hero = account.heroes, party = new[] { new[] { 901, second, 0, 0, 0 }, new int[5], new int[5] }, hero_master_ids = new int[0] } : null);
+			? new { hero_inven_count = 50, hero = account.heroes, party = new[] { party, new int[5], new int[5] }, hero_master_ids = new int[0] } : null);
 		HeroInven.Instance.Send_C2S_Hero_Inven();
 		Assert.True(s.RunUntil(() => HeroInven.Instance.HeroInvenData.party[0][0] == 901));
 	}
 
 	/// <summary>
-	/// Stage 1-2 started from its button with the account's knight (and second, see
+	/// Stage 1-2 started from its button with the account's knight (and the heroes after it, see
 	/// AccountKnight), the server answering its start and, through reply, what comes after;
 	/// returns once the stage's scene has loaded.
 	/// </summary>
-	static void StartKnightStage(GameSession s, Func<string, JObject, object> reply, int second = 0)
+	static void StartKnightStage(GameSession s, Func<string, JObject, object> reply, params int[] after)
 	{
 		Answer(s, (name, body) =>
 			name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
@@ -635,7 +639,7 @@ public class AdventureTests
 		StageArt("Knight", "Archer");
 		AddStory();
 		AddStageScreens();
-		OpenAdventure(s, 10001, g => AccountKnight(g, second));
+		OpenAdventure(s, 10001, g => AccountKnight(g, after));
 		StartStage(s, 1);
 		Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
 	}
@@ -815,6 +819,34 @@ public class AdventureTests
 			FailedTipTableData shown = FailedTipTable.Instance.Table.Single(t => t.Title == tip._label_Tip_Title.text);
 			Assert.Equal(shown.TipNumber.ToString("D2"), tip._label_Tip_Number.text);
 			Assert.Equal(shown.Description, tip._label_Tip_Description.text);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
+	/// A stage quit from the back button's box, with a party whose second slot is empty (the
+	/// knight, then the archer and a second archer at level 3): the run is sent as failed and each
+	/// hero is set back to the exp and level it started the stage with, its own and no other's.
+	/// </summary>
+	[Fact]
+	public void AStageQuitSetsEachHeroBackToItsOwnStart()
+	{
+		using (GameSession s = Session())
+		{
+			GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
+			account.heroes = account.heroes.Append(new { uid = 903, hero_table_id = 1002, level = 3, exp = 7, skill_list = new System.Collections.Generic.Dictionary<int, int> { { 1102, 1 } } }).ToArray();
+			StartKnightStage(s, (name, body) => null, 0, 902, 903);
+			Assert.Equal(3, PlayerManager.Instance.Hero.Count);
+			// The battle overlay, with its back button, shows once the opening camera has played.
+			Assert.True(s.RunUntil(() => AdvQuestUI.Instance.gameObject.activeInHierarchy), string.Join("\n", s.Exceptions));
+
+			AdvQuestUI.Instance.OnBackButtonClick();
+			ExitMessageBoxUI exit = ExitMessageBoxUI.Instance;
+			Assert.True(exit.gameObject.activeSelf);
+			exit._okButtonMessage.SendMessage("OnClick");
+			Assert.True(QuestManager.Instance.IsQuestFail);
+			Assert.Equal(new[] { 1, 1, 3 }, new[] { 901, 902, 903 }.Select(uid => HeroInven.Instance.GetHeroInfo(uid).level));
+			Assert.Equal(new[] { 0, 0, 7 }, new[] { 901, 902, 903 }.Select(uid => HeroInven.Instance.GetHeroInfo(uid).exp));
 			Assert.Empty(s.Exceptions);
 		}
 	}

@@ -12,8 +12,8 @@ public class GhostTrainTests
 {
 	/// <summary>
 	/// The ghost train's screens under their manager as the UI scene holds them (floor list, guard
-	/// and rewards on the ready screen, shop, ranking, battle and result), with the battle modes'
-	/// managers, woken and hidden.
+	/// and rewards on the ready screen, shop, ranking, battle with each side's top bar of three
+	/// slots, and result), with the battle modes' managers, woken and hidden.
 	/// </summary>
 	static GhostTrainUIManager AddGhostTrain(GameSession s)
 	{
@@ -33,8 +33,8 @@ public class GhostTrainTests
 			m.ghostTrainRank = Scenes.Add<GhostTrainRankUI>(m.gameObject, "Rank", p => p.itemPrefeb = Prefab<GhostTrainRankItem>("GhostTrainRankItem"));
 			m.ghostTrainBattle = Scenes.Add<GhostTrainBattleUI>(m.gameObject, "Battle", b =>
 			{
-				b.playerTopInfo = Scenes.Add<GhostTrainTopInfo>(b.gameObject, "PlayerTop");
-				b.enemyTopInfo = Scenes.Add<GhostTrainTopInfo>(b.gameObject, "EnemyTop");
+				b.playerTopInfo = Scenes.Add<GhostTrainTopInfo>(b.gameObject, "PlayerTop", t => t.HeroSlots = Enumerable.Range(0, 3).Select(i => PvpTests.TeamHeroSlot(t.gameObject, "HeroSlot" + i)).ToArray());
+				b.enemyTopInfo = Scenes.Add<GhostTrainTopInfo>(b.gameObject, "EnemyTop", t => t.HeroSlots = Enumerable.Range(0, 3).Select(i => PvpTests.TeamHeroSlot(t.gameObject, "HeroSlot" + i)).ToArray());
 			});
 			m.ghostTrainResult = Scenes.Add<GhostTrainResultUI>(m.gameObject, "Result", r =>
 			{
@@ -52,8 +52,8 @@ public class GhostTrainTests
 	}
 
 	/// <summary>
-	/// The player's three heroes (uids 1 to 3, their skill at level 1), which make the first party,
-	/// asked for again as the hero screens do.
+	/// The player's three heroes (uids 1 to 3, their skill at level 1), which make the first party
+	/// with its second slot left empty, asked for again as the hero screens do.
 	/// </summary>
 	static void GiveTeam(GameSession s)
 	{
@@ -61,7 +61,7 @@ public class GhostTrainTests
 		{
 			hero_inven_count = 50,
 			hero = Enumerable.Range(1, 3).Select(i => new { uid = i, hero_table_id = 1901, level = 1, skill_list = new System.Collections.Generic.Dictionary<string, int> { { "1102", 1 } } }).ToArray(),
-			party = new[] { new[] { 1, 2, 3, 0, 0 }, new int[5], new int[5] },
+			party = new[] { new[] { 1, 0, 2, 3, 0 }, new int[5], new int[5] },
 			hero_master_ids = new int[0]
 		} : null);
 		HeroInven.Instance.Send_C2S_Hero_Inven();
@@ -89,10 +89,10 @@ public class GhostTrainTests
 	/// The ghost train button asks for the player's train; the reply opens the ready screen
 	/// on the current car with its guard, the top car reached, the stars and the car list (each
 	/// car's stars). Another car's button shows that car's guard and rewards. Attacking the
-	/// current car with a full team loads the arena, where the party and the guards stand and the
-	/// start is sent; the server's start runs the clock. The third guard's fall sends a win, and
-	/// the reply shows the result with its stars and rewards; its button goes back to the town
-	/// and asks for the train again.
+	/// current car with a full team loads the arena, where the party and the guards stand, each
+	/// side's top bar showing its three, and the start is sent; the server's start runs the clock.
+	/// The third guard's fall sends a win, and the reply shows the result with its stars and
+	/// rewards; its button goes back to the town and asks for the train again.
 	/// </summary>
 	[Fact]
 	public void PlayerClimbsACarOfTheGhostTrain()
@@ -136,6 +136,8 @@ public class GhostTrainTests
 			s.Request("ghosttrain_start");
 			Assert.Equal(3, battle.player_UserInfo.heroCharacter.Count(h => h != null));
 			Assert.Equal(3, battle.enemy_UserInfo.monsterCharacter.Count(m => m != null));
+			Assert.Equal(new[] { 1, 2, 3 }, battle.playerTopInfo.HeroSlots.Select(h => h._hero._heroInfo.uid));
+			Assert.Equal(battle.enemy_UserInfo.monsterCharacter, battle.enemyTopInfo.HeroSlots.Select(h => h._mon));
 			Assert.True(s.RunUntil(() => GhostTrainBattleUI.isStartFight));
 
 			// Blows land through the animation events of the heroes' clips, which are art and not in

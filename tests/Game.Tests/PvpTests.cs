@@ -604,14 +604,22 @@ public class PvpTests
 	/// </summary>
 	static void DuelTopInfo(HeroDuelTopInfo top)
 	{
-		top.mainHeroSlot = Scenes.Add<PvpTeamHeroSlot>(top.gameObject, "MainHeroSlot", h =>
+		top.mainHeroSlot = TeamHeroSlot(top.gameObject, "MainHeroSlot");
+		top._rootPrefeb = Screens.Prefab<PvpTeamHeroSlot>("PvpTeamHeroSlot");
+	}
+
+	/// <summary>
+	/// A hero slot of a battle's top bar, with its accessory skill and gear slots.
+	/// </summary>
+	internal static PvpTeamHeroSlot TeamHeroSlot(GameObject parent, string name)
+	{
+		return Scenes.Add<PvpTeamHeroSlot>(parent, name, h =>
 		{
 			h._heroAccSkillSlot = Scenes.Add<PvpTeamHeroSkillSlot>(h.gameObject, "AccSkill");
 			h._heroEquipWeaponSlot = Scenes.Add<PvpTeamHeroEquipSlot>(h.gameObject, "Weapon");
 			h._heroEquipArmorSlot = Scenes.Add<PvpTeamHeroEquipSlot>(h.gameObject, "Armor");
 			h._heroEquipAccessorySlot = Scenes.Add<PvpTeamHeroEquipSlot>(h.gameObject, "Accessory");
 		});
-		top._rootPrefeb = Screens.Prefab<PvpTeamHeroSlot>("PvpTeamHeroSlot");
 	}
 
 	/// <summary>
