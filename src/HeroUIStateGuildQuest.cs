@@ -476,7 +476,7 @@ public class HeroUIStateGuildQuest : HeroUIStateBase
             for (int i = 0; i < POTION_MAX; i++) {
                 if (_portions[i].Info != null) {
                     selectPortions[i] = _portions[i].IsSelect ? _portions[i].Info.uid : 0;
-                    if (0 < selectPortions[i] && _portions[i].Info.tableData.OptionPoint[0] == 28) {
+                    if (0 < selectPortions[i] && _portions[i].Info.tableData.OptionType[0] == OptionTypeEnum.kEXP_RATE) {
                         _expPotionRate.Set((float)((1d * _portions[i].Info.tableData.OptionPoint[0]) / 10000d));
                         // Rates outside 0 to 3 fall back to 1.
                         if (_expPotionRate.Get() <= 0 || 3.0f < _expPotionRate.Get())

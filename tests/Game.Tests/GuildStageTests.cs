@@ -32,8 +32,9 @@ public class GuildStageTests
 		QuestLobbyUI lobby = AddQuestLobby();
 		lobby.gameObject.SetActive(false);
 		GameObject folder = HeroUIStateAdv.Instance.gameObject;
-		// The adventure's ready panel is shut until its state shows it.
+		// The adventure's and the challenge's ready panels are shut until their states show them.
 		HeroUIStateAdv.Instance._uiAdv.SetActive(false);
+		HeroUIStateChallenge.Instance._uiTownBattle.SetActive(false);
 		HeroUIManager first = HeroUIManager.Instance;
 		state(folder);
 		HeroUIManager.Instance = null;
@@ -138,12 +139,12 @@ public class GuildStageTests
 	/// <summary>
 	/// The guild raid's select screen with its boss card prefab and the boss feeding window (its
 	/// six foods, the first the boss meat), as the UI scene holds them, and the popup that shows a
-	/// gain; a member of a level-2 guild with three boss meats presses the raid button and the
-	/// select screen opens.
+	/// gain; a member of a level-2 guild with three boss meats and an exp potion presses the raid
+	/// button and the select screen opens.
 	/// </summary>
 	static GuildQuestSelectUI OpenRaid(GameSession s)
 	{
-		GuildTests.Answer(s, "item_inven", new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 5, item_table_id = 9005, stack_count = 3 } } });
+		GuildTests.Answer(s, "item_inven", new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 5, item_table_id = 9005, stack_count = 3 }, new ItemInfo { uid = 6, item_table_id = 8061, stack_count = 1 } } });
 		OpenGuild(s);
 		AddBattleBase();
 		Scenes.Add<FightRatioUI>(Ngui, "FightRatioUI", f => f.gameObject.AddComponent<Animation>());
@@ -361,8 +362,8 @@ public class GuildStageTests
 
 	/// <summary>
 	/// What a guild stage's battle reads beside the hero screens, as the UI scene holds it: the
-	/// managers, the altar's buffs, the start, boss and clear banners, the battle overlay's party slots and skill
-	/// buttons; and the battle's art (cameras, move marker, the models with their death clip).
+	/// managers, the altar's buffs, the start, boss and clear banners, the battle overlay's party slots, skill
+	/// buttons and potion buff panel; and the battle's art (cameras, move marker, the models with their death clip).
 	/// </summary>
 	static void AddStageBattle(GameSession s)
 	{
@@ -390,6 +391,13 @@ public class GuildStageTests
 		ui._townObjectHpBar = Scenes.Add<TownObjectHpBar>(overlay, "TownObjectHpBar");
 		ui._advQuestProgress = Objects(overlay, "StepProgress", 5);
 		ui._stepPosObj = Objects(overlay, "StepPos", 4);
+		ui._positionBuffToolTip = Child(overlay, "BuffToolTip");
+		ui._prefabBuffToolTip = Prefab<BattleBuffToolTip>("BattleBuffToolTip", b =>
+		{
+			b._tblMain = Scenes.Add<UITable>(b.gameObject, "Main");
+			b._tblSub = Scenes.Add<UITable>(b.gameObject, "Sub");
+			b._imgBuffIcons = Children<UISprite>(b.gameObject, "Buff", 6);
+		});
 		foreach (string path in new[] { "Adv_place_info/Adv_place_info_sprite01", "Adv_place_info/Adv_place_info_sprite02", "Adv_place_info/Adv_place_info_sprite03",
 			"Adv_place_info/Adv_place_info_sprite04", "Adv_place_info/Adv_place_infoback", "PlayerPos/Player_Pos" })
 		{
@@ -455,9 +463,11 @@ public class GuildStageTests
 	/// <summary>
 	/// The raid's boss card opens the raid's ready screen; its start opens the room, whose
 	/// invite button lists the guild mates online; one invited joins the room and the room's
-	/// start (confirmed, with fewer than three mates) loads the boss's lair. The lair's set-up
+	/// start (confirmed, with fewer than three mates) loads the boss's lair. The exp potion picked
+	/// on the ready screen (its row's kEXP_RATE, 15000) is read as the battle's buffs are shown. The lair's set-up
 	/// makes the player's party, the mate's heroes and the boss; when the boss falls (its blows
-	/// land as its animation events would), the raid's end is sent and its result shown.
+	/// land as its animation events would), the raid's end is sent and its result shown, the
+	/// boss's 1000 exp raised by half.
 	/// </summary>
 	[Fact]
 	public void RaidPartyBeatsTheBoss()
@@ -480,6 +490,8 @@ public class GuildStageTests
 			HeroUIStateGuildQuest ready = HeroUIStateGuildQuest.Instance;
 			Assert.True(ready._uiTownBattle.activeSelf);
 			Assert.False(select.gameObject.activeSelf);
+			ready._portionPositions[5].GetComponentInChildren<HeroPortionCard>().OnClickCard();
+			Assert.True(ready._selectArrows[5].gameObject.activeSelf);
 			ready.OnClickStart();
 			GuildQuestRoomUI room = ready.QuestRoomUI;
 			Assert.True(room.gameObject.activeSelf);
@@ -521,6 +533,7 @@ public class GuildStageTests
 			GuildTests.Until(s, () => AdvQuestResultUI.Instance != null && AdvQuestResultUI.Instance.gameObject.activeSelf);
 			Assert.Equal("Ogre", AdvQuestResultUI.Instance._label_Success_CurrentArea.text);
 			Assert.Equal("1,000", AdvQuestResultUI.Instance._label_Success_Gold.text);
+			Assert.Equal("1,500", AdvQuestResultUI.Instance._label_Success_GetExp.text);
 			Assert.Empty(s.Exceptions);
 		}
 	}
