@@ -601,7 +601,7 @@ public class HeroUIStateAdv : HeroUIStateBase
                 {
                     potions[i] = _portions[i].IsSelect == true ? _portions[i].Info.uid : 0;
 
-                    if (0 < potions[i] && _portions[i].Info.tableData.OptionPoint[0] == 28)
+                    if (0 < potions[i] && _portions[i].Info.tableData.OptionType[0] == OptionTypeEnum.kEXP_RATE)
                     {
                         _expPotionRate.Set((float)(_portions[i].Info.tableData.OptionPoint[0] / 10000.0));
 

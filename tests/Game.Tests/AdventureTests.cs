@@ -764,6 +764,43 @@ public class AdventureTests
 	}
 
 	/// <summary>
+	/// The exp potion in the bag, picked on stage 1-2's ready screen (its row's kEXP_RATE, 15000),
+	/// raises the run's exp by half: the knight's clear sends the stage's 40 as 60.
+	/// </summary>
+	[Fact]
+	public void AnExpPotionPickedForAStageRaisesItsExp()
+	{
+		using (GameSession s = Session())
+		{
+			Answer(s, (name, body) =>
+				name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 801, item_table_id = 8061, stack_count = 1 } } }
+				: name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
+				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] }
+				: name == "invasionboss_trigger" ? new S2C_ReqHasInvasionBoss { result = 1 } : (object)null);
+			ItemInven.Instance.Send_C2S_Item_Inven();
+			AddHeroScreens();
+			StageArt("Knight");
+			AddStory();
+			AddStageScreens();
+			OpenAdventure(s, 10001, g => AccountKnight(g, 0));
+			QuestStagePanel.Instance._stageButton[1].OnQuestButtonClick();
+			HeroUIStateAdv.Instance._portionPositions[5].GetComponentInChildren<HeroPortionCard>().OnClickCard();
+			Assert.True(HeroUIStateAdv.Instance._selectArrows[5].gameObject.activeSelf);
+			HeroUIStateAdv.Instance.OnClickStarAdv();
+			s.Request("adv_friendlist");
+			Assert.True(s.RunUntil(() => AdvFriendListUI.Instance.gameObject.activeSelf));
+			AdvFriendListUI.Instance.OnAdvStartButtonClick();
+			Assert.Equal(801, (int)s.Request("adv_start")["portion_uids"][0]);
+			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
+			AdvQuestUI.Instance.OnToggleAuto();
+			// The knight's blows land through its attack clip's event, as Fight raises it.
+			Fight(s, () => s.Count("adv_clear") > 0);
+			Assert.Equal(60, (int)s.Request("adv_clear")["getExp"]);
+			Assert.Empty(s.Exceptions);
+		}
+	}
+
+	/// <summary>
 	/// A hero swapped in battle: the party slot of the hero swapped out shows its swap
 	/// cooldown, its shade and its count, while the cooldown runs.
 	/// </summary>
