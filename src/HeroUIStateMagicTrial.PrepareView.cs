@@ -391,7 +391,7 @@ public partial class HeroUIStateMagicTrial : HeroUIStateBase
                 {
                     result[i] = _portions[i].IsSelect ? _portions[i].Info.uid : 0;
                     // 선택된 포션 배율 저장
-                    if ( result[i] > 0 && _portions[i].Info.tableData.OptionPoint[0] == 28 )
+                    if ( result[i] > 0 && _portions[i].Info.tableData.OptionType[0] == OptionTypeEnum.kEXP_RATE )
                     {
                         _expPotionRate.Set((float)(1d * _portions[i].Info.tableData.OptionPoint[0] / 10000d));
 
