@@ -576,9 +576,11 @@ public class AdventureTests
 	/// <summary>
 	/// A stage started from its button with no friend helper, up to its scene.
 	/// </summary>
-	static void StartStage(GameSession s, int index)
+	static void StartStage(GameSession s, int index, Action ready = null)
 	{
 		QuestStagePanel.Instance._stageButton[index].OnQuestButtonClick();
+		if (ready != null)
+			ready();
 		HeroUIStateAdv.Instance.OnClickStarAdv();
 		AdvFriendListUI friends = AdvFriendListUI.Instance;
 		s.Request("adv_friendlist");
@@ -626,10 +628,11 @@ public class AdventureTests
 
 	/// <summary>
 	/// Stage 1-2 started from its button with the account's knight (and the heroes after it, see
-	/// AccountKnight), the server answering its start and, through reply, what comes after;
-	/// returns once the stage's scene has loaded.
+	/// AccountKnight), the server answering its start and, through reply, what comes after; ready
+	/// runs on the stage's ready screen before its start button. Returns once the stage's scene
+	/// has loaded.
 	/// </summary>
-	static void StartKnightStage(GameSession s, Func<string, JObject, object> reply, params int[] after)
+	static void StartKnightStage(GameSession s, Func<string, JObject, object> reply, Action ready = null, params int[] after)
 	{
 		Answer(s, (name, body) =>
 			name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
@@ -640,7 +643,7 @@ public class AdventureTests
 		AddStory();
 		AddStageScreens();
 		OpenAdventure(s, 10001, g => AccountKnight(g, after));
-		StartStage(s, 1);
+		StartStage(s, 1, ready);
 		Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
 	}
 
@@ -772,26 +775,14 @@ public class AdventureTests
 	{
 		using (GameSession s = Session())
 		{
-			Answer(s, (name, body) =>
-				name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 801, item_table_id = 8061, stack_count = 1 } } }
-				: name == "adv_friendlist" ? new S2C_AdvFriendList { friends = new AdvFriendInfo[0] }
-				: name == "adv_start" ? new S2C_AdvStart { advStartResult = (int)AdvStartResult.kAdvStartSuccess, advIdx = (int)body["advIdx"] }
-				: name == "invasionboss_trigger" ? new S2C_ReqHasInvasionBoss { result = 1 } : (object)null);
+			Answer(s, (name, body) => name == "item_inven" ? new S2C_Item_Inven { item_inven_count = 50, item = new[] { new ItemInfo { uid = 801, item_table_id = 8061, stack_count = 1 } } } : null);
 			ItemInven.Instance.Send_C2S_Item_Inven();
-			AddHeroScreens();
-			StageArt("Knight");
-			AddStory();
-			AddStageScreens();
-			OpenAdventure(s, 10001, g => AccountKnight(g, 0));
-			QuestStagePanel.Instance._stageButton[1].OnQuestButtonClick();
-			HeroUIStateAdv.Instance._portionPositions[5].GetComponentInChildren<HeroPortionCard>().OnClickCard();
-			Assert.True(HeroUIStateAdv.Instance._selectArrows[5].gameObject.activeSelf);
-			HeroUIStateAdv.Instance.OnClickStarAdv();
-			s.Request("adv_friendlist");
-			Assert.True(s.RunUntil(() => AdvFriendListUI.Instance.gameObject.activeSelf));
-			AdvFriendListUI.Instance.OnAdvStartButtonClick();
+			StartKnightStage(s, (name, body) => name == "invasionboss_trigger" ? new S2C_ReqHasInvasionBoss { result = 1 } : null, () =>
+			{
+				HeroUIStateAdv.Instance._portionPositions[5].GetComponentInChildren<HeroPortionCard>().OnClickCard();
+				Assert.True(HeroUIStateAdv.Instance._selectArrows[5].gameObject.activeSelf);
+			});
 			Assert.Equal(801, (int)s.Request("adv_start")["portion_uids"][0]);
-			Assert.True(s.RunUntil(() => QuestManager.Instance.IsLoadQusetComplete), string.Join("\n", s.Exceptions));
 			AdvQuestUI.Instance.OnToggleAuto();
 			// The knight's blows land through its attack clip's event, as Fight raises it.
 			Fight(s, () => s.Count("adv_clear") > 0);
@@ -809,7 +800,7 @@ public class AdventureTests
 	{
 		using (GameSession s = Session())
 		{
-			StartKnightStage(s, (name, body) => null, 902);
+			StartKnightStage(s, (name, body) => null, null, 902);
 			PartyHeroSlot knight = AdvQuestUI.Instance._partyHeroSlot[0];
 			// The start banner's end picks the knight: its slot is enlarged.
 			Assert.True(s.RunUntil(() => knight.transform.localScale.x > 1f), string.Join("\n", s.Exceptions));
@@ -872,7 +863,7 @@ public class AdventureTests
 		{
 			GameServer.Account account = s.Server.FindAccount(ClientSocket.Instance._loginResult.strAccountId);
 			account.heroes = account.heroes.Append(new { uid = 903, hero_table_id = 1002, level = 3, exp = 7, skill_list = new System.Collections.Generic.Dictionary<int, int> { { 1102, 1 } } }).ToArray();
-			StartKnightStage(s, (name, body) => null, 0, 902, 903);
+			StartKnightStage(s, (name, body) => null, null, 0, 902, 903);
 			Assert.Equal(3, PlayerManager.Instance.Hero.Count);
 			// The battle overlay, with its back button, shows once the opening camera has played.
 			Assert.True(s.RunUntil(() => AdvQuestUI.Instance.gameObject.activeInHierarchy), string.Join("\n", s.Exceptions));
