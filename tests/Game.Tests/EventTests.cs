@@ -11,6 +11,24 @@ using static Screens;
 public class EventTests
 {
 	/// <summary>
+	/// The server's mission list (infos, given whether a reward was claimed yet) and its reward
+	/// claim, which it grants.
+	/// </summary>
+	static void AnswerMissions(GameSession s, Func<bool, AchieveInfo[]> infos)
+	{
+		bool claimed = false;
+		s.Server.Reply = (name, body) =>
+		{
+			if (name == "achieve_reward")
+			{
+				claimed = true;
+				return new S2C_Achieve_Reward { result = 0, id = (int)body["id"] };
+			}
+			return name == "achieve_list" ? new S2C_Achieve_List { infos = infos(claimed), update_time = Now } : null;
+		};
+	}
+
+	/// <summary>
 	/// The mission screen as UIScene holds it: stages, seven tab toggles (the first five call their
 	/// tab's click) with their signs, the continue slot and the slot prefab, the main quest bar and
 	/// the reward list.
@@ -71,22 +89,9 @@ public class EventTests
 		using (GameSession s = Session())
 		{
 			AchievementUI ui = AddAchievementUI();
-			bool claimed = false;
-			s.Server.Reply = (name, body) =>
-			{
-				if (name == "achieve_reward")
-				{
-					claimed = true;
-					return new S2C_Achieve_Reward { result = 0, id = (int)body["id"] };
-				}
-				return name == "achieve_list" ? new S2C_Achieve_List
-				{
-					infos = claimed
-						? new[] { new AchieveInfo { id = 2, count = 1, update_time = Now }, new AchieveInfo { id = 3, count = 0, update_time = Now } }
-						: new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } },
-					update_time = Now
-				} : null;
-			};
+			AnswerMissions(s, claimed => claimed
+				? new[] { new AchieveInfo { id = 2, count = 1, update_time = Now }, new AchieveInfo { id = 3, count = 0, update_time = Now } }
+				: new[] { new AchieveInfo { id = 2, count = 1, reward = true, update_time = Now } });
 			Level(s, 2);
 			int lists = s.Count("achieve_list");
 
@@ -216,24 +221,11 @@ public class EventTests
 			ui._IconEdge = Children<UISprite>(ui.gameObject, "Edge", 5);
 			ui.LabGrade = Children<UILabel>(ui.gameObject, "Grade", 4);
 			ui.SpriteGrade = Children<UISprite>(ui.gameObject, "GradeSprite", 4);
-			bool claimed = false;
-			s.Server.Reply = (name, body) =>
+			AnswerMissions(s, claimed => new[]
 			{
-				if (name == "achieve_reward")
-				{
-					claimed = true;
-					return new S2C_Achieve_Reward { result = 0, id = (int)body["id"] };
-				}
-				return name == "achieve_list" ? new S2C_Achieve_List
-				{
-					infos = new[]
-					{
-						new AchieveInfo { id = 4, count = 1, reward = !claimed, update_time = Now, start_time = Now },
-						new AchieveInfo { id = 5, count = 0, reward = false, update_time = 0, start_time = Now }
-					},
-					update_time = Now
-				} : null;
-			};
+				new AchieveInfo { id = 4, count = 1, reward = !claimed, update_time = Now, start_time = Now },
+				new AchieveInfo { id = 5, count = 0, reward = false, update_time = 0, start_time = Now }
+			});
 
 			int lists = s.Count("achieve_list");
 
